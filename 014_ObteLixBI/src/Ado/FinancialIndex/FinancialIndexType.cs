@@ -1,0 +1,6 @@
+namespace ObteLix.BI.Ado.FinancialIndex
+{
+    public class FinancialIndexType
+    {
+    }
+}

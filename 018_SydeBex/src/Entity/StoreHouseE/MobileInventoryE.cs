@@ -1,0 +1,12 @@
+namespace SydeBex.Entity.StoreHouseE
+{
+    /// <summary>
+    /// Empty class with no members; any serialized instance has no fields.
+    /// </summary>
+    public class MobileInventoryE
+    {
+
+    }
+   
+
+}

@@ -1,0 +1,8 @@
+namespace Obtelix.Interface
+{
+    public class Bid
+    {
+        public Bid()
+        { }
+    }
+}
