@@ -1,0 +1,38 @@
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace COSystemLib.Base
+{
+    /// <summary>Posts a body to a URL and gives back the answer's text.</summary>
+    public static class DoHttpPost
+    {
+        public static string DoPost(string body, string url, string contentType)
+        {
+            return Post(url, body, contentType, Encoding.UTF8);
+        }
+
+        public static string DoPostJson(string body, string url)
+        {
+            return Post(url, body, "application/json", Encoding.UTF8);
+        }
+
+        internal static string Post(string url, string body, string contentType, Encoding encoding)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "POST";
+            request.ContentType = contentType;
+            byte[] data = encoding.GetBytes(body ?? string.Empty);
+            request.ContentLength = data.Length;
+            using (Stream stream = request.GetRequestStream())
+            {
+                stream.Write(data, 0, data.Length);
+            }
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), encoding))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Reflection;
+
+namespace COSystemLib.Base
+{
+    /// <summary>
+    /// A list of entities filled from a table: each row becomes one T, each column goes to the
+    /// public property or field of the same name (case ignored), converted to its type.
+    /// </summary>
+    [Serializable]
+    public class NSList<T> : List<T> where T : new()
+    {
+        public NSList()
+        {
+        }
+
+        public NSList(DataTable dt)
+        {
+            if (dt == null)
+            {
+                return;
+            }
+            foreach (DataRow row in dt.Rows)
+            {
+                Add(RowMapper.ToEntity<T>(row));
+            }
+            RecodeCount = Count;
+        }
+
+        /// <summary>The number of records in all, which a paged query may set above Count.</summary>
+        public int RecodeCount { get; set; }
+    }
+
+    internal static class RowMapper
+    {
+        public static T ToEntity<T>(DataRow row) where T : new()
+        {
+            T entity = new T();
+            Type type = typeof(T);
+            foreach (DataColumn column in row.Table.Columns)
+            {
+                object value = row[column];
+                if (value == DBNull.Value)
+                {
+                    continue;
+                }
+                const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
+                PropertyInfo property = type.GetProperty(column.ColumnName, flags);
+                if (property != null && property.CanWrite)
+                {
+                    property.SetValue(entity, ChangeType(value, property.PropertyType), null);
+                    continue;
+                }
+                FieldInfo field = type.GetField(column.ColumnName, flags);
+                if (field != null)
+                {
+                    field.SetValue(entity, ChangeType(value, field.FieldType));
+                }
+            }
+            return entity;
+        }
+
+        public static object ChangeType(object value, Type target)
+        {
+            Type type = Nullable.GetUnderlyingType(target) ?? target;
+            if (type.IsInstanceOfType(value))
+            {
+                return value;
+            }
+            if (type.IsEnum)
+            {
+                return Enum.ToObject(type, Convert.ChangeType(value, Enum.GetUnderlyingType(type)));
+            }
+            if (type == typeof(Guid))
+            {
+                return new Guid(value.ToString());
+            }
+            try
+            {
+                return Convert.ChangeType(value, type);
+            }
+            catch (Exception)
+            {
+                return type.IsValueType ? Activator.CreateInstance(type) : null;
+            }
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace COSystemLib.Base
+{
+    /// <summary>
+    /// Conversions that never throw on null, DBNull or text that is no number, and the
+    /// Encrypt/Decrypt pair with which connection strings and phone numbers are stored.
+    /// </summary>
+    public static class PublicFuction
+    {
+        private static bool IsEmpty(object value)
+        {
+            return value == null || value == DBNull.Value || value.ToString().Trim().Length == 0;
+        }
+
+        public static string CNullToStr(object value)
+        {
+            return value == null || value == DBNull.Value ? string.Empty : value.ToString();
+        }
+
+        public static decimal CNullToDec(object value)
+        {
+            decimal result;
+            if (IsEmpty(value) || !decimal.TryParse(value.ToString().Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+            {
+                return 0;
+            }
+            return result;
+        }
+
+        /// <summary>Null, blank or no number gives 0; a number with a fraction is cut to its whole part.</summary>
+        public static int CNullToInt(object value)
+        {
+            if (value is bool)
+            {
+                return (bool)value ? 1 : 0;
+            }
+            int result;
+            if (!IsEmpty(value) && int.TryParse(value.ToString().Trim(), out result))
+            {
+                return result;
+            }
+            decimal d = CNullToDec(value);
+            return d > int.MaxValue || d < int.MinValue ? 0 : (int)decimal.Truncate(d);
+        }
+
+        public static long CNullToInt64(object value)
+        {
+            long result;
+            if (!IsEmpty(value) && long.TryParse(value.ToString().Trim(), out result))
+            {
+                return result;
+            }
+            decimal d = CNullToDec(value);
+            return d > long.MaxValue || d < long.MinValue ? 0 : (long)decimal.Truncate(d);
+        }
+
+        public static byte CNullToByte(object value)
+        {
+            int i = CNullToInt(value);
+            return i < byte.MinValue || i > byte.MaxValue ? (byte)0 : (byte)i;
+        }
+
+        /// <summary>Null, blank or no date gives DateTime.MinValue.</summary>
+        public static DateTime CNullToDate(object value)
+        {
+            if (value is DateTime)
+            {
+                return (DateTime)value;
+            }
+            DateTime result;
+            if (IsEmpty(value) || !DateTime.TryParse(value.ToString().Trim(), out result))
+            {
+                return DateTime.MinValue;
+            }
+            return result;
+        }
+
+        /// <summary>The date as yyyy-MM-dd HH:mm:ss, or an empty string where there is none.</summary>
+        public static string CNullToDateString(object value)
+        {
+            DateTime d = CNullToDate(value);
+            return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        public static string CDateToStr(DateTime value)
+        {
+            return value.ToString("yyyy-MM-dd");
+        }
+
+        public static DateTime CStrToDate(string value)
+        {
+            return CNullToDate(value);
+        }
+
+        public static int CStrToInt(string value)
+        {
+            return CNullToInt(value);
+        }
+
+        public static long CStrToInt64(string value)
+        {
+            return CNullToInt64(value);
+        }
+
+        public static decimal CStrToDec(string value)
+        {
+            return CNullToDec(value);
+        }
+
+        /// <summary>Doubles each single quote, so the text can stand between quotes in SQL.</summary>
+        public static string CStrToSqlStr(string value)
+        {
+            return value == null ? string.Empty : value.Replace("'", "''");
+        }
+
+        public static string GuidTo32String()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
+
+        private static readonly byte[] CipherKey = new SHA256Managed().ComputeHash(Encoding.UTF8.GetBytes("COSystemLib.PublicFuction"));
+
+        /// <summary>AES of the UTF-8 text, Base64; null or empty stays empty.</summary>
+        public static string Encrypt(string plain)
+        {
+            if (string.IsNullOrEmpty(plain))
+            {
+                return string.Empty;
+            }
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = CipherKey;
+                aes.GenerateIV();
+                byte[] data = Encoding.UTF8.GetBytes(plain);
+                byte[] cipher = aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length);
+                byte[] all = new byte[aes.IV.Length + cipher.Length];
+                Buffer.BlockCopy(aes.IV, 0, all, 0, aes.IV.Length);
+                Buffer.BlockCopy(cipher, 0, all, aes.IV.Length, cipher.Length);
+                return Convert.ToBase64String(all);
+            }
+        }
+
+        /// <summary>Gives back what Encrypt was given; text that Encrypt did not make comes back as it is.</summary>
+        public static string Decrypt(string cipherText)
+        {
+            if (string.IsNullOrEmpty(cipherText))
+            {
+                return string.Empty;
+            }
+            try
+            {
+                byte[] all = Convert.FromBase64String(cipherText);
+                using (Aes aes = Aes.Create())
+                {
+                    aes.Key = CipherKey;
+                    byte[] iv = new byte[16];
+                    Buffer.BlockCopy(all, 0, iv, 0, 16);
+                    aes.IV = iv;
+                    byte[] plain = aes.CreateDecryptor().TransformFinalBlock(all, 16, all.Length - 16);
+                    return Encoding.UTF8.GetString(plain);
+                }
+            }
+            catch (Exception)
+            {
+                return cipherText;
+            }
+        }
+    }
+}

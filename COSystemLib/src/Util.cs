@@ -1,0 +1,24 @@
+using COSystemLib.Base;
+
+namespace COSystemLib
+{
+    /// <summary>
+    /// The token of the mobile API (NWExID): Encode makes it from "x,UserID,..." and Decode gives the
+    /// text back; anything Encode did not make decodes to an empty string.
+    /// </summary>
+    public static class Util
+    {
+        private const string Mark = "NW:";
+
+        public static string Encode(string source)
+        {
+            return PublicFuction.Encrypt(Mark + (source ?? string.Empty));
+        }
+
+        public static string Decode(string token)
+        {
+            string plain = PublicFuction.Decrypt(token);
+            return plain.StartsWith(Mark) ? plain.Substring(Mark.Length) : string.Empty;
+        }
+    }
+}
