@@ -1,1 +1,0 @@
-<%@ Application Inherits="WebRoot.Global" Language="C#" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="DataReceive.asmx.cs" Class="ServerDemo.DataReceive" %>
