@@ -4,7 +4,7 @@ using System.Web.SessionState;
 using ICSharpCode.SharpZipLib.Zip;
 using SharpCode = ICSharpCode.SharpZipLib.GZip;
 using System.IO;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 namespace CheckHouse.Upload
 {
     public class ZipHelper

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="ImageShow.aspx.cs" Inherits="ServerDemo.ImageShow" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="mypubkey.aspx.cs" Inherits="ServerDemo.mypubkey" %>

@@ -1,0 +1,94 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Security.Cryptography;
+
+namespace COSystemLib.Tools
+{
+    /// <summary>
+    /// The program's file store: a folder (appSettings FileStorePath, else the site's own folder) that
+    /// holds uploaded files by their URL; a file may be stored encrypted as name.enf with its key in name.key.
+    /// </summary>
+    public class FileUoload
+    {
+        private static string StoreRoot
+        {
+            get
+            {
+                string root = ConfigurationManager.AppSettings["FileStorePath"];
+                if (string.IsNullOrEmpty(root))
+                {
+                    root = AppDomain.CurrentDomain.BaseDirectory;
+                }
+                return root;
+            }
+        }
+
+        private static string StorePath(string url)
+        {
+            return Path.Combine(StoreRoot, (url ?? string.Empty).Replace('\\', '/').TrimStart('/'));
+        }
+
+        /// <summary>Whether the store holds the file of this URL, and its size.</summary>
+        public bool IsExists(string url, out long fileSize)
+        {
+            fileSize = 0;
+            if (string.IsNullOrEmpty(url))
+            {
+                return false;
+            }
+            FileInfo file = new FileInfo(StorePath(url));
+            if (!file.Exists)
+            {
+                return false;
+            }
+            fileSize = file.Length;
+            return true;
+        }
+
+        /// <summary>Up to length bytes of the stored file from offset on.</summary>
+        public byte[] FileDownload(string url, long offset, int length, out long fileSize)
+        {
+            using (FileStream stream = File.OpenRead(StorePath(url)))
+            {
+                fileSize = stream.Length;
+                stream.Seek(offset, SeekOrigin.Begin);
+                byte[] buffer = new byte[(int)Math.Max(0, Math.Min(length, fileSize - offset))];
+                int read = 0;
+                while (read < buffer.Length)
+                {
+                    int n = stream.Read(buffer, read, buffer.Length - read);
+                    if (n <= 0)
+                    {
+                        break;
+                    }
+                    read += n;
+                }
+                return buffer;
+            }
+        }
+
+        /// <summary>Writes the plain file of an encrypted one: the key file holds the AES key and IV, Base64, one a line.</summary>
+        public void DecryptFile(string encryptedPath, string keyPath, string plainPath)
+        {
+            string[] key = File.ReadAllLines(keyPath);
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = Convert.FromBase64String(key[0].Trim());
+                aes.IV = Convert.FromBase64String(key[1].Trim());
+                using (FileStream input = File.OpenRead(encryptedPath))
+                using (CryptoStream crypto = new CryptoStream(input, aes.CreateDecryptor(), CryptoStreamMode.Read))
+                using (FileStream output = File.Create(plainPath))
+                {
+                    crypto.CopyTo(output);
+                }
+            }
+        }
+
+        /// <summary>Gives back the memory that a large download or image held.</summary>
+        public static void InitMoney()
+        {
+            GC.Collect();
+        }
+    }
+}
