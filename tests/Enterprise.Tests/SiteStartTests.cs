@@ -2,15 +2,50 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Text;
 using System.Threading;
 using Xunit;
 
 namespace Enterprise.Tests
 {
-    /// <summary>Starts the site the way the README does (run.sh) and asks it for a page over HTTP.</summary>
-    public class SiteStartTests
+    /// <summary>The site started once the way the README does (run.sh, built already by test.sh).</summary>
+    public class SiteFixture : IDisposable
     {
-        private static string RepositoryRoot()
+        public const string Root = "http://127.0.0.1:18181/";
+        private readonly Process server;
+
+        public SiteFixture()
+        {
+            ProcessStartInfo start = new ProcessStartInfo("bash", "run.sh")
+            {
+                WorkingDirectory = RepositoryRoot(),
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["NO_BUILD"] = "1";
+            start.EnvironmentVariables["PORT"] = "18181";
+            start.EnvironmentVariables["FASTCGI_PORT"] = "19191";
+            server = Process.Start(start);
+            server.OutputDataReceived += (s, e) => { };
+            server.ErrorDataReceived += (s, e) => { };
+            server.BeginOutputReadLine();
+            server.BeginErrorReadLine();
+            for (int i = 0; i < 60; i++)
+            {
+                try
+                {
+                    Request("ServerDemo/DataReceive.asmx/HelloWorld", "");
+                    return;
+                }
+                catch (WebException)
+                {
+                    Thread.Sleep(2000);
+                }
+            }
+        }
+
+        public static string RepositoryRoot()
         {
             DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Enterprise.sln")))
@@ -20,74 +55,93 @@ namespace Enterprise.Tests
             return dir.FullName;
         }
 
-        private static string Post(string url, string body, string contentType)
+        /// <summary>GET where body is null, else a form POST; the answer's content type and bytes, error pages included.</summary>
+        public static byte[] Request(string path, string body, out string contentType)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Method = "POST";
-            request.ContentType = contentType;
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Root + path);
             request.Timeout = 60000;
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(body);
-            using (Stream stream = request.GetRequestStream())
+            if (body != null)
             {
-                stream.Write(data, 0, data.Length);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                byte[] data = Encoding.UTF8.GetBytes(body);
+                using (Stream stream = request.GetRequestStream())
+                {
+                    stream.Write(data, 0, data.Length);
+                }
             }
+            WebResponse response;
             try
             {
-                using (WebResponse response = request.GetResponse())
-                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
-                {
-                    return reader.ReadToEnd();
-                }
+                response = request.GetResponse();
             }
             catch (WebException ex) when (ex.Response != null)
             {
-                using (StreamReader reader = new StreamReader(ex.Response.GetResponseStream()))
-                {
-                    return reader.ReadToEnd();
-                }
+                response = ex.Response;
+            }
+            using (response)
+            using (MemoryStream copy = new MemoryStream())
+            {
+                contentType = response.ContentType;
+                response.GetResponseStream().CopyTo(copy);
+                return copy.ToArray();
             }
         }
 
-        [Fact]
-        public void TheStartCommandServesTheProgramsPages()
+        public static string Request(string path, string body)
         {
-            string root = RepositoryRoot();
-            ProcessStartInfo start = new ProcessStartInfo("bash", "run.sh")
-            {
-                WorkingDirectory = root,
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["NO_BUILD"] = "1";
-            start.EnvironmentVariables["PORT"] = "18181";
-            start.EnvironmentVariables["FASTCGI_PORT"] = "19191";
-            Process server = Process.Start(start);
-            server.OutputDataReceived += (s, e) => { };
-            server.ErrorDataReceived += (s, e) => { };
-            server.BeginOutputReadLine();
-            server.BeginErrorReadLine();
-            try
-            {
-                string answer = null;
-                for (int i = 0; i < 60 && answer == null; i++)
-                {
-                    try
-                    {
-                        answer = Post("http://127.0.0.1:18181/ServerDemo/DataReceive.asmx/HelloWorld", "", "application/x-www-form-urlencoded");
-                    }
-                    catch (WebException)
-                    {
-                        Thread.Sleep(2000);
-                    }
-                }
-                Assert.Contains("Hello World", answer);
-            }
-            finally
-            {
-                Process.Start("kill", "-TERM " + server.Id).WaitForExit();
-                server.WaitForExit(20000);
-            }
+            string contentType;
+            return Encoding.UTF8.GetString(Request(path, body, out contentType));
+        }
+
+        public void Dispose()
+        {
+            Process.Start("kill", "-TERM " + server.Id).WaitForExit();
+            server.WaitForExit(20000);
+        }
+    }
+
+    [CollectionDefinition("site")]
+    public class SiteCollection : ICollectionFixture<SiteFixture>
+    {
+    }
+
+    /// <summary>The start itself and the pages of 004_ServerDemo, asked through the running site.</summary>
+    [Collection("site")]
+    public class SiteStartTests
+    {
+        [Fact]
+        public void TheStartCommandServesTheProgramsWebServices()
+        {
+            Assert.Contains("Hello World", SiteFixture.Request("ServerDemo/DataReceive.asmx/HelloWorld", ""));
+        }
+
+        [Fact]
+        public void DataReceiveAnswersEachReceiptWithItsDealStateWhenTheDatabaseFails()
+        {
+            string detail = "<detail><NOTECODE>N-1</NOTECODE><APPLYORGCODE>A</APPLYORGCODE><DEPTCODE>D</DEPTCODE>"
+                + "<OURBANKACCOUNTNUMBER>1</OURBANKACCOUNTNUMBER><OPPBANKACCOUNTNUMBER>2</OPPBANKACCOUNTNUMBER>"
+                + "<OPPBANKACCOUNTNAME>O'Brien</OPPBANKACCOUNTNAME><PAYDATE>2026-01-01</PAYDATE><OURAMOUNT>10</OURAMOUNT>"
+                + "<OFFICEPURPOSE>P</OFFICEPURPOSE><EXTFIELD8>8</EXTFIELD8></detail>";
+            string answer = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/DataReceive.asmx/ReceiptReceive",
+                "xmlData=" + Uri.EscapeDataString("<root>" + detail + "</root>")));
+            Assert.Contains("<detail><NOTECODE>N-1</NOTECODE><DEALSTATE>E</DEALSTATE>", answer);
+        }
+
+        [Fact]
+        public void ImageShowDrawsItsErrorPictureForAFileThatIsMissing()
+        {
+            string contentType;
+            byte[] picture = SiteFixture.Request("ServerDemo/ImageShow.aspx?FileName=missing.jpg&URL=missing.jpg", null, out contentType);
+            Assert.Equal("image/Jpeg", contentType.Split(';')[0]);
+            Assert.Equal(0xFF, picture[0]);
+            Assert.Equal(0xD8, picture[1]);
+        }
+
+        [Fact]
+        public void MyPubKeyRefusesARequestWithoutType()
+        {
+            Assert.StartsWith("111111请求参数不正确", SiteFixture.Request("ServerDemo/mypubkey.aspx", null));
         }
     }
 }
