@@ -165,5 +165,11 @@ namespace COSystemLib
         {
             return Run(connection, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
         }
+
+        /// <summary>Runs a stored procedure on a pool thread; the caller goes on without waiting.</summary>
+        public static System.Threading.Tasks.Task<ReturnCode> RunProcAsync(string procedure, ParameterList pl)
+        {
+            return System.Threading.Tasks.Task.Run(() => RunProc(procedure, pl));
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace HumanResourceLib.HumanInfo.BPM.BLL
     using System.Data;
     using System.Text;
     using COSystemLib.Tools.ESBEntity;
-    using COSystemLib.Ado.SystemCompany;
+    using static COSystemLib.Ado.SystemCompany;
     public class BPMWorkCheck
     {
         public ResponseData Addlog(string code, string Summary, string NWErrMsg, string BusinessID, string TypeName, string TaskCode)

@@ -30,5 +30,51 @@ namespace COSystemLib.Ado
                 return context != null ? context.Request.UserHostAddress : string.Empty;
             }
         }
+    
+
+        /// <summary>
+        /// Of a comma-separated list of user IDs, the ones System_Users does not hold, comma-separated
+        /// ("" when all are there).
+        /// </summary>
+        public string CheckUserIDList(string userIDs)
+        {
+            System.Collections.Generic.List<string> ids = new System.Collections.Generic.List<string>();
+            foreach (string id in (userIDs ?? string.Empty).Split(','))
+            {
+                if (id.Trim().Length > 0)
+                {
+                    ids.Add(id.Trim());
+                }
+            }
+            if (ids.Count == 0)
+            {
+                return string.Empty;
+            }
+
+            ParameterList pl = new ParameterList();
+            string[] names = new string[ids.Count];
+            for (int i = 0; i < ids.Count; i++)
+            {
+                names[i] = "@UserID" + i;
+                pl.addParameter(names[i], System.Data.SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(ids[i]));
+            }
+            System.Data.DataTable dt = new System.Data.DataTable();
+            DataSource.Query("Select UserID From System_Users WITH(NOLOCK) Where UserID In (" + string.Join(",", names) + ")", pl, dt);
+
+            System.Collections.Generic.HashSet<long> found = new System.Collections.Generic.HashSet<long>();
+            foreach (System.Data.DataRow row in dt.Rows)
+            {
+                found.Add(PublicFuction.CNullToInt64(row[0]));
+            }
+            System.Collections.Generic.List<string> missing = new System.Collections.Generic.List<string>();
+            foreach (string id in ids)
+            {
+                if (!found.Contains(PublicFuction.CNullToInt64(id)))
+                {
+                    missing.Add(id);
+                }
+            }
+            return string.Join(",", missing);
+        }
     }
 }
