@@ -76,5 +76,11 @@ namespace COSystemLib.Ado
             }
             return string.Join(",", missing);
         }
+    
+
+        public static long DepartmentID
+        {
+            get { return PublicFuction.CNullToInt64(SessionValue("DepartmentID")); }
+        }
     }
 }
