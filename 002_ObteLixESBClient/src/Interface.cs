@@ -7,7 +7,7 @@ using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using ObteLix.ESBClient.Entity;
-using COSystemLib.DataSource;
+using static COSystemLib.DataSource;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 /// <summary>
@@ -33,7 +33,7 @@ values(" + PublicFuction.CNullToInt((HttpContext.Current.Session["UserID"])) + "
 
             try
             {
-                DataBase.Execute(strSql, null);
+                COSystemLib.DataSource.Execute(strSql, null);
             }
             catch
             {
