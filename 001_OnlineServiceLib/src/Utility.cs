@@ -4,6 +4,7 @@ using System.Web;
 using COSystemLib.Ado;
 using System.Data;
 using OnlineServiceLib.GlobalVar;
+using OnlineServiceLib.Ado;
 
 namespace OnlineServiceLib
 {

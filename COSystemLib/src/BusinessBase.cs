@@ -16,5 +16,18 @@ namespace COSystemLib
             NO,
             YES
         }
+    
+
+        public BusinessBase()
+        {
+        }
+
+        public BusinessBase(string tableName)
+        {
+            TableName = tableName;
+        }
+
+        /// <summary>The table the business class serves.</summary>
+        public string TableName { get; set; }
     }
 }

@@ -20,5 +20,22 @@ namespace COSystemLib
             string plain = PublicFuction.Decrypt(token);
             return plain.StartsWith(Mark) ? plain.Substring(Mark.Length) : string.Empty;
         }
+    
+
+        /// <summary>The address of the client of the current request; the first of X-Forwarded-For behind a proxy.</summary>
+        public static string GetCustomerIP()
+        {
+            System.Web.HttpContext context = System.Web.HttpContext.Current;
+            if (context == null)
+            {
+                return string.Empty;
+            }
+            string forwarded = context.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+            if (!string.IsNullOrEmpty(forwarded))
+            {
+                return forwarded.Split(',')[0].Trim();
+            }
+            return context.Request.UserHostAddress ?? string.Empty;
+        }
     }
 }

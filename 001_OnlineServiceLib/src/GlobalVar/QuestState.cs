@@ -33,7 +33,12 @@ namespace OnlineServiceLib.GlobalVar
         /// <summary>
         /// 已关闭
         /// </summary>
-        Closed=3
+        Closed=3,
+
+        /// <summary>
+        /// 问题动态
+        /// </summary>
+        ADaynamic=-2
 
     }
 }

@@ -3,7 +3,7 @@ using COSystemLib.Base;
 namespace COSystemLib.Ado
 {
     /// <summary>The company of the current session.</summary>
-    public class SystemCompany
+    public class SystemCompany : NSDAOBase
     {
         public long CompanyID { get; set; }
 
@@ -15,6 +15,25 @@ namespace COSystemLib.Ado
                 object id = context != null && context.Session != null ? context.Session["CompanyID"] : null;
                 return new SystemCompany { CompanyID = PublicFuction.CNullToInt64(id) };
             }
+        }
+    
+
+        public SystemCompany()
+        {
+        }
+
+        /// <summary>A company kept in another table than the session's (Service_Company).</summary>
+        public SystemCompany(string tableName)
+            : base(tableName)
+        {
+        }
+
+        /// <summary>Reads the company with that ID from the table into Datatable.</summary>
+        public ReturnCode findByCompanyID(long companyID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CompanyID", System.Data.SqlDbType.BigInt, 0, companyID);
+            return find("select * from " + TableName + " where CompanyID = @CompanyID", pl);
         }
     }
 }

@@ -36,5 +36,16 @@ namespace COSystemLib.Ado
             DataSource.Query(connection, NameSql, NameParameters(paramTypeId, paramValue), dt);
             return FirstCell(dt);
         }
+    
+
+        /// <summary>All the values of a type, in their order.</summary>
+        public DataTable queryParam(long paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.BigInt, 0, paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
+            return dt;
+        }
     }
 }

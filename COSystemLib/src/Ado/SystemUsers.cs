@@ -4,7 +4,7 @@ using COSystemLib.Base;
 namespace COSystemLib.Ado
 {
     /// <summary>The user of the current request, as the session holds it.</summary>
-    public class SystemUsers
+    public class SystemUsers : NSDAOBase
     {
         private static object SessionValue(string key)
         {
@@ -81,6 +81,20 @@ namespace COSystemLib.Ado
         public static long DepartmentID
         {
             get { return PublicFuction.CNullToInt64(SessionValue("DepartmentID")); }
+        }
+    
+
+        public SystemUsers()
+            : base("System_Users")
+        {
+        }
+
+        /// <summary>Reads the user with that ID into Datatable.</summary>
+        public ReturnCode findByUser(string userID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userID));
+            return find("select * from " + TableName + " where UserID = @UserID", pl);
         }
     }
 }

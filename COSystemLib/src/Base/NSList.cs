@@ -31,6 +31,23 @@ namespace COSystemLib.Base
 
         /// <summary>The number of records in all, which a paged query may set above Count.</summary>
         public int RecodeCount { get; set; }
+
+        /// <summary>
+        /// Only the rows from beginIndex to endIndex (1-based, both included) become entities;
+        /// RecodeCount is the number of rows in all.
+        /// </summary>
+        public NSList(DataTable dt, int beginIndex, int endIndex)
+        {
+            if (dt == null)
+            {
+                return;
+            }
+            for (int i = Math.Max(beginIndex, 1); i <= endIndex && i <= dt.Rows.Count; i++)
+            {
+                Add(RowMapper.ToEntity<T>(dt.Rows[i - 1]));
+            }
+            RecodeCount = dt.Rows.Count;
+        }
     }
 
     internal static class RowMapper
@@ -47,7 +64,7 @@ namespace COSystemLib.Base
                     continue;
                 }
                 const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
-                PropertyInfo property = type.GetProperty(column.ColumnName, flags);
+                PropertyInfo property = FindProperty(type, column.ColumnName, flags);
                 if (property != null && property.CanWrite)
                 {
                     property.SetValue(entity, ChangeType(value, property.PropertyType), null);
@@ -60,6 +77,30 @@ namespace COSystemLib.Base
                 }
             }
             return entity;
+        }
+
+        /// <summary>
+        /// The property of that name; where an entity declares one that a base class also has
+        /// (ID, CreateDateTime of NSEntityBase), the one nearest the entity.
+        /// </summary>
+        private static PropertyInfo FindProperty(Type type, string name, BindingFlags flags)
+        {
+            try
+            {
+                return type.GetProperty(name, flags);
+            }
+            catch (AmbiguousMatchException)
+            {
+                for (Type t = type; t != null; t = t.BaseType)
+                {
+                    PropertyInfo property = t.GetProperty(name, flags | BindingFlags.DeclaredOnly);
+                    if (property != null)
+                    {
+                        return property;
+                    }
+                }
+                return null;
+            }
         }
 
         public static object ChangeType(object value, Type target)

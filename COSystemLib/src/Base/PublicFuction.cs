@@ -169,5 +169,23 @@ namespace COSystemLib.Base
                 return cipherText;
             }
         }
+    
+
+        /// <summary>
+        /// A comma-separated list made safe for SQL "IN (...)": each item quoted, quotes doubled;
+        /// NULL for an empty list.
+        /// </summary>
+        public static string FormatIN(string list)
+        {
+            System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
+            foreach (string item in (list ?? string.Empty).Split(','))
+            {
+                if (item.Trim().Length > 0)
+                {
+                    items.Add("'" + item.Trim().Replace("'", "''") + "'");
+                }
+            }
+            return items.Count == 0 ? "NULL" : string.Join(",", items);
+        }
     }
 }
