@@ -544,12 +544,12 @@ namespace ServiceLib
             DataTable dt=new DataTable();
             if (PublicFuction.CNullToInt64(ServiceLevel) > 0 && ServiceTypeID > 0)
             {
-              dt=  new ServiceLevel().query(" and st.ServiceTypeID=" + ServiceTypeID + "and a.LevelID=" + PublicFuction.CNullToInt64(ServiceLevel));
+              dt=  new ServiceLib.ServiceLevel().query(" and st.ServiceTypeID=" + ServiceTypeID + "and a.LevelID=" + PublicFuction.CNullToInt64(ServiceLevel));
              
             }
             else if(ServiceTypeID>0)
             {
-                dt =new ServiceLevel().query(" and  st.ServiceTypeID="+ServiceTypeID);
+                dt =new ServiceLib.ServiceLevel().query(" and  st.ServiceTypeID="+ServiceTypeID);
               
             }
             string ConsentDay = "";

@@ -7,7 +7,7 @@ using System.Collections;
 using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
-using COSystemLib.Ado.SystemCompany;
+using static COSystemLib.Ado.SystemCompany;
 
 namespace ServiceLib
 {

@@ -165,5 +165,12 @@ namespace COSystemLib
         {
             return Run(connection, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
         }
+
+        /// <summary>Runs the procedure for the projects given, which it takes as @PrecinctIDs; timeout 0 keeps the default.</summary>
+        public static ReturnCode RunProc(string procedure, ParameterList pl, DataTable dt, string precinctIDs, int timeout)
+        {
+            pl.addParameter("@PrecinctIDs", SqlDbType.NVarChar, -1, precinctIDs);
+            return Run(null, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
+        }
     }
 }

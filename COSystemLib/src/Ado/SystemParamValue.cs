@@ -36,5 +36,15 @@ namespace COSystemLib.Ado
             DataSource.Query(connection, NameSql, NameParameters(paramTypeId, paramValue), dt);
             return FirstCell(dt);
         }
+
+        /// <summary>The values of a type, all columns, in the order of ParamValueID.</summary>
+        public DataTable queryParam(int paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId.ToString());
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
+            return dt;
+        }
     }
 }

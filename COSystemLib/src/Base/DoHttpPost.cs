@@ -34,5 +34,17 @@ namespace COSystemLib.Base
                 return reader.ReadToEnd();
             }
         }
+
+        /// <summary>Posts JSON to a path of the group platform, whose address is the setting LSUrl.</summary>
+        public static string DoPostJsonForLS(string body, string path)
+        {
+            return DoPostJson(body, (System.Configuration.ConfigurationManager.AppSettings["LSUrl"] ?? "http://127.0.0.1").TrimEnd('/') + path);
+        }
+
+        /// <summary>Posts JSON to a path of the real-estate platform, whose address is the setting GXUrl.</summary>
+        public static string DoPostJsonForGX(string body, string path)
+        {
+            return DoPostJson(body, (System.Configuration.ConfigurationManager.AppSettings["GXUrl"] ?? "http://127.0.0.1").TrimEnd('/') + path);
+        }
     }
 }

@@ -1,0 +1,9 @@
+namespace COSystemLib.Ado.SQLTableLib
+{
+    /// <summary>
+    /// The namespace COSystemLib.Ado.SQLTableLib, which callers import.
+    /// </summary>
+    internal static class SQLTableLibNamespace
+    {
+    }
+}

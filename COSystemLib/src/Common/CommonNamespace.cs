@@ -1,0 +1,9 @@
+namespace COSystemLib.Common
+{
+    /// <summary>
+    /// The namespace COSystemLib.Common, which callers import.
+    /// </summary>
+    internal static class CommonNamespace
+    {
+    }
+}
