@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
+using Ado = COSystemLib.Ado;
 
 namespace ObteLix.Rent
 {

@@ -7,5 +7,15 @@ namespace COSystemLib.Base
         {
             return PublicFuction.CNullToInt(value);
         }
+
+        public static long CNullToInt64(this object value)
+        {
+            return PublicFuction.CNullToInt64(value);
+        }
+
+        public static string CStrToSqlStr(this string value)
+        {
+            return PublicFuction.CStrToSqlStr(value);
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace COSystemLib.Ado
+{
+    /// <summary>The sending of text messages to mobile phones.</summary>
+    public class SystemSendMobile
+    {
+    }
+}
