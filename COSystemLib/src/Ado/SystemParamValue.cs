@@ -45,6 +45,14 @@ namespace COSystemLib.Ado
             pl.addParameter("@ParamTypeID", SqlDbType.BigInt, 0, paramTypeId);
             DataTable dt = new DataTable();
             DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
+
+        /// <summary>The values of a type, all columns, in the order of ParamValueID.</summary>
+        public DataTable queryParam(int paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId.ToString());
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
             return dt;
         }
     }
