@@ -12,7 +12,7 @@ using ObteLix.PayInterface.Entity;
 
 namespace ObteLix.PayInterface
 {
-    public class Common
+    public class Common : ISetBaseInfo
     {
         /// <summary>
         /// Each instance holds its own database logger, which is used by AddLog.

@@ -17,6 +17,14 @@ namespace COSystemLib.Base
             return Post(url, body, "application/json", Encoding.UTF8);
         }
 
+        /// <summary>
+        /// Posts JSON to the Everbright (光大) payment and score services, which want the charset in the content type.
+        /// </summary>
+        public static string DoPostJsonGD(string body, string url)
+        {
+            return Post(url, body, "application/json;charset=UTF-8", Encoding.UTF8);
+        }
+
         internal static string Post(string url, string body, string contentType, Encoding encoding)
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace COSystemLib.Base
+{
+    /// <summary>
+    /// Turns entities into the XML that stored procedures read from an xml parameter.
+    /// </summary>
+    public class XmlHelper<T>
+    {
+        /// <summary>
+        /// The list as &lt;ArrayOfT&gt;&lt;T&gt;...&lt;/T&gt;&lt;/ArrayOfT&gt;, without declaration or namespaces.
+        /// </summary>
+        public static string EntityToXmlNew(List<T> list)
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(List<T>));
+            XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
+            ns.Add("", "");
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.OmitXmlDeclaration = true;
+            settings.Encoding = Encoding.UTF8;
+            StringBuilder sb = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(sb, settings))
+            {
+                serializer.Serialize(writer, list, ns);
+            }
+            return sb.ToString();
+        }
+    }
+}

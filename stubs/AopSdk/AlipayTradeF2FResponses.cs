@@ -1,0 +1,23 @@
+// Stands in for the alipay.trade.pay and alipay.trade.precreate responses of the Alipay AopSdk.dll.
+using Newtonsoft.Json;
+
+namespace Aop.Api.Response
+{
+    public class AlipayTradePayResponse : AopResponse
+    {
+        [JsonProperty("trade_no")]
+        public string TradeNo { get; set; }
+
+        [JsonProperty("out_trade_no")]
+        public string OutTradeNo { get; set; }
+    }
+
+    public class AlipayTradePrecreateResponse : AopResponse
+    {
+        [JsonProperty("out_trade_no")]
+        public string OutTradeNo { get; set; }
+
+        [JsonProperty("qr_code")]
+        public string QrCode { get; set; }
+    }
+}
