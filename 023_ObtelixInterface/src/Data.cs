@@ -4,7 +4,7 @@ using COSystemLib.Log;
 using System.Web;
 using COSystemLib;
 using COSystemLib.Ado;
-using COSystemLib.Util;
+using static COSystemLib.Util;
 using Newtonsoft.Json;
 
 namespace Obtelix.Interface

@@ -12,7 +12,7 @@ using COSystemLib.BPMWorkFlow;
 using COSystemLib.Ado;
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.Util;
+using static COSystemLib.Util;
 using XFormDesigner.Class.Sys;
 using System.Net.NetworkInformation;
 

@@ -12,7 +12,7 @@ using COSystemLib.Ado;
 using COSystemLib.Base;
 using COSystemLib.Interface;
 using COSystemLib.Log;
-using COSystemLib.Util;
+using static COSystemLib.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using COSystemLib;
