@@ -20,5 +20,21 @@ namespace COSystemLib
             string plain = PublicFuction.Decrypt(token);
             return plain.StartsWith(Mark) ? plain.Substring(Mark.Length) : string.Empty;
         }
+    
+
+        /// <summary>The 32-character MD5 of the UTF-8 text, in upper-case hex.</summary>
+        public static string MD5_32(string source)
+        {
+            using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(source ?? string.Empty));
+                System.Text.StringBuilder sb = new System.Text.StringBuilder();
+                foreach (byte b in hash)
+                {
+                    sb.Append(b.ToString("X2"));
+                }
+                return sb.ToString();
+            }
+        }
     }
 }

@@ -30,5 +30,12 @@ namespace COSystemLib.Ado
                 return context != null ? context.Request.UserHostAddress : string.Empty;
             }
         }
+    
+
+        /// <summary>The login account of the current user.</summary>
+        public static string Account
+        {
+            get { return PublicFuction.CNullToStr(SessionValue("Account")); }
+        }
     }
 }
