@@ -36,5 +36,14 @@ namespace COSystemLib.Ado
             DataSource.Query(connection, NameSql, NameParameters(paramTypeId, paramValue), dt);
             return FirstCell(dt);
         }
+    
+
+        /// <summary>Stores a new name for a value of a type (the counterpart of getParamValue).</summary>
+        public ReturnCode SetParamValue(int paramTypeId, int paramValue, string paramValueName)
+        {
+            ParameterList pl = NameParameters(paramTypeId.ToString(), paramValue.ToString());
+            pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 500, paramValueName);
+            return DataSource.Execute("update System_ParamValue set ParamValueName = @ParamValueName where ParamTypeID = @ParamTypeID and ParamValue = @ParamValue", pl);
+        }
     }
 }

@@ -37,5 +37,18 @@ namespace COSystemLib.Ado
         {
             get { return PublicFuction.CNullToStr(SessionValue("Account")); }
         }
+    
+
+        /// <summary>The mobile phone of the current user.</summary>
+        public static string Phone
+        {
+            get { return PublicFuction.CNullToStr(SessionValue("Phone")); }
+        }
+
+        /// <summary>The certificate (ID card) name of the current user.</summary>
+        public static string CertificateName
+        {
+            get { return PublicFuction.CNullToStr(SessionValue("CertificateName")); }
+        }
     }
 }
