@@ -1,4 +1,5 @@
 using COSystemLib;
+using BPMWorkFlow = COSystemLib.BPMWorkFlow;
 using COSystemLib.Ado;
 using COSystemLib.Base;
 using COSystemLib.Log;

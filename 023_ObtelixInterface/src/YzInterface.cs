@@ -16,6 +16,7 @@ using static COSystemLib.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using COSystemLib;
+using BPMWorkFlow = COSystemLib.BPMWorkFlow;
 using Obtelix.DataAccess.Oracle;
 
 namespace Obtelix.Interface

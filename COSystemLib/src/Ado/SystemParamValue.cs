@@ -45,5 +45,78 @@ namespace COSystemLib.Ado
             pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 500, paramValueName);
             return DataSource.Execute("update System_ParamValue set ParamValueName = @ParamValueName where ParamTypeID = @ParamTypeID and ParamValue = @ParamValue", pl);
         }
+    
+
+        private static DataTable RowsOfType(string paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>The rows (ParamValueID, ParamValueName, ParamValue) of a type.</summary>
+        public DataTable queryParam(int paramTypeId)
+        {
+            return RowsOfType(paramTypeId.ToString());
+        }
+
+        /// <summary>The rows that the given condition (" And ...") picks.</summary>
+        public DataTable queryParam(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue where 1=1 " + condition, dt);
+            return dt;
+        }
+
+        /// <summary>The rows (ParamValueID, ParamValueName, ParamValue) of a type.</summary>
+        public DataTable GetParamValueName(string paramTypeId)
+        {
+            return RowsOfType(paramTypeId);
+        }
+
+        /// <summary>The ParamValue of the item with the given ParamValueID of a type; empty where there is none.</summary>
+        public string GetParamValue(long paramTypeId, int paramValueId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId.ToString());
+            pl.addParameter("@ParamValueID", SqlDbType.Int, 4, paramValueId);
+            DataTable dt = new DataTable();
+            DataSource.Query("select ParamValue from System_ParamValue where ParamTypeID = @ParamTypeID and ParamValueID = @ParamValueID", pl, dt);
+            return FirstCell(dt);
+        }
+
+        /// <summary>The highest ParamValueID of a type, 0 where it has none.</summary>
+        public long getMaxBusinessId(string paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("select isnull(max(ParamValueID), 0) from System_ParamValue where ParamTypeID = @ParamTypeID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>The ParamValueID of the item of a type with the given name, 0 where there is none.</summary>
+        public int GetParamValueByName(int paramTypeId, string paramValueName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId.ToString());
+            pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 500, paramValueName);
+            DataTable dt = new DataTable();
+            DataSource.Query("select ParamValueID from System_ParamValue where ParamTypeID = @ParamTypeID and ParamValueName = @ParamValueName", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>Adds an item to a type; answers the rows written (the failure code where the database fails).</summary>
+        public long add2(string paramTypeId, string paramValueName, string paramValueId, string paramValue)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId);
+            pl.addParameter("@ParamValueID", SqlDbType.Int, 4, PublicFuction.CNullToInt(paramValueId));
+            pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 500, paramValueName);
+            pl.addParameter("@ParamValue", SqlDbType.VarChar, 50, paramValue);
+            return DataSource.Execute("insert into System_ParamValue (ParamTypeID, ParamValueID, ParamValueName, ParamValue) values (@ParamTypeID, @ParamValueID, @ParamValueName, @ParamValue)", pl).Code;
+        }
     }
 }

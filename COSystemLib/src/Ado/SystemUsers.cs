@@ -1,3 +1,4 @@
+using System.Data;
 using System.Web;
 using COSystemLib.Base;
 
@@ -49,6 +50,31 @@ namespace COSystemLib.Ado
         public static string CertificateName
         {
             get { return PublicFuction.CNullToStr(SessionValue("CertificateName")); }
+        }
+    
+
+        /// <summary>The user rows with the given login account.</summary>
+        public DataTable Login(string account)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Account", SqlDbType.VarChar, 50, account);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_Users with(nolock) where Account = @Account", pl, dt);
+            return dt;
+        }
+
+        /// <summary>The user rows with the given login account.</summary>
+        public DataTable findUserByAcount(string account)
+        {
+            return Login(account);
+        }
+
+        /// <summary>The users (alias A) that the given condition (" AND ...") picks.</summary>
+        public DataTable QuerySmartAdv(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("select A.* from System_Users A with(nolock) where 1=1 " + condition, dt);
+            return dt;
         }
     }
 }

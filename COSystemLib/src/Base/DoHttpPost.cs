@@ -1,3 +1,4 @@
+using System.Collections;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -30,6 +31,39 @@ namespace COSystemLib.Base
             }
             using (WebResponse response = request.GetResponse())
             using (StreamReader reader = new StreamReader(response.GetResponseStream(), encoding))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+    
+
+        /// <summary>Posts a JSON body with the given request headers.</summary>
+        public static string DoPost(string body, string url, Hashtable headers)
+        {
+            return DoPost(body, url, headers, "application/json");
+        }
+
+        /// <summary>Posts a body of the given content type with the given request headers.</summary>
+        public static string DoPost(string body, string url, Hashtable headers, string contentType)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "POST";
+            request.ContentType = contentType;
+            if (headers != null)
+            {
+                foreach (DictionaryEntry header in headers)
+                {
+                    request.Headers[header.Key.ToString()] = header.Value == null ? string.Empty : header.Value.ToString();
+                }
+            }
+            byte[] data = Encoding.UTF8.GetBytes(body ?? string.Empty);
+            request.ContentLength = data.Length;
+            using (Stream stream = request.GetRequestStream())
+            {
+                stream.Write(data, 0, data.Length);
+            }
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
             {
                 return reader.ReadToEnd();
             }

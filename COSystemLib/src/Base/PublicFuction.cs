@@ -181,5 +181,12 @@ namespace COSystemLib.Base
             }
             return result;
         }
+    
+
+        /// <summary>The object as text; null and DBNull give an empty string.</summary>
+        public static string CObjToStr(object value)
+        {
+            return CNullToStr(value);
+        }
     }
 }

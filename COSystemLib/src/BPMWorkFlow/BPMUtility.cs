@@ -1,0 +1,20 @@
+using System.Data;
+using COSystemLib.Base;
+
+namespace COSystemLib.BPMWorkFlow
+{
+    /// <summary>Reads of the BPM database.</summary>
+    public class BPMUtility
+    {
+        /// <summary>The attachments (FileID, Name, Size) with the given comma-separated file IDs.</summary>
+        public DataTable GetAttachment(string fileIds)
+        {
+            string sqlSelect = "SELECT FileID,Name,Size FROM " + BPMDBSetting.DBNameSql + "YZAppAttachment WITH(NOLOCK) WHERE FileID in (select F1 from f_splitstr(@FileID,','))";
+            DataTable dt = new DataTable();
+            ParameterList pars = new ParameterList();
+            pars.addParameter("@FileID", SqlDbType.NVarChar, 1000, fileIds);
+            DataSource.Query(sqlSelect, pars, dt);
+            return dt;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace COSystemLib.Base
+{
+    /// <summary>Gets a URL and gives back the answer's text.</summary>
+    public static class DoHttpGet
+    {
+        /// <summary>GET of url, with param (name=value&amp;...) appended as its query where given.</summary>
+        public static string HttpGet(string url, string param)
+        {
+            string address = string.IsNullOrEmpty(param) ? url : url + (url.Contains("?") ? "&" : "?") + param;
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
+            request.Method = "GET";
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+    }
+}

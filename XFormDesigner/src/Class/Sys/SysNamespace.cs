@@ -1,0 +1,9 @@
+namespace XFormDesigner.Class.Sys
+{
+    /// <summary>
+    /// Callers import this namespace and use nothing of it; the marker gives the import a home.
+    /// </summary>
+    internal static class SysNamespace
+    {
+    }
+}
