@@ -57,7 +57,7 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>The rows (ParamValueID, ParamValueName, ParamValue) of a type.</summary>
-        public DataTable queryParam(int paramTypeId)
+        public DataTable queryParam(long paramTypeId)
         {
             return RowsOfType(paramTypeId.ToString());
         }
