@@ -12,10 +12,11 @@ using COSystemLib.Ado;
 using COSystemLib.Base;
 using COSystemLib.Interface;
 using COSystemLib.Log;
-using COSystemLib.Util;
+using static COSystemLib.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using COSystemLib;
+using BPMWorkFlow = COSystemLib.BPMWorkFlow;
 using Obtelix.DataAccess.Oracle;
 
 namespace Obtelix.Interface

@@ -1,3 +1,4 @@
+using System.Data;
 using System.Web;
 using COSystemLib.Base;
 
@@ -95,6 +96,48 @@ namespace COSystemLib.Ado
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userID));
             return find("select * from " + TableName + " where UserID = @UserID", pl);
+        /// <summary>The login account of the current user.</summary>
+        public static string Account
+        {
+            get { return PublicFuction.CNullToStr(SessionValue("Account")); }
+        }
+    
+
+        /// <summary>The mobile phone of the current user.</summary>
+        public static string Phone
+        {
+            get { return PublicFuction.CNullToStr(SessionValue("Phone")); }
+        }
+
+        /// <summary>The certificate (ID card) name of the current user.</summary>
+        public static string CertificateName
+        {
+            get { return PublicFuction.CNullToStr(SessionValue("CertificateName")); }
+        }
+    
+
+        /// <summary>The user rows with the given login account.</summary>
+        public DataTable Login(string account)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Account", SqlDbType.VarChar, 50, account);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_Users with(nolock) where Account = @Account", pl, dt);
+            return dt;
+        }
+
+        /// <summary>The user rows with the given login account.</summary>
+        public DataTable findUserByAcount(string account)
+        {
+            return Login(account);
+        }
+
+        /// <summary>The users (alias A) that the given condition (" AND ...") picks.</summary>
+        public DataTable QuerySmartAdv(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("select A.* from System_Users A with(nolock) where 1=1 " + condition, dt);
+            return dt;
         }
     }
 }
