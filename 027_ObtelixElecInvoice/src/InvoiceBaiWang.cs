@@ -970,7 +970,7 @@ namespace Obtelix.ElecInvoice
                     {
                         gn = "004";
                     }
-                    InvoicePrintRequest request = new InvoicePrintRequest()
+                    com.baiwang.bop.request.Impl.invoice.impl.InvoicePrintRequest request = new com.baiwang.bop.request.Impl.invoice.impl.InvoicePrintRequest()
                     {
                         sellerTaxNo = houseTaxInfo.TaxNo,
                         deviceType = "0",

@@ -10,7 +10,7 @@ using System.Threading;
 using System.Security.Cryptography.X509Certificates;
 using Newtonsoft.Json.Linq;
 using System.Web;
-using COSystemLib.DataSource;
+using DataSource = COSystemLib.DataSource;
 using COSystemLib.Base;
 
 
@@ -108,11 +108,11 @@ namespace Obtelix.ElecInvoice
                 if (PublicFuction.CNullToStr(paymentIDs) == "")
                 {
                     //直接根据预收单获取
-                    houseTax = new QiyuesuoFaPiao().GetHouseTaxSetting2(preIDs, DBID);
+                    houseTax = new PublicTools().GetHouseTaxSetting2(preIDs, DBID);
                 }
                 else
                 {
-                    houseTax = new QiyuesuoFaPiao().GetHouseTaxSetting(paymentIDs, DBID);
+                    houseTax = new PublicTools().GetHouseTaxSetting(paymentIDs, DBID);
                 }
                 // From here on the developer secret comes from the house tax settings, not from
                 // the system parameter checked above.

@@ -941,6 +941,7 @@ namespace Obtelix.ElecInvoice
             private string p_yhzcbs;
             private string p_lslbs;
             private string p_ext;
+            private string aac;
             #region
             /// <summary>
             /// 序号

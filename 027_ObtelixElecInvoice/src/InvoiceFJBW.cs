@@ -464,7 +464,7 @@ namespace Obtelix.ElecInvoice
                 /*明细信息保存*/
                 if (DzInfoIdid > 0)
                 {
-                    int count = t.SaveBillDetail(billDs, DzInfoIdid, DBID);
+                    t.SaveBillDetail(billDs, DzInfoIdid, DBID);
                 }
                 // The whole envelope is Base64-encoded on top of the inner FPXML, which is already
                 // Base64-encoded, and the reply is decoded the same way.

@@ -436,7 +436,7 @@ namespace Obtelix.ElecInvoice
 
                     if (nrc.Code > 0)
                     {
-                        int _IsShowCalc = this.t.IsShowCalc2();
+                        int _IsShowCalc = t.IsShowCalc2();
 
                         StringBuilder _StringBuilder = new StringBuilder();
                         _StringBuilder.Append("<?xml version=\"1.0\" encoding=\"gbk\"?>");
@@ -1324,7 +1324,7 @@ namespace Obtelix.ElecInvoice
 
                 if (nrc.Code > 0)
                 {
-                    int _IsShowCalc = this.t.IsShowCalc2();
+                    int _IsShowCalc = t.IsShowCalc2();
 
                     #region "房产明细"
                     if (dtMX != null && dtMX.Rows.Count > 0)
@@ -1855,7 +1855,7 @@ namespace Obtelix.ElecInvoice
 
                 if (nrc.Code > 0)
                 {
-                    int _IsShowCalc = this.t.IsShowCalc2();
+                    int _IsShowCalc = t.IsShowCalc2();
                     //项目信息
                     StringBuilder _XMXXBuilder = new StringBuilder();
 

@@ -758,8 +758,8 @@ namespace Obtelix.ElecInvoice
             List<BillDetail> listBillDetail = new List<BillDetail>();
             string postDate = string.Empty;
             string returnstr = string.Empty;
-            NNEnterpriseKpOrderSync nksync = new NNEnterpriseKpOrderSync();
-            NNEnterpriseKpOrder nk = new NNEnterpriseKpOrder();
+            NNEnterpriseKpOrder nksync = new NNEnterpriseKpOrder();
+            NNEnterpriseKpOrderSync nk = new NNEnterpriseKpOrderSync();
             List<NNEnterpriseKpDetail> ld = new List<NNEnterpriseKpDetail>();
             List<RedDetailList> redd = new List<RedDetailList>();
             NNEnterpriseKpResult retst = new NNEnterpriseKpResult();

@@ -893,5 +893,29 @@ WHERE a.[ID] IN (Select F1 From dbo.f_splitstr(@PaymentIDs,','))";
             }
             return taxInfo;
         }
+
+        /// <summary>
+        /// The id of the used bill (Bill_BillUsed) of this type, number and code; null when there
+        /// is none. ParkingLotID is taken for the callers' form and narrows nothing.
+        /// </summary>
+        public object GetInvoiceIDBillNum(string BillType, string BillNum, string BillCode, long ParkingLotID)
+        {
+            ParameterList _db = new ParameterList();
+            _db.addParameter("@BillType", SqlDbType.VarChar, 50, BillType);
+            _db.addParameter("@BillNum", SqlDbType.VarChar, 100, BillNum);
+            _db.addParameter("@BillCode", SqlDbType.VarChar, 100, BillCode);
+            DataTable _dt = new DataTable();
+            DataSource.Query("select top 1 id from Bill_BillUsed with(nolock) where BillType=@BillType and BillNum=@BillNum and BillCode=@BillCode", _db, _dt);
+            return _dt.Rows.Count > 0 ? _dt.Rows[0][0] : null;
+        }
+
+        /// <summary>
+        /// The system setting (System_ParamValue) of the type and value that says which invoice
+        /// service prints and voids the bills.
+        /// </summary>
+        public string IsHNBill(string ParamTypeID, string ParamValue)
+        {
+            return new COSystemLib.Ado.SystemParamValue().getParamValue(ParamTypeID, ParamValue);
+        }
     }
 }

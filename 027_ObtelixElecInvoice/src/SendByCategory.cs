@@ -547,5 +547,37 @@ namespace Obtelix.ElecInvoice
             }
             return CNYUpper;
         }
+
+        /// <summary>
+        /// 下载合同链接
+        /// </summary>
+        /// <param name="contractId"></param>
+        /// <returns></returns>
+        public string Download(string contractId)
+        {
+            //获取合同下载链接
+            ContractDownloadUrlRequest request = new ContractDownloadUrlRequest();
+            request.ContractId = contractId;
+
+            string result = null;
+
+            try
+            {
+                result = client.Service(request);
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+
+            // 解析结果
+            SdkResponse<PageUrlResult> ServiceResoponse = HttpJsonConvert.DeserializeResponse<PageUrlResult>(result);
+            if (!ServiceResoponse.Code.Equals(0))
+            {
+                throw new Exception("请求失败，失败原因：" + ServiceResoponse.Message);
+            }
+
+            return ServiceResoponse.Result.PageUrl;
+        }
     }
 }

@@ -20,5 +20,20 @@ namespace COSystemLib
             string plain = PublicFuction.Decrypt(token);
             return plain.StartsWith(Mark) ? plain.Substring(Mark.Length) : string.Empty;
         }
+
+        /// <summary>The MD5 of the text (in the system's default encoding) as 32 upper-case hex digits.</summary>
+        public static string MD5_32(string source)
+        {
+            using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(System.Text.Encoding.Default.GetBytes(source ?? string.Empty));
+                System.Text.StringBuilder sb = new System.Text.StringBuilder(32);
+                foreach (byte b in hash)
+                {
+                    sb.Append(b.ToString("X2"));
+                }
+                return sb.ToString();
+            }
+        }
     }
 }

@@ -17,6 +17,30 @@ namespace COSystemLib.Base
             return Post(url, body, "application/json", Encoding.UTF8);
         }
 
+        /// <summary>Posts the fields url-encoded (UTF-8) as a form.</summary>
+        public static string DoPostUtf8(System.Collections.Generic.IDictionary<string, string> fields, string url)
+        {
+            StringBuilder body = new StringBuilder();
+            if (fields != null)
+            {
+                foreach (System.Collections.Generic.KeyValuePair<string, string> field in fields)
+                {
+                    if (body.Length > 0)
+                    {
+                        body.Append('&');
+                    }
+                    body.Append(System.Uri.EscapeDataString(field.Key)).Append('=').Append(System.Uri.EscapeDataString(field.Value ?? string.Empty));
+                }
+            }
+            return Post(url, body.ToString(), "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
+        }
+
+        /// <summary>Posts a body that is already url-encoded form data ("name=value&amp;...").</summary>
+        public static string DoPostUrlencoded(string body, string url)
+        {
+            return Post(url, body, "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
+        }
+
         internal static string Post(string url, string body, string contentType, Encoding encoding)
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);

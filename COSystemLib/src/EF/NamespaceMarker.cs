@@ -1,0 +1,7 @@
+namespace COSystemLib.EF
+{
+    /// <summary>Callers import this namespace; nothing of it is called yet.</summary>
+    internal class NamespaceMarker
+    {
+    }
+}
