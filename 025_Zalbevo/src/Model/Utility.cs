@@ -78,6 +78,31 @@ namespace Zalbevo.Model
 			try { return Convert.ToBoolean(obj); }
 			catch { return defaultValue; }
 		}
+
+		/// <summary>
+		/// 根据目标类型返回值: the overload above for the type of the default; another type is
+		/// converted with Convert.ChangeType, the default where that fails.
+		/// </summary>
+		public static T GetValue<T>(object obj, T defaultValue)
+		{
+			object value;
+			if (typeof(T) == typeof(int))
+				value = GetValue(obj, (int)(object)defaultValue);
+			else if (typeof(T) == typeof(long))
+				value = GetValue(obj, (long)(object)defaultValue);
+			else if (typeof(T) == typeof(string))
+				value = GetValue(obj, (string)(object)defaultValue);
+			else if (typeof(T) == typeof(DateTime))
+				value = GetValue(obj, (DateTime)(object)defaultValue);
+			else if (typeof(T) == typeof(bool))
+				value = GetValue(obj, (bool)(object)defaultValue);
+			else
+			{
+				try { value = Convert.ChangeType(obj, typeof(T)); }
+				catch { value = defaultValue; }
+			}
+			return (T)value;
+		}
 		#endregion
 	}
 }

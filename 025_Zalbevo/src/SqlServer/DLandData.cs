@@ -90,7 +90,7 @@ namespace Zalbevo.SqlServer
             parameters[22].Value =  _MLandData[0].CreateUserID ;
             parameters[23].Value =  _MLandData[0].CreateDate ;
             parameters[24].Value =  _MLandData[0].latlng;
-            parameters[25].Value = _MLandData[0].isGarvaNor;
+            parameters[25].Value = _MLandData[0].isGreentTown;
             //------------------SQL 语句-------------------------------
             strSQL = @"INSERT INTO [ProjectExpand_LandData]
                     ([StateID] ,[ProvinceID] ,[CityID] ,[CountyID] ,[LandType] ,[LandNo] ,[Title] ,[SignDate] ,[TransferDate] ,[CautionMoney] ,[Address] ,[TransferArea] ,[TransferArea2] ,[UseType] ,[FAR] ,[PriceStarting] ,[PriceTransfer] ,[ToPriceStarting] ,[ConstructionArea] ,[CompanyName] ,[Status] ,[PublishTime] ,[CreateUserID] ,[CreateDate] ,[latlng] ,[isGarvaNor])
@@ -199,7 +199,7 @@ namespace Zalbevo.SqlServer
             parameters[21].Value =  _MLandData[0].CreateUserID ;
             parameters[22].Value =  _MLandData[0].UpdateDate ;
             parameters[23].Value =  _MLandData[0].latlng;
-            parameters[24].Value = _MLandData[0].isGarvaNor;
+            parameters[24].Value = _MLandData[0].isGreentTown;
             // The last parameter is the key. Its index must stay in step with the order of the
             // array above.
             parameters[25].Value =  LandID ;
