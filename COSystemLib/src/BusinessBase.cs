@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using COSystemLib.Ado;
+using COSystemLib.Base;
+
 namespace COSystemLib
 {
     /// <summary>The base of the business classes.</summary>
@@ -8,13 +13,124 @@ namespace COSystemLib
             Add,
             Edit,
             Delete,
-            Query
+            Query,
+            del,
+            Update
         }
 
         public enum LoggerType
         {
             NO,
-            YES
+            YES,
+            None
+        }
+
+        private readonly string tableName;
+
+        private readonly BusinessParameterList parameters = new BusinessParameterList();
+
+        public BusinessBase()
+        {
+        }
+
+        /// <summary>A business class over one table, which submit writes.</summary>
+        public BusinessBase(string TableName)
+        {
+            tableName = TableName;
+        }
+
+        /// <summary>The columns (as @Column) and conditions of the next submit.</summary>
+        public BusinessParameterList Parameters
+        {
+            get { return parameters; }
+        }
+
+        public int submit(OperatorType operatorType)
+        {
+            return submit(operatorType, LoggerType.NO);
+        }
+
+        /// <summary>
+        /// Writes the table with Parameters: Add inserts the columns and gives the new identity;
+        /// Edit/Update sets the columns where the conditions hold, Delete/del deletes where they
+        /// hold; both give the rows affected. A failure gives its negative code. The parameters and
+        /// conditions are cleared afterwards; LoggerType.YES writes the statement to the operation log.
+        /// </summary>
+        public int submit(OperatorType operatorType, LoggerType loggerType)
+        {
+            List<string> columns = new List<string>();
+            foreach (SqlParameter p in parameters.Items)
+            {
+                columns.Add(p.ParameterName.TrimStart('@'));
+            }
+            string where = " Where 1=1 " + string.Join(" ", parameters.Conditions.ToArray());
+            string sql;
+            switch (operatorType)
+            {
+                case OperatorType.Add:
+                    sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ") Select Convert(int, SCOPE_IDENTITY())";
+                    break;
+                case OperatorType.Edit:
+                case OperatorType.Update:
+                    List<string> sets = columns.ConvertAll(c => "[" + c + "]=@" + c);
+                    sql = "Update " + tableName + " Set " + string.Join(",", sets.ToArray()) + where;
+                    break;
+                case OperatorType.Delete:
+                case OperatorType.del:
+                    sql = "Delete " + tableName + where;
+                    break;
+                default:
+                    parameters.Clear();
+                    return 0;
+            }
+            ParameterList pl = new ParameterList();
+            foreach (SqlParameter p in parameters.Items)
+            {
+                pl.addParameter(p.ParameterName, p.SqlDbType, p.Size, p.Value);
+            }
+            parameters.Clear();
+            int result;
+            if (operatorType == OperatorType.Add)
+            {
+                System.Data.DataTable dt = new System.Data.DataTable();
+                ReturnCode rc = DataSource.Query(sql, pl, dt);
+                result = rc.Code < 0 ? rc.Code : (dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0);
+            }
+            else
+            {
+                result = DataSource.Execute(sql, pl).Code;
+            }
+            if (loggerType == LoggerType.YES && result >= 0)
+            {
+                new SystemOperationLog().add(sql);
+            }
+            return result;
+        }
+    }
+
+    /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>
+    public class BusinessParameterList
+    {
+        internal readonly List<SqlParameter> Items = new List<SqlParameter>();
+
+        internal readonly List<string> Conditions = new List<string>();
+
+        /// <summary>A column value, named @Column.</summary>
+        public void addParameter(string name, object value)
+        {
+            Items.Add(new SqlParameter(name, value ?? System.DBNull.Value));
+        }
+
+        /// <summary>A condition, joined to the others by logic (AND, OR).</summary>
+        public void addConditions(string logic, string condition)
+        {
+            Conditions.Add(logic + " " + condition);
+        }
+
+        internal void Clear()
+        {
+            Items.Clear();
+            Conditions.Clear();
         }
     }
 }

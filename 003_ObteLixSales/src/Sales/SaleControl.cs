@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Web;
 using System.Data;
+using COSystemLib;
 using COSystemLib.Base;
 namespace ObteLix.Sales.Sales
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
+using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using WyglClass.Tenement;

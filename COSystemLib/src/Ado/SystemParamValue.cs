@@ -36,5 +36,15 @@ namespace COSystemLib.Ado
             DataSource.Query(connection, NameSql, NameParameters(paramTypeId, paramValue), dt);
             return FirstCell(dt);
         }
+
+        /// <summary>The rows of System_ParamValue of a type.</summary>
+        public DataTable queryParam(long paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.BigInt, 0, paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID", pl, dt);
+            return dt;
+        }
     }
 }

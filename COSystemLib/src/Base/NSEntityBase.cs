@@ -6,5 +6,25 @@ namespace COSystemLib.Base
     [Serializable]
     public class NSEntityBase
     {
+        public long ID { get; set; }
+
+        /// <summary>Sets each public property of entity that a column of the row names (case ignored), converted to its type.</summary>
+        public void FillPropertyValueAuto<T>(System.Data.DataRow row, T entity)
+        {
+            System.Type type = entity.GetType();
+            foreach (System.Data.DataColumn column in row.Table.Columns)
+            {
+                object value = row[column];
+                if (value == System.DBNull.Value)
+                {
+                    continue;
+                }
+                System.Reflection.PropertyInfo property = RowMapper.FindProperty(type, column.ColumnName);
+                if (property != null && property.CanWrite)
+                {
+                    property.SetValue(entity, RowMapper.ChangeType(value, property.PropertyType), null);
+                }
+            }
+        }
     }
 }

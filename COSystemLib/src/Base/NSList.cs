@@ -31,6 +31,20 @@ namespace COSystemLib.Base
 
         /// <summary>The number of records in all, which a paged query may set above Count.</summary>
         public int RecodeCount { get; set; }
+
+        /// <summary>The rows beginRow to endRow (1-based, inclusive) of the table; RecodeCount is the number of rows in all.</summary>
+        public NSList(DataTable dt, int beginRow, int endRow)
+        {
+            if (dt == null)
+            {
+                return;
+            }
+            for (int i = Math.Max(beginRow, 1); i <= endRow && i <= dt.Rows.Count; i++)
+            {
+                Add(RowMapper.ToEntity<T>(dt.Rows[i - 1]));
+            }
+            RecodeCount = dt.Rows.Count;
+        }
     }
 
     internal static class RowMapper
@@ -47,7 +61,7 @@ namespace COSystemLib.Base
                     continue;
                 }
                 const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
-                PropertyInfo property = type.GetProperty(column.ColumnName, flags);
+                PropertyInfo property = FindProperty(type, column.ColumnName);
                 if (property != null && property.CanWrite)
                 {
                     property.SetValue(entity, ChangeType(value, property.PropertyType), null);
@@ -60,6 +74,24 @@ namespace COSystemLib.Base
                 }
             }
             return entity;
+        }
+
+        /// <summary>
+        /// The public property of that name (case ignored); where a class hides a property of its
+        /// base (an entity's own ID over NSEntityBase.ID), the most derived one.
+        /// </summary>
+        public static PropertyInfo FindProperty(Type type, string name)
+        {
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                PropertyInfo property = t.GetProperty(name, flags | BindingFlags.DeclaredOnly);
+                if (property != null)
+                {
+                    return property;
+                }
+            }
+            return null;
         }
 
         public static object ChangeType(object value, Type target)

@@ -169,5 +169,30 @@ namespace COSystemLib.Base
                 return cipherText;
             }
         }
+
+        /// <summary>The date in the format given, or an empty string where there is none.</summary>
+        public static string CNullToDate(object value, string format)
+        {
+            DateTime d = CNullToDate(value);
+            return d == DateTime.MinValue ? string.Empty : d.ToString(format);
+        }
+
+        /// <summary>
+        /// A comma-separated list as the items of an SQL IN list, each quoted with its single
+        /// quotes doubled: "1,2" gives '1','2'; an empty list gives ''.
+        /// </summary>
+        public static string FormatIN(string values)
+        {
+            System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
+            foreach (string item in (values ?? string.Empty).Split(','))
+            {
+                string v = item.Trim().Trim('\'');
+                if (v.Length > 0)
+                {
+                    items.Add("'" + v.Replace("'", "''") + "'");
+                }
+            }
+            return items.Count == 0 ? "''" : string.Join(",", items.ToArray());
+        }
     }
 }

@@ -136,7 +136,7 @@ namespace ObteLix.Sales.SalesProcess.SalesPlan.Dao
             DataTable dt = GetModelTable(ID);
             if (dt.Rows.Count > 0)
             {
-                return Tools.Json.JsonHelper.DataTable2Json(dt);
+                return COSystemLib.Tools.Json.JsonHelper.DataTable2Json(dt);
             }
             else
             {
@@ -234,7 +234,7 @@ WHERE   ConsultantID = @UserID
            OR CHARINDEX(',' + CAST(@OPUserID AS VARCHAR(10)) + ',',',' + b.VerifyUserID + ',') > 0)";
             ParameterList param = new ParameterList();
             param.addParameter("@UserID", SqlDbType.BigInt, 8, userid);
-            param.addParameter("@OPUserID", SqlDbType.BigInt, 8, Ado.SystemUsers.UserID);
+            param.addParameter("@OPUserID", SqlDbType.BigInt, 8, COSystemLib.Ado.SystemUsers.UserID);
             DataSet ds = new DataSet();
             DataSource.Query(sql, param, ds);
             return ds.Tables[0].Rows.Count > 0;
@@ -283,7 +283,7 @@ WHERE
     AND g.UserID <> @currentUserid
 ORDER BY g.PrecinctID ,g.PlanType DESC ,g.PlanDate";//加上当前审核人的过滤条件，以确保审核权限在当前登陆用户可审核权限的范围内
             ParameterList param = new ParameterList();
-            param.addParameter("@currentUserid", SqlDbType.BigInt, 8, Ado.SystemUsers.UserID);
+            param.addParameter("@currentUserid", SqlDbType.BigInt, 8, COSystemLib.Ado.SystemUsers.UserID);
             DataTable dt = new DataTable();
             DataSource.Query(sql, param, dt);
             return dt;
@@ -350,7 +350,7 @@ WHERE   ConsultantID = @userid
             string planTableNm = query.type == PlanType.Day ? "Sales_Plan_Day" : "Sales_Plan";
             string joinType = query.unDo ? " LEFT JOIN " : " JOIN ";//未做
             ParameterList param = new ParameterList();
-            param.addParameter("@currentUserid", SqlDbType.BigInt, 0, Ado.SystemUsers.UserID);
+            param.addParameter("@currentUserid", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
             param.addParameter("@planType", SqlDbType.Int, 1, (int)query.type);
             string sql = @"
 SELECT *,@planType PlanType FROM (
@@ -466,7 +466,7 @@ WHERE _rowindex BETWEEN @begin AND @end ORDER BY GroupName DESC,Sta,UserName,Pla
             string planTableNm = query.type == PlanType.Day ? "Sales_Plan_Day" : "Sales_Plan";
             string joinType = query.unDo ? " LEFT JOIN " : " JOIN ";//未做
             ParameterList param = new ParameterList();
-            param.addParameter("@currentUserid", SqlDbType.BigInt, 0, Ado.SystemUsers.UserID);
+            param.addParameter("@currentUserid", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
             param.addParameter("@planType", SqlDbType.Int, 1, (int)query.type);
             string sql = @"
 SELECT COUNT(*) FROM (
@@ -590,7 +590,7 @@ FROM
 ) t
 ORDER BY OrderStr";
             ParameterList param = new ParameterList();
-            param.addParameter("@currentUserid", SqlDbType.BigInt, 8, Ado.SystemUsers.UserID);
+            param.addParameter("@currentUserid", SqlDbType.BigInt, 8, COSystemLib.Ado.SystemUsers.UserID);
             DataTable dt = new DataTable();
             DataSource.Query(sql, param, dt);
             return dt;

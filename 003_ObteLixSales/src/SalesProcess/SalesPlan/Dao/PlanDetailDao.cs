@@ -228,7 +228,7 @@ namespace ObteLix.Sales.SalesProcess.SalesPlan.Dao
             ParameterList p = new ParameterList();
             p.addParameter("@UserID", SqlDbType.VarChar, 50, userid);
             p.addParameter("@PrecinctID", SqlDbType.VarChar, 50, precinctid);
-            p.addParameter("@PlanType", SqlDbType.Int, 4, (int)PlanType.MonthPlan);
+            p.addParameter("@PlanType", SqlDbType.Int, 4, (int)PlanType.Month);
             p.addParameter("@Begin", SqlDbType.DateTime, 8, begin);
             p.addParameter("@End", SqlDbType.DateTime, 8, end);
             var ds = new DataSet();

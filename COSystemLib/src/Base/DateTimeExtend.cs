@@ -1,0 +1,41 @@
+using System;
+
+namespace COSystemLib.Base
+{
+    /// <summary>The texts of a date that the SQL of the program takes.</summary>
+    public static class DateTimeExtend
+    {
+        /// <summary>yyyy-MM-dd HH:mm:ss; DateTime.MinValue (no date) gives an empty string.</summary>
+        public static string ToDateTimeString(this DateTime value)
+        {
+            return value == DateTime.MinValue ? string.Empty : value.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>The Monday of the week; withTime false gives the day at midnight, true the same (00:00:00).</summary>
+        public static DateTime FirstDateOfWeek(this DateTime value, bool withTime)
+        {
+            int offset = ((int)value.DayOfWeek + 6) % 7;
+            return value.Date.AddDays(-offset);
+        }
+
+        /// <summary>The Sunday of the week; withTime true gives its last second (23:59:59).</summary>
+        public static DateTime LastDateOfWeek(this DateTime value, bool withTime)
+        {
+            DateTime last = FirstDateOfWeek(value, false).AddDays(6);
+            return withTime ? last.AddDays(1).AddSeconds(-1) : last;
+        }
+
+        /// <summary>The first day of the month, at midnight.</summary>
+        public static DateTime FirstDateOfMonth(this DateTime value, bool withTime)
+        {
+            return new DateTime(value.Year, value.Month, 1);
+        }
+
+        /// <summary>The last day of the month; withTime true gives its last second (23:59:59).</summary>
+        public static DateTime LastDateOfMonth(this DateTime value, bool withTime)
+        {
+            DateTime last = FirstDateOfMonth(value, false).AddMonths(1).AddDays(-1);
+            return withTime ? last.AddDays(1).AddSeconds(-1) : last;
+        }
+    }
+}
