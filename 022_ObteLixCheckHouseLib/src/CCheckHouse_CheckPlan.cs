@@ -3,6 +3,7 @@ using System.Linq;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
+using static COSystemLib.DataSource;
 namespace ObteLix.CheckHouseLib
 {
     public class CCheckHouse_CheckPlan : CBase

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using COSystemLib;
+using Base = COSystemLib.Base;
 
 namespace ObteLix.CheckHouseLib
 {

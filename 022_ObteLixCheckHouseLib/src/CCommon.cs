@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using COSystemLib;
 using ObteLix.CheckHouseLib.Common;
+using static COSystemLib.DataSource;
 namespace ObteLix.CheckHouseLib
 {
     public class CCommon: CBase

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
+using static COSystemLib.DataSource;
 namespace ObteLix.CheckHouseLib
 {
     public class CSupprtCompany : CBase

@@ -563,7 +563,11 @@ namespace ObteLix.CheckHouseLib
         /// <summary>
         /// 楼层
         /// </summary>
-        Floor = 99
+        Floor = 99,
+        /// <summary>
+        /// 房屋模板: the template of one house (SaveByHouse), the value of House
+        /// </summary>
+        HouseTemplate = House
     }
     public enum EnumCheckStatusHistoryOptions
     {

@@ -165,5 +165,23 @@ namespace COSystemLib
         {
             return Run(connection, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
         }
+
+        /// <summary>
+        /// One page of the rows of a query: currentPage counts from 1 (less than 1 gives the first
+        /// page), pageSize rows a page; totalCount gives the number of rows in all.
+        /// </summary>
+        public static ReturnCode Query(string sql, int currentPage, int pageSize, out DataTable dt, out int totalCount)
+        {
+            DataTable all = new DataTable();
+            ReturnCode rc = Query(sql, null, all);
+            totalCount = all.Rows.Count;
+            dt = all.Clone();
+            int first = (Math.Max(currentPage, 1) - 1) * pageSize;
+            for (int i = first; i < first + pageSize && i < all.Rows.Count; i++)
+            {
+                dt.ImportRow(all.Rows[i]);
+            }
+            return rc;
+        }
     }
 }

@@ -75,5 +75,11 @@ namespace COSystemLib.Base
         {
             command.Parameters.Clear();
         }
+
+        public SqlParameter addParameter(SqlParameter parameter)
+        {
+            parameters.Add(parameter);
+            return parameter;
+        }
     }
 }
