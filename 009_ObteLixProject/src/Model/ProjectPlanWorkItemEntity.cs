@@ -5,7 +5,7 @@ using System.Text;
 using COSystemLib.Base;
 using System.Data;
 using ObteLix.Project.Dao;
-using ObteLix.Project.Common.Enums;
+using static ObteLix.Project.Common.Enums;
 using ObteLix.Project.Common.Helper;
 namespace ObteLix.Project.Model
 {

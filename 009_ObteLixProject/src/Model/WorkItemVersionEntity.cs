@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using COSystemLib.Base;
 using COSystemLib.Tools;
-using ObteLix.Project.Common.Enums;
+using static ObteLix.Project.Common.Enums;
 
 namespace ObteLix.Project.Model
 {

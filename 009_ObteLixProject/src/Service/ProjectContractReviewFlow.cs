@@ -412,7 +412,7 @@ namespace ObteLix.Project.Service
                             return "合同支付条款明细有误！";
                         }
                         string completionrate = "";
-                        switch (PublicFuction.CDateToStr(datalist[0]))
+                        switch (PublicFuction.CNullToStr(datalist[0]))
                         {
                             case "竣工验收":
                                 completionrate = "4";

@@ -1,3 +1,5 @@
+using System.Text;
+using System.Web;
 using System.Data;
 using COSystemLib.Base;
 
@@ -22,6 +24,37 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("select * from System_File with(nolock) where FileID = @FileID order by ID", pl, dt);
             return dt;
+        }
+
+        /// <summary>Gives the attachments that the current user uploaded and the condition (" And ...") keeps the FileID.</summary>
+        public ReturnCode SetFileID(long fileId, string condition)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FileID", SqlDbType.BigInt, 0, fileId);
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            return DataSource.Execute("update System_File set FileID = @FileID where CreateUserID = @UserID " + condition, pl);
+        }
+
+        /// <summary>The attachments of a FileID as download links, one a line.</summary>
+        public string GetDowloadList(long fileId)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (DataRow row in QueryFile(fileId).Rows)
+            {
+                sb.AppendFormat("<a href=\"{0}\" target=\"_blank\">{1}</a><br />", HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["URL"])), HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["FileName"])));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>The attachments of a FileID as download links, each with the file's ID for the page to delete it by.</summary>
+        public string GetEditList(long fileId)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (DataRow row in QueryFile(fileId).Rows)
+            {
+                sb.AppendFormat("<span id=\"file_{0}\"><a href=\"{1}\" target=\"_blank\">{2}</a> <a href=\"javascript:void(0);\" data-fileid=\"{0}\">删除</a><br /></span>", PublicFuction.CNullToInt64(row["ID"]), HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["URL"])), HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["FileName"])));
+            }
+            return sb.ToString();
         }
     }
 }

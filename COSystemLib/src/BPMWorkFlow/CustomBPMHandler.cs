@@ -1,7 +1,4 @@
-using System;
-using System.Data;
 using System.Xml;
-using COSystemLib.Base;
 
 namespace COSystemLib.BPMWorkFlow
 {
@@ -28,7 +25,13 @@ namespace COSystemLib.BPMWorkFlow
             this.processName = processName;
         }
 
-        public int TaskID { get; set; }
+        protected int taskID;
+
+        public int TaskID
+        {
+            get { return taskID; }
+            set { taskID = value; }
+        }
 
         public string processName { get; set; }
 
@@ -37,11 +40,7 @@ namespace COSystemLib.BPMWorkFlow
         /// <summary>The node name of a step of the task, from the BPM database.</summary>
         public string GetStepName(int stepid)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@StepID", SqlDbType.Int, 0, stepid);
-            DataTable dt = new DataTable();
-            DataSource.Query("select NodeName from " + BPMDBSetting.DBNameSql + "BPMInstProcSteps where StepID = @StepID", pl, dt);
-            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["NodeName"]) : string.Empty;
+            return BPMUtility.GetStepName(stepid);
         }
 
         public virtual string DoCustomBusiness(string TaskID, string StepID, string Method, string IsFinished, XmlDocument doc, string isSaved)
@@ -147,6 +146,17 @@ namespace COSystemLib.BPMWorkFlow
         public virtual bool BeforePickBackRestart(bool fromBPM)
         {
             return true;
+        }
+
+        /// <summary>The node names of the steps, in the order given.</summary>
+        public string[] GetStepNames(int[] stepids)
+        {
+            string[] names = new string[stepids == null ? 0 : stepids.Length];
+            for (int i = 0; i < names.Length; i++)
+            {
+                names[i] = GetStepName(stepids[i]);
+            }
+            return names;
         }
     }
 }

@@ -37,5 +37,29 @@ namespace COSystemLib.Base
             DateTime last = FirstDateOfMonth(value, false).AddMonths(1).AddDays(-1);
             return withTime ? last.AddDays(1).AddSeconds(-1) : last;
         }
+
+        /// <summary>yyyy-MM-dd; DateTime.MinValue (no date) gives an empty string.</summary>
+        public static string ToDateString(this DateTime value)
+        {
+            return value == DateTime.MinValue ? string.Empty : value.ToString("yyyy-MM-dd");
+        }
+
+        /// <summary>yyyy-MM-dd for a date written into SQL text; DateTime.MinValue gives 1900-01-01, the smallest date SQL Server's datetime keeps that the program uses.</summary>
+        public static string ToSqlDateString(this DateTime value)
+        {
+            return value == DateTime.MinValue ? "1900-01-01" : value.ToString("yyyy-MM-dd");
+        }
+
+        /// <summary>The date as SQL Server's datetime keeps it: DateTime.MinValue (no date) gives 1900-01-01.</summary>
+        public static DateTime ToSqlDateTime(this DateTime value)
+        {
+            return value == DateTime.MinValue ? new DateTime(1900, 1, 1) : value;
+        }
+
+        /// <summary>yyyy-MM-dd HH:mm:ss of ToSqlDateTime.</summary>
+        public static string ToSqlDateTimeString(this DateTime value)
+        {
+            return ToSqlDateTime(value).ToString("yyyy-MM-dd HH:mm:ss");
+        }
     }
 }

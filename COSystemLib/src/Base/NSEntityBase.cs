@@ -26,5 +26,13 @@ namespace COSystemLib.Base
                 }
             }
         }
+
+        public long CreateUserID { get; set; }
+
+        public DateTime CreateDateTime { get; set; }
+
+        public long UpdateUserID { get; set; }
+
+        public DateTime UpdateDateTime { get; set; }
     }
 }

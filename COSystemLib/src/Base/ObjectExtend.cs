@@ -1,3 +1,5 @@
+using System;
+
 namespace COSystemLib.Base
 {
     /// <summary>The conversions of PublicFuction, called on the value.</summary>
@@ -16,6 +18,16 @@ namespace COSystemLib.Base
         public static string CNullToStr(this object value)
         {
             return PublicFuction.CNullToStr(value);
+        }
+
+        public static decimal CNullToDec(this object value)
+        {
+            return PublicFuction.CNullToDec(value);
+        }
+
+        public static DateTime CNullToDate(this object value)
+        {
+            return PublicFuction.CNullToDate(value);
         }
     }
 }

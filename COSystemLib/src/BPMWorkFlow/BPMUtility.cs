@@ -1,0 +1,49 @@
+using System.Data;
+using COSystemLib.Base;
+
+namespace COSystemLib.BPMWorkFlow
+{
+    /// <summary>Reads the tasks and steps of the BPM database (BPMInstTasks, BPMInstProcSteps).</summary>
+    public static class BPMUtility
+    {
+        /// <summary>The Chinese name of a task state of BPMInstTasks.State; another state comes back as it is.</summary>
+        public static string GetTaskStateName(string state)
+        {
+            switch (state)
+            {
+                case "Running":
+                    return "审批中";
+                case "Approved":
+                    return "已审批";
+                case "Rejected":
+                    return "已拒绝";
+                case "Aborted":
+                    return "已撤销";
+                case "Deleted":
+                    return "已删除";
+                default:
+                    return state;
+            }
+        }
+
+        /// <summary>The node name of a step; empty where there is none.</summary>
+        public static string GetStepName(int stepid)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@StepID", SqlDbType.Int, 0, stepid);
+            DataTable dt = new DataTable();
+            DataSource.Query("select NodeName from " + BPMDBSetting.DBNameSql + "BPMInstProcSteps where StepID = @StepID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["NodeName"]) : string.Empty;
+        }
+
+        /// <summary>The row of the task in BPMInstTasks.</summary>
+        public static DataTable FindTask(int taskid)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@TaskID", SqlDbType.Int, 0, taskid);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from " + BPMDBSetting.DBNameSql + "BPMInstTasks where TaskID = @TaskID", pl, dt);
+            return dt;
+        }
+    }
+}
