@@ -133,4 +133,43 @@ namespace COSystemLib
             Conditions.Clear();
         }
     }
+
+    /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>
+    public class BusinessParameterList
+    {
+        internal readonly List<SqlParameter> Items = new List<SqlParameter>();
+
+        internal readonly List<string> Conditions = new List<string>();
+
+        /// <summary>A column value, named @Column.</summary>
+        public void addParameter(string name, object value)
+        {
+            Items.Add(new SqlParameter(name, value ?? System.DBNull.Value));
+        }
+
+        /// <summary>A condition, joined to the others by logic (AND, OR).</summary>
+        public void addConditions(string logic, string condition)
+        {
+            Conditions.Add(logic + " " + condition);
+        }
+
+        internal void Clear()
+        {
+            Items.Clear();
+            Conditions.Clear();
+        }
+    
+
+        public BusinessBase()
+        {
+        }
+
+        public BusinessBase(string tableName)
+        {
+            TableName = tableName;
+        }
+
+        /// <summary>The table the business class serves.</summary>
+        public string TableName { get; set; }
+    }
 }

@@ -34,5 +34,10 @@ namespace COSystemLib.Base
         public long UpdateUserID { get; set; }
 
         public DateTime UpdateDateTime { get; set; }
+        /// <summary>The ID column of the row.</summary>
+        public long ID { get; set; }
+
+        /// <summary>When the row was created.</summary>
+        public DateTime CreateDateTime { get; set; }
     }
 }

@@ -34,12 +34,18 @@ namespace COSystemLib.Base
 
         /// <summary>The rows beginRow to endRow (1-based, inclusive) of the table; RecodeCount is the number of rows in all.</summary>
         public NSList(DataTable dt, int beginRow, int endRow)
+        /// <summary>
+        /// Only the rows from beginIndex to endIndex (1-based, both included) become entities;
+        /// RecodeCount is the number of rows in all.
+        /// </summary>
+        public NSList(DataTable dt, int beginIndex, int endIndex)
         {
             if (dt == null)
             {
                 return;
             }
             for (int i = Math.Max(beginRow, 1); i <= endRow && i <= dt.Rows.Count; i++)
+            for (int i = Math.Max(beginIndex, 1); i <= endIndex && i <= dt.Rows.Count; i++)
             {
                 Add(RowMapper.ToEntity<T>(dt.Rows[i - 1]));
             }
@@ -62,6 +68,7 @@ namespace COSystemLib.Base
                 }
                 const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
                 PropertyInfo property = FindProperty(type, column.ColumnName);
+                PropertyInfo property = FindProperty(type, column.ColumnName, flags);
                 if (property != null && property.CanWrite)
                 {
                     property.SetValue(entity, ChangeType(value, property.PropertyType), null);
@@ -92,6 +99,27 @@ namespace COSystemLib.Base
                 }
             }
             return null;
+        /// The property of that name; where an entity declares one that a base class also has
+        /// (ID, CreateDateTime of NSEntityBase), the one nearest the entity.
+        /// </summary>
+        private static PropertyInfo FindProperty(Type type, string name, BindingFlags flags)
+        {
+            try
+            {
+                return type.GetProperty(name, flags);
+            }
+            catch (AmbiguousMatchException)
+            {
+                for (Type t = type; t != null; t = t.BaseType)
+                {
+                    PropertyInfo property = t.GetProperty(name, flags | BindingFlags.DeclaredOnly);
+                    if (property != null)
+                    {
+                        return property;
+                    }
+                }
+                return null;
+            }
         }
 
         public static object ChangeType(object value, Type target)

@@ -28,6 +28,9 @@ namespace COSystemLib.Base
         public static DateTime CNullToDate(this object value)
         {
             return PublicFuction.CNullToDate(value);
+        public static string CStrToSqlStr(this string value)
+        {
+            return PublicFuction.CStrToSqlStr(value);
         }
     }
 }
