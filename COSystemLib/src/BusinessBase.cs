@@ -132,6 +132,32 @@ namespace COSystemLib
             Items.Clear();
             Conditions.Clear();
         }
+    }
+
+    /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>
+    public class BusinessParameterList
+    {
+        internal readonly List<SqlParameter> Items = new List<SqlParameter>();
+
+        internal readonly List<string> Conditions = new List<string>();
+
+        /// <summary>A column value, named @Column.</summary>
+        public void addParameter(string name, object value)
+        {
+            Items.Add(new SqlParameter(name, value ?? System.DBNull.Value));
+        }
+
+        /// <summary>A condition, joined to the others by logic (AND, OR).</summary>
+        public void addConditions(string logic, string condition)
+        {
+            Conditions.Add(logic + " " + condition);
+        }
+
+        internal void Clear()
+        {
+            Items.Clear();
+            Conditions.Clear();
+        }
     
 
         public BusinessBase()

@@ -36,6 +36,8 @@ namespace COSystemLib.Ado
             DataSource.Query(connection, NameSql, NameParameters(paramTypeId, paramValue), dt);
             return FirstCell(dt);
         }
+
+        /// <summary>The rows of System_ParamValue of a type.</summary>
     
 
         /// <summary>All the values of a type, in their order.</summary>
@@ -44,6 +46,9 @@ namespace COSystemLib.Ado
             ParameterList pl = new ParameterList();
             pl.addParameter("@ParamTypeID", SqlDbType.BigInt, 0, paramTypeId);
             DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID", pl, dt);
+            return dt;
+        }
             DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
 
         /// <summary>The values of a type, all columns, in the order of ParamValueID.</summary>

@@ -2,6 +2,14 @@ using System;
 
 namespace COSystemLib.Base
 {
+    /// <summary>Raised by business code to refuse an operation; the message is meant for the user.</summary>
+    [Serializable]
+    public class NSBusinessException : Exception
+    {
+        public NSBusinessException(string message)
+            : base(message)
+        {
+        }
     /// <summary>The kinds of NSBusinessException.</summary>
     public enum NSBusinessExceptionType
     {

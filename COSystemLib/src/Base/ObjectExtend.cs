@@ -1,3 +1,5 @@
+using System;
+
 namespace COSystemLib.Base
 {
     /// <summary>The conversions of PublicFuction, called on the value.</summary>
@@ -13,6 +15,19 @@ namespace COSystemLib.Base
             return PublicFuction.CNullToInt64(value);
         }
 
+        public static string CNullToStr(this object value)
+        {
+            return PublicFuction.CNullToStr(value);
+        }
+
+        public static decimal CNullToDec(this object value)
+        {
+            return PublicFuction.CNullToDec(value);
+        }
+
+        public static DateTime CNullToDate(this object value)
+        {
+            return PublicFuction.CNullToDate(value);
         public static string CStrToSqlStr(this string value)
         {
             return PublicFuction.CStrToSqlStr(value);
