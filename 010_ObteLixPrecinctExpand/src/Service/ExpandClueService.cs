@@ -2,7 +2,7 @@ using System;
 using COSystemLib.Base;
 using System.Data;
 using COSystemLib;
-using ObteLix.PrecinctExpand.Common.Enums;
+using static ObteLix.PrecinctExpand.Common.Enums;
 using ObteLix.PrecinctExpand.Model;
 
 

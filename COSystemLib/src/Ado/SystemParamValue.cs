@@ -36,5 +36,17 @@ namespace COSystemLib.Ado
             DataSource.Query(connection, NameSql, NameParameters(paramTypeId, paramValue), dt);
             return FirstCell(dt);
         }
+    
+
+        /// <summary>The name set for a value of a type; empty where there is none.</summary>
+        public string getParamValueName(string paramTypeId, string paramValue)
+        {
+            return getParamValue(paramTypeId, paramValue);
+        }
+
+        public string getParamValueName(string paramTypeId, int paramValue)
+        {
+            return getParamValue(paramTypeId, paramValue.ToString());
+        }
     }
 }
