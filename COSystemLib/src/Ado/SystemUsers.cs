@@ -30,5 +30,12 @@ namespace COSystemLib.Ado
                 return context != null ? context.Request.UserHostAddress : string.Empty;
             }
         }
+    
+
+        /// <summary>The department of the user of the current request, as the session holds it.</summary>
+        public static string SessionDepartmentID
+        {
+            get { return PublicFuction.CNullToStr(SessionValue("DepartmentID")); }
+        }
     }
 }

@@ -14,5 +14,29 @@ namespace COSystemLib.Base
 
         /// <summary>The remark (Remark column) of the row.</summary>
         public string Remark { get; set; }
+    
+
+        /// <summary>Sets each public property of entity that a column of the row names (case ignored), converted to its type.</summary>
+        public void FillPropertyValueAuto<T>(System.Data.DataRow row, T entity)
+        {
+            System.Type type = entity.GetType();
+            foreach (System.Data.DataColumn column in row.Table.Columns)
+            {
+                object value = row[column];
+                if (value == System.DBNull.Value)
+                {
+                    continue;
+                }
+                System.Reflection.PropertyInfo property = type.GetProperty(column.ColumnName,
+                    System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+                if (property != null && property.CanWrite)
+                {
+                    System.Type target = System.Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                    property.SetValue(entity, target.IsInstanceOfType(value) ? value
+                        : target.IsEnum ? System.Enum.ToObject(target, value)
+                        : System.Convert.ChangeType(value, target), null);
+                }
+            }
+        }
     }
 }

@@ -1,0 +1,18 @@
+namespace COSystemLib.Ado
+{
+    /// <summary>The departments (System_Department) and their full names (AncestorName, levels joined by "->").</summary>
+    public class SystemDepartment
+    {
+        /// <summary>The name of the unit from a full name "Group->Unit->Department": the levels below the top one,
+        /// joined by "->"; a name of one level is given as it is, null as an empty string.</summary>
+        public static string GetUnitNameFromAncestorName(string ancestorName)
+        {
+            if (string.IsNullOrEmpty(ancestorName))
+            {
+                return string.Empty;
+            }
+            int index = ancestorName.IndexOf("->");
+            return index < 0 ? ancestorName : ancestorName.Substring(index + 2);
+        }
+    }
+}
