@@ -138,6 +138,17 @@ namespace COSystemLib.Ado
             pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 500, paramValueName);
             pl.addParameter("@ParamValue", SqlDbType.VarChar, 50, paramValue);
             return DataSource.Execute("insert into System_ParamValue (ParamTypeID, ParamValueID, ParamValueName, ParamValue) values (@ParamTypeID, @ParamValueID, @ParamValueName, @ParamValue)", pl).Code;
+    
+
+        /// <summary>The name set for a value of a type; empty where there is none.</summary>
+        public string getParamValueName(string paramTypeId, string paramValue)
+        {
+            return getParamValue(paramTypeId, paramValue);
+        }
+
+        public string getParamValueName(string paramTypeId, int paramValue)
+        {
+            return getParamValue(paramTypeId, paramValue.ToString());
         }
     }
 }

@@ -138,6 +138,10 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("select A.* from System_Users A with(nolock) where 1=1 " + condition, dt);
             return dt;
+        /// <summary>The department of the user of the current request, as the session holds it.</summary>
+        public static string SessionDepartmentID
+        {
+            get { return PublicFuction.CNullToStr(SessionValue("DepartmentID")); }
         }
     }
 }

@@ -56,5 +56,16 @@ namespace COSystemLib.BPMWorkFlow
             DataSource.Query(sqlSelect, pars, dt);
             return dt;
         }
+    
+
+        /// <summary>The row of a BPM task (BPMInstTasks), with its State; empty where there is none.</summary>
+        public static DataTable FindTask(int taskId)
+        {
+            DataTable dt = new DataTable();
+            ParameterList pars = new ParameterList();
+            pars.addParameter("@TaskID", SqlDbType.Int, 4, taskId);
+            DataSource.Query("SELECT * FROM " + BPMDBSetting.DBNameSql + "BPMInstTasks WITH(NOLOCK) WHERE TaskID=@TaskID", pars, dt);
+            return dt;
+        }
     }
 }
