@@ -17,7 +17,7 @@ using System.Text;
 
 namespace WyglClass
 {
-    public class ProcessDataFromExcel
+    public partial class ProcessDataFromExcel
     {
         /// <summary>
         /// 处理上传的签约合同数据

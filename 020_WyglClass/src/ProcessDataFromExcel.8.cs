@@ -11,7 +11,7 @@ using COSystemLib;
 
 namespace WyglClass
 {
-    public class ProcessDataFromExcel
+    public partial class ProcessDataFromExcel
     {
         private static string SqlValue(string value)
         {

@@ -16,7 +16,7 @@ using COSystemLib.Base;
 
 namespace WyglClass
 {
-    public class ProcessDataFromExcel
+    public partial class ProcessDataFromExcel
     {
 
         public ProcessDataFromExcel() { }

@@ -7,6 +7,7 @@ using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

@@ -1,3 +1,4 @@
+using Obtelix.ElecInvoice;
 namespace WyglClass.Charge
 {
 	public partial class BillTax

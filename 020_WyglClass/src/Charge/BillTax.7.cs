@@ -22,6 +22,7 @@ using System.Web;
 using WyglClass.InvoiceServiceA9;
 using WyglClass.HBInvoice;
 using WyglClass.eliWebService;
+using Obtelix.ElecInvoice;
 namespace WyglClass.Charge
 {
     public partial class BillTax

@@ -10,15 +10,9 @@ namespace WyglClass.Charge
 {
     public partial class BillTax
     {
-        public string CustomerTaxCode;
-        public string CustomerAddressPhone;
-        public string CustomerBankAccount;
-        public string BillRemark;
         public string MobilePhone;
         public string Email;
         public string ListStandard;
-        public string YFPHM;
-        public string YFPDM;
         public string KPRUserName;
         public string FHRUserName;
         public string SKRUserName;

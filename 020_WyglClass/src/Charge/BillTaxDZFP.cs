@@ -13,6 +13,7 @@ using COSystemLib;
 using COSystemLib.Log;
 using WyglClass.eliWebService;
 using Newtonsoft.Json.Linq;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

@@ -7,7 +7,7 @@ using COSystemLib.Ado;
 using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Service;
-using COSystemLib.DataSource;
+using static COSystemLib.DataSource;
 using System.Collections;
 using System.Collections.Generic;
 using COSystemLib.ExportToExcel;

@@ -17,7 +17,7 @@ using com.beopi.ccms.client;
 using System.Web.Services.Protocols;
 using Newtonsoft.Json.Linq;
 using System.Threading;
-using COSystemLib.Util;
+using static COSystemLib.Util;
 using System.Data.SqlTypes;
 using System.Collections.Concurrent;
 using System.Configuration;

@@ -4,7 +4,7 @@ using System.Xml;
 using System.Web;
 using System.Net;
 using COSystemLib.Ado.Query;
-using COSystemLib.Ado.SystemCompany;
+using static COSystemLib.Ado.SystemCompany;
 using COSystemLib.Ado;
 using COSystemLib.Base;
 using System.Data;

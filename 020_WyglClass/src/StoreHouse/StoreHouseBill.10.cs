@@ -20,14 +20,6 @@ namespace WyglClass.StoreHouse
             return (value ?? "").Replace("'", "''");
         }
 
-        private static string ToSqlNumber(string value)
-        {
-            // Parses with the invariant culture so the text written into the SQL always uses '.'
-            // as the decimal point, whatever the server locale; for example "12.50" stays "12.50"
-            // and "1e3" becomes "1000". Input that is not numeric throws a FormatException before
-            // any SQL runs.
-            return decimal.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
-        }
         /// <summary>
         /// Legacy overload: the same flow as the overload with a summary, but without the switch
         /// for approval-exempt business flags and without a message on failure. It returns -1/-2/-3

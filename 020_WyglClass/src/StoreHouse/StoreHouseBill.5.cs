@@ -13,7 +13,7 @@ namespace WyglClass.StoreHouse
     /// <summary>
     /// 仓库出入库单
     /// </summary>
-    public class StoreHouseBill : BusinessBase
+    public partial class StoreHouseBill : BusinessBase
     {
         public WyglClass.StoreHouse.Model.ArrivalReceiveAddResultEntity AddByReceive(WyglClass.StoreHouse.Model.ArrivalReceiveEntity item)
         {

@@ -502,15 +502,6 @@ namespace WyglClass.StoreHouse
         }
 
         /// <summary>
-        /// Doubles single quotes so the value stays inside the quoted SQL literal it is placed in;
-        /// for example O'Brien becomes O''Brien. Null input stays null.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// Checks that a value can be dropped into SQL as a bare number. Text that parses as a
         /// decimal under the invariant culture is returned unchanged, so "1e3" and "-5" pass. Any
         /// other text becomes the literal NULL, so "12;x" turns into NULL. Null, empty or blank

@@ -45,26 +45,6 @@ namespace WyglClass.StoreHouseNew
             return text;
         }
 
-        /// <summary>
-        /// 只保留数字ID，以逗号分隔
-        /// </summary>
-        private static string SafeIdList(string ids)
-        {
-            // Null or empty input is returned as it is.
-            if (string.IsNullOrEmpty(ids))
-                return ids;
-            List<string> safe = new List<string>();
-            foreach (string part in ids.Split(','))
-            {
-                long id;
-                // Parts that do not parse as a long are silently dropped. So "1,'2',x" becomes
-                // "1,2", and a list with no valid IDs becomes an empty string.
-                if (long.TryParse(part.Trim().Trim('\''), out id))
-                    safe.Add(id.ToString());
-            }
-            return string.Join(",", safe.ToArray());
-        }
-
         public string UnBuyBillInStockListSql(string BillID, List<AssetInOutStockBillDetailE> list)
         {
             string Result = "";

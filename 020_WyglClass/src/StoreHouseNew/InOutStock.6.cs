@@ -570,11 +570,6 @@ WHERE A.BillID in (" + SqlIdList(ids) + ") AND C.CheckStatus IN(0,3) ";
             return DataSource.Execute(sql, null);
         }
 
-        private static string SqlText(object value)
-        {
-            return value == null ? "" : value.ToString().Replace("'", "''");
-        }
-
         private static string SqlIdList(string ids)
         {
             if (string.IsNullOrEmpty(ids))

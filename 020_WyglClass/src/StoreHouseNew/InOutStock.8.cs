@@ -577,15 +577,6 @@ COMMIT TRANSACTION");
             }
         }
 
-        /// <summary>
-        /// Single quotes are doubled so the value fits inside a quoted SQL literal. A null value
-        /// becomes an empty string.
-        /// </summary>
-        private static string EscapeSqlText(object value)
-        {
-            return value == null ? "" : value.ToString().Replace("'", "''");
-        }
-        
 
         /// <summary>
         /// 集团跨集团单据查询

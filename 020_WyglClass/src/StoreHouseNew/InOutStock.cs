@@ -461,16 +461,6 @@ namespace WyglClass.StoreHouseNew
         }
 
         /// <summary>
-        /// Wraps text for a single-quoted SQL literal by doubling each single quote, so O'Neil
-        /// becomes O''Neil. Null becomes an empty string, so those columns are stored as '' and not
-        /// NULL.
-        /// </summary>
-        private static string SqlText(object value)
-        {
-            return value == null ? "" : value.ToString().Replace("'", "''");
-        }
-
-        /// <summary>
         /// Expands fixed-asset lines (AssetClass 2 or 3) into one line per unit, each with its own
         /// asset code. Every other class passes through unchanged.
         /// </summary>

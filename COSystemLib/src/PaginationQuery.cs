@@ -5,7 +5,7 @@ using System.Data;
 using System.Text;
 using System.Text.RegularExpressions;
 
-namespace COSystemLib.Base
+namespace COSystemLib
 {
     /// <summary>
     /// Base of the paged list queries. A subclass defines the pieces of its SQL (key select, data

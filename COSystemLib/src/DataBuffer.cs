@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.Caching;
 
-namespace COSystemLib.Base
+namespace COSystemLib
 {
     /// <summary>
     /// Keeps query results between the requests of one list page (the key carries the session),
