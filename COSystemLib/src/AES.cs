@@ -68,9 +68,6 @@ namespace COSystemLib
         {
             return Encoding.UTF8.GetString(Transform(Convert.FromBase64String(base64), key, null, CipherMode.ECB, false));
         }
-    /// <summary>AES as the invoice platforms take it: ECB, PKCS7 padding, the key as UTF-8 text.</summary>
-    public static class AES
-    {
         /// <summary>
         /// Encrypts the UTF-8 text with the key and gives the cipher as upper-case hex. A key that is
         /// not 16, 24 or 32 bytes long is cut or padded with zero bytes to the next of those sizes.

@@ -15,17 +15,34 @@ namespace COSystemLib
             Delete,
             Query,
             del,
-            Update
+            Update,
+            Insert,
+            insert,
+            update,
+            DELETE,
+            UPDATE
         }
 
         public enum LoggerType
         {
             NO,
             YES,
-            None
+            None,
+            Add,
+            AddRoleInfo,
+            Write,
+            BillOperator,
+            LOG
         }
 
-        private readonly string tableName;
+        private string tableName;
+
+        /// <summary>The table the business class writes.</summary>
+        public string TableName
+        {
+            get { return tableName; }
+            set { tableName = value; }
+        }
 
         private readonly BusinessParameterList parameters = new BusinessParameterList();
 
@@ -68,15 +85,20 @@ namespace COSystemLib
             switch (operatorType)
             {
                 case OperatorType.Add:
+                case OperatorType.Insert:
+                case OperatorType.insert:
                     sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ") Select Convert(int, SCOPE_IDENTITY())";
                     break;
                 case OperatorType.Edit:
                 case OperatorType.Update:
+                case OperatorType.update:
+                case OperatorType.UPDATE:
                     List<string> sets = columns.ConvertAll(c => "[" + c + "]=@" + c);
                     sql = "Update " + tableName + " Set " + string.Join(",", sets.ToArray()) + where;
                     break;
                 case OperatorType.Delete:
                 case OperatorType.del:
+                case OperatorType.DELETE:
                     sql = "Delete " + tableName + where;
                     break;
                 default:
@@ -132,44 +154,5 @@ namespace COSystemLib
             Items.Clear();
             Conditions.Clear();
         }
-    }
-
-    /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>
-    public class BusinessParameterList
-    {
-        internal readonly List<SqlParameter> Items = new List<SqlParameter>();
-
-        internal readonly List<string> Conditions = new List<string>();
-
-        /// <summary>A column value, named @Column.</summary>
-        public void addParameter(string name, object value)
-        {
-            Items.Add(new SqlParameter(name, value ?? System.DBNull.Value));
-        }
-
-        /// <summary>A condition, joined to the others by logic (AND, OR).</summary>
-        public void addConditions(string logic, string condition)
-        {
-            Conditions.Add(logic + " " + condition);
-        }
-
-        internal void Clear()
-        {
-            Items.Clear();
-            Conditions.Clear();
-        }
-    
-
-        public BusinessBase()
-        {
-        }
-
-        public BusinessBase(string tableName)
-        {
-            TableName = tableName;
-        }
-
-        /// <summary>The table the business class serves.</summary>
-        public string TableName { get; set; }
     }
 }

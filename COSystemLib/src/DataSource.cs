@@ -166,6 +166,19 @@ namespace COSystemLib
             return Run(connection, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
         }
 
+        /// <summary>Runs a stored procedure on a pool thread; the caller goes on without waiting.</summary>
+        public static System.Threading.Tasks.Task<ReturnCode> RunProcAsync(string procedure, ParameterList pl)
+        {
+            return System.Threading.Tasks.Task.Run(() => RunProc(procedure, pl));
+        }
+
+        /// <summary>Runs the procedure for the projects given, which it takes as @PrecinctIDs; timeout 0 keeps the default.</summary>
+        public static ReturnCode RunProc(string procedure, ParameterList pl, DataTable dt, string precinctIDs, int timeout)
+        {
+            pl.addParameter("@PrecinctIDs", SqlDbType.NVarChar, -1, precinctIDs);
+            return Run(null, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
+        }
+
         /// <summary>
         /// One page of the rows of a query: currentPage counts from 1 (less than 1 gives the first
         /// page), pageSize rows a page; totalCount gives the number of rows in all.
@@ -182,15 +195,6 @@ namespace COSystemLib
                 dt.ImportRow(all.Rows[i]);
             }
             return rc;
-        /// <summary>Runs a stored procedure on a pool thread; the caller goes on without waiting.</summary>
-        public static System.Threading.Tasks.Task<ReturnCode> RunProcAsync(string procedure, ParameterList pl)
-        {
-            return System.Threading.Tasks.Task.Run(() => RunProc(procedure, pl));
-        /// <summary>Runs the procedure for the projects given, which it takes as @PrecinctIDs; timeout 0 keeps the default.</summary>
-        public static ReturnCode RunProc(string procedure, ParameterList pl, DataTable dt, string precinctIDs, int timeout)
-        {
-            pl.addParameter("@PrecinctIDs", SqlDbType.NVarChar, -1, precinctIDs);
-            return Run(null, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
         }
     }
 }

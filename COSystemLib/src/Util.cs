@@ -20,7 +20,6 @@ namespace COSystemLib
             string plain = PublicFuction.Decrypt(token);
             return plain.StartsWith(Mark) ? plain.Substring(Mark.Length) : string.Empty;
         }
-    
 
         /// <summary>The address of the client of the current request; the first of X-Forwarded-For behind a proxy.</summary>
         public static string GetCustomerIP()
@@ -36,17 +35,16 @@ namespace COSystemLib
                 return forwarded.Split(',')[0].Trim();
             }
             return context.Request.UserHostAddress ?? string.Empty;
-        /// <summary>The 32-character MD5 of the UTF-8 text, in upper-case hex.</summary>
+        }
+    
 
-        /// <summary>The MD5 of the text (in the system's default encoding) as 32 upper-case hex digits.</summary>
+        /// <summary>The 32-character MD5 of the UTF-8 text, in upper-case hex.</summary>
         public static string MD5_32(string source)
         {
             using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
             {
                 byte[] hash = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(source ?? string.Empty));
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
-                byte[] hash = md5.ComputeHash(System.Text.Encoding.Default.GetBytes(source ?? string.Empty));
-                System.Text.StringBuilder sb = new System.Text.StringBuilder(32);
                 foreach (byte b in hash)
                 {
                     sb.Append(b.ToString("X2"));

@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib.Ado
 {
     /// <summary>The view right a role holds on a menu (System_RoleRight.ViewRight); the larger value is the wider right.</summary>

@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib.Ado
 {
     /// <summary>The departments (System_Department) and their full names (AncestorName, levels joined by "->").</summary>

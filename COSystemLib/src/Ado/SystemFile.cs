@@ -1,7 +1,7 @@
-using System.Text;
-using System.Web;
 using System.Data;
 using COSystemLib.Base;
+using System.Text;
+using System.Web;
 
 namespace COSystemLib.Ado
 {
@@ -24,9 +24,7 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("select * from System_File where 1=1 " + condition + " order by ID desc", null, dt);
             return dt;
-    /// <summary>The attachments (System_File), grouped under a FileID.</summary>
-    public class SystemFile
-    {
+        }
         /// <summary>A new FileID, one above the highest in use; 0 where the database cannot be read.</summary>
         public long getFileId()
         {

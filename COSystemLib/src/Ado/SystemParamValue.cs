@@ -37,19 +37,15 @@ namespace COSystemLib.Ado
             return FirstCell(dt);
         }
 
-        /// <summary>The rows of System_ParamValue of a type.</summary>
-    
-
         /// <summary>All the values of a type, in their order.</summary>
         public DataTable queryParam(long paramTypeId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ParamTypeID", SqlDbType.BigInt, 0, paramTypeId);
             DataTable dt = new DataTable();
-            DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID", pl, dt);
+            DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
             return dt;
         }
-            DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
 
         /// <summary>The values of a type, all columns, in the order of ParamValueID.</summary>
         public DataTable queryParam(int paramTypeId)
@@ -59,6 +55,9 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
             return dt;
+        }
+    
+
         /// <summary>Stores a new name for a value of a type (the counterpart of getParamValue).</summary>
         public ReturnCode SetParamValue(int paramTypeId, int paramValue, string paramValueName)
         {
@@ -75,12 +74,6 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
             return dt;
-        }
-
-        /// <summary>The rows (ParamValueID, ParamValueName, ParamValue) of a type.</summary>
-        public DataTable queryParam(long paramTypeId)
-        {
-            return RowsOfType(paramTypeId.ToString());
         }
 
         /// <summary>The rows that the given condition (" And ...") picks.</summary>
@@ -138,6 +131,7 @@ namespace COSystemLib.Ado
             pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 500, paramValueName);
             pl.addParameter("@ParamValue", SqlDbType.VarChar, 50, paramValue);
             return DataSource.Execute("insert into System_ParamValue (ParamTypeID, ParamValueID, ParamValueName, ParamValue) values (@ParamTypeID, @ParamValueID, @ParamValueName, @ParamValue)", pl).Code;
+        }
     
 
         /// <summary>The name set for a value of a type; empty where there is none.</summary>

@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib.Ado
 {
     /// <summary>The sending of text messages to mobile phones.</summary>

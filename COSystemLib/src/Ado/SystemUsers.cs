@@ -1,6 +1,6 @@
-using System.Data;
 using System.Web;
 using COSystemLib.Base;
+using System.Data;
 
 namespace COSystemLib.Ado
 {
@@ -96,6 +96,9 @@ namespace COSystemLib.Ado
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userID));
             return find("select * from " + TableName + " where UserID = @UserID", pl);
+        }
+    
+
         /// <summary>The login account of the current user.</summary>
         public static string Account
         {
@@ -138,6 +141,9 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("select A.* from System_Users A with(nolock) where 1=1 " + condition, dt);
             return dt;
+        }
+    
+
         /// <summary>The department of the user of the current request, as the session holds it.</summary>
         public static string SessionDepartmentID
         {

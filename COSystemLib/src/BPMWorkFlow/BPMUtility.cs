@@ -3,9 +3,19 @@ using COSystemLib.Base;
 
 namespace COSystemLib.BPMWorkFlow
 {
-    /// <summary>Reads the tasks and steps of the BPM database (BPMInstTasks, BPMInstProcSteps).</summary>
-    public static class BPMUtility
+    /// <summary>Reads of the BPM database.</summary>
+    public class BPMUtility
     {
+        /// <summary>The attachments (FileID, Name, Size) with the given comma-separated file IDs.</summary>
+        public DataTable GetAttachment(string fileIds)
+        {
+            string sqlSelect = "SELECT FileID,Name,Size FROM " + BPMDBSetting.DBNameSql + "YZAppAttachment WITH(NOLOCK) WHERE FileID in (select F1 from f_splitstr(@FileID,','))";
+            DataTable dt = new DataTable();
+            ParameterList pars = new ParameterList();
+            pars.addParameter("@FileID", SqlDbType.NVarChar, 1000, fileIds);
+            DataSource.Query(sqlSelect, pars, dt);
+            return dt;
+        }
         /// <summary>The Chinese name of a task state of BPMInstTasks.State; another state comes back as it is.</summary>
         public static string GetTaskStateName(string state)
         {
@@ -43,28 +53,6 @@ namespace COSystemLib.BPMWorkFlow
             pl.addParameter("@TaskID", SqlDbType.Int, 0, taskid);
             DataTable dt = new DataTable();
             DataSource.Query("select * from " + BPMDBSetting.DBNameSql + "BPMInstTasks where TaskID = @TaskID", pl, dt);
-    /// <summary>Reads of the BPM database.</summary>
-    public class BPMUtility
-    {
-        /// <summary>The attachments (FileID, Name, Size) with the given comma-separated file IDs.</summary>
-        public DataTable GetAttachment(string fileIds)
-        {
-            string sqlSelect = "SELECT FileID,Name,Size FROM " + BPMDBSetting.DBNameSql + "YZAppAttachment WITH(NOLOCK) WHERE FileID in (select F1 from f_splitstr(@FileID,','))";
-            DataTable dt = new DataTable();
-            ParameterList pars = new ParameterList();
-            pars.addParameter("@FileID", SqlDbType.NVarChar, 1000, fileIds);
-            DataSource.Query(sqlSelect, pars, dt);
-            return dt;
-        }
-    
-
-        /// <summary>The row of a BPM task (BPMInstTasks), with its State; empty where there is none.</summary>
-        public static DataTable FindTask(int taskId)
-        {
-            DataTable dt = new DataTable();
-            ParameterList pars = new ParameterList();
-            pars.addParameter("@TaskID", SqlDbType.Int, 4, taskId);
-            DataSource.Query("SELECT * FROM " + BPMDBSetting.DBNameSql + "BPMInstTasks WITH(NOLOCK) WHERE TaskID=@TaskID", pars, dt);
             return dt;
         }
     }

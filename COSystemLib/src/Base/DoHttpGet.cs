@@ -11,10 +11,6 @@ namespace COSystemLib.Base
         public static string HttpGet(string url, string query)
         {
             string address = string.IsNullOrEmpty(query) ? url : url + (url.Contains("?") ? "&" : "?") + query;
-        /// <summary>GET of url, with param (name=value&amp;...) appended as its query where given.</summary>
-        public static string HttpGet(string url, string param)
-        {
-            string address = string.IsNullOrEmpty(param) ? url : url + (url.Contains("?") ? "&" : "?") + param;
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
             request.Method = "GET";
             using (WebResponse response = request.GetResponse())

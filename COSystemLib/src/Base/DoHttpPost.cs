@@ -1,7 +1,7 @@
-using System.Collections;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Collections;
 
 namespace COSystemLib.Base
 {
@@ -16,36 +16,6 @@ namespace COSystemLib.Base
         public static string DoPostJson(string body, string url)
         {
             return Post(url, body, "application/json", Encoding.UTF8);
-        }
-
-        /// <summary>
-        /// Posts JSON to the Everbright (光大) payment and score services, which want the charset in the content type.
-        /// </summary>
-        public static string DoPostJsonGD(string body, string url)
-        {
-            return Post(url, body, "application/json;charset=UTF-8", Encoding.UTF8);
-        /// <summary>Posts the fields url-encoded (UTF-8) as a form.</summary>
-        public static string DoPostUtf8(System.Collections.Generic.IDictionary<string, string> fields, string url)
-        {
-            StringBuilder body = new StringBuilder();
-            if (fields != null)
-            {
-                foreach (System.Collections.Generic.KeyValuePair<string, string> field in fields)
-                {
-                    if (body.Length > 0)
-                    {
-                        body.Append('&');
-                    }
-                    body.Append(System.Uri.EscapeDataString(field.Key)).Append('=').Append(System.Uri.EscapeDataString(field.Value ?? string.Empty));
-                }
-            }
-            return Post(url, body.ToString(), "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
-        }
-
-        /// <summary>Posts a body that is already url-encoded form data ("name=value&amp;...").</summary>
-        public static string DoPostUrlencoded(string body, string url)
-        {
-            return Post(url, body, "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
         }
 
         internal static string Post(string url, string body, string contentType, Encoding encoding)
@@ -76,6 +46,15 @@ namespace COSystemLib.Base
         public static string DoPostJsonForGX(string body, string path)
         {
             return DoPostJson(body, (System.Configuration.ConfigurationManager.AppSettings["GXUrl"] ?? "http://127.0.0.1").TrimEnd('/') + path);
+        }
+
+        /// <summary>
+        /// Posts JSON to the Everbright (光大) payment and score services, which want the charset in the content type.
+        /// </summary>
+        public static string DoPostJsonGD(string body, string url)
+        {
+            return Post(url, body, "application/json;charset=UTF-8", Encoding.UTF8);
+        }
     
 
         /// <summary>Posts a JSON body with the given request headers.</summary>
@@ -108,6 +87,30 @@ namespace COSystemLib.Base
             {
                 return reader.ReadToEnd();
             }
+        }
+
+        /// <summary>Posts the fields url-encoded (UTF-8) as a form.</summary>
+        public static string DoPostUtf8(System.Collections.Generic.IDictionary<string, string> fields, string url)
+        {
+            StringBuilder body = new StringBuilder();
+            if (fields != null)
+            {
+                foreach (System.Collections.Generic.KeyValuePair<string, string> field in fields)
+                {
+                    if (body.Length > 0)
+                    {
+                        body.Append('&');
+                    }
+                    body.Append(System.Uri.EscapeDataString(field.Key)).Append('=').Append(System.Uri.EscapeDataString(field.Value ?? string.Empty));
+                }
+            }
+            return Post(url, body.ToString(), "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
+        }
+
+        /// <summary>Posts a body that is already url-encoded form data ("name=value&amp;...").</summary>
+        public static string DoPostUrlencoded(string body, string url)
+        {
+            return Post(url, body, "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
         }
     }
 }

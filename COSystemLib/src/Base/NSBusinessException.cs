@@ -2,14 +2,6 @@ using System;
 
 namespace COSystemLib.Base
 {
-    /// <summary>Raised by business code to refuse an operation; the message is meant for the user.</summary>
-    [Serializable]
-    public class NSBusinessException : Exception
-    {
-        public NSBusinessException(string message)
-            : base(message)
-        {
-        }
     /// <summary>The kinds of NSBusinessException.</summary>
     public enum NSBusinessExceptionType
     {
@@ -27,5 +19,9 @@ namespace COSystemLib.Base
         }
 
         public NSBusinessExceptionType ExceptionType { get; private set; }
+        public NSBusinessException(string message)
+            : base(message)
+        {
+        }
     }
 }

@@ -7,6 +7,35 @@ namespace COSystemLib.Base
     {
         public string TableName { get; set; }
 
+        public NSDAOBase()
+        {
+        }
+
+        public NSDAOBase(string tableName)
+        {
+            TableName = tableName;
+        }
+
+        /// <summary>The rows the last find read.</summary>
+        public System.Data.DataTable Datatable { get; set; }
+
+        /// <summary>A column of the first row found; "" when nothing was found.</summary>
+        public object fieldByName(string fieldName)
+        {
+            if (Datatable == null || Datatable.Rows.Count == 0 || !Datatable.Columns.Contains(fieldName))
+            {
+                return string.Empty;
+            }
+            return Datatable.Rows[0][fieldName];
+        }
+
+        /// <summary>Reads the rows of a query into Datatable.</summary>
+        protected ReturnCode find(string sql, ParameterList pl)
+        {
+            Datatable = new System.Data.DataTable();
+            return DataSource.Query(sql, pl, Datatable);
+        }
+
         /// <summary>Whether the user may delete the row; Code 100 lets the delete go ahead, a negative code refuses it.</summary>
         public virtual ReturnCode BeforeDeleteVerify(long id, long opUserID)
         {
@@ -48,35 +77,6 @@ namespace COSystemLib.Base
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", SqlDbType.BigInt, 0, id);
             return DataSource.Execute("delete from " + TableName + " where ID = @ID", pl);
-    
-
-        public NSDAOBase()
-        {
-        }
-
-        public NSDAOBase(string tableName)
-        {
-            TableName = tableName;
-        }
-
-        /// <summary>The rows the last find read.</summary>
-        public System.Data.DataTable Datatable { get; set; }
-
-        /// <summary>A column of the first row found; "" when nothing was found.</summary>
-        public object fieldByName(string fieldName)
-        {
-            if (Datatable == null || Datatable.Rows.Count == 0 || !Datatable.Columns.Contains(fieldName))
-            {
-                return string.Empty;
-            }
-            return Datatable.Rows[0][fieldName];
-        }
-
-        /// <summary>Reads the rows of a query into Datatable.</summary>
-        protected ReturnCode find(string sql, ParameterList pl)
-        {
-            Datatable = new System.Data.DataTable();
-            return DataSource.Query(sql, pl, Datatable);
         }
     }
 }

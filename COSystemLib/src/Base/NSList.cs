@@ -32,8 +32,6 @@ namespace COSystemLib.Base
         /// <summary>The number of records in all, which a paged query may set above Count.</summary>
         public int RecodeCount { get; set; }
 
-        /// <summary>The rows beginRow to endRow (1-based, inclusive) of the table; RecodeCount is the number of rows in all.</summary>
-        public NSList(DataTable dt, int beginRow, int endRow)
         /// <summary>
         /// Only the rows from beginIndex to endIndex (1-based, both included) become entities;
         /// RecodeCount is the number of rows in all.
@@ -44,7 +42,6 @@ namespace COSystemLib.Base
             {
                 return;
             }
-            for (int i = Math.Max(beginRow, 1); i <= endRow && i <= dt.Rows.Count; i++)
             for (int i = Math.Max(beginIndex, 1); i <= endIndex && i <= dt.Rows.Count; i++)
             {
                 Add(RowMapper.ToEntity<T>(dt.Rows[i - 1]));
@@ -67,8 +64,7 @@ namespace COSystemLib.Base
                     continue;
                 }
                 const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
-                PropertyInfo property = FindProperty(type, column.ColumnName);
-                PropertyInfo property = FindProperty(type, column.ColumnName, flags);
+                PropertyInfo property = type.GetProperty(column.ColumnName, flags);
                 if (property != null && property.CanWrite)
                 {
                     property.SetValue(entity, ChangeType(value, property.PropertyType), null);
@@ -81,45 +77,6 @@ namespace COSystemLib.Base
                 }
             }
             return entity;
-        }
-
-        /// <summary>
-        /// The public property of that name (case ignored); where a class hides a property of its
-        /// base (an entity's own ID over NSEntityBase.ID), the most derived one.
-        /// </summary>
-        public static PropertyInfo FindProperty(Type type, string name)
-        {
-            const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                PropertyInfo property = t.GetProperty(name, flags | BindingFlags.DeclaredOnly);
-                if (property != null)
-                {
-                    return property;
-                }
-            }
-            return null;
-        /// The property of that name; where an entity declares one that a base class also has
-        /// (ID, CreateDateTime of NSEntityBase), the one nearest the entity.
-        /// </summary>
-        private static PropertyInfo FindProperty(Type type, string name, BindingFlags flags)
-        {
-            try
-            {
-                return type.GetProperty(name, flags);
-            }
-            catch (AmbiguousMatchException)
-            {
-                for (Type t = type; t != null; t = t.BaseType)
-                {
-                    PropertyInfo property = t.GetProperty(name, flags | BindingFlags.DeclaredOnly);
-                    if (property != null)
-                    {
-                        return property;
-                    }
-                }
-                return null;
-            }
         }
 
         public static object ChangeType(object value, Type target)
@@ -145,6 +102,48 @@ namespace COSystemLib.Base
             {
                 return type.IsValueType ? Activator.CreateInstance(type) : null;
             }
+        }
+
+        /// <summary>
+        /// The property of that name; where an entity declares one that a base class also has
+        /// (ID, CreateDateTime of NSEntityBase), the one nearest the entity.
+        /// </summary>
+        private static PropertyInfo FindProperty(Type type, string name, BindingFlags flags)
+        {
+            try
+            {
+                return type.GetProperty(name, flags);
+            }
+            catch (AmbiguousMatchException)
+            {
+                for (Type t = type; t != null; t = t.BaseType)
+                {
+                    PropertyInfo property = t.GetProperty(name, flags | BindingFlags.DeclaredOnly);
+                    if (property != null)
+                    {
+                        return property;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The public property of that name (case ignored); where a class hides a property of its
+        /// base (an entity's own ID over NSEntityBase.ID), the most derived one.
+        /// </summary>
+        public static PropertyInfo FindProperty(Type type, string name)
+        {
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                PropertyInfo property = t.GetProperty(name, flags | BindingFlags.DeclaredOnly);
+                if (property != null)
+                {
+                    return property;
+                }
+            }
+            return null;
         }
     }
 }

@@ -15,6 +15,11 @@ namespace COSystemLib.Base
             return PublicFuction.CNullToInt64(value);
         }
 
+        public static string CStrToSqlStr(this string value)
+        {
+            return PublicFuction.CStrToSqlStr(value);
+        }
+
         public static string CNullToStr(this object value)
         {
             return PublicFuction.CNullToStr(value);
@@ -28,9 +33,16 @@ namespace COSystemLib.Base
         public static DateTime CNullToDate(this object value)
         {
             return PublicFuction.CNullToDate(value);
-        public static string CStrToSqlStr(this string value)
+        }
+
+        public static string CNullToDateString(this object value)
         {
-            return PublicFuction.CStrToSqlStr(value);
+            return PublicFuction.CNullToDateString(value);
+        }
+
+        public static byte CNullToByte(this object value)
+        {
+            return PublicFuction.CNullToByte(value);
         }
     }
 }

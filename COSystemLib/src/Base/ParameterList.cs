@@ -43,20 +43,6 @@ namespace COSystemLib.Base
             return p;
         }
 
-        /// <summary>A parameter whose type SqlClient takes from the value.</summary>
-        public SqlParameter addParameter(string name, object value)
-        {
-            SqlParameter p = new SqlParameter(name, value ?? System.DBNull.Value);
-            parameters.Add(p);
-            return p;
-        }
-
-        public SqlParameter addParameter(SqlParameter parameter)
-        {
-            parameters.Add(parameter);
-            return parameter;
-        }
-
         public SqlParameter getParameter(int index)
         {
             return parameters[index];
@@ -94,6 +80,14 @@ namespace COSystemLib.Base
         {
             parameters.Add(parameter);
             return parameter;
+        }
+
+        /// <summary>A parameter whose type SqlClient takes from the value.</summary>
+        public SqlParameter addParameter(string name, object value)
+        {
+            SqlParameter p = new SqlParameter(name, value ?? System.DBNull.Value);
+            parameters.Add(p);
+            return p;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace COSystemLib.Base
             return value == null || value == DBNull.Value || value.ToString().Trim().Length == 0;
         }
 
-        public static string CNullToStr(this object value)
+        public static string CNullToStr(object value)
         {
             return value == null || value == DBNull.Value ? string.Empty : value.ToString();
         }
@@ -32,7 +32,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>Null, blank or no number gives 0; a number with a fraction is cut to its whole part.</summary>
-        public static int CNullToInt(this object value)
+        public static int CNullToInt(object value)
         {
             if (value is bool)
             {
@@ -65,7 +65,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>Null, blank or no date gives DateTime.MinValue.</summary>
-        public static DateTime CNullToDate(this object value)
+        public static DateTime CNullToDate(object value)
         {
             if (value is DateTime)
             {
@@ -80,7 +80,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>The date as yyyy-MM-dd HH:mm:ss, or an empty string where there is none.</summary>
-        public static string CNullToDateString(this object value)
+        public static string CNullToDateString(object value)
         {
             DateTime d = CNullToDate(value);
             return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd HH:mm:ss");
@@ -169,7 +169,6 @@ namespace COSystemLib.Base
                 return cipherText;
             }
         }
-    
 
         /// <summary>
         /// A comma-separated list made safe for SQL "IN (...)": each item quoted, quotes doubled;
@@ -186,6 +185,7 @@ namespace COSystemLib.Base
                 }
             }
             return items.Count == 0 ? "NULL" : string.Join(",", items);
+        }
 
         /// <summary>The date in the format given, or an empty string where there is none.</summary>
         public static string CNullToDate(object value, string format)
@@ -193,39 +193,30 @@ namespace COSystemLib.Base
             DateTime d = CNullToDate(value);
             return d == DateTime.MinValue ? string.Empty : d.ToString(format);
         }
-
-        /// <summary>
-        /// A comma-separated list as the items of an SQL IN list, each quoted with its single
-        /// quotes doubled: "1,2" gives '1','2'; an empty list gives ''.
-        /// </summary>
-        public static string FormatIN(string values)
-        {
-            System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
-            foreach (string item in (values ?? string.Empty).Split(','))
-            {
-                string v = item.Trim().Trim('\'');
-                if (v.Length > 0)
-                {
-                    items.Add("'" + v.Replace("'", "''") + "'");
-                }
-            }
-            return items.Count == 0 ? "''" : string.Join(",", items.ToArray());
-        /// <summary>The text read in the given format; null, blank or another form gives DateTime.MinValue.</summary>
-        public static DateTime CNullToDate(object value, string format)
-        {
-            DateTime result;
-            if (IsEmpty(value) || !DateTime.TryParseExact(value.ToString().Trim(), format, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
-            {
-                return DateTime.MinValue;
-            }
-            return result;
-        }
     
 
         /// <summary>The object as text; null and DBNull give an empty string.</summary>
         public static string CObjToStr(object value)
         {
             return CNullToStr(value);
+        }
+    
+
+        /// <summary>Shows a message to the user of the current page (a script alert written into the response).</summary>
+        public static void PopMsg(string msg)
+        {
+            System.Web.HttpContext context = System.Web.HttpContext.Current;
+            if (context == null)
+            {
+                return;
+            }
+            context.Response.Write("<script type=\"text/javascript\">alert(" + System.Web.HttpUtility.JavaScriptStringEncode(CNullToStr(msg), true) + ");</script>");
+        }
+
+        /// <summary>Shows the summary of a return code, or its code where it has no summary.</summary>
+        public static void PopMsg(ReturnCode rc)
+        {
+            PopMsg(string.IsNullOrEmpty(rc.Summary) ? rc.Code.ToString() : rc.Summary);
         }
     }
 }

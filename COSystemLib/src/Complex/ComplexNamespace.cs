@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib.Complex
 {
     /// <summary>

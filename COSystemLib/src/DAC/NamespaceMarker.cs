@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib.DAC
 {
     /// <summary>Callers import this namespace; nothing of it is called yet.</summary>

@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib.ErrorSolution
 {
     /// <summary>Callers import this namespace; nothing of it is called yet.</summary>

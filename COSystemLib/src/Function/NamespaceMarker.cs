@@ -1,3 +1,5 @@
+
+
 // A namespace that callers import; it needs only to exist.
 namespace COSystemLib.Function
 {

@@ -8,8 +8,8 @@ namespace COSystemLib.Log
 
         void LogException(string message, Exception ex);
 
-        void LogException(string message);
-
         void LogDebugTime(string message);
+
+        void LogException(string message);
     }
 }

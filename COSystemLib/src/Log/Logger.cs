@@ -27,14 +27,14 @@ namespace COSystemLib.Log
             log.Error(message, ex);
         }
 
-        public virtual void LogException(string message)
-        {
-            log.Error(message);
-        }
-
         public virtual void LogDebugTime(string message)
         {
             log.Debug(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + message);
+        }
+
+        public virtual void LogException(string message)
+        {
+            log.Error(message);
         }
     }
 

@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib.Ado.LogTable
 {
     /// <summary>Holds the namespace COSystemLib.Ado.LogTable, which files import.</summary>
