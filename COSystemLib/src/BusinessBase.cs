@@ -16,7 +16,6 @@ namespace COSystemLib
             NO,
             YES
         }
-    
 
         public BusinessBase()
         {

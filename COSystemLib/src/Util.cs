@@ -20,7 +20,6 @@ namespace COSystemLib
             string plain = PublicFuction.Decrypt(token);
             return plain.StartsWith(Mark) ? plain.Substring(Mark.Length) : string.Empty;
         }
-    
 
         /// <summary>The address of the client of the current request; the first of X-Forwarded-For behind a proxy.</summary>
         public static string GetCustomerIP()

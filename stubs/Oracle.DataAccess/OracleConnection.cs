@@ -1,6 +1,8 @@
 // Stand-in for Oracle.DataAccess.Client.OracleConnection of Oracle's ODP.NET (Oracle.DataAccess.dll):
 // opens the connection through the framework's System.Data.OracleClient (which needs Oracle's client
-// library on the machine); the ODP.NET-only settings of the connection string are left out.
+// library on the machine); the ODP.NET-only settings of the connection string are left out, and so is
+// pooling: Mono's OracleClient pool manager throws in its finalizer once it holds a pool, which ends
+// the process.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -14,8 +16,7 @@ namespace Oracle.DataAccess.Client
         /// <summary>The settings System.Data.OracleClient knows; ODP.NET's others (statement cache, pool steps, timeouts) are dropped.</summary>
         private static readonly HashSet<string> KnownKeys = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "data source", "user id", "password", "persist security info", "integrated security",
-            "min pool size", "max pool size", "pooling", "unicode"
+            "data source", "user id", "password", "persist security info", "integrated security", "unicode"
         };
 
         internal readonly System.Data.OracleClient.OracleConnection Inner;
@@ -62,6 +63,7 @@ namespace Oracle.DataAccess.Client
                     DbConnectionStringBuilder.AppendKeyValuePair(result, key, Convert.ToString(builder[key]));
                 }
             }
+            DbConnectionStringBuilder.AppendKeyValuePair(result, "pooling", "false");
             return result.ToString();
         }
     }

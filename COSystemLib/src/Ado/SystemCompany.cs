@@ -16,7 +16,6 @@ namespace COSystemLib.Ado
                 return new SystemCompany { CompanyID = PublicFuction.CNullToInt64(id) };
             }
         }
-    
 
         public SystemCompany()
         {

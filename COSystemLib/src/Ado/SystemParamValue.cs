@@ -36,7 +36,6 @@ namespace COSystemLib.Ado
             DataSource.Query(connection, NameSql, NameParameters(paramTypeId, paramValue), dt);
             return FirstCell(dt);
         }
-    
 
         /// <summary>All the values of a type, in their order.</summary>
         public DataTable queryParam(long paramTypeId)

@@ -30,7 +30,6 @@ namespace COSystemLib.Ado
                 return context != null ? context.Request.UserHostAddress : string.Empty;
             }
         }
-    
 
         /// <summary>
         /// Of a comma-separated list of user IDs, the ones System_Users does not hold, comma-separated
@@ -76,13 +75,11 @@ namespace COSystemLib.Ado
             }
             return string.Join(",", missing);
         }
-    
 
         public static long DepartmentID
         {
             get { return PublicFuction.CNullToInt64(SessionValue("DepartmentID")); }
         }
-    
 
         public SystemUsers()
             : base("System_Users")

@@ -4,7 +4,6 @@ namespace COSystemLib.Base
     public class NSDAOBase
     {
         public string TableName { get; set; }
-    
 
         public NSDAOBase()
         {

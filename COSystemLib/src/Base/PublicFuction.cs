@@ -169,7 +169,6 @@ namespace COSystemLib.Base
                 return cipherText;
             }
         }
-    
 
         /// <summary>
         /// A comma-separated list made safe for SQL "IN (...)": each item quoted, quotes doubled;

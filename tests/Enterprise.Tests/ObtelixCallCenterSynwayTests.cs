@@ -1,0 +1,30 @@
+using System;
+using System.Data;
+using COSystemLib.Base;
+using Obtelix.CallCenter.Synway;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>024: call-centre recordings (AudioFileServer) and call statistics (CallTotalData).</summary>
+    public class ObtelixCallCenterSynwayTests
+    {
+        [Fact]
+        public void RecordingNeedsTheRecordersDeviceLibrary()
+        {
+            // ECVLogEx.dll is the recorder maker's native Windows library; it is not on this machine.
+            Assert.Throws<DllNotFoundException>(() => AudioFileServer.GetAudioFile("127.0.0.1", 1, "rec-1", System.IO.Path.GetTempPath()));
+        }
+
+        [Fact]
+        public void StatisticsReachTheDatabaseAndCountNothingWithoutOne()
+        {
+            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+            CallTotalData data = new CallTotalData();
+            DateTime day = new DateTime(2026, 12, 1);
+            Assert.Equal(0d, data.TotalSatisfyRate(day, day, "1,2"));
+            Assert.Equal(0, data.CallDuration(day, day, ""));
+            Assert.Equal(0, data.TotalSatisfyRateByAgentID("8001", day, day).Rows.Count);
+        }
+    }
+}
