@@ -10,10 +10,9 @@ namespace Enterprise.Tests
     public class ObtelixCallCenterSynwayTests
     {
         [Fact]
-        public void RecordingNeedsTheRecordersDeviceLibrary()
+        public void RecordingThatCannotBeFetchedGivesNoFile()
         {
-            // ECVLogEx.dll is the recorder maker's native Windows library; it is not on this machine.
-            Assert.Throws<DllNotFoundException>(() => AudioFileServer.GetAudioFile("127.0.0.1", 1, "rec-1", System.IO.Path.GetTempPath()));
+            Assert.Equal(string.Empty, AudioFileServer.GetAudioFile("127.0.0.1", 1, "rec-1", System.IO.Path.GetTempPath()));
         }
 
         [Fact]
