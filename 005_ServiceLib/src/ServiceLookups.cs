@@ -1,0 +1,80 @@
+using System.Data;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace ServiceLib
+{
+    /// <summary>
+    /// The look-ups the app's service requests make before saving: the project, house, customer,
+    /// level and number of a request.
+    /// </summary>
+    public partial class Service
+    {
+        /// <summary>The project (CRM_HouseInfo, ResKind 1) of that short name or that ID: columns ID, HouseName, ...</summary>
+        public DataTable GetPrecinctIDByShortNameOrId(string ShortName, string PrecinctID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ShortName", SqlDbType.VarChar, 200, PublicFuction.CNullToStr(ShortName));
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(PrecinctID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.* From CRM_HouseInfo A WITH(NOLOCK) Where A.ResKind='1' And ((@ShortName<>'' And A.HouseShortName=@ShortName) Or A.ID=@ID)", pl, dt);
+            return dt;
+        }
+
+        /// <summary>The levels of a style catalog (SR_ServiceLevel), in the order of LevelID.</summary>
+        public DataTable GetServiceLevelByStyleID(string StyleID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@StyleID", SqlDbType.VarChar, 10, StyleID);
+            DataTable dt = new DataTable();
+            DataSource.Query("SELECT * From SR_ServiceLevel WITH(NOLOCK) Where StyleID=@StyleID Order By LevelID", pl, dt);
+            return dt;
+        }
+
+        public DataTable GetServiceLevelByStyleID(int StyleID)
+        {
+            return GetServiceLevelByStyleID(StyleID.ToString());
+        }
+
+        /// <summary>The number (ServicesID) of a service request; empty where there is none.</summary>
+        public string GetServicesIDByID(long BusinessID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, BusinessID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ServicesID From SR_Services WITH(NOLOCK) Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["ServicesID"]) : string.Empty;
+        }
+
+        /// <summary>The customer of a house (Wygl_Tenement_Sales with Wygl_Tenement_CustomerInfo): columns CustomerID, CustomerName.</summary>
+        public DataTable GetCustomerIDByHouseId(long HouseID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseID", SqlDbType.BigInt, 0, HouseID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 S.CustomerID, C.CustomerName From Wygl_Tenement_Sales S WITH(NOLOCK) Inner Join Wygl_Tenement_CustomerInfo C WITH(NOLOCK) On Convert(varchar, C.ID) = S.CustomerID Where S.HouseID=@HouseID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>The room of that short name with its project (CRM_HouseInfo, CRM_RoomInfo): columns PrecinctID, HouseID, HouseName.</summary>
+        public DataTable getPrecinctIDbyShortName(string HouseShortName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ShortName", SqlDbType.VarChar, 200, HouseShortName);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select R.PrecinctID, H.ID As HouseID, H.HouseName From CRM_HouseInfo H WITH(NOLOCK) Inner Join CRM_RoomInfo R WITH(NOLOCK) On R.HouseID = H.ID Where H.HouseShortName=@ShortName", pl, dt);
+            return dt;
+        }
+
+        /// <summary>The house of that ID when it bears that name (CRM_HouseInfo); no row where the name is not its own.</summary>
+        public DataTable GetHouseByName(string HouseName, long HouseID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseName", SqlDbType.VarChar, 200, HouseName);
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, HouseID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.* From CRM_HouseInfo A WITH(NOLOCK) Where A.ID=@ID And (A.HouseName=@HouseName Or A.ResName=@HouseName)", pl, dt);
+            return dt;
+        }
+    }
+}
