@@ -99,6 +99,20 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CallRecordAdd_FailedConnection_GivesFailureAndNoID()
+        {
+            System.Collections.Hashtable ht = new System.Collections.Hashtable();
+            ht.Add("Title", "no water");
+            ht.Add("CallerNum", "13800000000");
+            long id;
+
+            ReturnCode rc = new ServiceLib.CallCenter.Record().Add(ht, out id);
+
+            Assert.Equal(DataSource.FailureCode, rc.Code);
+            Assert.Equal(0, id);
+        }
+
+        [Fact]
         public void BindWorkFlow_NoFlows_LeavesOnlyThePleaseChooseItemSelected()
         {
             DropDownList ddl = new DropDownList();

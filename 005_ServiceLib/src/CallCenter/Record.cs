@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using COSystemLib;
@@ -32,6 +34,54 @@ namespace ServiceLib.CallCenter
             }
             string body = JsonConvert.SerializeObject(new { ID = RecordID.ToString(), ServiceID = PublicFuction.CNullToStr(dt.Rows[0]["ServiceID"]), WorkStatus = WorkStatus });
             return DoHttpPost.DoPostJson(body, ConfigurationManager.AppSettings["ESBUrl"] ?? "http://127.0.0.1/");
+        }
+
+        /// <summary>The record of that ID (Crm_Record), all columns.</summary>
+        public DataTable Get(long ID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, ID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.* From Crm_Record A WITH(NOLOCK) Where A.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>Sets the columns the table names (column, value) on the record of that ID.</summary>
+        public ReturnCode Save(Hashtable ht, long ID)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> sets = new List<string>();
+            foreach (DictionaryEntry de in ht)
+            {
+                string name = "@P" + sets.Count;
+                sets.Add("[" + de.Key.ToString().Replace("]", "]]") + "]=" + name);
+                pl.addParameter(name, SqlDbType.NVarChar, -1, de.Value == null ? null : de.Value.ToString());
+            }
+            if (sets.Count == 0)
+            {
+                return new ReturnCode(0, string.Empty);
+            }
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, ID);
+            return DataSource.Execute("Update Crm_Record Set " + string.Join(",", sets.ToArray()) + " Where ID=@ID", pl);
+        }
+
+        /// <summary>Adds a record with the columns the table names (column, value); ID is the new record's, 0 where none was added.</summary>
+        public ReturnCode Add(Hashtable ht, out long ID)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> columns = new List<string>();
+            List<string> names = new List<string>();
+            foreach (DictionaryEntry de in ht)
+            {
+                string name = "@P" + names.Count;
+                columns.Add("[" + de.Key.ToString().Replace("]", "]]") + "]");
+                names.Add(name);
+                pl.addParameter(name, SqlDbType.NVarChar, -1, de.Value == null ? null : de.Value.ToString());
+            }
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("Insert Into Crm_Record (" + string.Join(",", columns.ToArray()) + ") Values (" + string.Join(",", names.ToArray()) + ") Select Convert(bigint, SCOPE_IDENTITY()) As ID", pl, dt);
+            ID = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0]["ID"]) : 0;
+            return rc;
         }
     }
 }
