@@ -1,0 +1,14 @@
+using System;
+
+namespace ServiceLib.Entity
+{
+    /// <summary>
+    /// A service request that the group platform sends back; each property goes to Services_TransferBackFromLS by its name.
+    /// </summary>
+    public class SR_Service_BackFrom_LS
+    {
+        public long ServiceID { get; set; }
+
+        public string Reason { get; set; }
+    }
+}

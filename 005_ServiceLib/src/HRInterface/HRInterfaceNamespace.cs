@@ -1,0 +1,9 @@
+namespace ServiceLib.HRInterface
+{
+    /// <summary>
+    /// The namespace ServiceLib.HRInterface, which callers import.
+    /// </summary>
+    internal static class HRInterfaceNamespace
+    {
+    }
+}
