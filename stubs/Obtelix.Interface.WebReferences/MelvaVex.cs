@@ -36,4 +36,50 @@ namespace Obtelix.Interface.MelvaVex
             return (string)results[0];
         }
     }
+
+    [XmlType(Namespace = "http://hrm.webservices.cpt.weaver")]
+    public class SubCompanyBean
+    {
+        public string _subcompanyid { get; set; }
+        public string _shortname { get; set; }
+        public string _fullname { get; set; }
+        public string _supsubcompanyid { get; set; }
+        public string _website { get; set; }
+        public string _showorder { get; set; }
+        public string _code { get; set; }
+        public string _canceled { get; set; }
+        public string action { get; set; }
+        public string lastChangdate { get; set; }
+    }
+
+    [XmlType(Namespace = "http://hrm.webservices.cpt.weaver")]
+    public class DepartmentBean
+    {
+        public string _departmentid { get; set; }
+        public string _shortname { get; set; }
+        public string _fullname { get; set; }
+        public string _subcompanyid { get; set; }
+        public string _supdepartmentid { get; set; }
+        public string _showorder { get; set; }
+        public string _code { get; set; }
+        public string _canceled { get; set; }
+        public string action { get; set; }
+        public string lastChangdate { get; set; }
+    }
+
+    [XmlType(Namespace = "http://hrm.webservices.cpt.weaver")]
+    public class UserBean
+    {
+        public int userid { get; set; }
+        public string subcompanyid1 { get; set; }
+        public string departmentid { get; set; }
+        public string loginid { get; set; }
+        public string lastname { get; set; }
+        public string workcode { get; set; }
+        public string sex { get; set; }
+        public string certificatenum { get; set; }
+        public string mobile { get; set; }
+        public int accounttype { get; set; }
+        public string status { get; set; }
+    }
 }

@@ -23,5 +23,11 @@ namespace COSystemLib.Ado
             DataSource.Query("select * from System_File where 1=1 " + condition + " order by ID desc", null, dt);
             return dt;
         }
+    
+
+        /// <summary>One file of System_File, as callers hold it.</summary>
+        public class FileInfo
+        {
+        }
     }
 }

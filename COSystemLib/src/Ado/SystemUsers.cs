@@ -76,5 +76,12 @@ namespace COSystemLib.Ado
             DataSource.Query("select A.* from System_Users A with(nolock) where 1=1 " + condition, dt);
             return dt;
         }
+    
+
+        /// <summary>Writes the change of a user's login account to the operation log.</summary>
+        public ReturnCode UpdateAccountLog(long userId, string oldAccount, string newAccount)
+        {
+            return new SystemOperationLog().add(userId.ToString(), "Account: " + oldAccount + " -> " + newAccount, UserHostAddress);
+        }
     }
 }

@@ -188,5 +188,12 @@ namespace COSystemLib.Base
         {
             return CNullToStr(value);
         }
+    
+
+        /// <summary>The number as SQL text.</summary>
+        public static string CStrToSqlStr(long value)
+        {
+            return CStrToSqlStr(value.ToString());
+        }
     }
 }

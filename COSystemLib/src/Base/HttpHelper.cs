@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace COSystemLib.Base
+{
+    /// <summary>HTTP calls of the interfaces (UTF-8 both ways); each answers the reply text.</summary>
+    public static class HttpHelper
+    {
+        private static string Read(HttpWebRequest request)
+        {
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private static string Send(string url, string data, string contentType, IDictionary<string, string> headers)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "POST";
+            if (!string.IsNullOrEmpty(contentType))
+            {
+                request.ContentType = contentType;
+            }
+            if (headers != null)
+            {
+                foreach (KeyValuePair<string, string> header in headers)
+                {
+                    request.Headers[header.Key] = header.Value;
+                }
+            }
+            byte[] body = Encoding.UTF8.GetBytes(data ?? string.Empty);
+            request.ContentLength = body.Length;
+            using (Stream stream = request.GetRequestStream())
+            {
+                stream.Write(body, 0, body.Length);
+            }
+            return Read(request);
+        }
+
+        /// <summary>GET of url, with param (name=value&amp;...) appended as its query where given.</summary>
+        public static string Get(string url, string param)
+        {
+            string address = string.IsNullOrEmpty(param) ? url : url + (url.Contains("?") ? "&" : "?") + param;
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
+            request.Method = "GET";
+            return Read(request);
+        }
+
+        /// <summary>POST of data; the content type is set where one is given.</summary>
+        public static string Post(string url, string data, string contentType)
+        {
+            return Send(url, data, contentType, null);
+        }
+
+        /// <summary>POST of a JSON body with the given request headers.</summary>
+        public static string PostHeader(string url, string data, Dictionary<string, string> headers)
+        {
+            return Send(url, data, "application/json", headers);
+        }
+    }
+}
