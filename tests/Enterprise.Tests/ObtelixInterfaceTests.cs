@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using Obtelix.Interface;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>023_ObtelixInterface: the interfaces to outside systems.</summary>
+    public class ObtelixInterfaceTests
+    {
+        private const string NoDatabase = "Data Source=127.0.0.1,1;Connect Timeout=1";
+
+        public ObtelixInterfaceTests()
+        {
+            COSystemLib.Base.SysConfig.ConnectionString = NoDatabase;
+        }
+
+        /// <summary>Answers one request at a local address with the given text; gives back the body it got.</summary>
+        private static Task<string> AnswerOnce(string prefix, string answer)
+        {
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            return Task.Run(() =>
+            {
+                try
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    string body;
+                    using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                    {
+                        body = reader.ReadToEnd();
+                    }
+                    byte[] data = Encoding.UTF8.GetBytes(answer);
+                    context.Response.ContentType = "text/xml; charset=utf-8";
+                    context.Response.ContentLength64 = data.Length;
+                    context.Response.OutputStream.Write(data, 0, data.Length);
+                    context.Response.Close();
+                    return body;
+                }
+                finally
+                {
+                    listener.Stop();
+                }
+            });
+        }
+
+        private static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        // Job: the BPM connection string that Global.asax sets is the one the OA handler opens.
+        [Fact]
+        public void TheOAHandlerOpensTheBPMConnectionStringTheStartSets()
+        {
+            HandleMinoFenOA.BPMConnectionString = NoDatabase;
+            Assert.Equal(NoDatabase, HandleMinoFenOA.GetBPMConnectionString());
+            Assert.ThrowsAny<SqlException>(() => new HandleMinoFenOA().GetTaskInfo("1"));
+        }
+
+        // Job: OA to-do (Landray): the request is built and posted to the address set, the answer read back.
+        [Fact]
+        public void TheOAToDoRequestGoesToTheSetAddressAndItsAnswerIsRead()
+        {
+            string prefix = "http://127.0.0.1:" + FreePort() + "/sys/webservice/";
+            Task<string> server = AnswerOnce(prefix,
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                + "<ns2:getTodoResponse xmlns:ns2=\"http://webservice.notify.sys.kmss.landray.com/\"><return><message>3 items</message><returnState>2</returnState></return></ns2:getTodoResponse>"
+                + "</soap:Body></soap:Envelope>");
+            ZALNERATest oa = new ZALNERATest();
+            oa.URL = prefix + "sysNotifyTodoWebService";
+            oa.LoginName = "zhang";
+
+            Obtelix.Interface.ZALNERA.notifyTodoAppResult result = oa.getToDo();
+
+            Assert.Equal(2, result.returnState);
+            Assert.Equal("3 items", result.message);
+            string request = server.Result;
+            Assert.Contains("getTodo", request);
+            Assert.Contains("{\"LoginName\":\"zhang\"}", request);
+        }
+
+        // Job: single sign-on: the request signature is the upper-case MD5 of the parameters in key order plus "appkey" and the secret.
+        [Fact]
+        public void TheSingleSignOnSignatureCoversTheParametersInKeyOrder()
+        {
+            Dictionary<string, string> param = new Dictionary<string, string>();
+            param.Add("grant_type", "authorization_code");
+            param.Add("code", "C1");
+            string expected;
+            using (MD5 md5 = MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes("codeC1grant_typeauthorization_codeappkeySECRET"));
+                expected = BitConverter.ToString(hash).Replace("-", "");
+            }
+
+            Assert.Equal(expected, ZhenRoSSO.getSign(param, "SECRET"));
+        }
+
+        // Job: finance: the voucher goes to the finance staging table as an Oracle insert, values quoted.
+        [Fact]
+        public void TheFinanceVoucherIsBuiltAsAnOracleInsert()
+        {
+            DataTable master = new DataTable();
+            foreach (string c in new[] { "VCREATEOR", "VCREATETIME", "VBUSDATE", "VDESCRIPTION", "VACCOUNTSETTINGID", "VAMOUNT", "BTYPE", "BDELETED", "IFVOUCHERED" })
+            {
+                master.Columns.Add(c);
+            }
+            master.Rows.Add("O'Neil", "2026-12-01", "2026-12-02", "fees", "A1", "10.50", "1", "0", "0");
+
+            string sql = new ZALNERAFinancial().GetPropertyVoucher(master, "B1");
+
+            Assert.StartsWith("INSERT INTO TMP_MID_PROPERTYVOUCHER(", sql);
+            Assert.Contains("values('B1','O''Neil',to_date('2026-12-01','yyyy-MM-dd'),to_date('2026-12-02','yyyy-MM-dd'),'fees','A1','10.50','1','0','0');", sql);
+        }
+
+        // Job: finance send: without the database it reaches its calls and answers the failure code with the message.
+        [Fact]
+        public void TheFinanceSendAnswersTheDatabaseFailure()
+        {
+            string result = new ZALNERAFinancial().DoSendFinancial("7", NoDatabase);
+
+            Assert.StartsWith("-999|", result);
+            Assert.True(result.Length > "-999|".Length);
+        }
+
+        // Rules the jobs rest on.
+        [Fact]
+        public void OAReportingIsOffWhereTheSettingCannotBeRead()
+        {
+            Assert.Equal("0", HandleMinoFenOA.IsConnectToOA());
+        }
+
+        [Fact]
+        public void TheVoucherDetailGivesOneInsertARowAndNoneForNoTable()
+        {
+            DataTable detail = new DataTable();
+            foreach (string c in new[] { "DSEQ", "DAMOUNT", "CUSTOMERCODE", "VRELATIONSCOMPANY", "FEETYPECODE", "FEEITEMCODE", "DREMARKS" })
+            {
+                detail.Columns.Add(c);
+            }
+            detail.Rows.Add("1", "5", "C", "V", "F", "I", "r1");
+            detail.Rows.Add("2", "6", "C", "V", "F", "I", "r2");
+            ZALNERAFinancial financial = new ZALNERAFinancial();
+
+            string sql = financial.GetPropertyVoucherDetail(detail, "B1");
+
+            Assert.Equal(2, sql.Split(new[] { "INSERT INTO TMP_MID_PROPERTYVOUCHERDETAIL" }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(string.Empty, financial.GetPropertyVoucherDetail(null, "B1"));
+        }
+
+        [Fact]
+        public void TheYunManCipherGivesItsTextBackAndMarksABadKey()
+        {
+            string cipher = YunManDes.Encode("account=zhang", "12345678abc");
+
+            Assert.Equal("account=zhang", YunManDes.Decode(cipher, "12345678abc"));
+            Assert.Equal("xxxx", YunManDes.Encode("account=zhang", "short"));
+        }
+    }
+}
