@@ -1,4 +1,4 @@
-
+using System.Data;
 
 namespace COSystemLib.Ado
 {
@@ -15,6 +15,13 @@ namespace COSystemLib.Ado
             }
             int index = ancestorName.IndexOf("->");
             return index < 0 ? ancestorName : ancestorName.Substring(index + 2);
+        }
+        /// <summary>The departments (alias A) that the given condition (" And ...") picks.</summary>
+        public DataTable Query(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("select A.* from System_Department A with(nolock) where 1=1 " + condition, dt);
+            return dt;
         }
     }
 }

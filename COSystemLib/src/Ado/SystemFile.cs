@@ -73,5 +73,11 @@ namespace COSystemLib.Ado
             }
             return sb.ToString();
         }
+    
+
+        /// <summary>One file of System_File, as callers hold it.</summary>
+        public class FileInfo
+        {
+        }
     }
 }

@@ -149,5 +149,12 @@ namespace COSystemLib.Ado
         {
             get { return PublicFuction.CNullToStr(SessionValue("DepartmentID")); }
         }
+    
+
+        /// <summary>Writes the change of a user's login account to the operation log.</summary>
+        public ReturnCode UpdateAccountLog(long userId, string oldAccount, string newAccount)
+        {
+            return new SystemOperationLog().add(userId.ToString(), "Account: " + oldAccount + " -> " + newAccount, UserHostAddress);
+        }
     }
 }

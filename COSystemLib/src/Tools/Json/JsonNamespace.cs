@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib.Tools.Json
 {
     /// <summary>Holds the namespace COSystemLib.Tools.Json, which files import.</summary>

@@ -1,3 +1,5 @@
+
+
 namespace ProjectManagerLib.WeekPlan.Entity
 {
     /// <summary>A user whose week plan the current user may see, with that week's plan state.</summary>
