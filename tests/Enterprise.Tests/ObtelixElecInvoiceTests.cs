@@ -14,51 +14,45 @@ namespace Enterprise.Tests
     {
         private const string NoServerAddress = "未设置税控电子开票服务器地址,参数[3035200605]";
 
-        public ObtelixElecInvoiceTests()
-        {
-            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
-        }
-
         [Fact]
         public void IssuingThroughNuonuoRefusesWithoutTheServerAddressSetting()
         {
-            Exception ex = Assert.Throws<Exception>(() => new InvoiceNuonuo().PostDZFPBillInfoCxfServerKp("T20260101001", "Test buyer", "1", "", "S1", 0, 1));
-            Assert.Equal(NoServerAddress, ex.Message);
+            string answer = FreshDomain.Run(() => Newtonsoft.Json.JsonConvert.SerializeObject(new InvoiceNuonuo().PostDZFPBillInfoCxfServerKp("T20260101001", "Test buyer", "1", "", "S1", 0, 1)));
+            Assert.Equal("Exception: " + NoServerAddress, answer);
         }
 
         [Fact]
         public void QueryingAnIssueResultRefusesWithoutTheServerAddressSetting()
         {
-            Exception ex = Assert.Throws<Exception>(() => new InvoiceNuonuoBillingNew().QueryElectricKp("1", "", "", "Q1", "Q1", 1));
-            Assert.Equal(NoServerAddress, ex.Message);
+            string answer = FreshDomain.Run(() => Newtonsoft.Json.JsonConvert.SerializeObject(new InvoiceNuonuoBillingNew().QueryElectricKp("1", "", "", "Q1", "Q1", 1)));
+            Assert.Equal("Exception: " + NoServerAddress, answer);
         }
 
         [Fact]
         public void RedFlushingABillNotFoundSendsNothing()
         {
-            RedResult result = new RedFlushInvoice().GetRedFlushInvoiceJson("00000001", "A001");
-            Assert.Equal(0, result.status);
-            Assert.Null(result.msg);
+            string answer = FreshDomain.Run(() => Newtonsoft.Json.JsonConvert.SerializeObject(new RedFlushInvoice().GetRedFlushInvoiceJson("00000001", "A001")));
+            Assert.Equal("{\"msg\":null,\"status\":0,\"data\":0}", answer);
         }
 
         [Fact]
         public void SendingAnElectronicReceiptForABillNotFoundAnswersItsError()
         {
-            string answer = new ElecInvoiceReceiptQiyuesuo().CreateBill("00000001", "A001", "1", "13800000000");
+            string answer = FreshDomain.Run(() => new ElecInvoiceReceiptQiyuesuo().CreateBill("00000001", "A001", "1", "13800000000"));
             Assert.Equal("{\"ResultCode\":-1,\"ResultMsg\":\"发票不存在\"}", answer);
         }
 
         [Fact]
         public void TheBaiwangTokenIsNotAskedForWithoutTheGatewaySetting()
         {
-            Exception ex = Assert.Throws<Exception>(() => new Obtelix.ElecInvoice.InvoiceBaiWang().GetToken(new HouseTaxInfo()));
-            Assert.Equal(NoServerAddress, ex.Message);
+            string answer = FreshDomain.Run(() => new Obtelix.ElecInvoice.InvoiceBaiWang().GetToken(new HouseTaxInfo()));
+            Assert.Equal("Exception: " + NoServerAddress, answer);
         }
 
         [Fact]
         public void ThePrintStringCarriesTheTaxNumberAndTheSignedPayload()
         {
-            string print = new InvoiceNuonuoEnterprise().PrintInfo("1");
+            string print = FreshDomain.Run(() => new InvoiceNuonuoEnterprise().PrintInfo("1"));
             string[] parts = print.Split('!');
             Assert.Equal(3, parts.Length);
             Assert.Equal("", parts[0]);
@@ -70,8 +64,8 @@ namespace Enterprise.Tests
         [Fact]
         public void PaperInvoiceJobsAnswerWithATextInsteadOfThrowing()
         {
-            Assert.Equal("没有发票", new Obtelix.ElecInvoice.InvoiceBaiWang().PrintInfo("1", "2", "3"));
-            Assert.Equal(NoServerAddress, new Obtelix.ElecInvoice.InvoiceBaiWang().CancelInvoice(1));
+            Assert.Equal("没有发票", FreshDomain.Run(() => new Obtelix.ElecInvoice.InvoiceBaiWang().PrintInfo("1", "2", "3")));
+            Assert.Equal(NoServerAddress, FreshDomain.Run(() => new Obtelix.ElecInvoice.InvoiceBaiWang().CancelInvoice(1)));
         }
 
         [Theory]
@@ -82,6 +76,83 @@ namespace Enterprise.Tests
         public void ReceiptAmountsAreWrittenInCapitalNumerals(string amount, string expected)
         {
             Assert.Equal(expected, SendByCategory.ConvertDX(decimal.Parse(amount, System.Globalization.CultureInfo.InvariantCulture)));
+        }
+    }
+
+    /// <summary>
+    /// Runs code in another AppDomain that reads the test's App.config, with the database at a
+    /// closed port, and gives back its text or "ExceptionType: message". Under Mono, once code of
+    /// System.Web has run in a domain, ConfigurationManager there stops reading the App.config
+    /// (mono/mono#20205), while the code under test reads its settings from there. Run shares one
+    /// such domain; code that runs System.Web goes through RunAlone, in a domain of its own. The
+    /// code given must capture nothing, so that it can cross to the other domain.
+    /// </summary>
+    internal static class FreshDomain
+    {
+        private static readonly Lazy<Runner> shared = new Lazy<Runner>(() => CreateRunner(CreateDomain()));
+
+        public static string Run(Func<string> body)
+        {
+            return shared.Value.Run(new Work(body));
+        }
+
+        public static string RunAlone(Func<string> body)
+        {
+            AppDomain domain = CreateDomain();
+            try
+            {
+                return CreateRunner(domain).Run(new Work(body));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static AppDomain CreateDomain()
+        {
+            return AppDomain.CreateDomain("FreshDomain", null, AppDomain.CurrentDomain.SetupInformation);
+        }
+
+        private static Runner CreateRunner(AppDomain domain)
+        {
+            return (Runner)domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
+        }
+
+        private sealed class Runner : MarshalByRefObject
+        {
+            public Runner()
+            {
+                SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+            }
+
+            public string Run(Work work)
+            {
+                try
+                {
+                    return work.Body();
+                }
+                catch (Exception ex)
+                {
+                    return ex.GetType().Name + ": " + ex.Message;
+                }
+            }
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+        }
+
+        [Serializable]
+        private sealed class Work
+        {
+            public Work(Func<string> body)
+            {
+                Body = body;
+            }
+
+            public Func<string> Body { get; private set; }
         }
     }
 }

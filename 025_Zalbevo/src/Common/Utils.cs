@@ -30,13 +30,12 @@ namespace Zalbevo.Common
             return str.Substring(startIndex, Math.Min(length, str.Length - startIndex));
         }
 
-        /// <summary>The file's path on disk for a site path ("~/...", "/..."); without a request, under the application's folder.</summary>
+        /// <summary>The file's path on disk for a site path ("~/...", "/..."); outside the site, under the application's folder.</summary>
         public static string GetMapPath(string strPath)
         {
-            HttpContext context = HttpContext.Current;
-            if (context != null)
+            if (System.Web.Hosting.HostingEnvironment.IsHosted)
             {
-                return context.Server.MapPath(strPath);
+                return System.Web.Hosting.HostingEnvironment.MapPath(strPath);
             }
             string relative = (strPath ?? string.Empty).TrimStart('~').TrimStart('/', '\\').Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar);
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, relative);
