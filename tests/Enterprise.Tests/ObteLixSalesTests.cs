@@ -1,0 +1,119 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Web;
+using System.Web.SessionState;
+using COSystemLib.Base;
+using ObteLix.Sales.Biweekly;
+using ObteLix.Sales.Brokerage;
+using ObteLix.Sales.ManagerSum;
+using ObteLix.Sales.Middleman;
+using ObteLix.Sales.Sales;
+using ObteLix.Sales.SalesGroup;
+using ObteLix.Sales.SalesMap;
+using ObteLix.Sales.SalesProcess.SalesPlan.Model;
+using ObteLix.Sales.SalesProcess.SalesPlan.Service;
+using Obtelix.Sales;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// 003 ObteLixSales: the sales process (contract, payment plans, sales plans), the sales map,
+    /// sales groups, middlemen and brokerage, biweekly and manager summaries and the interfaces to
+    /// outside sales systems. No SQL Server runs here: each job reaches its database call and
+    /// handles the failed connection the way the code does.
+    /// </summary>
+    public class ObteLixSalesTests : IDisposable
+    {
+        public ObteLixSalesTests()
+        {
+            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+            HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
+            HttpSessionStateContainer session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+            SessionStateUtility.AddHttpSessionStateToContext(context, session);
+            context.Session["UserID"] = 7L;
+            HttpContext.Current = context;
+        }
+
+        public void Dispose()
+        {
+            HttpContext.Current = null;
+        }
+
+        [Fact]
+        public void SalesPlanOfAWeekNeedsTheDatabase()
+        {
+            // The plan list reads the first table of its query without a check, so a failed query stops the lookup.
+            Assert.ThrowsAny<Exception>(() => new PlanService().Get("7", "3", new DateTime(2026, 12, 9), PlanType.Week, true));
+        }
+
+        [Fact]
+        public void SalesPlanRefusesADayPlanType()
+        {
+            Assert.Throws<ArgumentException>(() => new PlanService().Get("7", "3", new DateTime(2026, 12, 9), PlanType.Day, true));
+        }
+
+        [Fact]
+        public void ContractRegisterAddReportsTheFailedConnection()
+        {
+            Assert.Equal(-999, new ContractRegister().ContractRegisterAdd("HouseID=5§Remark=x").Code);
+        }
+
+        [Fact]
+        public void PaymentPlanAddReportsTheFailedConnection()
+        {
+            Assert.True(new FundPlan().FundPlanAdd("Title=2026§Remark=x").Code < 0);
+        }
+
+        [Fact]
+        public void SalesMapCitiesOnFailedDatabaseAreEmpty()
+        {
+            Assert.Equal(0, new SalesHouseDao().GetProjectCity().Rows.Count);
+        }
+
+        [Fact]
+        public void SalesGroupCarContractNeedsTheNameCheck()
+        {
+            // The duplicate-name check reads the first row of a count without a check, so a failed
+            // query stops the add.
+            Assert.ThrowsAny<Exception>(() => new SalesCarContract().Add(3, "车位协议", "", "", 10, "", "0", 7));
+        }
+
+        [Fact]
+        public void MiddlemanRecommendThatCannotBeReadIsNotDeleted()
+        {
+            ReturnCode rc = new SalesWatchRecommend().BeforeDeleteVerify(11, 7);
+            Assert.Equal(-1, rc.Code);
+            Assert.Equal("对应的数据不存在,请联系管理员", rc.Summary);
+        }
+
+        [Fact]
+        public void BrokerageRatioAddReportsTheFailedConnection()
+        {
+            Assert.True(new Commission().CommissionRatioAdd("Title=一月§MonthValue=2026-01§Remark=x").Code < 0);
+        }
+
+        [Fact]
+        public void BiweeklySumInsertOnFailedDatabaseGivesNoID()
+        {
+            long id;
+            ProjectSalesBiweeklySumEntity sum = new ProjectSalesBiweeklySumEntity { Title = "双周", StatMonth = new DateTime(2026, 12, 1), StatDateBegin = new DateTime(2026, 12, 1), StatDateEnd = new DateTime(2026, 12, 14), CreateDate = DateTime.Now, UpdateDate = DateTime.Now };
+            Assert.Equal(-999, new ProjectSalesBiweeklySum().Insert(sum, out id).Code);
+            Assert.Equal(0L, id);
+        }
+
+        [Fact]
+        public void ManagerSummaryCompanyCheckOnFailedDatabaseIsFalse()
+        {
+            Assert.False(new ManagerMonthSum().IsLorveLia("12"));
+        }
+
+        [Fact]
+        public void OutsideSalesSystemPushIsSkippedWhenSwitchedOff()
+        {
+            // The switch (System_ParamValue 250598/1) cannot be read, so it is not "1" and nothing is sent.
+            Assert.Equal("", new ZJYInterface().CustomerStateInderface());
+        }
+    }
+}
