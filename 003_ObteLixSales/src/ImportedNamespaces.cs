@@ -75,3 +75,24 @@ namespace WyglClass.Elec
     {
     }
 }
+
+namespace com.icbc.api
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace com.icbc.api.request
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace com.icbc.api.response
+{
+    internal class NamespaceMarker
+    {
+    }
+}
