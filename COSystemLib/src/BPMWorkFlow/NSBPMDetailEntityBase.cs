@@ -10,5 +10,8 @@ namespace COSystemLib.BPMWorkFlow
         public long ParentID { get; set; }
 
         public int TaskID { get; set; }
+
+        /// <summary>The line number of the detail row on the form, from 1.</summary>
+        public int TermID { get; set; }
     }
 }
