@@ -17,5 +17,16 @@ namespace COSystemLib.Base
         {
             return PublicFuction.CStrToSqlStr(value);
         }
+    
+
+        public static string CNullToStr(this object value)
+        {
+            return PublicFuction.CNullToStr(value);
+        }
+
+        public static System.DateTime CNullToDate(this object value)
+        {
+            return PublicFuction.CNullToDate(value);
+        }
     }
 }

@@ -169,5 +169,23 @@ namespace COSystemLib.Base
                 return cipherText;
             }
         }
+    
+
+        /// <summary>Shows a message to the user of the current page (a script alert written into the response).</summary>
+        public static void PopMsg(string msg)
+        {
+            System.Web.HttpContext context = System.Web.HttpContext.Current;
+            if (context == null)
+            {
+                return;
+            }
+            context.Response.Write("<script type=\"text/javascript\">alert(" + System.Web.HttpUtility.JavaScriptStringEncode(CNullToStr(msg), true) + ");</script>");
+        }
+
+        /// <summary>Shows the summary of a return code, or its code where it has no summary.</summary>
+        public static void PopMsg(ReturnCode rc)
+        {
+            PopMsg(string.IsNullOrEmpty(rc.Summary) ? rc.Code.ToString() : rc.Summary);
+        }
     }
 }
