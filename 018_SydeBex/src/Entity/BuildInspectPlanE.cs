@@ -130,7 +130,7 @@ namespace SydeBex.Entity
         /// <summary>
         /// 未完成操作时间
         /// </summary>
-        public System.DateTime UnCompOpDate { get; set; }
+        public global::System.DateTime UnCompOpDate { get; set; }
         /// <summary>
         /// 巡查计划ID
         /// </summary>
@@ -146,11 +146,11 @@ namespace SydeBex.Entity
         /// <summary>
         /// 超时开始日期
         /// </summary>
-        public System.DateTime CycErrBeginDate { get; set; }
+        public global::System.DateTime CycErrBeginDate { get; set; }
         /// <summary>
         /// 超时结束日期
         /// </summary>
-        public System.DateTime CycErrEndDate { get; set; }
+        public global::System.DateTime CycErrEndDate { get; set; }
         /// <summary>
         /// 任务ID
         /// </summary>

@@ -9,6 +9,7 @@ using COSystemLib.Base;
 using System.Data.SqlClient;
 using SydeBex.Entity.StorageEntity;
 using SydeBex.Entity.StoreHouse;
+using MaterialE = SydeBex.Entity.StoreHouse.MaterialE;
 namespace SydeBex.BLL.StorageBll
 {
     /// <summary>

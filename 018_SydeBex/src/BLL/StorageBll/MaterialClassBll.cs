@@ -8,6 +8,7 @@ using COSystemLib;
 using System.Xml.Serialization;
 using COSystemLib.Base;
 using SydeBex.Entity.StoreHouse;
+using MaterialClass = SydeBex.Entity.StoreHouse.MaterialClass;
 
 
 namespace SydeBex.BLL.StorageBll

@@ -6,6 +6,7 @@ using COSystemLib.Ado;
 using COSystemLib;
 using SydeBex.Entity.StorageEntity;
 using SydeBex.Entity.System;
+using MenuE = SydeBex.Entity.StorageEntity.MenuE;
 using WyglClass.StoreHouse;
 using System.Xml.Serialization;
 using System.Data;

@@ -120,7 +120,7 @@ namespace SydeBex.Entity.OA
         /// </summary>
         public int Status { get; set; }
         public string Msg { get; set; }
-        public System.Collections.Generic.List<UserDealResult> ListData { get; set; }
+        public global::System.Collections.Generic.List<UserDealResult> ListData { get; set; }
     }
     /// <summary>
     /// 返回结果

@@ -143,8 +143,8 @@ namespace SydeBex.Entity.StorageEntity
             get { return _classname; }
             set { _classname = value; }
         }
-        private System.Collections.Generic.List<CostCheckList> _costchecklist;
-        public System.Collections.Generic.List<CostCheckList> CostCheckList
+        private global::System.Collections.Generic.List<CostCheckList> _costchecklist;
+        public global::System.Collections.Generic.List<CostCheckList> CostCheckList
         {
             get { return _costchecklist; }
             set { _costchecklist = value; }

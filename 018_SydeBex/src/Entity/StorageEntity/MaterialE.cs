@@ -1,6 +1,6 @@
 namespace SydeBex.Entity.StorageEntity
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// Material master record with plain get/set properties and no validation. Every value,

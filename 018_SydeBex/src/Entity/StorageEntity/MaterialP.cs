@@ -1,6 +1,6 @@
 namespace SydeBex.Entity.StorageEntity
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// Material row that extends the master fields with stock-side data: storehouse name, batch,

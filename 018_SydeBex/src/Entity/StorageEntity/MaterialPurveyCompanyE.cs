@@ -1,6 +1,6 @@
 namespace SydeBex.Entity.StorageEntity
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// Supplier price for a material. It pairs MaterialID with PurveyID and has an expiry date.

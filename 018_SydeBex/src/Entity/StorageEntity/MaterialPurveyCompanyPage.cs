@@ -1,6 +1,6 @@
 namespace SydeBex.Entity.StorageEntity
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// Display row for a supplier price, carrying the company name and phone instead of ids.

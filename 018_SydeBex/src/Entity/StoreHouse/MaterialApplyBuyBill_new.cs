@@ -120,7 +120,7 @@ namespace SydeBex.Entity.StoreHouse
         /// <summary>
         /// 表t_material详细列表
         /// </summary>
-        public System.Collections.Generic.List<sub_wlsgzbs> sub_wlsgzbs { get; set; }
+        public global::System.Collections.Generic.List<sub_wlsgzbs> sub_wlsgzbs { get; set; }
 
         /// <summary>
         /// initData holds a single line of the same shape as the entries in sub_wlsgzbs.

@@ -81,7 +81,7 @@ namespace SydeBex.Entity.StoreHouse
         // 生成的物料类别编码
         string _ClassCode;
         // 提交物料分类编码时间
-        System.DateTime _OpDateTime;
+        global::System.DateTime _OpDateTime;
 
         /// <summary>
         /// Outcome of the add; check this before trusting ClassCode or OpDateTime.
@@ -102,7 +102,7 @@ namespace SydeBex.Entity.StoreHouse
         /// <summary>
         /// 提交物料分类编码时间
         /// </summary>
-        public System.DateTime OpDateTime
+        public global::System.DateTime OpDateTime
         {
             set { this._OpDateTime = value; }
             get { return this._OpDateTime; }
@@ -130,7 +130,7 @@ namespace SydeBex.Entity.StoreHouse
         // 生成的物料编码
         string _MaterialCode;
         // 提交物料编码时间
-        System.DateTime _OpDateTime;
+        global::System.DateTime _OpDateTime;
 
         /// <summary>
         /// Outcome of the add; MaterialCode is only usable when this reports success.
@@ -151,7 +151,7 @@ namespace SydeBex.Entity.StoreHouse
         /// <summary>
         /// 提交物料编码时间
         /// </summary>
-        public System.DateTime OpDateTime
+        public global::System.DateTime OpDateTime
         {
             set { this._OpDateTime = value; }
             get { return this._OpDateTime; }

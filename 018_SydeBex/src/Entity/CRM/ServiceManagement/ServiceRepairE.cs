@@ -1,7 +1,7 @@
 namespace SydeBex.Entity.CRM.ServiceManagement
 {
-    using System.Collections.Generic;
-    using System.Data.SqlClient;
+    using global::System.Collections.Generic;
+    using global::System.Data.SqlClient;
     using ServiceLib.Entity;
 
     /// <summary>

@@ -1,0 +1,9 @@
+namespace COSystemLib.Encrypt
+{
+    /// <summary>
+    /// COSystemLib.Encrypt: imported by callers that use none of its classes yet.
+    /// </summary>
+    internal class NamespaceMarker
+    {
+    }
+}
