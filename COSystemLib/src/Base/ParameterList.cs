@@ -75,5 +75,37 @@ namespace COSystemLib.Base
         {
             command.Parameters.Clear();
         }
+    
+
+        /// <summary>A parameter whose SQL type follows its value; null goes as NULL.</summary>
+        public SqlParameter addParameter(string name, object value)
+        {
+            SqlParameter p = new SqlParameter(name, value ?? System.DBNull.Value);
+            parameters.Add(p);
+            return p;
+        }
+
+        private string conditions = string.Empty;
+
+        /// <summary>The conditions of an update or delete, each with the AND/OR it joins by.</summary>
+        public string Conditions
+        {
+            get { return conditions; }
+        }
+
+        public void addConditions(string logic, string condition)
+        {
+            conditions += " " + logic + " " + condition;
+        }
+
+        internal IList<SqlParameter> Items
+        {
+            get { return parameters; }
+        }
+
+        internal void ClearConditions()
+        {
+            conditions = string.Empty;
+        }
     }
 }
