@@ -18,7 +18,7 @@ namespace WyglClass.StoreHouse
         public WyglClass.StoreHouse.Model.ArrivalReceiveAddResultEntity AddByReceive(WyglClass.StoreHouse.Model.ArrivalReceiveEntity item)
         {
             Material material = new Material();
-            bool IsManuCode = this.IsStoreHouseBillNoEditable();
+            bool IsManuCode = IsStoreHouseBillNoEditable();
             var eArriveval = new ArrivalBill().Query(item.ArrivalBillID);
             string StoreHouseID = eArriveval.StoreHouseID.ToString();
             List<WyglClass.StoreHouse.Model.StoreHouseBillDetailEntity> tBillDetails = new List<WyglClass.StoreHouse.Model.StoreHouseBillDetailEntity>();

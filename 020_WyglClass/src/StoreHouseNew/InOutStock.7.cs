@@ -108,7 +108,7 @@ COMMIT TRANSACTION";
             {
                 //处理单据
                 string sql = "";
-                string StructCode = this.GetHouseResIDs(e.HouseId);
+                string StructCode = GetHouseResIDs(e.HouseId);
                 if (string.IsNullOrEmpty(StructCode) || StructCode.Split('-').Length < 2)
                 {
                     returnCode.Code = -1;

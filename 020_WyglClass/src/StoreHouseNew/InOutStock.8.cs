@@ -424,7 +424,7 @@ COMMIT TRANSACTION");
                 {
                     // Each split line is a deep copy, so setting amount, batch and invoice on one
                     // line does not change the request or the other lines.
-                    AssetInOutStockBillDetailE AIOSBDEnew = this.DeepCopy<AssetInOutStockBillDetailE>(AIOSBDE);
+                    AssetInOutStockBillDetailE AIOSBDEnew = DeepCopy<AssetInOutStockBillDetailE>(AIOSBDE);
                     // The loop stops as soon as the request is fully covered, so later batches add
                     // no zero-quantity lines.
                     if (OutAmout == 0)

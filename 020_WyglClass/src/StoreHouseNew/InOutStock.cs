@@ -87,7 +87,7 @@ namespace WyglClass.StoreHouseNew
             try
             {
                 string str = "";
-                string houseResIDs = this.GetHouseResIDs(e.HouseId, WyglConn);
+                string houseResIDs = GetHouseResIDs(e.HouseId, WyglConn);
                 // The house resource string must contain at least one '-'. Its first segment is
                 // the project prefix used to number the bill, for example "P01-..." gives a number
                 // based on "P01-ZCRK". Without it no number can be made, so the bill is refused.
@@ -195,7 +195,7 @@ namespace WyglClass.StoreHouseNew
                 // insert. They commit or roll back together with it, including when the bill
                 // number already exists.
                 str += "UPDATE InventoryPlanDetail SET SchemeStatus=4 WHERE ID = @InventoryPlanDetailId\r\n                        update b set b.AssetStatus=9\r\n                        FROM InventoryDetail I WITH (NOLOCK)\r\n                        left join SH_MaterialBalance B WITH(NOLOCK) ON I.RKDetailId = B.RKDetailId\r\n                        WHERE I.AdjustAmount < 0 and I.PlanDetailID = @InventoryPlanDetailId ";
-                string houseResIDs = this.GetHouseResIDs(e.HouseId, WyglConn);
+                string houseResIDs = GetHouseResIDs(e.HouseId, WyglConn);
                 if (string.IsNullOrEmpty(houseResIDs) || houseResIDs.Split(new char[] { '-' }).Length < 2)
                 {
                     returnCode.Code = -1L;
@@ -513,7 +513,7 @@ namespace WyglClass.StoreHouseNew
                         AssetInOutStockBillDetailE assetInOutStockBillDetailE = new AssetInOutStockBillDetailE();
                         // Each unit is a deep copy, so setting its own amount, price and asset
                         // code does not change the source line or the other units.
-                        assetInOutStockBillDetailE = this.DeepCopy<AssetInOutStockBillDetailE>(current);
+                        assetInOutStockBillDetailE = DeepCopy<AssetInOutStockBillDetailE>(current);
                         // The line total is split evenly across units. For example, a total of 100
                         // over 3 units gives 33.3333… each, so the unit prices may not add back
                         // exactly to the original total.
@@ -525,7 +525,7 @@ namespace WyglClass.StoreHouseNew
                         assetInOutStockBillDetailE.Amount = 1m;
                         // A new asset code is requested for every unit, one call per piece, using
                         // the same project and material code.
-                        assetInOutStockBillDetailE.AssetCode = this.GetAssetCode(HouseResID, text, codeType, WyglConn);
+                        assetInOutStockBillDetailE.AssetCode = GetAssetCode(HouseResID, text, codeType, WyglConn);
                         list.Add(assetInOutStockBillDetailE);
                     }
                 }
