@@ -128,6 +128,13 @@ namespace COSystemLib
             }
             return result;
         }
+
+        private Base.ParameterList parameters = new Base.ParameterList();
+
+        private void Reset()
+        {
+            parameters = new Base.ParameterList();
+        }
     }
 
     /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>

@@ -89,5 +89,28 @@ namespace COSystemLib.Base
             parameters.Add(p);
             return p;
         }
+
+        private string conditions = string.Empty;
+
+        /// <summary>The conditions of an update or delete, each with the AND/OR it joins by.</summary>
+        public string Conditions
+        {
+            get { return conditions; }
+        }
+
+        public void addConditions(string logic, string condition)
+        {
+            conditions += " " + logic + " " + condition;
+        }
+
+        internal IList<SqlParameter> Items
+        {
+            get { return parameters; }
+        }
+
+        internal void ClearConditions()
+        {
+            conditions = string.Empty;
+        }
     }
 }
