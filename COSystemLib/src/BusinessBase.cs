@@ -129,12 +129,6 @@ namespace COSystemLib
             return result;
         }
 
-        private Base.ParameterList parameters = new Base.ParameterList();
-
-        private void Reset()
-        {
-            parameters = new Base.ParameterList();
-        }
     }
 
     /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>
@@ -148,6 +142,18 @@ namespace COSystemLib
         public void addParameter(string name, object value)
         {
             Items.Add(new SqlParameter(name, value ?? System.DBNull.Value));
+        }
+
+        /// <summary>A column value of the given SQL type, named @Column.</summary>
+        public void addParameter(string name, System.Data.SqlDbType type, int size, object value)
+        {
+            SqlParameter p = new SqlParameter(name, type);
+            if (size > 0)
+            {
+                p.Size = size;
+            }
+            p.Value = value ?? System.DBNull.Value;
+            Items.Add(p);
         }
 
         /// <summary>A condition, joined to the others by logic (AND, OR).</summary>
