@@ -22,18 +22,28 @@ namespace COSystemLib.Ado
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
 
-        /// <summary>The name set for a value of a type; empty where there is none.</summary>
-        public string getParamValue(string paramTypeId, string paramValue)
+        private const string ValueSql = "select ParamValue from System_ParamValue where ParamTypeID = @ParamTypeID and ParamValueID = @ParamValueID";
+
+        private static ParameterList ValueParameters(string paramTypeId, string paramValueId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId);
+            pl.addParameter("@ParamValueID", SqlDbType.VarChar, 50, paramValueId);
+            return pl;
+        }
+
+        /// <summary>The setting a type holds under an item id (ParamValueID); empty where there is none.</summary>
+        public string getParamValue(string paramTypeId, string paramValueId)
         {
             DataTable dt = new DataTable();
-            DataSource.Query(NameSql, NameParameters(paramTypeId, paramValue), dt);
+            DataSource.Query(ValueSql, ValueParameters(paramTypeId, paramValueId), dt);
             return FirstCell(dt);
         }
 
-        public string getParamValue(SqlConnection connection, string paramTypeId, string paramValue)
+        public string getParamValue(SqlConnection connection, string paramTypeId, string paramValueId)
         {
             DataTable dt = new DataTable();
-            DataSource.Query(connection, NameSql, NameParameters(paramTypeId, paramValue), dt);
+            DataSource.Query(connection, ValueSql, ValueParameters(paramTypeId, paramValueId), dt);
             return FirstCell(dt);
         }
 
@@ -137,12 +147,14 @@ namespace COSystemLib.Ado
         /// <summary>The name set for a value of a type; empty where there is none.</summary>
         public string getParamValueName(string paramTypeId, string paramValue)
         {
-            return getParamValue(paramTypeId, paramValue);
+            DataTable dt = new DataTable();
+            DataSource.Query(NameSql, NameParameters(paramTypeId, paramValue), dt);
+            return FirstCell(dt);
         }
 
         public string getParamValueName(string paramTypeId, int paramValue)
         {
-            return getParamValue(paramTypeId, paramValue.ToString());
+            return getParamValueName(paramTypeId, paramValue.ToString());
         }
     }
 }
