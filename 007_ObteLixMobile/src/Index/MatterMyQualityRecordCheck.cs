@@ -1,7 +1,7 @@
 using System;
 using COSystemLib.Base;
 using ObteLix.Mobile.Common;
-using ObteLix.Mobile.Common.Enums;
+using static ObteLix.Mobile.Common.Enums;
 
 namespace ObteLix.Mobile.Index
 {

@@ -1,7 +1,7 @@
 using System;
 using COSystemLib.Base;
 using System.Data;
-using ObteLix.Mobile.Common.Enums;
+using static ObteLix.Mobile.Common.Enums;
 
 namespace ObteLix.Mobile.Index
 {

@@ -2,7 +2,7 @@ using System;
 using COSystemLib.Base;
 using ObteLix.Mobile.Common;
 using System.Data;
-using ObteLix.Mobile.Common.Enums;
+using static ObteLix.Mobile.Common.Enums;
 
 namespace ObteLix.Mobile.Index
 {

@@ -6,7 +6,7 @@ using COSystemLib.Base;
 using COSystemLib.Tools.DTO;
 using System.Web.Security;
 using PrideNex.BPMGlobal;
-using ObteLix.Mobile.Common.Enums;
+using static ObteLix.Mobile.Common.Enums;
 namespace ObteLix.Mobile.Index
 {
     public class MatterMyWorkRecord : MatterRecord

@@ -8,7 +8,7 @@ using AdministrationLib.Document;
 using AdministrationLib.News;
 using COSystemLib.Tools.DTO;
 using HumanResourceLib.Recruitting;
-using ObteLix.Mobile.Common.Enums;
+using static ObteLix.Mobile.Common.Enums;
 using HumanResourceLib.PersonnelDossier;
 
 namespace ObteLix.Mobile.Index

@@ -2,7 +2,7 @@ using System;
 using COSystemLib.Base;
 using System.Data;
 using COSystemLib.Ado;
-using ObteLix.Mobile.Common.Enums;
+using static ObteLix.Mobile.Common.Enums;
 
 namespace ObteLix.Mobile.Index
 {

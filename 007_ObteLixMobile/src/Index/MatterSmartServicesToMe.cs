@@ -1,5 +1,5 @@
 using System;
-using ObteLix.Mobile.Common.Enums;
+using static ObteLix.Mobile.Common.Enums;
 
 namespace ObteLix.Mobile.Index
 {
