@@ -1090,3 +1090,59 @@ namespace obtelixClass.ObteLix.Entity
     {
     }
 }
+
+namespace System.El.App
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace System.El.Ser
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace SystemCommonLib
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace SystemCommonLib.Common
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace SystemCommonLib.Intf.Entity
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace SystemCommonLib.Intf.Repository
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace SystemCommonLib.Intf.Repository.CustomerRepository
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace SystemCommonLib.Reagent
+{
+    internal class NamespaceMarker
+    {
+    }
+}

@@ -1027,3 +1027,17 @@ namespace SydeBex.service
     {
     }
 }
+
+namespace SydeBex.Entity.Common
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace SydeBex.DAL.System
+{
+    internal class NamespaceMarker
+    {
+    }
+}

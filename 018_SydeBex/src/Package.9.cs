@@ -5,7 +5,7 @@ using System.Web;
 using SydeBex.Entity;
 using Newtonsoft.Json;
 using SydeBex.BLL;
-using SydeBex.BLL.System;
+using SydeBex.BLL.SystemBase;
 using SydeBex.BLL.OfficeManagement.ProjectManager;
 using SydeBex.Entity.OfficeManagement.ProjectManager;
 using SydeBex.Entity.OfficeManagement.HumanResource;

@@ -44,7 +44,7 @@ using SydeBex.Entity.HumanResource;
 using SydeBex.Entity.CRM.OA;
 using SydeBex.BLL.OA.HR;
 using SydeBex.BLL.Quality;
-using SydeBex.BLL.Common;
+using SydeBex.BLL.CommonBll;
 using SydeBex.Entity.CRM.PaymentManagement.PayOnline;
 using SydeBex.Entity.System;
 using SydeBex.BLL.CRM.SystemManagement;

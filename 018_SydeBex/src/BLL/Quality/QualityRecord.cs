@@ -1,7 +1,7 @@
 using COSystemLib;
 using COSystemLib.Base;
 
-using SydeBex.Common;
+using static SydeBex.Common;
 using SydeBex.Entity.Finance;
 using SydeBex.Entity.LaborUnion;
 using SydeBex.Entity.Quality;

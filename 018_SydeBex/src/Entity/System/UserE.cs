@@ -1,7 +1,7 @@
 using System;
 using COSystemLib.Base;
 using COSystemLib.Common;
-using SydeBex.Common;
+using static SydeBex.Common;
 
 namespace SydeBex.Entity.System
 {
