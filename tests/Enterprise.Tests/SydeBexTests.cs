@@ -1,0 +1,64 @@
+using System;
+using COSystemLib.Base;
+using SydeBex.BLL;
+using SydeBex.BLL.OA;
+using SydeBex.BLL.Quality;
+using SydeBex.BLL.Sales;
+using SydeBex.BLL.StorageBll;
+using SydeBex.BLL.SystemBase;
+using SydeBex.Entity.OA;
+using SydeBex.Entity.System;
+using SydeBex.EntityCondition;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>018: the business behind the mobile API that builds so far (system base, OA, storage, sales, quality, equipment).</summary>
+    public class SydeBexTests
+    {
+        public SydeBexTests()
+        {
+            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+        }
+
+        [Fact]
+        public void AppVersionChecksTheVersionNumberThenReachesItsProcedure()
+        {
+            Exception empty = Assert.Throws<Exception>(() => AppVersion.GetLatestVersion(new AppVersionQuery { VersionNumber = "" }));
+            Assert.Equal("版本号不能为空", empty.Message);
+            Exception format = Assert.Throws<Exception>(() => AppVersion.GetLatestVersion(new AppVersionQuery { VersionNumber = "1.0" }));
+            Assert.Equal("版本号格式不正确", format.Message);
+            Assert.Empty(AppVersion.GetLatestVersion(new AppVersionQuery { VersionNumber = "01.02.03.04" }));
+        }
+
+        [Fact]
+        public void GoOutSaveReachesItsProcedureAndReportsTheFailedConnection()
+        {
+            GoOutE goOut = new GoOutE { UserID = 7, Title = "site visit", BeginTime = new DateTime(2026, 12, 1, 9, 0, 0), EndTime = new DateTime(2026, 12, 1, 11, 0, 0) };
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new GoOut().Save(goOut).Code);
+        }
+
+        [Fact]
+        public void StorageBusinessFlagsAreReadOnlyForTheTwoKnownKinds()
+        {
+            Assert.Empty(new ParamValueBll().GetBusinessFlagList(3));
+            Assert.Empty(new ParamValueBll().GetBusinessFlagList(1));
+        }
+
+        [Fact]
+        public void SalesTaskTimesShowAsTodayYesterdayOrTheDayBefore()
+        {
+            MobileTask task = new MobileTask();
+            DateTime yesterday = DateTime.Now.Date.AddDays(-1).AddHours(23).AddMinutes(59);
+            Assert.Equal("昨天 23:59", task.GetDateTimeDisplayStr(yesterday));
+            Assert.Equal("前天 08:05", task.GetDateTimeDisplayStr(DateTime.Now.Date.AddDays(-2).AddHours(8).AddMinutes(5)));
+        }
+
+        [Fact]
+        public void QualityScreenAndEquipmentPlansReadNothingWithoutTheDatabase()
+        {
+            Assert.Empty(new QualityLargeScreen().GetOnlineItemCount());
+            Assert.Empty(new EquipInspectPlanBll().GetIDList(new GetListByQueryE { Condition = "", PageIndex = 1, PageSize = 10 }));
+        }
+    }
+}
