@@ -128,13 +128,6 @@ namespace COSystemLib
             }
             return result;
         }
-
-        private Base.ParameterList parameters = new Base.ParameterList();
-
-        private void Reset()
-        {
-            parameters = new Base.ParameterList();
-        }
     }
 
     /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>
@@ -160,6 +153,18 @@ namespace COSystemLib
         {
             Items.Clear();
             Conditions.Clear();
+        }
+
+        /// <summary>A column value of a given SQL type, named @Column.</summary>
+        public void addParameter(string name, System.Data.SqlDbType type, int size, object value)
+        {
+            SqlParameter p = new SqlParameter(name, type);
+            if (size > 0)
+            {
+                p.Size = size;
+            }
+            p.Value = value ?? System.DBNull.Value;
+            Items.Add(p);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace COSystemLib.Base
             return value == null || value == DBNull.Value || value.ToString().Trim().Length == 0;
         }
 
-        public static string CNullToStr(this object value)
+        public static string CNullToStr(object value)
         {
             return value == null || value == DBNull.Value ? string.Empty : value.ToString();
         }
@@ -32,7 +32,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>Null, blank or no number gives 0; a number with a fraction is cut to its whole part.</summary>
-        public static int CNullToInt(this object value)
+        public static int CNullToInt(object value)
         {
             if (value is bool)
             {
@@ -65,7 +65,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>Null, blank or no date gives DateTime.MinValue.</summary>
-        public static DateTime CNullToDate(this object value)
+        public static DateTime CNullToDate(object value)
         {
             if (value is DateTime)
             {
@@ -80,7 +80,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>The date as yyyy-MM-dd HH:mm:ss, or an empty string where there is none.</summary>
-        public static string CNullToDateString(this object value)
+        public static string CNullToDateString(object value)
         {
             DateTime d = CNullToDate(value);
             return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd HH:mm:ss");
