@@ -124,7 +124,12 @@ namespace COSystemLib.Base
 
         private static readonly byte[] CipherKey = new SHA256Managed().ComputeHash(Encoding.UTF8.GetBytes("COSystemLib.PublicFuction"));
 
-        /// <summary>AES of the UTF-8 text, Base64; null or empty stays empty.</summary>
+        private static readonly byte[] CipherIV = new MD5CryptoServiceProvider().ComputeHash(CipherKey);
+
+        /// <summary>
+        /// AES of the UTF-8 text, Base64; null or empty stays empty. The same text always gives the same
+        /// cipher, so stored values (phone numbers, registration codes) can be compared encrypted.
+        /// </summary>
         public static string Encrypt(string plain)
         {
             if (string.IsNullOrEmpty(plain))
@@ -134,13 +139,9 @@ namespace COSystemLib.Base
             using (Aes aes = Aes.Create())
             {
                 aes.Key = CipherKey;
-                aes.GenerateIV();
+                aes.IV = CipherIV;
                 byte[] data = Encoding.UTF8.GetBytes(plain);
-                byte[] cipher = aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length);
-                byte[] all = new byte[aes.IV.Length + cipher.Length];
-                Buffer.BlockCopy(aes.IV, 0, all, 0, aes.IV.Length);
-                Buffer.BlockCopy(cipher, 0, all, aes.IV.Length, cipher.Length);
-                return Convert.ToBase64String(all);
+                return Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length));
             }
         }
 
@@ -153,15 +154,12 @@ namespace COSystemLib.Base
             }
             try
             {
-                byte[] all = Convert.FromBase64String(cipherText);
+                byte[] data = Convert.FromBase64String(cipherText);
                 using (Aes aes = Aes.Create())
                 {
                     aes.Key = CipherKey;
-                    byte[] iv = new byte[16];
-                    Buffer.BlockCopy(all, 0, iv, 0, 16);
-                    aes.IV = iv;
-                    byte[] plain = aes.CreateDecryptor().TransformFinalBlock(all, 16, all.Length - 16);
-                    return Encoding.UTF8.GetString(plain);
+                    aes.IV = CipherIV;
+                    return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, 0, data.Length));
                 }
             }
             catch (Exception)
