@@ -294,47 +294,4 @@ namespace Enterprise.Tests
             }
         }
     }
-
-    /// <summary>
-    /// Under Mono, once System.Web's runtime starts (an HttpContext is made) appSettings are read
-    /// through the web configuration of a hosted site, which a test run has not: give System.Web a
-    /// site folder and keep reading appSettings from this test assembly's config.
-    /// </summary>
-    internal static class MonoTestConfig
-    {
-        private static readonly object gate = new object();
-        private static bool done;
-
-        internal static void KeepAssemblyConfig()
-        {
-            lock (gate)
-            {
-                if (!done)
-                {
-                    Keep();
-                    done = true;
-                }
-            }
-        }
-
-        private static void Keep()
-        {
-            // System.Web's own settings (pages, client IDs) are read for a site folder: give it one.
-            if (AppDomain.CurrentDomain.GetData(".appPath") == null)
-            {
-                string dir = Path.Combine(Path.GetTempPath(), "enterprise-tests-site");
-                Directory.CreateDirectory(dir);
-                AppDomain.CurrentDomain.SetData(".appPath", dir + Path.DirectorySeparatorChar);
-                AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            }
-            FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
-            object clientConfig = configSystem == null ? null : configSystem.GetValue(null);
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
-            HttpContext.Current = null;
-            if (clientConfig != null && clientConfig.GetType().Name == "ClientConfigurationSystem")
-            {
-                configSystem.SetValue(null, clientConfig);
-            }
-        }
-    }
 }
