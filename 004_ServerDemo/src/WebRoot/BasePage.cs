@@ -9,7 +9,7 @@ using COSystemLib.Ado;
 using COSystemLib.Base;
 using COSystemLib.Log;
 using Obtelix.Interface;
-using Obtelix.Interface.Data;
+using static Obtelix.Interface.Data;
 
 namespace WebRoot
 {

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="BPMService.asmx.cs" Class="ServerDemo.ServiceBPM" %>
