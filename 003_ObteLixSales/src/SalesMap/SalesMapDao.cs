@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using COSystemLib;
 using COSystemLib.Base;
 
@@ -117,6 +118,70 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@IDNumber", SqlDbType.VarChar, 50, idNumber);
             pl.addParameter("@MobilePhone", SqlDbType.VarChar, 50, mobilePhone);
             return RunTable("Sales_SalesMap_CustomerClueSearch", pl);
+        }
+    
+
+        /// <summary>
+        /// 销售可看区域内的项目(分页)；projectCount 为总数
+        /// </summary>
+        public DataTable GetProjectsByCondition(int projectId, string projectName, int cityId, string cityName, int kind, string areaName, string branchCompany,
+            int userId, out int projectCount, int pageSize, int pageIndex)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ProjectID", SqlDbType.Int, 4, projectId);
+            pl.addParameter("@ProjectName", SqlDbType.NVarChar, 200, projectName);
+            pl.addParameter("@CityID", SqlDbType.Int, 4, cityId);
+            pl.addParameter("@CityName", SqlDbType.NVarChar, 100, cityName);
+            pl.addParameter("@Kind", SqlDbType.Int, 4, kind);
+            pl.addParameter("@AreaName", SqlDbType.NVarChar, 100, areaName);
+            pl.addParameter("@BranchCompany", SqlDbType.NVarChar, 200, branchCompany);
+            pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
+            pl.addParameter("@PageSize", SqlDbType.Int, 4, pageSize);
+            pl.addParameter("@PageIndex", SqlDbType.Int, 4, pageIndex);
+            SqlParameter count = pl.addParameter("@ProjectCount", SqlDbType.Int, 4, 0, ParameterDirection.Output);
+            DataTable dt = RunTable("Sales_SalesMap_GetProjectsByAreaRight", pl);
+            projectCount = PublicFuction.CNullToInt(count.Value);
+            return dt;
+        }
+
+        /// <summary>
+        /// 项目列表(分页)；kind 大于 0 时只取 lastUpdateTime 之后变化的(带 MaxTimeStamp 列)
+        /// </summary>
+        public DataTable GetProjectsByCondition(int cityId, string cityName, string areaName, string projectCatagory, string projectName, string branchCompany,
+            out int projectCount, int userId, string salesPrice, int projectId, string area, string branch, long lastUpdateTime, long rowCount, int kind,
+            int pageSize, int pageIndex)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CityID", SqlDbType.Int, 4, cityId);
+            pl.addParameter("@CityName", SqlDbType.NVarChar, 100, cityName);
+            pl.addParameter("@AreaName", SqlDbType.NVarChar, 100, area ?? areaName);
+            pl.addParameter("@ProjectCatagory", SqlDbType.NVarChar, 100, projectCatagory);
+            pl.addParameter("@ProjectName", SqlDbType.NVarChar, 200, projectName);
+            pl.addParameter("@BranchCompany", SqlDbType.NVarChar, 200, branch ?? branchCompany);
+            pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
+            pl.addParameter("@SalesPrice", SqlDbType.VarChar, 100, salesPrice);
+            pl.addParameter("@ProjectID", SqlDbType.Int, 4, projectId);
+            pl.addParameter("@LastUpdateTime", SqlDbType.BigInt, 8, lastUpdateTime);
+            pl.addParameter("@RowCount", SqlDbType.BigInt, 8, rowCount);
+            pl.addParameter("@Kind", SqlDbType.Int, 4, kind);
+            pl.addParameter("@PageSize", SqlDbType.Int, 4, pageSize);
+            pl.addParameter("@PageIndex", SqlDbType.Int, 4, pageIndex);
+            SqlParameter count = pl.addParameter("@ProjectCount", SqlDbType.Int, 4, 0, ParameterDirection.Output);
+            DataTable dt = RunTable("Sales_SalesMap_GetProjectsByCondition", pl);
+            projectCount = PublicFuction.CNullToInt(count.Value);
+            return dt;
+        }
+
+        /// <summary>
+        /// 最近浏览：mode 0 为项目，mode 1 为项目(houseId)下的房间
+        /// </summary>
+        public DataTable GetRecentViewData(int mode, int houseId, int userId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Mode", SqlDbType.Int, 4, mode);
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
+            return RunTable("Sales_SalesMap_GetRecentViewData", pl);
         }
     }
 }

@@ -90,5 +90,17 @@ namespace COSystemLib.Tools
         {
             GC.Collect();
         }
+    
+
+        /// <summary>Saves an uploaded file under the given full path, making its folder where there is none.</summary>
+        public static void SaveAsFile(System.Web.HttpPostedFile file, string fullPath)
+        {
+            string folder = System.IO.Path.GetDirectoryName(fullPath);
+            if (!string.IsNullOrEmpty(folder) && !System.IO.Directory.Exists(folder))
+            {
+                System.IO.Directory.CreateDirectory(folder);
+            }
+            file.SaveAs(fullPath);
+        }
     }
 }
