@@ -118,5 +118,13 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@MobilePhone", SqlDbType.VarChar, 50, mobilePhone);
             return RunTable("Sales_SalesMap_CustomerClueSearch", pl);
         }
+
+        /// <summary>The project (楼盘) with that ID, with its city, prices and sales details.</summary>
+        public DataTable GetProjectsByID(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 8, id);
+            return RunTable("Sales_SalesMap_GetProjectsByID", pl);
+        }
     }
 }

@@ -156,5 +156,11 @@ namespace COSystemLib.Ado
         {
             return new SystemOperationLog().add(userId.ToString(), "Account: " + oldAccount + " -> " + newAccount, UserHostAddress);
         }
+
+        /// <summary>The users (alias A) that the given condition (" AND ...") picks.</summary>
+        public DataTable Query(string condition)
+        {
+            return QuerySmartAdv(condition);
+        }
     }
 }

@@ -55,5 +55,16 @@ namespace COSystemLib.BPMWorkFlow
             DataSource.Query("select * from " + BPMDBSetting.DBNameSql + "BPMInstTasks where TaskID = @TaskID", pl, dt);
             return dt;
         }
+
+        /// <summary>The steps of a task (BPMInstProcSteps) with the task's row, the latest step first.</summary>
+        public DataTable GetBPMInfo(int taskid)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@TaskID", SqlDbType.Int, 0, taskid);
+            DataTable dt = new DataTable();
+            DataSource.Query("select s.*, t.State, t.SerialNum from " + BPMDBSetting.DBNameSql + "BPMInstProcSteps s with(nolock) inner join "
+                + BPMDBSetting.DBNameSql + "BPMInstTasks t with(nolock) on s.TaskID = t.TaskID where s.TaskID = @TaskID order by s.StepID desc", pl, dt);
+            return dt;
+        }
     }
 }
