@@ -6,7 +6,9 @@ using System.Web.SessionState;
 using COSystemLib.Base;
 using ObteLix.Sales.Biweekly;
 using ObteLix.Sales.Brokerage;
+using COSystemLib.BPMWorkFlow;
 using ObteLix.Sales.ManagerSum;
+using ObteLix.Sales.Market;
 using ObteLix.Sales.Middleman;
 using ObteLix.Sales.Sales;
 using ObteLix.Sales.SalesGroup;
@@ -114,6 +116,19 @@ namespace Enterprise.Tests
         {
             // The switch (System_ParamValue 250598/1) cannot be read, so it is not "1" and nothing is sent.
             Assert.Equal("", new ZJYInterface().CustomerStateInderface());
+        }
+
+        [Fact]
+        public void SpecialPermissionOfTheMobileLoginNeedsTheDatabase()
+        {
+            // The mobile API asks this for every logged-in request; a failed query is thrown.
+            Assert.ThrowsAny<Exception>(() => new SalesMapDao().GetSpecialPermission(7));
+        }
+
+        [Fact]
+        public void MarketEfficiencyReportDeleteIsStoppedWhenTheCheckFails()
+        {
+            Assert.Throws<NSBPMException>(() => new MarketEfficiency(5).BeforeDelete(true));
         }
     }
 }
