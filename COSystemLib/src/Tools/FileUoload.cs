@@ -90,5 +90,11 @@ namespace COSystemLib.Tools
         {
             GC.Collect();
         }
+
+        /// <summary>Saves an uploaded file under the full path given, replacing a file already there.</summary>
+        public static void SaveAsFile(System.Web.HttpPostedFile file, string fullPath)
+        {
+            file.SaveAs(fullPath);
+        }
     }
 }
