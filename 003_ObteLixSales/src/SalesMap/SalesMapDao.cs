@@ -183,5 +183,20 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
             return RunTable("Sales_SalesMap_GetRecentViewData", pl);
         }
+    
+
+        /// <summary>
+        /// 城市导航：各城市(ID, CityName, ParentID)及公司名称(CompanyName)
+        /// </summary>
+        public DataTable GetCityGuide()
+        {
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("select a.ID,a.CityName,a.ParentID,d.CompanyName from Sales_ProjectCity a,System_Company d order by a.AncestorName", null, dt);
+            if (rc.Code < 0)
+            {
+                throw new Exception(rc.Summary);
+            }
+            return dt;
+        }
     }
 }

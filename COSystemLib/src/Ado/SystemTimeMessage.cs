@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Data;
+using System.Text;
+using COSystemLib.Base;
+
+namespace COSystemLib.Ado
+{
+    /// <summary>The instant messages shown to a user (System_TimeMessage).</summary>
+    public class SystemTimeMessage
+    {
+        /// <summary>Adds a message; each key of the table names a column (ToUserID, SendUserID, Content, Location, ...), its value the value.</summary>
+        public ReturnCode InsertMessage(Hashtable values)
+        {
+            StringBuilder columns = new StringBuilder();
+            StringBuilder names = new StringBuilder();
+            ParameterList pl = new ParameterList();
+            int i = 0;
+            foreach (DictionaryEntry entry in values)
+            {
+                if (i > 0)
+                {
+                    columns.Append(",");
+                    names.Append(",");
+                }
+                columns.Append("[" + entry.Key.ToString().Replace("]", "]]") + "]");
+                names.Append("@p" + i);
+                pl.addParameter("@p" + i, SqlDbType.NVarChar, 4000, PublicFuction.CNullToStr(entry.Value));
+                i++;
+            }
+            return DataSource.Execute("insert into System_TimeMessage(" + columns + ") values(" + names + ")", pl);
+        }
+    
+
+        /// <summary>How many messages of the user of the current request are unread.</summary>
+        public long getNoReadCount()
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ToUserID", SqlDbType.BigInt, 8, SystemUsers.UserID);
+            DataTable dt = new DataTable();
+            DataSource.Query("select count(1) from System_TimeMessage with(nolock) where ToUserID = @ToUserID and isnull(IsRead,0) = 0", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
+        }
+    }
+}
