@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using COSystemLib.Base;
@@ -155,6 +157,41 @@ namespace COSystemLib.Ado
         public string getParamValueName(string paramTypeId, int paramValue)
         {
             return getParamValueName(paramTypeId, paramValue.ToString());
+        }
+
+        /// <summary>The rows, all columns, that the given condition (" and ...") picks.</summary>
+        public DataTable selectParamAll(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where 1=1 " + condition, dt);
+            return dt;
+        }
+
+        /// <summary>Adds a row with the given columns (key: column name, value: its value).</summary>
+        public ReturnCode add(Hashtable columns)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> names = new List<string>();
+            foreach (DictionaryEntry column in columns)
+            {
+                names.Add(column.Key.ToString());
+                pl.addParameter("@" + column.Key, column.Value);
+            }
+            return DataSource.Execute("insert into System_ParamValue (" + string.Join(",", names) + ") values (@" + string.Join(",@", names) + ")", pl);
+        }
+
+        /// <summary>Sets the given columns (key: column name, value: its value) of the row with the given ID.</summary>
+        public ReturnCode update(Hashtable columns, long id)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> sets = new List<string>();
+            foreach (DictionaryEntry column in columns)
+            {
+                sets.Add(column.Key + "=@" + column.Key);
+                pl.addParameter("@" + column.Key, column.Value);
+            }
+            pl.addParameter("@ID__", SqlDbType.BigInt, 0, id);
+            return DataSource.Execute("update System_ParamValue set " + string.Join(",", sets) + " where ID=@ID__", pl);
         }
     }
 }

@@ -156,5 +156,15 @@ namespace COSystemLib.Ado
         {
             return new SystemOperationLog().add(userId.ToString(), "Account: " + oldAccount + " -> " + newAccount, UserHostAddress);
         }
+
+        /// <summary>The ID of the user with the given login account, 0 where there is none.</summary>
+        public long GetUserIDByAccount(string Account)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Account", SqlDbType.VarChar, 50, Account ?? string.Empty);
+            DataTable dt = new DataTable();
+            DataSource.Query("select UserID from System_Users with(nolock) where Account = @Account", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
+        }
     }
 }

@@ -58,7 +58,7 @@ namespace SydeBex.HR.Salary
             paralist.addParameter("@Flag", Flag.ToString());
             paralist.addParameter("@Remark", Remark);
             DataTable dtTable = new DataTable();
-                dtTable=DataSource.RunProc("HR_Interface_SalaryVerifyByGM",paralist,dtTable);
+                DataSource.RunProc("HR_Interface_SalaryVerifyByGM",paralist,dtTable);
                 rd.NWErrMsg = "成功";
                 rd.NWRespCode = "1000";
                 return rd;
@@ -168,7 +168,7 @@ namespace SydeBex.HR.Salary
             ParameterList paralist = new ParameterList();
             paralist.addParameter("@CAID", CAID.ToString());
             DataTable dtTable = new DataTable();
-            dtTable = DataSource.RunProc("HR_Interface_SalaryVerifyByGM", paralist, dtTable);
+            DataSource.RunProc("HR_Interface_SalaryVerifyByGM", paralist, dtTable);
             rd.NWErrMsg = "成功";
             rd.NWRespCode = "1000";
             return rd;

@@ -1,0 +1,11 @@
+namespace HumanResourceLib.HumanInfo.BPM.Entity.HR.HumanInfo
+{
+    /// <summary>A side-post process sent by the BPM (form ygjz).</summary>
+    public class BPMUserSidelineE
+    {
+        public string BPMType { get; set; }
+        public string InstanceID { get; set; }
+        public int ActionCode { get; set; }
+        public string CreateUserID { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections;
+
+namespace HumanResourceLib.HumanInfo.BPM.Entity.HR.HumanInfo
+{
+    /// <summary>A confirmation (end of probation) process sent by the BPM (form ygzz). SalaryBaseStr holds name=value pairs; SalaryBaseList and UserHashtable hold them as name=NewSalaryN and NewSalaryN=value.</summary>
+    public class BPMUserZhuanZhengE
+    {
+        public string BPMType { get; set; }
+        public string InstanceID { get; set; }
+        public int ActionCode { get; set; }
+        public string CreateUserID { get; set; }
+        public int IsVerify { get; set; }
+        public string SalaryBaseStr { get; set; }
+        public string SalaryBaseList { get; set; }
+        public Hashtable UserHashtable { get; set; }
+    }
+}
