@@ -20,7 +20,9 @@ namespace COSystemLib
             insert,
             update,
             DELETE,
-            UPDATE
+            UPDATE,
+            delete,
+            ADD
         }
 
         public enum LoggerType
@@ -87,6 +89,7 @@ namespace COSystemLib
                 case OperatorType.Add:
                 case OperatorType.Insert:
                 case OperatorType.insert:
+                case OperatorType.ADD:
                     sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ") Select Convert(int, SCOPE_IDENTITY())";
                     break;
                 case OperatorType.Edit:
@@ -99,6 +102,7 @@ namespace COSystemLib
                 case OperatorType.Delete:
                 case OperatorType.del:
                 case OperatorType.DELETE:
+                case OperatorType.delete:
                     sql = "Delete " + tableName + where;
                     break;
                 default:

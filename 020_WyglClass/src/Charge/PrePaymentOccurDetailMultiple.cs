@@ -270,7 +270,7 @@ namespace WyglClass.Charge
                     sLimitCommand +=
                     ";WITH cte AS" +
                     "(SELECT h.ID FROM dbo.CRM_HouseInfo h with (nolock) \r\n" +
-                    "inner join CRM_OperatorHouse o with (nolock) on h.ID=o.HouseID where OperatorCode =" + Ado.SystemUsers.UserID + "\r\n" +
+                    "inner join CRM_OperatorHouse o with (nolock) on h.ID=o.HouseID where OperatorCode =" + COSystemLib.Ado.SystemUsers.UserID + "\r\n" +
                     "UNION ALL \r\n" +
                     "SELECT b.ID FROM dbo.CRM_HouseInfo b with (nolock) \r\n" +
                     "INNER JOIN cte c ON b.ParentID = c.ID) \r\n";
@@ -362,7 +362,7 @@ namespace WyglClass.Charge
             {
                 sLimitCommand +=
                 " ;WITH cte AS\t( SELECT h.ID FROM dbo.CRM_HouseInfo h with (nolock) inner join   "
-                + " CRM_OperatorHouse o with (nolock) on h.ID=o.HouseID where OperatorCode =" + Ado.SystemUsers.UserID + "\t"
+                + " CRM_OperatorHouse o with (nolock) on h.ID=o.HouseID where OperatorCode =" + COSystemLib.Ado.SystemUsers.UserID + "\t"
                 + "UNION ALL\tSELECT b.ID FROM dbo.CRM_HouseInfo b with (nolock) "
                 + " INNER JOIN cte c ON b.ParentID = c.ID\t)    "
                 ;

@@ -51,7 +51,7 @@ namespace WyglClass.StoreHouse
                         , entity.BuyMount
                         , entity.BuyTotalMoney
                         , entity.MaterialDeliveryDate
-                        , Ado.SystemUsers.UserID
+                        , COSystemLib.Ado.SystemUsers.UserID
                         , entity.Remark
                         , entity.TaxRate
                         , entity.NoTaxPrice

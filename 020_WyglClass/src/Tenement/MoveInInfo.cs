@@ -174,7 +174,7 @@ namespace WyglClass.Tenement
                         union all
                         select A.ID,A.ParentID from CRM_HouseInfo A  with(nolock) 
                         Inner Join w_House B ON A.ParentID=B.ID
-                ) ", Ado.SystemUsers.UserID);
+                ) ", COSystemLib.Ado.SystemUsers.UserID);
                     resourSql = @" From w_House T 
                     Join Wygl_Tenement_MoveInMaster a with(nolock) ON T.ID=A.HouseID ";
                 }
@@ -273,7 +273,7 @@ namespace WyglClass.Tenement
                         union all
                         select A.ID,A.ParentID from CRM_HouseInfo A  with(nolock) 
                         Inner Join w_House B ON A.ParentID=B.ID
-                ) ", Ado.SystemUsers.UserID);
+                ) ", COSystemLib.Ado.SystemUsers.UserID);
                     resourSql = @" From w_House T 
                     Join Wygl_Tenement_MoveInMaster a with(nolock) ON T.ID=A.HouseID ";
                 }
@@ -476,7 +476,7 @@ namespace WyglClass.Tenement
                     if (dts.Rows.Count > 0 && isGet == 1)
                     {
                         ParameterList param = new ParameterList();
-                        param.addParameter("@UserID", SqlDbType.BigInt, 0, Ado.SystemUsers.UserID);
+                        param.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
                         param.addParameter("@HouseID", SqlDbType.BigInt, 0, HouseID);
                         param.addParameter("@CustomerID", SqlDbType.BigInt, 0, CustomerID);
                         param.addParameter("@IsGetHouse", SqlDbType.Int, 0, IsGetHouse);
@@ -606,7 +606,7 @@ namespace WyglClass.Tenement
                     if (dts.Rows.Count > 0 && isGet == 1)
                     {
                         ParameterList param = new ParameterList();
-                        param.addParameter("@UserID", SqlDbType.BigInt, 0, Ado.SystemUsers.UserID);
+                        param.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
                         param.addParameter("@HouseID", SqlDbType.BigInt, 0, HouseID);
                         param.addParameter("@CustomerID", SqlDbType.BigInt, 0, 0);
                         param.addParameter("@IsGetHouse", SqlDbType.Int, 0, 0);

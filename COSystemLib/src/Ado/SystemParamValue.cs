@@ -144,5 +144,16 @@ namespace COSystemLib.Ado
         {
             return getParamValue(paramTypeId, paramValue.ToString());
         }
+    
+
+        /// <summary>The values of a type (its id as text), all columns, in the order of ParamValueID.</summary>
+        public DataTable findByType(string paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
+            return dt;
+        }
     }
 }

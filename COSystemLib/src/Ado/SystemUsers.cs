@@ -156,5 +156,13 @@ namespace COSystemLib.Ado
         {
             return new SystemOperationLog().add(userId.ToString(), "Account: " + oldAccount + " -> " + newAccount, UserHostAddress);
         }
+    
+
+        /// <summary>The UserID of the user with this login account, or 0 when there is none.</summary>
+        public long GetUserIDByAccount(string account)
+        {
+            DataTable dt = Login(account);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0]["UserID"]) : 0;
+        }
     }
 }

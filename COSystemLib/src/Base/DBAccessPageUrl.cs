@@ -41,5 +41,41 @@ namespace COSystemLib.Base
             {
             }
         }
+    
+
+        private const string DBAccessParamType = "90100585";
+
+        /// <summary>
+        /// The plain connection string of the main server (the database of type 90100585 named
+        /// 主服务器); where none is set, the program's own database is the main one.
+        /// </summary>
+        public string GetMainServer()
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 20, DBAccessParamType);
+            pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 100, "主服务器");
+            DataTable dt = new DataTable();
+            DataSource.Query("SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=@ParamTypeID AND ParamValueName=@ParamValueName", pl, dt);
+            string stored = dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["ParamValue"]) : string.Empty;
+            return stored.Length > 0 ? PublicFuction.Decrypt(stored) : SysConfig.ConnectionString;
+        }
+
+        /// <summary>All the databases of the program (type 90100585), in the order of their ids.</summary>
+        public DBAccess[] GetDBAccessAll()
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 20, DBAccessParamType);
+            DataTable dt = new DataTable();
+            DataSource.Query("SELECT ParamValueID, ParamValueName, ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=@ParamTypeID ORDER BY ParamValueID", pl, dt);
+            DBAccess[] all = new DBAccess[dt.Rows.Count];
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                all[i] = new DBAccess();
+                all[i].DBAccessID = PublicFuction.CNullToInt64(dt.Rows[i]["ParamValueID"]);
+                all[i].DBAccessName = PublicFuction.CNullToStr(dt.Rows[i]["ParamValueName"]);
+                all[i].ConnStr = PublicFuction.CNullToStr(dt.Rows[i]["ParamValue"]);
+            }
+            return all;
+        }
     }
 }

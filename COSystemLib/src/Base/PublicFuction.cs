@@ -225,5 +225,44 @@ namespace COSystemLib.Base
         {
             return CStrToSqlStr(value.ToString());
         }
+    
+
+        /// <summary>
+        /// The next code of a code type (System_CodeRole: Prefix, the counter BeginNo padded to
+        /// Length digits, Postfix) as "prefix&amp;number&amp;postfix", without taking it; "" when the
+        /// type has no rule.
+        /// </summary>
+        public static string GetRoleCode(string codeTypeId)
+        {
+            return GetRoleCode(null, codeTypeId);
+        }
+
+        /// <summary>GetRoleCode on the given database (null: the program's own).</summary>
+        public static string GetRoleCode(System.Data.SqlClient.SqlConnection connection, string codeTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CodeTypeID", System.Data.SqlDbType.VarChar, 50, codeTypeId);
+            System.Data.DataTable dt = new System.Data.DataTable();
+            DataSource.Query(connection, "SELECT Prefix, Postfix, Length, BeginNo FROM System_CodeRole WITH(NOLOCK) WHERE CodeTypeID=@CodeTypeID", pl, dt);
+            if (dt.Rows.Count == 0)
+            {
+                return string.Empty;
+            }
+            System.Data.DataRow row = dt.Rows[0];
+            string number = CNullToInt64(row["BeginNo"]).ToString().PadLeft(CNullToInt(row["Length"]), '0');
+            return CNullToStr(row["Prefix"]) + "&" + number + "&" + CNullToStr(row["Postfix"]);
+        }
+
+        /// <summary>
+        /// Takes the code GetRoleCode showed: the type's counter moves on by one, and the code
+        /// (its three parts joined) is given back.
+        /// </summary>
+        public static string ConfirmRoleCode(string codeTypeId, string prefix, string number, string postfix)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CodeTypeID", System.Data.SqlDbType.VarChar, 50, codeTypeId);
+            DataSource.Execute("UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
+            return prefix + number + postfix;
+        }
     }
 }

@@ -34,5 +34,9 @@ namespace COSystemLib.Base
         {
             return Code + "|" + Summary;
         }
+    
+
+        /// <summary>What the call gives back besides its code (a new id, a bill number, ...).</summary>
+        public object ReturnData { get; set; }
     }
 }
