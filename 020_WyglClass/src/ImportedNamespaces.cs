@@ -143,7 +143,6 @@ namespace WyglClass.StoreHouseNew.Dto.Request { }
 namespace WyglClass.StoreHouseNew.Dto.Response { }
 namespace WyglClass.StoreHouseNew.Service { }
 namespace WyglClass.SyncCommon { }
-namespace WyglClass.Util { }
 namespace WyglClass.WSserviceForBACS { }
 namespace WyglClass.WSserviceForMidazo { }
 namespace WyglClass.Work { }

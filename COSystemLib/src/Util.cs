@@ -52,5 +52,12 @@ namespace COSystemLib
                 return sb.ToString();
             }
         }
+    
+
+        /// <summary>The 32-character MD5 of the UTF-8 text (as MD5_32).</summary>
+        public static string MD5_32_UTF8(string source)
+        {
+            return MD5_32(source);
+        }
     }
 }

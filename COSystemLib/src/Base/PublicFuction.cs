@@ -264,5 +264,12 @@ namespace COSystemLib.Base
             DataSource.Execute("UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
             return prefix + number + postfix;
         }
+    
+
+        /// <summary>A message made fit to show in a page or a script: no line breaks, no single quotes.</summary>
+        public static string GetReplacedMessage(string message)
+        {
+            return new PublicFrame().GetReplacedMessage(message);
+        }
     }
 }

@@ -11,5 +11,12 @@ namespace COSystemLib.Tools.Json
         {
             return JsonConvert.SerializeObject(dt);
         }
+    
+
+        /// <summary>The object as JSON text.</summary>
+        public static string ModelToJson<T>(T model)
+        {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(model);
+        }
     }
 }

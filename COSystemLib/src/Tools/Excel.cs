@@ -1,0 +1,112 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Text;
+using NPOI.SS.UserModel;
+
+namespace COSystemLib.Tools
+{
+    /// <summary>
+    /// Reads an uploaded spreadsheet (.xls or .xlsx, through NPOI) or text file into a table: the
+    /// first row of the sheet gives the column names, every later row one row of text values.
+    /// </summary>
+    public class Excel
+    {
+        public DataTable Load(string fileName)
+        {
+            return LoadNew(fileName, string.Empty);
+        }
+
+        public DataTable Load(string fileName, string sheetName)
+        {
+            return LoadNew(fileName, sheetName);
+        }
+
+        public DataTable LoadFromExcel(string fileName)
+        {
+            return LoadNew(fileName, string.Empty);
+        }
+
+        /// <summary>
+        /// The named sheet ("Sheet1" or, as OLE DB names it, "Sheet1$"), or the first sheet when no
+        /// name is given.
+        /// </summary>
+        public DataTable LoadNew(string fileName, string sheetName)
+        {
+            DataTable dt = new DataTable();
+            using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            {
+                IWorkbook workbook = WorkbookFactory.Create(stream);
+                ISheet sheet = string.IsNullOrEmpty(sheetName) ? workbook.GetSheetAt(0) : workbook.GetSheet(sheetName.TrimEnd('$'));
+                if (sheet == null)
+                {
+                    throw new ArgumentException("No sheet " + sheetName + " in " + Path.GetFileName(fileName));
+                }
+                DataFormatter formatter = new DataFormatter();
+                IRow header = sheet.GetRow(sheet.FirstRowNum);
+                if (header == null)
+                {
+                    return dt;
+                }
+                for (int c = 0; c < header.LastCellNum; c++)
+                {
+                    string name = formatter.FormatCellValue(header.GetCell(c)).Trim();
+                    if (name.Length == 0 || dt.Columns.Contains(name))
+                    {
+                        name = "F" + (c + 1);
+                    }
+                    dt.Columns.Add(name);
+                }
+                for (int r = sheet.FirstRowNum + 1; r <= sheet.LastRowNum; r++)
+                {
+                    IRow row = sheet.GetRow(r);
+                    if (row == null)
+                    {
+                        continue;
+                    }
+                    DataRow dr = dt.NewRow();
+                    bool empty = true;
+                    for (int c = 0; c < dt.Columns.Count; c++)
+                    {
+                        string value = formatter.FormatCellValue(row.GetCell(c));
+                        dr[c] = value;
+                        empty = empty && value.Trim().Length == 0;
+                    }
+                    if (!empty)
+                    {
+                        dt.Rows.Add(dr);
+                    }
+                }
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// A text file (a bank's return file): one row a line, its fields split at tabs, columns
+        /// named Column1, Column2, ...; blank lines are skipped.
+        /// </summary>
+        public DataTable LoadFromTxt(string fileName)
+        {
+            DataTable dt = new DataTable();
+            foreach (string line in File.ReadAllLines(fileName, Encoding.Default))
+            {
+                if (line.Trim().Length == 0)
+                {
+                    continue;
+                }
+                string[] fields = line.Split('\t');
+                while (dt.Columns.Count < fields.Length)
+                {
+                    dt.Columns.Add("Column" + (dt.Columns.Count + 1));
+                }
+                DataRow dr = dt.NewRow();
+                for (int c = 0; c < fields.Length; c++)
+                {
+                    dr[c] = fields[c];
+                }
+                dt.Rows.Add(dr);
+            }
+            return dt;
+        }
+    }
+}
