@@ -193,5 +193,16 @@ namespace COSystemLib.Ado
             pl.addParameter("@ID__", SqlDbType.BigInt, 0, id);
             return DataSource.Execute("update System_ParamValue set " + string.Join(",", sets) + " where ID=@ID__", pl);
         }
+    
+
+        /// <summary>The values of a type (its id as text), all columns, in the order of ParamValueID.</summary>
+        public DataTable findByType(string paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
+            return dt;
+        }
     }
 }
