@@ -196,5 +196,49 @@ namespace COSystemLib
             }
             return rc;
         }
+
+        /// <summary>
+        /// Runs the procedure on every partition database (System_ParamValue of type 90100585, the
+        /// connection strings stored encrypted), the rows of all put into the one table; on the
+        /// program's own database where no partition is set. timeout 0 keeps the default. The answer
+        /// is the first failure, else the last partition's.
+        /// </summary>
+        public static ReturnCode RunProcAllDB(string procedure, ParameterList pl, DataTable dt, int timeout)
+        {
+            return RunAllDB(procedure, CommandType.StoredProcedure, pl, dt, timeout);
+        }
+
+        /// <summary>The query on every partition database (as RunProcAllDB) where allDB is set, else as Query.</summary>
+        public static ReturnCode Query(string sql, ParameterList pl, DataTable dt, bool allDB)
+        {
+            return allDB ? RunAllDB(sql, CommandType.Text, pl, dt, 0) : Query(sql, pl, dt);
+        }
+
+        private static ReturnCode RunAllDB(string commandText, CommandType type, ParameterList pl, DataTable dt, int timeout)
+        {
+            DataTable partitions = new DataTable();
+            ReturnCode rc = Query("SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=90100585 ORDER BY ParamValueID", null, partitions);
+            if (rc.Code == FailureCode)
+            {
+                return rc;
+            }
+            if (partitions.Rows.Count == 0)
+            {
+                return Run(null, commandText, type, pl, c => Fill(c, dt), timeout);
+            }
+            ReturnCode failure = null;
+            foreach (DataRow row in partitions.Rows)
+            {
+                using (SqlConnection connection = new SqlConnection(PublicFuction.Decrypt(PublicFuction.CNullToStr(row["ParamValue"]))))
+                {
+                    rc = Run(connection, commandText, type, pl, c => Fill(c, dt), timeout);
+                }
+                if (rc.Code == FailureCode && failure == null)
+                {
+                    failure = rc;
+                }
+            }
+            return failure ?? rc;
+        }
     }
 }

@@ -11,5 +11,23 @@ namespace COSystemLib
             }
             return message.Replace("\r", " ").Replace("\n", " ").Replace("'", "\"");
         }
+
+        private readonly System.Web.SessionState.HttpSessionState session;
+
+        public PublicFrame()
+        {
+        }
+
+        /// <summary>A frame for the user of a session.</summary>
+        public PublicFrame(System.Web.SessionState.HttpSessionState session)
+        {
+            this.session = session;
+        }
+
+        /// <summary>Whether the user of the session is the super operator "admin", who sees every house.</summary>
+        public bool IsSuperOperator()
+        {
+            return session != null && session["UserName"] != null && session["UserName"].ToString().Equals("admin");
+        }
     }
 }

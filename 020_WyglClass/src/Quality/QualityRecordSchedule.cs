@@ -5,6 +5,7 @@ using System.Data;
 using System.Collections;
 using COSystemLib;
 using COSystemLib.Base;
+using Ado = COSystemLib.Ado;
 
 namespace WyglClass.Quality
 {

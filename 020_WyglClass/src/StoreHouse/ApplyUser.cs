@@ -360,7 +360,7 @@ namespace WyglClass.StoreHouse
             HAVING SUM(a.Amount) >= b.Amount)
             " + condition;
 
-            int companyID = new SystemCompany().CompanyID;
+            int companyID = (int)new SystemCompany().CompanyID;
             if (companyID == 206)
             {
                 sql = @"

@@ -96,7 +96,7 @@ namespace WyglClass.StoreHouse
                 //如果是编辑 需要在计算编辑数据不计算在内
                 if (BuyBill.ID > 0)
                 {
-                    NSList<BuyBillDetailEntity> BuyBillDetailList = new BuyBillDetail().QueryByBuyBillID(BuyBill.ID);
+                    List<BuyBillDetailEntity> BuyBillDetailList = new BuyBillDetail().QueryByBuyBillID(BuyBill.ID);
                     for (i = 0; i < dt.Rows.Count; i++)
                     {
                         long ApplyDetailID = PublicFuction.CNullToInt64(dt.Rows[i]["ID"]);

@@ -6,6 +6,7 @@ using System.Data;
 using COSystemLib.Base;
 using COSystemLib;
 using WyglClass.StoreHouse.Model;
+using Ado = COSystemLib.Ado;
 
 namespace WyglClass.StoreHouse
 {

@@ -694,7 +694,7 @@ BEGIN
                 string assetCode = "";
                 // OutBillListDeal returns an error message through assetCode. A non-empty message
                 // aborts the save through the catch with Code -1.
-                lst = OutBillListDeal(lst, e.StoreHouseId, 0, out assetCode);
+                lst = OutBillListDeal(lst, e.StoreHouseId, 0, out assetCode, 0);
                 if (!(string.IsNullOrEmpty(assetCode))) throw new Exception(assetCode);
                 strSql += OutListSqlFormat(lst, "@BillID", 5);
                 #endregion

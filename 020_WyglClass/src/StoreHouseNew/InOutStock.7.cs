@@ -117,7 +117,7 @@ COMMIT TRANSACTION";
                 }
                 string[] billresarry = StructCode.Split('-');
                 //获取单号
-                string billCode = AssetBuy.GetSHBillNoCode(billresarry[0] + "-BFCL");
+                string billCode = AssetBuy.GetSHBillNoCode(billresarry[0] + "-BFCL", 5);
                 if (string.IsNullOrEmpty(billCode))
                 {
                     returnCode.Code = -1;

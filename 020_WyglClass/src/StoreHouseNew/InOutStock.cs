@@ -26,7 +26,7 @@ namespace WyglClass.StoreHouseNew
             if (SystemUsers.UserID == 0L)
             {
                 ReturnCode returnCode = new ReturnCode();
-                returnCode.Code = -100L;
+                returnCode.Code = -100;
                 returnCode.Summary = "登录状态失效，请退出系统重新登录!";
                 return returnCode;
             }
@@ -93,7 +93,7 @@ namespace WyglClass.StoreHouseNew
                 // based on "P01-ZCRK". Without it no number can be made, so the bill is refused.
                 if (string.IsNullOrEmpty(houseResIDs) || houseResIDs.Split(new char[] { '-' }).Length < 2)
                 {
-                    returnCode.Code = -1L;
+                    returnCode.Code = -1;
                     returnCode.Summary = "请先联系管理员维护项目代码!";
                     return returnCode;
                 }
@@ -103,7 +103,7 @@ namespace WyglClass.StoreHouseNew
                 BillNo = AssetBuy.GetSHBillNoCode(array[0] + "-ZCRK", 5, WyglConn);
                 if(string.IsNullOrEmpty(BillNo))
                 {
-                    returnCode.Code = -1L;
+                    returnCode.Code = -1;
                     returnCode.Summary = "入库单号生成失败，请重试!";
                     return returnCode;
                 }
@@ -177,7 +177,7 @@ namespace WyglClass.StoreHouseNew
             }
             catch (Exception ex)
             {
-                returnCode.Code = -1L;
+                returnCode.Code = -1;
                 returnCode.Summary = ex.Message;
                 return returnCode;
             }
@@ -198,7 +198,7 @@ namespace WyglClass.StoreHouseNew
                 string houseResIDs = GetHouseResIDs(e.HouseId, WyglConn);
                 if (string.IsNullOrEmpty(houseResIDs) || houseResIDs.Split(new char[] { '-' }).Length < 2)
                 {
-                    returnCode.Code = -1L;
+                    returnCode.Code = -1;
                     returnCode.Summary = "请先联系管理员维护项目代码!";
                     return returnCode;
                 }
@@ -206,7 +206,7 @@ namespace WyglClass.StoreHouseNew
                 BillNo = AssetBuy.GetSHBillNoCode(array[0] + "-ZCRK", 5, WyglConn);
                 if (string.IsNullOrEmpty(BillNo))
                 {
-                    returnCode.Code = -1L;
+                    returnCode.Code = -1;
                     returnCode.Summary = "入库单号生成失败，请重试!";
                     return returnCode;
                 }
@@ -267,7 +267,7 @@ namespace WyglClass.StoreHouseNew
             }
             catch (Exception ex)
             {
-                returnCode.Code = -1L;
+                returnCode.Code = -1;
                 returnCode.Summary = ex.Message;
                 return returnCode;
             }
@@ -337,7 +337,7 @@ namespace WyglClass.StoreHouseNew
             }
             catch (Exception ex)
             {
-                returnCode.Code = -1L;
+                returnCode.Code = -1;
                 returnCode.Summary = ex.Message;
                 return returnCode;
             }

@@ -239,7 +239,7 @@ UPDATE SH_Material SET
             }
             else
             {
-                e.MaterialCode = StoreHouse.Material.GetNewMaterialCode(e.MaterialClassID.ToString());
+                e.MaterialCode = WyglClass.StoreHouse.Material.GetNewMaterialCode(e.MaterialClassID.ToString());
                 // If the generated code is already present, nothing is inserted and RAISERROR at
                 // severity 16 reports the failure back to the caller through the returned
                 // ReturnCode.

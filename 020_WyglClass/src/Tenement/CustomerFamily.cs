@@ -4,6 +4,7 @@ using System.Text;
 using COSystemLib;
 using System.Collections;
 using System;
+using Ado = COSystemLib.Ado;
 
 namespace WyglClass.Tenement
 {

@@ -5,6 +5,7 @@ using System.Web;
 using COSystemLib;
 using COSystemLib.Base;
 using WyglClass.House;
+using Ado = COSystemLib.Ado;
 
 namespace WyglClass.Tenement
 {

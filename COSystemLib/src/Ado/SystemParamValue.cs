@@ -144,5 +144,18 @@ namespace COSystemLib.Ado
         {
             return getParamValue(paramTypeId, paramValue.ToString());
         }
+
+        /// <summary>The values of a type, all columns, in the order of ParamValueID.</summary>
+        public DataTable findByType(string paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>The values read by SystemParamType.getValues (one table).</summary>
+        public DataSet Data { get; set; }
     }
 }

@@ -55,5 +55,16 @@ namespace COSystemLib.BPMWorkFlow
             DataSource.Query("select * from " + BPMDBSetting.DBNameSql + "BPMInstTasks where TaskID = @TaskID", pl, dt);
             return dt;
         }
+
+        /// <summary>The connection string of the BPM database (the one BPMDataSource works on).</summary>
+        public static string BPMDBConnectionString
+        {
+            get
+            {
+                System.Data.SqlClient.SqlConnectionStringBuilder builder = new System.Data.SqlClient.SqlConnectionStringBuilder(COSystemLib.Base.SysConfig.ConnectionString ?? string.Empty);
+                builder.InitialCatalog = BPMDBSetting.DBName;
+                return builder.ConnectionString;
+            }
+        }
     }
 }

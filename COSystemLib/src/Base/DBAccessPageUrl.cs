@@ -41,5 +41,57 @@ namespace COSystemLib.Base
             {
             }
         }
+
+        /// <summary>
+        /// The partition databases (System_ParamValue of type 90100585: ParamValueID, ParamValueName,
+        /// ParamValue the encrypted connection string).
+        /// </summary>
+        private static DBAccess[] ReadDBAccess()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("SELECT ParamValueID,ParamValueName,ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=90100585 ORDER BY ParamValueID", null, dt);
+            DBAccess[] list = new DBAccess[dt.Rows.Count];
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                list[i] = new DBAccess();
+                list[i].DBAccessID = PublicFuction.CNullToInt64(dt.Rows[i]["ParamValueID"]);
+                list[i].DBAccessName = PublicFuction.CNullToStr(dt.Rows[i]["ParamValueName"]);
+                list[i].ConnStr = PublicFuction.CNullToStr(dt.Rows[i]["ParamValue"]);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// The partition database this program works on: the one whose connection string is the
+        /// program's own; null where none is.
+        /// </summary>
+        public DBAccess GetDBAccess()
+        {
+            foreach (DBAccess item in ReadDBAccess())
+            {
+                if (PublicFuction.Decrypt(item.ConnStr) == SysConfig.ConnectionString)
+                {
+                    item.IsChecked = 1;
+                    return item;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The connection string of the main server (partition 1); the program's own where partition 1
+        /// is not set.
+        /// </summary>
+        public string GetMainServer()
+        {
+            foreach (DBAccess item in ReadDBAccess())
+            {
+                if (item.DBAccessID == 1)
+                {
+                    return PublicFuction.Decrypt(item.ConnStr);
+                }
+            }
+            return SysConfig.ConnectionString;
+        }
     }
 }

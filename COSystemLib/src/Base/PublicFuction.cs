@@ -91,6 +91,13 @@ namespace COSystemLib.Base
             return value.ToString("yyyy-MM-dd");
         }
 
+        /// <summary>A value holding a date as yyyy-MM-dd; an empty string where it holds none.</summary>
+        public static string CDateToStr(object value)
+        {
+            DateTime d = CNullToDate(value);
+            return d == DateTime.MinValue ? string.Empty : CDateToStr(d);
+        }
+
         public static DateTime CStrToDate(string value)
         {
             return CNullToDate(value);
@@ -224,6 +231,49 @@ namespace COSystemLib.Base
         public static string CStrToSqlStr(long value)
         {
             return CStrToSqlStr(value.ToString());
+        }
+
+        /// <summary>
+        /// The next code of a coding rule (System_CodeRole: Prefix, BeginNo padded to Length, Postfix)
+        /// as "prefix&amp;number&amp;postfix", the rule left as it is; empty where the rule is not found.
+        /// ConfirmRoleCode takes the code once it is used.
+        /// </summary>
+        public static string GetRoleCode(string codeTypeID)
+        {
+            return GetRoleCode(null, codeTypeID);
+        }
+
+        public static string GetRoleCode(System.Data.SqlClient.SqlConnection connection, string codeTypeID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CodeTypeID", codeTypeID);
+            System.Data.DataTable dt = new System.Data.DataTable();
+            DataSource.Query(connection, "SELECT Prefix,Postfix,Length,BeginNo FROM System_CodeRole WITH(NOLOCK) WHERE CodeTypeID=@CodeTypeID", pl, dt);
+            if (dt.Rows.Count == 0)
+            {
+                return string.Empty;
+            }
+            System.Data.DataRow row = dt.Rows[0];
+            string prefix = CNullToStr(row["Prefix"]);
+            string number = CNullToInt64(row["BeginNo"]).ToString();
+            int length = CNullToInt(row["Length"]) - prefix.Length;
+            if (number.Length < length)
+            {
+                number = number.PadLeft(length, '0');
+            }
+            return prefix + "&" + number + "&" + CNullToStr(row["Postfix"]);
+        }
+
+        /// <summary>
+        /// Takes the code GetRoleCode gave (its three parts): the rule's number moves on by one; the
+        /// parts joined are the code to use.
+        /// </summary>
+        public static string ConfirmRoleCode(string codeTypeID, string prefix, string number, string postfix)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CodeTypeID", codeTypeID);
+            DataSource.Execute("UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
+            return prefix + number + postfix;
         }
     }
 }

@@ -34,5 +34,8 @@ namespace COSystemLib.Base
         {
             return Code + "|" + Summary;
         }
+
+        /// <summary>A value the call hands back beside the code (an ID, a bill number).</summary>
+        public object ReturnData { get; set; }
     }
 }

@@ -90,5 +90,35 @@ namespace COSystemLib.Tools
         {
             GC.Collect();
         }
+
+        /// <summary>The module a file is uploaded for; it names the store's folder of the file.</summary>
+        public enum FILEMODULESOURCE
+        {
+            DataSyncSalarySY
+        }
+
+        /// <summary>
+        /// Keeps the files posted with the current request in the store, under
+        /// module/fileID/file name; nothing without a request.
+        /// </summary>
+        public void Upload(long fileID, FILEMODULESOURCE module)
+        {
+            System.Web.HttpContext context = System.Web.HttpContext.Current;
+            if (context == null)
+            {
+                return;
+            }
+            string folder = StorePath(module + "/" + fileID);
+            for (int i = 0; i < context.Request.Files.Count; i++)
+            {
+                System.Web.HttpPostedFile file = context.Request.Files[i];
+                if (file == null || string.IsNullOrEmpty(file.FileName))
+                {
+                    continue;
+                }
+                Directory.CreateDirectory(folder);
+                file.SaveAs(Path.Combine(folder, Path.GetFileName(file.FileName)));
+            }
+        }
     }
 }

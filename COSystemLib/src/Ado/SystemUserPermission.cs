@@ -1,0 +1,19 @@
+using System.Data;
+using COSystemLib.Base;
+
+namespace COSystemLib.Ado
+{
+    /// <summary>The rights of the users (System_UserPermission: UserID, ManageDepartmentsID, ...).</summary>
+    public class SystemUserPermission
+    {
+        /// <summary>The permission row of a user; condition is further SQL appended as given (" and ...").</summary>
+        public DataTable findByUser(string userID, string condition)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userID));
+            DataTable dt = new DataTable();
+            DataSource.Query("SELECT * FROM System_UserPermission WITH(NOLOCK) WHERE UserID=@UserID" + condition, pl, dt);
+            return dt;
+        }
+    }
+}
