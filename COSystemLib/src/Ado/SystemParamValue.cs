@@ -154,8 +154,5 @@ namespace COSystemLib.Ado
             DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
             return dt;
         }
-
-        /// <summary>The values read by SystemParamType.getValues (one table).</summary>
-        public DataSet Data { get; set; }
     }
 }
