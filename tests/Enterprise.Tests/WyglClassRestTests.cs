@@ -161,5 +161,22 @@ namespace Enterprise.Tests
         {
             Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.DashBorad.TargetDataFill().doDelete("1,2").Code);
         }
+
+        [Fact]
+        public void StoreHouseReturnDeleteGivesTheFailedConnection()
+        {
+            ReturnCode rc = new WyglClass.StoreHouse.MaterialReturned().DeleteReturnInfo("4,5");
+            Assert.Equal(COSystemLib.DataSource.FailureCode, rc.Code);
+        }
+
+        [Fact]
+        public void OaDepartmentListStopsOnTheFailedConnection()
+        {
+            Hashtable ht = new Hashtable();
+            ht["PageIndex"] = 1;
+            long total;
+            Assert.Empty(new WyglClass.OA.IDMDept().QueryIDMDeptInfo(9).Rows);
+            Assert.ThrowsAny<Exception>(() => new WyglClass.OA.IDMDept().QueryIDMDeptList(ht, out total));
+        }
     }
 }
