@@ -178,5 +178,19 @@ namespace Enterprise.Tests
             Assert.Empty(new WyglClass.OA.IDMDept().QueryIDMDeptInfo(9).Rows);
             Assert.ThrowsAny<Exception>(() => new WyglClass.OA.IDMDept().QueryIDMDeptList(ht, out total));
         }
+
+        [Fact]
+        public void StoreHouseReturnToStockTakesABillNumberAndReachesTheDatabase()
+        {
+            WyglClass.StoreHouseNew.Entity.StoreHouseBillE bill = new WyglClass.StoreHouseNew.Entity.StoreHouseBillE();
+            bill.StoreHouseID = 1;
+            bill.InStoreHouseID = 2;
+            bill.FromBillId = "3";
+            bill.InOutOpdate = "2026-12-01";
+            WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE line = new WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE();
+            int code = new WyglClass.StoreHouseNew.StoreHouseBill().BackBillSave(bill, new System.Collections.Generic.List<WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE> { line });
+            Assert.Equal(COSystemLib.DataSource.FailureCode, code);
+            Assert.Equal(string.Empty, bill.BillNo);
+        }
     }
 }

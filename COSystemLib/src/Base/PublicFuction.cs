@@ -249,11 +249,27 @@ namespace COSystemLib.Base
             pl.addParameter("@CodeTypeID", codeTypeID);
             System.Data.DataTable dt = new System.Data.DataTable();
             DataSource.Query(connection, "SELECT Prefix,Postfix,Length,BeginNo FROM System_CodeRole WITH(NOLOCK) WHERE CodeTypeID=@CodeTypeID", pl, dt);
-            if (dt.Rows.Count == 0)
-            {
-                return string.Empty;
-            }
-            System.Data.DataRow row = dt.Rows[0];
+            return dt.Rows.Count == 0 ? string.Empty : RoleCode(dt.Rows[0], "&");
+        }
+
+        /// <summary>
+        /// Takes the next code of a coding rule: the rule's number moves on by one and the code taken
+        /// (prefix, number, postfix joined) is the answer, so two users never get the same code. The
+        /// parts GetRoleCode gave are the answer where the rule is not found.
+        /// </summary>
+        public static string ConfirmRoleCode(string codeTypeID, string prefix, string number, string postfix)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CodeTypeID", codeTypeID);
+            System.Data.DataTable dt = new System.Data.DataTable();
+            DataSource.Query("DECLARE @No bigint\r\n"
+                + "UPDATE System_CodeRole SET @No=BeginNo,BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID\r\n"
+                + "SELECT Prefix,Postfix,Length,@No AS BeginNo FROM System_CodeRole WITH(NOLOCK) WHERE CodeTypeID=@CodeTypeID", pl, dt);
+            return dt.Rows.Count == 0 ? prefix + number + postfix : RoleCode(dt.Rows[0], string.Empty);
+        }
+
+        private static string RoleCode(System.Data.DataRow row, string separator)
+        {
             string prefix = CNullToStr(row["Prefix"]);
             string number = CNullToInt64(row["BeginNo"]).ToString();
             int length = CNullToInt(row["Length"]) - prefix.Length;
@@ -261,19 +277,7 @@ namespace COSystemLib.Base
             {
                 number = number.PadLeft(length, '0');
             }
-            return prefix + "&" + number + "&" + CNullToStr(row["Postfix"]);
-        }
-
-        /// <summary>
-        /// Takes the code GetRoleCode gave (its three parts): the rule's number moves on by one; the
-        /// parts joined are the code to use.
-        /// </summary>
-        public static string ConfirmRoleCode(string codeTypeID, string prefix, string number, string postfix)
-        {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@CodeTypeID", codeTypeID);
-            DataSource.Execute("UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
-            return prefix + number + postfix;
+            return prefix + separator + number + separator + CNullToStr(row["Postfix"]);
         }
     }
 }
