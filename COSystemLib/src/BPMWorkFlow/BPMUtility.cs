@@ -66,5 +66,16 @@ namespace COSystemLib.BPMWorkFlow
                 + BPMDBSetting.DBNameSql + "BPMInstTasks t with(nolock) on s.TaskID = t.TaskID where s.TaskID = @TaskID order by s.StepID desc", pl, dt);
             return dt;
         }
+
+        /// <summary>The connection string of the BPM database (the one BPMDataSource works on).</summary>
+        public static string BPMDBConnectionString
+        {
+            get
+            {
+                System.Data.SqlClient.SqlConnectionStringBuilder builder = new System.Data.SqlClient.SqlConnectionStringBuilder(COSystemLib.Base.SysConfig.ConnectionString ?? string.Empty);
+                builder.InitialCatalog = BPMDBSetting.DBName;
+                return builder.ConnectionString;
+            }
+        }
     }
 }

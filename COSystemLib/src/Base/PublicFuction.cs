@@ -269,5 +269,24 @@ namespace COSystemLib.Base
         {
             return new PublicFrame().GetReplacedMessage(message);
         }
+
+        /// <summary>A value holding a date as yyyy-MM-dd; an empty string where it holds none.</summary>
+        public static string CDateToStr(object value)
+        {
+            DateTime d = CNullToDate(value);
+            return d == DateTime.MinValue ? string.Empty : CDateToStr(d);
+        }
+
+        private static string RoleCode(System.Data.DataRow row, string separator)
+        {
+            string prefix = CNullToStr(row["Prefix"]);
+            string number = CNullToInt64(row["BeginNo"]).ToString();
+            int length = CNullToInt(row["Length"]) - prefix.Length;
+            if (number.Length < length)
+            {
+                number = number.PadLeft(length, '0');
+            }
+            return prefix + separator + number + separator + CNullToStr(row["Postfix"]);
+        }
     }
 }
