@@ -20,7 +20,8 @@ namespace COSystemLib
             insert,
             update,
             DELETE,
-            UPDATE
+            UPDATE,
+            delete
         }
 
         public enum LoggerType
@@ -99,6 +100,7 @@ namespace COSystemLib
                 case OperatorType.Delete:
                 case OperatorType.del:
                 case OperatorType.DELETE:
+                case OperatorType.delete:
                     sql = "Delete " + tableName + where;
                     break;
                 default:
