@@ -11,7 +11,18 @@ namespace Enterprise.Tests
     /// <summary>The site started once the way the README does (run.sh, built already by test.sh).</summary>
     public class SiteFixture : IDisposable
     {
-        public const string Root = "http://127.0.0.1:18181/";
+        private static readonly int Port = FreePort();
+        public static readonly string Root = "http://127.0.0.1:" + Port + "/";
+
+        /// <summary>A loopback port nobody listens on now, so that runs side by side do not meet.</summary>
+        private static int FreePort()
+        {
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
         private readonly Process server;
 
         public SiteFixture()
@@ -24,8 +35,8 @@ namespace Enterprise.Tests
                 RedirectStandardError = true,
             };
             start.EnvironmentVariables["NO_BUILD"] = "1";
-            start.EnvironmentVariables["PORT"] = "18181";
-            start.EnvironmentVariables["FASTCGI_PORT"] = "19191";
+            start.EnvironmentVariables["PORT"] = Port.ToString();
+            start.EnvironmentVariables["FASTCGI_PORT"] = FreePort().ToString();
             server = Process.Start(start);
             server.OutputDataReceived += (s, e) => { };
             server.ErrorDataReceived += (s, e) => { };
