@@ -60,5 +60,25 @@ namespace Enterprise.Tests
             Assert.Empty(new QualityLargeScreen().GetOnlineItemCount());
             Assert.Empty(new EquipInspectPlanBll().GetIDList(new GetListByQueryE { Condition = "", PageIndex = 1, PageSize = 10 }));
         }
+    
+
+        [Fact]
+        public void ApiTextIsEncryptedWithTheKeyAndDecryptedBack()
+        {
+            SydeBex.Common common = new SydeBex.Common();
+            string key = "01234567890123456789012345678901";
+            string request = "{\"Request\":{\"Head\":{\"NWCode\":\"1\"},\"Data\":{}}}";
+            string cipher = common.Encrypt(request, key);
+            Assert.NotEqual(request, cipher);
+            Assert.Equal(request, common.Decrypt(cipher, key));
+            // Text that is not a cipher comes back as it was sent.
+            Assert.Equal("plain text", common.Decrypt("plain text", key));
+        }
+
+        [Fact]
+        public void PushMessageReadMarkReachesTheDatabaseAndReportsTheFailedConnection()
+        {
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new PushMessage().SetPushMsgRead(5, 7, "mac").Code);
+        }
     }
 }
