@@ -26,6 +26,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ProjectInfoIsNotFoundForANonPositiveIdOrAFailedQuery()
+        {
+            Assert.Null(new ObteLix.Project.Service.ProjectInfoService().Get(0));
+            Assert.Null(new ObteLix.Project.Service.ProjectInfoService().Get(12));
+        }
+
+        [Fact]
         public void PlanMaxVersionOnFailedDatabaseIsZero()
         {
             Assert.Equal(0, new ProjectPlan().QueryMaxVersionID(12));

@@ -130,5 +130,27 @@ namespace Enterprise.Tests
         {
             Assert.Throws<NSBPMException>(() => new MarketEfficiency(5).BeforeDelete(true));
         }
+
+        [Fact]
+        public void ReservationsAndSmallReservationsComeBackEmptyWhenTheSearchFails()
+        {
+            Assert.Equal(0, new Reserve().ReserveSearch("HouseName=A§CustomerName=B").Rows.Count);
+            Assert.Equal(0, new SmallReserve().SmallReserveSearch("HouseName=A").Rows.Count);
+        }
+
+        [Fact]
+        public void AReservationTheDatabaseCannotTakeIsReportedAsACode()
+        {
+            ReturnCode rc = new Reserve().ReserveAdd("HouseID=1§SalesArea=90.5§HousePrice=1000");
+            Assert.True(rc.Code < 0);
+        }
+
+        [Fact]
+        public void CustomerInventoryParamsAnswerAnEmptyTableWhenTheQueryReturnsNothing()
+        {
+            ObteLix.Sales.SalesProcess.ReturnMsg msg = new ObteLix.Sales.SalesProcess.SalesCustomerInventory().GetParamsValueByTypeID("1");
+            Assert.Equal(1, msg.Code);
+            Assert.Equal(0, ((DataTable)msg.Result).Rows.Count);
+        }
     }
 }

@@ -19,6 +19,23 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DelayDiscountRejectReachesItsProcedureAndReportsTheFailure()
+        {
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://127.0.0.1/", ""), new System.Web.HttpResponse(new System.IO.StringWriter()));
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(System.Web.HttpContext.Current,
+                new System.Web.SessionState.HttpSessionStateContainer("t", new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true,
+                    System.Web.HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
+            try
+            {
+                Assert.NotEqual("", new ShouldChargeDelayDiscount(5).Reject(true));
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = null;
+            }
+        }
+
+        [Fact]
         public void AppointmentOfAnUserThatCannotBeReadIsRefused()
         {
             ReturnCode rc = new UserAppoint().CheckUserIsExists("12", "");
