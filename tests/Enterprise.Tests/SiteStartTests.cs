@@ -11,7 +11,10 @@ namespace Enterprise.Tests
     /// <summary>The site started once the way the README does (run.sh, built already by test.sh).</summary>
     public class SiteFixture : IDisposable
     {
-        public const string Root = "http://127.0.0.1:18181/";
+        /// <summary>SITE_PORT and SITE_FASTCGI_PORT move the site off 18181 and 19191 where another one runs.</summary>
+        private static readonly string Port = Environment.GetEnvironmentVariable("SITE_PORT") ?? "18181";
+        private static readonly string FastCgiPort = Environment.GetEnvironmentVariable("SITE_FASTCGI_PORT") ?? "19191";
+        public static readonly string Root = "http://127.0.0.1:" + Port + "/";
         private readonly Process server;
 
         public SiteFixture()
@@ -24,8 +27,8 @@ namespace Enterprise.Tests
                 RedirectStandardError = true,
             };
             start.EnvironmentVariables["NO_BUILD"] = "1";
-            start.EnvironmentVariables["PORT"] = "18181";
-            start.EnvironmentVariables["FASTCGI_PORT"] = "19191";
+            start.EnvironmentVariables["PORT"] = Port;
+            start.EnvironmentVariables["FASTCGI_PORT"] = FastCgiPort;
             server = Process.Start(start);
             server.OutputDataReceived += (s, e) => { };
             server.ErrorDataReceived += (s, e) => { };

@@ -30,7 +30,7 @@ namespace ServerDemo.callback
                 Request.InputStream.Read(reqBytes, 0, reqBytes.Length);
                 strPost = System.Text.Encoding.UTF8.GetString(reqBytes);
 
-                new Common().AddLog(0, "个推消息回执：" + strPost, string.Empty, string.Empty, 1);
+                new SydeBex.Common().AddLog(0, "个推消息回执：" + strPost, string.Empty, string.Empty, 1);
 
                 //反序列化
                 GeTuiCallbackRequest me = new GeTuiCallbackRequest();

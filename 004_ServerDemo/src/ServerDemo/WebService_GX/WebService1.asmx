@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="WebService1.asmx.cs" Class="ServerDemo.WebService_GX.WebService1" %>

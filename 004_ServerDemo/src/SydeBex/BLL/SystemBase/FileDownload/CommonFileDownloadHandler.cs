@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Web;
+
+namespace SydeBex.BLL.SystemBase.FileDownload
+{
+    /// <summary>
+    /// 统一文件下载处理父类: sends the file FilePath/FileName under the site's root, the folder the
+    /// upload handler saves into, as an attachment; answers "-1#..." as the upload does when it cannot.
+    /// </summary>
+    public class CommonFileDownloadHandler
+    {
+        public string FilePath { get; set; }
+
+        public string FileName { get; set; }
+
+        /// <summary>
+        /// 执行文件下载操作
+        /// </summary>
+        public virtual void DoDownload()
+        {
+            HttpResponse response = HttpContext.Current.Response;
+            string result = null;
+            string rootPath = HttpContext.Current.Server.MapPath("~");
+            string fullName = Path.Combine(Path.Combine(rootPath, FilePath ?? string.Empty), FileName ?? string.Empty);
+            if (string.IsNullOrEmpty(FileName))
+            {
+                result = "-1#文件名为空";
+            }
+            else if (!Path.GetFullPath(fullName).StartsWith(Path.GetFullPath(rootPath), StringComparison.OrdinalIgnoreCase))
+            {
+                result = "-1#文件路径不正确";
+            }
+            else if (!File.Exists(fullName))
+            {
+                result = "-1#文件不存在";
+            }
+            response.Clear();
+            if (result != null)
+            {
+                response.Write(result);
+            }
+            else
+            {
+                response.ContentType = "application/octet-stream";
+                response.AddHeader("Content-Disposition", "attachment; filename=" + HttpUtility.UrlEncode(Path.GetFileName(fullName)));
+                response.WriteFile(fullName);
+            }
+            response.End();
+        }
+    }
+}
