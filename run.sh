@@ -11,7 +11,7 @@ if [ "${NO_BUILD:-0}" != 1 ]; then
   dotnet build "$here/Enterprise.sln" -nologo -v q
 fi
 run=$(mktemp -d)
-mkdir -p "$site/App_Data"
+mkdir -p "$site/App_Data" "$site/log"
 cat > "$run/nginx.conf" <<CONF
 daemon off;
 pid $run/nginx.pid;

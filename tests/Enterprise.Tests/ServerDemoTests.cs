@@ -38,5 +38,41 @@ namespace Enterprise.Tests
             string answer = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/BPMService.asmx/CreateResult", "json=not-json"));
             Assert.Contains("请求报文格式不正确", answer);
         }
+
+        [Fact]
+        public void GlobalAnswersAnErrorOfAPageWithTheMobileAPIsErrorResponse()
+        {
+            // _LargeScreenELRALOR fails on the empty EncryptKey of this site; Application_Error answers.
+            string answer = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/_LargeScreenELRALOR.aspx?NWCode=1", null));
+            Assert.StartsWith("{\"Response\":{", answer);
+            Assert.Contains("\"NWRespCode\":\"-999\"", answer);
+        }
+
+        [Fact]
+        public void APIRouteShowPointsItsRequestAtAPIRoute()
+        {
+            string page = SiteFixture.Request("ServerDemo/APIRouteShow.aspx", null);
+            Assert.Contains("/serverdemo/apiroute.aspx\"", page);
+        }
+
+        [Fact]
+        public void GeTuiCallbackAnswersFailForAReceiptThatIsNotOk()
+        {
+            Assert.Equal("{\"code\":\"-1\",\"result\":\"fail\"}", SiteFixture.Request("ServerDemo/callback/getuicallback.aspx", "{\"code\":\"500\"}"));
+        }
+
+        [Fact]
+        public void TheAccountSyncServiceRefusesARequestWithoutItsAccountAndPassword()
+        {
+            string answer = SiteFixture.Request("ServerDemo/WebService_GX/WebService1.asmx/SchemaService", "{\"bimRequestId\":\"r1\"}");
+            Assert.Contains("\"bimRequestId\":\"r1\",\"resultCode\":\"400\"", answer);
+        }
+
+        [Fact]
+        public void HouseCheckInterfaceAnswersItsErrorCodeWhenTheDatabaseFails()
+        {
+            string answer = SiteFixture.Request("webroot6/_0/PropertyManagement/Check/HouseCheckInterface.aspx?method=getCheckClasses", null);
+            Assert.StartsWith("{\"ReturnCode\":-1,", answer);
+        }
     }
 }
