@@ -102,5 +102,17 @@ namespace COSystemLib.Tools
             }
             file.SaveAs(fullPath);
         }
+
+        /// <summary>
+        /// Whether an uploaded file of this extension (".jpg", case ignored) may be stored in the site:
+        /// every extension but those the web server would run or that change how it runs.
+        /// </summary>
+        public static bool CheckAllowExt(string ext)
+        {
+            string[] denied = { ".aspx", ".asp", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".svc", ".cshtml", ".vbhtml",
+                ".config", ".cs", ".vb", ".dll", ".exe", ".bat", ".cmd", ".com", ".ps1", ".sh", ".php", ".jsp", ".cer", ".cdx", ".htaccess", ".shtml" };
+            string value = (ext ?? string.Empty).Trim().TrimEnd('.', ' ').ToLowerInvariant();
+            return Array.IndexOf(denied, value) < 0;
+        }
     }
 }
