@@ -76,3 +76,38 @@ namespace Enterprise.Tests
         }
     }
 }
+
+namespace Enterprise.Tests
+{
+    /// <summary>The zip helpers of the house-check upload (CheckHouse.Upload).</summary>
+    public class ServerDemoZipTests
+    {
+        [Fact]
+        public void ZipHelperPacksTheFilesOfAFolder()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "check.txt"), "house 1");
+            string zip = folder + ".zip";
+
+            new CheckHouse.Upload.ZipHelper().ZipFile(folder, zip);
+
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(zip))
+            {
+                ICSharpCode.SharpZipLib.Zip.ZipEntry entry = archive[0];
+                Assert.EndsWith("check.txt", entry.Name);
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(archive.GetInputStream(entry)))
+                {
+                    Assert.Equal("house 1", reader.ReadToEnd());
+                }
+            }
+        }
+
+        [Fact]
+        public void UnZipHelperAnswersOneAndTheReasonForAnArchiveItCannotOpen()
+        {
+            string missing = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
+            Assert.StartsWith("1; ", new CheckHouse.Upload.UnZipHelper().unZipFile(missing, System.IO.Path.GetTempPath()));
+        }
+    }
+}
