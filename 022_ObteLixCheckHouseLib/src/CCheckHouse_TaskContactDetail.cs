@@ -1,23 +1,25 @@
 using System.Data;
 using COSystemLib;
+using COSystemLib.Base;
 using Base = COSystemLib.Base;
 
 namespace ObteLix.CheckHouseLib
 {
-    /// <summary>
-    /// 验房问题的整改联系(CheckHouse_TaskContact)，按验房明细
-    /// </summary>
+    /// <summary>The handling of a check detail by the support company (CheckHouse_TaskContact, one a check result detail).</summary>
     public class CCheckHouse_TaskContactDetail : CBase
     {
-        /// <summary>
-        /// 验房明细的处理结果
-        /// </summary>
+        public CCheckHouse_TaskContactDetail()
+        {
+        }
+
+        /// <summary>Sets how the problem of a check result detail was dealt with (DoResult).</summary>
         public bool UpdateDoResult(long checkResultDetailID, string doResult)
         {
-            Base.ParameterList pl = new Base.ParameterList();
-            pl.addParameter("@CheckResultDetailID", SqlDbType.BigInt, 8, checkResultDetailID);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CheckResultDetailID", SqlDbType.BigInt, 0, checkResultDetailID);
             pl.addParameter("@DoResult", SqlDbType.VarChar, 50, doResult);
-            return DataSource.Execute("update CheckHouse_TaskContact set DoResult=@DoResult where CheckResultDetailID=@CheckResultDetailID", pl).Code >= 0;
+            ReturnCode rc = DataSource.Execute("update CheckHouse_TaskContact set DoResult=@DoResult where CheckResultDetailID=@CheckResultDetailID", pl);
+            return rc.Code > 0;
         }
     }
 }

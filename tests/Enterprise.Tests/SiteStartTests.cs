@@ -11,10 +11,18 @@ namespace Enterprise.Tests
     /// <summary>The site started once the way the README does (run.sh, built already by test.sh).</summary>
     public class SiteFixture : IDisposable
     {
-        /// <summary>SITE_PORT and SITE_FASTCGI_PORT move the site off 18181 and 19191 where another one runs.</summary>
-        private static readonly string Port = Environment.GetEnvironmentVariable("SITE_PORT") ?? "18181";
-        private static readonly string FastCgiPort = Environment.GetEnvironmentVariable("SITE_FASTCGI_PORT") ?? "19191";
+        private static readonly int Port = FreePort();
         public static readonly string Root = "http://127.0.0.1:" + Port + "/";
+
+        /// <summary>A loopback port nobody listens on now, so that runs side by side do not meet.</summary>
+        private static int FreePort()
+        {
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
         private readonly Process server;
 
         public SiteFixture()
@@ -27,8 +35,8 @@ namespace Enterprise.Tests
                 RedirectStandardError = true,
             };
             start.EnvironmentVariables["NO_BUILD"] = "1";
-            start.EnvironmentVariables["PORT"] = Port;
-            start.EnvironmentVariables["FASTCGI_PORT"] = FastCgiPort;
+            start.EnvironmentVariables["PORT"] = Port.ToString();
+            start.EnvironmentVariables["FASTCGI_PORT"] = FreePort().ToString();
             server = Process.Start(start);
             server.OutputDataReceived += (s, e) => { };
             server.ErrorDataReceived += (s, e) => { };

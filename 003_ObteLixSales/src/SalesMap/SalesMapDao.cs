@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using COSystemLib;
 using COSystemLib.Base;
+using System.Data.SqlClient;
 
 namespace ObteLix.Sales.SalesMap
 {
@@ -118,6 +118,14 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@IDNumber", SqlDbType.VarChar, 50, idNumber);
             pl.addParameter("@MobilePhone", SqlDbType.VarChar, 50, mobilePhone);
             return RunTable("Sales_SalesMap_CustomerClueSearch", pl);
+        }
+
+        /// <summary>The project (楼盘) with that ID, with its city, prices and sales details.</summary>
+        public DataTable GetProjectsByID(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 8, id);
+            return RunTable("Sales_SalesMap_GetProjectsByID", pl);
         }
     
 

@@ -6,6 +6,7 @@ using System.Data;
 using COSystemLib.Base;
 using COSystemLib;
 using WyglClass.StoreHouse.Model;
+using Ado = COSystemLib.Ado;
 
 namespace WyglClass.StoreHouse
 {
@@ -51,7 +52,7 @@ namespace WyglClass.StoreHouse
                         , entity.BuyMount
                         , entity.BuyTotalMoney
                         , entity.MaterialDeliveryDate
-                        , Ado.SystemUsers.UserID
+                        , COSystemLib.Ado.SystemUsers.UserID
                         , entity.Remark
                         , entity.TaxRate
                         , entity.NoTaxPrice

@@ -124,7 +124,12 @@ namespace COSystemLib.Base
 
         private static readonly byte[] CipherKey = new SHA256Managed().ComputeHash(Encoding.UTF8.GetBytes("COSystemLib.PublicFuction"));
 
-        /// <summary>AES of the UTF-8 text, Base64; null or empty stays empty.</summary>
+        private static readonly byte[] CipherIV = new MD5CryptoServiceProvider().ComputeHash(CipherKey);
+
+        /// <summary>
+        /// AES of the UTF-8 text, Base64; null or empty stays empty. The same text always gives the same
+        /// cipher, so stored values (phone numbers, registration codes) can be compared encrypted.
+        /// </summary>
         public static string Encrypt(string plain)
         {
             if (string.IsNullOrEmpty(plain))
@@ -134,13 +139,9 @@ namespace COSystemLib.Base
             using (Aes aes = Aes.Create())
             {
                 aes.Key = CipherKey;
-                aes.GenerateIV();
+                aes.IV = CipherIV;
                 byte[] data = Encoding.UTF8.GetBytes(plain);
-                byte[] cipher = aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length);
-                byte[] all = new byte[aes.IV.Length + cipher.Length];
-                Buffer.BlockCopy(aes.IV, 0, all, 0, aes.IV.Length);
-                Buffer.BlockCopy(cipher, 0, all, aes.IV.Length, cipher.Length);
-                return Convert.ToBase64String(all);
+                return Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length));
             }
         }
 
@@ -153,15 +154,12 @@ namespace COSystemLib.Base
             }
             try
             {
-                byte[] all = Convert.FromBase64String(cipherText);
+                byte[] data = Convert.FromBase64String(cipherText);
                 using (Aes aes = Aes.Create())
                 {
                     aes.Key = CipherKey;
-                    byte[] iv = new byte[16];
-                    Buffer.BlockCopy(all, 0, iv, 0, 16);
-                    aes.IV = iv;
-                    byte[] plain = aes.CreateDecryptor().TransformFinalBlock(all, 16, all.Length - 16);
-                    return Encoding.UTF8.GetString(plain);
+                    aes.IV = CipherIV;
+                    return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, 0, data.Length));
                 }
             }
             catch (Exception)
@@ -224,6 +222,71 @@ namespace COSystemLib.Base
         public static string CStrToSqlStr(long value)
         {
             return CStrToSqlStr(value.ToString());
+        }
+    
+
+        /// <summary>
+        /// The next code of a code type (System_CodeRole: Prefix, the counter BeginNo padded to
+        /// Length digits, Postfix) as "prefix&amp;number&amp;postfix", without taking it; "" when the
+        /// type has no rule.
+        /// </summary>
+        public static string GetRoleCode(string codeTypeId)
+        {
+            return GetRoleCode(null, codeTypeId);
+        }
+
+        /// <summary>GetRoleCode on the given database (null: the program's own).</summary>
+        public static string GetRoleCode(System.Data.SqlClient.SqlConnection connection, string codeTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CodeTypeID", System.Data.SqlDbType.VarChar, 50, codeTypeId);
+            System.Data.DataTable dt = new System.Data.DataTable();
+            DataSource.Query(connection, "SELECT Prefix, Postfix, Length, BeginNo FROM System_CodeRole WITH(NOLOCK) WHERE CodeTypeID=@CodeTypeID", pl, dt);
+            if (dt.Rows.Count == 0)
+            {
+                return string.Empty;
+            }
+            System.Data.DataRow row = dt.Rows[0];
+            string number = CNullToInt64(row["BeginNo"]).ToString().PadLeft(CNullToInt(row["Length"]), '0');
+            return CNullToStr(row["Prefix"]) + "&" + number + "&" + CNullToStr(row["Postfix"]);
+        }
+
+        /// <summary>
+        /// Takes the code GetRoleCode showed: the type's counter moves on by one, and the code
+        /// (its three parts joined) is given back.
+        /// </summary>
+        public static string ConfirmRoleCode(string codeTypeId, string prefix, string number, string postfix)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CodeTypeID", System.Data.SqlDbType.VarChar, 50, codeTypeId);
+            DataSource.Execute("UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
+            return prefix + number + postfix;
+        }
+    
+
+        /// <summary>A message made fit to show in a page or a script: no line breaks, no single quotes.</summary>
+        public static string GetReplacedMessage(string message)
+        {
+            return new PublicFrame().GetReplacedMessage(message);
+        }
+
+        /// <summary>A value holding a date as yyyy-MM-dd; an empty string where it holds none.</summary>
+        public static string CDateToStr(object value)
+        {
+            DateTime d = CNullToDate(value);
+            return d == DateTime.MinValue ? string.Empty : CDateToStr(d);
+        }
+
+        private static string RoleCode(System.Data.DataRow row, string separator)
+        {
+            string prefix = CNullToStr(row["Prefix"]);
+            string number = CNullToInt64(row["BeginNo"]).ToString();
+            int length = CNullToInt(row["Length"]) - prefix.Length;
+            if (number.Length < length)
+            {
+                number = number.PadLeft(length, '0');
+            }
+            return prefix + separator + number + separator + CNullToStr(row["Postfix"]);
         }
     }
 }
