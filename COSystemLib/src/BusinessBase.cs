@@ -132,6 +132,7 @@ namespace COSystemLib
             }
             return result;
         }
+
     }
 
     /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>
@@ -147,6 +148,18 @@ namespace COSystemLib
             Items.Add(new SqlParameter(name, value ?? System.DBNull.Value));
         }
 
+        /// <summary>A column value of the given SQL type, named @Column.</summary>
+        public void addParameter(string name, System.Data.SqlDbType type, int size, object value)
+        {
+            SqlParameter p = new SqlParameter(name, type);
+            if (size > 0)
+            {
+                p.Size = size;
+            }
+            p.Value = value ?? System.DBNull.Value;
+            Items.Add(p);
+        }
+
         /// <summary>A condition, joined to the others by logic (AND, OR).</summary>
         public void addConditions(string logic, string condition)
         {
@@ -157,18 +170,6 @@ namespace COSystemLib
         {
             Items.Clear();
             Conditions.Clear();
-        }
-
-        /// <summary>A column value of a given SQL type, named @Column.</summary>
-        public void addParameter(string name, System.Data.SqlDbType type, int size, object value)
-        {
-            SqlParameter p = new SqlParameter(name, type);
-            if (size > 0)
-            {
-                p.Size = size;
-            }
-            p.Value = value ?? System.DBNull.Value;
-            Items.Add(p);
         }
     }
 }
