@@ -1,4 +1,7 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
+using System.Text;
 using WyglClass.Charge;
 using WyglClass.Equip;
 using WyglClass.Quality;
@@ -63,6 +66,52 @@ namespace Enterprise.Tests
             Tree tree = new Tree(dt);
             Assert.Equal(2, tree.findParentById(3).ID);
             Assert.Null(tree.findParentById(1));
+        }
+    
+
+        [Fact]
+        public void StoreHouseReturnBillLinesBecomeOneInsert()
+        {
+            List<WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE> lines = new List<WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE>();
+            lines.Add(new WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE { MaterialID = "3", BatchNo = "B'1", Amount = "2", Price = "1.5", Balance = "3", Remark = "r", FromDetialID = "9" });
+            string sql = new WyglClass.StoreHouseNew.StoreHouseBill().BackBillDetailAddSql("7", lines);
+            Assert.StartsWith("insert into SH_StoreHouseBillDetail(", sql);
+            Assert.Contains("(7,3,'B''1',2,1.5,", sql);
+            Assert.Equal("", new WyglClass.StoreHouseNew.StoreHouseBill().BackBillDetailAddSql("7", new List<WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE>()));
+        }
+
+        [Fact]
+        public void TenementSaleReachesTheDatabaseAndKeepsNoID()
+        {
+            Hashtable ht = new Hashtable();
+            ht["HouseID"] = "12";
+            ht["CustomerID"] = "34";
+            Hashtable outht;
+            COSystemLib.Base.ReturnCode rc = new WyglClass.Tenement.Sales().Add(ht, out outht);
+            Assert.Equal(COSystemLib.DataSource.FailureCode, rc.Code);
+            Assert.False(outht.ContainsKey("ID"));
+        }
+
+        [Fact]
+        public void SurveyAnswerDeleteReachesTheDatabase()
+        {
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Survey.SurveyAnswer().DeleteSurveyAnswer(5).Code);
+        }
+
+        [Fact]
+        public void ParkingCloudCacheSetReplacesAndGetReads()
+        {
+            WyglClass.ParingCloud.CacheHelper.Set("wygl-test-key", 1);
+            WyglClass.ParingCloud.CacheHelper.Set("wygl-test-key", 2);
+            Assert.True(WyglClass.ParingCloud.CacheHelper.Exsits("wygl-test-key"));
+            Assert.Equal(2, WyglClass.ParingCloud.CacheHelper.Get<int>("wygl-test-key"));
+            Assert.False(WyglClass.ParingCloud.CacheHelper.Exsits("wygl-no-such-key"));
+        }
+
+        [Fact]
+        public void BriviDexSignatureIsLowerCaseMd5()
+        {
+            Assert.Equal("900150983cd24fb0d6963f7d28e17f72", WyglClass.House.BriviDexInfo.md5string("abc", Encoding.UTF8));
         }
     }
 }
