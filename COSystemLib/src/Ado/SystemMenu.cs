@@ -12,5 +12,12 @@ namespace COSystemLib.Ado
             DataSource.Query("select * from System_Menu WITH(NOLOCK) where 1=1 " + condition, null, dt);
             return dt;
         }
+    
+
+        /// <summary>Whether one of the user's roles holds the right on the menu.</summary>
+        public bool IsMenuRightByUserID(long userID, string menuID)
+        {
+            return new SystemUtil().IsGranted(userID.ToString(), menuID);
+        }
     }
 }

@@ -32,5 +32,18 @@ namespace COSystemLib.Ado
             pl.addParameter("@TypeID", SqlDbType.Int, 0, PublicFuction.CNullToInt(typeId));
             return DataSource.Execute(InsertSql, pl);
         }
+    
+
+        /// <summary>As add(userId, summary, ip, typeId); the last value is not kept by the log.</summary>
+        public ReturnCode add(string userId, string summary, string ip, string typeId, int flag)
+        {
+            return add(userId, summary, ip, typeId);
+        }
+
+        /// <summary>As add(userId, summary, ip, typeId); the menu name and the last value are not kept by the log.</summary>
+        public ReturnCode add(string userId, string summary, string ip, string typeId, string typeName, int flag)
+        {
+            return add(userId, summary, ip, typeId);
+        }
     }
 }

@@ -55,5 +55,24 @@ namespace COSystemLib.BPMWorkFlow
             DataSource.Query("select * from " + BPMDBSetting.DBNameSql + "BPMInstTasks where TaskID = @TaskID", pl, dt);
             return dt;
         }
+    
+
+        /// <summary>
+        /// The plain connection string of the BPM database (System_ParamValue 100801
+        /// "BPMDB数据库访问", stored encrypted); "" where none is set.
+        /// </summary>
+        public static string BPMDBConnectionString
+        {
+            get
+            {
+                Base.ParameterList pl = new Base.ParameterList();
+                pl.addParameter("@ParamTypeID", System.Data.SqlDbType.VarChar, 20, "100801");
+                pl.addParameter("@ParamValueName", System.Data.SqlDbType.NVarChar, 100, "BPMDB数据库访问");
+                System.Data.DataTable dt = new System.Data.DataTable();
+                DataSource.Query("SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=@ParamTypeID AND ParamValueName=@ParamValueName", pl, dt);
+                string stored = dt.Rows.Count > 0 ? Base.PublicFuction.CNullToStr(dt.Rows[0]["ParamValue"]) : string.Empty;
+                return stored.Length > 0 ? Base.PublicFuction.Decrypt(stored) : string.Empty;
+            }
+        }
     }
 }

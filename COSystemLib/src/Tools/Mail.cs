@@ -90,5 +90,39 @@ namespace COSystemLib.Tools
                 new ServiceLogger().LogException("Mail: " + subject, ex);
             }
         }
+    
+
+        /// <summary>
+        /// Sends one HTML mail to one address and waits: Code 100 when sent, -1 with the reason
+        /// when the settings are missing or the server refused it.
+        /// </summary>
+        public Base.ReturnCode SendMail(string toAddress, string subject, string body)
+        {
+            if (!ConfigMailSettings() || string.IsNullOrEmpty(SMTPAddress) || string.IsNullOrEmpty(FromAddress))
+            {
+                return new Base.ReturnCode(-1, "no mail settings");
+            }
+            try
+            {
+                using (MailMessage message = new MailMessage())
+                using (SmtpClient client = new SmtpClient(SMTPAddress, EmailServerPort))
+                {
+                    message.From = new MailAddress(FromAddress, FromName, Encoding.UTF8);
+                    message.To.Add(toAddress);
+                    message.Subject = subject;
+                    message.SubjectEncoding = Encoding.UTF8;
+                    message.Body = body;
+                    message.BodyEncoding = Encoding.UTF8;
+                    message.IsBodyHtml = true;
+                    client.Credentials = new NetworkCredential(string.IsNullOrEmpty(EmailUserName) ? FromAddress : EmailUserName, Password);
+                    client.Send(message);
+                }
+                return new Base.ReturnCode(100, string.Empty);
+            }
+            catch (Exception ex)
+            {
+                return new Base.ReturnCode(-1, ex.Message);
+            }
+        }
     }
 }
