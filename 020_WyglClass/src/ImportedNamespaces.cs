@@ -81,7 +81,6 @@ namespace UFIDA.U8.Portal.Proxy.U8LoginSrv { }
 namespace WyglBLL { }
 namespace WyglClass.Account { }
 namespace WyglClass.AiwivWebService { }
-namespace WyglClass.Base { }
 namespace WyglClass.BasicSetting { }
 namespace WyglClass.BusinessUnit.CollectionPlanManage { }
 namespace WyglClass.CAClass { }
@@ -148,7 +147,6 @@ namespace WyglClass.WSserviceForMidazo { }
 namespace WyglClass.Work { }
 namespace WyglClass.WuYeLLL { }
 namespace WyglClass.eInvWS { }
-namespace WyglClass.eliWebService { }
 namespace WyglClass.szAisinoDzfp { }
 namespace WyglClass.yilai { }
 namespace WyglClass.yilai.WLSdemo { }
