@@ -25,7 +25,7 @@ using WyglClass.eliWebService;
 using Obtelix.ElecInvoice;
 namespace WyglClass.Charge
 {
-    public partial class BillTax
+    public partial class BillTax : PublicTools
     {
         /// <summary>
         /// 客户抬头中的税务编号
