@@ -21,8 +21,7 @@ namespace COSystemLib
             update,
             DELETE,
             UPDATE,
-            delete,
-            ADD
+            delete
         }
 
         public enum LoggerType
@@ -89,7 +88,6 @@ namespace COSystemLib
                 case OperatorType.Add:
                 case OperatorType.Insert:
                 case OperatorType.insert:
-                case OperatorType.ADD:
                     sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ") Select Convert(int, SCOPE_IDENTITY())";
                     break;
                 case OperatorType.Edit:

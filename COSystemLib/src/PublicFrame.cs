@@ -1,3 +1,5 @@
+
+
 namespace COSystemLib
 {
     public class PublicFrame
@@ -28,6 +30,24 @@ namespace COSystemLib
                 }
             }
             return string.Empty;
+        }
+
+        private readonly System.Web.SessionState.HttpSessionState session;
+
+        public PublicFrame()
+        {
+        }
+
+        /// <summary>A frame for the user of a session.</summary>
+        public PublicFrame(System.Web.SessionState.HttpSessionState session)
+        {
+            this.session = session;
+        }
+
+        /// <summary>Whether the user of the session is the super operator "admin", who sees every house.</summary>
+        public bool IsSuperOperator()
+        {
+            return session != null && session["UserName"] != null && session["UserName"].ToString().Equals("admin");
         }
     }
 }

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using COSystemLib;
 using COSystemLib.Base;
+using System.Data.SqlClient;
 
 namespace ObteLix.Sales.SalesMap
 {
@@ -119,6 +119,14 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@MobilePhone", SqlDbType.VarChar, 50, mobilePhone);
             return RunTable("Sales_SalesMap_CustomerClueSearch", pl);
         }
+
+        /// <summary>The project (楼盘) with that ID, with its city, prices and sales details.</summary>
+        public DataTable GetProjectsByID(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 8, id);
+            return RunTable("Sales_SalesMap_GetProjectsByID", pl);
+        }
     
 
         /// <summary>
@@ -182,6 +190,21 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
             pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
             return RunTable("Sales_SalesMap_GetRecentViewData", pl);
+        }
+    
+
+        /// <summary>
+        /// 城市导航：各城市(ID, CityName, ParentID)及公司名称(CompanyName)
+        /// </summary>
+        public DataTable GetCityGuide()
+        {
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("select a.ID,a.CityName,a.ParentID,d.CompanyName from Sales_ProjectCity a,System_Company d order by a.AncestorName", null, dt);
+            if (rc.Code < 0)
+            {
+                throw new Exception(rc.Summary);
+            }
+            return dt;
         }
     }
 }

@@ -55,23 +55,26 @@ namespace COSystemLib.BPMWorkFlow
             DataSource.Query("select * from " + BPMDBSetting.DBNameSql + "BPMInstTasks where TaskID = @TaskID", pl, dt);
             return dt;
         }
-    
 
-        /// <summary>
-        /// The plain connection string of the BPM database (System_ParamValue 100801
-        /// "BPMDB数据库访问", stored encrypted); "" where none is set.
-        /// </summary>
+        /// <summary>The steps of a task (BPMInstProcSteps) with the task's row, the latest step first.</summary>
+        public DataTable GetBPMInfo(int taskid)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@TaskID", SqlDbType.Int, 0, taskid);
+            DataTable dt = new DataTable();
+            DataSource.Query("select s.*, t.State, t.SerialNum from " + BPMDBSetting.DBNameSql + "BPMInstProcSteps s with(nolock) inner join "
+                + BPMDBSetting.DBNameSql + "BPMInstTasks t with(nolock) on s.TaskID = t.TaskID where s.TaskID = @TaskID order by s.StepID desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>The connection string of the BPM database (the one BPMDataSource works on).</summary>
         public static string BPMDBConnectionString
         {
             get
             {
-                Base.ParameterList pl = new Base.ParameterList();
-                pl.addParameter("@ParamTypeID", System.Data.SqlDbType.VarChar, 20, "100801");
-                pl.addParameter("@ParamValueName", System.Data.SqlDbType.NVarChar, 100, "BPMDB数据库访问");
-                System.Data.DataTable dt = new System.Data.DataTable();
-                DataSource.Query("SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=@ParamTypeID AND ParamValueName=@ParamValueName", pl, dt);
-                string stored = dt.Rows.Count > 0 ? Base.PublicFuction.CNullToStr(dt.Rows[0]["ParamValue"]) : string.Empty;
-                return stored.Length > 0 ? Base.PublicFuction.Decrypt(stored) : string.Empty;
+                System.Data.SqlClient.SqlConnectionStringBuilder builder = new System.Data.SqlClient.SqlConnectionStringBuilder(COSystemLib.Base.SysConfig.ConnectionString ?? string.Empty);
+                builder.InitialCatalog = BPMDBSetting.DBName;
+                return builder.ConnectionString;
             }
         }
     }

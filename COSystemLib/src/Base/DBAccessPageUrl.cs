@@ -77,5 +77,41 @@ namespace COSystemLib.Base
             }
             return all;
         }
+
+        /// <summary>
+        /// The partition databases (System_ParamValue of type 90100585: ParamValueID, ParamValueName,
+        /// ParamValue the encrypted connection string).
+        /// </summary>
+        private static DBAccess[] ReadDBAccess()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("SELECT ParamValueID,ParamValueName,ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=90100585 ORDER BY ParamValueID", null, dt);
+            DBAccess[] list = new DBAccess[dt.Rows.Count];
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                list[i] = new DBAccess();
+                list[i].DBAccessID = PublicFuction.CNullToInt64(dt.Rows[i]["ParamValueID"]);
+                list[i].DBAccessName = PublicFuction.CNullToStr(dt.Rows[i]["ParamValueName"]);
+                list[i].ConnStr = PublicFuction.CNullToStr(dt.Rows[i]["ParamValue"]);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// The partition database this program works on: the one whose connection string is the
+        /// program's own; null where none is.
+        /// </summary>
+        public DBAccess GetDBAccess()
+        {
+            foreach (DBAccess item in ReadDBAccess())
+            {
+                if (PublicFuction.Decrypt(item.ConnStr) == SysConfig.ConnectionString)
+                {
+                    item.IsChecked = 1;
+                    return item;
+                }
+            }
+            return null;
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Text;
 using NPOI.SS.UserModel;
+using ExcelDataReader;
 
 namespace COSystemLib.Tools
 {
@@ -107,6 +108,56 @@ namespace COSystemLib.Tools
                 dt.Rows.Add(dr);
             }
             return dt;
+        }
+
+        private static DataTable ReadSheet(IExcelDataReader reader)
+        {
+            DataTable table = new DataTable(reader.Name);
+            bool header = true;
+            while (reader.Read())
+            {
+                string[] fields = new string[reader.FieldCount];
+                bool empty = true;
+                for (int i = 0; i < fields.Length; i++)
+                {
+                    object value = reader.GetValue(i);
+                    fields[i] = value == null ? string.Empty : Convert.ToString(value).Trim();
+                    empty &= fields[i].Length == 0;
+                }
+                if (header)
+                {
+                    AddColumns(table, fields);
+                    header = false;
+                }
+                else if (!empty)
+                {
+                    AddRow(table, fields);
+                }
+            }
+            return table;
+        }
+
+        private static void AddColumns(DataTable table, string[] names)
+        {
+            for (int i = 0; i < names.Length; i++)
+            {
+                string name = names[i].Trim();
+                if (name.Length == 0 || table.Columns.Contains(name))
+                {
+                    name = "F" + (i + 1);
+                }
+                table.Columns.Add(name, typeof(string));
+            }
+        }
+
+        private static void AddRow(DataTable table, string[] fields)
+        {
+            DataRow row = table.NewRow();
+            for (int i = 0; i < fields.Length && i < table.Columns.Count; i++)
+            {
+                row[i] = fields[i];
+            }
+            table.Rows.Add(row);
         }
     }
 }
