@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Text;
 using NPOI.SS.UserModel;
-using ExcelDataReader;
 
 namespace COSystemLib.Tools
 {
@@ -86,9 +85,11 @@ namespace COSystemLib.Tools
         /// A text file (a bank's return file): one row a line, its fields split at tabs, columns
         /// named Column1, Column2, ...; blank lines are skipped.
         /// </summary>
+        /// <summary>A tab-separated text file: the first line gives the column names.</summary>
         public DataTable LoadFromTxt(string fileName)
         {
-            DataTable dt = new DataTable();
+            DataTable table = new DataTable();
+            bool header = true;
             foreach (string line in File.ReadAllLines(fileName, Encoding.Default))
             {
                 if (line.Trim().Length == 0)
@@ -96,43 +97,13 @@ namespace COSystemLib.Tools
                     continue;
                 }
                 string[] fields = line.Split('\t');
-                while (dt.Columns.Count < fields.Length)
-                {
-                    dt.Columns.Add("Column" + (dt.Columns.Count + 1));
-                }
-                DataRow dr = dt.NewRow();
-                for (int c = 0; c < fields.Length; c++)
-                {
-                    dr[c] = fields[c];
-                }
-                dt.Rows.Add(dr);
-            }
-            return dt;
-        }
-
-        private static DataTable ReadSheet(IExcelDataReader reader)
-        {
-            DataTable table = new DataTable(reader.Name);
-            bool header = true;
-            while (reader.Read())
-            {
-                string[] fields = new string[reader.FieldCount];
-                bool empty = true;
-                for (int i = 0; i < fields.Length; i++)
-                {
-                    object value = reader.GetValue(i);
-                    fields[i] = value == null ? string.Empty : Convert.ToString(value).Trim();
-                    empty &= fields[i].Length == 0;
-                }
                 if (header)
                 {
                     AddColumns(table, fields);
                     header = false;
+                    continue;
                 }
-                else if (!empty)
-                {
-                    AddRow(table, fields);
-                }
+                AddRow(table, fields);
             }
             return table;
         }
