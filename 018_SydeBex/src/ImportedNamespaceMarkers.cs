@@ -1049,13 +1049,6 @@ namespace WyglClass.Pay
     }
 }
 
-namespace WyglClass.StoreHouseNew.Entity.Enums
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
 namespace WyglClass.Sys
 {
     internal class NamespaceMarker

@@ -84,5 +84,26 @@ namespace COSystemLib.Base
             }
             return value.ToString("yyyy-MM-dd HH:mm");
         }
+
+        /// <summary>
+        /// The day relative to today: 今天, 昨天 or 明天, else the date (yyyy-MM-dd).
+        /// </summary>
+        public static string ToFriendlyDateString(this DateTime value)
+        {
+            int days = (value.Date - DateTime.Today).Days;
+            if (days == 0)
+            {
+                return "今天";
+            }
+            if (days == -1)
+            {
+                return "昨天";
+            }
+            if (days == 1)
+            {
+                return "明天";
+            }
+            return value.ToString("yyyy-MM-dd");
+        }
     }
 }

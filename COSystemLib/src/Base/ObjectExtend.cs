@@ -44,5 +44,11 @@ namespace COSystemLib.Base
         {
             return PublicFuction.CNullToByte(value);
         }
+
+        /// <summary>The text that PublicFuction.Encrypt made, given back (a stored connection string).</summary>
+        public static string Decrypt(this string value)
+        {
+            return PublicFuction.Decrypt(value);
+        }
     }
 }

@@ -29,5 +29,24 @@ namespace COSystemLib.Base
             }
             return sb.ToString();
         }
+
+        /// <summary>
+        /// The entity as &lt;T&gt;...&lt;/T&gt;, without declaration or namespaces.
+        /// </summary>
+        public static string EntityToXml(T entity)
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(T));
+            XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
+            ns.Add("", "");
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.OmitXmlDeclaration = true;
+            settings.Encoding = Encoding.UTF8;
+            StringBuilder sb = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(sb, settings))
+            {
+                serializer.Serialize(writer, entity, ns);
+            }
+            return sb.ToString();
+        }
     }
 }

@@ -5,7 +5,7 @@ using NetStd = COSystemLib.Base;
 using COSystemLib.Base;
 using COSystemLib.Ado.Privilege;
 using COSystemLib.Ado.System;
-using COSystemLib.Ado.SystemCompany;
+using static COSystemLib.Ado.SystemCompany;
 using COSystemLib.Ado.SysPersonalPara;
 using COSystemLib.Ado.WyglRelated;
 using COSystemLib.WebControl.AdvSel;

@@ -25,7 +25,7 @@ namespace SydeBex.BLL.Quality
             paramList.addParameter("@OrderBy", SqlDbType.NVarChar, 250, o.OrderStr);
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityPlanDetail_GetByQuery_PDA", paramList, ds);
-            return SydeBex.ConvertHelper<Entity.Quality.QualityPlanDetailE>.FillModel(ds.Tables[0]);
+            return SydeBex.BLL.ConvertHelper<Entity.Quality.QualityPlanDetailE>.FillModel(ds.Tables[0]);
         }
         /// <summary>
         /// 提交检查点检查详情记录
@@ -61,7 +61,7 @@ namespace SydeBex.BLL.Quality
             paramList.addParameter("@OrderBy", SqlDbType.NVarChar, 250, orderby);
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityPlanDetail_GetByQualityTaskID_PDA", paramList, ds);
-            return SydeBex.ConvertHelper<Entity.Quality.QualityPlanPointDetailE>.FillModel(ds.Tables[0]);
+            return SydeBex.BLL.ConvertHelper<Entity.Quality.QualityPlanPointDetailE>.FillModel(ds.Tables[0]);
         }
         /// <summary>
         /// 根据taskID获取整改项
@@ -81,12 +81,12 @@ namespace SydeBex.BLL.Quality
             paramList.addParameter("@OrderBy", SqlDbType.NVarChar, 250, orderby);
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityPlanDetail_QualityReviseGetByTaskID_PDA", paramList, ds);
-            List<Entity.Quality.QualityReviseE_ByTaskID> lst = SydeBex.ConvertHelper<SydeBex.Entity.Quality.QualityReviseE_ByTaskID>.FillModel(ds.Tables[0]);
+            List<Entity.Quality.QualityReviseE_ByTaskID> lst = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.QualityReviseE_ByTaskID>.FillModel(ds.Tables[0]);
             if (lst.Count>0&&ds.Tables.Count>2)
             {
                 for(int i=0;i<lst.Count;i++)
                 {
-                    lst[i].FileList = SydeBex.ConvertHelper<SydeBex.Entity.Quality.FileE>.FillModel(ds.Tables[2].Select("FileID="+lst[i].FileID));
+                    lst[i].FileList = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.FileE>.FillModel(ds.Tables[2].Select("FileID="+lst[i].FileID));
                 }
             }
             return lst;
@@ -215,13 +215,13 @@ namespace SydeBex.BLL.Quality
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityPlanDetail_QualityReviseGetByQuery_PDA", paramList, ds);
 
-            List<Entity.Quality.QualityReviseE> lst = SydeBex.ConvertHelper<SydeBex.Entity.Quality.QualityReviseE>.FillModel(ds.Tables[0]);
+            List<Entity.Quality.QualityReviseE> lst = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.QualityReviseE>.FillModel(ds.Tables[0]);
             if (lst.Count > 0 && ds.Tables.Count > 3)
             {
                 for (int i = 0; i < lst.Count; i++)
                 {
-                    lst[i].ItemProblemList = SydeBex.ConvertHelper<SydeBex.Entity.Quality.PlanDetailProblemListE>.FillModel(ds.Tables[2].Select("DetailID=" + lst[i].ID));
-                    lst[i].ItemSolutionList = SydeBex.ConvertHelper<SydeBex.Entity.Quality.PlanDetailSolutionItemE>.FillModel(ds.Tables[3].Select("DetailID=" + lst[i].ID));
+                    lst[i].ItemProblemList = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.PlanDetailProblemListE>.FillModel(ds.Tables[2].Select("DetailID=" + lst[i].ID));
+                    lst[i].ItemSolutionList = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.PlanDetailSolutionItemE>.FillModel(ds.Tables[3].Select("DetailID=" + lst[i].ID));
                 }
             }
 
@@ -289,13 +289,13 @@ namespace SydeBex.BLL.Quality
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityPlanDetail_QualityReviseGetByQuery_PDA", paramList, ds);
 
-            List<Entity.Quality.QualityReviseE> lst = SydeBex.ConvertHelper<SydeBex.Entity.Quality.QualityReviseE>.FillModel(ds.Tables[0]);
+            List<Entity.Quality.QualityReviseE> lst = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.QualityReviseE>.FillModel(ds.Tables[0]);
             if (lst.Count > 0 && ds.Tables.Count > 3)
             {
                 for (int i = 0; i < lst.Count; i++)
                 {
-                    lst[i].ItemProblemList = SydeBex.ConvertHelper<SydeBex.Entity.Quality.PlanDetailProblemListE>.FillModel(ds.Tables[2].Select("DetailID=" + lst[i].ID));
-                    lst[i].ItemSolutionList = SydeBex.ConvertHelper<SydeBex.Entity.Quality.PlanDetailSolutionItemE>.FillModel(ds.Tables[3].Select("DetailID=" + lst[i].ID));
+                    lst[i].ItemProblemList = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.PlanDetailProblemListE>.FillModel(ds.Tables[2].Select("DetailID=" + lst[i].ID));
+                    lst[i].ItemSolutionList = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.PlanDetailSolutionItemE>.FillModel(ds.Tables[3].Select("DetailID=" + lst[i].ID));
                 }
             }
 
@@ -346,7 +346,7 @@ namespace SydeBex.BLL.Quality
             paramList.addParameter("@OrderBy", SqlDbType.NVarChar, 250, orderby);
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityPoint_GetByQuery_PDA", paramList, ds);
-            List<SydeBex.Entity.Quality.QualityPointE> lst = SydeBex.ConvertHelper<SydeBex.Entity.Quality.QualityPointE>.FillModel(ds.Tables[0]);
+            List<SydeBex.Entity.Quality.QualityPointE> lst = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.QualityPointE>.FillModel(ds.Tables[0]);
             return lst;
         }
         /// <summary>
@@ -414,7 +414,7 @@ namespace SydeBex.BLL.Quality
                 }
                 if (dtAdd.Rows.Count > 0)
                 {
-                    qualityPlan = SydeBex.ConvertHelper<SydeBex.Entity.Quality.QualityPlanPointDetailE>.FillModel(dtAdd);
+                    qualityPlan = SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.QualityPlanPointDetailE>.FillModel(dtAdd);
                     
                 }
             }
@@ -461,7 +461,7 @@ namespace SydeBex.BLL.Quality
             paramList.addParameter("@OrderBy", SqlDbType.NVarChar, 250, "");
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityPoint_GetByQuery_PDA", paramList, ds);
-            return SydeBex.ConvertHelper<SydeBex.Entity.Quality.QualityPointE>.FillModel(ds.Tables[0]);
+            return SydeBex.BLL.ConvertHelper<SydeBex.Entity.Quality.QualityPointE>.FillModel(ds.Tables[0]);
         }
         /// <summary>
         /// 品质检查人员移动轨迹
@@ -477,7 +477,7 @@ namespace SydeBex.BLL.Quality
                 "  and b.Latitude>=3.86  and  b.Latitude <= 53.55 and b.Longitude>=73.66  and b.Longitude<=135.05  order by b.Time ";
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.Query(sql, null, ds);
-            return SydeBex.ConvertHelper<Entity.Quality.QualityPlanMoveTrackResponse>.FillModel(ds.Tables[0]);
+            return SydeBex.BLL.ConvertHelper<Entity.Quality.QualityPlanMoveTrackResponse>.FillModel(ds.Tables[0]);
         }
         /// <summary>
         /// 设置RFID已绑定

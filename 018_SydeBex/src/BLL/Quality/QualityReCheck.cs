@@ -19,7 +19,7 @@ namespace SydeBex.BLL.Quality
  
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityRecheck_GetByUserID_PDA", paramList, ds);
-            return SydeBex.ConvertHelper<Entity.Quality.QualityReCheckE>.FillModel(ds.Tables[0]);
+            return SydeBex.BLL.ConvertHelper<Entity.Quality.QualityReCheckE>.FillModel(ds.Tables[0]);
         }
          
     }

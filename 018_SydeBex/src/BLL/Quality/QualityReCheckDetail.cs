@@ -20,7 +20,7 @@ namespace SydeBex.BLL.Quality
 
             DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityReCheckDetail_GetParentIDs_PDA", paramList, ds);
-            List<SydeBex.Entity.Quality.QualityReCheckDetailE_ParentID> lst = SydeBex.ConvertHelper<Entity.Quality.QualityReCheckDetailE_ParentID>.FillModel(ds.Tables[0]);
+            List<SydeBex.Entity.Quality.QualityReCheckDetailE_ParentID> lst = SydeBex.BLL.ConvertHelper<Entity.Quality.QualityReCheckDetailE_ParentID>.FillModel(ds.Tables[0]);
             return lst;
         }
 
@@ -36,10 +36,10 @@ namespace SydeBex.BLL.Quality
             paramList.addParameter("@ReCheckID", SqlDbType.BigInt, 8, o.ReCheckID);
              DataSet ds = new DataSet();
             ReturnCode rc = DataSource.RunProc("Quality_QualityReCheckDetail_GetByParentID_PDA", paramList, ds);
-            List<SydeBex.Entity.Quality.QualityReCheckDetailParentE> lst = SydeBex.ConvertHelper<Entity.Quality.QualityReCheckDetailParentE>.FillModel(ds.Tables[0]);
+            List<SydeBex.Entity.Quality.QualityReCheckDetailParentE> lst = SydeBex.BLL.ConvertHelper<Entity.Quality.QualityReCheckDetailParentE>.FillModel(ds.Tables[0]);
             if (ds.Tables.Count >1&&lst.Count>0)
             {
-                lst[0].ReCheckDetailList = SydeBex.ConvertHelper<Entity.Quality.QualityReCheckDetailE>.FillModel(ds.Tables[1]);
+                lst[0].ReCheckDetailList = SydeBex.BLL.ConvertHelper<Entity.Quality.QualityReCheckDetailE>.FillModel(ds.Tables[1]);
             }
 
             return lst;

@@ -24,7 +24,7 @@ namespace SydeBex.Entity.Report
                 {
                     // The 100.0 literal forces double arithmetic; with integer division 3 * 100 /
                     // 40 would truncate to 7 before rounding.
-                    return System.Math.Round(this.EquipBugCount * 100.0 / this.EquipCompCount, 2);
+                    return global::System.Math.Round(this.EquipBugCount * 100.0 / this.EquipCompCount, 2);
                 }
             }
         }
@@ -42,7 +42,7 @@ namespace SydeBex.Entity.Report
                 }
                 else
                 {
-                    return System.Math.Round(this.ParkBugCount * 100.0 / this.ParkCompCount, 2);
+                    return global::System.Math.Round(this.ParkBugCount * 100.0 / this.ParkCompCount, 2);
                 }
             }
         }
@@ -59,7 +59,7 @@ namespace SydeBex.Entity.Report
                 }
                 else
                 {
-                    return System.Math.Round(this.EmptyBugCount * 100.0 / this.EmptyCompCount, 2);
+                    return global::System.Math.Round(this.EmptyBugCount * 100.0 / this.EmptyCompCount, 2);
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace SydeBex.Entity.Report
                 }
                 else
                 {
-                    return System.Math.Round(this.FitBugCount * 100.0 / this.FitCompCount, 2);
+                    return global::System.Math.Round(this.FitBugCount * 100.0 / this.FitCompCount, 2);
                 }
             }
         }

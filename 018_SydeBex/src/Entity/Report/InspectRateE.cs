@@ -23,7 +23,7 @@ namespace SydeBex.Entity.Report
                 {
                     // Multiplying by 100.0 keeps the division in double; completed above planned
                     // is not clamped, so 60 of 50 gives 120.
-                    return System.Math.Round(this.EquipCompCount * 100.0 / this.EquipPlanCount, 2);
+                    return global::System.Math.Round(this.EquipCompCount * 100.0 / this.EquipPlanCount, 2);
                 }
             }
         }
@@ -41,7 +41,7 @@ namespace SydeBex.Entity.Report
                 }
                 else
                 {
-                    return System.Math.Round(this.ParkCompCount * 100.0 / this.ParkPlanCount, 2);
+                    return global::System.Math.Round(this.ParkCompCount * 100.0 / this.ParkPlanCount, 2);
                 }
             }
         }
@@ -58,7 +58,7 @@ namespace SydeBex.Entity.Report
                 }
                 else
                 {
-                    return System.Math.Round(this.EmptyCompCount * 100.0 / this.EmptyPlanCount, 2);
+                    return global::System.Math.Round(this.EmptyCompCount * 100.0 / this.EmptyPlanCount, 2);
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace SydeBex.Entity.Report
                 }
                 else
                 {
-                    return System.Math.Round(this.FitCompCount * 100.0 / this.FitPlanCount, 2);
+                    return global::System.Math.Round(this.FitCompCount * 100.0 / this.FitPlanCount, 2);
                 }
             }
         }

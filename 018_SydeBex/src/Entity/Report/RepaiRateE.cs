@@ -23,7 +23,7 @@ namespace SydeBex.Entity.Report
                 {
                     // 100.0 keeps the result in double; integer division would round 2 of 3 down
                     // to 66 instead of 66.67.
-                    return System.Math.Round(this.CustomerCompCount * 100.0 / this.CustomerRepairCount, 2);
+                    return global::System.Math.Round(this.CustomerCompCount * 100.0 / this.CustomerRepairCount, 2);
                 }
             }
         }
@@ -41,7 +41,7 @@ namespace SydeBex.Entity.Report
                 }
                 else
                 {
-                    return System.Math.Round(this.PublicCompCount * 100.0 / this.PublicRepaiCount, 2);
+                    return global::System.Math.Round(this.PublicCompCount * 100.0 / this.PublicRepaiCount, 2);
                 }
             }
         }

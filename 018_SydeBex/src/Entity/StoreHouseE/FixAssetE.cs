@@ -1,4 +1,4 @@
-using WyglClass.StoreHouseNew.Entity.Enums;
+using static WyglClass.StoreHouseNew.Entity.Enums;
 using COSystemLib.Ado;
 using COSystemLib.Base;
 
@@ -127,7 +127,7 @@ namespace SydeBex.Entity.StoreHouseE
                 // number too. A code with no matching BusType member makes GetName return null, so
                 // BusType can read back as null even after it has been set. The value read back
                 // differs from the value stored, e.g. a stored "1" comes back as a member name.
-                return System.Enum.GetName(typeof(WyglClass.StoreHouseNew.Entity.Enums.BusType), PublicFuction.CNullToInt(_busType));
+                return global::System.Enum.GetName(typeof(WyglClass.StoreHouseNew.Entity.Enums.BusType), PublicFuction.CNullToInt(_busType));
             } set
             {
                 _busType = value;

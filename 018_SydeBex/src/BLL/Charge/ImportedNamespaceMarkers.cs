@@ -1,0 +1,6 @@
+namespace COSystemLib.Ado.System
+{
+    internal class NamespaceMarker
+    {
+    }
+}
