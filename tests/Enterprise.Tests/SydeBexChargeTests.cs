@@ -1,0 +1,59 @@
+using System;
+using COSystemLib.Base;
+using SydeBex.BLL.Charge;
+using SydeBex.BLL.Quality;
+using SydeBex.Entity.Charge;
+using SydeBex.Entity.Quality;
+using SydeBex.Entity.Report;
+using SydeBex.Entity.StoreHouseE;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>018: charge and billing, quality surveys, and the report and asset entities of the mobile API.</summary>
+    public class SydeBexChargeTests
+    {
+        public SydeBexChargeTests()
+        {
+            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+        }
+
+        [Fact]
+        public void ChargeDetailSplitReachesItsProcedureAndKeepsTheConnectionMessage()
+        {
+            ChargeDetailSplitE_Req request = new ChargeDetailSplitE_Req { IDs = "11,12", StartDate = "2026-01-01", EndDate = "2026-06-30", UserID = 7, ChargeSum1 = 120.5m, UsingDBAccess = 0 };
+            ReturnCode rc = new ChargeDetail().Split(request);
+            Assert.Equal(COSystemLib.DataSource.FailureCode, rc.Code);
+            Assert.False(string.IsNullOrEmpty(rc.Summary));
+        }
+
+        [Fact]
+        public void ChargeOrderReturnTextReachesItsProcedure()
+        {
+            ChargeOrderE order = new ChargeOrderE { OrderNo = "P202612130001", ReturnStr = "{\"result\":\"ok\"}" };
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new ChargeOrder().UpdateReturnStr(order).Code);
+        }
+
+        [Fact]
+        public void QualitySurveyObjectIsSentAsXmlAndFindsNoResultWithoutTheDatabase()
+        {
+            QualitySurveyPlanE_SaveObject survey = new QualitySurveyPlanE_SaveObject { SurveyPlanID = 3, HouseID = 42, CustomerName = "Li", MobilePhone = "13800000000", HouseStatus = 1 };
+            Assert.Throws<IndexOutOfRangeException>(() => new QualitySurveyPlan().ObjectInsertByOpUserID(survey, 7));
+        }
+
+        [Fact]
+        public void RepairPassRatesAreRoundedPercentagesAndZeroWithoutCompletedWork()
+        {
+            Assert.Equal(7.5, new BugRateE { EquipBugCount = 3, EquipCompCount = 40 }.EquipBugRate);
+            Assert.Equal(33.33, new BugRateE { EquipBugCount = 1, EquipCompCount = 3 }.EquipBugRate);
+            Assert.Equal(0, new BugRateE { EquipBugCount = 5, EquipCompCount = 0 }.EquipBugRate);
+        }
+
+        [Fact]
+        public void FixedAssetBillTypeReadsBackAsTheNameOfItsCode()
+        {
+            Assert.Equal("购置入库", new FixAssetHistoryE { BusType = "9001" }.BusType);
+            Assert.Null(new FixAssetHistoryE { BusType = "1" }.BusType);
+        }
+    }
+}
