@@ -55,5 +55,15 @@ namespace Enterprise.Tests
             Assert.Equal("购置入库", new FixAssetHistoryE { BusType = "9001" }.BusType);
             Assert.Null(new FixAssetHistoryE { BusType = "1" }.BusType);
         }
+
+        [Fact]
+        public void PurchaseApprovalHistoryIsEmptyAndNoOpenFlowIsFoundWithoutTheDatabase()
+        {
+            CGAndBXBll bll = new CGAndBXBll();
+            SydeBex.ResponseData history = bll.GetBPMCGAndBXInfo(new CGAndBXInfoEntity { UserAccount = "li", Number = 20261213, Type = 0 });
+            Assert.Equal("100", history.NWRespCode);
+            Assert.Empty(history.Record);
+            Assert.False(bll.CheckCGBPM(20261213));
+        }
     }
 }
