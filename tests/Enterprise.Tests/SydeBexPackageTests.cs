@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Web;
+using System.Web.SessionState;
+using COSystemLib.Base;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// 018: the mobile API's entry SydeBex.Package.DealRequest, called the way ServerDemo's SydeBex.aspx calls it
+    /// (the posted text with '+' and ' ' kept, URL-decoded, then handed over). No SQL Server runs here.
+    /// </summary>
+    public class SydeBexPackageTests : IDisposable
+    {
+        public SydeBexPackageTests()
+        {
+            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+            HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/SydeBex.aspx", ""), new HttpResponse(new StringWriter()));
+            HttpSessionStateContainer session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+            SessionStateUtility.AddHttpSessionStateToContext(context, session);
+            HttpContext.Current = context;
+        }
+
+        public void Dispose()
+        {
+            HttpContext.Current = null;
+        }
+
+        private static JObject Post(string nwCode, string nwExID, string data)
+        {
+            string stream = "{\"Request\":{\"Head\":{\"NWVersion\":\"1\",\"NWCode\":\"" + nwCode + "\",\"NWGUID\":\"\",\"NWExID\":\"" + nwExID + "\"},\"Data\":" + data + "}}";
+            stream = stream.Replace("+", "%2B").Replace(" ", "%20");
+            stream = HttpUtility.UrlDecode(stream);
+            return JObject.Parse(new SydeBex.Package().DealRequest(stream));
+        }
+
+        [Fact]
+        public void UnknownNWCodeAnswersTheFailureCode()
+        {
+            JObject response = Post("no-such-code", "", "{}");
+            Assert.Equal("0001", (string)response.SelectToken("Response.Data.NWRespCode"));
+            Assert.StartsWith("处理失败", (string)response.SelectToken("Response.Data.NWErrMsg"));
+        }
+
+        [Fact]
+        public void LoginReachesItsProcedureAndAnswersTheFailedConnection()
+        {
+            JObject response = Post("1", "", "{\"Account\":\"admin\",\"PassWord\":\"secret\",\"Mac\":\"ios\"}");
+            Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), (string)response.SelectToken("Response.Data.NWRespCode"));
+            Assert.Equal("", (string)response.SelectToken("Response.Head.NWExID"));
+        }
+
+        [Fact]
+        public void ForgedOrMissingNWExIDIsRefused()
+        {
+            string forged = COSystemLib.Util.Encode(Guid.NewGuid().ToString("n") + ",7,ios");
+            Assert.Equal("-998", (string)Post("2", forged, "{\"Mac\":\"ios\"}").SelectToken("Response.Data.NWRespCode"));
+            Assert.Equal("-111", (string)Post("2", "not-a-token", "{\"Mac\":\"ios\"}").SelectToken("Response.Data.NWRespCode"));
+        }
+    }
+}
