@@ -191,7 +191,7 @@ namespace SydeBex
             Response = JsonConvert.SerializeObject(packresponse);
 
             ValueEntity<int> valueEntity = new ValueEntity<int>(count);
-            packresponse.Data = this.GetResponseData(valueEntity, null);
+            packresponse.Data = GetResponseData(valueEntity, null);
             Response = JsonConvert.SerializeObject(packresponse);
 
         }
@@ -212,7 +212,7 @@ namespace SydeBex
                 arrivalBillEList.Add(arrivalBillE);
             }
 
-            packresponse.Data = this.GetResponseData(arrivalBillEList);
+            packresponse.Data = GetResponseData(arrivalBillEList);
             Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -224,7 +224,7 @@ namespace SydeBex
             StoreHouseBill BaseBill = new StoreHouseBill();
             List<ArrivalReceiveEntity> arrivalReceiveEntityList = JsonConvert.DeserializeObject<List<ArrivalReceiveEntity>>(DataJson);
             List<ArrivalReceiveAddResultEntity> arrivalReceiveAddResultEntityList = BaseBill.BatchAddByReceive(arrivalReceiveEntityList);
-            packresponse.Data = this.GetResponseData(arrivalReceiveAddResultEntityList);
+            packresponse.Data = GetResponseData(arrivalReceiveAddResultEntityList);
             Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -239,7 +239,7 @@ namespace SydeBex
             List<ProvideCompany> provideCompanyList = new ProvideCompany().GetProvideCompanyList(queryE, out recordCount);
 
             packrequest.Data = queryE;
-            packresponse.Data = this.GetResponseData(provideCompanyList);
+            packresponse.Data = GetResponseData(provideCompanyList);
 
             packresponse.Data.RecordCount = recordCount;
 
@@ -253,7 +253,7 @@ namespace SydeBex
         {
             List<MaterialClass> materialClassList = JsonConvert.DeserializeObject<List<MaterialClass>>(DataJson);
             List<MaterialClassAddResultEntity> materialClassAddResultEntityList = new MaterialClassBll().AddMaterialClass(materialClassList);
-            packresponse.Data = this.GetResponseData(materialClassAddResultEntityList);
+            packresponse.Data = GetResponseData(materialClassAddResultEntityList);
             Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -264,7 +264,7 @@ namespace SydeBex
         {
             List<MaterialE> materialEList = JsonConvert.DeserializeObject<List<MaterialE>>(DataJson);
             List<MaterialAddResultEntity> materialAddResultEntityList = new MaterialBll().AddMaterial(materialEList);
-            packresponse.Data = this.GetResponseData(materialAddResultEntityList);
+            packresponse.Data = GetResponseData(materialAddResultEntityList);
             Response = JsonConvert.SerializeObject(packresponse);
         }
 

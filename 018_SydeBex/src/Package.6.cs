@@ -74,7 +74,7 @@ namespace SydeBex
             SydeBex.Entity.Tenement.FitmentFollowE_Requset reque = Newtonsoft.Json.JsonConvert.DeserializeObject<SydeBex.Entity.Tenement.FitmentFollowE_Requset>(DataJson);
             COSystemLib.Base.ReturnCode returncode = new SydeBex.BLL.Tenement.FitmentInspectPlan().Follow_Delete(reque.FitmentFollowID);
             packrequest.Data = reque;
-            packresponse.Data = this.GetResponseData(returncode);
+            packresponse.Data = GetResponseData(returncode);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -89,7 +89,7 @@ namespace SydeBex
             SydeBex.Entity.Tenement.FitmentFollowE request = Newtonsoft.Json.JsonConvert.DeserializeObject<SydeBex.Entity.Tenement.FitmentFollowE>(DataJson);
             List<SydeBex.Entity.Tenement.FitmentFollowE> list = new SydeBex.BLL.Tenement.FitmentInspectPlan().GetFollowList(request.FitmentCheckDetailID);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<SydeBex.Entity.Tenement.FitmentFollowE>(list);
+            packresponse.Data = GetResponseData<SydeBex.Entity.Tenement.FitmentFollowE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -119,7 +119,7 @@ namespace SydeBex
             if (list.Count > 0)
                 returncode.Code = 999;
             packrequest.Data = requset;
-            packresponse.Data = this.GetResponseData(list, returncode);
+            packresponse.Data = GetResponseData(list, returncode);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -135,7 +135,7 @@ namespace SydeBex
             FitmentCheckDetailE requset = Newtonsoft.Json.JsonConvert.DeserializeObject<FitmentCheckDetailE>(DataJson);
             returncode = new SydeBex.BLL.FitmentCheckDetail().Save(requset);
             packrequest.Data = requset;
-            packresponse.Data = this.GetResponseData(returncode);
+            packresponse.Data = GetResponseData(returncode);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -143,7 +143,7 @@ namespace SydeBex
         {
             GetListByQueryE request = Newtonsoft.Json.JsonConvert.DeserializeObject<GetListByQueryE>(DataJson);
             List<IDEntity> list = new SydeBex.BLL.FitmentCheckItem().GetIDList(request);
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -152,7 +152,7 @@ namespace SydeBex
             IDEntity request = Newtonsoft.Json.JsonConvert.DeserializeObject<IDEntity>(DataJson);
             List<FitmentCheckItemE> list = new SydeBex.BLL.FitmentCheckItem().Get(request.ID);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<FitmentCheckItemE>(list);
+            packresponse.Data = GetResponseData<FitmentCheckItemE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -161,7 +161,7 @@ namespace SydeBex
             GetListByQueryE request = Newtonsoft.Json.JsonConvert.DeserializeObject<GetListByQueryE>(DataJson);
             List<FitmentCheckItemE> list = new SydeBex.BLL.FitmentCheckItem().GetList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<FitmentCheckItemE>(list);
+            packresponse.Data = GetResponseData<FitmentCheckItemE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -171,7 +171,7 @@ namespace SydeBex
             packrequest.Data = request;
             ReturnCode code = new ReturnCode();
             List<InspectPlanE> list = new SydeBex.BLL.FitmentCheckDetail().GetInspectPlan(request, out code);
-            packresponse.Data = this.GetResponseData<InspectPlanE>(list, code);
+            packresponse.Data = GetResponseData<InspectPlanE>(list, code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -203,7 +203,7 @@ namespace SydeBex
             List<EmptyHouseCheckItemE> list = new SydeBex.BLL.EmptyHouseCheckItem().GetByHouseID(requset, out returncode);
 
             packrequest.Data = requset;
-            packresponse.Data = this.GetResponseData<EmptyHouseCheckItemE>(list, returncode);
+            packresponse.Data = GetResponseData<EmptyHouseCheckItemE>(list, returncode);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -219,7 +219,7 @@ namespace SydeBex
             EmptyHouseItemInspectE requset = Newtonsoft.Json.JsonConvert.DeserializeObject<EmptyHouseItemInspectE>(DataJson);
             returncode = new SydeBex.BLL.EmptyHouseItemInspect().Save(requset);
             packrequest.Data = requset;
-            packresponse.Data = this.GetResponseData(returncode);
+            packresponse.Data = GetResponseData(returncode);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -227,7 +227,7 @@ namespace SydeBex
         {
             GetListByQueryE request = Newtonsoft.Json.JsonConvert.DeserializeObject<GetListByQueryE>(DataJson);
             List<IDEntity> list = new SydeBex.BLL.EmptyHouseCheckItem().GetIDList(request);
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -236,7 +236,7 @@ namespace SydeBex
             IDEntity request = Newtonsoft.Json.JsonConvert.DeserializeObject<IDEntity>(DataJson);
             List<EmptyHouseCheckItemE> list = new SydeBex.BLL.EmptyHouseCheckItem().Get(request.ID);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<EmptyHouseCheckItemE>(list);
+            packresponse.Data = GetResponseData<EmptyHouseCheckItemE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -245,7 +245,7 @@ namespace SydeBex
             GetListByQueryE request = Newtonsoft.Json.JsonConvert.DeserializeObject<GetListByQueryE>(DataJson);
             List<EmptyHouseCheckItemE> list = new SydeBex.BLL.EmptyHouseCheckItem().GetList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<EmptyHouseCheckItemE>(list);
+            packresponse.Data = GetResponseData<EmptyHouseCheckItemE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -255,7 +255,7 @@ namespace SydeBex
             packrequest.Data = request;
             ReturnCode code = new ReturnCode();
             List<InspectPlanE> list = new SydeBex.BLL.EmptyHouseItemInspect().GetInspectPlan(request, out code);
-            packresponse.Data = this.GetResponseData<InspectPlanE>(list, code);
+            packresponse.Data = GetResponseData<InspectPlanE>(list, code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -275,7 +275,7 @@ namespace SydeBex
             SydeBex.Entity.ParkingE requset = Newtonsoft.Json.JsonConvert.DeserializeObject<SydeBex.Entity.ParkingE>(DataJson);
             List<ParkingCheckItemE> list = new SydeBex.BLL.ParkingCheckItem().GetByParkingID(requset, UserID, out returncode);
             packrequest.Data = requset;
-            packresponse.Data = this.GetResponseData<ParkingCheckItemE>(list, returncode);
+            packresponse.Data = GetResponseData<ParkingCheckItemE>(list, returncode);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -291,7 +291,7 @@ namespace SydeBex
             ParkingItemInspectE requset = Newtonsoft.Json.JsonConvert.DeserializeObject<ParkingItemInspectE>(DataJson);
             returncode = new SydeBex.BLL.ParkingItemInspect().Save(requset);
             packrequest.Data = requset;
-            packresponse.Data = this.GetResponseData(returncode);
+            packresponse.Data = GetResponseData(returncode);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -299,7 +299,7 @@ namespace SydeBex
         {
             GetListByQueryE request = Newtonsoft.Json.JsonConvert.DeserializeObject<GetListByQueryE>(DataJson);
             List<IDEntity> list = new SydeBex.BLL.ParkingCheckItem().GetIDList(request);
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -308,7 +308,7 @@ namespace SydeBex
             IDEntity request = Newtonsoft.Json.JsonConvert.DeserializeObject<IDEntity>(DataJson);
             List<ParkingCheckItemE> list = new SydeBex.BLL.ParkingCheckItem().Get(request.ID);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<ParkingCheckItemE>(list);
+            packresponse.Data = GetResponseData<ParkingCheckItemE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -317,7 +317,7 @@ namespace SydeBex
             GetListByQueryE request = Newtonsoft.Json.JsonConvert.DeserializeObject<GetListByQueryE>(DataJson);
             List<ParkingCheckItemE> list = new SydeBex.BLL.ParkingCheckItem().GetList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<ParkingCheckItemE>(list);
+            packresponse.Data = GetResponseData<ParkingCheckItemE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -330,7 +330,7 @@ namespace SydeBex
             GetListByQueryE request = Newtonsoft.Json.JsonConvert.DeserializeObject<GetListByQueryE>(DataJson);
             packrequest.Data = request;
             List<IDEntity> list = new SydeBex.BLL.Parking().GetIDList(request);
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -339,7 +339,7 @@ namespace SydeBex
             IDEntity request = Newtonsoft.Json.JsonConvert.DeserializeObject<IDEntity>(DataJson);
             List<ParkingE> list = new SydeBex.BLL.Parking().Get(request.ID);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<ParkingE>(list);
+            packresponse.Data = GetResponseData<ParkingE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -348,7 +348,7 @@ namespace SydeBex
             GetListByQueryE request = Newtonsoft.Json.JsonConvert.DeserializeObject<GetListByQueryE>(DataJson);
             List<ParkingE> list = new SydeBex.BLL.Parking().GetList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<ParkingE>(list);
+            packresponse.Data = GetResponseData<ParkingE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -358,7 +358,7 @@ namespace SydeBex
             packrequest.Data = request;
             ReturnCode code = new ReturnCode();
             List<InspectPlanE> list = new SydeBex.BLL.ParkingItemInspect().GetInspectPlan(request, out code);
-            packresponse.Data = this.GetResponseData<InspectPlanE>(list, code);
+            packresponse.Data = GetResponseData<InspectPlanE>(list, code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -367,7 +367,7 @@ namespace SydeBex
             ParkingRFIDRequest request = Newtonsoft.Json.JsonConvert.DeserializeObject<ParkingRFIDRequest>(DataJson);
             List<ParkingRFIDEntity> list = new SydeBex.BLL.Parking().GeRFIDList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -376,7 +376,7 @@ namespace SydeBex
             ParkingRFIDRequest request = Newtonsoft.Json.JsonConvert.DeserializeObject<ParkingRFIDRequest>(DataJson);
             ReturnCode code = new SydeBex.BLL.Parking().SetRFID(request.IDs);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(code);
+            packresponse.Data = GetResponseData(code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -389,7 +389,7 @@ namespace SydeBex
             ProjectInfoE request = Newtonsoft.Json.JsonConvert.DeserializeObject<ProjectInfoE>(DataJson);
             List<ProjectInfoE> list = new SydeBex.BLL.SystemBase.SystemProject().GetProjectByID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<ProjectInfoE>(list);
+            packresponse.Data = GetResponseData<ProjectInfoE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -414,7 +414,7 @@ namespace SydeBex
             packrequest.Data = request;
             ReturnCode code = new ReturnCode();
             List<HouseE> list = new SydeBex.BLL.FitmentCheckItem().GetHouseIDByDate(request, out code);
-            packresponse.Data = this.GetResponseData<HouseE>(list, code);
+            packresponse.Data = GetResponseData<HouseE>(list, code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -424,7 +424,7 @@ namespace SydeBex
             IDEntity request = Newtonsoft.Json.JsonConvert.DeserializeObject<IDEntity>(DataJson);
             List<UnderTakeRecordE> list = new SydeBex.BLL.UnderTake.UnderTakeRecord().GetByID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<UnderTakeRecordE>(list);
+            packresponse.Data = GetResponseData<UnderTakeRecordE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -433,7 +433,7 @@ namespace SydeBex
             UnderTakeRecordE request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakeRecordE>(DataJson);
             ReturnCode code = new SydeBex.BLL.UnderTake.UnderTakeRecord().Add(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(code);
+            packresponse.Data = GetResponseData(code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -442,7 +442,7 @@ namespace SydeBex
             UnderTakeRecordE_GetByUserID request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakeRecordE_GetByUserID>(DataJson);
             List<UnderTakeRecordE> list = new SydeBex.BLL.UnderTake.UnderTakeRecord().GetByUserID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<UnderTakeRecordE>(list);
+            packresponse.Data = GetResponseData<UnderTakeRecordE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -451,7 +451,7 @@ namespace SydeBex
             UnderTakeRecordDetailE_GetParentIDsByRecordID request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakeRecordDetailE_GetParentIDsByRecordID>(DataJson);
             List<UnderTakeRecordDetailE_GetParentByID> list = new SydeBex.BLL.UnderTake.UnderTakeRecordDetail().GetParentIDsByRecordID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<UnderTakeRecordDetailE_GetParentByID>(list);
+            packresponse.Data = GetResponseData<UnderTakeRecordDetailE_GetParentByID>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -460,7 +460,7 @@ namespace SydeBex
             UnderTakeRecordDetailE_GetParentByID request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakeRecordDetailE_GetParentByID>(DataJson);
             List<UnderTakeRecordDetailParentE> list = new SydeBex.BLL.UnderTake.UnderTakeRecordDetail().GetParentByParentID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<UnderTakeRecordDetailParentE>(list);
+            packresponse.Data = GetResponseData<UnderTakeRecordDetailParentE>(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -469,7 +469,7 @@ namespace SydeBex
             List<UnderTakeRecordDetailE_Save> request = Newtonsoft.Json.JsonConvert.DeserializeObject<List<UnderTakeRecordDetailE_Save>>(DataJson);
             ReturnCode code = new SydeBex.BLL.UnderTake.UnderTakeRecordDetail().Save(request,UserID);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(code);
+            packresponse.Data = GetResponseData(code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -478,7 +478,7 @@ namespace SydeBex
             List<UnderTakeRecordE_Submit> request = Newtonsoft.Json.JsonConvert.DeserializeObject<List<UnderTakeRecordE_Submit>>(DataJson);
             ReturnCode code = new SydeBex.BLL.UnderTake.UnderTakeRecord().Submit(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(code);
+            packresponse.Data = GetResponseData(code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -486,7 +486,7 @@ namespace SydeBex
             UnderTakeCheckStandardE_GetByUserID request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakeCheckStandardE_GetByUserID>(DataJson);
             List<UnderTakeCheckStandardE> list = new SydeBex.BLL.UnderTake.UnderTakeRecord().GetStandard(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -495,7 +495,7 @@ namespace SydeBex
             UnderTakeRecordStatisticsE_UserID request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakeRecordStatisticsE_UserID>(DataJson);
             List<UnderTakeRecordStatisticsE> list = new SydeBex.BLL.UnderTake.UnderTakeRecord().GetStatisticsByUserID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -504,7 +504,7 @@ namespace SydeBex
             IDStatusEntity request = Newtonsoft.Json.JsonConvert.DeserializeObject<IDStatusEntity>(DataJson);
             List<UnderTakeRecordDetailProblemE> list = new SydeBex.BLL.UnderTake.UnderTakeRecordDetailProblem().RecordDetailProblemGetByID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -513,7 +513,7 @@ namespace SydeBex
             List<UnderTakeRecordDetailProblemE_Save> request = Newtonsoft.Json.JsonConvert.DeserializeObject<List<UnderTakeRecordDetailProblemE_Save>>(DataJson);
             ReturnCode code = new SydeBex.BLL.UnderTake.UnderTakeRecordDetailProblem().Save(request,UserID,request[0].Status);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(code);
+            packresponse.Data = GetResponseData(code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -521,7 +521,7 @@ namespace SydeBex
             UnderTakeRecordDetailProblemE_UserID request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakeRecordDetailProblemE_UserID>(DataJson);
             List<UnderTakeRecordDetailProblemE> list = new SydeBex.BLL.UnderTake.UnderTakeRecordDetailProblem().GetDetailProblemListByUserID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -529,7 +529,7 @@ namespace SydeBex
             UnderTakePositionE_GetByPrecinctID request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakePositionE_GetByPrecinctID>(DataJson);
             List<UnderTakePositionE> list = new SydeBex.BLL.UnderTake.UnderTakeRecordDetailProblem().GetPositionList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -537,7 +537,7 @@ namespace SydeBex
             List<UnderTakeRecordDetailE_Save_Problem> request = Newtonsoft.Json.JsonConvert.DeserializeObject<List<UnderTakeRecordDetailE_Save_Problem>>(DataJson);
             ReturnCode code = new SydeBex.BLL.UnderTake.UnderTakeRecordDetailProblem().Upload(request,UserID);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(code);
+            packresponse.Data = GetResponseData(code);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
@@ -545,7 +545,7 @@ namespace SydeBex
             UnderTakeRecordE_GetByUserID request = Newtonsoft.Json.JsonConvert.DeserializeObject<UnderTakeRecordE_GetByUserID>(DataJson);
             List<UnderTakeRecordScheduleE> list = new SydeBex.BLL.UnderTake.UnderTakeRecord().GetRecordScheduleList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
     }

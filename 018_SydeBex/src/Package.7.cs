@@ -88,7 +88,7 @@ namespace SydeBex
         {
             IDEntity request = JsonConvert.DeserializeObject<IDEntity>(DataJson);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<SydeBex.Entity.HouseCustomerE>(new Customer().GetHouseByCustomerID(request.ID));
+            packresponse.Data = GetResponseData<SydeBex.Entity.HouseCustomerE>(new Customer().GetHouseByCustomerID(request.ID));
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -102,7 +102,7 @@ namespace SydeBex
         {
             IDEntity request = JsonConvert.DeserializeObject<IDEntity>(DataJson);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<SydeBex.Entity.CRM.ServiceManagement.ServiceCustomerE>(new Customer().GetServiceByCustomerID(request.ID));
+            packresponse.Data = GetResponseData<SydeBex.Entity.CRM.ServiceManagement.ServiceCustomerE>(new Customer().GetServiceByCustomerID(request.ID));
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -117,7 +117,7 @@ namespace SydeBex
         {
             SydeBex.Entity.CustomerE request = JsonConvert.DeserializeObject<SydeBex.Entity.CustomerE>(DataJson);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(new Customer().Save(request, UserID));
+            packresponse.Data = GetResponseData(new Customer().Save(request, UserID));
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -132,7 +132,7 @@ namespace SydeBex
             SydeBex.EntityCondition.GetListByQueryE request = JsonConvert.DeserializeObject<SydeBex.EntityCondition.GetListByQueryE>(DataJson);
             List<IDEntity> list = new Customer().GetIDList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<IDEntity>(list);
+            packresponse.Data = GetResponseData<IDEntity>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -147,7 +147,7 @@ namespace SydeBex
             SydeBex.EntityCondition.GetListByQueryE request = JsonConvert.DeserializeObject<SydeBex.EntityCondition.GetListByQueryE>(DataJson);
             List<SydeBex.Entity.CustomerE> list = new Customer().GetList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<SydeBex.Entity.CustomerE>(list);
+            packresponse.Data = GetResponseData<SydeBex.Entity.CustomerE>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -169,7 +169,7 @@ namespace SydeBex
             }
             
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<SydeBex.Entity.CustomerE>(list);
+            packresponse.Data = GetResponseData<SydeBex.Entity.CustomerE>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);   
         }
 
@@ -203,7 +203,7 @@ namespace SydeBex
 
             NSList<HouseOwnerE> list = new Customer().QueryHistoryView(request.PrecinctID, request.UserID, request.PageSize, request.CurrentPage);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<HouseOwnerE>(list);
+            packresponse.Data = GetResponseData<HouseOwnerE>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -216,7 +216,7 @@ namespace SydeBex
             SydeBex.Entity.CustomerE request = JsonConvert.DeserializeObject<SydeBex.Entity.CustomerE>(DataJson);
             NSList<AutoRecordE> list = new Customer().GetParkingSpace(request.CustomerID.CNullToInt64());
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<AutoRecordE>(list);
+            packresponse.Data = GetResponseData<AutoRecordE>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -229,7 +229,7 @@ namespace SydeBex
             SydeBex.Entity.CustomerE request = JsonConvert.DeserializeObject<SydeBex.Entity.CustomerE>(DataJson);
             List<CustomerFamilyRelationE> list = new Customer().GetFamilyRelation(request.CustomerID.CNullToInt64());
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -242,7 +242,7 @@ namespace SydeBex
             SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE request = JsonConvert.DeserializeObject<SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE>(DataJson);
             NSList<HouseOwnerE> list = new Customer().QueryHouseOwner(request.Keyword, request.PrecinctID, request.HouseID, request.PageSize, request.CurrentPage);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -257,7 +257,7 @@ namespace SydeBex
             SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE request = JsonConvert.DeserializeObject<SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE>(DataJson);
             NSList<HouseOwnerE> list = new Customer().QueryUnPaidChargeHouseOwner(request.Keyword, request.PrecinctID, request.HouseID, request.PageSize, request.CurrentPage);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -272,7 +272,7 @@ namespace SydeBex
             HouseOwnerQueryE request = JsonConvert.DeserializeObject<SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE>(DataJson);
             NSList<HouseOwnerE> list = new Customer().QueryComplaintedHouseOwner(request.PrecinctID, request.PageSize, request.CurrentPage);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -287,7 +287,7 @@ namespace SydeBex
             SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE request = JsonConvert.DeserializeObject<SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE>(DataJson);
             NSList<HouseOwnerE> list = new Customer().QueryRepairedHouseOwner(request.PrecinctID, request.PageSize, request.CurrentPage);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -302,7 +302,7 @@ namespace SydeBex
             SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE request = JsonConvert.DeserializeObject<SydeBex.Entity.WyglClassEntity.Tenement.HouseOwnerQueryE>(DataJson);
             NSList<HouseOwnerE> list = new Customer().QueryInDecorateHouseOwner(request.PrecinctID, request.PageSize, request.CurrentPage);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
         #endregion
@@ -364,7 +364,7 @@ namespace SydeBex
             SydeBex.BLL.SystemBase.Department req = JsonConvert.DeserializeObject<SydeBex.BLL.SystemBase.Department>(DataJson);
             List<SydeBex.BLL.SystemBase.DepartmentHE> list = req.HouseForDepartGetList(req.ParentId);
             packrequest.Data = req;
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -391,7 +391,7 @@ namespace SydeBex
         public void HouseForParentDepartGetList(long UserID, string DataJson, int specialPermission)
         {
             SydeBex.BLL.SystemBase.Department req = JsonConvert.DeserializeObject<SydeBex.BLL.SystemBase.Department>(DataJson);
-            packresponse.Data = this.GetResponseData<SydeBex.Entity.System.DepartmentE>(req.HouseForParentDepartGetList());
+            packresponse.Data = GetResponseData<SydeBex.Entity.System.DepartmentE>(req.HouseForParentDepartGetList());
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -447,7 +447,7 @@ namespace SydeBex
             SydeBex.EntityCondition.GetListByQueryE request = JsonConvert.DeserializeObject<SydeBex.EntityCondition.GetListByQueryE>(DataJson);
             packrequest.Data = request;
             List<IDEntity> list = new House().GetIDList(request);
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -456,7 +456,7 @@ namespace SydeBex
             SydeBex.EntityCondition.GetListByQueryE request = JsonConvert.DeserializeObject<SydeBex.EntityCondition.GetListByQueryE>(DataJson);
             packrequest.Data = request;
             List<IDEntity> list = new House().GetIDList2(request);
-            packresponse.Data = this.GetResponseData(list);
+            packresponse.Data = GetResponseData(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
         #endregion
@@ -529,7 +529,7 @@ namespace SydeBex
             SydeBex.EntityCondition.GetListByQueryE request = JsonConvert.DeserializeObject<SydeBex.EntityCondition.GetListByQueryE>(DataJson);
             List<SydeBex.Entity.IDEntity> list = new SydeBex.BLL.Meter().GetIDList(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<IDEntity>(list);
+            packresponse.Data = GetResponseData<IDEntity>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -543,7 +543,7 @@ namespace SydeBex
             IDEntity request = JsonConvert.DeserializeObject<IDEntity>(DataJson);
             List<SydeBex.Entity.MeterE> list = new Meter().Get(request.ID);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<MeterE>(list);
+            packresponse.Data = GetResponseData<MeterE>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);    
         }
 
@@ -558,7 +558,7 @@ namespace SydeBex
             MeterCountE meter = new SydeBex.BLL.Meter().GetCountByHouseID(request);
             packrequest.Data = request;
             packresponse.Data.RecordCount = meter.Count;
-            packresponse.Data = this.GetResponseData<MeterCountE>(meter);
+            packresponse.Data = GetResponseData<MeterCountE>(meter);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -570,7 +570,7 @@ namespace SydeBex
             SydeBex.Entity.MeterSearchE request = JsonConvert.DeserializeObject<SydeBex.Entity.MeterSearchE>(DataJson);
             List<MeterE> list = new SydeBex.BLL.Meter().GetListByHouseID(request);
             packrequest.Data = request;
-            packresponse.Data = this.GetResponseData<MeterE>(list);
+            packresponse.Data = GetResponseData<MeterE>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -608,7 +608,7 @@ namespace SydeBex
             ObteLix.Mobile.Index.MatterDetailListQueryE request = JsonConvert.DeserializeObject<ObteLix.Mobile.Index.MatterDetailListQueryE>(DataJson);
             ObteLix.Mobile.Index.MatterRecord matter = ObteLix.Mobile.Index.MatterRecord.Create(EMatterRecordType.MyTask);
             matter.ReadList(request.KeyWord + "§" + request.ProcessName);
-            packresponse.Data = this.GetResponseData(new List<ObteLix.Mobile.Index.MatterRecord>() {matter});
+            packresponse.Data = GetResponseData(new List<ObteLix.Mobile.Index.MatterRecord>() {matter});
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -624,7 +624,7 @@ namespace SydeBex
             string account = jo.Value<string>("Account");
             string condition = jo.Value<string>("KeyWord");
             TaskData data = new TaskData();
-            packresponse.Data = this.GetResponseData(data.TaskDataToPublic(account,condition));
+            packresponse.Data = GetResponseData(data.TaskDataToPublic(account,condition));
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -641,7 +641,7 @@ namespace SydeBex
             int toptNum = jo.Value<int>("TopNum");
             int orderType = jo.Value<int>("OrderType");
             TaskData data = new TaskData();
-            packresponse.Data = this.GetResponseData(data.TaskTimeRanking(timeOutStandard, toptNum, orderType));
+            packresponse.Data = GetResponseData(data.TaskTimeRanking(timeOutStandard, toptNum, orderType));
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -681,7 +681,7 @@ namespace SydeBex
         public void OAGetProcessName(long UserID,string DataJson, int specialPermission)
         {
             PrideNex.Client.NSTask nsTask = new PrideNex.Client.NSTask();
-            packresponse.Data = this.GetResponseData(nsTask.GetProcessNames(""));
+            packresponse.Data = GetResponseData(nsTask.GetProcessNames(""));
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -696,7 +696,7 @@ namespace SydeBex
             ObteLix.Mobile.Index.MatterDetailListQueryE request = JsonConvert.DeserializeObject<ObteLix.Mobile.Index.MatterDetailListQueryE>(DataJson);
             ObteLix.Mobile.Index.MatterRecord matter = ObteLix.Mobile.Index.MatterRecord.Create(EMatterRecordType.ShareTask);
             matter.ReadList(request.KeyWord);
-            packresponse.Data = this.GetResponseData(new List<ObteLix.Mobile.Index.MatterRecord>() { matter });
+            packresponse.Data = GetResponseData(new List<ObteLix.Mobile.Index.MatterRecord>() { matter });
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -711,7 +711,7 @@ namespace SydeBex
             ObteLix.Mobile.Index.MatterDetailListQueryE request = JsonConvert.DeserializeObject<ObteLix.Mobile.Index.MatterDetailListQueryE>(DataJson);
             ObteLix.Mobile.Index.MatterMyDealWork matter = new ObteLix.Mobile.Index.MatterMyDealWork();
             matter.OAGetMyDealTaskList(request);
-            packresponse.Data = this.GetResponseData(new List<ObteLix.Mobile.Index.MatterRecord>() { matter });
+            packresponse.Data = GetResponseData(new List<ObteLix.Mobile.Index.MatterRecord>() { matter });
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -724,7 +724,7 @@ namespace SydeBex
         public void OAGetTaskType(long UserID, string DataJson, int specialPermission)
         {
             PrideNex.Client.NSTask nsTask = new PrideNex.Client.NSTask();
-            packresponse.Data = this.GetResponseData(nsTask.GetProcessType());
+            packresponse.Data = GetResponseData(nsTask.GetProcessType());
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -748,7 +748,7 @@ namespace SydeBex
             SydeBex.BLL.OA.Task request = JsonConvert.DeserializeObject<SydeBex.BLL.OA.Task>(DataJson);
             int count = request.GetMyShareTaskCount();
             SydeBex.Entity.ValueEntity<int> entity = new SydeBex.Entity.ValueEntity<int>(count);
-            packresponse.Data = this.GetResponseData<int>(entity, null);
+            packresponse.Data = GetResponseData<int>(entity, null);
             this.Response = JsonConvert.SerializeObject(packresponse);
         }
 
@@ -763,7 +763,7 @@ namespace SydeBex
             TravelQueryE request = JsonConvert.DeserializeObject<TravelQueryE>(DataJson);
             string url = request.GetSSOUrl(request.Account);
             var entity = new Entity.ValueEntity<string>(url);
-            this.packresponse.Data = this.GetResponseData<string>(entity, null);
+            this.packresponse.Data = GetResponseData<string>(entity, null);
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -778,7 +778,7 @@ namespace SydeBex
             ZGJInterface zgjInterface = new ZGJInterface();
             var url  = zgjInterface.GetSSOUrl("Mobile");
             var entity = new Entity.ValueEntity<string>(url);
-            this.packresponse.Data = this.GetResponseData<string>(entity, null);
+            this.packresponse.Data = GetResponseData<string>(entity, null);
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
 

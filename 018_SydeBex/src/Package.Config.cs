@@ -48,6 +48,11 @@ namespace SydeBex
         /// </summary>
         public static int IsNoCache;
 
+        /// <summary>
+        /// 收费查询走的数据访问方式，原样传给收费与支付的业务层
+        /// </summary>
+        public static int IsUsingDBAccess;
+
         private RequestPackage packrequest = new RequestPackage();
         private RsponsePackage packresponse = new RsponsePackage();
         private string Response = string.Empty;
@@ -69,7 +74,7 @@ namespace SydeBex
         }
 
         /// <summary>
-        /// 读取配置(appSettings)：IsEncrypt、EncryptKey、Timeout、IsNoNWexIDCheck、IsNoCache
+        /// 读取配置(appSettings)：IsEncrypt、EncryptKey、Timeout、IsNoNWexIDCheck、IsNoCache、IsUsingDBAccess
         /// </summary>
         public static void GetConfig()
         {
@@ -78,6 +83,7 @@ namespace SydeBex
             Timeout = PublicFuction.CNullToInt(ConfigurationManager.AppSettings["Timeout"]);
             IsNoNWexIDCheck = PublicFuction.CNullToInt(ConfigurationManager.AppSettings["IsNoNWexIDCheck"]);
             IsNoCache = PublicFuction.CNullToInt(ConfigurationManager.AppSettings["IsNoCache"]);
+            IsUsingDBAccess = PublicFuction.CNullToInt(ConfigurationManager.AppSettings["IsUsingDBAccess"]);
         }
     }
 }

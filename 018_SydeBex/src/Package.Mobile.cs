@@ -67,7 +67,7 @@ namespace SydeBex
         public void OAGetTaskDraftList(long UserID, string DataJson, int specialPermission)
         {
             SydeBex.BLL.OA.TaskDraft a_TaskDraft = JsonConvert.DeserializeObject<SydeBex.BLL.OA.TaskDraft>(DataJson);
-            this.packresponse.Data = this.GetResponseData(a_TaskDraft.GetTaskDraftList(a_TaskDraft.PageSize, a_TaskDraft.CurrentPage));
+            this.packresponse.Data = GetResponseData(a_TaskDraft.GetTaskDraftList(a_TaskDraft.PageSize, a_TaskDraft.CurrentPage));
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
         /// <summary>
@@ -79,7 +79,7 @@ namespace SydeBex
         {
             SydeBex.BLL.OA.TaskDraft a_TaskDraft = JsonConvert.DeserializeObject<SydeBex.BLL.OA.TaskDraft>(DataJson);
 
-            this.packresponse.Data = this.GetResponseData(a_TaskDraft.DeleteTaskDraft(a_TaskDraft.DraftID));
+            this.packresponse.Data = GetResponseData(a_TaskDraft.DeleteTaskDraft(a_TaskDraft.DraftID));
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
         /// <summary>
@@ -93,7 +93,7 @@ namespace SydeBex
             int a_Count = a_Task.GetTaskCountByAccount();
             ValueEntity<int> a_Entity = new ValueEntity<int>(a_Count);
             
-            this.packresponse.Data = this.GetResponseData(a_Entity);
+            this.packresponse.Data = GetResponseData(a_Entity);
             this.Response = JsonConvert.SerializeObject(this.packresponse);        
         }
 
@@ -106,7 +106,7 @@ namespace SydeBex
         {
             SydeBex.BLL.OA.Task a_Task = JsonConvert.DeserializeObject<SydeBex.BLL.OA.Task>(DataJson);
             NSList<PrideNex.Client.NSTaskEntity> a_TaskList = a_Task.GetMyHandleTaskListByAccount();
-            this.packresponse.Data = this.GetResponseData(a_TaskList);
+            this.packresponse.Data = GetResponseData(a_TaskList);
             this.Response = JsonConvert.SerializeObject(this.packresponse);        
         }
 
@@ -135,7 +135,7 @@ namespace SydeBex
                 a_Record.Read();
                 List<RecordEntity> a_NewsList = a_Record.GetNewsList(a_DetailObj.PageSize, a_DetailObj.CurrentPage, a_DetailObj.KeyWord, a_DetailObj.QueryFlag);
 
-                packresponse.Data = this.GetResponseData(a_NewsList);
+                packresponse.Data = GetResponseData(a_NewsList);
                 Response = JsonConvert.SerializeObject(this.packresponse);
 
                 CacheManage.AddStr(csckey, HttpUtility.UrlEncode(Response, Encoding.UTF8));
@@ -153,7 +153,7 @@ namespace SydeBex
 
             List<NewsAndNoticeE> a_NewsAndNoticeList = a_NewsAndNotice.GetIndexList2();
 
-            this.packresponse.Data = this.GetResponseData(a_NewsAndNoticeList);
+            this.packresponse.Data = GetResponseData(a_NewsAndNoticeList);
             this.Response = JsonConvert.SerializeObject(this.packresponse);        
         }
 
@@ -180,7 +180,7 @@ namespace SydeBex
                 MatterNewsRecord a_Record = new MatterNewsRecord();
                 List<MatterNewsKindE> a_NewsList = a_Record.GetKindList();
 
-                packresponse.Data = this.GetResponseData(a_NewsList);
+                packresponse.Data = GetResponseData(a_NewsList);
                 Response = JsonConvert.SerializeObject(this.packresponse);
                 CacheManage.AddStr(csckey, HttpUtility.UrlEncode(Response, Encoding.UTF8));
             }
@@ -197,7 +197,7 @@ namespace SydeBex
             MatterEmailRecord emailRecord = new MatterEmailRecord();
             emailRecord.Read();
             emailRecord.ReadList(a_DetailObj.PageSize, a_DetailObj.CurrentPage, a_DetailObj.KeyWord, a_DetailObj.QueryFlag);
-            packresponse.Data = this.GetResponseData(new List<MatterEmailRecord>() { emailRecord });
+            packresponse.Data = GetResponseData(new List<MatterEmailRecord>() { emailRecord });
             Response = JsonConvert.SerializeObject(this.packresponse);        
         }
         /// <summary>
@@ -211,7 +211,7 @@ namespace SydeBex
             MatterEmailRecord emailRecord = new MatterEmailRecord();
             emailRecord.Read();
             emailRecord.ReadListOutBox(a_DetailObj.PageSize, a_DetailObj.CurrentPage, a_DetailObj.KeyWord, a_DetailObj.QueryFlag);
-            packresponse.Data = this.GetResponseData(new List<MatterEmailRecord>() { emailRecord });
+            packresponse.Data = GetResponseData(new List<MatterEmailRecord>() { emailRecord });
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
         /// <summary>
@@ -223,7 +223,7 @@ namespace SydeBex
         {
             SydeBex.BLL.OA.Email a_Email = JsonConvert.DeserializeObject<SydeBex.BLL.OA.Email>(DataJson);
             NSList<EmailE> a_EmailList = a_Email.OAEmailGetDeletedList();
-            this.packresponse.Data = this.GetResponseData(a_EmailList);
+            this.packresponse.Data = GetResponseData(a_EmailList);
             this.Response = JsonConvert.SerializeObject(this.packresponse);        
         }
 
@@ -236,7 +236,7 @@ namespace SydeBex
         {
             SydeBex.BLL.OA.OfficeContact a_OfficeContact = JsonConvert.DeserializeObject<SydeBex.BLL.OA.OfficeContact>(DataJson);
             NSList<OfficeContactE> a_List = a_OfficeContact.Search();
-            this.packresponse.Data = this.GetResponseData(a_List);
+            this.packresponse.Data = GetResponseData(a_List);
             this.Response = JsonConvert.SerializeObject(this.packresponse);    
         }
 
@@ -251,7 +251,7 @@ namespace SydeBex
             int a_Count = a_NewsAndNotice.GetRecentCount();
             ValueEntity<int> a_Entity = new ValueEntity<int>(a_Count);
    
-            this.packresponse.Data = this.GetResponseData(a_Entity);
+            this.packresponse.Data = GetResponseData(a_Entity);
             this.Response = JsonConvert.SerializeObject(this.packresponse);  
         }
 
@@ -267,7 +267,7 @@ namespace SydeBex
             ReturnCode a_Result = new MobileException().Add(a_Entity);
             ValueEntity<bool> a_Bool = new ValueEntity<bool>(a_Result.Code == 100 ? true : false);
 
-            this.packresponse.Data = this.GetResponseData(a_Bool);
+            this.packresponse.Data = GetResponseData(a_Bool);
             this.Response = JsonConvert.SerializeObject(this.packresponse);        
         }
 
@@ -281,7 +281,7 @@ namespace SydeBex
             List<TCallLogEntity> a_List = JsonConvert.DeserializeObject<List<TCallLogEntity>>(DataJson);
 
             ReturnCode a_Result = new CallInOut().SyncTCallLog(a_List);
-            this.packresponse.Data = this.GetResponseData(a_Result);
+            this.packresponse.Data = GetResponseData(a_Result);
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -295,7 +295,7 @@ namespace SydeBex
             List<AgentStatusEntity> a_List = JsonConvert.DeserializeObject<List<AgentStatusEntity>>(DataJson);
 
             ReturnCode a_Result = new CallInOut().SyncAgentStatusSummary(a_List);
-            this.packresponse.Data = this.GetResponseData(a_Result);
+            this.packresponse.Data = GetResponseData(a_Result);
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -306,7 +306,7 @@ namespace SydeBex
             int a_Count = a_Email.GetInboxUnReadCount();
 
             ValueEntity<int> a_Entity = new ValueEntity<int>(a_Count);
-            this.packresponse.Data = this.GetResponseData(a_Entity);
+            this.packresponse.Data = GetResponseData(a_Entity);
             this.Response = JsonConvert.SerializeObject(this.packresponse);        
         }
         
@@ -331,7 +331,7 @@ namespace SydeBex
             responseData[0].QualityPhotoControl = new QualityPlan().GetQualityPhotoControl();
             responseData[0].IsNewServiceManagement = serviceRepair.GetIsNewServiceManagement();
 
-            this.packresponse.Data = this.GetResponseData(responseData);
+            this.packresponse.Data = GetResponseData(responseData);
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -356,7 +356,7 @@ namespace SydeBex
             responseData[0].QualityPhotoControl = new QualityPlan().GetQualityPhotoControl();
             responseData[0].IsNewServiceManagement = serviceRepair.GetIsNewServiceManagement();
 
-            this.packresponse.Data = this.GetResponseData(responseData);
+            this.packresponse.Data = GetResponseData(responseData);
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -370,7 +370,7 @@ namespace SydeBex
             TimeMessageBody body = JsonConvert.DeserializeObject<TimeMessageBody>(DataJson);
 
             List<TimeMessageEntity> realList = new BLL.SystemBase.SystemTimeMessage().GetTimeMessageList(body.Account,body.readStatus, body.page, body.pageSize);
-            this.packresponse.Data = this.GetResponseData(realList);
+            this.packresponse.Data = GetResponseData(realList);
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -385,7 +385,7 @@ namespace SydeBex
             MatterMessageRecord messageRecord = new MatterMessageRecord();
             messageRecord.Read();
             messageRecord.ReadList(a_DetailObj.PageSize, a_DetailObj.CurrentPage, a_DetailObj.KeyWord, a_DetailObj.QueryFlag);
-            packresponse.Data = this.GetResponseData(new List<MatterMessageRecord>() { messageRecord });
+            packresponse.Data = GetResponseData(new List<MatterMessageRecord>() { messageRecord });
             Response = JsonConvert.SerializeObject(this.packresponse);      
         }
 
@@ -403,7 +403,7 @@ namespace SydeBex
             {
                 realList.Add(a_TimeMessage.GetLastTimeMessage());
             }
-            this.packresponse.Data = this.GetResponseData(realList);
+            this.packresponse.Data = GetResponseData(realList);
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -469,7 +469,7 @@ namespace SydeBex
 
             ReturnCode result = a_Email.Delete();
 
-            this.packresponse.Data = this.GetResponseData(result);
+            this.packresponse.Data = GetResponseData(result);
 
             Response = JsonConvert.SerializeObject(this.packresponse);        
         }
@@ -484,7 +484,7 @@ namespace SydeBex
             SydeBex.BLL.OA.Task a_Task = JsonConvert.DeserializeObject<SydeBex.BLL.OA.Task>(DataJson);
             ReturnCode result = a_Task.PickupShareTask();
             
-            this.packresponse.Data = this.GetResponseData(result);
+            this.packresponse.Data = GetResponseData(result);
             Response = JsonConvert.SerializeObject(this.packresponse);        
         }
 
@@ -498,7 +498,7 @@ namespace SydeBex
             SydeBex.BLL.OA.Task a_Task = JsonConvert.DeserializeObject<SydeBex.BLL.OA.Task>(DataJson);
             ReturnCode result = a_Task.BatchApprove();
 
-            this.packresponse.Data = this.GetResponseData(result);
+            this.packresponse.Data = GetResponseData(result);
             Response = JsonConvert.SerializeObject(this.packresponse);        
         }
         /// <summary>
@@ -511,7 +511,7 @@ namespace SydeBex
             SydeBex.BLL.OA.TimeMessage a_TimeMessage = JsonConvert.DeserializeObject<SydeBex.BLL.OA.TimeMessage>(DataJson);
             ReturnCode result = a_TimeMessage.SetAllWake();
 
-            this.packresponse.Data = this.GetResponseData(result);
+            this.packresponse.Data = GetResponseData(result);
 
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
@@ -524,7 +524,7 @@ namespace SydeBex
         {
             SydeBex.BLL.OA.Email a_Email = new SydeBex.BLL.OA.Email();
             ReturnCode result = a_Email.ReadAll();
-            this.packresponse.Data = this.GetResponseData(result);
+            this.packresponse.Data = GetResponseData(result);
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -537,7 +537,7 @@ namespace SydeBex
         {
             SydeBex.BLL.OA.Document a_Email = new SydeBex.BLL.OA.Document();
             ReturnCode result = a_Email.ReadAll();
-            this.packresponse.Data = this.GetResponseData(result);
+            this.packresponse.Data = GetResponseData(result);
             Response = JsonConvert.SerializeObject(this.packresponse);        
         }
 
@@ -550,7 +550,7 @@ namespace SydeBex
         {
             MatterNewsRecord a_Record = new MatterNewsRecord();
             ReturnCode result = a_Record.SetAllNewsRead();
-            this.packresponse.Data = this.GetResponseData(result);
+            this.packresponse.Data = GetResponseData(result);
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -604,7 +604,7 @@ namespace SydeBex
                 MatterDocumentRecord documentRecord = new MatterDocumentRecord();
                 documentRecord.Read();
                 documentRecord.ReadList(a_DetailObj.PageSize, a_DetailObj.CurrentPage, a_DetailObj.KeyWord, a_DetailObj.QueryFlag, a_DetailObj.ClassTypeID);
-                packresponse.Data = this.GetResponseData(new List<MatterDocumentRecord>() { documentRecord });
+                packresponse.Data = GetResponseData(new List<MatterDocumentRecord>() { documentRecord });
                 Response = JsonConvert.SerializeObject(this.packresponse);
                 CacheManage.AddStr(csckey, HttpUtility.UrlEncode(Response, Encoding.UTF8));
             }
@@ -622,7 +622,7 @@ namespace SydeBex
 
             List<SydeBex.BLL.OA.IndexMatter> models = new List<BLL.OA.IndexMatter>();
             models.Add(model);
-            this.packresponse.Data = this.GetResponseData(models);
+            this.packresponse.Data = GetResponseData(models);
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -638,7 +638,7 @@ namespace SydeBex
 
             List<SydeBex.BLL.OA.IndexMatter> models = new List<BLL.OA.IndexMatter>();
             models.Add(model);
-            this.packresponse.Data = this.GetResponseData(models);
+            this.packresponse.Data = GetResponseData(models);
             Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -651,7 +651,7 @@ namespace SydeBex
         {
             NewsAndNotice a_News = JsonConvert.DeserializeObject<NewsAndNotice>(DataJson);
             List<NewsAndNoticeE> a_NewsList = a_News.GetMobileHomePicNews();
-            this.packresponse.Data = this.GetResponseData(a_NewsList);
+            this.packresponse.Data = GetResponseData(a_NewsList);
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -668,7 +668,7 @@ namespace SydeBex
             // 解决了IOS中不支持 yyyy-MM-dd HH:mm:ss.ffffff 格式的 DataTime，而导致的json转换异常
             var R_Response = new SydeBex.BLL.SystemBase.StartAppPicture();
             var R_List = R_Response.GetStartPicture(a_AppPicture.Category);
-            this.packresponse.Data = this.GetResponseData(R_List);
+            this.packresponse.Data = GetResponseData(R_List);
             if (R_List.Count > 0)
             {
                 long time;
@@ -703,7 +703,7 @@ namespace SydeBex
              SydeBex.BLL.CRM.ServiceManagement.ServiceRepair serviceRepairBLL = JsonConvert.DeserializeObject<SydeBex.BLL.CRM.ServiceManagement.ServiceRepair>(DataJson);
 
             NSList<SydeBex.Entity.CRM.ServiceManagement.ServiceRepairE> ServiceRepairEList = serviceRepairBLL.GetServices();
-             this.packresponse.Data = this.GetResponseData(ServiceRepairEList);
+             this.packresponse.Data = GetResponseData(ServiceRepairEList);
             this.Response = JsonConvert.SerializeObject(this.packresponse);        
         }
 
@@ -717,7 +717,7 @@ namespace SydeBex
             SydeBex.BLL.CRM.ServiceManagement.ServiceRepair serviceRepairBLL = JsonConvert.DeserializeObject<SydeBex.BLL.CRM.ServiceManagement.ServiceRepair>(DataJson);
 
             NSList<SydeBex.Entity.CRM.ServiceManagement.ServiceRepairE> ServiceRepairEList = serviceRepairBLL.GetServicesWithLevel();
-            this.packresponse.Data = this.GetResponseData(ServiceRepairEList);
+            this.packresponse.Data = GetResponseData(ServiceRepairEList);
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
 
@@ -735,7 +735,7 @@ namespace SydeBex
 
             List<EldadexServiceListE> ServiceRepairEList = serviceRepairBLL.EldadexGetServiceList(requestData);
             this.packrequest.Data = requestData;
-            this.packresponse.Data = this.GetResponseData(ServiceRepairEList);
+            this.packresponse.Data = GetResponseData(ServiceRepairEList);
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
         /// <summary>
@@ -750,7 +750,7 @@ namespace SydeBex
             SydeBex.BLL.CRM.ServiceManagement.ServiceRepair serviceRepairBLL = new BLL.CRM.ServiceManagement.ServiceRepair();
 
             List<EldadexServiceRepairE> ServiceRepairEList = serviceRepairBLL.EldadexGetServiceDetail(requestData.ServiceID);
-            this.packresponse.Data = this.GetResponseData(ServiceRepairEList);
+            this.packresponse.Data = GetResponseData(ServiceRepairEList);
             this.Response = JsonConvert.SerializeObject(this.packresponse);
         }
         #endregion
