@@ -244,13 +244,6 @@ namespace SydeBex.BLL.PM
     }
 }
 
-namespace SydeBex.BLL.Parking
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
 namespace SydeBex.BLL.Plan
 {
     internal class NamespaceMarker
@@ -343,13 +336,6 @@ namespace SydeBex.DataAccess.Client
 }
 
 namespace SydeBex.DataAccess.Common
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
-namespace SydeBex.Database
 {
     internal class NamespaceMarker
     {

@@ -240,5 +240,18 @@ namespace COSystemLib
             }
             return failure ?? rc;
         }
+
+        public static ReturnCode RunProc(string procedure)
+        {
+            return RunProc(procedure, null);
+        }
+
+        /// <summary>
+        /// Runs the statement on the caller's own connection; the caller closes it.
+        /// </summary>
+        public static ReturnCode ExecuteAsync(SqlConnection connection, string sql, ParameterList pl)
+        {
+            return Execute(connection, sql, pl);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using COSystemLib.Base;
+using COSystemLib;
 using System.Data;
 using SydeBex.Dao;
 using SydeBex.EntityCondition;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using COSystemLib.Base;
+using COSystemLib;
 using System.Data;
 using SydeBex.Dao;
 using SydeBex.Entity;

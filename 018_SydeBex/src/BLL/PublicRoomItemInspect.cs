@@ -1,6 +1,6 @@
 using COSystemLib.Base;
 using System.Data;
-using SydeBex.Database;
+using COSystemLib;
 using SydeBex.Entity;
 using SydeBex.Dao;
 

@@ -13,6 +13,7 @@ using COSystemLib.Ado;
 using System.Linq;
 using COSystemLib.Ado.CRM;
 using HumanResourceLib.HumanInfo;
+using HumanResourceLib.HumanInfo.BPM.DAL;
 
 namespace SydeBex.BLL.OA
 {
