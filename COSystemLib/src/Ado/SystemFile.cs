@@ -79,5 +79,35 @@ namespace COSystemLib.Ado
         public class FileInfo
         {
         }
+
+        /// <summary>Adds one attachment row; each key of the table names a column of System_File and gives its value.</summary>
+        public ReturnCode Add(System.Collections.Hashtable ht)
+        {
+            ParameterList pl = new ParameterList();
+            StringBuilder columns = new StringBuilder();
+            StringBuilder values = new StringBuilder();
+            int i = 0;
+            foreach (System.Collections.DictionaryEntry entry in ht)
+            {
+                if (i > 0)
+                {
+                    columns.Append(",");
+                    values.Append(",");
+                }
+                columns.Append("[").Append(entry.Key.ToString().Replace("]", "]]")).Append("]");
+                values.Append("@p").Append(i);
+                pl.addParameter("@p" + i, entry.Value ?? System.DBNull.Value);
+                i++;
+            }
+            return DataSource.Execute("insert into System_File(" + columns + ") values(" + values + ")", pl);
+        }
+
+        /// <summary>Deletes the one attachment row of that ID.</summary>
+        public ReturnCode Delete(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, id);
+            return DataSource.Execute("delete from System_File where ID = @ID", pl);
+        }
     }
 }

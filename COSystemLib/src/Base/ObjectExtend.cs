@@ -44,5 +44,16 @@ namespace COSystemLib.Base
         {
             return PublicFuction.CNullToByte(value);
         }
+
+        /// <summary>The date in the given format; an empty date gives the current time.</summary>
+        public static string CNullToDate(this object value, string format)
+        {
+            DateTime date = PublicFuction.CNullToDate(value);
+            if (date == DateTime.MinValue)
+            {
+                date = DateTime.Now;
+            }
+            return date.ToString(format);
+        }
     }
 }

@@ -132,5 +132,18 @@ namespace COSystemLib.Tools
                 file.SaveAs(Path.Combine(folder, Path.GetFileName(file.FileName)));
             }
         }
+
+        /// <summary>The extensions an upload may have (the product's list, as OnlineServiceLib's GlobalVars.ALLOWED_EXT gives it).</summary>
+        private const string AllowedExt = ".txt,.swf,.zip,.rar,.gif,.jpg,.jpeg,.png,.xls,.doc,.bmp,.xlsx,.docx";
+
+        /// <summary>Whether an uploaded file of this extension (with its dot, e.g. ".jpg") is allowed.</summary>
+        public static bool CheckAllowExt(string ext)
+        {
+            if (string.IsNullOrEmpty(ext))
+            {
+                return false;
+            }
+            return Array.IndexOf(AllowedExt.Split(','), ext.Trim().ToLowerInvariant()) >= 0;
+        }
     }
 }

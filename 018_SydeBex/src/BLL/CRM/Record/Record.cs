@@ -1,4 +1,5 @@
 using COSystemLib.Ado;
+using COSystemLib.Base;
 using SydeBex.Entity.CRM.Record;
 using ServiceLib;
 using ServiceLib.CallCenter;
