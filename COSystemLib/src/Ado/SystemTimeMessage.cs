@@ -40,5 +40,31 @@ namespace COSystemLib.Ado
             DataSource.Query("select count(1) from System_TimeMessage with(nolock) where ToUserID = @ToUserID and isnull(IsRead,0) = 0", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
         }
+
+        /// <summary>The messages of the user of the current request that the condition (" and ...", on A) keeps, newest first.</summary>
+        public DataTable findIMessage(string condition)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ToUserID", SqlDbType.BigInt, 8, SystemUsers.UserID);
+            DataTable dt = new DataTable();
+            DataSource.Query("select A.*, A.ID as MessageID, B.UserName as SendUserName from System_TimeMessage A with(nolock) left join System_Users B with(nolock) on A.SendUserID = B.ID where A.ToUserID = @ToUserID " + condition + " order by A.ID desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>Marks one message as woken (shown to its user).</summary>
+        public ReturnCode SetWake(long messageId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 8, messageId);
+            return DataSource.Execute("update System_TimeMessage with(rowlock) set IsWake = 1 where ID = @ID", pl);
+        }
+
+        /// <summary>Marks every woken message of the user as read.</summary>
+        public ReturnCode ReadAllWakeMessage(long userId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ToUserID", SqlDbType.BigInt, 8, userId);
+            return DataSource.Execute("update System_TimeMessage with(rowlock) set IsRead = 1, ReadDateTime = getdate() where ToUserID = @ToUserID and IsWake = 1 and isnull(IsRead,0) = 0", pl);
+        }
     }
 }
