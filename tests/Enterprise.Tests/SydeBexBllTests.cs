@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using COSystemLib.Base;
+using SydeBex.BLL;
+using SydeBex.BLL.OA;
+using SydeBex.BLL.PropertyManagement.CallCenter;
+using SydeBex.Entity.PropertyManagement.CallCenter;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>018, folder BLL: instant messages, call-centre sync and parking lists, each up to its database call.</summary>
+    public class SydeBexBllTests
+    {
+        public SydeBexBllTests()
+        {
+            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+        }
+
+        [Fact]
+        public void TimeMessageReachesItsTableAndReportsTheFailedConnection()
+        {
+            TimeMessage message = new TimeMessage { MessageID = 12, PageIndex = 0, PageSize = 10, IsRead = 0 };
+            Assert.Equal(COSystemLib.DataSource.FailureCode, message.SetWake().Code);
+            Assert.Equal(COSystemLib.DataSource.FailureCode, message.SetAllWake().Code);
+            Assert.Empty(message.GetPagingList());
+        }
+
+        [Fact]
+        public void CallLogSyncStopsAtTheFailedInsertOfItsFirstBatch()
+        {
+            List<TCallLogEntity> list = new List<TCallLogEntity>
+            {
+                new TCallLogEntity { Cl_ID = 1, Cl_PhoneNum = "010'1", Cl_CallTime = new DateTime(9999, 1, 1) }
+            };
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new CallInOut().SyncTCallLog(list).Code);
+        }
+
+        [Fact]
+        public void CallLogSyncOfNoRowsStillRunsTheSyncProcedure()
+        {
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new CallInOut().SyncTCallLog(new List<TCallLogEntity>()).Code);
+        }
+
+        [Fact]
+        public void ParkingIdListIsEmptyWhenTheDatabaseCannotBeRead()
+        {
+            Assert.Empty(new Parking().GetIDList(new SydeBex.EntityCondition.GetListByQueryE()));
+        }
+    }
+}
