@@ -13,7 +13,6 @@ using COSystemLib.Ado;
 using System.Linq;
 using COSystemLib.Ado.CRM;
 using HumanResourceLib.HumanInfo;
-using HumanResourceLib.HumanInfo.BPM.DAL;
 
 namespace SydeBex.BLL.OA
 {
