@@ -144,5 +144,8 @@ namespace COSystemLib.Tools
                 file.SaveAs(Path.Combine(folder, Path.GetFileName(file.FileName)));
             }
         }
+
+        /// <summary>The extensions an upload may have (the product's list, as OnlineServiceLib's GlobalVars.ALLOWED_EXT gives it).</summary>
+        private const string AllowedExt = ".txt,.swf,.zip,.rar,.gif,.jpg,.jpeg,.png,.xls,.doc,.bmp,.xlsx,.docx";
     }
 }
