@@ -46,13 +46,15 @@ namespace Enterprise.Tests
             {
                 try
                 {
-                    Request("ServerDemo/DataReceive.asmx/HelloWorld", "");
-                    return;
+                    if (Request("ServerDemo/DataReceive.asmx/HelloWorld", "").Contains("Hello World"))
+                    {
+                        return;
+                    }
                 }
                 catch (WebException)
                 {
-                    Thread.Sleep(2000);
                 }
+                Thread.Sleep(2000);
             }
         }
 
