@@ -23,6 +23,18 @@ namespace Enterprise.Tests
             COSystemLib.Base.SysConfig.ConnectionString = NoDatabase;
         }
 
+        [Fact]
+        public void OrgSyncAsksForEverythingSinceTheEpochWhenNoSyncTimeIsStoredAndSignsTheRequest()
+        {
+            Obtelix.Interface.LCOAOrgSync sync = new Obtelix.Interface.LCOAOrgSync();
+            string url = sync.GetUrl("unit");
+            Assert.Contains("/api/org//unit?beginDate=1970-01-01&endDate=" + DateTime.Now.ToString("yyyy-MM-dd") + "&partnerId=&timestamp=", url);
+            string timestamp = System.Text.RegularExpressions.Regex.Match(url, "timestamp=(\\d+)").Groups[1].Value;
+            string sign = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("timestamp=" + timestamp + "&partnerSecret=", "MD5").ToLower();
+            Assert.EndsWith("&sign=" + sign, url);
+            sync.Sync();
+        }
+
         /// <summary>Answers one request at a local address with the given text; gives back the body it got.</summary>
         private static Task<string> AnswerOnce(string prefix, string answer)
         {
