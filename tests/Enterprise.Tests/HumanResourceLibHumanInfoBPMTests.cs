@@ -25,7 +25,7 @@ namespace Enterprise.Tests
                 ActionCode = actionCode,
                 Detail = new[]
                 {
-                    new WorkCheckDetailE { UserID = "7", LeaveTypeID = "1", BeginDate = "2026-12-01 09:00", EndDate = "2026-12-01 18:00", LeaveTime = "1", LeaveTimeUnit = "0", Remark = remark }
+                    new WorkCheckDetailE { UserID = 7, LeaveTypeID = "1", BeginDate = "2026-12-01 09:00", EndDate = "2026-12-01 18:00", LeaveTime = "1", LeaveTimeUnit = "0", Remark = remark }
                 }
             };
         }

@@ -62,6 +62,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DingTalkCallbackWritesNoSuccessWhenItsKeysCannotBeRead()
+        {
+            Assert.Equal("", SiteFixture.Request("ServerDemo/callback/DingTalkWorkCheckCallBack.ashx?signature=s&timestamp=1&nonce=n", "{\"encrypt\":\"x\"}"));
+        }
+
+        [Fact]
         public void TheAccountSyncServiceRefusesARequestWithoutItsAccountAndPassword()
         {
             string answer = SiteFixture.Request("ServerDemo/WebService_GX/WebService1.asmx/SchemaService", "{\"bimRequestId\":\"r1\"}");

@@ -1,3 +1,5 @@
+using System;
+
 namespace HumanResourceLib.HumanInfo.BPM.Entity
 {
     /// <summary>
@@ -17,13 +19,14 @@ namespace HumanResourceLib.HumanInfo.BPM.Entity
         public string CreateUserID { get; set; }
         public int IsVerify { get; set; }
         public int ActionCode { get; set; }
+        public DateTime CreateTime { get; set; }
         public WorkCheckDetailE[] Detail { get; set; }
     }
 
     /// <summary>One row of a work-check process: who is away, of which kind, from when to when.</summary>
     public class WorkCheckDetailE
     {
-        public string UserID { get; set; }
+        public long UserID { get; set; }
         public string UserName { get; set; }
         public string LeaveType { get; set; }
         public string LeaveTypeID { get; set; }
@@ -33,8 +36,8 @@ namespace HumanResourceLib.HumanInfo.BPM.Entity
         /// <summary>"1" when LeaveTime counts hours, else days.</summary>
         public string LeaveTimeUnit { get; set; }
         public string Remark { get; set; }
-        public string IsSkip { get; set; }
-        public string IsBack { get; set; }
+        public int IsSkip { get; set; }
+        public int IsBack { get; set; }
         public string IsChangeDay { get; set; }
         public string IsLongLeave { get; set; }
     }

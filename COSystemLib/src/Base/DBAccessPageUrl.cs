@@ -10,6 +10,55 @@ namespace COSystemLib.Base
     /// </summary>
     public class DBAccessPageUrl
     {
+        /// <summary>The database route of the running request (see <see cref="ConnRoute"/>).</summary>
+        public static readonly ConnRoute CONN_ROUTE = new ConnRoute();
+
+        /// <summary>
+        /// Routes the program to the partition database of a project: Wygl_System_SubPrecinctConfig
+        /// (PrecinctShortName, SubConnConfigID) joined to Wygl_System_SubConnConfig (ID, DBID, ConnString).
+        /// While a route is set, SysConfig.ConnectionString is the project's database; Clear ends it.
+        /// </summary>
+        public class ConnRoute
+        {
+            [ThreadStatic]
+            private static string routed;
+
+            internal string Routed
+            {
+                get { return routed; }
+            }
+
+            /// <summary>The route rows of a project (its settings and its database), found on the main database.</summary>
+            public DataTable GetPrecinctConnString(string precinctShortName)
+            {
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@PrecinctShortName", SqlDbType.VarChar, 0, precinctShortName);
+                DataTable dt = new DataTable();
+                DataSource.Query(new System.Data.SqlClient.SqlConnection(SysConfig.MainConnectionString), "SELECT a.*, b.DBID, b.ConnString FROM Wygl_System_SubPrecinctConfig a WITH(NOLOCK) INNER JOIN Wygl_System_SubConnConfig b WITH(NOLOCK) ON a.SubConnConfigID=b.ID WHERE a.PrecinctShortName=@PrecinctShortName", pl, dt);
+                return dt;
+            }
+
+            /// <summary>Routes to the project's database; false where the project has none.</summary>
+            public bool SetPrecinctConnString(string precinctShortName)
+            {
+                routed = null;
+                DataTable dt = GetPrecinctConnString(precinctShortName);
+                string conn = dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["ConnString"]) : string.Empty;
+                if (conn.Length == 0)
+                {
+                    return false;
+                }
+                routed = PublicFuction.Decrypt(conn);
+                return true;
+            }
+
+            /// <summary>Back to the program's own database.</summary>
+            public void Clear()
+            {
+                routed = null;
+            }
+        }
+
         /// <summary>The stored (encrypted) connection string of a partition database; empty where there is none.</summary>
         public string GetServerConnStringByDBID(int DBID)
         {

@@ -44,9 +44,22 @@ namespace COSystemLib.Base
         /// <summary>GET of url, with param (name=value&amp;...) appended as its query where given.</summary>
         public static string Get(string url, string param)
         {
+            return GetHeader(url, param, null);
+        }
+
+        /// <summary>GET of url (param appended as for Get) with the given request headers.</summary>
+        public static string GetHeader(string url, string param, Dictionary<string, string> headers)
+        {
             string address = string.IsNullOrEmpty(param) ? url : url + (url.Contains("?") ? "&" : "?") + param;
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
             request.Method = "GET";
+            if (headers != null)
+            {
+                foreach (KeyValuePair<string, string> header in headers)
+                {
+                    request.Headers[header.Key] = header.Value;
+                }
+            }
             return Read(request);
         }
 

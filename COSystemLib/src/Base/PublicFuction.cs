@@ -58,6 +58,12 @@ namespace COSystemLib.Base
             return d > long.MaxValue || d < long.MinValue ? 0 : (long)decimal.Truncate(d);
         }
 
+        public static short CNullToSnt(object value)
+        {
+            int i = CNullToInt(value);
+            return i > short.MaxValue || i < short.MinValue ? (short)0 : (short)i;
+        }
+
         public static byte CNullToByte(object value)
         {
             int i = CNullToInt(value);

@@ -5,7 +5,14 @@ namespace COSystemLib.Base
     /// </summary>
     public static class SysConfig
     {
-        public static string ConnectionString { get; set; }
+        /// <summary>The program's database, or the project's one while DBAccessPageUrl.CONN_ROUTE routes to it.</summary>
+        public static string ConnectionString
+        {
+            get { return DBAccessPageUrl.CONN_ROUTE.Routed ?? MainConnectionString; }
+            set { MainConnectionString = value; }
+        }
+
+        internal static string MainConnectionString { get; private set; }
 
         public static string HistoryConnectionString { get; set; }
 
