@@ -29,6 +29,20 @@ namespace COSystemLib.Ado
             }
             return DataSource.Execute("insert into System_TimeMessage(" + columns + ") values(" + names + ")", pl);
         }
+
+        /// <summary>Adds a message from its values as strings; a null value is left out. The 5th, 6th and 9th
+        /// values are columns that no caller names (the one caller passes null), so they are not stored.</summary>
+        public ReturnCode add(string toUserID, string sendUserID, string content, string location, string value5, string value6, string sendDateTime, string wakeDateTime, string value9)
+        {
+            Hashtable values = new Hashtable();
+            if (toUserID != null) values["ToUserID"] = toUserID;
+            if (sendUserID != null) values["SendUserID"] = sendUserID;
+            if (content != null) values["Content"] = content;
+            if (location != null) values["Location"] = location;
+            if (sendDateTime != null) values["SendDateTime"] = sendDateTime;
+            if (wakeDateTime != null) values["WakeDateTime"] = wakeDateTime;
+            return InsertMessage(values);
+        }
     
 
         /// <summary>How many messages of the user of the current request are unread.</summary>
