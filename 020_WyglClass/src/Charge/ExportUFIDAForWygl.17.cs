@@ -297,7 +297,7 @@ namespace WyglClass.Charge
                         //更新外部单号
                         strSql = @" UPDATE Wygl_Charge_VoucherBatch SET NCVoucherNo = '" + PublicFuction.CNullToStr(m.NCVoucherNo).Replace("'", "''") + @"',
   LastUpdateTime = GETDATE(),
-LastUpdateUserID = '" + ClientInfo.UserID + @"' WHERE ID = " + m.ID + "";
+LastUpdateUserID = '" + SystemUsers.UserID + @"' WHERE ID = " + m.ID + "";
                         rc = DataSource.Execute(strSql, null);
                         if (rc.Code < 0)
                         {

@@ -113,6 +113,18 @@ namespace COSystemLib.Ado
             return FirstCell(dt);
         }
 
+        /// <summary>The ParamValue of the item of a type set for a project (PrecinctID) under the given ParamValueName; empty where there is none.</summary>
+        public string GetParamValue(long paramTypeId, string precinctId, string paramValueName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId.ToString());
+            pl.addParameter("@PrecinctID", SqlDbType.VarChar, 50, precinctId);
+            pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 200, paramValueName);
+            DataTable dt = new DataTable();
+            DataSource.Query("select ParamValue from System_ParamValue where ParamTypeID = @ParamTypeID and PrecinctID = @PrecinctID and ParamValueName = @ParamValueName", pl, dt);
+            return FirstCell(dt);
+        }
+
         /// <summary>The highest ParamValueID of a type, 0 where it has none.</summary>
         public long getMaxBusinessId(string paramTypeId)
         {

@@ -51,6 +51,9 @@ namespace WyglClass.Charge.Entity
     {
         public string code { get; set; }
         public string message { get; set; }
+        public bool result { get; set; }
+        public string access_token { get; set; }
+        public string data { get; set; }
     }
 
     /// <summary>
