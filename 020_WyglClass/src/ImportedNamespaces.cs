@@ -81,6 +81,7 @@ namespace UFIDA.U8.Portal.Proxy.U8LoginSrv { }
 namespace WyglBLL { }
 namespace WyglClass.Account { }
 namespace WyglClass.AiwivWebService { }
+namespace WyglClass.Base { }
 namespace WyglClass.BasicSetting { }
 namespace WyglClass.BusinessUnit.CollectionPlanManage { }
 namespace WyglClass.CAClass { }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using System.Data;
