@@ -6,6 +6,7 @@ using COSystemLib.Tools;
 using COSystemLib.Ado;
 using System.Data;
 using OnlineServiceLib.GlobalVar;
+using SystemParamType = OnlineServiceLib.GlobalVar.SystemParamType;
 
 namespace OnlineServiceLib.Tool
 {

@@ -9,6 +9,9 @@ namespace COSystemLib.Ado
     /// <summary>The settings and code lists of System_ParamValue, by type and value.</summary>
     public class SystemParamValue
     {
+        /// <summary>The rows of a type as SystemParamType.getValues fills them (one table).</summary>
+        public DataSet Data { get; set; }
+
         private const string NameSql = "select ParamValueName from System_ParamValue where ParamTypeID = @ParamTypeID and ParamValue = @ParamValue";
 
         private static ParameterList NameParameters(string paramTypeId, string paramValue)
