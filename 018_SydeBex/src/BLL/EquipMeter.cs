@@ -8,6 +8,7 @@ using COSystemLib.Base;
 using System.Data.SqlClient;
 using SydeBex.EntityCondition;
 using WyglClass.Equip;
+using WyglClass.Charge;
 #endregion
 
 

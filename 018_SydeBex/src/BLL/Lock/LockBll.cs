@@ -473,7 +473,7 @@ namespace SydeBex.BLL.Lock
             {
                 throw new Exception("锁设备TFCardID不能为0");
             }
-            SydeBex.BLL.Lock.Home home = new SydeBex.BLL.Lock.Home();
+            SydeBex.Home home = new SydeBex.Home();
             try
             {
                 ObteLix.Home.Lock.Dao.LockAPI lockApi = new ObteLix.Home.Lock.Dao.LockAPI();
@@ -772,7 +772,7 @@ namespace SydeBex.BLL.Lock
             {
                 throw new Exception("信息类型不对");
             }
-            SydeBex.BLL.Lock.Home home = new SydeBex.BLL.Lock.Home();
+            SydeBex.Home home = new SydeBex.Home();
             try
             {
                 ObteLix.Home.Lock.Dao.ReqNumDao reqNumDao = new ObteLix.Home.Lock.Dao.ReqNumDao();
@@ -887,7 +887,7 @@ namespace SydeBex.BLL.Lock
             {
                 throw new Exception("TFCardID不能为空");
             }
-            SydeBex.BLL.Lock.Home home = new SydeBex.BLL.Lock.Home();
+            SydeBex.Home home = new SydeBex.Home();
             try
             {
 
@@ -1167,7 +1167,7 @@ namespace SydeBex.BLL.Lock
             {
                 throw new Exception("锁设备ID不能为0");
             }
-            SydeBex.BLL.Lock.Home home = new SydeBex.BLL.Lock.Home();
+            SydeBex.Home home = new SydeBex.Home();
             try
             {
                 ObteLix.Home.Lock.Dao.ReqNumDao reqNumDao = new ObteLix.Home.Lock.Dao.ReqNumDao();
