@@ -1,5 +1,5 @@
 // Stands in for the data classes of ObteLix.Home.Lock.dll, the door-lock device library: only the members
-// SydeBex.Home calls. The library's tables are not known and no lock device or terminal is reachable from
+// SydeBex.Home and SydeBex.BLL.Lock.LockBll call. The library's tables are not known and no lock device or terminal is reachable from
 // here, so these keep nothing and find nothing: empty lists and tables, 0, empty text, and a ReturnCode
 // that fails saying so.
 using System.Collections.Generic;
@@ -16,6 +16,14 @@ namespace ObteLix.Home.Lock.Dao
         public static ReturnCode Fail()
         {
             return new ReturnCode(-100, Summary);
+        }
+    }
+
+    public class FamilyMemberDao
+    {
+        public long GetMemberID(string MobilePhone)
+        {
+            return 0;
         }
     }
 
