@@ -87,5 +87,69 @@ namespace ObteLix.Sales.SalesProcess
         TimeOutChange = 5,      //到访超时
     }
 
+    /// <summary>
+    /// 接触方式（SalesCustomerClue.cs 以 visiteWay == 1 判断电话）
+    /// </summary>
+    public enum EVisiteWay
+    {
+        Tel = 1                 //电话
+    }
 
+    /// <summary>
+    /// 跟踪类型（电话接触记为 0，其余为 1）
+    /// </summary>
+    public enum ETrackType
+    {
+        Call = 0,               //电话
+        IM = 1                  //其他
+    }
+
+    /// <summary>
+    /// 跟踪方式（其他调用处传 1）
+    /// </summary>
+    public enum ETrackMethod
+    {
+        Call = 1                //电话
+    }
+
+    /// <summary>
+    /// 首次接触方式（FirstVisiteWay=1 为电话，见电转访统计）
+    /// </summary>
+    public enum EnumVisitWay
+    {
+        Call = 1                //来电
+    }
+
+    /// <summary>
+    /// 到访次数
+    /// </summary>
+    public enum EnumVisitTimes
+    {
+        First = 1               //首次
+    }
+
+    /// <summary>
+    /// 线索状态（新客户以 CustomerState 1 开始）
+    /// </summary>
+    public enum EnumCustomerClueState
+    {
+        NewClue = 1             //新线索
+    }
+
+    /// <summary>
+    /// 线索提供者（接 EClueProvider 的 0、1 之后）
+    /// </summary>
+    public enum EnumCustomerClueProvider
+    {
+        CallCenter = 2          //呼叫中心
+    }
+
+    /// <summary>
+    /// 统计口径
+    /// </summary>
+    public enum EnumSummaryKind
+    {
+        byMonth = 1,            //按首次接触日期
+        byContract = 2          //按合同
+    }
 }

@@ -60,7 +60,7 @@ namespace ObteLix.Sales.SalesProcess {
 
             // Logged after the insert so the entry is attached to the new clue's ID. That same ID
             // is returned.
-            DoLog(newId, "客户推荐创建", note, opUserID);
+            DoLog(newId, "客户推荐创建", note, opUserID, "");
             return newId;
         }
 
