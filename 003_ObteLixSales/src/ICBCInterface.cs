@@ -260,7 +260,7 @@ where ID = " + ID.ToString() + " \r\n";
             switch (IDTypeName)
             {
                 case "居民身份证":
-                    id = (int)IDType.个人身份证;
+                    id = (int)IDType.身份证;
                     break;
                 case "护照":
                     id = (int)IDType.护照;
@@ -272,7 +272,7 @@ where ID = " + ID.ToString() + " \r\n";
                     id = (int)IDType.士兵证;
                     break;
                 case "港澳台同胞来往通行证":
-                    id = (int)IDType.港澳台同胞来往通行证;
+                    id = (int)IDType.港澳台居民通行往来证;
                     break;
                 case "临时身份证":
                     id = (int)IDType.临时身份证;
@@ -281,13 +281,13 @@ where ID = " + ID.ToString() + " \r\n";
                     id = (int)IDType.户口簿;
                     break;
                 case "警官证":
-                    id = (int)IDType.公安机关身份证;
+                    id = (int)IDType.警官证;
                     break;
                 case "外国人永久居留证":
-                    id = (int)IDType.外国人永久居留证;
+                    id = (int)IDType.外国人居留证;
                     break;
                 default:
-                    id = (int)IDType.其它;
+                    id = (int)IDType.其他;
                     break;
             }
             return id;
