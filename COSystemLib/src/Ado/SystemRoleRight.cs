@@ -27,5 +27,26 @@ namespace COSystemLib.Ado
             }
             return right == (int)EViewRight.GeneralRight ? EViewRight.GeneralRight : EViewRight.NoRight;
         }
+
+        /// <summary>
+        /// Whether a role of the user holds the function (a System_Menu row named functionName under
+        /// the page named pageName, within the menu functionID), as the menus under a menu are
+        /// granted through System_RoleRight.
+        /// </summary>
+        public static bool VerifyFunctionIDRight(string functionID, string pageName, string functionName, long userID)
+        {
+            string sql = "select count(1) from System_Menu a with(nolock) inner join System_Menu f with(nolock) on f.MenuID = a.FatherMenuID"
+                       + " inner join System_RoleRight b with(nolock) on b.MenuID = a.MenuID"
+                       + " where a.MenuID like @MenuID + '%' and f.MenuName = @PageName and a.MenuName = @FunctionName"
+                       + " and b.RoleID in (select RoleID from System_RoleUser with(nolock) where UserID = @UserID)";
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MenuID", SqlDbType.VarChar, 100, functionID);
+            pl.addParameter("@PageName", SqlDbType.NVarChar, 100, pageName);
+            pl.addParameter("@FunctionName", SqlDbType.NVarChar, 100, functionName);
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, userID);
+            DataTable dt = new DataTable();
+            DataSource.Query(sql, pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
     }
 }
