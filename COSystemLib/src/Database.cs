@@ -11,5 +11,11 @@ namespace COSystemLib
         {
             return DataSource.Query(sql, pl, dt);
         }
+
+        /// <summary>Runs the SQL; the answer is that of DataSource.Execute.</summary>
+        public ReturnCode Execute(string sql, ParameterList pl)
+        {
+            return DataSource.Execute(sql, pl);
+        }
     }
 }

@@ -11,6 +11,12 @@ namespace COSystemLib.Tools
     /// </summary>
     public class FileUoload
     {
+        /// <summary>Whether uploads go to the Aliyun OSS store (appSettings ISOSS "1") rather than the file store.</summary>
+        public static bool ISOSS
+        {
+            get { return ConfigurationManager.AppSettings["ISOSS"] == "1"; }
+        }
+
         private static string StoreRoot
         {
             get
