@@ -107,5 +107,17 @@ namespace Enterprise.Tests
             Assert.Equal("测试", ht["Name"]);
             Assert.Equal("a", ht["Memo"]);
         }
+
+        [Fact]
+        public void MaterialPlanHistoryIsEmptyWhenTheQueryFails()
+        {
+            Assert.Empty(new MaterialPlan().GetHistoryMaterialPlanDetail(12, 5));
+        }
+
+        [Fact]
+        public void MaterialPlanFlowPostStoresNothingWithoutThePlanRow()
+        {
+            Assert.Equal("", new MaterialPlanFlow().DoCustomBusiness("5", "1", "Post", "0", null, "0"));
+        }
     }
 }

@@ -152,5 +152,34 @@ namespace Enterprise.Tests
             Assert.Equal(1, msg.Code);
             Assert.Equal(0, ((DataTable)msg.Result).Rows.Count);
         }
+
+        [Fact]
+        public void ARelatedCustomerThatCannotBeStoredIsReportedAsMinus999()
+        {
+            ReturnCode rc = new ObteLix.Sales.SalesProcess.SalesClueRelationCustomer().AddRelationCustomer("ClueID=5§CustomerName=王小五§MobilePhone=13800000000§RelationType=2");
+            Assert.Equal(-999, rc.Code);
+        }
+
+        [Fact]
+        public void ClueSourceSummaryIsEmptyWhenTheProcedureFails()
+        {
+            ObteLix.Sales.SalesProcess.AnalysisQuery query = new ObteLix.Sales.SalesProcess.AnalysisQuery { UserID = 7, PrecinctID = 3, ContractState = 1, BeginDate = "2026-01-01", EndDate = "2026-01-31" };
+            Assert.Equal(0, new ObteLix.Sales.SalesProcess.SalesCustomerClue().SummaryInformedWay(query).Rows.Count);
+        }
+
+        [Fact]
+        public void TrackOperateRightIsDeniedWhenTheRightsCannotBeRead()
+        {
+            Assert.False(new ObteLix.Sales.SalesProcess.SalesCustomerTrack().JudgeUserOperateRight("250513", "客户跟踪", "删除", 7));
+        }
+
+        [Fact]
+        public void IcbcContractWithoutACompanyNumberIsRefusedBeforeSending()
+        {
+            string server;
+            ObteLix.Sales.EContractResultModel result = new ObteLix.Sales.ICBCInterface().PostEcontract(new ObteLix.Sales.EContractModel { cno = "HT-1" }, true, out server);
+            Assert.Equal("公司编号不能为空，可以在系统参数进行配置", result.ObtelixError);
+            Assert.Equal("", server);
+        }
     }
 }

@@ -29,24 +29,26 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>
-        /// Whether a role of the user holds the function (a System_Menu row named functionName under
-        /// the page named pageName, within the menu functionID), as the menus under a menu are
-        /// granted through System_RoleRight.
+        /// Whether a role of the user is granted (ui_ControlRoleRights.IsRight = 1) the control whose
+        /// property value is functionName on the page pageName of the menu functionID, as
+        /// SalesCustomerTrack.JudgeUserOperateRight asks the same UI_ tables.
         /// </summary>
         public static bool VerifyFunctionIDRight(string functionID, string pageName, string functionName, long userID)
         {
-            string sql = "select count(1) from System_Menu a with(nolock) inner join System_Menu f with(nolock) on f.MenuID = a.FatherMenuID"
-                       + " inner join System_RoleRight b with(nolock) on b.MenuID = a.MenuID"
-                       + " where a.MenuID like @MenuID + '%' and f.MenuName = @PageName and a.MenuName = @FunctionName"
-                       + " and b.RoleID in (select RoleID from System_RoleUser with(nolock) where UserID = @UserID)";
+            string sql = @"select a.* from UI_ControlProperty a with(nolock)
+ inner join UI_Controls b with(nolock) on a.ControlID=b.ControlID
+ inner join UI_Page c with(nolock) on c.PageID=b.PageID
+ inner join ui_ControlRoleRights d with(nolock) on b.ControlID = d.ControlID
+ inner join System_RoleUser e with(nolock) on d.RoleID = e.RoleID
+ where c.MenuID=@MenuID And c.PageName=@PageName And e.UserID=@UserID And d.IsRight=1 and a.PropertyValue=@PropertyValue";
             ParameterList pl = new ParameterList();
-            pl.addParameter("@MenuID", SqlDbType.VarChar, 100, functionID);
-            pl.addParameter("@PageName", SqlDbType.NVarChar, 100, pageName);
-            pl.addParameter("@FunctionName", SqlDbType.NVarChar, 100, functionName);
+            pl.addParameter("@MenuID", SqlDbType.NVarChar, 500, functionID ?? "");
+            pl.addParameter("@PageName", SqlDbType.NVarChar, 500, pageName ?? "");
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, userID);
+            pl.addParameter("@PropertyValue", SqlDbType.NVarChar, 500, functionName ?? "");
             DataTable dt = new DataTable();
             DataSource.Query(sql, pl, dt);
-            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+            return dt.Rows.Count > 0;
         }
     }
 }
