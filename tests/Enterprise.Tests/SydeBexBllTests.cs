@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Enterprise.Tests
 {
-    /// <summary>018, folder BLL: instant messages, call-centre sync and parking lists, each up to its database call.</summary>
+    /// <summary>018, folder BLL: instant messages, call-centre sync, parking lists, reports, meter readings and door locks, each up to its database or device call.</summary>
     public class SydeBexBllTests
     {
         public SydeBexBllTests()
@@ -46,6 +46,29 @@ namespace Enterprise.Tests
         public void ParkingIdListIsEmptyWhenTheDatabaseCannotBeRead()
         {
             Assert.Empty(new Parking().GetIDList(new SydeBex.EntityCondition.GetListByQueryE()));
+        }
+
+        [Fact]
+        public void InspectCompletionReportAnswersNoDataWhenItsProcedureGivesNoRows()
+        {
+            SydeBex.Entity.Report.QueryE query = new SydeBex.Entity.Report.QueryE(3, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
+            Assert.Equal("-901", new Report().GetInspectCompRate(query).NWRespCode);
+        }
+
+        [Fact]
+        public void MeterDegreeListIsEmptyWhenTheHouseMetersCannotBeRead()
+        {
+            var rd = new EquipMeter().EquipGetListRespDataDegree("", 5);
+            Assert.Equal("0000", rd.NWRespCode);
+            Assert.Empty(rd.Record);
+        }
+
+        [Fact]
+        public void LockPasswordChangeIsRefusedWithoutANewPassword()
+        {
+            SydeBex.Entity.Lock.HomeQueryEntity q = new SydeBex.Entity.Lock.HomeQueryEntity { MobilePhone = "13800000000", PassWord = "old" };
+            Exception ex = Assert.Throws<Exception>(() => new SydeBex.BLL.Lock.LockBll().ModifyPassword(q));
+            Assert.Equal("新密码不能为空", ex.Message);
         }
     }
 }
