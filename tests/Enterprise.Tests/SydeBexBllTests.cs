@@ -47,5 +47,19 @@ namespace Enterprise.Tests
         {
             Assert.Empty(new Parking().GetIDList(new SydeBex.EntityCondition.GetListByQueryE()));
         }
+
+        [Fact]
+        public void InspectPhotoSaveReachesItsProcedureAndReportsTheFailedConnection()
+        {
+            SydeBex.Entity.FileE file = new SydeBex.Entity.FileE { FileName = "a.jpg", Url = "upload/PDAPhoto/a.jpg", FileSize = 3 };
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new File().Save(file, 1, 7, "g", 0).Code);
+        }
+
+        [Fact]
+        public void TaskFromAnotherSystemIsRefusedWhenItsHandlerCannotBeLookedUp()
+        {
+            TaskEntity task = new TaskEntity { Title = "t", DealAccount = "u1", DealUrl = "http://127.0.0.1/t" };
+            Assert.Equal("-301", new TasksIntegration().AddTask(task).NWRespCode);
+        }
     }
 }

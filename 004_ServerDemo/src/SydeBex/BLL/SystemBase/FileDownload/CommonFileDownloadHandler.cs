@@ -31,7 +31,7 @@ namespace SydeBex.BLL.SystemBase.FileDownload
             {
                 result = "-1#文件路径不正确";
             }
-            else if (!File.Exists(fullName))
+            else if (!System.IO.File.Exists(fullName))
             {
                 result = "-1#文件不存在";
             }
