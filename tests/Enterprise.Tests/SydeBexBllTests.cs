@@ -61,5 +61,11 @@ namespace Enterprise.Tests
             TaskEntity task = new TaskEntity { Title = "t", DealAccount = "u1", DealUrl = "http://127.0.0.1/t" };
             Assert.Equal("-301", new TasksIntegration().AddTask(task).NWRespCode);
         }
+
+        [Fact]
+        public void ProjectsOfTheUserAreEmptyWhenTheRightsCannotBeRead()
+        {
+            Assert.Empty(new SydeBex.BLL.SystemBase.SystemProject().GetProjectRight());
+        }
     }
 }
