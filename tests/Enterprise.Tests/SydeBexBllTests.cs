@@ -49,6 +49,7 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+<<<<<<< HEAD
         public void InspectCompletionReportAnswersNoDataWhenItsProcedureGivesNoRows()
         {
             SydeBex.Entity.Report.QueryE query = new SydeBex.Entity.Report.QueryE(3, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
@@ -69,6 +70,25 @@ namespace Enterprise.Tests
             SydeBex.Entity.Lock.HomeQueryEntity q = new SydeBex.Entity.Lock.HomeQueryEntity { MobilePhone = "13800000000", PassWord = "old" };
             Exception ex = Assert.Throws<Exception>(() => new SydeBex.BLL.Lock.LockBll().ModifyPassword(q));
             Assert.Equal("新密码不能为空", ex.Message);
+=======
+        public void InspectPhotoSaveReachesItsProcedureAndReportsTheFailedConnection()
+        {
+            SydeBex.Entity.FileE file = new SydeBex.Entity.FileE { FileName = "a.jpg", Url = "upload/PDAPhoto/a.jpg", FileSize = 3 };
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new File().Save(file, 1, 7, "g", 0).Code);
+        }
+
+        [Fact]
+        public void TaskFromAnotherSystemIsRefusedWhenItsHandlerCannotBeLookedUp()
+        {
+            TaskEntity task = new TaskEntity { Title = "t", DealAccount = "u1", DealUrl = "http://127.0.0.1/t" };
+            Assert.Equal("-301", new TasksIntegration().AddTask(task).NWRespCode);
+        }
+
+        [Fact]
+        public void ProjectsOfTheUserAreEmptyWhenTheRightsCannotBeRead()
+        {
+            Assert.Empty(new SydeBex.BLL.SystemBase.SystemProject().GetProjectRight());
+>>>>>>> part-h018oa
         }
     }
 }
