@@ -6,7 +6,7 @@ using System.Collections;
 namespace COSystemLib.Base
 {
     /// <summary>Posts a body to a URL and gives back the answer's text.</summary>
-    public static class DoHttpPost
+    public class DoHttpPost
     {
         public static string DoPost(string body, string url, string contentType)
         {
@@ -105,6 +105,22 @@ namespace COSystemLib.Base
                 }
             }
             return Post(url, body.ToString(), "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
+        }
+
+        /// <summary>
+        /// Posts a body of the given content type (UTF-8) and gives back the answer's text, or the
+        /// exception's message where the post fails.
+        /// </summary>
+        public string PostHttp(string url, string param, string contentType)
+        {
+            try
+            {
+                return Post(url, param, contentType, Encoding.UTF8);
+            }
+            catch (System.Exception ex)
+            {
+                return ex.Message;
+            }
         }
 
         /// <summary>Posts a body that is already url-encoded form data ("name=value&amp;...").</summary>
