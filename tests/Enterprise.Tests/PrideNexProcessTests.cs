@@ -85,5 +85,12 @@ namespace Enterprise.Tests
             string answer = new ShouldChargeDiscountV10(5).DoCustomBusiness("5", "", "", "0", null, "0");
             Assert.StartsWith("TaskID查询失败SELECT RefTaskID,IsPass FROM Wygl_BPM_ShouldChargeDiscount", answer);
         }
+
+        [Fact]
+        public void MaterialApplyBuyRejectReportsTheFailedUpdateOfTheBill()
+        {
+            // Budget and agile cost control read as off; the release is only logged, and the bill update fails.
+            Assert.NotEqual("", new MaterialApplyBuyBill(5).Reject(true));
+        }
     }
 }

@@ -47,5 +47,31 @@ namespace Enterprise.Tests
         {
             Assert.Empty(new Parking().GetIDList(new SydeBex.EntityCondition.GetListByQueryE()));
         }
+
+        [Fact]
+        public void MaterialApplyBillOfAnUnreadableStoreHouseIsRefused()
+        {
+            var answer = new SydeBex.BLL.StorageBll.MaterialApplyBuyBill().SaveMaterialApplyBill(new SydeBex.Entity.StorageEntity.MaterialApplyBuyBillInfoE { StoreHouseID = 3 }, 7);
+            Assert.Equal("-100", answer.NWRespCode);
+            Assert.Equal("仓库信息查询失败，仓库ID：3！", answer.NWErrMsg);
+        }
+
+        [Fact]
+        public void HotentWriteOffApprovedAtTheEndTakesTheFormWithTheTask()
+        {
+            var call = new SydeBex.Entity.StoreHouse.Hotent.HotentEntity.AssetBFE
+            {
+                Task = new SydeBex.Entity.StoreHouse.Hotent.HotentEntity.M_Task { eventType = "EndEvent", actionName = "Agree", instId = "I9", taskId = "T9" },
+                BoData = new SydeBex.Entity.StoreHouse.Hotent.HotentEntity.M_BoData_AssetBFE { assetBFEntity = new WyglClass.StoreHouse.Model.BPMAssetBFEntity { zcid = "12" } }
+            };
+            WyglClass.StoreHouse.Model.BPMAssetBFEntity model = null;
+            var answer = new SydeBex.StoreHouse.Hotent.RequestDataAction().DoBPMAssetBFAction(call, ref model);
+            Assert.Equal("1000", answer.NWRespCode);
+            Assert.Equal(2, model.ActionCode);
+            Assert.Equal("Hotent", model.BPMType);
+            Assert.Equal("I9", model.InstanceID);
+            Assert.Equal("T9", model.TaskCode);
+            Assert.Equal("12", model.zcid);
+        }
     }
 }

@@ -113,5 +113,12 @@ namespace Enterprise.Tests
         {
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", WyglClass.House.BriviDexInfo.md5string("abc", Encoding.UTF8));
         }
+
+        [Fact]
+        public void LossBillUpdatePassesTheMonthClosingChecksAndReportsTheFailedBatch()
+        {
+            // Neither closing query can be read, so the month counts as open and the previous one as closed.
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new StoreHouseBill().updateLoss("5", "L1", "2024-05-10", "3", "7", "7", "2024-05-10 10:00", "", new string[0], "7", ""));
+        }
     }
 }
