@@ -241,6 +241,37 @@ namespace COSystemLib
             return failure ?? rc;
         }
 
+        /// <summary>
+        /// Runs the procedure on each partition database named by its DBID (its connection string
+        /// stored encrypted in Wygl_System_SubConnConfig), the rows of all put into the one table.
+        /// The answer is the first failure, else the last partition's.
+        /// </summary>
+        public static ReturnCode RunProc(string procedure, ParameterList pl, DataTable dt, System.Collections.Generic.List<long> dbIDs, int timeout)
+        {
+            ReturnCode rc = new ReturnCode();
+            ReturnCode failure = null;
+            foreach (long dbID in dbIDs)
+            {
+                ParameterList route = new ParameterList();
+                route.addParameter("@DBID", SqlDbType.BigInt, 0, dbID);
+                DataTable conn = new DataTable();
+                rc = Query("SELECT ConnString FROM Wygl_System_SubConnConfig WITH(NOLOCK) WHERE DBID=@DBID", route, conn);
+                if (rc.Code != FailureCode)
+                {
+                    string connString = conn.Rows.Count > 0 ? PublicFuction.Decrypt(PublicFuction.CNullToStr(conn.Rows[0]["ConnString"])) : "";
+                    using (SqlConnection connection = new SqlConnection(connString))
+                    {
+                        rc = Run(connection, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
+                    }
+                }
+                if (rc.Code == FailureCode && failure == null)
+                {
+                    failure = rc;
+                }
+            }
+            return failure ?? rc;
+        }
+
         public static ReturnCode RunProc(string procedure)
         {
             return RunProc(procedure, null);

@@ -38,12 +38,12 @@ namespace SydeBex.BLL.Charge
                 COSystemLib.Base.ParameterList queryParameter = new COSystemLib.Base.ParameterList();
                 ReturnCode rc = new ReturnCode();
 
-                queryParameter.addParameter("@PrecinctID", SqlDbType.BigInt, COSystemLib.Base.PublicFuction.CNullToInt64(ce.PrecinctID));
-                queryParameter.addParameter("@IsAll", SqlDbType.Int, COSystemLib.Base.PublicFuction.CNullToInt(ce.IsAll));
-                queryParameter.addParameter("@DeviceType", SqlDbType.Int, COSystemLib.Base.PublicFuction.CNullToInt(ce.DeviceType));
-                queryParameter.addParameter("@PaidDate", SqlDbType.VarChar, COSystemLib.Base.PublicFuction.CNullToStr(ce.PaidDate) == "" ? DateTime.Now.ToString("yyyy-MM-dd") : COSystemLib.Base.PublicFuction.CNullToStr(ce.PaidDate));
-                queryParameter.addParameter("@TypeID", SqlDbType.Int, COSystemLib.Base.PublicFuction.CNullToInt(ce.TypeID));
-                queryParameter.addParameter("@UserID", SqlDbType.BigInt, COSystemLib.Ado.SystemUsers.UserID);
+                queryParameter.addParameter("@PrecinctID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(ce.PrecinctID));
+                queryParameter.addParameter("@IsAll", SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(ce.IsAll));
+                queryParameter.addParameter("@DeviceType", SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(ce.DeviceType));
+                queryParameter.addParameter("@PaidDate", SqlDbType.VarChar, 0, COSystemLib.Base.PublicFuction.CNullToStr(ce.PaidDate) == "" ? DateTime.Now.ToString("yyyy-MM-dd") : COSystemLib.Base.PublicFuction.CNullToStr(ce.PaidDate));
+                queryParameter.addParameter("@TypeID", SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(ce.TypeID));
+                queryParameter.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
 
                 // 如果不是分布式数据库
                 if (ce.UsingDBAccess == 0)
@@ -114,11 +114,11 @@ namespace SydeBex.BLL.Charge
                 COSystemLib.Base.ParameterList queryParameter = new COSystemLib.Base.ParameterList();
                 ReturnCode rc = new ReturnCode();
 
-                queryParameter.addParameter("@PrecinctID", SqlDbType.BigInt, COSystemLib.Base.PublicFuction.CNullToInt64(ce.PrecinctID));
+                queryParameter.addParameter("@PrecinctID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(ce.PrecinctID));
                 queryParameter.addParameter("@CalcStartDate", SqlDbType.VarChar, 10, COSystemLib.Base.PublicFuction.CNullToStr(ce.CalcStartDate));
                 queryParameter.addParameter("@CalcEndDate", SqlDbType.VarChar, 10, COSystemLib.Base.PublicFuction.CNullToStr(ce.CalcEndDate));
-                queryParameter.addParameter("@TypeID", SqlDbType.Int, COSystemLib.Base.PublicFuction.CNullToInt(ce.TypeID));
-                queryParameter.addParameter("@UserID", SqlDbType.BigInt, COSystemLib.Ado.SystemUsers.UserID);
+                queryParameter.addParameter("@TypeID", SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(ce.TypeID));
+                queryParameter.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
 
                 // 如果不是分布式数据库
                 if (ce.UsingDBAccess == 0)
@@ -229,14 +229,14 @@ namespace SydeBex.BLL.Charge
                 COSystemLib.Base.ParameterList queryParameter = new COSystemLib.Base.ParameterList();
                 ReturnCode rc = new ReturnCode();
 
-                queryParameter.addParameter("@OrderNo", SqlDbType.VarChar, queryEntity.OrderNo);
-                queryParameter.addParameter("@ContractNo", SqlDbType.VarChar, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.ContractNo));
-                queryParameter.addParameter("@CustomerID", SqlDbType.BigInt, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.CustomerID));
-                queryParameter.addParameter("@CustomerName", SqlDbType.VarChar, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.CustomerName));
-                queryParameter.addParameter("@HouseID", SqlDbType.BigInt, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.HouseID));
-                queryParameter.addParameter("@OrderAmount", SqlDbType.Decimal, COSystemLib.Base.PublicFuction.CNullToDec(queryEntity.PayAmount));
-                queryParameter.addParameter("@Detail", SqlDbType.VarChar, COSystemLib.Base.PublicFuction.CNullToStr(detail));
-                queryParameter.addParameter("@UserID", SqlDbType.BigInt, COSystemLib.Ado.SystemUsers.UserID);
+                queryParameter.addParameter("@OrderNo", SqlDbType.VarChar, 0, queryEntity.OrderNo);
+                queryParameter.addParameter("@ContractNo", SqlDbType.VarChar, 0, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.ContractNo));
+                queryParameter.addParameter("@CustomerID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.CustomerID));
+                queryParameter.addParameter("@CustomerName", SqlDbType.VarChar, 0, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.CustomerName));
+                queryParameter.addParameter("@HouseID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.HouseID));
+                queryParameter.addParameter("@OrderAmount", SqlDbType.Decimal, 0, COSystemLib.Base.PublicFuction.CNullToDec(queryEntity.PayAmount));
+                queryParameter.addParameter("@Detail", SqlDbType.VarChar, 0, COSystemLib.Base.PublicFuction.CNullToStr(detail));
+                queryParameter.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
 
                 if (queryEntity.UsingDBAccess == 0)
                 {
@@ -323,10 +323,10 @@ namespace SydeBex.BLL.Charge
                 DataSet ds = new DataSet();
                 COSystemLib.Base.ParameterList queryParameter = new COSystemLib.Base.ParameterList();
                 ReturnCode rc = new ReturnCode();
-                queryParameter.addParameter("@Detail", SqlDbType.VarChar, COSystemLib.Base.PublicFuction.CNullToStr(detail));
+                queryParameter.addParameter("@Detail", SqlDbType.VarChar, 0, COSystemLib.Base.PublicFuction.CNullToStr(detail));
                 queryParameter.addParameter("@SquareTypeID", SqlDbType.VarChar, 20, queryEntity.SquareTypeID);
                 queryParameter.addParameter("@OperationDate", SqlDbType.VarChar, 20, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.OperationDate));
-                queryParameter.addParameter("@UserID", SqlDbType.BigInt, COSystemLib.Ado.SystemUsers.UserID);
+                queryParameter.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
 
                 if (queryEntity.UsingDBAccess == 0)
                 {
@@ -394,16 +394,16 @@ namespace SydeBex.BLL.Charge
                 ReturnCode rc = new ReturnCode();
 
                 COSystemLib.Base.ParameterList queryParameter = new COSystemLib.Base.ParameterList();
-                queryParameter.addParameter("@PrecinctID", SqlDbType.BigInt, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.PrecinctID));
-                queryParameter.addParameter("@HouseID", SqlDbType.BigInt, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.HouseID));
-                queryParameter.addParameter("@CustomerID", SqlDbType.BigInt, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.CustomerID));
+                queryParameter.addParameter("@PrecinctID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.PrecinctID));
+                queryParameter.addParameter("@HouseID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.HouseID));
+                queryParameter.addParameter("@CustomerID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.CustomerID));
                 queryParameter.addParameter("@HouseName", SqlDbType.NVarChar, 1000, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.HouseName));
                 queryParameter.addParameter("@HouseShortName", SqlDbType.NVarChar, 1000, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.HouseShortName));
                 queryParameter.addParameter("@CustomerName", SqlDbType.VarChar, 1000, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.CustomerName));
                 queryParameter.addParameter("@PayBeginDate", SqlDbType.VarChar, 10, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.PayBeginDate));
                 queryParameter.addParameter("@PayEndDate", SqlDbType.VarChar, 10, COSystemLib.Base.PublicFuction.CNullToStr(queryEntity.PayEndDate));
                 queryParameter.addParameter("@RecordCount", SqlDbType.Int, 10, COSystemLib.Base.PublicFuction.CNullToInt(queryEntity.RecordCount));
-                queryParameter.addParameter("@IsAll", SqlDbType.Int, COSystemLib.Base.PublicFuction.CNullToInt(queryEntity.IsAll));
+                queryParameter.addParameter("@IsAll", SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(queryEntity.IsAll));
                 queryParameter.addParameter("@CurIndex", SqlDbType.Int, 10, COSystemLib.Base.PublicFuction.CNullToInt(queryEntity.CurIndex));
                 queryParameter.addParameter("@TypeID", SqlDbType.Int, 10, COSystemLib.Base.PublicFuction.CNullToInt(queryEntity.TypeID));
 
@@ -497,7 +497,7 @@ namespace SydeBex.BLL.Charge
                 COSystemLib.Base.ParameterList queryParameter = new COSystemLib.Base.ParameterList();
                 ReturnCode rc = new ReturnCode();
 
-                queryParameter.addParameter("@HouseID", SqlDbType.BigInt, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.HouseID));
+                queryParameter.addParameter("@HouseID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(queryEntity.HouseID));
 
                 if (queryEntity.UsingDBAccess == 0)
                 {
@@ -594,7 +594,7 @@ namespace SydeBex.BLL.Charge
             }
             string sql = "SELECT DZTaxType FROM Bill_BillBookSerailRule WITH(NOLOCK) WHERE BillType=@BillType";
             COSystemLib.Base.ParameterList queryParameter = new COSystemLib.Base.ParameterList();
-            queryParameter.addParameter("@BillType", SqlDbType.VarChar, BillType);
+            queryParameter.addParameter("@BillType", SqlDbType.VarChar, 0, BillType);
             DataTable dt = new DataTable();
             COSystemLib.DataSource.Query(sql, queryParameter, dt);
             if (dt.Rows.Count > 0)
