@@ -65,5 +65,22 @@ namespace Enterprise.Tests
             Assert.Empty(history.Record);
             Assert.False(bll.CheckCGBPM(20261213));
         }
+
+        [Fact]
+        public void DepositOrderReachesItsProcedureAndReportsTheFailedInsert()
+        {
+            DepositEntity order = new DepositEntity { HouseID = 42, PayAmount = 300m, ContractNo = "C20261213", Detail = new System.Collections.Generic.List<ChargeDepositDetail> { new ChargeDepositDetail { Balance = 300m, ChargeID = 5, Remark = "deposit" } } };
+            SydeBex.ResponseData result = new ChargeBll().AddDepositOrder(order);
+            Assert.Equal("4000", result.NWRespCode);
+            Assert.Contains("[" + COSystemLib.DataSource.FailureCode + "]", result.NWErrMsg);
+        }
+
+        [Fact]
+        public void DepositSettingOfAHouseEndsInTheFailedQuery()
+        {
+            SydeBex.ResponseData result = new DepositSettingServer().GetDepositSetting(new WyglClass.Charge.Entity.DepositSettingModel { HouseID = 42, DepositType = "1" });
+            Assert.Equal("4000", result.NWRespCode);
+            Assert.Empty(result.Record);
+        }
     }
 }
