@@ -49,8 +49,6 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-<<<<<<< HEAD
-<<<<<<< HEAD
         public void InspectCompletionReportAnswersNoDataWhenItsProcedureGivesNoRows()
         {
             SydeBex.Entity.Report.QueryE query = new SydeBex.Entity.Report.QueryE(3, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
@@ -71,7 +69,9 @@ namespace Enterprise.Tests
             SydeBex.Entity.Lock.HomeQueryEntity q = new SydeBex.Entity.Lock.HomeQueryEntity { MobilePhone = "13800000000", PassWord = "old" };
             Exception ex = Assert.Throws<Exception>(() => new SydeBex.BLL.Lock.LockBll().ModifyPassword(q));
             Assert.Equal("新密码不能为空", ex.Message);
-=======
+        }
+
+        [Fact]
         public void InspectPhotoSaveReachesItsProcedureAndReportsTheFailedConnection()
         {
             SydeBex.Entity.FileE file = new SydeBex.Entity.FileE { FileName = "a.jpg", Url = "upload/PDAPhoto/a.jpg", FileSize = 3 };
@@ -89,8 +89,9 @@ namespace Enterprise.Tests
         public void ProjectsOfTheUserAreEmptyWhenTheRightsCannotBeRead()
         {
             Assert.Empty(new SydeBex.BLL.SystemBase.SystemProject().GetProjectRight());
->>>>>>> part-h018oa
-=======
+        }
+
+        [Fact]
         public void MaterialApplyBillOfAnUnreadableStoreHouseIsRefused()
         {
             var answer = new SydeBex.BLL.StorageBll.MaterialApplyBuyBill().SaveMaterialApplyBill(new SydeBex.Entity.StorageEntity.MaterialApplyBuyBillInfoE { StoreHouseID = 3 }, 7);
@@ -114,7 +115,6 @@ namespace Enterprise.Tests
             Assert.Equal("I9", model.InstanceID);
             Assert.Equal("T9", model.TaskCode);
             Assert.Equal("12", model.zcid);
->>>>>>> part-h020sh
         }
     }
 }
