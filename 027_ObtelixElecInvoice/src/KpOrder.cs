@@ -189,6 +189,11 @@ namespace Obtelix.ElecInvoice
         #region 属性(Property)
 
         /// <summary>
+        /// 扣除额 (deduction, "0.00"; empty when none)
+        /// </summary>
+        public string kce { get; set; }
+
+        /// <summary>
         /// 商品名称
         /// </summary>
         public string goodsname { get; set; }

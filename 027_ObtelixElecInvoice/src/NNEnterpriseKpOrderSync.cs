@@ -1514,6 +1514,11 @@ namespace Obtelix.ElecInvoice
             set { this._list = value; }
         }
 
+        /// <summary>
+        /// 1 when the invoice was saved but held for review (待审核) instead of being sent
+        /// </summary>
+        public int IsCheck { get; set; }
+
         #endregion
     }
 

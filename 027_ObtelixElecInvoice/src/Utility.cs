@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Obtelix.ElecInvoice
 {
     /// <summary>
@@ -182,6 +184,24 @@ namespace Obtelix.ElecInvoice
         /// 开票人2税号
         /// </summary>
         public string KprAccount2 { get; set; }
+
+        /// <summary>Issuing account 1 as "account_name" (KprAccount1 + "_" + KprUserName1), for the fully digital invoice.</summary>
+        public string KpyUserName1 { get; set; }
+
+        /// <summary>Issuing account 2 as "account_name" (KprAccount2 + "_" + KprUserName2).</summary>
+        public string KpyUserName2 { get; set; }
+
+        /// <summary>1 when the outlet gives up the discount on invoices (Wygl_System_TaxSetting.IsAbandoningDiscount).</summary>
+        public int IsAbandoningDiscount { get; set; }
+
+        /// <summary>The customer the invoice goes to.</summary>
+        public long CustomerID { get; set; }
+
+        /// <summary>The customer of the original invoice.</summary>
+        public long YCustomerID { get; set; }
+
+        /// <summary>The customer's kind (CustomerKind of the customer info).</summary>
+        public int CustomerKind { get; set; }
     }
 
     /// <summary>
@@ -402,5 +422,28 @@ namespace Obtelix.ElecInvoice
         public string expires { get; set; }
         public string pkey { get; set; }
         public string url { get; set; }
+        /// <summary>发票校验码</summary>
+        public string fpjym { get; set; }
+    }
+
+    /// <summary>
+    /// 填充网（太仓国税局开具发票） 查询红字发票的响应对象: the matching invoices in object.
+    /// </summary>
+    public class TCISDZFPRResponse
+    {
+        public string code { get; set; }
+        public string message { get; set; }
+        public List<ObjectResponse> @object { get; set; }
+    }
+
+    /// <summary>
+    /// 填充网（太仓国税局开具发票） 开具红字发票的请求对象: the seller and the invoice to reverse.
+    /// </summary>
+    public class TCISDZFPRequestHz
+    {
+        public string nsrsbh { get; set; }
+        public string fpdm { get; set; }
+        public string fphm { get; set; }
+        public string pkey { get; set; }
     }
 }

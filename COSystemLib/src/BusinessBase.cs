@@ -11,6 +11,7 @@ namespace COSystemLib
         public enum OperatorType
         {
             Add,
+            ADD,
             Edit,
             Delete,
             Query,
@@ -86,6 +87,7 @@ namespace COSystemLib
             switch (operatorType)
             {
                 case OperatorType.Add:
+                case OperatorType.ADD:
                 case OperatorType.Insert:
                 case OperatorType.insert:
                     sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ") Select Convert(int, SCOPE_IDENTITY())";
@@ -114,7 +116,7 @@ namespace COSystemLib
             }
             parameters.Clear();
             int result;
-            if (operatorType == OperatorType.Add)
+            if (operatorType == OperatorType.Add || operatorType == OperatorType.ADD)
             {
                 System.Data.DataTable dt = new System.Data.DataTable();
                 ReturnCode rc = DataSource.Query(sql, pl, dt);

@@ -6,7 +6,16 @@ namespace com.baiwang.bop.response
     {
         public bool success { get; set; }
 
+        /// <summary>The platform's error code (empty on success).</summary>
+        public string code { get; set; }
+
         public string message { get; set; }
+
+        /// <summary>The platform's id of the request.</summary>
+        public string requestId { get; set; }
+
+        /// <summary>The platform's method (API) name the answer is for.</summary>
+        public string method { get; set; }
 
         /// <summary>The response when it is a plain value (as the format-file URL is).</summary>
         public string data { get; set; }

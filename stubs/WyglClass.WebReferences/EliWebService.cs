@@ -44,6 +44,12 @@ namespace WyglClass.eliWebService
     {
         public string returnCode { get; set; }
         public string returnMsg { get; set; }
+        /// <summary>发票号码 of the issued invoice.</summary>
+        public string FP_HM { get; set; }
+        /// <summary>发票代码 of the issued invoice.</summary>
+        public string FP_DM { get; set; }
+        /// <summary>Address of the invoice's PDF.</summary>
+        public string PDF_URL { get; set; }
     }
 
     /// <summary>One invoice to issue: seller, buyer, totals and lines.</summary>

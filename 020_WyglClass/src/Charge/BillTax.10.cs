@@ -14,6 +14,7 @@ using COSystemLib.Log;
 using COSystemLib.Base;
 using SzfsWebserviceV2Api;
 using com.aisino;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {
@@ -272,7 +273,7 @@ namespace WyglClass.Charge
             }
             dbLog.LogMessage("电子发票查询请求:" + sendUrl + "?order=" + sjson);
             InsertSystemLog("电子发票查询请求:" + sendUrl + "?order=" + sjson);
-            DESDZFP des = new DESDZFP();
+            com.aisino.DESDZFP des = new com.aisino.DESDZFP();
 
             QueryElectricKp2 electic = new QueryElectricKp2();
             electic.identity = appkey;

@@ -364,7 +364,7 @@ namespace WyglClass.Charge
                 }
                 else if (dzfpType == 6)
                 {
-                    SzAisinoDzfpResult TaxRes = PostSzAisinoDzfp(OrderNo, NewBillTitle, ChargePaymentID, ChargePreID, "", DBID);
+                    SzAisinoDzfpResult TaxRes = PostSzAisinoDzfp(OrderNo, NewBillTitle, ChargePaymentID, ChargePreID, "", DBID, "");
                     // Like type 5, the invoice counts as issued if the return code is "0000" or an
                     // invoice number is present.
                     if (TaxRes.RETURNCODE == "0000" || PublicFuction.CNullToStr(TaxRes.FPHM) != "")

@@ -6,6 +6,7 @@ using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using WyglClass.Charge;
+using Obtelix.ElecInvoice;
 namespace WyglClass.Charge {
     /// <summary>
     /// BillTax 的摘要说明

@@ -290,7 +290,7 @@ namespace WyglClass.Charge
             String sql = " update Bill_DzBillInfo set IsBill=0 where ID=" + DzID;
             DataSource.Execute(cnn, sql, null);
         }
-        public void DoFailDzBillInfo(string orderno, int DBID)
+        public void DoFailDzBillInfo(string orderno, int DBID = 0)
         {
             // Only rows currently at IsBill=1 are reset, so records already marked failed
             // (IsBill=2) keep their state.

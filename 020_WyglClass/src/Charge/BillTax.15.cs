@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

@@ -7,6 +7,7 @@ using COSystemLib.Base;
 using COSystemLib.Ado;
 using DESDZFP;
 using WyglClass.Charge;
+using Obtelix.ElecInvoice;
 
 
 namespace WyglClass.Charge

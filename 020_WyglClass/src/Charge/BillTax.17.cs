@@ -179,7 +179,7 @@ namespace WyglClass.Charge
                           // Type 10 does not query an existing invoice. It posts the invoice to
                           // the provider again with the row's customer details and the session's
                           // MobilePhone.
-                          InvoiceBaiWang invoice = new InvoiceBaiWang(customertaxcode, customeraddressphone, customerbankaccount, remark, "", "", "",MobilePhone);
+                          Obtelix.ElecInvoice.InvoiceBaiWang invoice = new Obtelix.ElecInvoice.InvoiceBaiWang(customertaxcode, customeraddressphone, customerbankaccount, remark, "", "", "",MobilePhone);
                           // A response with an empty invoice number leaves the row as it is. It is
                           // neither flagged nor cleared, so it is picked up again on the next run.
                           com.baiwang.bop.response.entity.InvoiceOpenResponse response = invoice.PostDZFPBillInfoBw(orderno, customname, chargepaymentid, chargepreid, "", dbID, invType, "10", "");

@@ -15,6 +15,7 @@ using InvoiceBaiWang;
 using SzfsWebserviceV2Api;
 using System.Data;
 using System.Data.SqlClient;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

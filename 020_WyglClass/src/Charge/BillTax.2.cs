@@ -13,6 +13,7 @@ using DZFPLib;
 using System.Data;
 using WyglClass.SyncCommon;
 using WyglClass.Work;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

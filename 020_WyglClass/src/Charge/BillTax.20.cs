@@ -406,7 +406,7 @@ namespace WyglClass.Charge
 			string value = Newtonsoft.Json.JsonConvert.SerializeObject(szAisinoDzfpQQz);
 			dbLog.LogMessage("电子发票签章CONTENT加密前内容:" + value);
 			this.InsertSystemLog("电子发票签章CONTENT加密前内容:" + value);
-			string content = this.EncryptByAES(value, appKey);
+			string content = EncryptByAES(value, appKey);
 			szAisinoDzfp.CONTENT = content;
 			szAisinoDzfp.QYSH = houseTaxInfo.TaxNo;
 			string request = Newtonsoft.Json.JsonConvert.SerializeObject(szAisinoDzfp);
@@ -456,7 +456,7 @@ namespace WyglClass.Charge
 			string value = Newtonsoft.Json.JsonConvert.SerializeObject(szAisinoDzfpQQz);
 			dbLog.LogMessage("电子发票查询CONTENT加密前内容:" + value);
 			this.InsertSystemLog("电子发票查询CONTENT加密前内容:" + value);
-			string content = this.EncryptByAES(value, appKey);
+			string content = EncryptByAES(value, appKey);
 			szAisinoDzfp.CONTENT = content;
 			szAisinoDzfp.QYSH = houseTaxInfo.TaxNo;
 			string request = Newtonsoft.Json.JsonConvert.SerializeObject(szAisinoDzfp);

@@ -5,6 +5,7 @@ using System.Web;
 using Newtonsoft.Json;
 using System.ServiceModel;
 using System.IO.Compression;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

@@ -182,7 +182,7 @@ namespace WyglClass.Charge
             else if (kpType == 7 && invType >= 4)
             {
                 //队形
-                var paymentDxq = new InvoiceBaiWang(BillNum, BillCode, CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount);
+                var paymentDxq = new Obtelix.ElecInvoice.InvoiceBaiWang(BillNum, BillCode, CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount);
 
                 // The flow number is sent to the provider as the request key. It must be the same
                 // value later written by UpdateCodeJPG so the stored links can be traced back.
@@ -230,7 +230,7 @@ namespace WyglClass.Charge
             }
             else if (kpType == 10)
             {
-                var paymentDxq = new InvoiceBaiWang(BillNum, BillCode, CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount);
+                var paymentDxq = new Obtelix.ElecInvoice.InvoiceBaiWang(BillNum, BillCode, CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount);
 
                 var dzData = paymentDxq.PostDZFPBillInfoBw(Fpqqlsh, BillTitle, ChargePaymentID, ChargePreID, "", 0, invType, "", "");
 

@@ -10,6 +10,7 @@ using COSystemLib;
 using COSystemLib.Base;
 using ThoughtWorks.QRCode.Codec;
 using COSystemLib.Ado;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

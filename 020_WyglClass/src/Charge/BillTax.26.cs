@@ -5,6 +5,7 @@ using WyglClass.yilai.WLSdemo;
 using System.Timers;
 using ThoughtWorks.QRCode.Codec;
 using System.Drawing.Imaging;
+using Obtelix.ElecInvoice;
 namespace WyglClass.Charge
 {
     public partial class BillTax

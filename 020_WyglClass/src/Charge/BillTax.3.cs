@@ -5,6 +5,7 @@ using System;
 using System.Text;
 using System.Data;
 using Base = COSystemLib.Base;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

@@ -781,7 +781,7 @@ namespace WyglClass.Charge
                 {
                     //平台百旺内部
                     ReturnCode rc = new ReturnCode();
-                    InvoiceBaiWang bill10 = new InvoiceBaiWang(CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount,
+                    Obtelix.ElecInvoice.InvoiceBaiWang bill10 = new Obtelix.ElecInvoice.InvoiceBaiWang(CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount,
                                 Remark, kPRUserName, fHRUserName, sKRUserName, MobilePhone);
                     // An empty string is passed where other providers receive spdetails.
                     com.baiwang.bop.response.entity.InvoiceOpenResponse robj = bill10.PostDZFPBillInfoBw(FPQQLSH, CustomerName, ChargePaymentID, ChargePreID, SessionID, 0, "");
@@ -821,7 +821,7 @@ namespace WyglClass.Charge
                                 // throws into the outer catch and DoFailDzBillInfo runs for an
                                 // invoice that is already saved.
                                 BillUseInfoMuitiple billMuitiple = new BillUseInfoMuitiple("");
-                                billMuitiple.SendSmsZmlc(PublicFuction.CNullToStr(robj.invoiceNo), PublicFuction.CNullToStr(robj.invoiceCode), GetDZBillType());
+                                billMuitiple.SendSmsSydelin(PublicFuction.CNullToStr(robj.invoiceNo), PublicFuction.CNullToStr(robj.invoiceCode), GetDZBillType());
                             }
                         }
                         else

@@ -4,6 +4,7 @@ using System.Data;
 using Lib.Data;
 using InvoiceBaiWang;
 using ICSharpCode.SharpZipLib.Zip;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

@@ -194,7 +194,7 @@ namespace WyglClass.Charge
                 else if (nBillType2 == 7 && isSweep >= 4)
                 {
                     ReturnCode rtc = new ReturnCode();
-                    InvoiceBaiWang bw = new InvoiceBaiWang(CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount, Remark, kPRUserName,
+                    Obtelix.ElecInvoice.InvoiceBaiWang bw = new Obtelix.ElecInvoice.InvoiceBaiWang(CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount, Remark, kPRUserName,
                     fHRUserName, sKRUserName, MobilePhone);
 
                     // isSweep is passed to the provider here, so this branch is reached only when
@@ -658,7 +658,7 @@ namespace WyglClass.Charge
 
                     ReturnCode rtc = new ReturnCode();
 
-                    InvoiceBaiWang bw = new InvoiceBaiWang(CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount, Remark, kPRUserName,
+                    Obtelix.ElecInvoice.InvoiceBaiWang bw = new Obtelix.ElecInvoice.InvoiceBaiWang(CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount, Remark, kPRUserName,
                         fHRUserName, sKRUserName, MobilePhone);
 
                     com.baiwang.bop.response.entity.InvoiceOpenResponse res = bw.PostDZFPBillInfoBw(FPQQLSH, CustomerName,

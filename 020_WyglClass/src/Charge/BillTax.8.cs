@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Xml;
+using COSystemLib;
 using COSystemLib.Base;
 using SZFSWebserviceV2Api;
 using COSystemLib.Ado;
@@ -24,6 +25,7 @@ using InvoiceBaiWang;
 using InvoiceBaiWang.RequestObject;
 using InvoiceBaiWang.ResponseObject;
 using InvoiceBaiWang.ResponseObject.Invoice;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

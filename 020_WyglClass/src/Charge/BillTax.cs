@@ -5,6 +5,7 @@ using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using System.Data;
+using Obtelix.ElecInvoice;
 
 namespace WyglClass.Charge
 {

@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using COSystemLib.Base;
 using WyglClass.Charge.Entity;
 using WyglClass.Entity;
-using WyglClass.Util;
 using COSystemLib;
 using COSystemLib.Log;
 using COSystemLib.Ado;
@@ -236,7 +235,7 @@ where a.OrderStatus=1 and a.OrderNo=@OrderNo";
                     PayIDList = PayIDList.TrimEnd(',');
 
                     BillUseInfoMuitiple bu = new BillUseInfoMuitiple("");
-                    bu.SendSmsBJWY(PayIDList);
+                    bu.SendSmsLORNEDEX(PayIDList);
                 }
             }
 
@@ -276,11 +275,11 @@ where a.OrderStatus=1 and a.OrderNo=@OrderNo";
                         BillUseInfoMuitiple muitiple = new BillUseInfoMuitiple("");
                         if (PushType == 1)
                         {
-                            muitiple.SendSmsHZM(BillUsedID);
+                            muitiple.SendSmsNORROLIX(BillUsedID);
                         }
                         else if (PushType == 2)
                         {
-                            muitiple.SendEmailHZM(BillUsedID);
+                            muitiple.SendEmailNORROLIX(BillUsedID);
                         }
                     }
                 }

@@ -76,7 +76,7 @@ namespace WyglClass.Charge
                         BillTax yhzGrant = new BillTax(nsrsbh, dzdh, yhzh, "", kprxm, fhrxm, skrxm, 1.ToString());
                         // A new identifier is generated for every record. PayIDs tells the save
                         // routine which payments the record covers.
-                        yhzGrant.DZFPBillInputSave(GuidTo16String(), hzxm, nsrsbh, dzdh, yhzh, "", fkdxh, "", kprxm, fhrxm, skrxm, "1", "", 1, DBID);
+                        yhzGrant.DZFPBillInputSave(GuidTo16String(), hzxm, nsrsbh, dzdh, yhzh, "", fkdxh, "", kprxm, fhrxm, skrxm, "1", "", 1, DBID, out string message);
                     }
                     catch (Exception ex)
                     {

@@ -15,5 +15,16 @@ namespace COSystemLib.Ado
             DataSource.Query("SELECT * FROM System_UserPermission WITH(NOLOCK) WHERE UserID=@UserID" + condition, pl, dt);
             return dt;
         }
+
+        /// <summary>Whether the signed-in user holds the special function (listed in System_Users.SpecialFunction as ",code,").</summary>
+        public static bool UserSpecialFunction(int code)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            pl.addParameter("@Code", SqlDbType.VarChar, 20, "," + code + ",");
+            DataTable dt = new DataTable();
+            DataSource.Query("SELECT UserID FROM System_Users WITH(NOLOCK) WHERE UserID=@UserID AND CHARINDEX(@Code, ',' + ISNULL(SpecialFunction,'') + ',') > 0", pl, dt);
+            return dt.Rows.Count > 0;
+        }
     }
 }

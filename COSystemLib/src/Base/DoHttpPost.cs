@@ -112,5 +112,25 @@ namespace COSystemLib.Base
         {
             return Post(url, body, "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
         }
+
+        /// <summary>Posts the fields url-encoded as a form (as DoPostUtf8).</summary>
+        public static string DoPost(System.Collections.Generic.IDictionary<string, string> fields, string url)
+        {
+            return DoPostUtf8(fields, url);
+        }
+
+        /// <summary>Posts JSON to the Keytop (科拓) parking platform, which wants the charset in the content type.</summary>
+        public static string DoPostJsonKT(string body, string url)
+        {
+            return Post(url, body, "application/json;charset=UTF-8", Encoding.UTF8);
+        }
+
+        /// <summary>Posts JSON with the platform's token in the Authorization header.</summary>
+        public static string DoPostJsonDD(string body, string token, string url)
+        {
+            Hashtable headers = new Hashtable();
+            headers.Add("Authorization", token);
+            return DoPost(body, url, headers, "application/json;charset=UTF-8");
+        }
     }
 }

@@ -1,0 +1,76 @@
+using WyglClass.Charge;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>020_WyglClass: charging classes that build on the e-invoice (BillTax) and charge (ChargeDao) work.</summary>
+    public class WyglClassChargeTests
+    {
+        public WyglClassChargeTests()
+        {
+            COSystemLib.Base.SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+        }
+
+        [Fact]
+        public void HouseChargeStandardAddReachesTheDatabaseAndGivesItsFailure()
+        {
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new ChargeHouse().add("1", "2", "2024-01-01", "note"));
+        }
+
+        [Fact]
+        public void DepositListTurnsDateAndBalanceIntoWhereText()
+        {
+            DepositList list = new DepositList();
+            list.SetWhereSql("OperatorDate￡2024-01-31§Balance1￡1");
+            Assert.Contains("convert(varchar(10),a.AddDate,120)<= '2024-01-31'", list.Where);
+            Assert.Contains("a.Balance >= 0.01", list.Where);
+        }
+
+        [Fact]
+        public void DepositOccurListTakesTheWholeEndDay()
+        {
+            DepositOccurList list = new DepositOccurList();
+            list.SetWhereSql("BeginDate￡2024-01-01§EndDate￡2024-01-31");
+            Assert.Contains("a.OperatorDate >= '2024-01-01'", list.Where);
+            Assert.Contains("a.OperatorDate < '2024-02-01'", list.Where);
+        }
+
+        [Fact]
+        public void ParkingMonthlyCardDeleteGivesZeroWhenThePlatformIsUnreachable()
+        {
+            Assert.Equal("0", new DoyleDao().MonthlyCarDel("token", "P1", "A12345", "http://localhost:1"));
+        }
+
+        [Fact]
+        public void InvoiceLinkSmsFindsNothingToSendWithoutTheDatabase()
+        {
+            Assert.Equal("-1|无可发送数据", new BillUseInfoMuitiple("s1", "").SendSmsSydelin("5"));
+        }
+
+        /// <summary>The deposit list with its where text readable.</summary>
+        private class DepositList : ChargeDepositMultipleNew
+        {
+            public DepositList() : base("s1", "1")
+            {
+            }
+
+            public string Where
+            {
+                get { return WhereSql; }
+            }
+        }
+
+        /// <summary>The deposit occurrence list with its where text readable.</summary>
+        private class DepositOccurList : DepositOccurDetailMultipleNew
+        {
+            public DepositOccurList() : base("s1", "1")
+            {
+            }
+
+            public string Where
+            {
+                get { return WhereSql; }
+            }
+        }
+    }
+}
