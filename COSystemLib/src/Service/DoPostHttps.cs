@@ -32,6 +32,25 @@ namespace COSystemLib.Service
             return Send(data, url, headers, method, cookie, contentType, host, Encoding.UTF8);
         }
 
+        /// <summary>Posts a JSON body with the given request headers and gives back the answer's text.</summary>
+        public static string DoHttpPost(string data, string url, WebHeaderCollection headers)
+        {
+            return Send(data, url, headers, "POST", "", "application/json;charset=utf-8", "", Encoding.UTF8);
+        }
+
+        /// <summary>Gets an http or https address and gives back the answer's text.</summary>
+        public static string DoHttpGet(string url)
+        {
+            ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "GET";
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
         /// <summary>Posts a JSON body in GBK with the given headers; the answer is read as GBK.</summary>
         public static string DoHttpPostGBK(string data, string url, WebHeaderCollection headers)
         {
