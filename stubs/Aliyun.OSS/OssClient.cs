@@ -26,7 +26,8 @@ namespace Aliyun.OSS
         {
             string host = endpoint.Contains("://") ? new Uri(endpoint).Host : endpoint.TrimEnd('/');
             string scheme = endpoint.StartsWith("http://", StringComparison.OrdinalIgnoreCase) ? "http://" : "https://";
-            string date = DateTime.UtcNow.ToString("r", CultureInfo.InvariantCulture);
+            DateTime now = DateTime.UtcNow;
+            string date = now.ToString("r", CultureInfo.InvariantCulture);
             const string contentType = "application/octet-stream";
             string toSign = "PUT\n\n" + contentType + "\n" + date + "\n/" + bucketName + "/" + key;
             string signature;
@@ -37,7 +38,7 @@ namespace Aliyun.OSS
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(scheme + bucketName + "." + host + "/" + key);
             request.Method = "PUT";
             request.ContentType = contentType;
-            request.Date = DateTime.Parse(date, CultureInfo.InvariantCulture).ToUniversalTime();
+            request.Date = now;
             request.Headers["Authorization"] = "OSS " + accessKeyId + ":" + signature;
             using (Stream body = request.GetRequestStream())
             {
