@@ -67,5 +67,21 @@ namespace Enterprise.Tests
         {
             Assert.Empty(new SydeBex.BLL.SystemBase.SystemProject().GetProjectRight());
         }
+
+        [Fact]
+        public void RepairsFromTheInspectionAppCountEachProblemNotStoredAsFailed()
+        {
+            SydeBex.Entity.CRM.ServiceManagement.MaintainGuarantee repair = new SydeBex.Entity.CRM.ServiceManagement.MaintainGuarantee
+            {
+                fullname = "1-101",
+                houseid = "H1",
+                reportpsnid = "u1",
+                lists = new List<SydeBex.Entity.CRM.ServiceManagement.MGProblem> { new SydeBex.Entity.CRM.ServiceManagement.MGProblem { movingfloorid = "P1" } }
+            };
+            SydeBex.Entity.CRM.ServiceManagement.ResponseDataHD result = new SydeBex.BLL.CRM.ServiceManagement.ServiceRepair_HD().CreateService_HD(new List<SydeBex.Entity.CRM.ServiceManagement.MaintainGuarantee> { repair });
+            Assert.Equal("1", result.state);
+            Assert.Equal("0", result.successNumber);
+            Assert.Equal("P1", Assert.Single(result.listFaildProblemDetail)[1]);
+        }
     }
 }
