@@ -83,5 +83,13 @@ namespace Enterprise.Tests
             Assert.Equal("0", result.successNumber);
             Assert.Equal("P1", Assert.Single(result.listFaildProblemDetail)[1]);
         }
+
+        [Fact]
+        public void RoomIdsAskedByTheJLServiceComeBackEmptyWhenNoPartitionCanBeRead()
+        {
+            string answer = new ServerDemo.BELSALINApp.Service_JL().GetMYIDForJL("{\"BeginDate\":\"2020-01-01\"}");
+            Assert.Contains("\"State\":\"0\"", answer);
+            Assert.Contains("\"Count\":0", answer);
+        }
     }
 }

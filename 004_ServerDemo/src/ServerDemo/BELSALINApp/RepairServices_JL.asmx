@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="RepairServices_JL.asmx.cs" Class="ServerDemo.BELSALINApp.Service_JL" %>

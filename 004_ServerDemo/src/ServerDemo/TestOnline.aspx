@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="TestOnline.aspx.cs" Inherits="ServerDemo.TestOnline" %>
