@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Enterprise.Tests
 {
-    /// <summary>018, folder BLL: instant messages, call-centre sync and parking lists, each up to its database call.</summary>
+    /// <summary>018, folder BLL: instant messages, call-centre sync, parking lists, reports, meter readings and door locks, each up to its database or device call.</summary>
     public class SydeBexBllTests
     {
         public SydeBexBllTests()
@@ -46,6 +46,29 @@ namespace Enterprise.Tests
         public void ParkingIdListIsEmptyWhenTheDatabaseCannotBeRead()
         {
             Assert.Empty(new Parking().GetIDList(new SydeBex.EntityCondition.GetListByQueryE()));
+        }
+
+        [Fact]
+        public void InspectCompletionReportAnswersNoDataWhenItsProcedureGivesNoRows()
+        {
+            SydeBex.Entity.Report.QueryE query = new SydeBex.Entity.Report.QueryE(3, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
+            Assert.Equal("-901", new Report().GetInspectCompRate(query).NWRespCode);
+        }
+
+        [Fact]
+        public void MeterDegreeListIsEmptyWhenTheHouseMetersCannotBeRead()
+        {
+            var rd = new EquipMeter().EquipGetListRespDataDegree("", 5);
+            Assert.Equal("0000", rd.NWRespCode);
+            Assert.Empty(rd.Record);
+        }
+
+        [Fact]
+        public void LockPasswordChangeIsRefusedWithoutANewPassword()
+        {
+            SydeBex.Entity.Lock.HomeQueryEntity q = new SydeBex.Entity.Lock.HomeQueryEntity { MobilePhone = "13800000000", PassWord = "old" };
+            Exception ex = Assert.Throws<Exception>(() => new SydeBex.BLL.Lock.LockBll().ModifyPassword(q));
+            Assert.Equal("新密码不能为空", ex.Message);
         }
 
         [Fact]
@@ -90,6 +113,32 @@ namespace Enterprise.Tests
             string answer = new ServerDemo.BELSALINApp.Service_JL().GetMYIDForJL("{\"BeginDate\":\"2020-01-01\"}");
             Assert.Contains("\"State\":\"0\"", answer);
             Assert.Contains("\"Count\":0", answer);
+        }
+
+        [Fact]
+        public void MaterialApplyBillOfAnUnreadableStoreHouseIsRefused()
+        {
+            var answer = new SydeBex.BLL.StorageBll.MaterialApplyBuyBill().SaveMaterialApplyBill(new SydeBex.Entity.StorageEntity.MaterialApplyBuyBillInfoE { StoreHouseID = 3 }, 7);
+            Assert.Equal("-100", answer.NWRespCode);
+            Assert.Equal("仓库信息查询失败，仓库ID：3！", answer.NWErrMsg);
+        }
+
+        [Fact]
+        public void HotentWriteOffApprovedAtTheEndTakesTheFormWithTheTask()
+        {
+            var call = new SydeBex.Entity.StoreHouse.Hotent.HotentEntity.AssetBFE
+            {
+                Task = new SydeBex.Entity.StoreHouse.Hotent.HotentEntity.M_Task { eventType = "EndEvent", actionName = "Agree", instId = "I9", taskId = "T9" },
+                BoData = new SydeBex.Entity.StoreHouse.Hotent.HotentEntity.M_BoData_AssetBFE { assetBFEntity = new WyglClass.StoreHouse.Model.BPMAssetBFEntity { zcid = "12" } }
+            };
+            WyglClass.StoreHouse.Model.BPMAssetBFEntity model = null;
+            var answer = new SydeBex.StoreHouse.Hotent.RequestDataAction().DoBPMAssetBFAction(call, ref model);
+            Assert.Equal("1000", answer.NWRespCode);
+            Assert.Equal(2, model.ActionCode);
+            Assert.Equal("Hotent", model.BPMType);
+            Assert.Equal("I9", model.InstanceID);
+            Assert.Equal("T9", model.TaskCode);
+            Assert.Equal("12", model.zcid);
         }
     }
 }

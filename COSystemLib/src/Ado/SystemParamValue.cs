@@ -9,6 +9,9 @@ namespace COSystemLib.Ado
     /// <summary>The settings and code lists of System_ParamValue, by type and value.</summary>
     public class SystemParamValue
     {
+        /// <summary>The rows of a type as SystemParamType.getValues fills them (one table).</summary>
+        public DataSet Data { get; set; }
+
         private const string NameSql = "select ParamValueName from System_ParamValue where ParamTypeID = @ParamTypeID and ParamValue = @ParamValue";
 
         private static ParameterList NameParameters(string paramTypeId, string paramValue)
@@ -110,6 +113,18 @@ namespace COSystemLib.Ado
             pl.addParameter("@ParamValueID", SqlDbType.Int, 4, paramValueId);
             DataTable dt = new DataTable();
             DataSource.Query("select ParamValue from System_ParamValue where ParamTypeID = @ParamTypeID and ParamValueID = @ParamValueID", pl, dt);
+            return FirstCell(dt);
+        }
+
+        /// <summary>The ParamValue of the item of a type set for a project (PrecinctID) under the given ParamValueName; empty where there is none.</summary>
+        public string GetParamValue(long paramTypeId, string precinctId, string paramValueName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId.ToString());
+            pl.addParameter("@PrecinctID", SqlDbType.VarChar, 50, precinctId);
+            pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 200, paramValueName);
+            DataTable dt = new DataTable();
+            DataSource.Query("select ParamValue from System_ParamValue where ParamTypeID = @ParamTypeID and PrecinctID = @PrecinctID and ParamValueName = @ParamValueName", pl, dt);
             return FirstCell(dt);
         }
 

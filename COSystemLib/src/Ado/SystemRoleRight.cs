@@ -27,5 +27,28 @@ namespace COSystemLib.Ado
             }
             return right == (int)EViewRight.GeneralRight ? EViewRight.GeneralRight : EViewRight.NoRight;
         }
+
+        /// <summary>
+        /// Whether a role of the user is granted (ui_ControlRoleRights.IsRight = 1) the control whose
+        /// property value is functionName on the page pageName of the menu functionID, as
+        /// SalesCustomerTrack.JudgeUserOperateRight asks the same UI_ tables.
+        /// </summary>
+        public static bool VerifyFunctionIDRight(string functionID, string pageName, string functionName, long userID)
+        {
+            string sql = @"select a.* from UI_ControlProperty a with(nolock)
+ inner join UI_Controls b with(nolock) on a.ControlID=b.ControlID
+ inner join UI_Page c with(nolock) on c.PageID=b.PageID
+ inner join ui_ControlRoleRights d with(nolock) on b.ControlID = d.ControlID
+ inner join System_RoleUser e with(nolock) on d.RoleID = e.RoleID
+ where c.MenuID=@MenuID And c.PageName=@PageName And e.UserID=@UserID And d.IsRight=1 and a.PropertyValue=@PropertyValue";
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MenuID", SqlDbType.NVarChar, 500, functionID ?? "");
+            pl.addParameter("@PageName", SqlDbType.NVarChar, 500, pageName ?? "");
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, userID);
+            pl.addParameter("@PropertyValue", SqlDbType.NVarChar, 500, functionName ?? "");
+            DataTable dt = new DataTable();
+            DataSource.Query(sql, pl, dt);
+            return dt.Rows.Count > 0;
+        }
     }
 }

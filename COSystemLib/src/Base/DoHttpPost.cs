@@ -6,7 +6,7 @@ using System.Collections;
 namespace COSystemLib.Base
 {
     /// <summary>Posts a body to a URL and gives back the answer's text.</summary>
-    public static class DoHttpPost
+    public class DoHttpPost
     {
         public static string DoPost(string body, string url, string contentType)
         {
@@ -107,10 +107,46 @@ namespace COSystemLib.Base
             return Post(url, body.ToString(), "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
         }
 
+        /// <summary>
+        /// Posts a body of the given content type (UTF-8) and gives back the answer's text, or the
+        /// exception's message where the post fails.
+        /// </summary>
+        public string PostHttp(string url, string param, string contentType)
+        {
+            try
+            {
+                return Post(url, param, contentType, Encoding.UTF8);
+            }
+            catch (System.Exception ex)
+            {
+                return ex.Message;
+            }
+        }
+
         /// <summary>Posts a body that is already url-encoded form data ("name=value&amp;...").</summary>
         public static string DoPostUrlencoded(string body, string url)
         {
             return Post(url, body, "application/x-www-form-urlencoded; charset=utf-8", Encoding.UTF8);
+        }
+
+        /// <summary>Posts the fields url-encoded as a form (as DoPostUtf8).</summary>
+        public static string DoPost(System.Collections.Generic.IDictionary<string, string> fields, string url)
+        {
+            return DoPostUtf8(fields, url);
+        }
+
+        /// <summary>Posts JSON to the Keytop (科拓) parking platform, which wants the charset in the content type.</summary>
+        public static string DoPostJsonKT(string body, string url)
+        {
+            return Post(url, body, "application/json;charset=UTF-8", Encoding.UTF8);
+        }
+
+        /// <summary>Posts JSON with the platform's token in the Authorization header.</summary>
+        public static string DoPostJsonDD(string body, string token, string url)
+        {
+            Hashtable headers = new Hashtable();
+            headers.Add("Authorization", token);
+            return DoPost(body, url, headers, "application/json;charset=UTF-8");
         }
     }
 }
