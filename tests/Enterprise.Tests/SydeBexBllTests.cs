@@ -92,6 +92,30 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void RepairsFromTheInspectionAppCountEachProblemNotStoredAsFailed()
+        {
+            SydeBex.Entity.CRM.ServiceManagement.MaintainGuarantee repair = new SydeBex.Entity.CRM.ServiceManagement.MaintainGuarantee
+            {
+                fullname = "1-101",
+                houseid = "H1",
+                reportpsnid = "u1",
+                lists = new List<SydeBex.Entity.CRM.ServiceManagement.MGProblem> { new SydeBex.Entity.CRM.ServiceManagement.MGProblem { movingfloorid = "P1" } }
+            };
+            SydeBex.Entity.CRM.ServiceManagement.ResponseDataHD result = new SydeBex.BLL.CRM.ServiceManagement.ServiceRepair_HD().CreateService_HD(new List<SydeBex.Entity.CRM.ServiceManagement.MaintainGuarantee> { repair });
+            Assert.Equal("1", result.state);
+            Assert.Equal("0", result.successNumber);
+            Assert.Equal("P1", Assert.Single(result.listFaildProblemDetail)[1]);
+        }
+
+        [Fact]
+        public void RoomIdsAskedByTheJLServiceComeBackEmptyWhenNoPartitionCanBeRead()
+        {
+            string answer = new ServerDemo.BELSALINApp.Service_JL().GetMYIDForJL("{\"BeginDate\":\"2020-01-01\"}");
+            Assert.Contains("\"State\":\"0\"", answer);
+            Assert.Contains("\"Count\":0", answer);
+        }
+
+        [Fact]
         public void MaterialApplyBillOfAnUnreadableStoreHouseIsRefused()
         {
             var answer = new SydeBex.BLL.StorageBll.MaterialApplyBuyBill().SaveMaterialApplyBill(new SydeBex.Entity.StorageEntity.MaterialApplyBuyBillInfoE { StoreHouseID = 3 }, 7);
