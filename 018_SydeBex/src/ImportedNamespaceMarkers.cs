@@ -153,13 +153,6 @@ namespace CommLib
     }
 }
 
-namespace Common.Log
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
 namespace ExceptionManager
 {
     internal class NamespaceMarker

@@ -62,6 +62,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TheMobileApiPageHandsTheRequestToThePackage()
+        {
+            string answer = SiteFixture.Request("ServerDemo/SydeBex.aspx", "{\"Request\":{\"Head\":{\"NWVersion\":\"1\",\"NWCode\":\"no-such-code\",\"NWGUID\":\"\",\"NWExID\":\"\"},\"Data\":{}}}");
+            Assert.Contains("\"NWRespCode\":\"0001\"", answer);
+            Assert.Contains("处理失败", answer);
+        }
+
+        [Fact]
         public void DingTalkCallbackWritesNoSuccessWhenItsKeysCannotBeRead()
         {
             Assert.Equal("", SiteFixture.Request("ServerDemo/callback/DingTalkWorkCheckCallBack.ashx?signature=s&timestamp=1&nonce=n", "{\"encrypt\":\"x\"}"));

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="SydeBex.aspx.cs" Inherits="ServerDemo.SydeBex" %>
