@@ -81,7 +81,6 @@ namespace UFIDA.U8.Portal.Proxy.U8LoginSrv { }
 namespace WyglBLL { }
 namespace WyglClass.Account { }
 namespace WyglClass.AiwivWebService { }
-namespace WyglClass.Base { }
 namespace WyglClass.BasicSetting { }
 namespace WyglClass.BusinessUnit.CollectionPlanManage { }
 namespace WyglClass.CAClass { }
@@ -155,7 +154,6 @@ namespace com.aipg { }
 namespace com.aipg.package { }
 namespace com.aisino { }
 namespace com.baiwang.bop.response.entity { }
-namespace com.beopi.ccms.client { }
 namespace com.chinatax.dzfp { }
 namespace com.chinatax.dzfp.request { }
 namespace com.chinatax.dzfp.request.main { }

@@ -550,5 +550,37 @@ namespace WyglClass.Charge
                 DataSyncBillInput();
             }
         }
+
+        /// <summary>
+        /// 推送收款的发票关联到用友财务中台：缴费明细的发票号码/代码/类型（Wygl_Charge_ChargePayment），
+        /// 发往财务接口地址（系统参数30320002）
+        /// </summary>
+        /// <param name="cnn">数据库连接</param>
+        /// <param name="ChargePaymentID">缴费明细ID</param>
+        /// <param name="UserID">操作用户ID</param>
+        private async System.Threading.Tasks.Task PostTicketRelateToUfidaMideBex(SqlConnection cnn, string ChargePaymentID, long UserID)
+        {
+            await System.Threading.Tasks.Task.Run(() =>
+            {
+                SqlConnection mainConn = new SqlConnection(new DBAccessPageUrl().GetMainServer());
+                string postUrl = PublicFuction.CNullToStr(new SystemParamValue().getParamValue(mainConn, "30320002", "1"));
+                if (string.IsNullOrEmpty(postUrl))
+                {
+                    return;
+                }
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@PaymentIDs", SqlDbType.VarChar, 0, ChargePaymentID);
+                DataTable dt = new DataTable();
+                DataSource.Query(cnn, "SELECT ID AS paymentid,BillNo AS invoiceno,BillCode AS invoicecode,BillType AS invoicetype FROM dbo.Wygl_Charge_ChargePayment WITH(NOLOCK) WHERE ID IN(Select F1 From dbo.f_splitstr(@PaymentIDs,','))", pl, dt);
+                if (dt.Rows.Count == 0)
+                {
+                    return;
+                }
+                string postStr = JsonConvert.SerializeObject(dt);
+                InsertSystemLog("推送发票关联到财务接口请求数据:" + postStr + ",UserID:" + UserID);
+                string responseStr = DoHttpPost.DoPost(postStr, postUrl + "/relateGatherBillInvoice", "text/xml");
+                InsertSystemLog("推送发票关联到财务接口返回:" + responseStr);
+            });
+        }
     }
 }

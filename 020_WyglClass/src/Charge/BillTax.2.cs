@@ -535,6 +535,74 @@ namespace WyglClass.Charge
             }
             return detailRequestXml;
         }
+
+        /// <summary>
+        /// 发票开具（FPKJ）报文内容：发票头、项目明细
+        /// </summary>
+        private string GetContentXml(HouseTaxInfo houseTaxInfo, string billTitle, decimal TotalCapitalFee, decimal TotalTax, decimal TotalAmountFee, string reMarkStr, string itemDetailXml, string SFHXYF, int rowCount, string FPQQLSH)
+        {
+            string contentXml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>";
+            contentXml += "<REQUEST_COMMON_FPKJ class=\"REQUEST_COMMON_FPKJ\">";
+            contentXml += "<COMMON_FPKJ_FPT class=\"COMMON_FPKJ_FPT\">";
+            contentXml += GetContentHeadXml(houseTaxInfo, billTitle, TotalCapitalFee, TotalTax, TotalAmountFee, reMarkStr, SFHXYF, FPQQLSH);
+            contentXml += "</COMMON_FPKJ_FPT>";
+            contentXml += "<COMMON_FPKJ_XMXXS class=\"COMMON_FPKJ_XMXX\" size=\"" + rowCount + "\">";
+            contentXml += itemDetailXml;
+            contentXml += "</COMMON_FPKJ_XMXXS>";
+            contentXml += "</REQUEST_COMMON_FPKJ>";
+            return contentXml;
+        }
+
+        /// <summary>
+        /// 数电发票开具（SDFPKJ）报文内容：发票头、项目明细；XXBBH为红字信息表编号
+        /// </summary>
+        private string GetContentXmlQ(HouseTaxInfo houseTaxInfo, string billTitle, decimal TotalCapitalFee, decimal TotalTax, decimal TotalAmountFee, string reMarkStr, string itemDetailXml, string SFHXYF, int rowCount, string FPQQLSH, int invType, string XXBBH)
+        {
+            string contentXml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>";
+            contentXml += "<REQUEST_COMMON_SDFPKJ class=\"REQUEST_COMMON_SDFPKJ\">";
+            contentXml += "<COMMON_SDFPKJ_FPT class=\"COMMON_SDFPKJ_FPT\">";
+            contentXml += getXmlNode("FPLXDM", invType == 4 ? "01" : "02");
+            contentXml += getXmlNode("HZXXBBH", PublicFuction.CNullToStr(XXBBH));
+            contentXml += GetContentHeadXml(houseTaxInfo, billTitle, TotalCapitalFee, TotalTax, TotalAmountFee, reMarkStr, SFHXYF, FPQQLSH);
+            contentXml += "</COMMON_SDFPKJ_FPT>";
+            contentXml += "<COMMON_SDFPKJ_XMXXS class=\"COMMON_SDFPKJ_XMXX\" size=\"" + rowCount + "\">";
+            contentXml += itemDetailXml;
+            contentXml += "</COMMON_SDFPKJ_XMXXS>";
+            contentXml += "</REQUEST_COMMON_SDFPKJ>";
+            return contentXml;
+        }
+
+        /// <summary>
+        /// 发票头：销售方取开票设置，购买方取客户抬头；合计为负数时开红票（对应原发票代码/号码）
+        /// </summary>
+        private string GetContentHeadXml(HouseTaxInfo houseTaxInfo, string billTitle, decimal TotalCapitalFee, decimal TotalTax, decimal TotalAmountFee, string reMarkStr, string SFHXYF, string FPQQLSH)
+        {
+            string userName = PublicFuction.CNullToStr(SystemUsers.UserName) == "" ? "admin" : SystemUsers.UserName;
+            string headXml = getXmlNode("FPQQLSH", FPQQLSH);
+            headXml += getXmlNode("KPLX", TotalAmountFee < 0 ? "1" : "0");
+            headXml += getXmlNode("ZSFS", "0");
+            headXml += getXmlNode("XSF_NSRSBH", houseTaxInfo.TaxNo);
+            headXml += getXmlNode("XSF_MC", houseTaxInfo.CompanyName);
+            headXml += getXmlNode("XSF_DZDH", houseTaxInfo.Address + houseTaxInfo.LinkPhone);
+            headXml += getXmlNode("XSF_YHZH", houseTaxInfo.BankName + houseTaxInfo.BankNo);
+            headXml += getXmlNode("GMF_NSRSBH", PublicFuction.CNullToStr(CustomerTaxCode));
+            headXml += getXmlNode("GMF_MC", PublicFuction.CNullToStr(billTitle));
+            headXml += getXmlNode("GMF_DZDH", PublicFuction.CNullToStr(CustomerAddressPhone));
+            headXml += getXmlNode("GMF_YHZH", PublicFuction.CNullToStr(CustomerBankAccount));
+            headXml += getXmlNode("GMF_SJH", PublicFuction.CNullToStr(MobilePhone));
+            headXml += getXmlNode("GMF_DZYX", PublicFuction.CNullToStr(Email));
+            headXml += getXmlNode("KPR", PublicFuction.CNullToStr(KPRUserName) == "" ? userName : KPRUserName);
+            headXml += getXmlNode("SKR", PublicFuction.CNullToStr(SKRUserName) == "" ? userName : SKRUserName);
+            headXml += getXmlNode("FHR", PublicFuction.CNullToStr(FHRUserName) == "" ? userName : FHRUserName);
+            headXml += getXmlNode("YFP_DM", PublicFuction.CNullToStr(YFPDM));
+            headXml += getXmlNode("YFP_HM", PublicFuction.CNullToStr(YFPHM));
+            headXml += getXmlNode("SFHXYF", SFHXYF);
+            headXml += getXmlNode("JSHJ", TotalAmountFee.ToString("0.00"));
+            headXml += getXmlNode("HJJE", TotalCapitalFee.ToString("0.00"));
+            headXml += getXmlNode("HJSE", TotalTax.ToString("0.00"));
+            headXml += getXmlNode("BZ", PublicFuction.CNullToStr(reMarkStr));
+            return headXml;
+        }
     }
 
    

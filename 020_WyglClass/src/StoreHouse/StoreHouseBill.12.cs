@@ -9,7 +9,6 @@ using COSystemLib.Base;
 using COSystemLib.Ado;
 using COSystemLib.OrgManager;
 using System.Web;
-using WyglClass.Base;
 
 namespace WyglClass.StoreHouse
 {
