@@ -47,6 +47,44 @@ namespace Enterprise.Tests
             Assert.Equal("-1|无可发送数据", new BillUseInfoMuitiple("s1", "").SendSmsSydelin("5"));
         }
 
+        [Fact]
+        public void ChargeDaoFindsNoPartitionForAPrecinctWithoutTheMainDatabase()
+        {
+            Assert.Equal(0, new ChargeDao().SubDBIDRoute("p1"));
+        }
+
+        [Fact]
+        public void BillTaxFindsNoUncancelledPaymentsWithoutTheDatabase()
+        {
+            Assert.Equal("", new BillTax().GetChargePaymentID("12,15"));
+        }
+
+        [Fact]
+        public void GuoxinInvoiceFailsWhenTheTaxSettingCannotBeRead()
+        {
+            var invoice = new Obtelix.ElecInvoice.InvoiceTorvomex("", "", "", "", "", "", "", "");
+            Assert.ThrowsAny<System.Exception>(() => invoice.PostDZFPBillInfo("FP2024010100001", "Title", "1", "", "s1", "", ""));
+        }
+
+        [Fact]
+        public void BillTypesOfTheUsersRolesGiveAnEmptyListWithoutTheDatabase()
+        {
+            Assert.Empty(new PaymentInfo().BindBillType().Rows);
+        }
+
+        [Fact]
+        public void PaymentRequestSignatureVerifiesWithThePublicKey()
+        {
+            string source = "authCode=134567&orderInfo=fee&tradeAmt=100";
+            string sign = ChargePoints.SHA256withRSA2(source, System.Configuration.ConfigurationManager.AppSettings["Alipay_Private_key"]);
+
+            var verifier = Org.BouncyCastle.Security.SignerUtilities.GetSigner("SHA256withRSA");
+            verifier.Init(false, Org.BouncyCastle.Security.PublicKeyFactory.CreateKey(System.Convert.FromBase64String(System.Configuration.ConfigurationManager.AppSettings["Alipay_Public_key"])));
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(source);
+            verifier.BlockUpdate(data, 0, data.Length);
+            Assert.True(verifier.VerifySignature(System.Convert.FromBase64String(sign)));
+        }
+
         /// <summary>The deposit list with its where text readable.</summary>
         private class DepositList : ChargeDepositMultipleNew
         {
