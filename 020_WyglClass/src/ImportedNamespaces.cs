@@ -154,6 +154,7 @@ namespace com.aipg { }
 namespace com.aipg.package { }
 namespace com.aisino { }
 namespace com.baiwang.bop.response.entity { }
+namespace com.beopi.ccms.client { }
 namespace com.chinatax.dzfp { }
 namespace com.chinatax.dzfp.request { }
 namespace com.chinatax.dzfp.request.main { }

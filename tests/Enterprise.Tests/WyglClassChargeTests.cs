@@ -73,6 +73,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PointsBankCallFailsWhenTheServiceIsUnreachable()
+        {
+            var agent = new ChargeScoreBankAgent("http://localhost:1/api", "app1", "secret");
+            Assert.ThrowsAny<System.Net.WebException>(() => agent.doRequest("SCORE_PAY", "{}"));
+        }
+
+        [Fact]
         public void PaymentRequestSignatureVerifiesWithThePublicKey()
         {
             string source = "authCode=134567&orderInfo=fee&tradeAmt=100";
