@@ -82,5 +82,29 @@ namespace Enterprise.Tests
             Assert.Equal("4000", result.NWRespCode);
             Assert.Empty(result.Record);
         }
+
+        [Fact]
+        public void HangingChargesAreGroupedByBillWithTheirBalanceSummed()
+        {
+            System.Data.DataTable dt = new System.Data.DataTable();
+            foreach (string c in new[] { "BillNum", "CustomerID", "CustomerName", "HouseID", "HouseName", "RealDoDate", "UserID", "UserName", "UnEnterAccountBalance", "ID", "ChargeItemID", "ChargeItemName", "CalcStartDate", "CalcEndDate" })
+            {
+                dt.Columns.Add(c);
+            }
+            dt.Rows.Add("B1", 1, "c", 2, "h", "2026-01-02", 3, "u", "10.5", 11, 5, "fee", "", "");
+            dt.Rows.Add("B2", 1, "c", 2, "h", "2026-01-02", 3, "u", "1", 12, 5, "fee", "", "");
+            dt.Rows.Add("B1", 1, "c", 2, "h", "2026-01-02", 3, "u", "2", 13, 6, "water", "", "");
+            var groups = new ChargeBll().ChargeHangGroupByBillNum(dt);
+            Assert.Equal(2, groups.Count);
+            Assert.Equal(12.5m, groups[0].Balance);
+            Assert.Equal(2, groups[0].Detail.Count);
+        }
+
+        [Fact]
+        public void OrderCancelThroughTheChargeDaoAnswersFailureWithoutTheDatabase()
+        {
+            var answer = new ChargeBll().ChargeOrderCancel(new ChargeOrderDetailEntity { OrderNo = "O1", DBID = "1", UsingDBAccess = 0 });
+            Assert.Equal("4000", answer.NWRespCode);
+        }
     }
 }
