@@ -120,7 +120,7 @@ namespace SydeBex.BLL.Charge
 
                                 ReturnData = chargeDao.AlipayCharge(myOrderNo, 0, "",
                                     "", new decimal(0), trade_no, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-                                    trade_status, new decimal(0), SquareTypeID, isUsingDBAccess, "", "", out_trade_no, "", "", 1, 0, 0, "", ref strMessage);
+                                    trade_status, new decimal(0), SquareTypeID, isUsingDBAccess, "", "", out_trade_no, "", "", 1, 0, 0, "", out strMessage);
 
                                 if (ReturnData == "1000")
                                 {
@@ -287,7 +287,7 @@ namespace SydeBex.BLL.Charge
                             ChargeDao chargeDao = new ChargeDao();
                             ReturnData = chargeDao.AlipayCharge(orderno, 0, "",
                                 "", new decimal(0), trade_no, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-                                trade_status, new decimal(0), "201", isUsingDBAccess, "", "", monthHouse, "", "", 1, 0, 0, "", ref strMessage);
+                                trade_status, new decimal(0), "201", isUsingDBAccess, "", "", monthHouse, "", "", 1, 0, 0, "", out strMessage);
                             #endregion
                         }
 
@@ -646,7 +646,7 @@ where OrderNo='{0}'";
 
                             string ReturnData = chargeDao.AlipayCharge(o.OutTradeNo, 0, "",
                                        new decimal(0), pcTrace, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-                                       "TRADE_SUCCESS", new decimal(0), monthHouse, isUsingDBAccess, o.PrecinctShortName, "", "0", "", "", "", new decimal(0), ref strMessage);
+                                       "TRADE_SUCCESS", new decimal(0), monthHouse, isUsingDBAccess, o.PrecinctShortName, "", "0", "", "", "", new decimal(0), out strMessage);
 
                         }
                         else
@@ -709,7 +709,7 @@ where OrderNo='{0}'";
                                     string strMessage = "";
                                     string ReturnData = chargeDao.AlipayCharge(o.OutTradeNo, 0, "",
                                                new decimal(0), pcTrace, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-                                               "TRADE_SUCCESS", new decimal(0), monthHouse, isUsingDBAccess, o.PrecinctShortName, "", "0", "", "", "", new decimal(0), ref strMessage);
+                                               "TRADE_SUCCESS", new decimal(0), monthHouse, isUsingDBAccess, o.PrecinctShortName, "", "0", "", "", "", new decimal(0), out strMessage);
 
                                     // Record then holds only the successful query reply, replacing
                                     // the first pay response.

@@ -140,7 +140,7 @@ namespace SydeBex.BLL.Charge
                         }
                         // The order number is passed both as the order key and as the trade
                         // number. The booking result text is stored in returnMsg.
-                        string resStr = dao.AlipayCharge(merOrderNo, 0, "", "", 0, merOrderNo, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), tradeStatus, 0, systemType, isUsingDBAccess, "", "", chargeSysType, "", "", 1, 0L, 0L, "", ref errMsg);
+                        string resStr = dao.AlipayCharge(merOrderNo, 0, "", "", 0, merOrderNo, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), tradeStatus, 0, systemType, isUsingDBAccess, "", "", chargeSysType, "", "", 1, 0L, 0L, "", out errMsg);
                         sqlParam.addParameter("@returnMsg", SqlDbType.NVarChar, 0, resStr);
                         // A booked order is kept and stamped with runTimes=5 and the booking
                         // result, not deleted.
