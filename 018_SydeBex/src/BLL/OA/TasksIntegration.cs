@@ -264,12 +264,12 @@ namespace SydeBex.BLL.OA
                 // checked and rc reflects only the task update.
                 if (rc.Code > 0)
                 {
-                    var timeMessageTask = Task.Factory.StartNew(() =>
+                    var timeMessageTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
                         return new Database().Execute(Tsql, null);
                     });
 
-                    var mobileMsgTask = Task.Factory.StartNew(() =>
+                    var mobileMsgTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
                         return new Database().Execute(Msql, null);
                     });

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using COSystemLib;
 using System.Linq;
+using SydeBex.Entity;
 using SydeBex.Entity.Tenement;
 using System.Security.Cryptography;
 using System.Data;
