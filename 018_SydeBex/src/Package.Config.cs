@@ -55,6 +55,7 @@ namespace SydeBex
 
         private RequestPackage packrequest = new RequestPackage();
         private RsponsePackage packresponse = new RsponsePackage();
+        private FitmentRsponsePackage fitmentpackresponse = new FitmentRsponsePackage();
         private string Response = string.Empty;
 
         static Package()

@@ -529,7 +529,7 @@ namespace SydeBex.BLL
         {
             int RecodeCount = 0;
             CustomerInfo custInfo = new CustomerInfo();
-            DataTable dt = custInfo.QueryHouseOwnerInPrecinct(Keyword, houseID, PrecinctID, PageSize, CurrentPage, ref RecodeCount);
+            DataTable dt = custInfo.QueryHouseOwnerInPrecinct(Keyword, houseID, PrecinctID, PageSize, CurrentPage, out RecodeCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecodeCount };
         }
@@ -541,7 +541,7 @@ namespace SydeBex.BLL
         {
             int RecodeCount = 0;
             CustomerInfo custInfo = new CustomerInfo();
-            DataTable dt = custInfo.QueryHouseOwnerInPrecinct(o.Keyword, o.HouseID, o.PrecinctID, o.PageSize, o.CurrentPage, o.UsingDBAccess, o.DBID, ref RecodeCount);
+            DataTable dt = custInfo.QueryHouseOwnerInPrecinct(o.Keyword, o.HouseID, o.PrecinctID, o.PageSize, o.CurrentPage, o.UsingDBAccess, o.DBID, out RecodeCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecodeCount };
         }
@@ -557,7 +557,7 @@ namespace SydeBex.BLL
         {
             int RecodeCount = 0;
             CustomerInfo custInfo = new CustomerInfo();
-            DataTable dt = custInfo.QueryUnPaidChargeHouseOwner(PrecinctID, PageSize, CurrentPage, ref RecodeCount);
+            DataTable dt = custInfo.QueryUnPaidChargeHouseOwner(PrecinctID, PageSize, CurrentPage, out RecodeCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecodeCount };
         }
@@ -571,7 +571,7 @@ namespace SydeBex.BLL
         {
             int RecodeCount = 0;
             CustomerInfo custInfo = new CustomerInfo();
-            DataTable dt = custInfo.QueryUnPaidChargeHouseOwner(Keyword, PrecinctID, houseID, PageSize, CurrentPage, ref RecodeCount);
+            DataTable dt = custInfo.QueryUnPaidChargeHouseOwner(Keyword, PrecinctID, houseID, PageSize, CurrentPage, out RecodeCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecodeCount };
         }
@@ -585,7 +585,7 @@ namespace SydeBex.BLL
         {
             int RecodeCount = 0;
             CustomerInfo custInfo = new CustomerInfo();
-            DataTable dt = custInfo.QueryUnPaidChargeHouseOwner(o.Keyword, o.PrecinctID, o.HouseID, o.PageSize, o.CurrentPage, o.UsingDBAccess, o.DBID, ref  RecodeCount);
+            DataTable dt = custInfo.QueryUnPaidChargeHouseOwner(o.Keyword, o.PrecinctID, o.HouseID, o.PageSize, o.CurrentPage, o.UsingDBAccess, o.DBID, out  RecodeCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecodeCount };
         }
@@ -600,7 +600,7 @@ namespace SydeBex.BLL
         {
             int RecodeCount = 0;
             CustomerInfo custInfo = new CustomerInfo();
-            DataTable dt = custInfo.QueryComplaintedHouseOwner(PrecinctID, PageSize, CurrentPage, ref RecodeCount);
+            DataTable dt = custInfo.QueryComplaintedHouseOwner(PrecinctID, PageSize, CurrentPage, out RecodeCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecodeCount };
         }
@@ -615,7 +615,7 @@ namespace SydeBex.BLL
         {
             int RecodeCount = 0;
             CustomerInfo custInfo = new CustomerInfo();
-            DataTable dt = custInfo.QueryRepairedHouseOwner(PrecinctID, PageSize, CurrentPage, ref RecodeCount);
+            DataTable dt = custInfo.QueryRepairedHouseOwner(PrecinctID, PageSize, CurrentPage, out RecodeCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecodeCount };
         }
@@ -630,7 +630,7 @@ namespace SydeBex.BLL
         {
             int RecodeCount = 0;
             CustomerInfo custInfo = new CustomerInfo();
-            DataTable dt = custInfo.QueryInDecorateHouseOwner(PrecinctID, PageSize, CurrentPage, ref RecodeCount);
+            DataTable dt = custInfo.QueryInDecorateHouseOwner(PrecinctID, PageSize, CurrentPage, out RecodeCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecodeCount };
         }
@@ -1562,7 +1562,7 @@ DECLARE @CustomerID BIGINT
         public NSList<HouseOwnerE> CustomerInfoQuery(string Keyword, long PrecinctID, long houseID, int PageSize, int CurrentPage)
         {
             int RecordCount = 0;
-            var dt = new CustomerInfo().CustomerInfoQuery(Keyword, houseID, PrecinctID, PageSize, CurrentPage, ref RecordCount);
+            var dt = new CustomerInfo().CustomerInfoQuery(Keyword, houseID, PrecinctID, PageSize, CurrentPage, out RecordCount);
 
             return new NSList<HouseOwnerE>(dt) { RecodeCount = RecordCount };
         }

@@ -70,13 +70,6 @@ namespace COSystemLib.Base
             return i < byte.MinValue || i > byte.MaxValue ? (byte)0 : (byte)i;
         }
 
-        /// <summary>A value as a short: null, blank, no number or a number out of range gives 0 (as CNullToByte).</summary>
-        public static short CNullToSnt(object value)
-        {
-            int i = CNullToInt(value);
-            return i < short.MinValue || i > short.MaxValue ? (short)0 : (short)i;
-        }
-
         /// <summary>Null, blank or no date gives DateTime.MinValue.</summary>
         public static DateTime CNullToDate(object value)
         {
