@@ -36,6 +36,17 @@ namespace Enterprise.Tests
             return JObject.Parse(new SydeBex.Package().DealRequest(stream));
         }
 
+        /// <summary>
+        /// A Package method that no *DicInit gives an NWCode, called the way DealRequest invokes it; the answer it leaves
+        /// in Package.Response.
+        /// </summary>
+        private static JObject Call(string method, string data)
+        {
+            SydeBex.Package package = new SydeBex.Package();
+            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { 7L, data, 0 });
+            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package));
+        }
+
         [Fact]
         public void UnknownNWCodeAnswersTheFailureCode()
         {
@@ -58,6 +69,21 @@ namespace Enterprise.Tests
             string forged = COSystemLib.Util.Encode(Guid.NewGuid().ToString("n") + ",7,ios");
             Assert.Equal("-998", (string)Post("2", forged, "{\"Mac\":\"ios\"}").SelectToken("Response.Data.NWRespCode"));
             Assert.Equal("-111", (string)Post("2", "not-a-token", "{\"Mac\":\"ios\"}").SelectToken("Response.Data.NWRespCode"));
+        }
+
+        [Fact]
+        public void QualityTaskDeleteAnswersTheFailedConnection()
+        {
+            JObject response = Call("Quality_Task_Del", "{\"ID\":5}");
+            Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), (string)response.SelectToken("Data.NWRespCode"));
+        }
+
+        [Fact]
+        public void QualityTaskOverviewOfAnUnreadableDatabaseIsEmpty()
+        {
+            JObject response = Call("Quality_Task_GetOverview", "{\"PrecinctID\":3}");
+            Assert.Equal("0000", (string)response.SelectToken("Data.NWRespCode"));
+            Assert.Empty((JArray)response.SelectToken("Data.Record"));
         }
     }
 }
