@@ -9,6 +9,7 @@ using ObteLix.Mobile.Model.Queryresult;
 using BPM;
 using ObteLix.Model;
 using AlipaySDKNet.demo;
+using Server = SydeBex;
 
 namespace SydeBex
 {

@@ -1,4 +1,4 @@
-// Stands in for the alipay.trade.pay and alipay.trade.precreate responses of the Alipay AopSdk.dll.
+// Stands in for the alipay.trade.pay, alipay.trade.precreate and alipay.trade.refund responses of the Alipay AopSdk.dll.
 using Newtonsoft.Json;
 
 namespace Aop.Api.Response
@@ -19,5 +19,17 @@ namespace Aop.Api.Response
 
         [JsonProperty("qr_code")]
         public string QrCode { get; set; }
+    }
+
+    public class AlipayTradeRefundResponse : AopResponse
+    {
+        [JsonProperty("trade_no")]
+        public string TradeNo { get; set; }
+
+        [JsonProperty("out_trade_no")]
+        public string OutTradeNo { get; set; }
+
+        [JsonProperty("refund_fee")]
+        public string RefundFee { get; set; }
     }
 }

@@ -8,7 +8,7 @@ using Org.BouncyCastle.Security;
 
 namespace Aop.Api
 {
-    public class DefaultAopClient
+    public class DefaultAopClient : IAopClient
     {
         private string serverUrl;
         private string appId;
@@ -31,32 +31,41 @@ namespace Aop.Api
             this.charset = charset;
         }
 
+        public DefaultAopClient(AlipayConfig config)
+            : this(config.ServerUrl, config.AppId, config.PrivateKey, config.Format, "1.0", config.SignType, config.AlipayPublicKey, config.Charset, false)
+        {
+        }
+
+        /// <summary>
+        /// Posts the signed request to the gateway and reads the "method_response" node of its JSON reply.
+        /// </summary>
+        public T Execute<T>(IAopRequest<T> request) where T : AopResponse, new()
+        {
+            Dictionary<string, string> txtParams = BuildParams(request);
+            System.Collections.Specialized.NameValueCollection form = new System.Collections.Specialized.NameValueCollection();
+            foreach (KeyValuePair<string, string> kv in txtParams)
+            {
+                form[kv.Key] = kv.Value;
+            }
+            Encoding encoding = Encoding.GetEncoding(string.IsNullOrEmpty(charset) ? "utf-8" : charset);
+            string reply;
+            using (System.Net.WebClient web = new System.Net.WebClient())
+            {
+                reply = encoding.GetString(web.UploadValues(serverUrl + "?charset=" + charset, "POST", form));
+            }
+            Newtonsoft.Json.Linq.JObject json = Newtonsoft.Json.Linq.JObject.Parse(reply);
+            Newtonsoft.Json.Linq.JToken body = json[request.GetApiName().Replace('.', '_') + "_response"] ?? json;
+            T response = body.ToObject<T>();
+            response.Body = reply;
+            return response;
+        }
+
         /// <summary>
         /// "post" gives an auto-submitting form to the gateway, any other method a GET url.
         /// </summary>
         public T pageExecute<T>(IAopRequest<T> request, string accessToken, string httpMethod) where T : AopResponse, new()
         {
-            Dictionary<string, string> txtParams = new Dictionary<string, string>();
-            txtParams["app_id"] = appId;
-            txtParams["method"] = request.GetApiName();
-            txtParams["format"] = format;
-            txtParams["charset"] = charset;
-            txtParams["sign_type"] = signType;
-            txtParams["timestamp"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            txtParams["version"] = version;
-            if (!string.IsNullOrEmpty(request.GetNotifyUrl()))
-            {
-                txtParams["notify_url"] = request.GetNotifyUrl();
-            }
-            if (!string.IsNullOrEmpty(request.GetReturnUrl()))
-            {
-                txtParams["return_url"] = request.GetReturnUrl();
-            }
-            if (request.GetBizModel() != null)
-            {
-                txtParams["biz_content"] = Newtonsoft.Json.JsonConvert.SerializeObject(request.GetBizModel(), new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
-            }
-            txtParams["sign"] = Sign(GetSignContent(txtParams), privateKeyPem, signType, charset);
+            Dictionary<string, string> txtParams = BuildParams(request);
 
             T response = new T();
             if ("post".Equals(httpMethod, StringComparison.OrdinalIgnoreCase))
@@ -81,6 +90,32 @@ namespace Aop.Api
                 response.Body = serverUrl + "?" + string.Join("&", pairs.ToArray());
             }
             return response;
+        }
+
+        private Dictionary<string, string> BuildParams<T>(IAopRequest<T> request) where T : AopResponse
+        {
+            Dictionary<string, string> txtParams = new Dictionary<string, string>();
+            txtParams["app_id"] = appId;
+            txtParams["method"] = request.GetApiName();
+            txtParams["format"] = format;
+            txtParams["charset"] = charset;
+            txtParams["sign_type"] = signType;
+            txtParams["timestamp"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            txtParams["version"] = version;
+            if (!string.IsNullOrEmpty(request.GetNotifyUrl()))
+            {
+                txtParams["notify_url"] = request.GetNotifyUrl();
+            }
+            if (!string.IsNullOrEmpty(request.GetReturnUrl()))
+            {
+                txtParams["return_url"] = request.GetReturnUrl();
+            }
+            if (request.GetBizModel() != null)
+            {
+                txtParams["biz_content"] = Newtonsoft.Json.JsonConvert.SerializeObject(request.GetBizModel(), new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
+            }
+            txtParams["sign"] = Sign(GetSignContent(txtParams), privateKeyPem, signType, charset);
+            return txtParams;
         }
 
         /// <summary>Sorted key=value pairs joined by '&amp;', empty values left out.</summary>

@@ -76,6 +76,24 @@ namespace Com.Alipay.Business
             return result;
         }
 
+        public AlipayF2FRefundResult tradeRefund(AlipayTradeRefundContentBuilder builder)
+        {
+            AlipayF2FRefundResult result = new AlipayF2FRefundResult();
+            string reply;
+            try
+            {
+                reply = Send("alipay.trade.refund", builder.BuildJson(), null);
+            }
+            catch (Exception)
+            {
+                result.Status = ResultEnum.UNKNOWN;
+                return result;
+            }
+            result.response = Parse<AlipayTradeRefundResponse>(reply, "alipay_trade_refund_response");
+            result.Status = StatusOf(result.response);
+            return result;
+        }
+
         private string Send(string method, string bizContent, string notify_url)
         {
             Dictionary<string, string> txtParams = new Dictionary<string, string>();

@@ -68,4 +68,21 @@ namespace Com.Alipay.Domain
 
         public List<GoodsInfo> goods_detail { get; set; }
     }
+
+    public class AlipayTradeRefundContentBuilder : JsonBuilder
+    {
+        public string out_trade_no { get; set; }
+
+        public string trade_no { get; set; }
+
+        public string refund_amount { get; set; }
+
+        public string out_request_no { get; set; }
+
+        public string refund_reason { get; set; }
+
+        public string store_id { get; set; }
+
+        public string operator_id { get; set; }
+    }
 }

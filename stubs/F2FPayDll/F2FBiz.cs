@@ -9,6 +9,8 @@ namespace Com.Alipay
         AlipayF2FPayResult tradePay(AlipayTradePayContentBuilder builder, string notify_url);
 
         AlipayF2FPrecreateResult tradePrecreate(AlipayTradePrecreateContentBuilder builder, string notify_url);
+
+        AlipayF2FRefundResult tradeRefund(AlipayTradeRefundContentBuilder builder);
     }
 
     public class F2FBiz

@@ -23,4 +23,11 @@ namespace Com.Alipay.Model
 
         public AlipayTradePrecreateResponse response { get; set; }
     }
+
+    public class AlipayF2FRefundResult
+    {
+        public ResultEnum Status { get; set; }
+
+        public AlipayTradeRefundResponse response { get; set; }
+    }
 }

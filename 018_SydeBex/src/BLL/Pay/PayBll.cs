@@ -438,7 +438,7 @@ namespace SydeBex.BLL.Pay
                     }
 
                     string result = charge.AlipayCharge(orderEntity.OrderNo, 0, "", "", 0, orderEntity.TradeNo,
-                           DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "TRADE_SUCCESS", 0, payType, orderEntity.UsingDBAccess, orderEntity.PrecinctShortName, "", "0", "", "", 1, 0, 0, "", ref errMsg);
+                           DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "TRADE_SUCCESS", 0, payType, orderEntity.UsingDBAccess, orderEntity.PrecinctShortName, "", "0", "", "", 1, 0, 0, "", out errMsg);
 
                     string operationMsg = string.Format(operationDesc + " 物业系统销账 订单号：{0} 支付宝交易号：{1} 交易状态：{2} 销账结果：{3}", orderEntity.OrderNo, orderEntity.TradeNo, "TRADE_SUCCESS", result);
 
