@@ -106,5 +106,26 @@ namespace Enterprise.Tests
             var answer = new ChargeBll().ChargeOrderCancel(new ChargeOrderDetailEntity { OrderNo = "O1", DBID = "1", UsingDBAccess = 0 });
             Assert.Equal("4000", answer.NWRespCode);
         }
+
+        [Fact]
+        public void EasyPayQrIsRefusedWhenItsSettingsCannotBeRead()
+        {
+            var answer = new ChargeBll().EsayPayParseQr(new EsayPayParseQrRequestEntity { PrecinctShortName = "p1" }, 0);
+            Assert.Equal("4000", answer.NWRespCode);
+        }
+
+        [Fact]
+        public void ChargeInfoOfAHouseIsEmptyWhenItsProcedureFails()
+        {
+            var answer = new ChargeBll().GetChargeInfo(new RequestChargeInfo { HouseID = 5, ChargeIDs = "1,2" });
+            Assert.Equal("0000", answer.NWRespCode);
+            Assert.Empty(answer.Record);
+        }
+
+        [Fact]
+        public void FitmentCheckItemSaveReachesItsProcedure()
+        {
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new SydeBex.BLL.FitmentCheckDetail().Save(new SydeBex.Entity.FitmentCheckDetailE { MasterID = 1, HouseID = 2 }).Code);
+        }
     }
 }
