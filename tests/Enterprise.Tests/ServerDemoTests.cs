@@ -70,6 +70,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TheApiRouteForwardsARequestWithoutProjectToTheMobileApiPage()
+        {
+            string answer = SiteFixture.Request("ServerDemo/APIRoute.aspx", "{\"Request\":{\"Head\":{\"NWVersion\":\"1\",\"NWCode\":\"no-such-code\",\"NWGUID\":\"\",\"NWExID\":\"\"},\"Data\":{}}}");
+            Assert.Contains("\"NWRespCode\":\"0001\"", answer);
+        }
+
+        [Fact]
+        public void APaymentNoticeThatCannotBeVerifiedIsAnsweredFail()
+        {
+            Assert.Equal("fail", SiteFixture.Request("ServerDemo/AlipayAsynNotify.aspx", "trade_status=TRADE_SUCCESS&out_trade_no=O1"));
+        }
+
+        [Fact]
         public void DingTalkCallbackWritesNoSuccessWhenItsKeysCannotBeRead()
         {
             Assert.Equal("", SiteFixture.Request("ServerDemo/callback/DingTalkWorkCheckCallBack.ashx?signature=s&timestamp=1&nonce=n", "{\"encrypt\":\"x\"}"));

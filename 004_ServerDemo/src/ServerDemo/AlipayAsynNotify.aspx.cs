@@ -189,7 +189,7 @@ namespace ServerDemo
 
                         string ErrorInfo = "";
                         WyglClass.Charge.ChargeDao chargeDao = new WyglClass.Charge.ChargeDao();
-                        string result =  chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "201", IsUsingDBAccess, "", "", Prefix, "", "", 1, 0, 0, "", ref ErrorInfo);
+                        string result =  chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "201", IsUsingDBAccess, "", "", Prefix, "", "", 1, 0, 0, "", out ErrorInfo);
 
                         string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 银联交易号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                         common.AddLog(log);
@@ -481,7 +481,7 @@ namespace ServerDemo
                          {
                              Pay_ChannelType = "217";
                          }
-                         string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", "","", payOrderId,oldAmount, ref ErrorInfo);
+                         string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", "","", payOrderId,oldAmount, out ErrorInfo);
 
                         string log = string.Format("" + froms + " 物业系统销账光大支付 订单号：{0} 订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                         common.AddLog(log);
@@ -493,7 +493,7 @@ namespace ServerDemo
                     trade_status = "TRADE_SUCCESS";
                     string ErrorInfo = "";
 
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, channelType, 0, "", "", "0", "", "", 1, 0, 0, "", ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, channelType, 0, "", "", "0", "", "", 1, 0, 0, "", out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 通联订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -525,7 +525,7 @@ namespace ServerDemo
                 if (trade_status == "TRADE_FINISHED")
                 {
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "99", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "99", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 支付宝交易号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -537,7 +537,7 @@ namespace ServerDemo
                     //统一支付是支付成功的状态回调
                     trade_status = "TRADE_SUCCESS";
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "120", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "120", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账统一支付 订单号：{0} 订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -549,7 +549,7 @@ namespace ServerDemo
                     //先通知车辆信息
                     new WyglClass.ParingCloud.ParkingCloud().NotifyOrderStatusToParking(out_trade_no);
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", COSystemLib.Base.PublicFuction.CNullToDec(totalAmt), trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "99", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", COSystemLib.Base.PublicFuction.CNullToDec(totalAmt), trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "99", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 支付宝交易号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -561,7 +561,7 @@ namespace ServerDemo
                 {
                     trade_status = "TRADE_SUCCESS";
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "98", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "98", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 银联交易号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -572,7 +572,7 @@ namespace ServerDemo
                 {
                     trade_status = "TRADE_SUCCESS";
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "100", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "100", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 1, 0, 0, "", out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 通联订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -585,7 +585,7 @@ namespace ServerDemo
 
                     trade_status = "TRADE_SUCCESS";
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "101", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 101, 0, 0, "", ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, "101", IsUsingDBAccess, YTName_alipay, "", "0", "", "", 101, 0, 0, "", out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 微信订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -630,11 +630,11 @@ namespace ServerDemo
                     string ErrorInfo = "";
                     common.AddLog("subject： " + body + "out_trade_no：" + out_trade_no + "trade_no：" + trade_no +
                         "orderId：" + orderId + "payOrderId：" + payOrderId + "channelType：" + channelType + "tradeType：" + tradeType);
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId,oldAmount, ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId,oldAmount, out ErrorInfo);
                     if (result == "2004" || result == "2005")
                     {
                         System.Threading.Thread.Sleep(1000 * 30);
-                        result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId, oldAmount, ref ErrorInfo);
+                        result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId, oldAmount, out ErrorInfo);
 
                     }
 
@@ -658,7 +658,7 @@ namespace ServerDemo
                     }
 
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId, oldAmount, ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId, oldAmount, out ErrorInfo);
                     
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 易生订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -679,7 +679,7 @@ namespace ServerDemo
                     }
 
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, trade_no_time, trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId, oldAmount, ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, trade_no_time, trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId, oldAmount, out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 通联收银宝订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
@@ -701,7 +701,7 @@ namespace ServerDemo
                         Pay_ChannelType = "215";//支付宝扫码收款
                     }
                     string ErrorInfo = "";
-                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, trade_no_time, trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId, oldAmount, ref ErrorInfo);
+                    string result = chargeDao.AlipayCharge(out_trade_no, 0, "", 0, trade_no, trade_no_time, trade_status, 0, Pay_ChannelType, IsUsingDBAccess, YTName_alipay, "", "0", channelType, orderId, payOrderId, oldAmount, out ErrorInfo);
 
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 易生订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
