@@ -83,6 +83,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TheTestPageFillsTheLoginRequestAndTheMobileApiAddress()
+        {
+            string page = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/Default.aspx", null));
+            Assert.Contains("\"NWCode\":\"1\"", page);
+            Assert.Contains("/serverdemo/sydebex.aspx", page);
+        }
+
+        [Fact]
         public void DingTalkCallbackWritesNoSuccessWhenItsKeysCannotBeRead()
         {
             Assert.Equal("", SiteFixture.Request("ServerDemo/callback/DingTalkWorkCheckCallBack.ashx?signature=s&timestamp=1&nonce=n", "{\"encrypt\":\"x\"}"));

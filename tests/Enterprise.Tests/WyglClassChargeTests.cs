@@ -117,5 +117,12 @@ namespace Enterprise.Tests
                 get { return WhereSql; }
             }
         }
+
+        [Fact]
+        public void AMeterNumberCountsAsTakenWhenItCannotBeChecked()
+        {
+            Assert.True(new HouseMeter().testMeterID("M1", "1,x"));
+            Assert.True(new HouseMeter().testMeterID("M1", "1"));
+        }
     }
 }
