@@ -91,6 +91,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AMallPaymentNoticeThatCannotBeVerifiedIsAnsweredFail()
+        {
+            Assert.Equal("fail", SiteFixture.Request("ServerDemo/O2OAsynNotify.aspx", "out_trade_no=O1-2&trade_status=TRADE_SUCCESS&sign=x"));
+        }
+
+        [Fact]
         public void DingTalkCallbackWritesNoSuccessWhenItsKeysCannotBeRead()
         {
             Assert.Equal("", SiteFixture.Request("ServerDemo/callback/DingTalkWorkCheckCallBack.ashx?signature=s&timestamp=1&nonce=n", "{\"encrypt\":\"x\"}"));
