@@ -85,6 +85,7 @@ namespace ObteLix.Sales.SalesProcess
         USB = 4,                //U盘导入
 
         TimeOutChange = 5,      //到访超时
+        经纪人APP,              //经纪人APP录入（其存储值在任何SQL中都未出现，取下一个值6）
     }
 
     /// <summary>

@@ -313,6 +313,15 @@ namespace ObteLix.Sales.SalesProcess
             DataTable dt = QueryByCondition(" cc.ID=@ID", param, 1);
             return dt;
         }
+
+        /// <summary>
+        /// 线索的客户ID（线索不存在时为0）
+        /// </summary>
+        public long GetCustomerID(long clueID)
+        {
+            DataTable dt = Query(clueID);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0]["CustomerID"]) : 0;
+        }
         // 满足条件的客户
         public DataTable QueryNew(long userId, long precinctID,long customerID,string customerName,string mobilePhone1)
         {

@@ -16,6 +16,14 @@ namespace ObteLix.Sales.SalesProcess
     public class SalesCustomerTrack
     {
         /// <summary>
+        /// 当前操作用户ID（会话中的UserID，没有会话时为0）
+        /// </summary>
+        public static long CurrentUserID
+        {
+            get { return SystemUsers.UserID; }
+        }
+
+        /// <summary>
         /// 邀约客户
         /// </summary>
         /// <param name="UserID">操作用户的UserID</param>
