@@ -61,5 +61,14 @@ namespace Enterprise.Tests
             Assert.Equal(-999, rc.Code);
             Assert.False(string.IsNullOrEmpty(rc.Summary));
         }
+
+        [Fact]
+        public void AProjectWithoutAFoundRouteLeavesTheProgramOnItsOwnDatabase()
+        {
+            string main = "Data Source=127.0.0.1,1;Connect Timeout=1";
+            SysConfig.ConnectionString = main;
+            Assert.False(DBAccessPageUrl.CONN_ROUTE.SetPrecinctConnString("P1"));
+            Assert.Equal(main, SysConfig.ConnectionString);
+        }
     }
 }
