@@ -14,6 +14,10 @@ namespace WyglClass.Charge
         private string _feeitem;
         private decimal _totalmoney;
         private int _totalnum;
+        private string _transcode;
+        private string _currency;
+        private string _nameflag;
+        private System.Collections.Generic.List<BatchTrnDetailEntity> _details;
 
         public string bankno
         {
@@ -50,5 +54,25 @@ namespace WyglClass.Charge
             get { return _totalnum; }
             set { _totalnum = value; }
         }	
+        public string transcode
+        {
+            get { return _transcode; }
+            set { _transcode = value; }
+        }
+        public string currency
+        {
+            get { return _currency; }
+            set { _currency = value; }
+        }
+        public string nameflag
+        {
+            get { return _nameflag; }
+            set { _nameflag = value; }
+        }
+        public System.Collections.Generic.List<BatchTrnDetailEntity> details
+        {
+            get { return _details; }
+            set { _details = value; }
+        }
     }
 }

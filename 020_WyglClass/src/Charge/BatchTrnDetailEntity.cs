@@ -21,6 +21,7 @@ namespace WyglClass.Charge
         private decimal moneyValue;
         private int quotaValue;
         private long remittingIDValue;
+        private string outidValue;
 
 
         public string contractno
@@ -72,6 +73,12 @@ namespace WyglClass.Charge
         {
             get { return remittingIDValue; }
             set { remittingIDValue = value; }
+        }
+
+        public string outid
+        {
+            get { return outidValue; }
+            set { outidValue = value; }
         }
     }
 }

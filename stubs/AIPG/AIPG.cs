@@ -1,0 +1,141 @@
+// Stands in for com.aipg.AIPG, the Allinpay (通联支付) AIPG gateway client: a request is written as the AIPG
+// XML (GBK), signed SHA1withRSA with the merchant's certificate into INFO/SIGNED_MSG, posted to the gateway's
+// url; the answer's signature is checked with the gateway's certificate.
+using System;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml;
+using com.aipg.package;
+
+namespace com.aipg
+{
+    public enum AccountType
+    {
+        PERSONAL,
+        CORPORATE
+    }
+
+    public class AIPG
+    {
+        private static readonly Regex SignedMsg = new Regex("<SIGNED_MSG>[^<]*</SIGNED_MSG>");
+
+        public string url { get; set; }
+        public X509Certificate2 SigneCert { get; set; }
+        public X509Certificate2 VerifyCert { get; set; }
+        public string LastErr { get; private set; }
+        public string LastErrMsg { get; private set; }
+
+        /// <summary>Sends the request; the answer read as a Response (a TradeResponse where it holds details), null when it failed.</summary>
+        public Response Send(Request request)
+        {
+            string xml = Send2(request);
+            if (xml == null)
+            {
+                return null;
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(xml);
+            XmlNode info = doc.DocumentElement.SelectSingleNode("INFO");
+            XmlNodeList details = doc.DocumentElement.SelectNodes("//RET_DETAIL");
+            Response resp;
+            if (details.Count > 0)
+            {
+                TradeResponse trade = new TradeResponse();
+                foreach (XmlNode d in details)
+                {
+                    RetDetailResponse r = new RetDetailResponse();
+                    r.Sn = Text(d, "SN");
+                    r.RetCode = Text(d, "RET_CODE");
+                    r.ErrMsg = Text(d, "ERR_MSG");
+                    trade.Details.Add(r);
+                }
+                resp = trade;
+            }
+            else
+            {
+                resp = new Response();
+            }
+            resp.RetCode = Text(info, "RET_CODE");
+            resp.ErrMsg = Text(info, "ERR_MSG");
+            return resp;
+        }
+
+        /// <summary>Sends the request; the answer's XML, or null when it failed (LastErr, LastErrMsg say why).</summary>
+        public string Send2(Request request)
+        {
+            LastErr = null;
+            LastErrMsg = null;
+            try
+            {
+                Encoding gbk = Encoding.GetEncoding(936);
+                string xml = request.ToXml();
+                RSACryptoServiceProvider key = (RSACryptoServiceProvider)SigneCert.PrivateKey;
+                string sign = ToHex(key.SignData(gbk.GetBytes(SignedMsg.Replace(xml, "")), "SHA1"));
+                xml = SignedMsg.Replace(xml, "<SIGNED_MSG>" + sign + "</SIGNED_MSG>");
+                byte[] data = gbk.GetBytes("<?xml version=\"1.0\" encoding=\"GBK\"?>" + xml);
+
+                HttpWebRequest http = (HttpWebRequest)WebRequest.Create(url);
+                http.Method = "POST";
+                http.ContentType = "text/xml; charset=GBK";
+                http.ContentLength = data.Length;
+                using (Stream os = http.GetRequestStream())
+                {
+                    os.Write(data, 0, data.Length);
+                }
+                string answer;
+                using (HttpWebResponse resp = (HttpWebResponse)http.GetResponse())
+                using (StreamReader reader = new StreamReader(resp.GetResponseStream(), gbk))
+                {
+                    answer = reader.ReadToEnd();
+                }
+                int start = answer.IndexOf("<AIPG>");
+                string body = start >= 0 ? answer.Substring(start) : answer;
+                Match m = Regex.Match(body, "<SIGNED_MSG>([^<]*)</SIGNED_MSG>");
+                RSACryptoServiceProvider verify = (RSACryptoServiceProvider)VerifyCert.PublicKey.Key;
+                if (!m.Success || !verify.VerifyData(gbk.GetBytes(SignedMsg.Replace(body, "")), "SHA1", FromHex(m.Groups[1].Value)))
+                {
+                    LastErr = "2";
+                    LastErrMsg = "响应报文验签失败";
+                    return null;
+                }
+                return body;
+            }
+            catch (Exception ex)
+            {
+                LastErr = "1";
+                LastErrMsg = ex.Message;
+                return null;
+            }
+        }
+
+        private static string Text(XmlNode node, string name)
+        {
+            XmlNode n = node == null ? null : node.SelectSingleNode(name);
+            return n == null ? "" : n.InnerText;
+        }
+
+        private static string ToHex(byte[] bytes)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (byte b in bytes)
+            {
+                sb.Append(b.ToString("x2"));
+            }
+            return sb.ToString();
+        }
+
+        private static byte[] FromHex(string hex)
+        {
+            byte[] bytes = new byte[hex.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                bytes[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            }
+            return bytes;
+        }
+    }
+}
