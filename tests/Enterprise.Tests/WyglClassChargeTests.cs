@@ -124,5 +124,13 @@ namespace Enterprise.Tests
             Assert.True(new HouseMeter().testMeterID("M1", "1,x"));
             Assert.True(new HouseMeter().testMeterID("M1", "1"));
         }
+
+        [Fact]
+        public void KftBatchCollectionMakesNoBatchWhenTheBillsCannotBeRead()
+        {
+            string msg = new ChargeRemittingBank().Batchacp("HouseName￡A1§RemittingBankBeginDate￡2024-01-01");
+            Assert.NotEqual("托收单产生成功，请到快付通回盘页面确认后发送托收单", msg);
+            Assert.False(string.IsNullOrEmpty(msg));
+        }
     }
 }
