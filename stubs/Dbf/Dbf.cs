@@ -146,7 +146,7 @@ public class Dbf
             foreach (Field_REC f in t.Fields)
             {
                 byte[] name = new byte[11];
-                byte[] n = Encoding.ASCII.GetBytes(f.field_name.ToUpperInvariant());
+                byte[] n = encoding.GetBytes(f.field_name.ToUpperInvariant());
                 Array.Copy(n, name, Math.Min(n.Length, 10));
                 w.Write(name);
                 w.Write((byte)f.field_type);
