@@ -132,5 +132,12 @@ namespace Enterprise.Tests
             Assert.NotEqual("托收单产生成功，请到快付通回盘页面确认后发送托收单", msg);
             Assert.False(string.IsNullOrEmpty(msg));
         }
+
+        [Fact]
+        public void AHouseThatCannotBeReadIsNoGarageForTheCommunityPlatform()
+        {
+            Assert.False(new SmartCommunity().IsCarRoom("5"));
+            Assert.Equal("", new SmartCommunity().GetOldCustomerID("5"));
+        }
     }
 }
