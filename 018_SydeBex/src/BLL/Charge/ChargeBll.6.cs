@@ -574,7 +574,7 @@ LEFT JOIN [CRM_HouseInfo] p  with (nolock) ON p.[ID] = a.[PrecinctID]
                             {
                                 QKRGuid = BillNo;
                             }
-                            dt = cbBill.DZFPBillInputSave(QKRGuid, BillTitle, taxNumber, customerAddressPhone, customerBankAccount, BillRemark, paymentID, prePaymentID, SKR, FHR, sKPR, Mobile, "", 1, PublicFuction.CNullToInt(DBID), sEmail,"", "",0 , ref Message, "", 0, "");//开票人
+                            dt = cbBill.DZFPBillInputSave(QKRGuid, BillTitle, taxNumber, customerAddressPhone, customerBankAccount, BillRemark, paymentID, prePaymentID, SKR, FHR, sKPR, Mobile, "", 1, PublicFuction.CNullToInt(DBID), sEmail,"", "",0 , out Message, "", 0, "");//开票人
                             dao.UpdateIsBillInput(paymentID, 0, connString);
 
 
