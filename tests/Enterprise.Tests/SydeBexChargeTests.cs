@@ -28,6 +28,26 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AlipayChargeWithoutTheDatabaseReturnsTheProcedureCodeAndIssuesNoInvoice()
+        {
+            QueryAlipayCharge pay = new QueryAlipayCharge { OutTradeNo = "T202612130001", CompanyID = 2, ContractNo = "C1", PayAmount = 88.5m, BillNo = "B1", PayDate = "2026-12-13", ChargeDetailIDList = "5,6", DBID = "0" };
+            SydeBex.ResponseData result = new ChargeBll().AlipayCharge(pay);
+            ResultAlipayCharge model = Assert.IsType<ResultAlipayCharge>(Assert.Single(result.Record));
+            Assert.Equal(Math.Abs(COSystemLib.DataSource.FailureCode).ToString(), model.ReturnCode);
+            Assert.Equal("B1", model.BillNo);
+            Assert.Null(model.BillNum);
+        }
+
+        [Fact]
+        public void BillReversalWithNoPaymentFoundAnswersThatTheOrderHasNoPayments()
+        {
+            BillInputSaveEntity bill = new BillInputSaveEntity { ChargeDetailIDList = "5,6", IsInputBill = 0, UsingDBAccess = 0, DBID = "0", MainDataCode = "M1" };
+            SydeBex.ResponseData result = new ChargeBll().BillInputSave(bill);
+            Assert.Equal("4000", result.NWRespCode);
+            Assert.Contains("该订单在系统中未关联明细缴款数据", result.NWErrMsg);
+        }
+
+        [Fact]
         public void ChargeOrderReturnTextReachesItsProcedure()
         {
             ChargeOrderE order = new ChargeOrderE { OrderNo = "P202612130001", ReturnStr = "{\"result\":\"ok\"}" };
