@@ -252,17 +252,10 @@ namespace COSystemLib
             ReturnCode failure = null;
             foreach (long dbID in dbIDs)
             {
-                ParameterList route = new ParameterList();
-                route.addParameter("@DBID", SqlDbType.BigInt, 0, dbID);
-                DataTable conn = new DataTable();
-                rc = Query("SELECT ConnString FROM Wygl_System_SubConnConfig WITH(NOLOCK) WHERE DBID=@DBID", route, conn);
-                if (rc.Code != FailureCode)
+                string connString = PublicFuction.Decrypt(new DBAccessPageUrl().GetServerConnStringByDBID((int)dbID));
+                using (SqlConnection connection = new SqlConnection(connString))
                 {
-                    string connString = conn.Rows.Count > 0 ? PublicFuction.Decrypt(PublicFuction.CNullToStr(conn.Rows[0]["ConnString"])) : "";
-                    using (SqlConnection connection = new SqlConnection(connString))
-                    {
-                        rc = Run(connection, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
-                    }
+                    rc = Run(connection, procedure, CommandType.StoredProcedure, pl, c => Fill(c, dt), timeout);
                 }
                 if (rc.Code == FailureCode && failure == null)
                 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Reflection;
 
 namespace SydeBex.BLL
 {
@@ -49,50 +48,7 @@ namespace SydeBex.BLL
         /// </summary>
         public static T FillModel(DataRow row)
         {
-            T model = new T();
-            if (row == null)
-            {
-                return model;
-            }
-            Type type = typeof(T);
-            foreach (DataColumn column in row.Table.Columns)
-            {
-                object value = row[column];
-                if (value == null || value == DBNull.Value)
-                {
-                    continue;
-                }
-                PropertyInfo property = type.GetProperty(column.ColumnName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-                if (property != null && property.CanWrite)
-                {
-                    property.SetValue(model, ChangeType(value, property.PropertyType), null);
-                    continue;
-                }
-                FieldInfo field = type.GetField(column.ColumnName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-                if (field != null)
-                {
-                    field.SetValue(model, ChangeType(value, field.FieldType));
-                }
-            }
-            return model;
-        }
-
-        private static object ChangeType(object value, Type targetType)
-        {
-            Type type = Nullable.GetUnderlyingType(targetType) ?? targetType;
-            if (type.IsInstanceOfType(value))
-            {
-                return value;
-            }
-            if (type.IsEnum)
-            {
-                return Enum.ToObject(type, Convert.ChangeType(value, Enum.GetUnderlyingType(type)));
-            }
-            if (type == typeof(Guid))
-            {
-                return new Guid(value.ToString());
-            }
-            return Convert.ChangeType(value, type);
+            return row == null ? new T() : COSystemLib.Base.RowMapper.ToEntity<T>(row);
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Data;
-using COSystemLib;
 using COSystemLib.Base;
 
 namespace WyglClass.StoreHouseNew
@@ -15,16 +13,7 @@ namespace WyglClass.StoreHouseNew
         /// </summary>
         public string QuerySubHouseConnStr(string DBID)
         {
-            string connString = "";
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@DBID", SqlDbType.Int, 0, PublicFuction.CNullToInt(DBID));
-            DataTable dt = new DataTable();
-            DataSource.Query("SELECT ConnString FROM Wygl_System_SubConnConfig with(nolock) WHERE DBID=@DBID", pl, dt);
-            if (dt.Rows.Count > 0)
-            {
-                connString = PublicFuction.CNullToStr(dt.Rows[0]["ConnString"]);
-            }
-            return connString;
+            return new DBAccessPageUrl().GetServerConnStringByDBID(PublicFuction.CNullToInt(DBID));
         }
     }
 }

@@ -1,28 +1,17 @@
-using System.Data;
-using COSystemLib.Ado;
 using COSystemLib.Base;
 
 namespace HumanResourceLib.HumanInfo.BPM.DAL
 {
-    /// <summary>The log of the HR interface with the BPM, kept in System_OperationLog.</summary>
+    /// <summary>The log of the HR interface with the BPM, kept in System_OperationLog as HumanInfo.SystemEHRLog keeps it.</summary>
     public class SystemEHRLog
     {
-        private const string InsertSql = "insert into System_OperationLog(UserID,Summary,OperatorDate,IP,TypeID,BusinessID,TypeIDName) values(@UserID,@Summary,getdate(),@IP,@TypeID,@BusinessID,@TypeIDName)";
-
         /// <summary>
         /// Writes one entry: the summary (led by the BPM task code when there is one), its kind,
         /// and the business record it is about.
         /// </summary>
         public ReturnCode addByBPM(string Summary, string TypeID, string BusinessID, string TypeName, string TaskCode)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            pl.addParameter("@Summary", SqlDbType.NVarChar, -1, (string.IsNullOrEmpty(TaskCode) ? "" : TaskCode + ":") + Summary);
-            pl.addParameter("@IP", SqlDbType.VarChar, 50, SystemUsers.UserHostAddress);
-            pl.addParameter("@TypeID", SqlDbType.VarChar, 50, TypeID);
-            pl.addParameter("@BusinessID", SqlDbType.VarChar, 50, BusinessID);
-            pl.addParameter("@TypeIDName", SqlDbType.NVarChar, 100, TypeName);
-            return COSystemLib.DataSource.Execute(InsertSql, pl);
+            return new HumanResourceLib.HumanInfo.SystemEHRLog().add((string.IsNullOrEmpty(TaskCode) ? "" : TaskCode + ":") + Summary, TypeID, BusinessID, TypeName);
         }
     }
 }

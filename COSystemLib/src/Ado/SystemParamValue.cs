@@ -55,21 +55,13 @@ namespace COSystemLib.Ado
         /// <summary>All the values of a type, in their order.</summary>
         public DataTable queryParam(long paramTypeId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ParamTypeID", SqlDbType.BigInt, 0, paramTypeId);
-            DataTable dt = new DataTable();
-            DataSource.Query("select * from System_ParamValue where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
-            return dt;
+            return RowsOfType(paramTypeId.ToString());
         }
 
         /// <summary>The values of a type, all columns, in the order of ParamValueID.</summary>
         public DataTable queryParam(int paramTypeId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId.ToString());
-            DataTable dt = new DataTable();
-            DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID order by ParamValueID", pl, dt);
-            return dt;
+            return RowsOfType(paramTypeId.ToString());
         }
     
 
@@ -108,12 +100,7 @@ namespace COSystemLib.Ado
         /// <summary>The ParamValue of the item with the given ParamValueID of a type; empty where there is none.</summary>
         public string GetParamValue(long paramTypeId, int paramValueId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId.ToString());
-            pl.addParameter("@ParamValueID", SqlDbType.Int, 4, paramValueId);
-            DataTable dt = new DataTable();
-            DataSource.Query("select ParamValue from System_ParamValue where ParamTypeID = @ParamTypeID and ParamValueID = @ParamValueID", pl, dt);
-            return FirstCell(dt);
+            return getParamValue(paramTypeId.ToString(), paramValueId.ToString());
         }
 
         /// <summary>The ParamValue of the item of a type set for a project (PrecinctID) under the given ParamValueName; empty where there is none.</summary>

@@ -20,20 +20,7 @@ namespace COSystemLib.Base
 
         internal static string Post(string url, string body, string contentType, Encoding encoding)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Method = "POST";
-            request.ContentType = contentType;
-            byte[] data = encoding.GetBytes(body ?? string.Empty);
-            request.ContentLength = data.Length;
-            using (Stream stream = request.GetRequestStream())
-            {
-                stream.Write(data, 0, data.Length);
-            }
-            using (WebResponse response = request.GetResponse())
-            using (StreamReader reader = new StreamReader(response.GetResponseStream(), encoding))
-            {
-                return reader.ReadToEnd();
-            }
+            return COSystemLib.Service.DoPostHttps.Send(body, url, null, "POST", "", contentType, "", encoding);
         }
 
         /// <summary>Posts JSON to a path of the group platform, whose address is the setting LSUrl.</summary>
@@ -66,27 +53,15 @@ namespace COSystemLib.Base
         /// <summary>Posts a body of the given content type with the given request headers.</summary>
         public static string DoPost(string body, string url, Hashtable headers, string contentType)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Method = "POST";
-            request.ContentType = contentType;
+            WebHeaderCollection headerCollection = new WebHeaderCollection();
             if (headers != null)
             {
                 foreach (DictionaryEntry header in headers)
                 {
-                    request.Headers[header.Key.ToString()] = header.Value == null ? string.Empty : header.Value.ToString();
+                    headerCollection[header.Key.ToString()] = header.Value == null ? string.Empty : header.Value.ToString();
                 }
             }
-            byte[] data = Encoding.UTF8.GetBytes(body ?? string.Empty);
-            request.ContentLength = data.Length;
-            using (Stream stream = request.GetRequestStream())
-            {
-                stream.Write(data, 0, data.Length);
-            }
-            using (WebResponse response = request.GetResponse())
-            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-            {
-                return reader.ReadToEnd();
-            }
+            return COSystemLib.Service.DoPostHttps.Send(body, url, headerCollection, "POST", "", contentType, "", Encoding.UTF8);
         }
 
         /// <summary>Posts the fields url-encoded (UTF-8) as a form.</summary>

@@ -19,26 +19,15 @@ namespace COSystemLib.Base
 
         private static string Send(string url, string data, string contentType, IDictionary<string, string> headers)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Method = "POST";
-            if (!string.IsNullOrEmpty(contentType))
-            {
-                request.ContentType = contentType;
-            }
+            WebHeaderCollection headerCollection = new WebHeaderCollection();
             if (headers != null)
             {
                 foreach (KeyValuePair<string, string> header in headers)
                 {
-                    request.Headers[header.Key] = header.Value;
+                    headerCollection[header.Key] = header.Value;
                 }
             }
-            byte[] body = Encoding.UTF8.GetBytes(data ?? string.Empty);
-            request.ContentLength = body.Length;
-            using (Stream stream = request.GetRequestStream())
-            {
-                stream.Write(body, 0, body.Length);
-            }
-            return Read(request);
+            return COSystemLib.Service.DoPostHttps.Send(data, url, headerCollection, "POST", "", contentType, "", Encoding.UTF8);
         }
 
         /// <summary>GET of url, with param (name=value&amp;...) appended as its query where given.</summary>

@@ -50,7 +50,8 @@ namespace COSystemLib.Base
         }
     }
 
-    internal static class RowMapper
+    /// <summary>Fills an entity from a row: each non-null column onto the property (or public field) of that name.</summary>
+    public static class RowMapper
     {
         public static T ToEntity<T>(DataRow row) where T : new()
         {

@@ -16,18 +16,7 @@ namespace COSystemLib.Base
         /// </summary>
         public static string EntityToXmlNew(List<T> list)
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(List<T>));
-            XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
-            ns.Add("", "");
-            XmlWriterSettings settings = new XmlWriterSettings();
-            settings.OmitXmlDeclaration = true;
-            settings.Encoding = Encoding.UTF8;
-            StringBuilder sb = new StringBuilder();
-            using (XmlWriter writer = XmlWriter.Create(sb, settings))
-            {
-                serializer.Serialize(writer, list, ns);
-            }
-            return sb.ToString();
+            return ToXml(typeof(List<T>), list);
         }
 
         /// <summary>
@@ -35,7 +24,12 @@ namespace COSystemLib.Base
         /// </summary>
         public static string EntityToXml(T entity)
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(T));
+            return ToXml(typeof(T), entity);
+        }
+
+        private static string ToXml(System.Type type, object value)
+        {
+            XmlSerializer serializer = new XmlSerializer(type);
             XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
             ns.Add("", "");
             XmlWriterSettings settings = new XmlWriterSettings();
@@ -44,7 +38,7 @@ namespace COSystemLib.Base
             StringBuilder sb = new StringBuilder();
             using (XmlWriter writer = XmlWriter.Create(sb, settings))
             {
-                serializer.Serialize(writer, entity, ns);
+                serializer.Serialize(writer, value, ns);
             }
             return sb.ToString();
         }

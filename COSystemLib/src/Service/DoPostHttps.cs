@@ -9,21 +9,7 @@ namespace COSystemLib.Service
     {
         public static string DoHttpPost(string data, string url)
         {
-            ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Method = "POST";
-            request.ContentType = "text/xml; charset=utf-8";
-            byte[] body = Encoding.UTF8.GetBytes(data ?? string.Empty);
-            request.ContentLength = body.Length;
-            using (Stream stream = request.GetRequestStream())
-            {
-                stream.Write(body, 0, body.Length);
-            }
-            using (WebResponse response = request.GetResponse())
-            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-            {
-                return reader.ReadToEnd();
-            }
+            return Send(data, url, null, "POST", "", "text/xml; charset=utf-8", "", Encoding.UTF8);
         }
 
         /// <summary>Sends data with the given method, headers, cookie (empty for none), content type and Host header; the answer is read as UTF-8.</summary>
@@ -63,7 +49,8 @@ namespace COSystemLib.Service
             new COSystemLib.Log.Logger().LogMessage(message);
         }
 
-        private static string Send(string data, string url, WebHeaderCollection headers, string method, string cookie, string contentType, string host, Encoding encoding)
+        /// <summary>The one sending of the library's HTTP helpers: the body in the encoding, the answer read in it.</summary>
+        internal static string Send(string data, string url, WebHeaderCollection headers, string method, string cookie, string contentType, string host, Encoding encoding)
         {
             ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);

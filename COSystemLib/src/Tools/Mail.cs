@@ -65,25 +65,7 @@ namespace COSystemLib.Tools
                 {
                     return;
                 }
-                using (MailMessage message = new MailMessage())
-                using (SmtpClient client = new SmtpClient(SMTPAddress, EmailServerPort))
-                {
-                    message.From = new MailAddress(FromAddress, FromName, Encoding.UTF8);
-                    foreach (string address in addresses)
-                    {
-                        if (!string.IsNullOrEmpty(address))
-                        {
-                            message.To.Add(address);
-                        }
-                    }
-                    message.Subject = subject;
-                    message.SubjectEncoding = Encoding.UTF8;
-                    message.Body = body;
-                    message.BodyEncoding = Encoding.UTF8;
-                    message.IsBodyHtml = true;
-                    client.Credentials = new NetworkCredential(string.IsNullOrEmpty(EmailUserName) ? FromAddress : EmailUserName, Password);
-                    client.Send(message);
-                }
+                Send(addresses, subject, body);
             }
             catch (Exception ex)
             {
@@ -104,24 +86,36 @@ namespace COSystemLib.Tools
             }
             try
             {
-                using (MailMessage message = new MailMessage())
-                using (SmtpClient client = new SmtpClient(SMTPAddress, EmailServerPort))
-                {
-                    message.From = new MailAddress(FromAddress, FromName, Encoding.UTF8);
-                    message.To.Add(toAddress);
-                    message.Subject = subject;
-                    message.SubjectEncoding = Encoding.UTF8;
-                    message.Body = body;
-                    message.BodyEncoding = Encoding.UTF8;
-                    message.IsBodyHtml = true;
-                    client.Credentials = new NetworkCredential(string.IsNullOrEmpty(EmailUserName) ? FromAddress : EmailUserName, Password);
-                    client.Send(message);
-                }
+                Send(new List<string> { toAddress }, subject, body);
                 return new Base.ReturnCode(100, string.Empty);
             }
             catch (Exception ex)
             {
                 return new Base.ReturnCode(-1, ex.Message);
+            }
+        }
+
+        /// <summary>One HTML mail (UTF-8) from the configured sender to the given addresses, through the configured server.</summary>
+        private void Send(List<string> addresses, string subject, string body)
+        {
+            using (MailMessage message = new MailMessage())
+            using (SmtpClient client = new SmtpClient(SMTPAddress, EmailServerPort))
+            {
+                message.From = new MailAddress(FromAddress, FromName, Encoding.UTF8);
+                foreach (string address in addresses)
+                {
+                    if (!string.IsNullOrEmpty(address))
+                    {
+                        message.To.Add(address);
+                    }
+                }
+                message.Subject = subject;
+                message.SubjectEncoding = Encoding.UTF8;
+                message.Body = body;
+                message.BodyEncoding = Encoding.UTF8;
+                message.IsBodyHtml = true;
+                client.Credentials = new NetworkCredential(string.IsNullOrEmpty(EmailUserName) ? FromAddress : EmailUserName, Password);
+                client.Send(message);
             }
         }
     }

@@ -4,7 +4,7 @@ using COSystemLib.Base;
 
 namespace HumanResourceLib.HumanInfo
 {
-    /// <summary>The log of the HR interfaces, kept in System_OperationLog (as HumanInfo.BPM.DAL.SystemEHRLog).</summary>
+    /// <summary>The log of the HR interfaces, kept in System_OperationLog (HumanInfo.BPM.DAL.SystemEHRLog writes through it).</summary>
     public class SystemEHRLog
     {
         private const string InsertSql = "insert into System_OperationLog(UserID,Summary,OperatorDate,IP,TypeID,BusinessID,TypeIDName) values(@UserID,@Summary,getdate(),@IP,@TypeID,@BusinessID,@TypeIDName)";

@@ -1,6 +1,5 @@
 using System.Data;
 using COSystemLib;
-using COSystemLib.Ado;
 using COSystemLib.Base;
 
 namespace HumanResourceLib.Recruitting
@@ -21,13 +20,7 @@ namespace HumanResourceLib.Recruitting
         /// <summary>Writes one entry of the HR interface's log: what came in or went wrong, about which record.</summary>
         public ReturnCode InsertEHRLog(string BusinessID, string Summary, string TypeID)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            pl.addParameter("@Summary", SqlDbType.NVarChar, -1, Summary);
-            pl.addParameter("@IP", SqlDbType.VarChar, 50, SystemUsers.UserHostAddress);
-            pl.addParameter("@TypeID", SqlDbType.VarChar, 50, TypeID);
-            pl.addParameter("@BusinessID", SqlDbType.VarChar, 50, BusinessID);
-            return DataSource.Execute("insert into System_OperationLog(UserID,Summary,OperatorDate,IP,TypeID,BusinessID) values(@UserID,@Summary,getdate(),@IP,@TypeID,@BusinessID)", pl);
+            return new HumanInfo.SystemEHRLog().add(Summary, TypeID, BusinessID, null);
         }
     }
 }
