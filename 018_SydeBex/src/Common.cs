@@ -1884,6 +1884,13 @@ where b.ID={0}";
             DataSource.Query(strSql.ToString(), pl, dt);
         }
 
+        /// <summary>The logLevel of AddLog for the lines of a call to another system: request and answer go in as messages.</summary>
+        public enum LogType
+        {
+            Request = 2,
+            Response = 2
+        }
+
         public void AddLog(int userId, string msg, string ip, string methodName, int logLevel)
         {
             AddLog(userId, msg, ip, methodName, logLevel, null);

@@ -13,6 +13,7 @@ using WyglClass.StoreHouse.Model;
 using SydeBex.Entity.StoreHouse;
 using SydeBex.BLL.StorageBll;
 using System.Collections.Concurrent;
+using MaterialClass = SydeBex.Entity.StoreHouse.MaterialClass;
 
 namespace SydeBex
 {

@@ -1,5 +1,7 @@
 // Stand-in for ObteLix.O2O.Property.Service.PrecinctService of the O2O mall platform, whose precinct
 // register is kept by that platform and not by this program.
+using ObteLix.O2O.Property.Entity;
+
 namespace ObteLix.O2O.Property.Service
 {
     public class PrecinctService
@@ -12,6 +14,11 @@ namespace ObteLix.O2O.Property.Service
         public string GetServerAddress(int precinctID)
         {
             return string.Empty;
+        }
+
+        public PrecinctEntity GetByName(string precinctName)
+        {
+            throw O2OPlatform.Unreachable("PrecinctService.GetByName");
         }
     }
 }

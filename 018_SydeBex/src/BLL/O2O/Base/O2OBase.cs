@@ -14,7 +14,7 @@ namespace SydeBex.BLL.O2O.Base
         static O2OBase()
         {
             // Read once per process in the static constructor, so a config change needs a restart.
-            FileServerAddress = System.Configuration.ConfigurationSettings.AppSettings["FileServerAddress"];
+            FileServerAddress = global::System.Configuration.ConfigurationSettings.AppSettings["FileServerAddress"];
         }
 
         protected string GetFileUrl(string path)
@@ -34,8 +34,7 @@ namespace SydeBex.BLL.O2O.Base
         {
             // With no files found, the result stays empty.
             string result = "";
-            var systemFile = new SystemFile() { FileID = fileid };
-            NSList<SystemFileE> files = systemFile.GetByFileID();
+            NSList<SystemFileE> files = new NSList<SystemFileE>(new COSystemLib.Ado.SystemFile().getFile(fileid));
             foreach (var file in files)
             {
                 // Each URL gets a trailing comma, and TrimEnd removes the last one after the loop.

@@ -441,7 +441,7 @@ namespace SydeBex.BLL.O2O.Services
                     string wyServiceNo = COSystemLib.Base.PublicFuction.CNullToStr(data.Rows[0]["WyServiceNo"]);
                     string statusName = COSystemLib.Base.PublicFuction.CNullToStr(data.Rows[0]["StatusName"]);
 
-                    MessageEntity entity = new MessageEntity();
+                    ObteLix.O2O.System.Entity.MessageEntity entity = new ObteLix.O2O.System.Entity.MessageEntity();
                     entity.WyServiceID = queryEntity.OrderID.ToString();
                     entity.PushKind = PushKind.Home;
                     entity.Title = "事务进度通知";
