@@ -11,10 +11,6 @@ namespace ObteLix.O2O.Common
         public int HouseID { get; set; }
     }
 
-    public class AppExceptionEntity
-    {
-    }
-
     public class CityQuery
     {
         public int CityID { get; set; }

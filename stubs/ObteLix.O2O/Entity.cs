@@ -12,6 +12,10 @@ namespace ObteLix.O2O.Property.Entity
 
 namespace ObteLix.O2O.System.Entity
 {
+    public class AppExceptionEntity
+    {
+    }
+
     public class CompanyEntity
     {
         public string ServerAddress { get; set; }

@@ -1,5 +1,5 @@
-// Stand-in for ObteLix.O2O.Mall.Service.OrderService of the O2O mall platform, which keeps its data in its own
-// database; no platform is reachable here, so every call fails as the platform's would.
+// Stand-in for ObteLix.O2O.Mall.Service.OrderService of the O2O mall platform,
+// which keeps its data in its own database; no platform is reachable here, so every call fails.
 using ObteLix.O2O.Mall.Common.Enum;
 using COSystemLib.Base;
 

@@ -1,7 +1,8 @@
-// Stand-in for ObteLix.O2O.System.Dao.AppExceptionDao, ObteLix.O2O.System.Dao.CompanyDao, ObteLix.O2O.System.Dao.VersionDao of the O2O mall platform, which keeps its data in its own
-// database; no platform is reachable here, so every call fails as the platform's would.
+// Stand-in for ObteLix.O2O.System.Dao's AppExceptionDao, CompanyDao and VersionDao of the O2O mall platform,
+// which keeps its data in its own database; no platform is reachable here, so every call fails.
 using System.Data;
 using ObteLix.O2O.Common;
+using ObteLix.O2O.System.Entity;
 
 namespace ObteLix.O2O.System.Dao
 {

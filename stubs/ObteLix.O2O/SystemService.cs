@@ -1,5 +1,5 @@
-// Stand-in for ObteLix.O2O.System.Service.CompanyService and MessageService of the O2O mall platform, which keeps its data in its own
-// database; no platform is reachable here, so every call fails as the platform's would.
+// Stand-in for ObteLix.O2O.System.Service's CompanyService and MessageService of the O2O mall platform,
+// which keeps its data in its own database; no platform is reachable here, so every call fails.
 using ObteLix.O2O.System.Entity;
 
 namespace ObteLix.O2O.System.Service

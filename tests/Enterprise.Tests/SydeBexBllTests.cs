@@ -140,5 +140,14 @@ namespace Enterprise.Tests
             Assert.Equal("T9", model.TaskCode);
             Assert.Equal("12", model.zcid);
         }
+
+        [Fact]
+        public void PrecinctHeadcountStopsAtAPrecinctThatCannotBeFound()
+        {
+            var query = new SydeBex.BLL.O2O.System.SystemBll.QueryCode8082 { PrecinctShortName = "东区", IsAll = 1 };
+            var answer = new SydeBex.BLL.O2O.System.SystemBll().Bll8082(query);
+            Assert.Equal("4000", answer.NWRespCode);
+            Assert.Equal("处理失败：该小区不存在！", answer.NWErrMsg);
+        }
     }
 }

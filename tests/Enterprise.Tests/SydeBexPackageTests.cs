@@ -85,5 +85,14 @@ namespace Enterprise.Tests
             Assert.Equal("0000", (string)response.SelectToken("Data.NWRespCode"));
             Assert.Empty((JArray)response.SelectToken("Data.Record"));
         }
+
+        [Fact]
+        public void O2OLoginThatTheMallPlatformCannotCheckGivesNoToken()
+        {
+            JObject response = Call("O2OLogin", "{\"Account\":\"13800000000\",\"Password\":\"secret\"}");
+            Assert.Equal("4000", (string)response.SelectToken("Data.NWRespCode"));
+            Assert.StartsWith("处理失败：", (string)response.SelectToken("Data.NWErrMsg"));
+            Assert.True(string.IsNullOrEmpty((string)response.SelectToken("Head.NWExID")));
+        }
     }
 }
