@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Web;
+using System.Web.SessionState;
+using COSystemLib.Base;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// 018: the mobile store-house handlers of Package.4.2 (material in/out bills, apply bills, stock) over
+    /// StoreHouseBillBll, StoreHouseBillDetailBll and MaterialBalanceBll. No SQL Server runs here.
+    /// </summary>
+    public class SydeBexStorageTests : IDisposable
+    {
+        public SydeBexStorageTests()
+        {
+            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+            HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/SydeBex.aspx", ""), new HttpResponse(new StringWriter()));
+            HttpSessionStateContainer session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+            SessionStateUtility.AddHttpSessionStateToContext(context, session);
+            HttpContext.Current = context;
+        }
+
+        public void Dispose()
+        {
+            HttpContext.Current = null;
+        }
+
+        /// <summary>
+        /// A Package method called the way DealRequest invokes it; the answer it leaves in Package.Response.
+        /// </summary>
+        private static JObject Call(string method, string data)
+        {
+            SydeBex.Package package = new SydeBex.Package();
+            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { 7L, data, 0 });
+            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package));
+        }
+
+        [Fact]
+        public void OutBillCheckOfSeveralBillsCountsEachFailure()
+        {
+            JObject response = Call("CheckMaterialOutBill", "{\"IDs\":\"5,6\",\"CheckType\":1}");
+            Assert.Equal("-1000", (string)response.SelectToken("Data.NWRespCode"));
+            Assert.Equal("操作失败了2条单据号！", (string)response.SelectToken("Data.NWErrMsg"));
+        }
+
+        [Fact]
+        public void InBillListOfAnUnreadableDatabaseIsEmpty()
+        {
+            JObject response = Call("GetMaterialInBillList", "{\"StoreHouseID\":3,\"KeyWord\":\"O'Brien\",\"PageSize\":10,\"PageIndex\":2}");
+            Assert.Empty((JArray)response.SelectToken("Data.Record"));
+            // QueryCount answers -1 when its count query returns no row.
+            Assert.Equal(-1, (int)response.SelectToken("Data.TotalRecordCount"));
+        }
+
+        [Fact]
+        public void ApplyBillSaveReportsTheFailedConnection()
+        {
+            JObject response = Call("SaveStoreHouseSLBill", "{\"StoreHouseID\":3,\"DrawUserID\":7,\"InOutOpdate\":\"2026-12-01\",\"MaterialDetail\":[{\"MaterialCode\":\"M1\",\"Amount\":2,\"Price\":1.5,\"Balance\":3}]}");
+            Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), (string)response.SelectToken("Data.NWRespCode"));
+        }
+
+        [Fact]
+        public void BatchesOfNoAmountAreNotLookedUp()
+        {
+            JObject response = Call("GetMaterialBatch", "{\"MaterialID\":\"4\",\"StoreHouseID\":3,\"Amount\":0}");
+            Assert.Empty((JArray)response.SelectToken("Data.Record"));
+        }
+
+        [Fact]
+        public void StockMaterialOfNoIdIsEmpty()
+        {
+            JObject response = Call("GetStockMaterial", "{\"ID\":0}");
+            Assert.Empty((JArray)response.SelectToken("Data.Record"));
+        }
+    }
+}
