@@ -93,7 +93,7 @@ namespace SydeBex.BLL.StorageBll
         public List<StoreHouseInBillDetail> GetMaterialInDetailBillPage(MaterialBillCondition model)
         {
             DataTable dt = new WyglClass.StoreHouse.StoreHouseBill().QueryDetailByService(" AND cb.BusinessID=" + model.ID);
-            return ConvertHelper<StoreHouseInBillDetail>.FillModel(dt);
+            return ConvertHelper<StoreHouseInBillDetail>.FillModel(Page(dt, model));
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace SydeBex.BLL.StorageBll
             string strWhere = " AND s.ID IN (SELECT ReferID FROM Wygl_Charge_Business_RefDetail WITH(NOLOCK) WHERE ReferTableName='SH_StoreHouseBill' AND BusinessTableName='SR_Services' AND BusinessID=" + model.ID + ")"
                 + " AND s.BusinessFlag IN (SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID='" + OutFlagType + "')";
             DataTable dt = new WyglClass.StoreHouse.StoreHouseBill().QueryDetail(strWhere);
-            return ConvertHelper<StoreHouseOutBillDetail>.FillModel(dt);
+            return ConvertHelper<StoreHouseOutBillDetail>.FillModel(Page(dt, model));
         }
 
         /// <summary>
@@ -160,6 +160,24 @@ namespace SydeBex.BLL.StorageBll
             DataTable dt = bill.QueryByPage(strWhere, 1, start, end);
             TotalRecordCount = bill.QueryCount(strWhere, 1);
             return dt;
+        }
+
+        /// <summary>
+        /// 取第PageIndex页(每页PageSize行)；PageSize不大于0时取全部
+        /// </summary>
+        private static DataTable Page(DataTable dt, MaterialBillCondition model)
+        {
+            if (model.PageSize <= 0)
+            {
+                return dt;
+            }
+            DataTable page = dt.Clone();
+            int start = (Math.Max(model.PageIndex, 1) - 1) * model.PageSize;
+            for (int i = start; i < dt.Rows.Count && i < start + model.PageSize; i++)
+            {
+                page.ImportRow(dt.Rows[i]);
+            }
+            return page;
         }
 
         /// <summary>
