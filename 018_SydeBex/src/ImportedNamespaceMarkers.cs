@@ -993,13 +993,6 @@ namespace WorkflowMessageDefiner.AccessOrgFromExternal
     }
 }
 
-namespace WyglClass.Build
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
 namespace WyglClass.Class.ROOM
 {
     internal class NamespaceMarker
@@ -1127,6 +1120,13 @@ namespace SystemCommonLib.Intf.Repository.CustomerRepository
 }
 
 namespace SystemCommonLib.Reagent
+{
+    internal class NamespaceMarker
+    {
+    }
+}
+
+namespace SydeBex.BLL.O2O
 {
     internal class NamespaceMarker
     {

@@ -206,5 +206,163 @@ namespace ObteLix.Sales.SalesMap
             }
             return dt;
         }
+            /// <summary>
+        /// 楼盘认筹：Code 大于 0 为成功，否则 Summary 为拒绝原因
+        /// </summary>
+        public ReturnCode AddReserve(int houseId, string customerName, string idNumber, int reserveUserId, string statusName, int bllId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            pl.addParameter("@CustomerName", SqlDbType.NVarChar, 100, customerName);
+            pl.addParameter("@IDNumber", SqlDbType.VarChar, 50, idNumber);
+            pl.addParameter("@ReserveUserID", SqlDbType.Int, 4, reserveUserId);
+            pl.addParameter("@StatusName", SqlDbType.NVarChar, 50, statusName);
+            pl.addParameter("@BllID", SqlDbType.Int, 4, bllId);
+            return DataSource.RunProc("Sales_SalesMap_AddReserve", pl);
+        }
+
+        /// <summary>
+        /// iPad 沙盘图及其热区：每个热区一行(ProjectLogoImageUrl, PrecinctID, FileSize, TopLeftPoint, DownRightPoint, TargetHouseId, TargetHouseName, ResKind)
+        /// </summary>
+        public DataTable GetIPadMapInfo(int houseId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            return RunTable("Sales_SalesMap_GetIPadMapInfo", pl);
+        }
+
+        /// <summary>
+        /// 销售房态颜色：房态名称(ParamValueName) -> 颜色(ParamValue)
+        /// </summary>
+        public Dictionary<string, string> GetRoomStatusColor(int paramTypeId)
+        {
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            foreach (DataRow row in new COSystemLib.Ado.SystemParamValue().queryParam(paramTypeId).Rows)
+            {
+                dic[PublicFuction.CNullToStr(row["ParamValueName"])] = PublicFuction.CNullToStr(row["ParamValue"]);
+            }
+            return dic;
+        }
+
+        /// <summary>
+        /// 房态对应的业务单列名前缀：销控、保留、小订(认筹)、预定(认购)、签约
+        /// </summary>
+        private static string BllPrefix(string roomStatus)
+        {
+            switch (roomStatus)
+            {
+                case "销控": return "SaleControl";
+                case "保留": return "Obligate";
+                case "小订": case "认筹": return "SmallReserve";
+                case "预定": case "认购": return "Reserve";
+                case "签约": return "Contract";
+            }
+            return null;
+        }
+
+        private static int BllValue(string roomStatus, string suffix, DataTable dt, int row)
+        {
+            string prefix = BllPrefix(roomStatus);
+            if (prefix == null || !dt.Columns.Contains(prefix + suffix))
+            {
+                return 0;
+            }
+            return PublicFuction.CNullToInt(dt.Rows[row][prefix + suffix]);
+        }
+
+        /// <summary>
+        /// 房间当前业务单的操作人(列 SaleControlUserId, ObligateUserId, SmallReserveUserId, ReserveUserId, ContractUserId)
+        /// </summary>
+        public int GetBllOperUserId(string roomStatus, DataTable dt, int row)
+        {
+            return BllValue(roomStatus, "UserId", dt, row);
+        }
+
+        /// <summary>
+        /// 房间当前业务单的经办置业顾问(列 ...DealUserID)
+        /// </summary>
+        public int GetBllDealUserId(string roomStatus, DataTable dt, int row)
+        {
+            return BllValue(roomStatus, "DealUserID", dt, row);
+        }
+
+        /// <summary>
+        /// 房间当前业务单的ID(列 SaleControlId, ObligateId, SmallReserveId, ReserveId, ContractId)
+        /// </summary>
+        public int GetBllId(string roomStatus, DataTable dt, int row)
+        {
+            return BllValue(roomStatus, "Id", dt, row);
+        }
+
+        /// <summary>
+        /// 结点(houseId)下的房间及其业务单，lastUpdateDateTime 非空时只取其后变化的
+        /// </summary>
+        public DataTable GetHouseRoomTable(int houseId, string lastUpdateDateTime)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            pl.addParameter("@LastUpdateDateTime", SqlDbType.VarChar, 30, lastUpdateDateTime);
+            return RunTable("Sales_SalesMap_GetHouseRoomTable", pl);
+        }
+
+        /// <summary>
+        /// 搜索房号：楼盘(houseId)下按房号、业主、房态查房间
+        /// </summary>
+        public DataTable SearchRoomData(string houseName, string owner, string roomStatus, string roomDetailName, string ids, int houseId, bool onlySale)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseName", SqlDbType.NVarChar, 200, houseName);
+            pl.addParameter("@Owner", SqlDbType.NVarChar, 100, owner);
+            pl.addParameter("@RoomStatus", SqlDbType.VarChar, 20, roomStatus);
+            pl.addParameter("@RoomDetailName", SqlDbType.NVarChar, 100, roomDetailName);
+            pl.addParameter("@IDs", SqlDbType.VarChar, 8000, ids);
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            pl.addParameter("@OnlySale", SqlDbType.Int, 4, onlySale ? 1 : 0);
+            return RunTable("Sales_SalesMap_SearchRoomData", pl);
+        }
+
+        /// <summary>
+        /// 结点(houseId)下各房态(HouseStatus)的房间数(TotalNum)
+        /// </summary>
+        public DataTable GetHouseStatusNumData(int houseId, string beginDate, string endDate)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            pl.addParameter("@BeginDate", SqlDbType.VarChar, 30, beginDate);
+            pl.addParameter("@EndDate", SqlDbType.VarChar, 30, endDate);
+            return RunTable("Sales_SalesMap_GetHouseStatusNumData", pl);
+        }
+
+        /// <summary>
+        /// 房间详情(面积、价格、户型、楼层图、浏览及按揭计算次数)
+        /// </summary>
+        public DataTable GetHouseDetail(int houseId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            return RunTable("Sales_SalesMap_GetHouseDetail", pl);
+        }
+
+        /// <summary>
+        /// 房间当前房态的业务单(UserName, OpDate, OpUserId, 经办人列, 客户 CustomerName/IDNumber)
+        /// </summary>
+        public DataTable GetHouseDetailBllInfo(int houseId, string roomStatus)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            pl.addParameter("@RoomStatus", SqlDbType.NVarChar, 20, roomStatus);
+            return RunTable("Sales_SalesMap_GetHouseDetailBllInfo", pl);
+        }
+
+        /// <summary>
+        /// 房态变更记录(SubjectCode, OldHouseStatus, NowHouseStatus, OpDate, UserName, Remark)，最近的在前
+        /// </summary>
+        public DataTable GetHouseChangeList(int houseId, int userId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
+            pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
+            return RunTable("Sales_SalesMap_GetHouseChangeList", pl);
+        }
     }
 }
