@@ -80,5 +80,36 @@ namespace Enterprise.Tests
         {
             Assert.Equal(COSystemLib.DataSource.FailureCode, new PushMessage().SetPushMsgRead(5, 7, "mac").Code);
         }
+            [Fact]
+        public void HouseStatusCountsReportTheFailedQuery()
+        {
+            SydeBex.ResponseData resp = new SydeBex.HouseTree().GetHouseStatusNum(12, 0);
+            Assert.Equal("处理失败！", resp.NWErrMsg);
+            Assert.Empty(resp.Record);
+        }
+
+        [Fact]
+        public void ReserveRefusedByTheDatabaseAnswers4000()
+        {
+            SydeBex.ResponseData resp = new SydeBex.Reserve().AddReserve(12, "Li", "110101199001011234", 7, "认筹", 3);
+            Assert.Equal("4000", resp.NWRespCode);
+            Assert.Empty(resp.Record);
+        }
+
+        [Fact]
+        public void IpadMapReportsTheFailedQuery()
+        {
+            SydeBex.ResponseData resp = new SydeBex.SalesMap().GetIpadMapInfo(12);
+            Assert.Equal("处理失败！", resp.NWErrMsg);
+            Assert.Empty(resp.Record);
+        }
+
+        [Fact]
+        public void BuildListIsEmptyWithoutTheDatabase()
+        {
+            int total;
+            Assert.Empty(new Build().GetListByQuery(10, 1, " and a.HouseID=12", "", out total));
+            Assert.Equal(0, total);
+        }
     }
 }
