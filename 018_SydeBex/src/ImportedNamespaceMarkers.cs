@@ -1125,10 +1125,3 @@ namespace SystemCommonLib.Reagent
     {
     }
 }
-
-namespace SydeBex.BLL.O2O
-{
-    internal class NamespaceMarker
-    {
-    }
-}

@@ -89,6 +89,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void HouseNodeByIdReportsTheFailedQuery()
+        {
+            SydeBex.ResponseData resp = new SydeBex.HouseTree().GetHouseById(12, 0, 7);
+            Assert.Equal("处理失败！", resp.NWErrMsg);
+            Assert.Empty(resp.Record);
+        }
+
+        [Fact]
         public void ReserveRefusedByTheDatabaseAnswers4000()
         {
             SydeBex.ResponseData resp = new SydeBex.Reserve().AddReserve(12, "Li", "110101199001011234", 7, "认筹", 3);

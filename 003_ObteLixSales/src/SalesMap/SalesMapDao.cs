@@ -24,6 +24,17 @@ namespace ObteLix.Sales.SalesMap
             return dt;
         }
 
+        private DataTable QueryTable(string sql, ParameterList pl)
+        {
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query(sql, pl, dt);
+            if (rc.Code < 0)
+            {
+                throw new Exception(rc.Summary);
+            }
+            return dt;
+        }
+
         /// <summary>
         /// 特殊角色类型：0物管，1内勤
         /// </summary>
@@ -295,14 +306,42 @@ namespace ObteLix.Sales.SalesMap
         }
 
         /// <summary>
-        /// 结点(houseId)下的房间及其业务单，lastUpdateDateTime 非空时只取其后变化的
+        /// 结点(houseId)本身及其下各级结点与房间的业务单(列同 HouseTree 分期查询)，lastUpdateDateTime 非空时只取其后变化的
         /// </summary>
         public DataTable GetHouseRoomTable(int houseId, string lastUpdateDateTime)
         {
+            string sql = @";with cte as (select ID from CRM_HouseInfo with(nolock) where ID = @HouseID
+union all select b.ID from CRM_HouseInfo b with(nolock) inner join cte c on b.ParentID = c.ID)
+select a.*,
+isnull(b.HouseStatus,'') as HouseStatus,isnull(b.RoomStatus,'') as RoomStatus,isnull(d.CustomerName,'') as [Owner],
+isnull(b.FloorSpace,0) as FloorSpace,ISNULL(b.SalesArea,0) as SalesArea,ISNULL(b.ChargeArea,0) as ChargeArea,
+ISNULL(b.HousePrice,0) as HousePrice,isnull(b.BelongFloor,0) as BelongFloor,
+isnull(b.TotalSum,0) as TotalSum,isnull(c.ID,0) as ContractId,
+ISNULL(h1.OpUserId,0) as SaleControlUserId,isnull(h2.OpUserId,0) as ObligateUserId,isnull(h3.OpUserId,0) as SmallReserveUserId,
+isnull(h4.OpUserId,0) as ReserveUserId,isnull(h5.OpUserId,0) as ContractUserId,
+isnull(h1.SaleControlUserID,0) as SaleControlDealUserID,isnull(h2.ObligateUserID,0) as ObligateDealUserId,isnull(h3.SmallReserveUserID,0) as SmallReserveDealUserID,
+isnull(h4.ReserveUserID,0) as ReserveDealUserID,isnull(h5.ContractUserID,0) as ContractDealUserID,
+ISNULL(h1.ID,0) as SaleControlId,isnull(h2.ID,0) as ObligateId,isnull(h3.ID,0) as SmallReserveId,isnull(h4.ID,0) as ReserveId,
+ISNULL(b.SalesMainHouseID,0) AS SalesMainHouseID,ISNULL(b.SalesRelation,0) AS SalesRelation
+from cte x
+inner join CRM_HouseInfo a with(nolock) on a.ID = x.ID
+left join CRM_RoomInfo b with(nolock) on a.ID = b.HouseID
+left join Sales_Contract c with(nolock) on c.HouseID = a.ID and c.IsCanceled = 0 and c.BStatus = 0
+left join Wygl_Tenement_CustomerInfo d with(nolock) on d.ID = c.CustomerID
+left join Sales_SaleControl h1 with(nolock) on h1.HouseID = b.HouseID and h1.IsCanceled = 0 and h1.BStatus = 0
+left join Sales_Obligate h2 with(nolock) on h2.HouseID = b.HouseID and h2.IsCanceled = 0 and h2.BStatus = 0 and h2.IsUnDo = 0
+left join Sales_SmallReserve h3 with(nolock) on h3.HouseID = b.HouseID and h3.IsCanceled = 0 and h3.BStatus = 0
+left join Sales_Reserve h4 with(nolock) on h4.HouseID = b.HouseID and h4.IsCanceled = 0 and h4.BStatus = 0
+left join Sales_Contract h5 with(nolock) on h5.HouseID = b.HouseID and h5.IsCanceled = 0 and h5.BStatus = 0
+where isnull(a.IsDelete,0) != 1";
             ParameterList pl = new ParameterList();
             pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
-            pl.addParameter("@LastUpdateDateTime", SqlDbType.VarChar, 30, lastUpdateDateTime);
-            return RunTable("Sales_SalesMap_GetHouseRoomTable", pl);
+            if (!string.IsNullOrEmpty(lastUpdateDateTime))
+            {
+                sql += " and a.LastUpdateDateTime >= @LastUpdateDateTime";
+                pl.addParameter("@LastUpdateDateTime", SqlDbType.VarChar, 30, lastUpdateDateTime);
+            }
+            return QueryTable(sql + " order by a.OrderStr", pl);
         }
 
         /// <summary>
@@ -344,14 +383,24 @@ namespace ObteLix.Sales.SalesMap
         }
 
         /// <summary>
-        /// 房间当前房态的业务单(UserName, OpDate, OpUserId, 经办人列, 客户 CustomerName/IDNumber)
+        /// 房间当前房态的业务单(其各列及操作人 UserName；小订、预定、签约另有客户 CustomerName、IDNumber)；未售、暂不可售为空表
         /// </summary>
         public DataTable GetHouseDetailBllInfo(int houseId, string roomStatus)
         {
+            string prefix = BllPrefix(roomStatus);
+            if (prefix == null)
+            {
+                return new DataTable();
+            }
+            bool hasCustomer = prefix == "SmallReserve" || prefix == "Reserve" || prefix == "Contract";
+            string sql = "select top 1 a.*,e.UserName" + (hasCustomer ? ",j.CustomerName,k.IDNumber" : "")
+                + " from Sales_" + prefix + " a with(nolock) left join System_Users e with(nolock) on e.UserID = a.OpUserId"
+                + (hasCustomer ? " left join Wygl_Tenement_CustomerInfo j with(nolock) on j.ID = a.CustomerID left join Wygl_Tenement_IndividualInfo k with(nolock) on k.CustomerID = j.ID" : "")
+                + " where a.IsCanceled = 0 and " + (prefix == "Contract" ? "a.BStatus != 2" : "a.BStatus = 0") + (prefix == "Obligate" ? " and a.IsUnDo = 0" : "")
+                + " and a.HouseID = @HouseID order by a.ID desc";
             ParameterList pl = new ParameterList();
             pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
-            pl.addParameter("@RoomStatus", SqlDbType.NVarChar, 20, roomStatus);
-            return RunTable("Sales_SalesMap_GetHouseDetailBllInfo", pl);
+            return QueryTable(sql, pl);
         }
 
         /// <summary>
