@@ -993,13 +993,6 @@ namespace WorkflowMessageDefiner.AccessOrgFromExternal
     }
 }
 
-namespace WyglClass.Build
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
 namespace WyglClass.Class.ROOM
 {
     internal class NamespaceMarker
