@@ -22,10 +22,30 @@ namespace WyglClass.ParingCloud
             throw new InvalidOperationException("No car-park platform is reachable: the stay of " + carNum + " was not sent");
         }
 
+        /// <summary>Asks the car-park platform for the fee of a car still parked; precinctID gives the project of the car park.</summary>
+        public ParkingResponse GetCarPaymentInfo(string carNum, string uuid, out long precinctID)
+        {
+            throw new InvalidOperationException("No car-park platform is reachable: the fee of " + carNum + " was not read");
+        }
+
+        /// <summary>Records the fee the platform gave for a car as a local order (the row holds OrderNo).</summary>
+        public System.Data.DataTable SaveParkingCloud(string orderNo, string carNum, long inParkTime, decimal receivableMoney, long precinctID)
+        {
+            throw new InvalidOperationException("No car-park platform is reachable: no fee of " + carNum + " to record");
+        }
+
         /// <summary>Tells the car-park platform that the order is paid, so the car may leave.</summary>
         public void NotifyOrderStatusToParking(string orderNo)
         {
             throw new InvalidOperationException("No car-park platform is reachable: order " + orderNo + " was not notified");
         }
+    }
+
+    /// <summary>An answer of the car-park platform: success 1 with data, else errMsg.</summary>
+    public class ParkingResponse
+    {
+        public int success { get; set; }
+        public object data { get; set; }
+        public string errMsg { get; set; }
     }
 }

@@ -368,7 +368,7 @@ group by isnull(c.TDYS,''))a";
                     returnTable = da.AppPrintBillNo(queryEneity.OrderNo, queryEneity.ChargeDetailIDList, queryEneity.ContractNo,
                         PublicFuction.CNullToStr(queryEneity.BillTitle), PublicFuction.CNullToStr(queryEneity.CustomerTaxCode), PublicFuction.CNullToStr(queryEneity.CustomerAddressPhone),
                         PublicFuction.CNullToStr(queryEneity.CustomerBankAccount),
-                        queryEneity.KPRUserName, queryEneity.FHRUserName, PublicFuction.CNullToStr(queryEneity.BillRemark), queryEneity.DBID, queryEneity.Email, queryEneity.Uid, queryEneity.GmfLxfs, PublicFuction.CNullToStr(queryEneity.ListStandard), queryEneity.UserID, ref returnFlag, PublicFuction.CNullToStr(queryEneity.sslkly),
+                        queryEneity.KPRUserName, queryEneity.FHRUserName, PublicFuction.CNullToStr(queryEneity.BillRemark), queryEneity.DBID, queryEneity.Email, queryEneity.Uid, queryEneity.GmfLxfs, PublicFuction.CNullToStr(queryEneity.ListStandard), queryEneity.UserID, out returnFlag, PublicFuction.CNullToStr(queryEneity.sslkly),
                         PublicFuction.CNullToInt(queryEneity.BillType), PublicFuction.CNullToStr(queryEneity.Tdys), PublicFuction.CNullToStr(queryEneity.BillNo), PublicFuction.CNullToStr(queryEneity.carNum));
                 }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data;
+using WyglClass.ParingCloud;
 using COSystemLib;
 using COSystemLib.Base;
 using SydeBex.Entity.Charge;
