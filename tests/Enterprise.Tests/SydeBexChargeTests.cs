@@ -147,5 +147,22 @@ namespace Enterprise.Tests
         {
             Assert.Equal(COSystemLib.DataSource.FailureCode, new SydeBex.BLL.FitmentCheckDetail().Save(new SydeBex.Entity.FitmentCheckDetailE { MasterID = 1, HouseID = 2 }).Code);
         }
+
+        [Fact]
+        public void BillQueryOfAnUnknownPartitionIsRefused()
+        {
+            var answer = new ChargeBll().QueryCharge(new QueryChargeEntity { UsingDBAccess = 1, DBID = "5", CustomerName = "Li" });
+            Assert.Equal("4000", answer.NWRespCode);
+            Assert.Contains("分区数据库", answer.NWErrMsg);
+        }
+
+        [Fact]
+        public void CarParkFeeOfACarIsRefusedWhenThePlatformCannotBeReached()
+        {
+            var answer = new ChargeParkingCloudBll().GetCarOrderInfo(new CarOrderEntity { CarNum = "A12345" });
+            Assert.Equal("4000", answer.NWRespCode);
+            Assert.Contains("A12345", answer.NWErrMsg);
+            Assert.Empty(answer.Record);
+        }
     }
 }
