@@ -940,7 +940,7 @@ namespace SydeBex.BLL
 
             try
             {
-                SystemUsers Users = new SystemUsers();
+                SystemBase.SystemUsers Users = new SystemBase.SystemUsers();
                 string Number = Users.GetCustomerVerifyCode(queryEntity, "1");
                 rData.RecordCount = 1; //数据总行数
                 NumberResponse Response = new NumberResponse();
