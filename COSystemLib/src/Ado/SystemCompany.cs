@@ -34,5 +34,12 @@ namespace COSystemLib.Ado
             pl.addParameter("@CompanyID", System.Data.SqlDbType.BigInt, 0, companyID);
             return find("select * from " + TableName + " where CompanyID = @CompanyID", pl);
         }
+
+        /// <summary>Reads all companies (System_Company) into Datatable; gives their number.</summary>
+        public int findAll()
+        {
+            find("select * from System_Company with(nolock)", null);
+            return Datatable.Rows.Count;
+        }
     }
 }

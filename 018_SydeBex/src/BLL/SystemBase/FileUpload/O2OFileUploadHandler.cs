@@ -66,7 +66,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 ht.Add("URL", System.IO.Path.Combine(FilePath, FileName));
                 ht.Add("DateTime", System.DateTime.Now.ToString());
                 ht.Add("FileSize", bt.Length);
-                ReturnCode rc = new SystemFile().Add(ht);
+                ReturnCode rc = new COSystemLib.Ado.SystemFile().Add(ht);
                 if (rc.Code < 0)
                 {
                     returnStr = "-2#" + rc.Summary;

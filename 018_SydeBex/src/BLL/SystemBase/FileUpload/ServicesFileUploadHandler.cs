@@ -86,7 +86,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 ht.Add("URL", System.IO.Path.Combine(savePath, FileName));
                 ht.Add("DateTime", System.DateTime.Now.ToString());
                 ht.Add("FileSize", bt.Length);
-                ReturnCode rc = new SystemFile().Add(ht);
+                ReturnCode rc = new COSystemLib.Ado.SystemFile().Add(ht);
                 if (rc.Code < 0)
                 {
                     returnStr = "-2#" + rc.Summary;
@@ -204,7 +204,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                     ht.Add("DateTime", System.DateTime.Now.ToString());
                     ht.Add("FileSize", bt.Length);
                 }
-                ReturnCode rc = new SystemFile().Add(ht);
+                ReturnCode rc = new COSystemLib.Ado.SystemFile().Add(ht);
                 if (rc.Code < 0)
                 {
                     returnStr = "-2#" + rc.Summary;

@@ -34,7 +34,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
             FileStream vFileStream = null;
             MemoryStream vMemoryStream = null;
 
-            SystemFile busi = new SystemFile();
+            COSystemLib.Ado.SystemFile busi = new COSystemLib.Ado.SystemFile();
             long FileID = busi.getFileId();
             try
             {
@@ -48,7 +48,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 ht.Add("URL", "CheckHouseUpload/" + FileName);
                 ht.Add("DateTime", System.DateTime.Now.ToString());
                 ht.Add("FileSize", bt.Length);
-                COSystemLib.Base.ReturnCode rc = new SystemFile().Add(ht);
+                COSystemLib.Base.ReturnCode rc = new COSystemLib.Ado.SystemFile().Add(ht);
                 if (rc.Code < 0)
                 {
                     returnStr = "-2#" + rc.Summary;

@@ -24,7 +24,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
 
             if (FileID == 0)
             {
-                FileID = new SystemFile().getFileId();      //获取FileID
+                FileID = new COSystemLib.Ado.SystemFile().getFileId();      //获取FileID
                 returnStr = FileID.ToString();
             }
 
@@ -82,7 +82,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 int FileLength = PublicFuction.CNullToInt(System.Web.HttpContext.Current.Request.QueryString["FileLength"]);
                 ht.Add("FileLength", FileLength);
 
-                COSystemLib.Base.ReturnCode rc = new SystemFile().Add(ht);
+                COSystemLib.Base.ReturnCode rc = new COSystemLib.Ado.SystemFile().Add(ht);
                 if (rc.Code < 0)
                 {
                     returnStr = "-2#" + rc.Summary;
