@@ -140,5 +140,15 @@ namespace Enterprise.Tests
             Assert.Equal("T9", model.TaskCode);
             Assert.Equal("12", model.zcid);
         }
+
+        [Fact]
+        public void RegisterInfoShowsNoLimitsWhenTheCompanyRowCannotBeRead()
+        {
+            SydeBex.BLL.SystemBase.RegisterEntity info = SydeBex.BLL.SystemBase.Register.GetRegister();
+            Assert.Equal("-1", info.MaxProject);
+            Assert.Equal("-1", info.MaxAccount);
+            Assert.Equal(DateTime.MaxValue.ToString("yyyy-MM-dd"), info.ValidityDate);
+            Assert.Equal(0, info.UseProject);
+        }
     }
 }
