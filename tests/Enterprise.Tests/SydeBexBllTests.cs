@@ -149,5 +149,15 @@ namespace Enterprise.Tests
             Assert.Equal("4000", answer.NWRespCode);
             Assert.Equal("处理失败：该小区不存在！", answer.NWErrMsg);
         }
+
+        [Fact]
+        public void RegisterInfoShowsNoLimitsWhenTheCompanyRowCannotBeRead()
+        {
+            SydeBex.BLL.SystemBase.RegisterEntity info = SydeBex.BLL.SystemBase.Register.GetRegister();
+            Assert.Equal("-1", info.MaxProject);
+            Assert.Equal("-1", info.MaxAccount);
+            Assert.Equal(DateTime.MaxValue.ToString("yyyy-MM-dd"), info.ValidityDate);
+            Assert.Equal(0, info.UseProject);
+        }
     }
 }
