@@ -76,5 +76,46 @@ namespace ServiceLib
             DataSource.Query("Select A.* From CRM_HouseInfo A WITH(NOLOCK) Where A.ID=@ID And (A.HouseName=@HouseName Or A.ResName=@HouseName)", pl, dt);
             return dt;
         }
+
+        /// <summary>A house (CRM_HouseInfo) with its ancestors (project, building, unit, ...): columns ID, ResKind, ResName, HouseName.</summary>
+        public DataTable GetHouseInfoById(long HouseID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, HouseID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.ID, A.ResKind, A.ResName, A.HouseName From CRM_HouseInfo A WITH(NOLOCK) Inner Join CRM_HouseInfo H WITH(NOLOCK) On H.ID=@ID "
+                + "And (A.ID=H.ID Or H.AncestorID Like '%|'+Convert(varchar(20),A.ID)+'|%') Order By A.ResKind", pl, dt);
+            return dt;
+        }
+
+        /// <summary>A service type (SR_ServiceType) with its AncestorName ("A->B->C").</summary>
+        public DataTable GetServiceTypeById(int ServiceTypeID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ServiceTypeID", SqlDbType.Int, 0, ServiceTypeID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.* From SR_ServiceType A WITH(NOLOCK) Where A.ServiceTypeID=@ServiceTypeID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// A service request (SR_Services) as it is passed on to the real-estate system: ServicesID, UserName (the receiving
+        /// user's login), ContactName, MobilePhone (the customer's), Content, ServiceLevel, Resname (the room), BelongFloor,
+        /// ContactPhone, HouseName (the project's) and CustomerRoomID.
+        /// </summary>
+        public DataTable GetSrTransferById(long ID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, ID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select S.ServicesID, RU.Account As UserName, S.ContactName, C.MobilePhone, S.Content, S.ServiceLevel, H.ResName As Resname, "
+                + "R.BelongFloor, S.ContactPhone, P.HouseName, S.CustomerRoomID From SR_Services S WITH(NOLOCK) "
+                + "Left Join System_Users RU WITH(NOLOCK) On S.ReceptionUserID=RU.UserID "
+                + "Left Join Wygl_Tenement_CustomerInfo C WITH(NOLOCK) On Convert(varchar, C.ID)=S.CustomerID "
+                + "Left Join CRM_HouseInfo H WITH(NOLOCK) On H.ID=S.CustomerRoomID "
+                + "Left Join CRM_RoomInfo R WITH(NOLOCK) On R.HouseID=H.ID "
+                + "Left Join CRM_HouseInfo P WITH(NOLOCK) On P.ID=S.PrecinctID Where S.ID=@ID", pl, dt);
+            return dt;
+        }
     }
 }

@@ -159,5 +159,13 @@ namespace Enterprise.Tests
             Assert.Equal(DateTime.MaxValue.ToString("yyyy-MM-dd"), info.ValidityDate);
             Assert.Equal(0, info.UseProject);
         }
+
+        [Fact]
+        public void ServiceTransferToRealEstateStopsWhenTheOrderCannotBeRead()
+        {
+            SydeBex.Entity.CRM.ServiceManagement.ServiceTransferE dto = new SydeBex.Entity.CRM.ServiceManagement.ServiceTransferE { servicesId = 5, serviceTypeId = 3, serviceTypeName = "户内->水电" };
+            Exception ex = Assert.Throws<Exception>(() => new SydeBex.BLL.CRM.ServiceManagement.ServiceTransfer().SrTransferServicesById(dto));
+            Assert.Equal("未找到相关工单", ex.Message);
+        }
     }
 }

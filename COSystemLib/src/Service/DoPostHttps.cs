@@ -24,6 +24,12 @@ namespace COSystemLib.Service
             return Send(data, url, headers, "POST", "", "application/json;charset=utf-8", "", Encoding.UTF8);
         }
 
+        /// <summary>Posts a body of the given content type and gives back the answer's text.</summary>
+        public static string DoHttpPost(string data, string url, string contentType)
+        {
+            return Send(data, url, null, "POST", "", contentType, "", Encoding.UTF8);
+        }
+
         /// <summary>Gets an http or https address and gives back the answer's text.</summary>
         public static string DoHttpGet(string url)
         {
