@@ -115,6 +115,22 @@ namespace Enterprise.Tests
             string answer = SiteFixture.Request("webroot6/_0/PropertyManagement/Check/HouseCheckInterface.aspx?method=getCheckClasses", null);
             Assert.StartsWith("{\"ReturnCode\":-1,", answer);
         }
+
+        [Fact]
+        public void ExchangePubKeyShowsTheTextAndCountOfTheBulkSend()
+        {
+            string page = SiteFixture.Request("ServerDemo/exchangePubKey.aspx", null);
+            Assert.Contains("name=\"TextSendCount\"", page);
+            Assert.Contains("name=\"TextSend\"", page);
+        }
+
+        [Fact]
+        public void MsgInterfaceAnswersThatTheMallsStockInBillCannotBeRead()
+        {
+            string answer = SiteFixture.Request("ServerDemo/MsgInterface.aspx?op=StoreHouseBill",
+                "{\"Id\":7,\"Business\":\"StoreHouseBill\",\"Action\":1,\"DataCode\":\"RK7\"}");
+            Assert.StartsWith("{\"success\":false,\"code\":0,\"msg\":\"No mall platform is reachable: stock-in bill RK7 was not read\"}", answer);
+        }
     }
 }
 

@@ -75,5 +75,16 @@ namespace Enterprise.Tests
             JObject response = Call("GetStockMaterial", "{\"ID\":0}");
             Assert.Empty((JArray)response.SelectToken("Data.Record"));
         }
+
+        [Fact]
+        public void AMallStockInBillMessageFailsWhenTheMallCannotBeReached()
+        {
+            SydeBex.Entity.StorageEntity.StoreHouseBillMsgBody body = new SydeBex.Entity.StorageEntity.StoreHouseBillMsgBody();
+            body.Id = 7;
+            body.DataCode = "RK7";
+            SydeBex.ResponseData response = new SydeBex.BLL.StorageBll.StoreHouseBillBll().ReceiveThirdBillMessage(body);
+            Assert.Equal("-100", response.NWRespCode);
+            Assert.Contains("No mall platform is reachable", response.NWErrMsg);
+        }
     }
 }

@@ -139,5 +139,11 @@ namespace Enterprise.Tests
             Assert.False(new SmartCommunity().IsCarRoom("5"));
             Assert.Equal("", new SmartCommunity().GetOldCustomerID("5"));
         }
+
+        [Fact]
+        public void AgentPaymentBulkSendGivesBackTheFailureWhenTheBankCannotBeReached()
+        {
+            Assert.False(string.IsNullOrEmpty(new ChargeRemittingBank().AgentPaymentMul("<msg/>", 2)));
+        }
     }
 }

@@ -2651,5 +2651,31 @@ namespace WyglClass.Charge
             return msg;
         }
         #endregion
+
+        /// <summary>
+        /// 建行代付批量发送：同一报文向代付地址(AgentPaymentUrl)连续发送count次，每次的请求和返回记日志
+        /// </summary>
+        public string AgentPaymentMul(string text, int count)
+        {
+            string msg = "";
+            string url = ConfigurationSettings.AppSettings["AgentPaymentUrl"];
+            for (int i = 0; i < count; i++)
+            {
+                try
+                {
+                    dbLog.LogMessage("建行代付请求:" + text);
+                    InsertSystemLog("建行代付请求:" + text);
+                    msg = COSystemLib.Service.DoPostHttps.DoHttpPost(text, url);
+                    dbLog.LogMessage("建行代付返回:" + msg);
+                    InsertSystemLog("建行代付返回:" + msg);
+                }
+                catch (Exception ex)
+                {
+                    msg = ex.Message;
+                    dbLog.LogMessage("建行代付失败:" + msg);
+                }
+            }
+            return msg;
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
+using Newtonsoft.Json;
 using SydeBex.Entity.StorageEntity;
 using WyglClass.StoreHouse;
 using WyglClass.StoreHouse.Model;
@@ -256,6 +257,27 @@ namespace SydeBex.BLL.StorageBll
         {
             ReturnCode rc = new StoreHouseBill().DelDrawBill(ID, ServiceType);
             return Result(rc.Code, rc.Code == -1 ? "申领单已发起审批，无法删除！" : rc.Code == -2 ? "申领单已出库，无法删除！" : rc.Summary);
+        }
+
+        #endregion
+
+        #region 控股商城入库单
+
+        /// <summary>
+        /// 控股商城入库单消息：按消息的Id和单据编码向商城取入库单，保存为物料入库单
+        /// </summary>
+        public ResponseData ReceiveThirdBillMessage(StoreHouseBillMsgBody body)
+        {
+            try
+            {
+                string json = new HoldingMall.MallClient().GetStoreHouseBill(body.Id, body.DataCode);
+                Common.InsertMsgInterfaceLog(body.sGuid, "控股商城入库单", "获得控股商城入库单：" + json);
+                return SaveInBill(JsonConvert.DeserializeObject<StoreHouseBillE_Save>(json), 0);
+            }
+            catch (Exception ex)
+            {
+                return Result(-100, ex.Message);
+            }
         }
 
         #endregion

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="MsgInterface.aspx.cs" Inherits="ServerDemo.MsgInterface" %>
