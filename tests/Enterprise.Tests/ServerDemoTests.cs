@@ -110,6 +110,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void MaintainGuaranteeServiceRefusesAUserListThatIsNoJson()
+        {
+            string answer = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/MaintainGuaranteeServices_HD.asmx/AddUserInfo", "paramUserInfo=not-json"));
+            Assert.Contains("\"Status\":-1,\"Msg\":\"参数解析失败，请检查是否是Json格式!\"", answer);
+        }
+
+        [Fact]
         public void HouseCheckInterfaceAnswersItsErrorCodeWhenTheDatabaseFails()
         {
             string answer = SiteFixture.Request("webroot6/_0/PropertyManagement/Check/HouseCheckInterface.aspx?method=getCheckClasses", null);

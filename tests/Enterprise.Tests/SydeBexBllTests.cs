@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using COSystemLib.Base;
 using SydeBex.BLL;
 using SydeBex.BLL.OA;
+using SydeBex.Entity.OA;
 using SydeBex.BLL.PropertyManagement.CallCenter;
 using SydeBex.Entity.PropertyManagement.CallCenter;
 using Xunit;
@@ -24,6 +25,15 @@ namespace Enterprise.Tests
             Assert.Equal(COSystemLib.DataSource.FailureCode, message.SetWake().Code);
             Assert.Equal(COSystemLib.DataSource.FailureCode, message.SetAllWake().Code);
             Assert.Empty(message.GetPagingList());
+        }
+
+        [Fact]
+        public void EditUserInfoStopsAtTheProjectCheckWhenTheDatabaseFails()
+        {
+            UserResponse response = new SydeBex.BLL.OA.User().EditUserInfo("[{\"UserAccount\":\"u1\",\"UserName\":\"n1\",\"PrecinctID\":\"3\",\"RoleID\":\"7\"}]");
+            Assert.Equal(0, response.Status);
+            Assert.Equal(-3, response.ListData[0].Status);
+            Assert.Equal("项目编码在ERP系统中不能完全匹配", response.ListData[0].Msg);
         }
 
         [Fact]

@@ -20,5 +20,13 @@ WHERE b.UserID = @UserID AND a.TypeID = @TypeID
 GROUP BY a.TypeID", pl, dt);
             return dt;
         }
+
+        /// <summary>The roles (System_Roles, alias A) that the given condition (" AND ...") picks.</summary>
+        public DataTable query(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("select A.* from System_Roles A with(nolock) where 1=1 " + condition, dt);
+            return dt;
+        }
     }
 }

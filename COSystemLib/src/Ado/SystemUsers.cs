@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Web;
 using COSystemLib.Base;
 using System.Data;
@@ -171,6 +173,136 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("select UserID from System_Users with(nolock) where Account = @Account", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>
+        /// Adds a user: the System_Users row, his System_UserPermission row and his roles (System_RoleUser, one row
+        /// for each ID of RoleIDs). The new UserID; a negative code (or 0) when nothing was added.
+        /// extra1, extra2 and extra3 are taken but not written: which column they fill cannot be told.
+        /// </summary>
+        public int add(string Account, string AgentID, string Password, string UserName, string PostTitle, string DepartmentID,
+            string UserStatus, string ValidityDate, string DirectSupervisor, string underlings, string underlingName, string RoleIDs,
+            string DepartmentsID, string manageDepartmentsID, string DocDepartmentsID, string extra1, string SpecialFunction, string extra2,
+            string AccountForThirdSystem, string ShowState, string Id, string OwnerCompanyID, string OwnerGroupID, string IDType,
+            string DocSendUserNames, string DocSendUserID, string DisCountQuota, string CertificateName, string extra3)
+        {
+            ParameterList pl = UserParameters(Account, Password, UserName, PostTitle, DepartmentID, UserStatus, ValidityDate, underlings,
+                underlingName, AccountForThirdSystem, ShowState, Id, OwnerCompanyID, OwnerGroupID, IDType, DocSendUserNames, DocSendUserID,
+                DisCountQuota, CertificateName);
+            pl.addParameter("@AgentID", AgentID);
+            pl.addParameter("@SpecialFunction", SpecialFunction);
+            pl.addParameter("@DirectSupervisor", DirectSupervisor);
+            pl.addParameter("@DepartmentsID", DepartmentsID);
+            pl.addParameter("@ManageDepartmentsID", manageDepartmentsID);
+            pl.addParameter("@DocDepartmentsID", DocDepartmentsID);
+            pl.addParameter("@RoleIDs", RoleIDs);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query(@"set xact_abort on
+begin tran
+declare @UserID bigint
+insert into System_Users(Account,AgentID,Password,UserName,PostTitle,DepartmentID,UserStatus,ValidityDate,underlings,underlingName,SpecialFunction,
+AccountForThirdSystem,ShowState,Id,OwnerCompanyID,OwnerGroupID,IDType,DocSendUserNames,DocSendUserID,DisCountQuota,CertificateName)
+values(@Account,@AgentID,@Password,@UserName,@PostTitle,@DepartmentID,@UserStatus,@ValidityDate,@underlings,@underlingName,@SpecialFunction,
+@AccountForThirdSystem,@ShowState,@Id,@OwnerCompanyID,@OwnerGroupID,@IDType,@DocSendUserNames,@DocSendUserID,@DisCountQuota,@CertificateName)
+set @UserID = SCOPE_IDENTITY()
+insert into System_UserPermission(UserID,DirectSupervisor,DepartmentsID,ManageDepartmentsID,DocDepartmentsID)
+values(@UserID,@DirectSupervisor,@DepartmentsID,@ManageDepartmentsID,@DocDepartmentsID)
+insert into System_RoleUser(RoleID,UserID) select F1,@UserID from dbo.f_splitstr(@RoleIDs,',')
+commit tran
+select @UserID", pl, dt);
+            return rc.Code < 0 ? rc.Code : (dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0);
+        }
+
+        /// <summary>
+        /// Rewrites a user's System_Users row (by UserID), his System_UserPermission row (with a column for each
+        /// entry of param, keyed "@Column") and his roles (System_RoleUser, one row for each ID of RoleIDs).
+        /// extra1, extra2 and extra3 are taken but not written: which column they fill cannot be told.
+        /// </summary>
+        public ReturnCode Update(long UserID, string UserName, string Account, string AgentID, string Password, string DepartmentID,
+            string RoleIDs, string UserStatus, DateTime ValidityDate, long DirectSupervisor, string underlings, string DepartmentsID,
+            string manageDepartmentsID, string DocDepartmentsID, string extra1, string SpecialFunction, string extra2, int extra3,
+            Hashtable param)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, UserID);
+            pl.addParameter("@UserName", UserName);
+            pl.addParameter("@Account", Account);
+            pl.addParameter("@AgentID", AgentID);
+            pl.addParameter("@Password", Password);
+            pl.addParameter("@DepartmentID", DepartmentID);
+            pl.addParameter("@UserStatus", UserStatus);
+            pl.addParameter("@ValidityDate", SqlDbType.DateTime, 0, ValidityDate == DateTime.MinValue ? (object)DBNull.Value : ValidityDate);
+            pl.addParameter("@underlings", underlings);
+            pl.addParameter("@SpecialFunction", SpecialFunction);
+            pl.addParameter("@DirectSupervisor", SqlDbType.BigInt, 0, DirectSupervisor);
+            pl.addParameter("@DepartmentsID", DepartmentsID);
+            pl.addParameter("@ManageDepartmentsID", manageDepartmentsID);
+            pl.addParameter("@DocDepartmentsID", DocDepartmentsID);
+            pl.addParameter("@RoleIDs", RoleIDs);
+            string permissionColumns = string.Empty;
+            if (param != null)
+            {
+                foreach (DictionaryEntry entry in param)
+                {
+                    string name = entry.Key.ToString().TrimStart('@');
+                    permissionColumns += ",[" + name + "]=@" + name;
+                    pl.addParameter("@" + name, entry.Value);
+                }
+            }
+            return DataSource.Execute(@"set xact_abort on
+begin tran
+update System_Users set UserName=@UserName,Account=@Account,AgentID=@AgentID,Password=@Password,DepartmentID=@DepartmentID,
+UserStatus=@UserStatus,ValidityDate=@ValidityDate,underlings=@underlings,SpecialFunction=@SpecialFunction where UserID=@UserID
+update System_UserPermission set DirectSupervisor=@DirectSupervisor,DepartmentsID=@DepartmentsID,ManageDepartmentsID=@ManageDepartmentsID,
+DocDepartmentsID=@DocDepartmentsID" + permissionColumns + @" where UserID=@UserID
+delete System_RoleUser where UserID=@UserID
+insert into System_RoleUser(RoleID,UserID) select F1,@UserID from dbo.f_splitstr(@RoleIDs,',')
+commit tran", pl);
+        }
+
+        /// <summary>Rewrites the System_Users row of the given login account; the number of rows written, negative on failure.</summary>
+        public int update(string Account, string Password, string UserName, string PostTitle, string DepartmentID, string UserStatus,
+            string ValidityDate, string underlings, string underlingName, string AccountForThirdSystem, string ShowState, string Id,
+            string OwnerCompanyID, string OwnerGroupID, string IDType, string DocSendUserNames, string DocSendUserID, string DisCountQuota,
+            string CertificateName)
+        {
+            ParameterList pl = UserParameters(Account, Password, UserName, PostTitle, DepartmentID, UserStatus, ValidityDate, underlings,
+                underlingName, AccountForThirdSystem, ShowState, Id, OwnerCompanyID, OwnerGroupID, IDType, DocSendUserNames, DocSendUserID,
+                DisCountQuota, CertificateName);
+            return DataSource.Execute(@"update System_Users set Password=@Password,UserName=@UserName,PostTitle=@PostTitle,DepartmentID=@DepartmentID,
+UserStatus=@UserStatus,ValidityDate=@ValidityDate,underlings=@underlings,underlingName=@underlingName,AccountForThirdSystem=@AccountForThirdSystem,
+ShowState=@ShowState,Id=@Id,OwnerCompanyID=@OwnerCompanyID,OwnerGroupID=@OwnerGroupID,IDType=@IDType,DocSendUserNames=@DocSendUserNames,
+DocSendUserID=@DocSendUserID,DisCountQuota=@DisCountQuota,CertificateName=@CertificateName where Account=@Account", pl).Code;
+        }
+
+        /// <summary>The System_Users columns that add and update both write; a date that does not read as one is written as NULL.</summary>
+        private static ParameterList UserParameters(string Account, string Password, string UserName, string PostTitle, string DepartmentID,
+            string UserStatus, string ValidityDate, string underlings, string underlingName, string AccountForThirdSystem, string ShowState,
+            string Id, string OwnerCompanyID, string OwnerGroupID, string IDType, string DocSendUserNames, string DocSendUserID,
+            string DisCountQuota, string CertificateName)
+        {
+            DateTime validity = PublicFuction.CNullToDate(ValidityDate);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Account", Account);
+            pl.addParameter("@Password", Password);
+            pl.addParameter("@UserName", UserName);
+            pl.addParameter("@PostTitle", PostTitle);
+            pl.addParameter("@DepartmentID", DepartmentID);
+            pl.addParameter("@UserStatus", UserStatus);
+            pl.addParameter("@ValidityDate", SqlDbType.DateTime, 0, validity == DateTime.MinValue ? (object)DBNull.Value : validity);
+            pl.addParameter("@underlings", underlings);
+            pl.addParameter("@underlingName", underlingName);
+            pl.addParameter("@AccountForThirdSystem", AccountForThirdSystem);
+            pl.addParameter("@ShowState", ShowState);
+            pl.addParameter("@Id", Id);
+            pl.addParameter("@OwnerCompanyID", OwnerCompanyID);
+            pl.addParameter("@OwnerGroupID", OwnerGroupID);
+            pl.addParameter("@IDType", IDType);
+            pl.addParameter("@DocSendUserNames", DocSendUserNames);
+            pl.addParameter("@DocSendUserID", DocSendUserID);
+            pl.addParameter("@DisCountQuota", DisCountQuota);
+            pl.addParameter("@CertificateName", CertificateName);
+            return pl;
         }
     }
 }

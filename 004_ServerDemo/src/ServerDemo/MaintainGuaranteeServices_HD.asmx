@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="MaintainGuaranteeServices_HD.asmx.cs" Class="ServerDemo.WebService1" %>
