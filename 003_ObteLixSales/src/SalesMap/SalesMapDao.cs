@@ -24,6 +24,13 @@ namespace ObteLix.Sales.SalesMap
             return dt;
         }
 
+        private DataTable RunTable(string procedure, string name, int value)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter(name, SqlDbType.Int, 4, value);
+            return RunTable(procedure, pl);
+        }
+
         private DataTable QueryTable(string sql, ParameterList pl)
         {
             DataTable dt = new DataTable();
@@ -40,9 +47,7 @@ namespace ObteLix.Sales.SalesMap
         /// </summary>
         public int GetSpecialPermission(int userId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
-            DataTable dt = RunTable("Sales_SalesMap_GetSpecialPermission", pl);
+            DataTable dt = RunTable("Sales_SalesMap_GetSpecialPermission", "@UserID", userId);
             if (dt.Rows.Count > 0)
             {
                 return PublicFuction.CNullToInt(dt.Rows[0][0]);
@@ -108,9 +113,7 @@ namespace ObteLix.Sales.SalesMap
 
         public DataTable GetProjectIntroduction(int projectId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ProjectID", SqlDbType.Int, 4, projectId);
-            return RunTable("Sales_SalesMap_GetProjectIntroduction", pl);
+            return RunTable("Sales_SalesMap_GetProjectIntroduction", "@ProjectID", projectId);
         }
 
         public DataTable GetCategoryInfo(int projectId, string categoryName)
@@ -237,9 +240,7 @@ namespace ObteLix.Sales.SalesMap
         /// </summary>
         public DataTable GetIPadMapInfo(int houseId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
-            return RunTable("Sales_SalesMap_GetIPadMapInfo", pl);
+            return RunTable("Sales_SalesMap_GetIPadMapInfo", "@HouseID", houseId);
         }
 
         /// <summary>
@@ -377,9 +378,7 @@ where isnull(a.IsDelete,0) != 1";
         /// </summary>
         public DataTable GetHouseDetail(int houseId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@HouseID", SqlDbType.Int, 4, houseId);
-            return RunTable("Sales_SalesMap_GetHouseDetail", pl);
+            return RunTable("Sales_SalesMap_GetHouseDetail", "@HouseID", houseId);
         }
 
         /// <summary>

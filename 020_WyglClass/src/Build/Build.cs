@@ -14,6 +14,14 @@ namespace WyglClass.Build
         /// </summary>
         public DataTable SelectBuildByCondition(string condition, string orderby, int pageIndex, int pageSize, out int totalCount)
         {
+            return PageByProcedure("Wygl_Build_Build_GetByQuery_PDA", condition, orderby, pageIndex, pageSize, out totalCount);
+        }
+
+        /// <summary>
+        /// 移动端(_PDA)分页查询存储过程：第一个结果集为当页数据，第二个为总数
+        /// </summary>
+        internal static DataTable PageByProcedure(string procedure, string condition, string orderby, int pageIndex, int pageSize, out int totalCount)
+        {
             ParameterList paramList = new ParameterList();
             paramList.addParameter("@PageIndex", SqlDbType.Int, 4, pageIndex);
             paramList.addParameter("@PageSize", SqlDbType.Int, 4, pageSize);
@@ -21,7 +29,7 @@ namespace WyglClass.Build
             paramList.addParameter("@OrderBy", SqlDbType.NVarChar, 250, orderby);
 
             DataSet dataSet = new DataSet();
-            DataSource.RunProc("Wygl_Build_Build_GetByQuery_PDA", paramList, dataSet);
+            DataSource.RunProc(procedure, paramList, dataSet);
             if (dataSet.Tables.Count == 0)
             {
                 totalCount = 0;

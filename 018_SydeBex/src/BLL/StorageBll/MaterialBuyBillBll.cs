@@ -334,30 +334,33 @@ namespace SydeBex.BLL.StorageBll
                 //-4	已关闭的单据无法更新
                 response.NWRespCode = ret == 100 ? "0000" : ret.ToString();
                 response.NWErrMsg = ret == 100 ? "处理成功！" : "处理失败";
-                switch (ret)
-                {
-                    case -101:
-                        response.NWErrMsg = "物料和资产不能同时入库";
-                        break;
-                    case -1:
-                        response.NWErrMsg = "本月已经结账,不能操作";
-                        break;
-                    case -2:
-                        response.NWErrMsg = "上月没有结账,不能操作";
-                        break;
-                    case -3:
-                        response.NWErrMsg = "单据号已存在";
-                        break;
-                    case -4:
-                        response.NWErrMsg = "已关闭的单据无法更新";
-                        break;
-                    default:
-                        break;
-                }
+                response.NWErrMsg = BillErrMsg(ret, response.NWErrMsg);
             }
 
 
            return response;
+        }
+
+        /// <summary>
+        /// 入库单保存返回码的提示，其他返回码为 msg
+        /// </summary>
+        internal static string BillErrMsg(int ret, string msg)
+        {
+            switch (ret)
+            {
+                case -101:
+                    return "物料和资产不能同时入库";
+                case -1:
+                    return "本月已经结账,不能操作";
+                case -2:
+                    return "上月没有结账,不能操作";
+                case -3:
+                    return "单据号已存在";
+                case -4:
+                    return "已关闭的单据无法更新";
+                default:
+                    return msg;
+            }
         }
 
         /// <summary>

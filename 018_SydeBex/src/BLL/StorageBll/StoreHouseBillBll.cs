@@ -338,23 +338,9 @@ namespace SydeBex.BLL.StorageBll
             {
                 return response;
             }
+            response.NWErrMsg = MaterialBuyBillBll.BillErrMsg(ret, response.NWErrMsg);
             switch (ret)
             {
-                case -101:
-                    response.NWErrMsg = "物料和资产不能同时入库";
-                    break;
-                case -1:
-                    response.NWErrMsg = "本月已经结账,不能操作";
-                    break;
-                case -2:
-                    response.NWErrMsg = "上月没有结账,不能操作";
-                    break;
-                case -3:
-                    response.NWErrMsg = "单据号已存在";
-                    break;
-                case -4:
-                    response.NWErrMsg = "已关闭的单据无法更新";
-                    break;
                 case -9100:
                     response.NWErrMsg = "红冲对冲单不能审核、修改、删除";
                     break;
