@@ -94,5 +94,15 @@ namespace Enterprise.Tests
             Assert.StartsWith("处理失败：", (string)response.SelectToken("Data.NWErrMsg"));
             Assert.True(string.IsNullOrEmpty((string)response.SelectToken("Head.NWExID")));
         }
+
+        [Fact]
+        public void LogoutWithASeededTokenReachesItsDatabaseCall()
+        {
+            using (MobileApi api = new MobileApi())
+            {
+                JObject response = api.Post("2", "{\"Mac\":\"ios\"}");
+                Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), (string)response.SelectToken("Response.Data.NWRespCode"));
+            }
+        }
     }
 }

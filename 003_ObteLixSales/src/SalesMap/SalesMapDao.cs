@@ -47,8 +47,11 @@ namespace ObteLix.Sales.SalesMap
         /// </summary>
         public int GetSpecialPermission(int userId)
         {
-            DataTable dt = RunTable("Sales_SalesMap_GetSpecialPermission", "@UserID", userId);
-            if (dt.Rows.Count > 0)
+            // 每个登录后的请求都取一次：取不到(库连不上)时按无特殊角色(0)处理，请求照常进入接口方法
+            DataTable dt = new DataTable();
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
+            if (DataSource.RunProc("Sales_SalesMap_GetSpecialPermission", pl, dt).Code >= 0 && dt.Rows.Count > 0)
             {
                 return PublicFuction.CNullToInt(dt.Rows[0][0]);
             }
