@@ -307,7 +307,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                         {
                             houseStatus = PublicFuction.CNullToStr(dt.Rows[i]["RoomStatus"]);
                         }
-                        string roomStatus = ToRoomStatus(houseStatus);
+                        string roomStatus = salesDao.ToRoomStatus(houseStatus);
                         Color color = ColorHx16toRGB(dicColor[roomStatus]);
                         int bllUserId = salesDao.GetBllOperUserId(roomStatus, dt, i);
                         int bllDealUserId = salesDao.GetBllDealUserId(roomStatus, dt, i);
@@ -477,7 +477,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                         item.AncestorName = dt.Rows[i]["HouseName"].ToString();
                         string houseStatus = dt.Rows[i]["HouseStatus"].ToString();
                         item.RoomStatus = houseStatus;
-                        item.RoomStatusName = ToRoomStatus(houseStatus);
+                        item.RoomStatusName = salesDao.ToRoomStatus(houseStatus);
                         item.Owner = dt.Rows[i]["Owner"].ToString();
                         item.FloorSpace = dt.Rows[i]["FloorSpace"].ToString();
                         item.SalesArea = dt.Rows[i]["SalesArea"].ToString();
@@ -575,7 +575,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                         item.HouseName = dt.Rows[0]["ResName"].ToString();
                         item.AncestorName = dt.Rows[0]["HouseName"].ToString();
                         string houseStatus = dt.Rows[0]["HouseStatus"].ToString();
-                        string roomStatus = ToRoomStatus(houseStatus);
+                        string roomStatus = salesDao.ToRoomStatus(houseStatus);
                         DataTable oDtBllInfo = salesDao.GetHouseDetailBllInfo(houseId, roomStatus);
                         if (roomStatus == "销控" || roomStatus == "暂不可售" || roomStatus == "未售")
                         {
@@ -777,8 +777,8 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                         item.SubjectName = dt.Rows[i]["SubjectCode"].ToString();
                         string oldHouseStatus = dt.Rows[i]["OldHouseStatus"].ToString();
                         string newHouseStatus = dt.Rows[i]["NowHouseStatus"].ToString();
-                        item.OldHouseStatus = ToRoomStatus(oldHouseStatus);
-                        item.NewHouseStatus = ToRoomStatus(newHouseStatus);
+                        item.OldHouseStatus = salesDao.ToRoomStatus(oldHouseStatus);
+                        item.NewHouseStatus = salesDao.ToRoomStatus(newHouseStatus);
                         item.Opdate = DateTime.Parse(dt.Rows[i]["OpDate"].ToString());
                         item.UserName = dt.Rows[i]["UserName"].ToString();
                         item.Remark = dt.Rows[i]["Remark"].ToString();
@@ -786,14 +786,14 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                         string businessTable = string.Empty;
                         if (i == 0)
                         {
-                            string status = ToRoomStatus(newHouseStatus);
+                            string status = salesDao.ToRoomStatus(newHouseStatus);
                             if (status == "未售" || status=="暂不可售")
                             {
                                 item.BusinessID = businessId;
                                 item.BusinessTable = businessTable;
                                 continue;
                             }
-                            DataTable bllDt = GetBllStatusId(houseId, status);
+                            DataTable bllDt = salesDao.GetBllStatusId(houseId, status);
                             if (bllDt != null && bllDt.Rows.Count > 0)
                             {
                                 businessId = int.Parse(bllDt.Rows[0]["ID"].ToString());
@@ -848,7 +848,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                     item.Reskind = int.Parse(dt.Rows[0]["ResKind"].ToString());
                    
                     string houseStatus = dt.Rows[0]["HouseStatus"].ToString();
-                    string roomStatus = ToRoomStatus(houseStatus);
+                    string roomStatus = salesDao.ToRoomStatus(houseStatus);
                     Color color = ColorHx16toRGB(dicColor[roomStatus]);
 
                     int bllUserId = salesDao.GetBllOperUserId(roomStatus, dt, 0);
@@ -963,7 +963,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                     item.Reskind = int.Parse(drs[j]["ResKind"].ToString());
                    
                     string houseStatus = drs[j]["HouseStatus"].ToString();
-                    string roomStatus = ToRoomStatus(houseStatus);
+                    string roomStatus = salesDao.ToRoomStatus(houseStatus);
                     Color color = ColorHx16toRGB(colorDict[roomStatus]);
 
                     int bllUserId = salesDao.GetBllOperUserId(roomStatus, dt, j);
@@ -1299,7 +1299,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 string houseStatus = dt.Rows[i]["HouseStatus"].ToString();
-                statusNum = ToRoomStatus(houseStatus);
+                statusNum = salesDao.ToRoomStatus(houseStatus);
                 int num = int.Parse(dt.Rows[i]["TotalNum"].ToString());
                
                 if (statusNum=="未售")
@@ -1346,7 +1346,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 string houseStatus = dt.Rows[i]["HouseStatus"].ToString();
-                statusNum = ToRoomStatus(houseStatus);
+                statusNum = salesDao.ToRoomStatus(houseStatus);
                 int num = int.Parse(dt.Rows[i]["TotalNum"].ToString());
                 switch (statusNum)
                 {

@@ -133,8 +133,8 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@ProjectID", SqlDbType.Int, 4, projectId);
             pl.addParameter("@CustomerName", SqlDbType.VarChar, 100, customerName);
             pl.addParameter("@IDNumber", SqlDbType.VarChar, 50, idNumber);
-            pl.addParameter("@MobilePhone", SqlDbType.VarChar, 50, mobilePhone);
-            return RunTable("Sales_SalesMap_CustomerClueSearch", pl);
+            pl.addParameter("@MobilePhone", SqlDbType.VarChar, 100, new WyglClass.Tenement.CustomerInfo().EncryptPhoneForSales(mobilePhone));
+            return new WyglClass.Tenement.CustomerInfo().DecryptPhoneForSales(RunTable("Sales_SalesMap_CustomerClueSearch", pl));
         }
 
         /// <summary>The project (楼盘) with that ID, with its city, prices and sales details.</summary>
@@ -283,6 +283,34 @@ namespace ObteLix.Sales.SalesMap
                 return 0;
             }
             return PublicFuction.CNullToInt(dt.Rows[row][prefix + suffix]);
+        }
+
+        /// <summary>
+        /// 房态串(10 位，依次为未售、保留、小订、预定、签约、交付、权证办理、销控)对应的房态名称，销控优先
+        /// </summary>
+        public string ToRoomStatus(string statusNum)
+        {
+            if (string.IsNullOrEmpty(statusNum))
+            {
+                return "";
+            }
+            string[] names = { "销控", "权证办理", "交付", "签约", ObteLix.Sales.Sales.Sale.SystemReserveName, ObteLix.Sales.Sales.Sale.SystemSmallReserveName, "保留", "未售" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                if (statusNum.Substring(7 - i, 1) == "1")
+                {
+                    return names[i];
+                }
+            }
+            return "暂不可售";
+        }
+
+        /// <summary>
+        /// 房间当前房态的业务单(取其 ID)；未售、暂不可售为空表
+        /// </summary>
+        public DataTable GetBllStatusId(int houseId, string status)
+        {
+            return GetHouseDetailBllInfo(houseId, status);
         }
 
         /// <summary>

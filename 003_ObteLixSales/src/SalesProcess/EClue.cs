@@ -52,7 +52,8 @@ namespace ObteLix.Sales.SalesProcess
         Default = 0,                    //默认
         ExcelExport = 1,                //Excel导出
         DataSourceForClue = 2,          //绑定到收藏客户的下拉框
-        DataSourceForInformedWay = 3    //绑定到线索途径的下拉框
+        DataSourceForInformedWay = 3,    //绑定到线索途径的下拉框
+        Self                            //本人的客户(移动端)，取下一个值4
     }
 
     /// <summary>

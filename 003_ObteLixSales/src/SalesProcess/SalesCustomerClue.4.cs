@@ -301,6 +301,75 @@ from " + tableName + @" cc with(nolock)
         }
 
         /// <summary>
+        /// 按查询条件对象查线索(分页)：同上走 Sales_CustomerClue_Search，另带条件对象的公客、推荐、有效跟进、接触方式、客户类别
+        /// </summary>
+        public DataTable Query(SalesClueQuery query, EQueryType queryType, int pageSize, int currentPage, int orderBy, out int totalCount)
+        {
+            pageSize = pageSize == 0 ? 20 : pageSize;
+            ParameterList param = new ParameterList();
+            param.addParameter("@TrackState", SqlDbType.Int, 0, query.TrackState);
+            param.addParameter("@InviteBeginDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.InviteBeginDate));
+            param.addParameter("@InviteEndDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.InviteEndDate));
+            param.addParameter("@TrackBeginDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.TrackBeginDate));
+            param.addParameter("@TrackEndDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.TrackEndDate));
+            param.addParameter("@NextInviteBeginDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.NextInviteBeginDate));
+            param.addParameter("@NextInviteEndDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.NextInviteEndDate));
+            param.addParameter("@LastVisitedBeginDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.LastVisitedBeginDate));
+            param.addParameter("@LastVisitedEndDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.LastVisitedEndDate));
+            param.addParameter("@CustomerState", SqlDbType.VarChar, 50, PublicFuction.CNullToStr(query.CustomerState));
+            param.addParameter("@IntentionLevel", SqlDbType.VarChar, 50, PublicFuction.CNullToStr(query.IntentionLevel));
+            param.addParameter("@CustomerType", SqlDbType.VarChar, 50, PublicFuction.CNullToStr(query.CustomerType));
+            param.addParameter("@CustomerAge", SqlDbType.VarChar, 50, PublicFuction.CNullToStr(query.CustomerAge));
+            param.addParameter("@InformedWay", SqlDbType.VarChar, 50, PublicFuction.CNullToStr(query.InformedWay));
+            param.addParameter("@HouseArea", SqlDbType.Int, 0, PublicFuction.CNullToInt(query.HouseArea));
+            param.addParameter("@CanAcceptPrice", SqlDbType.Int, 0, query.CanAcceptPrice);
+            param.addParameter("@FirstVisiteBeginDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.FirstVisiteBeginDate));
+            param.addParameter("@FirstVisiteEndDate", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.FirstVisiteEndDate));
+            param.addParameter("@FirstVisiteWay", SqlDbType.Int, 0, query.FirstVisiteWay);
+            param.addParameter("@CustomerName", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.CustomerName));
+            param.addParameter("@CustomerName2", SqlDbType.VarChar, 100, new CustomerInfo().EncryptPhoneForSales(PublicFuction.CNullToStr(query.CustomerName)));
+            param.addParameter("@PrecinctID", SqlDbType.BigInt, 0, query.PrecinctID);
+            param.addParameter("@UserID", SqlDbType.BigInt, 0, query.UserID);
+            param.addParameter("@For", SqlDbType.Int, 0, (int)queryType);
+            param.addParameter("@IncludeUnderLings", SqlDbType.Int, 0, query.IncludeUnderLings);
+            param.addParameter("@GroupID", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(query.GroupID));
+            param.addParameter("@PrecinctProprietor", SqlDbType.Int, 20, query.PrecinctProprietor);
+            param.addParameter("@PropertyType", SqlDbType.Int, 20, PublicFuction.CNullToInt(query.PropertyType));
+            param.addParameter("@ReferrerName", SqlDbType.NVarChar, 50, PublicFuction.CNullToStr(query.ReferrerName));
+            param.addParameter("@ReferrerUnit", SqlDbType.NVarChar, 50, PublicFuction.CNullToStr(query.ReferrerUnit));
+            param.addParameter("@RecentBirthOnly", SqlDbType.Int, 0, query.RecentBirthOnly);
+            param.addParameter("@ConsultantUserName", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(query.ConsultantUserName));
+            long opUserId = Convert.ToInt64(System.Web.HttpContext.Current.Session["UserID"]);
+            param.addParameter("@OpUserID", SqlDbType.BigInt, 0, opUserId);
+            param.addParameter("@BeginIndex", SqlDbType.VarChar, 10, pageSize * currentPage + 1);
+            param.addParameter("@EndIndex", SqlDbType.VarChar, 10, pageSize * (currentPage + 1));
+            param.addParameter("@ViewRight", SqlDbType.Int, 0, Utility.GetViewRight(opUserId, query.PrecinctID));
+            param.addParameter("@OrderBy", SqlDbType.Int, 0, orderBy);
+            param.addParameter("@Channel", SqlDbType.Int, 0, query.Channel);
+            param.addParameter("@IsPublic", SqlDbType.Int, 0, query.IsPublic);
+            param.addParameter("@IsRecommend", SqlDbType.Int, 0, query.IsRecommend);
+            param.addParameter("@HasValidTrack", SqlDbType.Int, 0, query.HasValidTrack);
+            param.addParameter("@VisiteWay", SqlDbType.Int, 0, query.VisiteWay);
+            param.addParameter("@CustomerKind", SqlDbType.Int, 0, query.CustomerKind);
+
+            DataSet ds = new DataSet();
+            DataSource.RunProc("Sales_CustomerClue_Search", param, ds);
+            totalCount = ds.Tables.Count == 2 ? PublicFuction.CNullToInt(ds.Tables[1].Rows[0][0]) : ds.Tables[0].Rows.Count;
+            return new CustomerInfo().DecryptPhoneForSales(ds.Tables[0]);
+        }
+
+        /// <summary>
+        /// 线索详情(线索各列及其名称)；线索不存在时为 null
+        /// </summary>
+        public SalesClueDetailEntity GetClueDetail(long clueID)
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@ClueID", SqlDbType.BigInt, 0, clueID);
+            DataTable dt = QueryByCondition("cc.ID = @ClueID", param, 1);
+            return dt.Rows.Count > 0 ? RowMapper.ToEntity<SalesClueDetailEntity>(dt.Rows[0]) : null;
+        }
+
+        /// <summary>
         /// This counts clues per intention level within the caller's view right.
         /// </summary>
         public DataTable SummaryByIntentionLevel(bool includeUnderLings, long precinctID, long userID, string departmentID)

@@ -287,6 +287,26 @@ namespace ObteLix.Sales.SalesProcess
         }
         
         /// <summary>
+        /// 移动端新增线索：先引用或新增客户，再写线索(Sales_CustomerClue_Add)，有交谈内容时记跟进；返回线索ID，失败为 -1
+        /// </summary>
+        public long AddClueInfoForMobile(SalesClueEntity entity, long trackID, string talkContent, string beginDate)
+        {
+            entity.CustomerID = AddOrEditCustomerInfoForMobile(entity);
+            DataTable dt = new DataTable();
+            COSystemLib.DataSource.RunProc("Sales_CustomerClue_Add", GetParameterList(entity, false), dt);
+            if (dt.Rows.Count != 1)
+            {
+                return -1;
+            }
+            entity.ID = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
+            if (!string.IsNullOrEmpty(talkContent))
+            {
+                AddTackInfo(entity, trackID, talkContent, beginDate, ETrackCreateBy.CreateClue, entity.IsFromMobile);
+            }
+            return entity.ID;
+        }
+
+        /// <summary>
         /// 添加客户
         /// </summary>
         /// <param name="entity">客户参数实体</param>
