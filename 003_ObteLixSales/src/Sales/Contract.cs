@@ -30,6 +30,17 @@ namespace ObteLix.Sales.Sales
         }
 
         /// <summary>
+        /// 读库失败(连不上等)时抛出其原因，由调用处按其方式作答
+        /// </summary>
+        private static void Check(ReturnCode rc)
+        {
+            if (rc.Code < 0)
+            {
+                throw new Exception(rc.Summary);
+            }
+        }
+
+        /// <summary>
         /// 签约查询(Sales_Contract_Search)，UserID 为当前用户
         /// </summary>
         public DataTable ContractSearch(string Condition)
@@ -52,7 +63,7 @@ namespace ObteLix.Sales.Sales
             pl.addParameter("@CustomerID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(ht["CustomerID"]));
             pl.addParameter("@UserID", SqlDbType.Int, 4, PublicFuction.CNullToInt(ht["UserID"]));
             DataTable dt = new DataTable();
-            DataSource.RunProc("Sales_Contract_Search", pl, dt);
+            Check(DataSource.RunProc("Sales_Contract_Search", pl, dt));
             return new WyglClass.Tenement.CustomerInfo().DecryptPhoneForSales(dt);
         }
 
@@ -104,7 +115,7 @@ left join Sales_PrecinctUserCheck pc with(nolock) on pc.PrecinctID = a.PrecinctI
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(HttpContext.Current.Session["UserID"]));
             pl.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            DataSource.Query(strQuery, pl, dt);
+            Check(DataSource.Query(strQuery, pl, dt));
             return new WyglClass.Tenement.CustomerInfo().DecryptPhoneForSales(dt);
         }
 
@@ -127,7 +138,7 @@ order by b.ID asc";
             ParameterList pl = new ParameterList();
             pl.addParameter("@ContractID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(ContractID));
             DataTable dt = new DataTable();
-            DataSource.Query(sqlstr, pl, dt);
+            Check(DataSource.Query(sqlstr, pl, dt));
             return new WyglClass.Tenement.CustomerInfo().DecryptPhoneForSales(dt);
         }
 
@@ -239,7 +250,7 @@ WHERE a.PrecinctID = @PrecinctID and a.CustomerID = @CustomerID and a.IsCanceled
             pl.addParameter("@PrecinctID", SqlDbType.BigInt, 0, PrecinctID);
             pl.addParameter("@CustomerID", SqlDbType.BigInt, 0, CustomerID);
             DataTable dt = new DataTable();
-            DataSource.Query(sqlstr, pl, dt);
+            Check(DataSource.Query(sqlstr, pl, dt));
             return dt;
         }
 
@@ -281,7 +292,7 @@ drop table #Business";
             ParameterList pl = new ParameterList();
             pl.addParameter("@HouseID", SqlDbType.BigInt, 0, HouseID);
             DataSet ds = new DataSet();
-            DataSource.Query(sqlstr, pl, ds);
+            Check(DataSource.Query(sqlstr, pl, ds));
             if (ds.Tables.Count == 2)
             {
                 new WyglClass.Tenement.CustomerInfo().DecryptPhoneForSales(ds.Tables[1]);
