@@ -1,54 +1,9 @@
-using System;
-using System.Collections.Generic;
-using System.Data;
-
 namespace SydeBex.BLL
 {
     /// <summary>
-    /// 把查询结果的行按列名填到实体的同名属性(或公共字段)上
+    /// 把查询结果的行按列名填到实体的同名属性上：COSystemLib.Common.ConvertHelper 在 SydeBex.BLL 下的名字
     /// </summary>
-    public static class ConvertHelper<T> where T : new()
+    public class ConvertHelper<T> : COSystemLib.Common.ConvertHelper<T> where T : new()
     {
-        /// <summary>
-        /// 表转实体列表；表为空或null时得到空列表
-        /// </summary>
-        public static List<T> FillModel(DataTable dt)
-        {
-            List<T> list = new List<T>();
-            if (dt == null)
-            {
-                return list;
-            }
-            foreach (DataRow row in dt.Rows)
-            {
-                list.Add(FillModel(row));
-            }
-            return list;
-        }
-
-        /// <summary>
-        /// 行数组(如 DataTable.Select 的结果)转实体列表
-        /// </summary>
-        public static List<T> FillModel(DataRow[] rows)
-        {
-            List<T> list = new List<T>();
-            if (rows == null)
-            {
-                return list;
-            }
-            foreach (DataRow row in rows)
-            {
-                list.Add(FillModel(row));
-            }
-            return list;
-        }
-
-        /// <summary>
-        /// 一行转一个实体：列名与属性名相同(不分大小写)且值不为DBNull时赋值
-        /// </summary>
-        public static T FillModel(DataRow row)
-        {
-            return row == null ? new T() : COSystemLib.Base.RowMapper.ToEntity<T>(row);
-        }
     }
 }

@@ -101,6 +101,61 @@ namespace COSystemLib.Ado
         }
     
 
+        /// <summary>The System_Users row of the user with that ID (no row where there is none).</summary>
+        public DataTable findUser(string userID)
+        {
+            findByUser(userID);
+            return Datatable;
+        }
+
+        /// <summary>
+        /// Writes the entries of the table (key: the System_Users column) into the user's row; 100 once written
+        /// (or where there is nothing to write), the negative code where the database fails.
+        /// </summary>
+        public int upInfo(Hashtable ht, string userID)
+        {
+            if (ht == null || ht.Count == 0)
+            {
+                return 100;
+            }
+            System.Text.StringBuilder sets = new System.Text.StringBuilder();
+            foreach (DictionaryEntry entry in ht)
+            {
+                string name = entry.Key.ToString().TrimStart('@');
+                sets.Append(sets.Length > 0 ? "," : "").Append("[" + name + "]=@" + name);
+            }
+            ParameterList pl = PublicFunction.Hashtable2PlNoTrans(ht);
+            pl.addParameter("@WhereUserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userID));
+            ReturnCode rc = DataSource.Execute("update System_Users set " + sets + " where UserID=@WhereUserID", pl);
+            return rc.Code < 0 ? rc.Code : 100;
+        }
+
+        /// <summary>
+        /// The staffing of a department: DepartmentID, FixedPersons (kept in System_Department_FixedPersons, 0 where
+        /// none was set), CntPersons (its users in office, IsDifficulty 1 or 2) and WaitingJoinNum (its users not yet
+        /// in office, IsDifficulty -1); an empty table where the department is not found.
+        /// </summary>
+        public Hashtable GetDeptFixed(string departmentID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@DepartmentID", SqlDbType.VarChar, 16, departmentID);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"select D.DepartmentID,isnull(F.FixedPersons,0) as FixedPersons,
+(select count(1) from System_Users U with(nolock) where U.DepartmentID=D.DepartmentID and U.IsDifficulty in (1,2)) as CntPersons,
+(select count(1) from System_Users U with(nolock) where U.DepartmentID=D.DepartmentID and U.IsDifficulty=-1) as WaitingJoinNum
+from System_Department D with(nolock) left join System_Department_FixedPersons F with(nolock) on F.DepartmentID=D.DepartmentID
+where D.DepartmentID=@DepartmentID", pl, dt);
+            Hashtable ht = new Hashtable();
+            if (dt.Rows.Count > 0)
+            {
+                foreach (DataColumn column in dt.Columns)
+                {
+                    ht[column.ColumnName] = dt.Rows[0][column];
+                }
+            }
+            return ht;
+        }
+
         /// <summary>The login account of the current user.</summary>
         public static string Account
         {

@@ -263,9 +263,21 @@ namespace COSystemLib.Base
         /// </summary>
         public static string ConfirmRoleCode(string codeTypeId, string prefix, string number, string postfix)
         {
+            return ConfirmRoleCodeZhu(codeTypeId, prefix, number, postfix, null);
+        }
+
+        /// <summary>GetRoleCode on the given (main) database.</summary>
+        public static string GetRoleCodeZhu(string codeTypeId, System.Data.SqlClient.SqlConnection connection)
+        {
+            return GetRoleCode(connection, codeTypeId);
+        }
+
+        /// <summary>ConfirmRoleCode on the given (main) database (null: the program's own).</summary>
+        public static string ConfirmRoleCodeZhu(string codeTypeId, string prefix, string number, string postfix, System.Data.SqlClient.SqlConnection connection)
+        {
             ParameterList pl = new ParameterList();
             pl.addParameter("@CodeTypeID", System.Data.SqlDbType.VarChar, 50, codeTypeId);
-            DataSource.Execute("UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
+            DataSource.Execute(connection, "UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
             return prefix + number + postfix;
         }
     

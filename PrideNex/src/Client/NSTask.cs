@@ -44,8 +44,41 @@ namespace PrideNex.Client
         /// </summary>
         public int QueryMyTaskCount(string account)
         {
+            ParameterList param = new ParameterList();
+            param.addParameter("@Account", SqlDbType.VarChar, 100, account);
+            DataTable dt = new DataTable();
+            DataSource.Query("  SELECT  count(1) " + OpenStepsOfAccount(), param, dt);
+            if (dt.Rows.Count > 0)
+            {
+                return PublicFuction.CNullToInt(dt.Rows[0][0]);
+            }
+            return 0;
+        }
+
+        /// <summary>The names of the processes of the tasks (BPMInstTasks) that hold the keyword ("" for all).</summary>
+        public System.Collections.Generic.List<string> GetProcessNames(string keyword)
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@Keyword", SqlDbType.NVarChar, 200, keyword ?? string.Empty);
+            return ProcessNames("  SELECT DISTINCT t.ProcessName FROM " + BPMDBSetting.DBNameSql + "BPMInstTasks t With(NOLOCK) "
+                + "  WHERE t.ProcessName LIKE '%'+@Keyword+'%' ORDER BY t.ProcessName", param);
+        }
+
+        /// <summary>
+        /// The names of the processes of the current user's open steps (as QueryMyTask), by which his to-do list is
+        /// filtered.
+        /// </summary>
+        public System.Collections.Generic.List<string> GetProcessType()
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@Account", SqlDbType.VarChar, 100, COSystemLib.Ado.SystemUsers.Account);
+            return ProcessNames("  SELECT DISTINCT t.ProcessName " + OpenStepsOfAccount() + " ORDER BY t.ProcessName", param);
+        }
+
+        /// <summary>The open human steps (ps) of running tasks (t) that @Account holds, itself or as agent.</summary>
+        private static string OpenStepsOfAccount()
+        {
             StringBuilder sbSql = new StringBuilder();
-            sbSql.Append("  SELECT  count(1) ");
             sbSql.Append("  FROM " + BPMDBSetting.DBNameSql + "BPMInstProcSteps ps With(NOLOCK) ");
             sbSql.Append("  LEFT JOIN  " + BPMDBSetting.DBNameSql + "BPMInstTasks t With(NOLOCK) ON ps.TaskID = t.TaskID ");
             sbSql.Append("  WHERE t.State='Running' AND ps.FinishAt IS NULL ");
@@ -53,16 +86,19 @@ namespace PrideNex.Client
             sbSql.Append("  (ps.AgentAccount IS NULL AND ps.OwnerAccount=@Account) ");
             sbSql.Append("  OR (ps.AgentAccount IS NOT NULL AND ps.AgentAccount=@Account)");
             sbSql.Append("  ) ");
+            return sbSql.ToString();
+        }
 
-            ParameterList param = new ParameterList();
-            param.addParameter("@Account", SqlDbType.VarChar, 100, account);
+        private static System.Collections.Generic.List<string> ProcessNames(string sql, ParameterList param)
+        {
             DataTable dt = new DataTable();
-            DataSource.Query(sbSql.ToString(), param, dt);
-            if (dt.Rows.Count > 0)
+            DataSource.Query(sql, param, dt);
+            System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+            foreach (DataRow row in dt.Rows)
             {
-                return PublicFuction.CNullToInt(dt.Rows[0][0]);
+                names.Add(PublicFuction.CNullToStr(row[0]));
             }
-            return 0;
+            return names;
         }
     }
 }

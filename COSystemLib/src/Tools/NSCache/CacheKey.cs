@@ -8,6 +8,8 @@ namespace COSystemLib.Tools.NSCache.CacheKey
         public const string HouseInfoTree = "HouseInfoTree";
         public const string All = "All";
         public const string Child = "Child";
+        public const string News = "News";
+        public const string PageDocuments = "PageDocuments";
     }
 
     /// <summary>
@@ -19,6 +21,12 @@ namespace COSystemLib.Tools.NSCache.CacheKey
         public static string GenKey(params string[] parts)
         {
             return string.Join("_", parts);
+        }
+
+        /// <summary>The key of an area and its parts.</summary>
+        public static string GenKey(string area, string[] parts)
+        {
+            return area + "_" + string.Join("_", parts);
         }
     }
 }

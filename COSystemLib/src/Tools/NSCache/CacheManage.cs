@@ -11,6 +11,27 @@ namespace COSystemLib.Tools.NSCache
     /// </summary>
     public static class CacheManage
     {
+        /// <summary>Whether texts are kept in the cache: appSetting IsCacheEnabled is 1.</summary>
+        public static bool isCacheEnabled
+        {
+            get { return System.Configuration.ConfigurationManager.AppSettings["IsCacheEnabled"] == "1"; }
+        }
+
+        /// <summary>The text kept under the key, or null when there is none.</summary>
+        public static string GetStr(string key)
+        {
+            return HttpRuntime.Cache.Get(key) as string;
+        }
+
+        /// <summary>Keeps the text under the key while the cache is enabled.</summary>
+        public static void AddStr(string key, string value)
+        {
+            if (isCacheEnabled && !string.IsNullOrEmpty(key) && value != null)
+            {
+                HttpRuntime.Cache.Insert(key, value);
+            }
+        }
+
         /// <summary>The list kept under the key, or null when there is none.</summary>
         public static NSList<T> GetList<T>(string key) where T : new()
         {
