@@ -18,6 +18,10 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using PackageHeadRonse = SydeBex.Head;
+using SystemCompany = SydeBex.BLL.SystemBase.SystemCompany;
+using SystemFile = SydeBex.BLL.SystemBase.SystemFile;
+using SystemUsers = SydeBex.BLL.SystemBase.SystemUsers;
 
 namespace SydeBex
 {
@@ -250,7 +254,7 @@ namespace SydeBex
 		public void GetAuthority(long UserID, string DataJson, int specialPermission)
 		{
 			MenuEntitycs menuEntitycs = JsonConvert.DeserializeObject<MenuEntitycs>(DataJson);
-			MenuEntitycs otherData = AuthorityFactory.Create(menuEntitycs.MenuID);
+			var otherData = AuthorityFactory.Create(menuEntitycs.MenuID);
 			PackageHeadRonse packheadronse = packresponse.Head;
 			List<object> list = new List<object>();
 			list.Add(otherData);

@@ -652,6 +652,39 @@ namespace SydeBex.BLL.SystemBase
             }
             return MessageCode;
         }
+
+        /// <summary>
+        /// 获取验证码(主服务器)：验证码存在给定连接的库中，短信同 GetCustomerVerifyCode
+        /// </summary>
+        /// <returns></returns>
+        public string GetCustomerVerifyCodeZhu(Entity.System.UserE_GetMobilePhone queryEntity, string paramValueID, System.Data.SqlClient.SqlConnection con)
+        {
+            string MessageCode = CreateRandomPwd(6);
+            ParameterList parameter = new ParameterList();
+            parameter.addParameter("@MobilePhone", System.Data.SqlDbType.VarChar, 20, queryEntity.MobilePhone);
+            parameter.addParameter("@SMSCode", System.Data.SqlDbType.VarChar, 10, MessageCode);
+
+            DataTable t = new DataTable();
+            ReturnCode rc = COSystemLib.DataSource.RunProc(con, "System_VerifyCode_Save_PDA", parameter, t);
+            if (rc.Code <= 0)
+            {
+                throw new System.Exception(t.Rows.Count > 0 ? PublicFuction.CNullToStr(t.Rows[0][0]) : rc.Summary);
+            }
+            string Message = string.Format(new COSystemLib.Ado.SystemParamValue().getParamValue("20000000", paramValueID), queryEntity.MobilePhone, MessageCode);
+            if (new COSystemLib.Ado.SystemSendMobile().PrepareToSend(queryEntity.MobilePhone, Message, "", "").Code < 0)
+            {
+                throw new System.Exception("发送验证码失败");
+            }
+            return MessageCode;
+        }
+
+        /// <summary>
+        /// 当前用户ID
+        /// </summary>
+        public static long UserID
+        {
+            get { return COSystemLib.Ado.SystemUsers.UserID; }
+        }
         //生成验证码
         private string CreateRandomPwd(int length)
         {
