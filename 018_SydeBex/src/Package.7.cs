@@ -527,7 +527,7 @@ namespace SydeBex
         public void MeterGetIDList(long UserID, string DataJson, int specialPermission)
         {
             SydeBex.EntityCondition.GetListByQueryE request = JsonConvert.DeserializeObject<SydeBex.EntityCondition.GetListByQueryE>(DataJson);
-            List<SydeBex.Entity.IDEntity> list = new SydeBex.BLL.Meter().GetIDList(request);
+            var list = new SydeBex.BLL.Meter().GetIDList(request);
             packrequest.Data = request;
             packresponse.Data = GetResponseData<IDEntity>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);
