@@ -25,6 +25,21 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ProcessActionsFromTheWebServicesRunWithTheSessionTheHandlerReads()
+        {
+            // ShouldChargeDelayDiscount's Reject reads Session["UserID"] before its procedure.
+            string rework = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/BPMService.asmx/Rework",
+                "json=" + Uri.EscapeDataString("{\"ProcessName\":\"违约金减免流程\",\"Incident\":\"42\"}")));
+            string reject = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/MaintainGuaranteeServices_HD.asmx/UpdateThirdProcessStatus",
+                "Incident=42&ProcessName=" + Uri.EscapeDataString("违约金减免流程") + "&Action=Reject&XmlData=&formID="));
+            foreach (string answer in new[] { rework, reject })
+            {
+                Assert.DoesNotContain("Object reference not set", answer);
+                Assert.Contains("SNI_ERROR", answer);
+            }
+        }
+
+        [Fact]
         public void BPMServiceAnswersThatNoHandlerTakesAnUnknownProcess()
         {
             string answer = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/BPMService.asmx/ApproveClose",

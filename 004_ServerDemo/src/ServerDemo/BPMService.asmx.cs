@@ -14,21 +14,21 @@ namespace ServerDemo
     public class ServiceBPM : System.Web.Services.WebService
     {
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public string CreateResult(string json)
         {
             string result = new TSBPMHandlerFactory().DoActive("CreateResult", json);
             return result;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public string Rework(string json)
         {
             string result = new TSBPMHandlerFactory().DoActive("Rework", json);
             return result;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public string ApproveClose(string json)
         {
             string result = new TSBPMHandlerFactory().DoActive("ApproveClose", json);

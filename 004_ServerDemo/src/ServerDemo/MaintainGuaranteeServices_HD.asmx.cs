@@ -521,7 +521,7 @@ namespace ServerDemo
         }
 
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public string UpdateThirdProcessStatus(string Incident, string ProcessName, string Action, string XmlData, string formID)
         {
             TSBPMHandlerFactory dd = new TSBPMHandlerFactory();
@@ -529,7 +529,7 @@ namespace ServerDemo
             return abc;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public string UpdateLanLingProcessStatus(string ModelId, string ProcessName, string OperationType, string ProjectId, List<RKNCAndPriceE> rKNCAndPriceEs)
         {
             dbLog.LogMessage("蓝凌回调接口请求报文2："+ModelId+"||" + ProcessName + "||"+OperationType+"||"+ ProjectId+"||"+JsonConvert.SerializeObject(rKNCAndPriceEs));
