@@ -259,3 +259,29 @@ namespace Enterprise.Tests
         }
     }
 }
+
+namespace Enterprise.Tests
+{
+    /// <summary>021's date-time user control, registered by a page of the running site from the markup the site ships.</summary>
+    [Collection("site")]
+    public class ObtelixCrtlDateTimeTests
+    {
+        [Fact]
+        public void APageLoadsTheControlWithItsCaptionBoxAndRequiredMark()
+        {
+            string page = Path.Combine(SiteFixture.RepositoryRoot(), "004_ServerDemo", "src", "Controls", "DateTimeTest" + Guid.NewGuid().ToString("n") + ".aspx");
+            File.WriteAllText(page, "<%@ Page Language=\"C#\" %>\n<%@ Register Src=\"~/Controls/ObtelixCrtlDateTime.ascx\" TagPrefix=\"obx\" TagName=\"DateTime\" %>\n"
+                + "<obx:DateTime ID=\"BeginDate\" runat=\"server\" Caption=\"开始日期\" CaptionWidth=\"90\" TxtWidth=\"150\" Required=\"true\" />\n");
+            try
+            {
+                string html = SiteFixture.Request("Controls/" + Path.GetFileName(page), null);
+                Assert.Contains("<td class=\"ObtelixTextBox_Caption\" width=\"90\">开始日期</td>", html);
+                Assert.Contains("<input type=\"text\" id=\"BeginDate\" name=\"BeginDate\" style=\"width:150px;\" /><font class=\"Star\" >*</font>", html);
+            }
+            finally
+            {
+                File.Delete(page);
+            }
+        }
+    }
+}
