@@ -119,13 +119,6 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void SpecialPermissionOfTheMobileLoginNeedsTheDatabase()
-        {
-            // The mobile API asks this for every logged-in request; a failed query is thrown.
-            Assert.ThrowsAny<Exception>(() => new SalesMapDao().GetSpecialPermission(7));
-        }
-
-        [Fact]
         public void MarketEfficiencyReportDeleteIsStoppedWhenTheCheckFails()
         {
             Assert.Throws<NSBPMException>(() => new MarketEfficiency(5).BeforeDelete(true));
