@@ -9,7 +9,7 @@ namespace ObteLix.Sales.SalesMap
 {
     /// <summary>
     /// 销控地图数据访问：移动端销售模块(项目、房源、预定、浏览记录、销售权限)读写库。
-    /// 各方法调用同名的存储过程 Sales_SalesMap_方法名；自带 SQL 的方法(城市导航、房态颜色、房间树、房间业务单)除外。
+    /// 各方法调用同名的存储过程 Sales_SalesMap_方法名(其正文在 003_ObteLixSales/ObteLixSales.sql)；自带 SQL 的方法(城市导航、房态颜色、房间树、房间业务单)除外。
     /// </summary>
     public class SalesMapDao
     {
