@@ -141,7 +141,7 @@ begin
 insert into Wygl_Bill_DzBillInfoHistory(CustomerID,BillTitle,CustomerTaxCode) values(@CustomerID,@BillTitle,@CustomerTaxCode)
 set @BillID=SCOPE_IDENTITY()
 end
-select @BillID BillID,@CustomerID CustomerID,@BillTitle BillTitle,@CustomerTaxCode CustomerTaxCode", p, dt);
+select ID BillID,CustomerID,BillTitle,CustomerTaxCode from Wygl_Bill_DzBillInfoHistory where ID=@BillID and CustomerID=@CustomerID", p, dt);
             return ChargeApiAnswer<BillTitleInfoEntity>(rc, dt);
         }
 
