@@ -13,6 +13,8 @@ using COSystemLib.Data;
 using SydeBex.BLL.StorageBll;
 using SydeBex.Entity.StorageEntity;
 using UserESimple = SydeBex.Entity.System.UserESimple;
+using Sh_MaterialCheckScheme = WyglClass.StoreHouse.Model.Sh_MaterialCheckScheme;
+using MaterialInventoryPlanDetailEntity = WyglClass.StoreHouse.Model.MaterialInventoryPlanDetailEntity;
 
 namespace SydeBex
 {
@@ -691,6 +693,439 @@ namespace SydeBex
             MaterialApplyBuyBill bll = new MaterialApplyBuyBill();
             // Delete reuses the check post type, and UserID is passed to the bll.
             packresponse.Data = bll.DeleteMaterialApplyBill(postE, UserID);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+        #endregion
+
+        #region 物料采购计划
+
+        #region 物料采购计划列表
+        /// <summary>
+        /// 物料采购计划列表
+        /// </summary>
+        public void GetMaterialBuyBillPage(long UserID, string DataJson, int specialPermission)
+        {
+            int TotalRecordCount = 0;
+            MaterialBuyBillPost postE = JsonConvert.DeserializeObject<MaterialBuyBillPost>(DataJson);
+            MaterialBuyBillBll bll = new MaterialBuyBillBll();
+            List<MaterialBuyBillE> list = bll.GetMatertialBill(UserID, postE, "6000351", out TotalRecordCount);
+            packresponse.Data = GetResponseData<MaterialBuyBillE>(list);
+            packresponse.Data.TotalRecordCount = TotalRecordCount;
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 物料采购计划单
+        /// <summary>
+        /// 物料采购计划单
+        /// </summary>
+        public void GetMaterialBuyBill(long UserID, string DataJson, int specialPermission)
+        {
+            int TotalRecordCount = 0;
+            MaterialBuyBillPost postE = JsonConvert.DeserializeObject<MaterialBuyBillPost>(DataJson);
+            MaterialBuyBillBll bll = new MaterialBuyBillBll();
+            List<MaterialBuyBillE> list = bll.GetMatertialBill(UserID, postE, "6000352", out TotalRecordCount);
+            packresponse.Data = GetResponseData<MaterialBuyBillE>(list);
+            packresponse.Data.TotalRecordCount = TotalRecordCount;
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 物料采购计划明细
+        /// <summary>
+        /// 物料采购计划明细
+        /// </summary>
+        public void GetMaterialBuyBillDetail(long UserID, string DataJson, int specialPermission)
+        {
+            MaterialBuyBillPost postE = JsonConvert.DeserializeObject<MaterialBuyBillPost>(DataJson);
+            MaterialBuyBillBll bll = new MaterialBuyBillBll();
+            List<MaterialBuyBillDetailE> list = bll.GetMatertialBillDetail(UserID, postE.ID);
+            packresponse.Data = GetResponseData<MaterialBuyBillDetailE>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 物料采购计划入库
+        /// <summary>
+        /// 物料采购计划入库
+        /// </summary>
+        public void SaveMaterialBuyInBill(long UserID, string DataJson, int specialPermission)
+        {
+            StoreHouseBillE_Save postE = JsonConvert.DeserializeObject<StoreHouseBillE_Save>(DataJson);
+            MaterialBuyBillBll bll = new MaterialBuyBillBll();
+            packresponse.Data = bll.SaveMatrialBuyInBill(postE, UserID);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+        #endregion
+
+        #region 物料退库
+
+        #region 物料退库单列表
+        /// <summary>
+        /// 物料退库单列表
+        /// </summary>
+        public void GetMaterialBillReturnedList(long UserID, string DataJson, int specialPermission)
+        {
+            int TotalRecordCount = 0;
+            MaterialBillReturnedQueryE postE = JsonConvert.DeserializeObject<MaterialBillReturnedQueryE>(DataJson);
+            MaterialBillReturnedBll bll = new MaterialBillReturnedBll();
+            List<MaterialBillReturnedE> list = bll.GetMaterialBillReturnedList(postE, UserID, out TotalRecordCount);
+            packresponse.Data = GetResponseData<MaterialBillReturnedE>(list);
+            packresponse.Data.TotalRecordCount = TotalRecordCount;
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 物料退库单明细
+        /// <summary>
+        /// 物料退库单明细
+        /// </summary>
+        public void GetMaterialBillReturnedDetail(long UserID, string DataJson, int specialPermission)
+        {
+            MaterialBillReturnedQueryE postE = JsonConvert.DeserializeObject<MaterialBillReturnedQueryE>(DataJson);
+            MaterialBillReturnedBll bll = new MaterialBillReturnedBll();
+            List<MaterialBillReturnedDetailE> list = bll.GetMaterialBillReturnedDetail(postE);
+            packresponse.Data = GetResponseData<MaterialBillReturnedDetailE>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 可退库的出入库单
+        /// <summary>
+        /// 可退库的出入库单
+        /// </summary>
+        public void GetCanBeReturnedMaterialBillList(long UserID, string DataJson, int specialPermission)
+        {
+            int TotalRecordCount = 0;
+            MaterialBillReturnedQueryE postE = JsonConvert.DeserializeObject<MaterialBillReturnedQueryE>(DataJson);
+            MaterialBillReturnedBll bll = new MaterialBillReturnedBll();
+            List<MaterialBillList> list = bll.GetCanBeReturnedMaterialBillList(postE, UserID, out TotalRecordCount);
+            packresponse.Data = GetResponseData<MaterialBillList>(list);
+            packresponse.Data.TotalRecordCount = TotalRecordCount;
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 物料退库单保存
+        /// <summary>
+        /// 物料退库单保存
+        /// </summary>
+        public void SaveMaterialReturnedBill(long UserID, string DataJson, int specialPermission)
+        {
+            MaterialBillReturnedE postE = JsonConvert.DeserializeObject<MaterialBillReturnedE>(DataJson);
+            MaterialBillReturnedBll bll = new MaterialBillReturnedBll();
+            packresponse.Data = bll.SaveMaterialReturnedBill(postE, UserID);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 物料退库单审核/反审核(CheckType)
+        /// <summary>
+        /// 物料退库单审核/反审核(CheckType)
+        /// </summary>
+        public void CheckMaterialReturnedBill(long UserID, string DataJson, int specialPermission)
+        {
+            StoreHouseBillCheck postE = JsonConvert.DeserializeObject<StoreHouseBillCheck>(DataJson);
+            MaterialBillReturnedBll bll = new MaterialBillReturnedBll();
+            packresponse.Data = bll.CheckMaterialReturnedBill(postE.IDs, postE.CheckType, UserID);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 物料退库单删除
+        /// <summary>
+        /// 物料退库单删除
+        /// </summary>
+        public void DeleteMaterialReturnedBill(long UserID, string DataJson, int specialPermission)
+        {
+            StoreHouseBillCheck postE = JsonConvert.DeserializeObject<StoreHouseBillCheck>(DataJson);
+            MaterialBillReturnedBll bll = new MaterialBillReturnedBll();
+            packresponse.Data = bll.DeleteMaterialReturnedBill(postE.IDs);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+        #endregion
+
+        #region 物料盘点
+
+        #region 盘点任务列表
+        /// <summary>
+        /// 盘点任务列表
+        /// </summary>
+        public void GetMaterialInventoryList(long UserID, string DataJson, int specialPermission)
+        {
+            int TotalRecordCount = 0;
+            MaterialInventoryE postE = JsonConvert.DeserializeObject<MaterialInventoryE>(DataJson);
+            MaterialInventoryBll bll = new MaterialInventoryBll();
+            List<MaterialInventoryPlanDetailEntity> list = bll.GetMaterialInventoryList(postE, UserID, out TotalRecordCount);
+            packresponse.Data = GetResponseData<MaterialInventoryPlanDetailEntity>(list);
+            packresponse.Data.TotalRecordCount = TotalRecordCount;
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 盘点任务的物料分类
+        /// <summary>
+        /// 盘点任务的物料分类
+        /// </summary>
+        public void GetMaterialInventoryDetailClasses(long UserID, string DataJson, int specialPermission)
+        {
+            MaterialInventoryE postE = JsonConvert.DeserializeObject<MaterialInventoryE>(DataJson);
+            MaterialInventoryBll bll = new MaterialInventoryBll();
+            List<MaterialClassE> list = bll.GetMaterialClassList(postE.ID, postE.MaterialClassID);
+            packresponse.Data = GetResponseData<MaterialClassE>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 盘点任务明细
+        /// <summary>
+        /// 盘点任务明细
+        /// </summary>
+        public void GetMaterialInventoryDetail(long UserID, string DataJson, int specialPermission)
+        {
+            MaterialInventoryE postE = JsonConvert.DeserializeObject<MaterialInventoryE>(DataJson);
+            MaterialInventoryBll bll = new MaterialInventoryBll();
+            List<Sh_MaterialCheckScheme> list = bll.GetMaterialInventoryDetail(postE, UserID);
+            packresponse.Data = GetResponseData<Sh_MaterialCheckScheme>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 盘点作业
+        /// <summary>
+        /// 盘点作业
+        /// </summary>
+        public void MaterialInventory(long UserID, string DataJson, int specialPermission)
+        {
+            Sh_MaterialCheckScheme postE = JsonConvert.DeserializeObject<Sh_MaterialCheckScheme>(DataJson);
+            MaterialInventoryBll bll = new MaterialInventoryBll();
+            packresponse.Data = bll.MaterialInventory(postE, UserID);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+        #endregion
+
+        #region 物料申请入库
+
+        #region 根据申请单创建入库单
+        /// <summary>
+        /// 根据申请单创建入库单
+        /// </summary>
+        public void GetMaterialApplyBuyInBill(long UserID, string DataJson, int specialPermission)
+        {
+            MaterialApplyBuyBillPost postE = JsonConvert.DeserializeObject<MaterialApplyBuyBillPost>(DataJson);
+            List<MaterialStoreHouseBill_ApplyBuyE> list = new List<MaterialStoreHouseBill_ApplyBuyE>();
+            list.Add(new MaterialApplyBuyBill().GetMaterialApplyBuyInBill(postE));
+            packresponse.Data = GetResponseData<MaterialStoreHouseBill_ApplyBuyE>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 保存物资的申请入库单
+        /// <summary>
+        /// 保存物资的申请入库单
+        /// </summary>
+        public void SaveMaterialApplyBuyInBill(long UserID, string DataJson, int specialPermission)
+        {
+            MaterialStoreHouseBill_ApplyBuyE postE = JsonConvert.DeserializeObject<MaterialStoreHouseBill_ApplyBuyE>(DataJson);
+            MaterialApplyBuyBill bll = new MaterialApplyBuyBill();
+            packresponse.Data = bll.SaveMaterialApplyBuyInBill(postE, UserID);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+        #endregion
+
+        #region 资产
+
+        #region 资产详情
+        /// <summary>
+        /// 资产详情
+        /// </summary>
+        public void GetAssetsDetail(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsParameter postE = JsonConvert.DeserializeObject<AssetsParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            List<AssetsDetails> list = bll.GetAssetsDetails(UserID, postE.Id, postE.AssetsCode, postE.AssetsStatus);
+            packresponse.Data = GetResponseData<AssetsDetails>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产领用申请列表
+        /// <summary>
+        /// 资产领用申请列表
+        /// </summary>
+        public void GetAssetsUseApplyList(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsUseApplyParameter postE = JsonConvert.DeserializeObject<AssetsUseApplyParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            List<AssetsUseApply> list = bll.GetAssetsUseApplyList(UserID, postE);
+            packresponse.Data = GetResponseData<AssetsUseApply>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 新增或修改资产领用申请
+        /// <summary>
+        /// 新增或修改资产领用申请
+        /// </summary>
+        public void AddEditAssetsUseApply(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsApplyUse_Save postE = JsonConvert.DeserializeObject<AssetsApplyUse_Save>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            packresponse.Data = bll.AddEditAssetsUseApply(UserID, postE);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产列表
+        /// <summary>
+        /// 资产列表
+        /// </summary>
+        public void GetAssetsList(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsListParameter postE = JsonConvert.DeserializeObject<AssetsListParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            List<AssetsDetailsSimple> list = bll.GetAssetsList(UserID, postE);
+            packresponse.Data = GetResponseData<AssetsDetailsSimple>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产领用申请审核
+        /// <summary>
+        /// 资产领用申请审核
+        /// </summary>
+        public void ApprovalAssetsApply(long UserID, string DataJson, int specialPermission)
+        {
+            ApplyApprovalParameter postE = JsonConvert.DeserializeObject<ApplyApprovalParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            packresponse.Data = bll.ApprovalAssetsApply(UserID, postE);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产领用申请详情
+        /// <summary>
+        /// 资产领用申请详情
+        /// </summary>
+        public void GetAssetsUseApplyDetails(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsUseApplyDetailsParameter postE = JsonConvert.DeserializeObject<AssetsUseApplyDetailsParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            List<AssetsUseApplyDetails> list = bll.GetAssetsUseApplyDetails(postE.ID);
+            packresponse.Data = GetResponseData<AssetsUseApplyDetails>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 修改资产信息
+        /// <summary>
+        /// 修改资产信息
+        /// </summary>
+        public void EditAssetsInfor(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsParameter postE = JsonConvert.DeserializeObject<AssetsParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            List<AssetsDetails> list = bll.EditAssetsInfor(UserID, postE);
+            packresponse.Data = GetResponseData<AssetsDetails>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产盘点计划列表
+        /// <summary>
+        /// 资产盘点计划列表
+        /// </summary>
+        public void GetAssetsInventoryPlanList(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsInventoryPlanListParameter postE = JsonConvert.DeserializeObject<AssetsInventoryPlanListParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            List<AssetsInventoryPlanList> list = bll.GetAssetsInventoryPlanList(UserID, postE);
+            packresponse.Data = GetResponseData<AssetsInventoryPlanList>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产盘点计划详情列表
+        /// <summary>
+        /// 资产盘点计划详情列表
+        /// </summary>
+        public void GetAssetsInventoryPlanDetailList(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsInventoryPlanDetailListParameter postE = JsonConvert.DeserializeObject<AssetsInventoryPlanDetailListParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            List<AssetsInventoryPlanDetailList> list = bll.GetAssetsInventoryPlanDetailList(UserID, postE);
+            packresponse.Data = GetResponseData<AssetsInventoryPlanDetailList>(list);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产盘点
+        /// <summary>
+        /// 资产盘点
+        /// </summary>
+        public void AssetsInventory(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsParameter postE = JsonConvert.DeserializeObject<AssetsParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            packresponse.Data = bll.AssetsInventory(UserID, postE);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 删除资产领用申请
+        /// <summary>
+        /// 删除资产领用申请
+        /// </summary>
+        public void DeleteAssetsUseApply(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsApplyUse_Save postE = JsonConvert.DeserializeObject<AssetsApplyUse_Save>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            packresponse.Data = bll.DeleteAssetsUseApply(postE.ID.ToString(), postE.CheckStatus);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产领用
+        /// <summary>
+        /// 资产领用
+        /// </summary>
+        public void AssetsApplyFinishApply(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsUseApplyDetailsParameter postE = JsonConvert.DeserializeObject<AssetsUseApplyDetailsParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            packresponse.Data = bll.AssetsApplyFinishApply(postE.ID);
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产退库(审核完成后归还)
+        /// <summary>
+        /// 资产退库(审核完成后归还)
+        /// </summary>
+        public void AssetsReturnFinishReturn(long UserID, string DataJson, int specialPermission)
+        {
+            ApplyApprovalParameter postE = JsonConvert.DeserializeObject<ApplyApprovalParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            packresponse.Data = bll.AssetsReturnFinishReturn(UserID, postE.ID, postE.CheckStatus.ToString());
+            Response = JsonConvert.SerializeObject(packresponse);
+        }
+        #endregion
+
+        #region 资产退库列表
+        /// <summary>
+        /// 资产退库列表
+        /// </summary>
+        public void GetAssetsReturnList(long UserID, string DataJson, int specialPermission)
+        {
+            AssetsUseApplyParameter postE = JsonConvert.DeserializeObject<AssetsUseApplyParameter>(DataJson);
+            AssetsDetailsBll bll = new AssetsDetailsBll();
+            List<AssetsReturnList> list = bll.GetAssetsReturnList(UserID, postE);
+            packresponse.Data = GetResponseData<AssetsReturnList>(list);
             Response = JsonConvert.SerializeObject(packresponse);
         }
         #endregion

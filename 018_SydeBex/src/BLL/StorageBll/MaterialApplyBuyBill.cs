@@ -364,6 +364,73 @@ namespace SydeBex.BLL.StorageBll
         }
 
         /// <summary>
+        /// 根据申请单创建入库单：申请单的仓库、部门，及每条明细可入库的数量(申请数减已入库数)
+        /// </summary>
+        /// <param name="model"></param>
+        /// <returns></returns>
+        public MaterialStoreHouseBill_ApplyBuyE GetMaterialApplyBuyInBill(MaterialApplyBuyBillPost model)
+        {
+            MaterialStoreHouseBill_ApplyBuyE Model = new MaterialStoreHouseBill_ApplyBuyE();
+            String Sql = @"SELECT smabb.ID AS MaterialApplyBuyBillID,smabb.StoreHouseID,sh.StoreHouseName,smabb.DepartmentID,sd.DepartmentName,
+                                smabbd.ID AS MaterialApplyBuyDetailID,smabbd.MaterialID,sm.MaterialCode,sm.MaterialName,sm.Brand,sm.Spec,p.ParamValueName AS Unit,smabbd.Price,
+                                ISNULL(inc.InAmount,0) AS InAmount,smabbd.Mount - ISNULL(inc.InAmount,0) AS CanInAmount,
+                                smabbd.Mount - ISNULL(inc.InAmount,0) AS Amount,(smabbd.Mount - ISNULL(inc.InAmount,0)) * smabbd.Price AS Balance
+                                FROM SH_MaterialApplyBuyBillDetail smabbd WITH(NOLOCK)
+                                LEFT JOIN SH_MaterialApplyBuyBill smabb WITH(NOLOCK) ON smabbd.MaterialApplyBuyBillID = smabb.ID
+                                LEFT JOIN SH_StoreHouse sh WITH(NOLOCK) ON smabb.StoreHouseID = sh.ID
+                                LEFT JOIN System_Department sd WITH(NOLOCK) ON smabb.DepartmentID = sd.DepartmentID
+                                LEFT JOIN SH_Material sm WITH(NOLOCK) ON smabbd.MaterialID = sm.ID
+                                LEFT JOIN System_ParamValue p WITH(NOLOCK) ON sm.Unit = p.ParamValue AND p.ParamTypeID = '1060'
+                                LEFT JOIN (SELECT MaterialApplyBuyDetailID,SUM(Amount) AS InAmount FROM SH_StoreHouseBill_ApplyBuyDetail WITH(NOLOCK) GROUP BY MaterialApplyBuyDetailID) inc ON inc.MaterialApplyBuyDetailID = smabbd.ID
+                              WHERE smabb.ID = @BillID";
+            DataTable dtD = new DataTable();
+            ParameterList Parms = new ParameterList();
+            Parms.addParameter("@BillID", System.Data.SqlDbType.BigInt, 0, model.ID);
+            COSystemLib.DataSource.Query(Sql, Parms, dtD);
+            if (dtD.Rows.Count > 0)
+            {
+                Model.MaterialApplyBuyBillID = PublicFuction.CNullToInt64(dtD.Rows[0]["MaterialApplyBuyBillID"]);
+                Model.StoreHouseID = PublicFuction.CNullToInt64(dtD.Rows[0]["StoreHouseID"]);
+                Model.StoreHouseName = PublicFuction.CNullToStr(dtD.Rows[0]["StoreHouseName"]);
+                Model.DepartmentID = PublicFuction.CNullToInt64(dtD.Rows[0]["DepartmentID"]);
+                Model.DepartmentName = PublicFuction.CNullToStr(dtD.Rows[0]["DepartmentName"]);
+            }
+            Model.List = ConvertHelper<MaterialStoreHouseBill_ApplyBuyDetailE>.FillModel(dtD);
+            return Model;
+        }
+
+        /// <summary>
+        /// 保存物资的申请入库单：按申请单(购物单)入库，每条明细对应申请单明细
+        /// </summary>
+        /// <param name="model"></param>
+        /// <param name="UserID"></param>
+        /// <returns></returns>
+        public ResponseData SaveMaterialApplyBuyInBill(MaterialStoreHouseBill_ApplyBuyE model, Int64 UserID)
+        {
+            StoreHouseBillE_Save bill = new StoreHouseBillE_Save();
+            bill.ID = model.ID;
+            bill.BuyBillID = model.MaterialApplyBuyBillID;
+            bill.StoreHouseID = model.StoreHouseID;
+            bill.InOutOpdate = PublicFuction.CNullToDate(model.InOutOpDateStr);
+            bill.BusinessFlag = model.BillType;
+            bill.InvoiceNo = model.InVoiceNo;
+            bill.MaterialDetail = new List<StoreHouseBillDetailE>();
+            foreach (MaterialStoreHouseBill_ApplyBuyDetailE d in model.List)
+            {
+                StoreHouseBillDetailE e = new StoreHouseBillDetailE();
+                e.BuyBillDetailID = d.MaterialApplyBuyDetailID;
+                e.MaterialID = d.MaterialID;
+                e.Amount = d.Amount;
+                e.Price = d.Price;
+                e.Balance = d.Balance;
+                e.NoTaxPrice = d.NoTaxPrice;
+                e.NoTaxAmount = d.NoTaxAmount;
+                bill.MaterialDetail.Add(e);
+            }
+            return new StoreHouseBillBll().SaveInBill(bill, UserID);
+        }
+
+        /// <summary>
         /// 查询用户可以查看的部门(带有管辖权的部门)
         /// </summary>
         /// <param name="UserID"></param>

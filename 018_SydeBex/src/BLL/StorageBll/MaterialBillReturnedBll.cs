@@ -326,5 +326,25 @@ namespace SydeBex.BLL.StorageBll
             }
             return returnEntity;
         }
+
+        /// <summary>
+        /// 删除物料退库单(已审核的不能删除)
+        /// </summary>
+        /// <param name="IDs">ID集合</param>
+        /// <returns></returns>
+        public ResponseData DeleteMaterialReturnedBill(string IDs)
+        {
+            ResponseData returnEntity = new ResponseData();
+            returnEntity.Record = new List<object>();
+            returnEntity.NWRespCode = "0000";
+            returnEntity.NWErrMsg = "处理成功！";
+            COSystemLib.Base.ReturnCode rc = new MaterialReturned().DeleteReturnInfo(IDs);
+            if (rc.Code < 0)
+            {
+                returnEntity.NWRespCode = "-1000";
+                returnEntity.NWErrMsg = rc.Summary;
+            }
+            return returnEntity;
+        }
     }
 }
