@@ -97,7 +97,7 @@ namespace WyglClass.StoreHouse
         /// </summary>
         /// <param name="strWhere">查询条件</param>
         /// <returns>DataTable</returns>
-        public DataTable QueryStoreHouse(string strWhere)
+        public DataTable QueryStoreHouse(string strWhere, ParameterList pl = null)
         {
             string SqlString = @" Select A.*,
  u.username As managerusername , 
@@ -130,7 +130,7 @@ shm.UserID AS SHKeeperID,ISNULL(shm.Account,'') AS SHKeeperAccount,ISNULL(shm.Us
 
             SqlString += " Order By A.ID ";
             DataTable dt = new DataTable();
-            DataSource.Query(SqlString, null, dt);
+            DataSource.Query(SqlString, pl, dt);
 
             return dt;
         }

@@ -259,7 +259,7 @@ namespace WyglClass.StoreHouse
         /// </summary>
         /// <param name="strWhere"></param>
         /// <returns></returns>
-        public DataTable QueryByPage(string strWhere, int Type, int start, int end)
+        public DataTable QueryByPage(string strWhere, int Type, int start, int end, ParameterList pl = null)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" SELECT * FROM ( ");
@@ -325,7 +325,7 @@ namespace WyglClass.StoreHouse
             }
 
             DataTable dt = new DataTable();
-            COSystemLib.DataSource.Query(strSql.ToString(), null, dt);
+            COSystemLib.DataSource.Query(strSql.ToString(), pl, dt);
             return dt;
         }
         #endregion
@@ -337,7 +337,7 @@ namespace WyglClass.StoreHouse
         /// <param name="strWhere"></param>
         /// <param name="Type"></param>
         /// <returns></returns>
-        public int QueryCount(string strWhere, int Type)
+        public int QueryCount(string strWhere, int Type, ParameterList pl = null)
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" SELECT count(1) FROM ( ");
@@ -395,7 +395,7 @@ namespace WyglClass.StoreHouse
             }
             strSql.Append(" )T  ");
             DataTable dt = new DataTable();
-            COSystemLib.DataSource.Query(strSql.ToString(), null, dt);
+            COSystemLib.DataSource.Query(strSql.ToString(), pl, dt);
             
             if (dt != null && dt.Rows.Count > 0)
                 return int.Parse(dt.Rows[0][0].ToString());

@@ -68,7 +68,7 @@ namespace WyglClass.StoreHouse
         }
 
         //入库单明细查询
-        public DataTable QueryDetail(string strWhere)
+        public DataTable QueryDetail(string strWhere, ParameterList pl = null)
         {
             string SqlString = "SELECT distinct a.*,s.BusinessFlag,aaa.YAmount,CAST(a.Amount As float) fAmount,b.MaterialCode,b.MaterialName,b.Spec,b.Unit,c.ID as CostCheckItemID,'(' + c.ItemCode +')' + c.ItemName as ItemCodeName,d.UserID, \r\n" +
                         " case when d.UserName is null then a.DrawUserName else  d.UserName end as UserName, b.Brand, s.BillNo AS OutStoreHouseBillNo,s.ID AS OutStoreHouseBillID,e.CompanyName AS PurveyCompanyName,case when  isnull(a2.BackflushDetailId,0) >0 then 1 else 0 end as IsBackflush --是否回冲 \r\n" +
@@ -101,7 +101,7 @@ namespace WyglClass.StoreHouse
             SqlString += " Order By A.OrderID,A.ID ";
             DataTable DetailTable = new DataTable();
 
-            DataSource.Query(SqlString, null, DetailTable);
+            DataSource.Query(SqlString, pl, DetailTable);
             return DetailTable;
         }
 

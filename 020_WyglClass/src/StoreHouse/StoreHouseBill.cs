@@ -98,7 +98,7 @@ namespace WyglClass.StoreHouse
         /// </summary>
         /// <param name="strWhere"></param>
         /// <returns></returns>
-        public DataSet QueryApplyBillList(string strWhere, int startIndex, int endIndex)
+        public DataSet QueryApplyBillList(string strWhere, int startIndex, int endIndex, ParameterList pl = null)
         {
             string strSql1 = @" SELECT DISTINCT a.ID,a.BillNo,a.InOutOpdate,a.DrawDepartmentID,a.CostDeparmetID,a.TaskCheckStatus,a.IsCheck,a.CheckDate,a.UpdateDate,a.TaskID,a.FromBillId,a.ManuBillNo,a.MaterialApplyClassify,
                 c.StoreHouseName,sd.AncestorName as DrawDepartmentName,cos.AncestorName as CostDeparmetName,
@@ -144,7 +144,7 @@ namespace WyglClass.StoreHouse
  " + strSql3;
             }
             DataSet ds = new DataSet();
-            DataSource.QueryDataSet(strSqlAll, null, ds);
+            DataSource.QueryDataSet(strSqlAll, pl, ds);
             return ds;
         }
 

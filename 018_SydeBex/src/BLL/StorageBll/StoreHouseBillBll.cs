@@ -171,28 +171,34 @@ namespace SydeBex.BLL.StorageBll
         public List<StoreHouseSLBill> GetStoreHouseSLBill(StoreHouseSLBill model, long UserID, out int TotalRecordCount)
         {
             string strWhere = " AND a.BusinessFlag='9015'";
+            ParameterList pl = new ParameterList();
             if (model.StoreHouseID > 0)
             {
-                strWhere += " AND a.StoreHouseID=" + model.StoreHouseID;
+                strWhere += " AND a.StoreHouseID=@StoreHouseID";
+                pl.addParameter("@StoreHouseID", SqlDbType.BigInt, 8, model.StoreHouseID);
             }
             if (!string.IsNullOrEmpty(model.IsCheck))
             {
-                strWhere += " AND ISNULL(a.IsCheck,0)=" + PublicFuction.CNullToInt(model.IsCheck);
+                strWhere += " AND ISNULL(a.IsCheck,0)=@IsCheck";
+                pl.addParameter("@IsCheck", SqlDbType.Int, 0, PublicFuction.CNullToInt(model.IsCheck));
             }
             if (!string.IsNullOrEmpty(model.BeginDate))
             {
-                strWhere += " AND a.InOutOpdate>='" + SqlStr(model.BeginDate) + "'";
+                strWhere += " AND a.InOutOpdate>=@BeginDate";
+                pl.addParameter("@BeginDate", SqlDbType.NVarChar, 50, model.BeginDate);
             }
             if (!string.IsNullOrEmpty(model.EndDate))
             {
-                strWhere += " AND a.InOutOpdate<='" + SqlStr(model.EndDate) + "'";
+                strWhere += " AND a.InOutOpdate<=@EndDate";
+                pl.addParameter("@EndDate", SqlDbType.NVarChar, 50, model.EndDate);
             }
             if (!string.IsNullOrEmpty(model.KeyWord))
             {
-                strWhere += " AND (a.BillNo LIKE '%" + SqlStr(model.KeyWord) + "%' OR g.UserName LIKE '%" + SqlStr(model.KeyWord) + "%' OR m.MaterialName LIKE '%" + SqlStr(model.KeyWord) + "%')";
+                strWhere += " AND (a.BillNo LIKE @KeyWord OR g.UserName LIKE @KeyWord OR m.MaterialName LIKE @KeyWord)";
+                pl.addParameter("@KeyWord", SqlDbType.NVarChar, 200, "%" + model.KeyWord + "%");
             }
             int pageIndex = model.PageIndex > 0 ? model.PageIndex : 1;
-            DataSet ds = new StoreHouseBill().QueryApplyBillList(strWhere, (pageIndex - 1) * model.PageSize + 1, pageIndex * model.PageSize);
+            DataSet ds = new StoreHouseBill().QueryApplyBillList(strWhere, (pageIndex - 1) * model.PageSize + 1, pageIndex * model.PageSize, pl);
             TotalRecordCount = ds.Tables.Count > 1 && ds.Tables[1].Rows.Count > 0 ? PublicFuction.CNullToInt(ds.Tables[1].Rows[0][0]) : 0;
             return ConvertHelper<StoreHouseSLBill>.FillModel(ds.Tables.Count > 0 ? ds.Tables[0] : null);
         }
@@ -390,14 +396,6 @@ namespace SydeBex.BLL.StorageBll
         private static string DateText(DateTime date)
         {
             return date > new DateTime(1900, 1, 1) ? date.ToString("yyyy-MM-dd") : "1900-01-01";
-        }
-
-        /// <summary>
-        /// 转义SQL字符串中的单引号
-        /// </summary>
-        private static string SqlStr(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
 
         #endregion

@@ -101,9 +101,12 @@ namespace SydeBex.BLL.StorageBll
         /// </summary>
         public List<StoreHouseOutBillDetail> GetMaterialOutDetailBillPage(MaterialBillCondition model)
         {
-            string strWhere = " AND s.ID IN (SELECT ReferID FROM Wygl_Charge_Business_RefDetail WITH(NOLOCK) WHERE ReferTableName='SH_StoreHouseBill' AND BusinessTableName='SR_Services' AND BusinessID=" + model.ID + ")"
-                + " AND s.BusinessFlag IN (SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID='" + OutFlagType + "')";
-            DataTable dt = new WyglClass.StoreHouse.StoreHouseBill().QueryDetail(strWhere);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@BusinessID", SqlDbType.BigInt, 8, model.ID);
+            pl.addParameter("@FlagType", SqlDbType.VarChar, 50, OutFlagType);
+            string strWhere = " AND s.ID IN (SELECT ReferID FROM Wygl_Charge_Business_RefDetail WITH(NOLOCK) WHERE ReferTableName='SH_StoreHouseBill' AND BusinessTableName='SR_Services' AND BusinessID=@BusinessID)"
+                + " AND s.BusinessFlag IN (SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=@FlagType)";
+            DataTable dt = new WyglClass.StoreHouse.StoreHouseBill().QueryDetail(strWhere, pl);
             return ConvertHelper<StoreHouseOutBillDetail>.FillModel(Page(dt, model));
         }
 
@@ -130,26 +133,33 @@ namespace SydeBex.BLL.StorageBll
         /// </summary>
         private DataTable QueryBillPage(StoreBillCondition model, string flagType, out int TotalRecordCount)
         {
-            string strWhere = " AND a.BusinessFlag IN (SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID='" + flagType + "')";
+            string strWhere = " AND a.BusinessFlag IN (SELECT ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=@FlagType)";
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FlagType", SqlDbType.VarChar, 50, flagType);
             if (model.StoreHouseID > 0)
             {
-                strWhere += " AND a.StoreHouseID=" + model.StoreHouseID;
+                strWhere += " AND a.StoreHouseID=@StoreHouseID";
+                pl.addParameter("@StoreHouseID", SqlDbType.BigInt, 8, model.StoreHouseID);
             }
             if (!string.IsNullOrEmpty(model.BillNo))
             {
-                strWhere += " AND a.BillNo LIKE '%" + SqlStr(model.BillNo) + "%'";
+                strWhere += " AND a.BillNo LIKE @BillNo";
+                pl.addParameter("@BillNo", SqlDbType.NVarChar, 100, "%" + model.BillNo + "%");
             }
             if (!string.IsNullOrEmpty(model.BusinessFlag))
             {
-                strWhere += " AND a.BusinessFlag='" + SqlStr(model.BusinessFlag) + "'";
+                strWhere += " AND a.BusinessFlag=@BusinessFlag";
+                pl.addParameter("@BusinessFlag", SqlDbType.VarChar, 50, model.BusinessFlag);
             }
             if (!string.IsNullOrEmpty(model.CheckType))
             {
-                strWhere += " AND ISNULL(a.IsCheck,0)=" + PublicFuction.CNullToInt(model.CheckType);
+                strWhere += " AND ISNULL(a.IsCheck,0)=@IsCheck";
+                pl.addParameter("@IsCheck", SqlDbType.Int, 0, PublicFuction.CNullToInt(model.CheckType));
             }
             if (!string.IsNullOrEmpty(model.KeyWord))
             {
-                strWhere += " AND (a.BillNo LIKE '%" + SqlStr(model.KeyWord) + "%' OR c.StoreHouseName LIKE '%" + SqlStr(model.KeyWord) + "%' OR m.MaterialName LIKE '%" + SqlStr(model.KeyWord) + "%')";
+                strWhere += " AND (a.BillNo LIKE @KeyWord OR c.StoreHouseName LIKE @KeyWord OR m.MaterialName LIKE @KeyWord)";
+                pl.addParameter("@KeyWord", SqlDbType.NVarChar, 200, "%" + model.KeyWord + "%");
             }
 
             int pageIndex = model.PageIndex > 0 ? model.PageIndex : 1;
@@ -157,8 +167,8 @@ namespace SydeBex.BLL.StorageBll
             int end = pageIndex * model.PageSize;
 
             WyglClass.StoreHouse.StoreHouseBill bill = new WyglClass.StoreHouse.StoreHouseBill();
-            DataTable dt = bill.QueryByPage(strWhere, 1, start, end);
-            TotalRecordCount = bill.QueryCount(strWhere, 1);
+            DataTable dt = bill.QueryByPage(strWhere, 1, start, end, pl);
+            TotalRecordCount = bill.QueryCount(strWhere, 1, pl);
             return dt;
         }
 
@@ -178,14 +188,6 @@ namespace SydeBex.BLL.StorageBll
                 page.ImportRow(dt.Rows[i]);
             }
             return page;
-        }
-
-        /// <summary>
-        /// 转义SQL字符串中的单引号
-        /// </summary>
-        private static string SqlStr(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using COSystemLib.Base;
 using SydeBex.Entity.StorageEntity;
 
 namespace SydeBex.BLL.StorageBll
@@ -17,22 +18,26 @@ namespace SydeBex.BLL.StorageBll
         public List<StoreHouseE> GetStoreHouseList(StoreHouseE model)
         {
             string strWhere = string.Empty;
+            ParameterList pl = new ParameterList();
             if (model != null)
             {
                 if (model.ID > 0)
                 {
-                    strWhere += " AND A.ID=" + model.ID;
+                    strWhere += " AND A.ID=@ID";
+                    pl.addParameter("@ID", SqlDbType.BigInt, 8, model.ID);
                 }
                 if (!string.IsNullOrEmpty(model.StoreHouseCode))
                 {
-                    strWhere += " AND A.StoreHouseCode='" + model.StoreHouseCode.Replace("'", "''") + "'";
+                    strWhere += " AND A.StoreHouseCode=@StoreHouseCode";
+                    pl.addParameter("@StoreHouseCode", SqlDbType.NVarChar, 100, model.StoreHouseCode);
                 }
                 if (!string.IsNullOrEmpty(model.StoreHouseName))
                 {
-                    strWhere += " AND A.StoreHouseName LIKE '%" + model.StoreHouseName.Replace("'", "''") + "%'";
+                    strWhere += " AND A.StoreHouseName LIKE @StoreHouseName";
+                    pl.addParameter("@StoreHouseName", SqlDbType.NVarChar, 200, "%" + model.StoreHouseName + "%");
                 }
             }
-            DataTable dt = new WyglClass.StoreHouse.StoreHouse().QueryStoreHouse(strWhere);
+            DataTable dt = new WyglClass.StoreHouse.StoreHouse().QueryStoreHouse(strWhere, pl);
             return ConvertHelper<StoreHouseE>.FillModel(dt);
         }
     }
