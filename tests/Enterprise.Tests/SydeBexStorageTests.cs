@@ -86,5 +86,16 @@ namespace Enterprise.Tests
             Assert.Equal("-100", response.NWRespCode);
             Assert.Contains("No mall platform is reachable", response.NWErrMsg);
         }
+
+        [Fact]
+        public void TheStockCountPlansOfAnUnreadableDatabaseAreEmpty()
+        {
+            SydeBex.Entity.StoreHouseE.MobileQueryPlanE query = new SydeBex.Entity.StoreHouseE.MobileQueryPlanE();
+            query.PageIndex = 1;
+            query.PageSize = 10;
+            query.StoreHouseId = 3;
+            query.PlanName = "O'Brien";
+            Assert.Empty(new SydeBex.BLL.StoreHouse.InventoryBll().GetInventoryPlanList(query));
+        }
     }
 }
