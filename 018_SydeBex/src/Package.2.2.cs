@@ -471,11 +471,11 @@ namespace SydeBex
             model.StepFlag = model.StepFlag > 0 ? model.StepFlag : 1;
 
             dt = new DataTable();
-            dt = new ServiceLib.Service().GetServiceLevelByStyleID((int)model.StyleID);
+            dt = new ServiceLib.Service().GetServiceLevelByStyleID(model.StyleID);
             if (dt != null && dt.Rows.Count > 0)
                 model.ServiceLevel = COSystemLib.Base.PublicFuction.CNullToInt(dt.Rows[0]["LevelID"]);
             dt = new DataTable();
-            dt = new ServiceLib.Service().GetServiceTypeIDByStyleID((int)model.StyleID, COSystemLib.Base.PublicFuction.CNullToInt(model.Site));
+            dt = new ServiceLib.Service().GetServiceTypeIDByStyleID(model.StyleID, COSystemLib.Base.PublicFuction.CNullToInt(model.Site));
             if (dt != null && dt.Rows.Count > 0)
                 model.ServiceTypeID = COSystemLib.Base.PublicFuction.CNullToInt(dt.Rows[0]["ServiceTypeID"]);
             else

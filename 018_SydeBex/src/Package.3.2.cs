@@ -19,6 +19,7 @@ using SydeBex.BLL.PM;
 using SydeBex.BLL.StorageBll;
 using SydeBex.Entity.StorageEntity;
 using Obtelix.Interface.Service;
+using Server = SydeBex;
 namespace SydeBex
 {
     public partial class Package

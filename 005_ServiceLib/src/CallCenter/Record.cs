@@ -83,5 +83,38 @@ namespace ServiceLib.CallCenter
             ID = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0]["ID"]) : 0;
             return rc;
         }
+
+        /// <summary>
+        /// Adds a customer of a house as 020's CustomerInfo does (Wygl_Tenement_CustomerInfo, its code
+        /// its own ID; Wygl_Tenement_IndividualInfo, the phone encrypted where setting 30250008 asks)
+        /// and relates him (CRM_CustomerRelation, BetweenRelation) to the house's owner (Wygl_Tenement_Sales).
+        /// </summary>
+        public ReturnCode AddCustomer(ServiceLib.Entity.CustomerEntity entity)
+        {
+            DataTable encrypt = new SystemParamValue().findByType("30250008");
+            string phone = PublicFuction.CNullToStr(entity.MobilePhone);
+            if (encrypt.Rows.Count > 0 && PublicFuction.CNullToStr(encrypt.Rows[0]["ParamValue"]) == "1" && phone != "")
+            {
+                phone = PublicFuction.Encrypt(phone);
+            }
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CustomerName", SqlDbType.NVarChar, 100, PublicFuction.CNullToStr(entity.CustomerName));
+            pl.addParameter("@CustomerType", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(entity.CustomerType));
+            pl.addParameter("@Gender", SqlDbType.VarChar, 10, PublicFuction.CNullToStr(entity.Gender));
+            pl.addParameter("@MobilePhone", SqlDbType.VarChar, 200, phone);
+            pl.addParameter("@Remark", SqlDbType.NVarChar, 500, PublicFuction.CNullToStr(entity.Remark));
+            pl.addParameter("@HouseID", SqlDbType.BigInt, 0, entity.HouseID);
+            pl.addParameter("@RelationID", SqlDbType.Int, 0, entity.RelationID);
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            return DataSource.Execute("Set Xact_Abort On \nBegin Transaction \nDeclare @ID bigint \n"
+                + "Insert Into Wygl_Tenement_CustomerInfo(CustomerID,CustomerName,CustomerKind,CustomerType,WhoInput,UpdateUserID) Values('0',@CustomerName,1,@CustomerType,@UserID,@UserID) \n"
+                + "Select @ID=SCOPE_IDENTITY() \n"
+                + "Update Wygl_Tenement_CustomerInfo Set CustomerID=@ID Where ID=@ID \n"
+                + "Insert Into Wygl_Tenement_IndividualInfo(CustomerID,Gender,MobilePhone,Remark) Values(@ID,@Gender,@MobilePhone,@Remark) \n"
+                + "Insert Into CRM_CustomerRelation(CustomerID,AnotherCustomerID,BetweenRelation,HouseID) "
+                + "Select Top 1 c.CustomerID,Convert(varchar(36),@ID),@RelationID,@HouseID From Wygl_Tenement_Sales s WITH(NOLOCK) "
+                + "Inner Join Wygl_Tenement_CustomerInfo c WITH(NOLOCK) On c.ID=s.CustomerID Where s.HouseID=@HouseID And s.TenementStatus=1 \n"
+                + "Commit Transaction", pl);
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace ServiceLib.Entity
     /// </summary>
     public class SR_Service_BackFrom_GX
     {
-        public long ServiceID { get; set; }
+        public int ServiceID { get; set; }
 
         public string Reason { get; set; }
     }

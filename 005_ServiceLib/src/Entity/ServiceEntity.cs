@@ -119,6 +119,80 @@ namespace ServiceLib.Entity
 
         public long MergeID { get; set; }
 
+        /// <summary>The flow step's work: the action taken, its flags, the next step and how its users are fixed.</summary>
+        public int ActionId { get; set; }
+
+        public long StepFlag { get; set; }
+
+        public int IsChoice { get; set; }
+
+        public int IsDirectReply { get; set; }
+
+        public int FixStepUserWay { get; set; }
+
+        public string InterfaceID { get; set; }
+
+        public string Advice { get; set; }
+
+        /// <summary>The users (IDs, comma-separated) the next step goes to.</summary>
+        public string BindUsers { get; set; }
+
+        /// <summary>What the save tells the user.</summary>
+        public string Message { get; set; }
+
+        public string ProjectName { get; set; }
+
+        public long CustomerUserID { get; set; }
+
+        public string AfterContent { get; set; }
+
+        public long ReportPhoto { get; set; }
+
+        public long PhotoAnnexID { get; set; }
+
+        public long DealPhoto { get; set; }
+
+        public long AcceptancePhoto { get; set; }
+
+        public long ConfirmationForm { get; set; }
+
+        public long ThirdUnitPhoto { get; set; }
+
+        public long OrderPostID { get; set; }
+
+        public string OrderPostName { get; set; }
+
+        public string DispatchingRemark { get; set; }
+
+        public DateTime BaseFinishTime { get; set; }
+
+        public List<OrderEntity> Order { get; set; }
+
+        public long FeedBackUserID { get; set; }
+
+        public long FeedBackArrangeUserID { get; set; }
+
+        public string FeedBackArrangeUserName { get; set; }
+
+        public DateTime FeedBackArrangeDateTime { get; set; }
+
+        public long LastFeedBackID { get; set; }
+
+        public string PaymentType { get; set; }
+
+        /// <summary>The upgrade asked for: 1 the flow's upgrade, 2 a complaint's (with UpgradeServiceTypeID), to the users given.</summary>
+        public int UpgradeType { get; set; }
+
+        public int UpgradeServiceTypeID { get; set; }
+
+        public string UpgradeAssigners { get; set; }
+
+        public long WyglEquipID { get; set; }
+
+        public long MaintainEquipID { get; set; }
+
+        public string BimEquipCode { get; set; }
+
         /// <summary>
         /// A file sent with the request: its name and where it is stored.
         /// </summary>

@@ -27,6 +27,14 @@ namespace SydeBex.BLL
         }
 
         /// <summary>
+        /// 数据集的第一个表转实体列表；没有表时得到空列表
+        /// </summary>
+        public static List<T> FillModel(DataSet ds)
+        {
+            return FillModel(ds == null || ds.Tables.Count == 0 ? null : ds.Tables[0]);
+        }
+
+        /// <summary>
         /// 行数组(如 DataTable.Select 的结果)转实体列表
         /// </summary>
         public static List<T> FillModel(DataRow[] rows)

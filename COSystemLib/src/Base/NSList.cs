@@ -29,6 +29,20 @@ namespace COSystemLib.Base
             RecodeCount = Count;
         }
 
+        /// <summary>The rows given (as DataTable.Select finds them), one entity each.</summary>
+        public NSList(DataRow[] rows)
+        {
+            if (rows == null)
+            {
+                return;
+            }
+            foreach (DataRow row in rows)
+            {
+                Add(RowMapper.ToEntity<T>(row));
+            }
+            RecodeCount = Count;
+        }
+
         /// <summary>The number of records in all, which a paged query may set above Count.</summary>
         public int RecodeCount { get; set; }
 
@@ -65,7 +79,7 @@ namespace COSystemLib.Base
                     continue;
                 }
                 const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
-                PropertyInfo property = type.GetProperty(column.ColumnName, flags);
+                PropertyInfo property = type.GetProperty(column.ColumnName, BindingFlags.Public | BindingFlags.Instance) ?? type.GetProperty(column.ColumnName, flags);
                 if (property != null && property.CanWrite)
                 {
                     property.SetValue(entity, ChangeType(value, property.PropertyType), null);

@@ -21,6 +21,13 @@ namespace COSystemLib.Base
             return value == null || value == DBNull.Value ? string.Empty : value.ToString();
         }
 
+        /// <summary>The value in the format given (a date or number format); null and DBNull give an empty string.</summary>
+        public static string CNullToStr(object value, string format)
+        {
+            IFormattable formattable = value as IFormattable;
+            return formattable != null ? formattable.ToString(format, null) : CNullToStr(value);
+        }
+
         public static decimal CNullToDec(object value)
         {
             decimal result;

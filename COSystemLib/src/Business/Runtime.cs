@@ -17,5 +17,13 @@ namespace COSystemLib.Business
                 Started = true;
             }
         }
+
+        private static readonly ObjectFactory factory = new ObjectFactory();
+
+        /// <summary>The factory that reads the workflow entities.</summary>
+        public static ObjectFactory GetFactory()
+        {
+            return factory;
+        }
     }
 }
