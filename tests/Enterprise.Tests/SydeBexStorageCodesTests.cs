@@ -10,18 +10,20 @@ namespace Enterprise.Tests
     /// </summary>
     public class SydeBexStorageCodesTests
     {
-        private static readonly System.Collections.Generic.Dictionary<string, string> map = new System.Collections.Generic.Dictionary<string, string> {
-            {"6000351","GetMaterialBuyBillPage"},{"6000352","GetMaterialBuyBill"},{"6000353","GetMaterialBuyBillDetail"},{"6000450","GetMaterialBillReturnedList"},
-            {"6000454","CheckMaterialReturnedBill"},{"6000455","DeleteMaterialReturnedBill"},{"6000460","GetMaterialInventoryList"},{"6000462","GetMaterialInventoryDetail"},
-            {"6000463","MaterialInventory"},{"6000360","GetMaterialApplyBuyInBill"},{"6000361","SaveMaterialApplyBuyInBill"},{"6000500","GetAssetsDetail"},
-            {"6000504","ApprovalAssetsApply"},{"6000510","DeleteAssetsUseApply"},{"6000511","AssetsApplyFinishApply"},{"6000512","AssetsReturnFinishReturn"}};
         private static JObject Post(string nwCode, string data)
         {
             using (MobileApi api = new MobileApi())
             {
-                SydeBex.Package package = new SydeBex.Package();
-                typeof(SydeBex.Package).GetMethod(map[nwCode]).Invoke(package, new object[] { 7L, data, 0 });
-                return (JObject)JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package)).SelectToken("Data");
+                return (JObject)api.Post(nwCode, data).SelectToken("Response.Data");
+            }
+        }
+
+        [Fact]
+        public void AStorageCodeWithoutATokenIsAskedToLogIn()
+        {
+            using (MobileApi api = new MobileApi())
+            {
+                Assert.Equal("-111", (string)api.Post("6000102", "", "{\"ParentID\":0}").SelectToken("Response.Data.NWRespCode"));
             }
         }
 

@@ -9,8 +9,9 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// 018: the mobile store-house handlers of Package.4.2 (material in/out bills, apply bills, stock) over
-    /// StoreHouseBillBll, StoreHouseBillDetailBll and MaterialBalanceBll. No SQL Server runs here.
+    /// 018: the mobile store-house NWCodes of Package.4.2 (material in/out bills, apply bills, stock) over
+    /// StoreHouseBillBll, StoreHouseBillDetailBll and MaterialBalanceBll, sent through Package.DealRequest with a
+    /// seeded token; InventoryBll and the mall's stock-in message. No SQL Server runs here.
     /// </summary>
     public class SydeBexStorageTests : IDisposable
     {
@@ -29,19 +30,20 @@ namespace Enterprise.Tests
         }
 
         /// <summary>
-        /// A Package method called the way DealRequest invokes it; the answer it leaves in Package.Response.
+        /// The NWCode sent through Package.DealRequest with a seeded token; the answer's Response.
         /// </summary>
-        private static JObject Call(string method, string data)
+        private static JObject Post(string nwCode, string data)
         {
-            SydeBex.Package package = new SydeBex.Package();
-            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { 7L, data, 0 });
-            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package));
+            using (MobileApi api = new MobileApi())
+            {
+                return (JObject)api.Post(nwCode, data).SelectToken("Response");
+            }
         }
 
         [Fact]
         public void OutBillCheckOfSeveralBillsCountsEachFailure()
         {
-            JObject response = Call("CheckMaterialOutBill", "{\"IDs\":\"5,6\",\"CheckType\":1}");
+            JObject response = Post("6000326", "{\"IDs\":\"5,6\",\"CheckType\":1}");
             Assert.Equal("-1000", (string)response.SelectToken("Data.NWRespCode"));
             Assert.Equal("操作失败了2条单据号！", (string)response.SelectToken("Data.NWErrMsg"));
         }
@@ -49,7 +51,7 @@ namespace Enterprise.Tests
         [Fact]
         public void InBillListOfAnUnreadableDatabaseIsEmpty()
         {
-            JObject response = Call("GetMaterialInBillList", "{\"StoreHouseID\":3,\"KeyWord\":\"O'Brien\",\"PageSize\":10,\"PageIndex\":2}");
+            JObject response = Post("6000306", "{\"StoreHouseID\":3,\"KeyWord\":\"O'Brien\",\"PageSize\":10,\"PageIndex\":2}");
             Assert.Empty((JArray)response.SelectToken("Data.Record"));
             // QueryCount answers -1 when its count query returns no row.
             Assert.Equal(-1, (int)response.SelectToken("Data.TotalRecordCount"));
@@ -58,22 +60,33 @@ namespace Enterprise.Tests
         [Fact]
         public void ApplyBillSaveReportsTheFailedConnection()
         {
-            JObject response = Call("SaveStoreHouseSLBill", "{\"StoreHouseID\":3,\"DrawUserID\":7,\"InOutOpdate\":\"2026-12-01\",\"MaterialDetail\":[{\"MaterialCode\":\"M1\",\"Amount\":2,\"Price\":1.5,\"Balance\":3}]}");
+            JObject response = Post("6000332", "{\"StoreHouseID\":3,\"DrawUserID\":7,\"InOutOpdate\":\"2026-12-01\",\"MaterialDetail\":[{\"MaterialCode\":\"M1\",\"Amount\":2,\"Price\":1.5,\"Balance\":3}]}");
             Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), (string)response.SelectToken("Data.NWRespCode"));
         }
 
         [Fact]
         public void BatchesOfNoAmountAreNotLookedUp()
         {
-            JObject response = Call("GetMaterialBatch", "{\"MaterialID\":\"4\",\"StoreHouseID\":3,\"Amount\":0}");
+            JObject response = Post("6000110", "{\"MaterialID\":\"4\",\"StoreHouseID\":3,\"Amount\":0}");
             Assert.Empty((JArray)response.SelectToken("Data.Record"));
         }
 
         [Fact]
         public void StockMaterialOfNoIdIsEmpty()
         {
-            JObject response = Call("GetStockMaterial", "{\"ID\":0}");
+            JObject response = Post("6000201", "{\"ID\":0}");
             Assert.Empty((JArray)response.SelectToken("Data.Record"));
+        }
+
+        [Fact]
+        public void StoreHouseAndApplyBillListsTakeAQuotedFilterToTheDatabase()
+        {
+            JObject houses = Post("6000101", "{\"StoreHouseCode\":\"A'1\",\"StoreHouseName\":\"O'Brien\"}");
+            Assert.Equal("0000", (string)houses.SelectToken("Data.NWRespCode"));
+            Assert.Empty((JArray)houses.SelectToken("Data.Record"));
+            JObject bills = Post("6000330", "{\"StoreHouseID\":3,\"IsCheck\":\"1\",\"BeginDate\":\"2026-01-01\",\"KeyWord\":\"O'Brien\",\"PageIndex\":1,\"PageSize\":10}");
+            Assert.Empty((JArray)bills.SelectToken("Data.Record"));
+            Assert.Equal(0, (int)bills.SelectToken("Data.TotalRecordCount"));
         }
 
         [Fact]
