@@ -93,7 +93,7 @@ namespace ServiceLib.Entity
 
         public int StepID { get; set; }
 
-        public long ProgressID { get; set; }
+        public int ProgressID { get; set; }
 
         public string OrderUserID { get; set; }
 

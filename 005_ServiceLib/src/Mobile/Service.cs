@@ -101,7 +101,6 @@ namespace ServiceLib.Mobile
             put("BackOrderUserName", e.BackOrderUserName);
             put("FeedBackArrangeUserID", e.FeedBackArrangeUserID);
             put("FeedBackArrangeUserName", e.FeedBackArrangeUserName);
-            put("FeedBackArrangeDateTime", e.FeedBackArrangeDateTime);
             put("ReportPhoto", e.ReportPhoto);
             put("PhotoAnnexID", e.PhotoAnnexID);
             put("DealPhoto", e.DealPhoto);
@@ -272,34 +271,27 @@ namespace ServiceLib.Mobile
 
         /// <summary>
         /// Keeps a feedback (SR_Feedback; ID given: that one is rewritten) and makes it the request's
-        /// last (SR_Services.LastFeedBackID).
+        /// last (SR_Services.LastFeedBackID). Only the columns the service lists read are kept
+        /// (mode, user, time, satisfaction, timeliness, attitude, idea, description).
         /// </summary>
         public ReturnCode FeedBackInsert(FeedBackEntity fbE)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", SqlDbType.BigInt, 0, fbE.ID);
             pl.addParameter("@ServiceID", SqlDbType.BigInt, 0, fbE.BusinessID > 0 ? fbE.BusinessID : fbE.ServiceID);
-            pl.addParameter("@ProgressID", SqlDbType.BigInt, 0, fbE.ProgressID);
             pl.addParameter("@Mode", SqlDbType.Int, 0, fbE.Mode);
-            pl.addParameter("@FeedBackUserType", SqlDbType.Int, 0, fbE.FeedBackUserType);
             pl.addParameter("@BackUserID", SqlDbType.BigInt, 0, fbE.BackUserID);
-            pl.addParameter("@BackDate", SqlDbType.DateTime, 0, fbE.BackDate > DateTime.MinValue ? fbE.BackDate : DateTime.Now);
-            pl.addParameter("@BackResult", SqlDbType.Int, 0, fbE.BackResult);
-            pl.addParameter("@BackResultValue", SqlDbType.Int, 0, fbE.BackResultValue);
-            pl.addParameter("@BackDescription", SqlDbType.NVarChar, 2000, fbE.BackDescription ?? string.Empty);
+            pl.addParameter("@BackActionDate", SqlDbType.DateTime, 0, fbE.BackDate > DateTime.MinValue ? fbE.BackDate : DateTime.Now);
             pl.addParameter("@Satisfaction", SqlDbType.Int, 0, fbE.Satisfaction);
-            pl.addParameter("@SatisfactionReason", SqlDbType.Int, 0, fbE.SatisfactionReason);
             pl.addParameter("@Attitude", SqlDbType.Int, 0, fbE.Attitude);
             pl.addParameter("@Timeliness", SqlDbType.NVarChar, 200, fbE.Timeliness ?? string.Empty);
             pl.addParameter("@CustomerIdea", SqlDbType.NVarChar, 2000, fbE.CustomerIdea ?? string.Empty);
-            pl.addParameter("@CreateUserID", SqlDbType.BigInt, 0, fbE.CreateUserID > 0 ? fbE.CreateUserID : SystemUsers.UserID);
+            pl.addParameter("@BackDescription", SqlDbType.NVarChar, 2000, fbE.BackDescription ?? string.Empty);
             return DataSource.Execute("Declare @FeedBackID bigint \n"
-                + "If @ID>0 Begin Update SR_Feedback Set Mode=@Mode,FeedBackUserType=@FeedBackUserType,BackUserID=@BackUserID,BackDate=@BackDate,BackResult=@BackResult,"
-                + "BackResultValue=@BackResultValue,BackDescription=@BackDescription,Satisfaction=@Satisfaction,SatisfactionReason=@SatisfactionReason,Attitude=@Attitude,"
-                + "Timeliness=@Timeliness,CustomerIdea=@CustomerIdea Where ID=@ID Select @FeedBackID=@ID End \n"
-                + "Else Begin Insert Into SR_Feedback(ServiceID,ProgressID,Mode,FeedBackUserType,BackUserID,BackDate,BackResult,BackResultValue,BackDescription,Satisfaction,"
-                + "SatisfactionReason,Attitude,Timeliness,CustomerIdea,CreateUserID,CreateDate) Values(@ServiceID,@ProgressID,@Mode,@FeedBackUserType,@BackUserID,@BackDate,"
-                + "@BackResult,@BackResultValue,@BackDescription,@Satisfaction,@SatisfactionReason,@Attitude,@Timeliness,@CustomerIdea,@CreateUserID,GetDate()) "
+                + "If @ID>0 Begin Update SR_Feedback Set Mode=@Mode,BackUserID=@BackUserID,BackActionDate=@BackActionDate,Satisfaction=@Satisfaction,Attitude=@Attitude,"
+                + "Timeliness=@Timeliness,CustomerIdea=@CustomerIdea,BackDescription=@BackDescription Where ID=@ID Select @FeedBackID=@ID End \n"
+                + "Else Begin Insert Into SR_Feedback(ServiceID,Mode,BackUserID,BackActionDate,Satisfaction,Attitude,Timeliness,CustomerIdea,BackDescription) "
+                + "Values(@ServiceID,@Mode,@BackUserID,@BackActionDate,@Satisfaction,@Attitude,@Timeliness,@CustomerIdea,@BackDescription) "
                 + "Select @FeedBackID=SCOPE_IDENTITY() End \n"
                 + "Update SR_Services Set LastFeedBackID=@FeedBackID,LastTime=GetDate() Where ID=@ServiceID", pl);
         }
@@ -396,7 +388,6 @@ namespace ServiceLib.Mobile
         {
             Hashtable ht = new Hashtable();
             ht["FlowID"] = FlowID;
-            ht["IsToUpgrade"] = 1;
             if (ServiceTypeID > 0)
             {
                 ht["ServiceTypeID"] = ServiceTypeID;

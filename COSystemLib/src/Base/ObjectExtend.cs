@@ -25,6 +25,24 @@ namespace COSystemLib.Base
             return PublicFuction.CNullToStr(value);
         }
 
+        /// <summary>CNullToStr under the name some callers use.</summary>
+        public static string ToStr(this object value)
+        {
+            return PublicFuction.CNullToStr(value);
+        }
+
+        /// <summary>CNullToInt under the name some callers use.</summary>
+        public static int ToInt32(this object value)
+        {
+            return PublicFuction.CNullToInt(value);
+        }
+
+        /// <summary>CNullToInt64 under the name some callers use.</summary>
+        public static long ToInt64(this object value)
+        {
+            return PublicFuction.CNullToInt64(value);
+        }
+
         public static decimal CNullToDec(this object value)
         {
             return PublicFuction.CNullToDec(value);

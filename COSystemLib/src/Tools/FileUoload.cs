@@ -109,6 +109,12 @@ namespace COSystemLib.Tools
             file.SaveAs(fullPath);
         }
 
+        /// <summary>The FileID the next upload takes (one above the largest in System_File).</summary>
+        public static long GetMaxFileID
+        {
+            get { return new COSystemLib.Ado.SystemFile().getFileId(); }
+        }
+
         /// <summary>
         /// Whether an uploaded file of this extension (".jpg", case ignored) may be stored in the site:
         /// every extension but those the web server would run or that change how it runs.
