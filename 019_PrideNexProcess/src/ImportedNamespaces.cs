@@ -62,13 +62,6 @@ namespace Obtelix.Model.Akjg
     }
 }
 
-namespace AdministrationLib.Stamp
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
 namespace XFormDesigner.Framework
 {
     internal class NamespaceMarker

@@ -133,6 +133,20 @@ namespace COSystemLib
             return result;
         }
 
+        /// <summary>As submit, with the columns of a table (key: column, value: its value) and a condition (" And ...", none where empty).</summary>
+        public int submit(OperatorType operatorType, System.Collections.Hashtable columns, string condition)
+        {
+            foreach (System.Collections.DictionaryEntry column in columns)
+            {
+                parameters.addParameter("@" + column.Key.ToString().TrimStart('@'), column.Value);
+            }
+            if (!string.IsNullOrEmpty(condition))
+            {
+                parameters.addConditions(string.Empty, condition);
+            }
+            return submit(operatorType);
+        }
+
     }
 
     /// <summary>The column values and the conditions that BusinessBase.submit writes with.</summary>

@@ -15,7 +15,7 @@ namespace PrideNex
     /// <summary>
     /// Takes a process action that another system reports (its own BPM, the Lanling OA, or the JSON
     /// calls of BPMService.asmx) and hands it to the CustomBPMHandler subclass of that process: the
-    /// handler whose processName is the process name given, with the task set to the incident. The
+    /// handler whose processName (else whose class name) is the process name given, with the task set to the incident. The
     /// action names the handler method; an action of no such name goes to DoCustomBusiness with the
     /// action as its Method and the data as its XmlDocument. The answer is the handler's message
     /// (empty when it went through) or the reason no handler took it.
@@ -70,7 +70,10 @@ namespace PrideNex
             return Dispatch(ModelId, ProcessName, OperationType, doc);
         }
 
-        /// <summary>The handler of the process named, its task set to the incident; null when no handler has that process name.</summary>
+        /// <summary>
+        /// The handler of the process named, its task set to the incident: the one with that process name, or a handler that
+        /// sets none (StampLend, StampSeal) by its class name; null when there is no such handler.
+        /// </summary>
         public CustomBPMHandler CreateHandler(string processName, string incident)
         {
             if (string.IsNullOrEmpty(processName))
@@ -103,7 +106,7 @@ namespace PrideNex
                     {
                         continue;
                     }
-                    if (processName.Equals(handler.processName))
+                    if (processName.Equals(handler.processName) || (string.IsNullOrEmpty(handler.processName) && processName.Equals(type.Name)))
                     {
                         handler.TaskID = PublicFuction.CNullToInt(incident);
                         return handler;

@@ -10,20 +10,38 @@ namespace COSystemLib.Ado
 
         public ReturnCode add(string summary)
         {
-            return add(SystemUsers.UserID.ToString(), summary, SystemUsers.UserHostAddress, "0");
+            return Write(SystemUsers.UserID.ToString(), summary, SystemUsers.UserHostAddress, "0");
         }
 
         public ReturnCode add(string summary, string typeId)
         {
-            return add(SystemUsers.UserID.ToString(), summary, SystemUsers.UserHostAddress, typeId);
+            return Write(SystemUsers.UserID.ToString(), summary, SystemUsers.UserHostAddress, typeId);
         }
 
         public ReturnCode add(string userId, string summary, string ip)
         {
-            return add(userId, summary, ip, "0");
+            return Write(userId, summary, ip, "0");
         }
 
-        public ReturnCode add(string userId, string summary, string ip, string typeId)
+        /// <summary>An entry of the current user about a business record: its kind, the name of its key (TypeIDName) and the key (BusinessID).</summary>
+        public ReturnCode add(string summary, string typeId, string typeName, string businessId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            pl.addParameter("@Summary", SqlDbType.NVarChar, -1, summary);
+            pl.addParameter("@IP", SqlDbType.VarChar, 50, SystemUsers.UserHostAddress);
+            pl.addParameter("@TypeID", SqlDbType.Int, 0, PublicFuction.CNullToInt(typeId));
+            pl.addParameter("@TypeIDName", SqlDbType.NVarChar, 100, typeName);
+            pl.addParameter("@BusinessID", SqlDbType.VarChar, 50, businessId);
+            return DataSource.Execute("insert into System_OperationLog (UserID, Summary, OperatorDate, IP, TypeID, TypeIDName, BusinessID) values (@UserID, @Summary, getdate(), @IP, @TypeID, @TypeIDName, @BusinessID)", pl);
+        }
+
+        public ReturnCode add(string summary, string typeId, string typeName, long businessId)
+        {
+            return add(summary, typeId, typeName, businessId.ToString());
+        }
+
+        private static ReturnCode Write(string userId, string summary, string ip, string typeId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userId));
@@ -34,16 +52,16 @@ namespace COSystemLib.Ado
         }
     
 
-        /// <summary>As add(userId, summary, ip, typeId); the last value is not kept by the log.</summary>
+        /// <summary>The entry of a user, from an address, of a kind; the last value is not kept by the log.</summary>
         public ReturnCode add(string userId, string summary, string ip, string typeId, int flag)
         {
-            return add(userId, summary, ip, typeId);
+            return Write(userId, summary, ip, typeId);
         }
 
-        /// <summary>As add(userId, summary, ip, typeId); the menu name and the last value are not kept by the log.</summary>
+        /// <summary>As add(userId, summary, ip, typeId, flag); the menu name is not kept by the log.</summary>
         public ReturnCode add(string userId, string summary, string ip, string typeId, string typeName, int flag)
         {
-            return add(userId, summary, ip, typeId);
+            return Write(userId, summary, ip, typeId);
         }
     }
 }

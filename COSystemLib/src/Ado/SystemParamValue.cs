@@ -169,6 +169,24 @@ namespace COSystemLib.Ado
             return dt;
         }
 
+        /// <summary>As selectParamAll.</summary>
+        public DataTable selectParam(string condition)
+        {
+            return selectParamAll(condition);
+        }
+
+        /// <summary>The values of a type that the HR system's ID (EHRID) names, narrowed by the name where one is given.</summary>
+        public DataTable QueryByEHRID(string paramTypeId, string paramValueName, string ehrId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", SqlDbType.VarChar, 50, paramTypeId);
+            pl.addParameter("@EHRID", SqlDbType.VarChar, 100, ehrId);
+            pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 500, paramValueName ?? string.Empty);
+            DataTable dt = new DataTable();
+            DataSource.Query("select * from System_ParamValue WITH(NOLOCK) where ParamTypeID = @ParamTypeID and EHRID = @EHRID and (@ParamValueName = '' or ParamValueName = @ParamValueName)", pl, dt);
+            return dt;
+        }
+
         /// <summary>Adds a row with the given columns (key: column name, value: its value).</summary>
         public ReturnCode add(Hashtable columns)
         {

@@ -159,10 +159,55 @@ namespace COSystemLib.Ado
             return new SystemOperationLog().add(userId.ToString(), "Account: " + oldAccount + " -> " + newAccount, UserHostAddress);
         }
 
-        /// <summary>The users (alias A) that the given condition (" AND ...") picks.</summary>
+        /// <summary>The names of the user's department (and its AncestorName), post, business, salary and grade levels (parameter types 30, 10400501, 27, 1040051170).</summary>
+        private const string NameColumns = "A.*, D.DepartmentName, D.AncestorName, P.ParamValueName PostName, B.ParamValueName BusinessName, S.ParamValueName SalaryLevelName, G.ParamValueName GradeLevelName";
+
+        private const string NameJoins = " from System_Users A with(nolock) "
+            + "left join System_Department D with(nolock) on D.DepartmentID = A.DepartmentID "
+            + "left join System_ParamValue P with(nolock) on P.ParamTypeID = '30' and P.ParamValue = convert(varchar(50), A.Post) "
+            + "left join System_ParamValue B with(nolock) on B.ParamTypeID = '10400501' and B.ParamValue = convert(varchar(50), A.Business) "
+            + "left join System_ParamValue S with(nolock) on S.ParamTypeID = '27' and S.ParamValue = convert(varchar(50), A.SalaryLevel) "
+            + "left join System_ParamValue G with(nolock) on G.ParamTypeID = '1040051170' and G.ParamValue = convert(varchar(50), A.GradeLevel) ";
+
+        /// <summary>The users (alias A) that the given condition (" AND ...") picks, with the names of their department, post, business, salary and grade levels.</summary>
         public DataTable Query(string condition)
         {
-            return QuerySmartAdv(condition);
+            DataTable dt = new DataTable();
+            DataSource.Query("select " + NameColumns + NameJoins + "where 1=1 " + condition, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// As Query, with the names of the supervisor, the main department (the user's company), sex (type 6), paper kind
+        /// (1040051216) and post type (1040051165, of System_Post); the names of BelongSystem, PostState, Nation,
+        /// BusinessLevel, PostRank and UserType, whose parameter types no file gives, stay empty.
+        /// </summary>
+        public DataTable QueryRegisterDetail(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("select " + NameColumns + ", U.UserName DirectSupervisorName, M.DepartmentName MainDepartmentName, X.ParamValueName SexName, "
+                + "I.ParamValueName IDTypeName, T.ParamValueName PostTypeName, convert(nvarchar(100), null) BelongSystemName, convert(nvarchar(100), null) PostStateName, "
+                + "convert(nvarchar(100), null) NationName, convert(nvarchar(100), null) BusinessLevelName, convert(nvarchar(100), null) PostRankName, convert(nvarchar(100), null) UserTypeName"
+                + NameJoins
+                + "left join System_UserPermission UP with(nolock) on UP.UserID = A.UserID "
+                + "left join System_Users U with(nolock) on U.UserID = UP.DirectSupervisor "
+                + "left join System_Department M with(nolock) on M.DepartmentID = A.CompanyID "
+                + "left join System_ParamValue X with(nolock) on X.ParamTypeID = '6' and X.ParamValue = convert(varchar(50), A.Sex) "
+                + "left join System_ParamValue I with(nolock) on I.ParamTypeID = '1040051216' and I.ParamValue = convert(varchar(50), A.IDType) "
+                + "left join System_Post SP with(nolock) on SP.PostID = convert(varchar(50), A.Post) "
+                + "left join System_ParamValue T with(nolock) on T.ParamTypeID = '1040051165' and T.ParamValue = convert(varchar(50), SP.TypeID) "
+                + "where 1=1 " + condition, dt);
+            return dt;
+        }
+
+        /// <summary>Makes supervisor the direct supervisor of the user (System_UserPermission.DirectSupervisor, the row made where he has none).</summary>
+        public ReturnCode SetDirectSupervisor(long supervisor, string userID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@DirectSupervisor", SqlDbType.BigInt, 0, supervisor);
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userID));
+            return DataSource.Execute("update System_UserPermission set DirectSupervisor = @DirectSupervisor where UserID = @UserID "
+                + "if @@rowcount = 0 insert into System_UserPermission(UserID, DirectSupervisor) values(@UserID, @DirectSupervisor)", pl);
         }
 
         /// <summary>The ID of the user with the given login account, 0 where there is none.</summary>

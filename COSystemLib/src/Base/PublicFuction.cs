@@ -92,9 +92,10 @@ namespace COSystemLib.Base
             return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
+        /// <summary>The day as "yyyy-MM-dd"; an unset date (DateTime.MinValue) as an empty string.</summary>
         public static string CDateToStr(DateTime value)
         {
-            return value.ToString("yyyy-MM-dd");
+            return value == DateTime.MinValue ? string.Empty : value.ToString("yyyy-MM-dd");
         }
 
         public static DateTime CStrToDate(string value)

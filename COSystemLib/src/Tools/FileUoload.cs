@@ -151,6 +151,21 @@ namespace COSystemLib.Tools
             }
         }
 
+        /// <summary>The folder where the employees' photos and papers are kept (appSettings UserPhotoPath); empty where none is set.</summary>
+        public static string GetUserPhotoPath
+        {
+            get { return ConfigurationManager.AppSettings["UserPhotoPath"] ?? string.Empty; }
+        }
+
+        /// <summary>Splits a file name into its name before the last dot and its extension with the dot ("a.b.jpg": "a.b", ".jpg"; no dot: the name, "").</summary>
+        public void GetSuffix(string fileName, ref string strPre, ref string strExt)
+        {
+            string name = fileName ?? string.Empty;
+            int dot = name.LastIndexOf('.');
+            strPre = dot < 0 ? name : name.Substring(0, dot);
+            strExt = dot < 0 ? string.Empty : name.Substring(dot);
+        }
+
         /// <summary>The extensions an upload may have (the product's list, as OnlineServiceLib's GlobalVars.ALLOWED_EXT gives it).</summary>
         private const string AllowedExt = ".txt,.swf,.zip,.rar,.gif,.jpg,.jpeg,.png,.xls,.doc,.bmp,.xlsx,.docx";
     }

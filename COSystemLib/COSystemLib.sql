@@ -1,0 +1,17 @@
+-- Objects of the database made for COSystemLib where no file of the first commit names them.
+-- Each holds just what its callers write and read; to be checked against the real database.
+
+-- issue 34: the posts, businesses and groups the HR interface syncs (SystemPostBusiness, SystemGroupsType)
+CREATE TABLE System_GroupsType (
+    ID bigint IDENTITY(1,1) PRIMARY KEY, GroupsTypeID varchar(50), GroupsTypeName nvarchar(100), State int, Remark nvarchar(500),
+    EHRID varchar(100), ThirdUpdateDate datetime, OrderID bigint
+)
+CREATE TABLE System_Post (
+    ID bigint IDENTITY(1,1) PRIMARY KEY, PostID varchar(50), PostName nvarchar(100), GroupsTypeID varchar(50), PostLevelID varchar(50), TypeID varchar(50),
+    State int, Remark nvarchar(500), EHRID varchar(100), ThirdUpdateDate datetime, OrderID bigint
+)
+CREATE TABLE System_Business (
+    ID bigint IDENTITY(1,1) PRIMARY KEY, BusinessID varchar(50), BusinessName nvarchar(100), PostID varchar(50), GradeLevelID varchar(50),
+    State int, Remark nvarchar(500), EHRID varchar(100), ThirdUpdateDate datetime, OrderID bigint
+)
+CREATE TABLE System_BusinessGrade (ID bigint IDENTITY(1,1) PRIMARY KEY, BusinessID varchar(50), GradeLevelID varchar(50), EHRID varchar(100), ThirdUpdateDate datetime)
