@@ -52,6 +52,87 @@ namespace SydeBex.HR.HumanInfo
             return rd;
         }
 
+        //入职
+
+        /// <summary>
+        /// 同步员工入职：员工须已由员工信息同步建立且未在职（IsDifficulty -1 或 3）；写入入职记录（TypeID 1），
+        /// 入职日期已到时员工转为试用（IsDifficulty 1），其部门、族群、岗位、职位、职级、薪酬档级取入职信息。
+        /// </summary>
+        public ResponseData SyncUserJoin(UserJoinE UserJoin)
+        {
+            string Account = "";
+            if (PublicFuction.CNullToInt64(UserJoin.UserID) == 0 || string.IsNullOrEmpty(UserJoin.UserCode) || string.IsNullOrEmpty(UserJoin.UserName) || UserJoin.JoinDate == DateTime.MinValue)
+            {
+                return Addlog("-100", "同步员工入职信息失败，员工ID、工号、姓名和入职日期不能为空！" + PublicFunction.Entity2Json(UserJoin), "入职失败,员工ID、工号、姓名和入职日期不能为空！", UserJoin.UserID.ToString(), "UserID", Account);
+            }
+            DataTable dtUser = new SystemUsers().Query(" And A.UserID='" + UserJoin.UserID.ToString() + "'");
+            if (dtUser == null || dtUser.Rows.Count == 0)
+            {
+                return Addlog("-100", "同步员工入职信息失败，员工不存在！" + PublicFunction.Entity2Json(UserJoin), "入职失败,员工不存在！", UserJoin.UserID.ToString(), "UserID", Account);
+            }
+            string UserStatus = dtUser.Rows[0]["IsDifficulty"].ToString();
+            if (UserStatus != "-1" && UserStatus != "3")
+            {
+                return Addlog("-100", "同步员工入职信息失败，员工已经在职！" + PublicFunction.Entity2Json(UserJoin), "入职失败,员工已经在职！", UserJoin.UserID.ToString(), "UserID", Account);
+            }
+            if (!string.IsNullOrEmpty(UserJoin.DepartmentCode))
+            {
+                DataTable dt = new SystemDepartment().Query(" AND A.DepartmentCode='" + EscapeSql(UserJoin.DepartmentCode) + "'" + (string.IsNullOrEmpty(UserJoin.CompanyCode) ? "" : " AND D2.DepartmentCode='" + EscapeSql(UserJoin.CompanyCode) + "'"));
+                if (dt.Rows.Count == 0)
+                {
+                    return Addlog("-100", "同步员工入职信息失败，部门不存在！" + PublicFunction.Entity2Json(UserJoin), "入职失败,部门不存在！", UserJoin.UserID.ToString(), "UserID", Account);
+                }
+                UserJoin.DepartmentID = dt.Rows[0]["DepartmentID"].ToString();
+            }
+            // 族群、岗位、职位、职级、薪酬档级：以三方ID取本系统的参数值
+            string[,] kinds = { { "1040051160", "族群" }, { "30", "岗位" }, { "10400501", "职位" }, { "1040051170", "职级" }, { "27", "薪酬档级" } };
+            long[] ids = { UserJoin.GroupsTypeID, UserJoin.PostID, UserJoin.BusinessID, UserJoin.GradeLevelID, UserJoin.SalaryLevelID };
+            string[] names = { UserJoin.GroupsTypeName, UserJoin.PostName, UserJoin.BusinessName, UserJoin.GradeLevelName, UserJoin.SalaryLevelName };
+            string[] values = new string[5];
+            for (int i = 0; i < 5; i++)
+            {
+                if (ids[i] <= 0) continue;
+                DataTable dt = new SystemParamValue().QueryByEHRID(kinds[i, 0], names[i], ids[i].ToString());
+                if (dt.Rows.Count == 0)
+                {
+                    return Addlog("-100", "同步员工入职信息失败，" + kinds[i, 1] + "不存在！" + PublicFunction.Entity2Json(UserJoin), "入职失败," + kinds[i, 1] + "不存在！", UserJoin.UserID.ToString(), "UserID", Account);
+                }
+                values[i] = dt.Rows[0]["ParamValue"].ToString();
+            }
+            UserJoin.GroupsType = values[0] ?? UserJoin.GroupsType;
+            UserJoin.Post = values[1] ?? UserJoin.Post;
+            UserJoin.Business = values[2] ?? UserJoin.Business;
+            UserJoin.GradeLevel = values[3] ?? UserJoin.GradeLevel;
+            UserJoin.SalaryLevel = values[4] ?? UserJoin.SalaryLevel;
+            string JoinDate = UserJoin.JoinDate.ToString("yyyy-MM-dd");
+            int code = new HumanResourceLib.HumanInfo.ChangeDetail().add1("1", UserJoin.UserName + "入职", UserJoin.UserID.ToString(), dtUser.Rows[0]["DepartmentID"].ToString(), dtUser.Rows[0]["Post"].ToString(),
+                dtUser.Rows[0]["Business"].ToString(), dtUser.Rows[0]["SalaryLevel"].ToString(), UserJoin.DepartmentID, UserJoin.Post, UserJoin.Business, UserJoin.SalaryLevel,
+                UserJoin.Remark, UserStatus, null, JoinDate, SystemUsers.UserID.ToString(), dtUser.Rows[0]["GradeLevel"].ToString(), UserJoin.GradeLevel, dtUser.Rows[0]["BusinessLevel"].ToString(), null);
+            if (code < 0)
+            {
+                return Addlog("-100", "同步员工入职信息失败！" + PublicFunction.Entity2Json(UserJoin), "入职失败,入职记录保存失败！", UserJoin.UserID.ToString(), "UserID", Account);
+            }
+            new SystemOperationLog().add("员工" + UserJoin.UserName + "入职,入职日期:" + JoinDate + ".", "1040051056", "UserID", UserJoin.UserID);
+            if (PublicFuction.CStrToDate(JoinDate) <= DateTime.Now)
+            {
+                Hashtable userHT = new Hashtable();
+                userHT.Add("IsDifficulty", "1");
+                userHT.Add("WorkDate", JoinDate);
+                string[] columns = { "DepartmentID", "GroupsType", "Post", "Business", "GradeLevel", "SalaryLevel", "DetailPostName" };
+                string[] given = { UserJoin.DepartmentID, UserJoin.GroupsType, UserJoin.Post, UserJoin.Business, UserJoin.GradeLevel, UserJoin.SalaryLevel, UserJoin.DetailPostName };
+                for (int i = 0; i < columns.Length; i++)
+                {
+                    if (!string.IsNullOrEmpty(given[i])) userHT.Add(columns[i], given[i]);
+                }
+                if (new SystemUsers().upInfo(userHT, UserJoin.UserID.ToString()) < 0)
+                {
+                    return Addlog("-100", "同步员工入职信息失败！" + PublicFunction.Entity2Json(UserJoin), "入职失败,员工信息保存失败！", UserJoin.UserID.ToString(), "UserID", Account);
+                }
+            }
+            Account = dtUser.Rows[0]["Account"].ToString();
+            return Addlog("100", "同步员工入职信息成功！" + PublicFunction.Entity2Json(UserJoin), "同步员工入职信息成功", UserJoin.UserID.ToString(), "UserID", Account);
+        }
+
         //转正
 
         public ResponseData SyncUserZhuanzheng(UserZhuangZE UserZhuangZ)
