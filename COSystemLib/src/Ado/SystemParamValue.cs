@@ -175,6 +175,14 @@ namespace COSystemLib.Ado
             return selectParamAll(condition);
         }
 
+        /// <summary>The partition databases a service may be registered on (SubDBconfingID: the DBID of Wygl_System_SubConnConfig).</summary>
+        public DataTable GetParamValueConfig()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("select DBID as SubDBconfingID from Wygl_System_SubConnConfig WITH(NOLOCK) order by DBID", dt);
+            return dt;
+        }
+
         /// <summary>The values of a type that the HR system's ID (EHRID) names, narrowed by the name where one is given.</summary>
         public DataTable QueryByEHRID(string paramTypeId, string paramValueName, string ehrId)
         {
