@@ -162,8 +162,6 @@ namespace Enterprise.Tests
         {
             TSBPMHandlerFactory factory = new TSBPMHandlerFactory();
             string json = "{\"ProcessName\":\"StampLend\",\"TaskID\":\"5\"}";
-            NSBPMException ex = Assert.Throws<NSBPMException>(() => factory.DoActive("CreateResult", json));
-            Assert.Equal("读取不到当前操作员信息，可能登录时间过长，请刷新后重试！", ex.Message);
             LogIn();
             try
             {
@@ -201,6 +199,19 @@ namespace Enterprise.Tests
                 new System.Web.SessionState.HttpSessionStateContainer("t", new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true,
                     System.Web.HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
             System.Web.HttpContext.Current.Session["UserID"] = 7;
+        }
+    }
+
+    /// <summary>The stamp lend approval as the running site's BPMService.asmx hands it to the handler it finds by name.</summary>
+    [Collection("site")]
+    public class StampLendServiceTests
+    {
+        [Fact]
+        public void BPMServiceFindsTheStampLendHandlerWhichRefusesAStartWithoutALoggedInUser()
+        {
+            string answer = System.Net.WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/BPMService.asmx/CreateResult",
+                "json=" + Uri.EscapeDataString("{\"ProcessName\":\"StampLend\",\"TaskID\":\"5\"}")));
+            Assert.Contains("读取不到当前操作员信息，可能登录时间过长，请刷新后重试！", answer);
         }
     }
 }
