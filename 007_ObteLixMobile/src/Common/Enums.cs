@@ -31,6 +31,24 @@ namespace ObteLix.Mobile.Common
             /// </summary>
             品质管理=20,//品质管理
 
+            // 调用方(018 IndexMatter、Package.7)所用的英文名
+            MyWorkRecord = 待办流程,
+            MyTask = 待办流程,
+            Email = 内部邮件,
+            Message = 工作提醒,
+            News = 新闻公告,
+            WeekPlan = 周计划总结,
+            Doc = 我的收文,
+            MyQCheck = 待办检查,
+            MyQRevise = 待办识别和整改,
+            MyQReview = 待办复核,
+            MyQTask = 待办任务,
+            ShareTask = 共享任务,
+            MyServices = 待处理工单,
+            MyMobileAudit = 待督导审计,
+            MyQRecordCheck = 待办核查,
+            MySmartServices = 智能工单,
+            MyQCheckV10 = 品质管理,
 
         }
 

@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using COSystemLib.Ado;
+using COSystemLib.Base;
 using static ObteLix.Mobile.Common.Enums;
 
 namespace ObteLix.Mobile.Index
@@ -15,11 +18,20 @@ namespace ObteLix.Mobile.Index
         }
 
         /// <summary>
-        /// Does nothing, so this type reports its defaults (as MatterSmartServicesToMe).
+        /// 移动审计各页(Quality_MobileAudit_GetMobileAuditPage_PDA：MenuName、RecordCount)中待当前用户处理的合计
         /// </summary>
         public override void Read()
         {
-
+            ParameterList p = new ParameterList();
+            p.addParameter("@UserID", SqlDbType.BigInt, 8, SystemUsers.UserID);
+            DataTable dt = new DataTable();
+            COSystemLib.DataSource.RunProc("Quality_MobileAudit_GetMobileAuditPage_PDA", p, dt);
+            int count = 0;
+            foreach (DataRow dr in dt.Rows)
+            {
+                count += PublicFuction.CNullToInt(dr["RecordCount"]);
+            }
+            UnReadCount = count;
         }
     }
 }

@@ -4,22 +4,14 @@ using static ObteLix.Mobile.Common.Enums;
 namespace ObteLix.Mobile.Index
 {
     /// <summary>
-    /// 品质管理
+    /// 品质管理：我的质检任务整改情况，读法同待办识别和整改
     /// </summary>
-    public class MatterMyQualityCheckV10 : MatterRecord
+    public class MatterMyQualityCheckV10 : MatterMyQualityRevise
     {
         public MatterMyQualityCheckV10()
             : base()
         {
             RecordType = EMatterRecordType.品质管理;
-        }
-
-        /// <summary>
-        /// Does nothing, so this type reports its defaults (as MatterSmartServicesToMe).
-        /// </summary>
-        public override void Read()
-        {
-
         }
     }
 }

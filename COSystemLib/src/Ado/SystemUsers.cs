@@ -165,6 +165,12 @@ namespace COSystemLib.Ado
             return QuerySmartAdv(condition);
         }
 
+        /// <summary>The users (alias A) that the given condition (" and a.Account=...") picks.</summary>
+        public DataTable findCondition(string condition)
+        {
+            return Query(condition);
+        }
+
         /// <summary>The ID of the user with the given login account, 0 where there is none.</summary>
         public long GetUserIDByAccount(string Account)
         {

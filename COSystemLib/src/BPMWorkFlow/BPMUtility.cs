@@ -67,6 +67,17 @@ namespace COSystemLib.BPMWorkFlow
             return dt;
         }
 
+        /// <summary>
+        /// Writes a failure of a BPM action (the task, its step name where known, the message and where it
+        /// was called from) to the operation log of the user.
+        /// </summary>
+        public static ReturnCode RecordErrorLog(long userID, int taskID, string stepName, string message, string source)
+        {
+            return new COSystemLib.Ado.SystemOperationLog().add(userID.ToString(),
+                "BPM任务" + taskID + (string.IsNullOrEmpty(stepName) ? "" : "(" + stepName + ")") + "：" + message + "【" + source + "】",
+                COSystemLib.Ado.SystemUsers.UserHostAddress);
+        }
+
         /// <summary>The connection string of the BPM database (the one BPMDataSource works on).</summary>
         public static string BPMDBConnectionString
         {

@@ -36,6 +36,8 @@ namespace COSystemLib.BPMWorkFlow
         public string processName { get; set; }
 
         public string StepName { get; set; }
+        /// <summary>The step being handled.</summary>
+        public int StepID { get; set; }
 
         /// <summary>The node name of a step of the task, from the BPM database.</summary>
         public string GetStepName(int stepid)

@@ -16,6 +16,38 @@ namespace PrideNex.Client
         public NSBPMTaskListCollection(DataTable dt)
             : base(dt)
         {
+            foreach (NSBPMTaskListItem item in this)
+            {
+                item.Extend.OwnterDepartmentName = item.CreatDepartment;
+            }
+        }
+
+        /// <summary>Adds the steps of a to-do list the BPM server gave (none where it gave none).</summary>
+        public void Read(BPM.Client.BPMTaskListCollection tasks)
+        {
+            if (tasks == null)
+            {
+                return;
+            }
+            foreach (BPM.Client.BPMTaskListItem task in tasks)
+            {
+                Add(new NSBPMTaskListItem
+                {
+                    TaskID = task.TaskID,
+                    StepID = task.StepID,
+                    ProcessName = task.ProcessName,
+                    UrgentLevel = task.UrgentLevel,
+                    OwnerPosition = task.OwnerPosition,
+                    OwnerAccount = task.OwnerAccount,
+                    OwnerDisplayName = task.OwnerDisplayName,
+                    OwnerFullName = task.OwnerDisplayName,
+                    CreateAt = task.CreateAt,
+                    Description = task.Description,
+                    StepName = task.StepName,
+                    ReceiveAt = task.ReceiveAt,
+                    SerialNum = task.SerialNum
+                });
+            }
         }
 
         /// <summary>
