@@ -23,6 +23,8 @@ using SydeBex.Entity.ClockIn;
 using SydeBex.Entity.StoreHouse;
 using SydeBex.BLL.StorageBll;
 using SydeBex.BLL.CheckHouse;
+using Newtonsoft.Json;
+using TaskE = SydeBex.Entity.Task.TaskE;
 
 namespace SydeBex
 {
@@ -198,6 +200,35 @@ namespace SydeBex
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 
+
+        #region 变更调班
+        public void HTDoChangeClass(long UserID, string DataJson, int specialPermission)
+        {
+            SydeBex.Entity.HR.Hotent.HotentEntity.WorkShiftE packLoanClientE = JsonConvert.DeserializeObject<SydeBex.Entity.HR.Hotent.HotentEntity.WorkShiftE>(DataJson);
+            HumanResourceLib.HumanInfo.BPM.Entity.WorkShiftE ChangePostApplyE = new HumanResourceLib.HumanInfo.BPM.Entity.WorkShiftE();
+            packresponse.Data = new SydeBex.HR.Hotent.RequestDataAction().DoBPMUserChangeClassAction(packLoanClientE, ref ChangePostApplyE);
+            if (packresponse.Data.NWRespCode != "1000")
+            {
+                Response = JsonConvert.SerializeObject(packresponse);
+                return;
+            }
+            else
+            {
+                ChangePostApplyE.BPMType = "Hotent";
+                UserID = PublicFuction.CNullToInt64(ChangePostApplyE.CreateUserID);
+                COSystemLib.Tools.ESBEntity.ResponseData res = new HumanResourceLib.HumanInfo.BPM.BLL.BPMWorkCheck().SyncChangeClass(ChangePostApplyE, UserID);
+                packresponse.Data = new ResponseData()
+                {
+                    NWErrMsg = res.NWErrMsg,
+                    NWRespCode = res.NWRespCode,
+                    RecordCount = res.RecordCount,
+                    TotalRecordCount = PublicFuction.CNullToInt(res.TotalRecordCount),
+                    Record = res.Record != null ? (List<object>)res.Record : new List<object>()
+                };
+                Response = JsonConvert.SerializeObject(packresponse);
+            }
+        }
+        #endregion
 
         /// <summary>
         /// 泓天客户端宿主-设置员工员工福利

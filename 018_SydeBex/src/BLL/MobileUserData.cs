@@ -51,7 +51,7 @@ namespace SydeBex.BLL
             //待办任务数
             if (string.IsNullOrEmpty(DataFlag) || DataFlag.IndexOf(",2,") > -1)
             {
-                SydeBex.BLL.OA.Task task = new Task();
+                SydeBex.BLL.OA.Task task = new OA.Task();
                 task.Account = this.Account;
                 //当前符合移动端的任务个数
                 entity.TaskCount = task.GetTaskCountByAccount();
@@ -119,7 +119,7 @@ namespace SydeBex.BLL
             //待办任务数
             if (string.IsNullOrEmpty(DataFlag) || DataFlag.IndexOf(",2,") > -1)
             {
-                SydeBex.BLL.OA.Task task = new Task();
+                SydeBex.BLL.OA.Task task = new OA.Task();
                 task.Account = this.Account;
                 //当前符合移动端的任务个数
                 entity.TaskCount = task.GetTaskCountByAccount();

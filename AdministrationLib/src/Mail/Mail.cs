@@ -21,7 +21,18 @@ namespace AdministrationLib.Mail
         private const string Inbox = "Select Q.*,V.IsRead,V.ReadDate,V.IsDel From (" + Select + ") Q"
             + " Join Office_MailReceive V With(NoLock) On V.MailID=Q.ID And V.UserID=@UserID Where Q.Status=1";
 
-        /// <summary>收件的条件：@IsRead 0/1、@IsDel 1 为已删除的(缺省为未删除的)</summary>
+        /// <summary>标题含 @Title</summary>
+        private static string TitleCondition(Hashtable h, ParameterList pl)
+        {
+            if (!h.ContainsKey("@Title"))
+            {
+                return "";
+            }
+            pl.addParameter("@Title", SqlDbType.NVarChar, 200, PublicFuction.CNullToStr(h["@Title"]));
+            return " And Q.Title Like '%'+@Title+'%'";
+        }
+
+        /// <summary>收件的条件：@IsRead 0/1、@IsDel 1 为已删除的(缺省为未删除的)、@Title</summary>
         private static string InboxCondition(Hashtable h, ParameterList pl)
         {
             string condition = PublicFuction.CNullToInt(h["@IsDel"]) == 1 ? " And IsNull(V.IsDel,0)=1" : " And IsNull(V.IsDel,0)=0";
@@ -31,7 +42,7 @@ namespace AdministrationLib.Mail
                 pl.addParameter("@IsRead", SqlDbType.Int, 0, PublicFuction.CNullToInt(h["@IsRead"]));
             }
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            return condition;
+            return condition + TitleCondition(h, pl);
         }
 
         /// <summary>一页(@PageSize 条，@Page 从 0 起)，每行带总数 ObteLix_Count</summary>
@@ -61,13 +72,13 @@ namespace AdministrationLib.Mail
             return dt;
         }
 
-        /// <summary>当前用户发出的邮件一页，@Status 为状态(1 已发送)</summary>
+        /// <summary>当前用户发出的邮件一页，@Status 为状态(1 已发送)，@Title</summary>
         public DataTable SendSearch(Hashtable h)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
             pl.addParameter("@Status", SqlDbType.Int, 0, PublicFuction.CNullToInt(h["@Status"]));
-            return Page("Select * From (" + Select + ") Q Where Q.CreateUserID=@UserID And Q.Status=@Status", h, pl);
+            return Page("Select * From (" + Select + ") Q Where Q.CreateUserID=@UserID And Q.Status=@Status" + TitleCondition(h, pl), h, pl);
         }
 
         /// <summary>当前用户可看的一封(发件人或收件人)；收件人读时记为已读</summary>

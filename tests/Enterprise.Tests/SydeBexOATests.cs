@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using COSystemLib.Base;
+using Newtonsoft.Json.Linq;
+using ObteLix.Mobile.Index;
+using SydeBex.BLL.OA;
+using SydeBex.BLL.OfficeManagement.ProjectManager;
+using SydeBex.Entity.OA;
+using SydeBex.Entity.OfficeManagement.ProjectManager;
+using Xunit;
+using static ObteLix.Mobile.Common.Enums;
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// 018 and 007 office work: the home matters, news, documents, mail, contacts, tasks and week plans, each up to
+    /// its database or BPM server call. No SQL Server and no BPM server run here.
+    /// </summary>
+    public class SydeBexOATests
+    {
+        private static readonly int Failure = COSystemLib.DataSource.FailureCode;
+
+        private static JObject Call(string method, string data)
+        {
+            SydeBex.Package package = new SydeBex.Package();
+            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { MobileApi.UserID, data, 0 });
+            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package));
+        }
+
+        [Fact]
+        public void HomeMattersAreMadeByTheNamesTheHomePageUsesAndReadNothingWhenTheDatabaseFails()
+        {
+            using (new MobileApi())
+            {
+                Dictionary<EMatterRecordType, Type> kinds = new Dictionary<EMatterRecordType, Type>
+                {
+                    { EMatterRecordType.MyWorkRecord, typeof(MatterMyWorkRecord) }, { EMatterRecordType.Email, typeof(MatterEmailRecord) },
+                    { EMatterRecordType.Message, typeof(MatterMessageRecord) }, { EMatterRecordType.News, typeof(MatterNewsRecord) },
+                    { EMatterRecordType.WeekPlan, typeof(MatterWeekPlanRecord) }, { EMatterRecordType.Doc, typeof(MatterDocumentRecord) },
+                    { EMatterRecordType.MyQTask, typeof(MatterMyQualityTask) }, { EMatterRecordType.MyQCheck, typeof(MatterMyQualityCheck) },
+                    { EMatterRecordType.MyQRevise, typeof(MatterMyQualityRevise) }, { EMatterRecordType.MyQReview, typeof(MatterMyQualityReview) },
+                    { EMatterRecordType.MyServices, typeof(MatterServicesToMe) }, { EMatterRecordType.MyMobileAudit, typeof(MatterMobileAuditToMe) },
+                    { EMatterRecordType.MyQCheckV10, typeof(MatterMyQualityCheckV10) }, { EMatterRecordType.经办流程, typeof(MatterMyDealWork) }
+                };
+                foreach (KeyValuePair<EMatterRecordType, Type> kind in kinds)
+                {
+                    MatterRecord matter = MatterRecord.Create(kind.Key);
+                    Assert.IsType(kind.Value, matter);
+                    matter.Read();
+                    matter.ReadCount();
+                    Assert.Equal(0, matter.UnReadCount);
+                    Assert.Null(matter.LastRecord);
+                }
+                Assert.Equal("创建对象失败,参数错误!", Assert.Throws<Exception>(() => MatterRecord.Create((EMatterRecordType)15)).Message);
+            }
+        }
+
+        [Fact]
+        public void NewsAndDocumentsAnswerTheMissingNoticeTheirWayAndReachTheReadLog()
+        {
+            using (new MobileApi())
+            {
+                ReturnCode read = new NewsAndNotice { NewsID = 5 }.ReadNews();
+                Assert.Equal(-1, read.Code);
+                Assert.Equal("获取信息失败!", read.Summary);
+                Assert.Equal(Failure, new NewsAndNotice().ReadAllNews().Code);
+                Assert.Equal(0, new NewsAndNotice().GetRecentCount());
+                Assert.Empty(new MatterNewsRecord().GetNewsList(10, 1, "0101", 0));
+
+                Assert.Equal(Failure, new Document().ReadAll().Code);
+                Assert.Empty(new Document { ClassID = "3", IsValid = "1" }.GetPagingList());
+                MatterDocumentRecord documents = new MatterDocumentRecord();
+                documents.ReadList(10, 1, "通知", 2, 4);
+                Assert.Empty(documents.RecordList);
+            }
+        }
+
+        [Fact]
+        public void MailOfNoOneAnswersNoRightAndContactsAreEmptyWhenTheDatabaseFails()
+        {
+            using (new MobileApi())
+            {
+                ReturnCode read = new Email { EmailID = 9 }.Read();
+                Assert.Equal(-1, read.Code);
+                Assert.Equal("您没有权限查看该邮件！", read.Summary);
+                Assert.Equal(Failure, new Email { EmailID = 9 }.Delete().Code);
+                Assert.Equal(Failure, new Email().ReadAll().Code);
+                Assert.Equal(0, new Email().GetInboxUnReadCount());
+                Assert.Empty(new OfficeContact { DepartmentId = "01", Keyword = "张" }.Search());
+            }
+        }
+
+        [Fact]
+        public void HomeListsAreEmptyWhenNeitherTheDatabaseNorTheBPMServerAnswers()
+        {
+            using (new MobileApi())
+            {
+                V10Index index = new V10Index();
+                Assert.Empty(index.GetNewsList(new V10IndexNewsRequest { KindId = "0101", IsHomePic = 0, IsBar = 0, IsMix = 0, TopNum = 5 }, MobileApi.UserID));
+                Assert.Empty(index.GetNewsList(new V10IndexNewsRequest { IsHomePic = 0, IsBar = 1, IsMix = 0, TopNum = 5 }, MobileApi.UserID));
+                Assert.Empty(index.GetDocumentList(new V10IndexDocumentRequest { TopNum = 5, ClassTypeID = 2 }, MobileApi.UserID));
+                Assert.Empty(index.GetMailList(new V10IndexMailRequest { TopNum = 5 }, MobileApi.UserID));
+                for (int taskType = 1; taskType <= 3; taskType++)
+                {
+                    Assert.Empty(index.GetTaskList(new V10IndexTaskRequest { Account = "a", TopNum = 5, TaskType = taskType }, MobileApi.UserID));
+                }
+            }
+        }
+
+        [Fact]
+        public void TasksRefuseAnEmptyBatchAndFailAsTheBPMServerIsUnreachable()
+        {
+            using (new MobileApi())
+            {
+                ReturnCode batch = new Task { Account = "a", StepIDs = "" }.BatchApprove();
+                Assert.Equal(-101, batch.Code);
+                Assert.Equal("处理失败，参数有误", batch.Summary);
+                ReturnCode pickup = new Task { StepID = 5 }.PickupShareTask();
+                Assert.Equal(-101, pickup.Code);
+                Assert.StartsWith("取回失败，原因：BPM服务器", pickup.Summary);
+                Assert.Throws<BPM.BPMException>(() => new Task().Approve(5));
+                Assert.Equal(0, new Task { Account = "a" }.GetTaskCountByAccount());
+                Assert.Equal(0, new Task { Account = "a" }.GetMyShareTaskCount());
+
+                MatterMyDealWork history = new MatterMyDealWork();
+                history.OAGetMyHistoryTaskList(new MatterDetailListQueryE { KeyWord = "报销", BindType = 1, CurrentPage = 2, PageSize = 5 });
+                Assert.Empty(history.RecordList);
+                Assert.Equal(0, history.RecordCount);
+            }
+        }
+
+        [Fact]
+        public void WeekPlanDetailOfAWeekPastTheMonthMovesOnOrStaysByTheCalcFlag()
+        {
+            using (new MobileApi())
+            {
+                JToken week = Call("GetWeekPlanDetail", "{\"UserID\":7,\"ID\":0,\"PlanningID\":0,\"Year\":2024,\"Month\":3,\"Week\":2,\"CalcWeekFlag\":0}").SelectToken("Data.Record[0]");
+                Assert.Equal(new DateTime(2024, 3, 11), (DateTime)week["BeginDate"]);
+                Assert.Empty((JArray)week["WeekPlan"]);
+                JToken next = Call("GetWeekPlanDetail", "{\"UserID\":7,\"ID\":0,\"PlanningID\":0,\"Year\":2024,\"Month\":3,\"Week\":6,\"CalcWeekFlag\":0}").SelectToken("Data.Record[0]");
+                Assert.Equal(new DateTime(2024, 4, 1), (DateTime)next["BeginDate"]);
+                Assert.Equal(4, (int)next["Month"]);
+                Assert.Equal(1, (int)next["Week"]);
+                JToken last = Call("GetWeekPlanDetail", "{\"UserID\":7,\"ID\":0,\"PlanningID\":0,\"Year\":2024,\"Month\":3,\"Week\":6,\"CalcWeekFlag\":1}").SelectToken("Data.Record[0]");
+                Assert.Equal(new DateTime(2024, 3, 25), (DateTime)last["BeginDate"]);
+                Assert.Equal(4, (int)last["Week"]);
+            }
+        }
+
+        [Fact]
+        public void WeekPlanItemsAreCheckedBeforeTheirCalendarAndPlanRows()
+        {
+            using (new MobileApi())
+            {
+                WeekPlan plan = new WeekPlan();
+                Assert.Equal(-120, plan.Save(new WeekPlanTopicE { Remark = new string('a', 251) }).Code);
+                Assert.Equal(-101, plan.Save(new WeekPlanTopicE { ID = 3, OperationFlag = 0 }).Code);
+                Assert.Equal(-112, plan.Save(new WeekPlanTopicE { OperationFlag = 1 }).Code);
+                Assert.Equal("实际开始时间不能为空!", plan.Save(new WeekPlanTopicE { OperationFlag = 2 }).Summary);
+                Assert.Equal(-123, plan.Save(new WeekPlanTopicE { ID = 3, PlanningID = 3, OperationFlag = 1 }).Code);
+                Assert.Equal(-102, plan.Save(new WeekPlanTopicE { OperationFlag = 0, Topic = "巡检", BeginDate = new DateTime(2024, 3, 11), UserID = 7 }).Code);
+                Assert.Equal("数据不存在或已删除!", plan.DeleteByID(3, 3, 7).Summary);
+            }
+        }
+    }
+}
