@@ -91,6 +91,17 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void MobileCountsOfTheLoginAreZeroWhenTheDatabaseFails()
+        {
+            using (new MobileApi())
+            {
+                SydeBex.Entity.MobileUserDataE counts = new SydeBex.BLL.MobileUserData { UserId = MobileApi.UserID, Account = "a", DataFlag = ",1,2,3,4,5," }.GetFromCollection();
+                Assert.Equal(0, counts.TaskCount + counts.NewsCount + counts.UnReadMailCount + counts.TimeMessageCount);
+                Assert.Empty(counts.Menus);
+            }
+        }
+
+        [Fact]
         public void HomeListsAreEmptyWhenNeitherTheDatabaseNorTheBPMServerAnswers()
         {
             using (new MobileApi())
