@@ -52,6 +52,10 @@ namespace Enterprise.Tests
                     Assert.Null(matter.LastRecord);
                 }
                 Assert.Equal("创建对象失败,参数错误!", Assert.Throws<Exception>(() => MatterRecord.Create((EMatterRecordType)15)).Message);
+                IndexMatter home = new IndexMatter();
+                home.InitDataForIndex();
+                Assert.False(home.NewsRight);
+                Assert.Null(home.news);
             }
         }
 
