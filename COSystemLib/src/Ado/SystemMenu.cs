@@ -28,6 +28,25 @@ where charindex('1',a.MenuRight)<>0 and a.RoleID in (select RoleID from System_R
             return dt;
         }
 
+        /// <summary>
+        /// QueryMobile, kept per user in the application cache while the cache is enabled (CacheManage.isCacheEnabled);
+        /// a failed read is not kept.
+        /// </summary>
+        public DataTable QueryMobileFromCollection(long userID)
+        {
+            string key = "SystemMenu.QueryMobile." + userID;
+            DataTable dt = System.Web.HttpRuntime.Cache.Get(key) as DataTable;
+            if (dt == null)
+            {
+                dt = QueryMobile(userID);
+                if (COSystemLib.Tools.NSCache.CacheManage.isCacheEnabled && dt.Columns.Count > 0)
+                {
+                    System.Web.HttpRuntime.Cache.Insert(key, dt);
+                }
+            }
+            return dt.Copy();
+        }
+
         /// <summary>Whether one of the user's roles holds the right on the menu.</summary>
         public bool IsMenuRightByUserID(long userID, string menuID)
         {

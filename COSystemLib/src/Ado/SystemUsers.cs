@@ -265,6 +265,12 @@ where D.DepartmentID=@DepartmentID", pl, dt);
                 + "if @@rowcount = 0 insert into System_UserPermission(UserID, DirectSupervisor) values(@UserID, @DirectSupervisor)", pl);
         }
 
+        /// <summary>The users (alias A) that the given condition (" and a.Account=...") picks.</summary>
+        public DataTable findCondition(string condition)
+        {
+            return Query(condition);
+        }
+
         /// <summary>The ID of the user with the given login account, 0 where there is none.</summary>
         public long GetUserIDByAccount(string Account)
         {
