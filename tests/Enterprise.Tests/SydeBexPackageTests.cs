@@ -104,5 +104,19 @@ namespace Enterprise.Tests
                 Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), (string)response.SelectToken("Response.Data.NWRespCode"));
             }
         }
+
+        [Fact]
+        public void HRAppJoinThroughPackage11IsRefusedWithoutItsDate()
+        {
+            JObject response = Call("SyncUserJoin", "{\"UserID\":5,\"UserCode\":\"E005\",\"UserName\":\"张三\"}");
+            Assert.Equal("入职失败,员工ID、工号、姓名和入职日期不能为空！", (string)response.SelectToken("Data.NWErrMsg"));
+        }
+
+        [Fact]
+        public void AttendanceClientThroughPackage62IsNotFoundWhenTheDatabaseCannotBeRead()
+        {
+            JObject response = Call("GetAppID", "{\"ID\":3,\"ManageUserID\":7}");
+            Assert.Equal("4000", (string)response.SelectToken("Data.NWRespCode"));
+        }
     }
 }
