@@ -676,6 +676,7 @@ namespace SydeBex
         private static void ServiceDicInit()
         {
             //意见反馈
+            if (!dict.ContainsKey("602020")) { dict.Add("602020", "ServiceFeedBackAdd"); }
             if (!unNeedLoginMethodDict.ContainsKey("602020")) { unNeedLoginMethodDict.Add("602020", "ServiceFeedBackAdd"); }
         }
     }

@@ -11,6 +11,7 @@ using SydeBex.BLL.Interface;
 using SydeBex.Entity.Interface;
 using Newtonsoft.Json.Linq;
 using ObteLix.Pay.bll;
+using Server = SydeBex;
 
 namespace SydeBex
 {

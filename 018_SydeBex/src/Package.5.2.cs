@@ -90,6 +90,11 @@ namespace SydeBex
 
         }
 
+        public static ResponseData GetResponseData<T>(SydeBex.Entity.ValueEntity<T> ev)
+        {
+            return GetResponseData<T>(ev, null);
+        }
+
         public static ResponseData GetResponseData<T>(List<T> lst)
         {
             return GetResponseData<T>(lst, null);

@@ -11,6 +11,7 @@ using SydeBex.BLL.OA;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Obtelix.Mobile.Common.Enums;
+using EMatterRecordType = ObteLix.Mobile.Common.Enums.EMatterRecordType;
 using ObteLix.Mobile.Index;
 using Obtelix.Interface;
 

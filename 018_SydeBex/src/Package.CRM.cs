@@ -31,6 +31,7 @@ using SydeBex.BLL.Charge;
 using SydeBex.Entity;
 using SydeBex.BLL.OA;
 using SydeBex.Entity.OA;
+using UserE = SydeBex.Entity.System.UserE;
 
 
 #endregion

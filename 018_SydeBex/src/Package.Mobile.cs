@@ -37,6 +37,7 @@ using SydeBex.Entity.CRM.BalanceManagement;
 using COSystemLib.Tools.NSCache.CacheKey;
 using COSystemLib.Tools.NSCache;
 using COSystemLib.Ado;
+using SystemUsers = COSystemLib.Ado.SystemUsers;
 using SydeBex.BLL.CallCenter;
 using SydeBex.Entity.PropertyManagement.CallCenter;
 using SydeBex.BLL.PropertyManagement.CallCenter;

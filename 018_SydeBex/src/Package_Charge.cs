@@ -11,6 +11,7 @@ using Obtelix;
 using SydeBex.Entity.Pay;
 using SydeBex.BLL.Pay;
 using ObteLix.PayInterface.Entity;
+using OrderEntity = ObteLix.PayInterface.Entity.OrderEntity;
 using SydeBex.BLL.CRM.ServiceManagement;
 using Newtonsoft.Json.Linq;
 
