@@ -61,3 +61,6 @@ CREATE TABLE HR_PhoneWorkCheckUserFile (
     ID bigint IDENTITY(1,1) PRIMARY KEY, UserID bigint, FileID bigint, CurrentDeviceId varchar(100), CurrentDeviceInfo nvarchar(200),
     AuditStatus varchar(10), MonthSwitchNum int, Approximation decimal(18,4)
 )
+
+-- issue 33: the labour contracts the BPM's contract process (form Ldht) signs (HumanInfo.Contract.Add)
+ALTER TABLE HR_Contract ADD ContractCode varchar(50), ContractType varchar(50), SignDate datetime, BeginDate datetime, EndDate datetime, Remark nvarchar(800)

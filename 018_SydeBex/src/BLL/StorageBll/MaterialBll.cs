@@ -511,5 +511,45 @@ namespace SydeBex.BLL.StorageBll
                 return "0000.0001";
             }
         }
+
+        /// <summary>
+        /// 宏图申购流程回调：eventType 1 提交，申购单进入审批（IsCheck 2）；2 关闭，申购单终止（IsEndBusiness 1）；
+        /// 保存(0)等其他事件无需业务处理
+        /// </summary>
+        public ResponseData UpdateMaterialApplyBuyBill(MaterialApplyBuyBill_new model)
+        {
+            ResponseData res = new ResponseData("0000", "处理成功！");
+            if (model == null || model.Task == null || model.BoData == null || model.BoData.wlsg == null || model.BoData.wlsg.ID <= 0)
+            {
+                res.NWRespCode = "-1000";
+                res.NWErrMsg = "处理失败：申购单ID不能为空";
+                return res;
+            }
+            string ID = model.BoData.wlsg.ID.ToString();
+            WyglClass.StoreHouse.ApplyBuyBill applyBill = new WyglClass.StoreHouse.ApplyBuyBill();
+            if (model.Task.eventType == "1")
+            {
+                if (applyBill.SubmitAudit(ID) == -5)
+                {
+                    res.NWRespCode = "-100";
+                    res.NWErrMsg = "申购单已提交或已审核！";
+                }
+            }
+            else if (model.Task.eventType == "2")
+            {
+                ReturnCode rc = applyBill.IsEndBusiness(ID, 1);
+                if (rc.Code < 0)
+                {
+                    res.NWRespCode = rc.Code.ToString();
+                    res.NWErrMsg = rc.Message;
+                }
+            }
+            else
+            {
+                res.NWRespCode = "-1000";
+                res.NWErrMsg = "eventType=" + model.Task.eventType + ";actionName=" + model.Task.actionName + ":无需业务处理！！";
+            }
+            return res;
+        }
     }
 }

@@ -11,5 +11,6 @@ namespace HumanResourceLib.HumanInfo.BPM.Entity
         public string CheckStatus { get; set; }
         public string Title { get; set; }
         public string Remark { get; set; }
+        public string CAID { get; set; }
     }
 }

@@ -8,5 +8,10 @@ namespace HumanResourceLib.HumanInfo.BPM.Entity.HR.HumanInfo
         public int ActionCode { get; set; }
         public string CreateUserID { get; set; }
         public int IsVerify { get; set; }
+        public string TaskCode { get; set; }
+        public long UserID { get; set; }
+        public string UserName { get; set; }
+        public System.DateTime FireDate { get; set; }
+        public string Remark { get; set; }
     }
 }

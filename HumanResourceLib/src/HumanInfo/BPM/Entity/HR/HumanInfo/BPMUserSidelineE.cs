@@ -7,5 +7,12 @@ namespace HumanResourceLib.HumanInfo.BPM.Entity.HR.HumanInfo
         public string InstanceID { get; set; }
         public int ActionCode { get; set; }
         public string CreateUserID { get; set; }
+        public string TaskCode { get; set; }
+        public long UserID { get; set; }
+        public string UserName { get; set; }
+        public string DepartmentID { get; set; }
+        public string Post { get; set; }
+        public System.DateTime ChangeDate { get; set; }
+        public string Remark { get; set; }
     }
 }
