@@ -71,6 +71,8 @@ namespace SydeBex
                     init.Invoke(null, null);
                 }
             }
+            // 申购流程接口(30502010)的注册方法不以 DicInit 结尾，也在此注册
+            Package_MaterialApplyBuyBill();
             GetConfig();
         }
 

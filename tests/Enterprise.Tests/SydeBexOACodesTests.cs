@@ -5,8 +5,8 @@ namespace Enterprise.Tests
 {
     /// <summary>
     /// 018: the OA NWCodes of OADicInit sent through Package.DealRequest with a seeded token, and the public calls of
-    /// Package.17 and Package.10 that no *DicInit registers (the BPM's HR and salary callbacks, the purchase-apply
-    /// callback, the work-order request), called the way DealRequest invokes a method. No SQL Server runs here.
+    /// Package.17 and Package.10 that no *DicInit registers (the BPM's HR and salary callbacks, the purchase-apply callback
+    /// 30502010 sent the same way; the work-order request), called the way DealRequest invokes a method. No SQL Server runs here.
     /// </summary>
     public class SydeBexOACodesTests
     {
@@ -106,7 +106,7 @@ namespace Enterprise.Tests
         public void ThePurchaseApplyCallbackEndsTheBillOnCloseAndLeavesASave()
         {
             string bill = "{\"ID\":5,\"BillNo\":\"SG-1\",\"sub_wlsgzbs\":[]}";
-            Assert.Equal(Failure, (string)Call("MaterialApply", Callback("2", "Close", "wlsg", bill))["NWRespCode"]);
+            Assert.Equal(Failure, (string)Post("30502010", Callback("2", "Close", "wlsg", bill))["NWRespCode"]);
             JObject save = Call("MaterialApply", Callback("0", "Save", "wlsg", bill));
             Assert.Equal("-1000", (string)save["NWRespCode"]);
             Assert.Equal("eventType=0;actionName=Save:无需业务处理！！", (string)save["NWErrMsg"]);
