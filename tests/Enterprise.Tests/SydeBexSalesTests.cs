@@ -29,13 +29,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void EverySalesCodeNamesABuiltPackageMethod()
+        public void EveryRegisteredCodeNamesABuiltPackageMethod()
         {
             BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
             Dictionary<string, string> dict = (Dictionary<string, string>)typeof(SydeBex.Package).GetField("dict", flags).GetValue(null);
             List<KeyValuePair<string, string>> sales = dict.Where(p => p.Key.Length == 5 && p.Key.StartsWith("12")).ToList();
             Assert.Equal(91, sales.Count);
-            foreach (KeyValuePair<string, string> code in sales)
+            foreach (KeyValuePair<string, string> code in dict)
             {
                 MethodInfo method = typeof(SydeBex.Package).GetMethod(code.Value, new[] { typeof(long), typeof(string), typeof(int) });
                 Assert.True(method != null && method.IsPublic, code.Key + " " + code.Value);
