@@ -8,7 +8,7 @@ namespace COSystemLib
 {
     /// <summary>
     /// Runs SQL text and stored procedures on SQL Server, by default on SysConfig.ConnectionString.
-    /// Every call answers a ReturnCode: Query and Execute give the rows read or affected, RunProc the
+    /// Every call answers a ReturnCode: Query and Execute give 100, RunProc the
     /// procedure's return value. A failure (no connection, an SQL error) gives Code -999 with the
     /// message as Summary, and the table stays as it was.
     /// </summary>
@@ -20,6 +20,7 @@ namespace COSystemLib
         {
             ReturnCode rc = new ReturnCode();
             bool own = connection == null;
+            bool opened = false;
             SqlCommand command = null;
             try
             {
@@ -30,6 +31,7 @@ namespace COSystemLib
                 if (connection.State != ConnectionState.Open)
                 {
                     connection.Open();
+                    opened = true;
                 }
                 command = new SqlCommand(commandText, connection);
                 command.CommandType = type;
@@ -47,8 +49,8 @@ namespace COSystemLib
                     returnValue = command.Parameters.Add("@RETURN_VALUE", SqlDbType.Int);
                     returnValue.Direction = ParameterDirection.ReturnValue;
                 }
-                int count = work(command);
-                rc.Code = returnValue != null ? Convert.ToInt32(returnValue.Value ?? 0) : count;
+                work(command);
+                rc.Code = returnValue != null ? Convert.ToInt32(returnValue.Value ?? 0) : 100;
             }
             catch (Exception ex)
             {
@@ -65,6 +67,10 @@ namespace COSystemLib
                 if (own && connection != null)
                 {
                     connection.Dispose();
+                }
+                else if (opened)
+                {
+                    connection.Close();
                 }
             }
             return rc;
@@ -271,7 +277,7 @@ namespace COSystemLib
         }
 
         /// <summary>
-        /// Runs the statement on the caller's own connection; the caller closes it.
+        /// Runs the statement on the caller's own connection.
         /// </summary>
         public static ReturnCode ExecuteAsync(SqlConnection connection, string sql, ParameterList pl)
         {
