@@ -70,10 +70,10 @@ namespace COSystemLib
         }
 
         /// <summary>
-        /// Writes the table with Parameters: Add inserts the columns and gives the new identity;
-        /// Edit/Update sets the columns where the conditions hold, Delete/del deletes where they
-        /// hold; both give the rows affected. A failure gives its negative code. The parameters and
-        /// conditions are cleared afterwards; LoggerType.YES writes the statement to the operation log.
+        /// Writes the table with Parameters: Add inserts the columns, Edit/Update sets the columns
+        /// where the conditions hold, Delete/del deletes where they hold; each gives 100. A failure
+        /// gives its negative code. The parameters and conditions are cleared afterwards; a logger
+        /// type other than NO and None writes the statement to the operation log.
         /// </summary>
         public int submit(OperatorType operatorType, LoggerType loggerType)
         {
@@ -90,7 +90,7 @@ namespace COSystemLib
                 case OperatorType.ADD:
                 case OperatorType.Insert:
                 case OperatorType.insert:
-                    sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ") Select Convert(int, SCOPE_IDENTITY())";
+                    sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ")";
                     break;
                 case OperatorType.Edit:
                 case OperatorType.Update:
@@ -115,18 +115,8 @@ namespace COSystemLib
                 pl.addParameter(p.ParameterName, p.SqlDbType, p.Size, p.Value);
             }
             parameters.Clear();
-            int result;
-            if (operatorType == OperatorType.Add || operatorType == OperatorType.ADD)
-            {
-                System.Data.DataTable dt = new System.Data.DataTable();
-                ReturnCode rc = DataSource.Query(sql, pl, dt);
-                result = rc.Code < 0 ? rc.Code : (dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0);
-            }
-            else
-            {
-                result = DataSource.Execute(sql, pl).Code;
-            }
-            if (loggerType == LoggerType.YES && result >= 0)
+            int result = DataSource.Execute(sql, pl).Code;
+            if (loggerType != LoggerType.NO && loggerType != LoggerType.None && result >= 0)
             {
                 new SystemOperationLog().add(sql);
             }
