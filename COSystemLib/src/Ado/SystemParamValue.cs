@@ -65,12 +65,12 @@ namespace COSystemLib.Ado
         }
     
 
-        /// <summary>Stores a new name for a value of a type (the counterpart of getParamValue).</summary>
-        public ReturnCode SetParamValue(int paramTypeId, int paramValue, string paramValueName)
+        /// <summary>Stores the setting a type holds under an item id (ParamValueID), which getParamValue reads back.</summary>
+        public ReturnCode SetParamValue(int paramTypeId, int paramValueId, string paramValue)
         {
-            ParameterList pl = NameParameters(paramTypeId.ToString(), paramValue.ToString());
-            pl.addParameter("@ParamValueName", SqlDbType.NVarChar, 500, paramValueName);
-            return DataSource.Execute("update System_ParamValue set ParamValueName = @ParamValueName where ParamTypeID = @ParamTypeID and ParamValue = @ParamValue", pl);
+            ParameterList pl = ValueParameters(paramTypeId.ToString(), paramValueId.ToString());
+            pl.addParameter("@ParamValue", SqlDbType.NVarChar, 500, paramValue);
+            return DataSource.Execute("update System_ParamValue set ParamValue = @ParamValue where ParamTypeID = @ParamTypeID and ParamValueID = @ParamValueID", pl);
         }
     
 
