@@ -259,14 +259,15 @@ namespace COSystemLib.Base
 
         /// <summary>
         /// Takes the code GetRoleCode showed: the type's counter moves on by one, and the code
-        /// (its three parts joined) is given back.
+        /// (its three parts joined; with empty parts, the code as GetRoleCode shows it) is given back.
         /// </summary>
         public static string ConfirmRoleCode(string codeTypeId, string prefix, string number, string postfix)
         {
+            string code = (prefix + number + postfix).Length > 0 ? prefix + number + postfix : GetRoleCode(codeTypeId).Replace("&", "");
             ParameterList pl = new ParameterList();
             pl.addParameter("@CodeTypeID", System.Data.SqlDbType.VarChar, 50, codeTypeId);
             DataSource.Execute("UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
-            return prefix + number + postfix;
+            return code;
         }
     
 
