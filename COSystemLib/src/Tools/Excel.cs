@@ -8,7 +8,8 @@ namespace COSystemLib.Tools
 {
     /// <summary>
     /// Reads an uploaded spreadsheet (.xls or .xlsx, through NPOI) or text file into a table: the
-    /// first row of the sheet gives the column names, every later row one row of text values.
+    /// first row of the sheet gives the column names, every later row one row of text values
+    /// (a number or a formula as its value).
     /// </summary>
     public class Excel
     {
@@ -68,7 +69,7 @@ namespace COSystemLib.Tools
                     bool empty = true;
                     for (int c = 0; c < dt.Columns.Count; c++)
                     {
-                        string value = formatter.FormatCellValue(row.GetCell(c));
+                        string value = CellText(formatter, row.GetCell(c));
                         dr[c] = value;
                         empty = empty && value.Trim().Length == 0;
                     }
@@ -79,6 +80,33 @@ namespace COSystemLib.Tools
                 }
             }
             return dt;
+        }
+
+        /// <summary>
+        /// A number's value, a formula's value as the sheet keeps it (what Excel last worked out),
+        /// a date or a text as the sheet shows it.
+        /// </summary>
+        private static string CellText(DataFormatter formatter, ICell cell)
+        {
+            if (cell != null && cell.CellType == CellType.Formula)
+            {
+                switch (cell.CachedFormulaResultType)
+                {
+                    case CellType.Numeric:
+                        return DateUtil.IsCellDateFormatted(cell) ? cell.DateCellValue.ToString() : cell.NumericCellValue.ToString();
+                    case CellType.String:
+                        return cell.StringCellValue;
+                    case CellType.Boolean:
+                        return cell.BooleanCellValue ? "TRUE" : "FALSE";
+                    default:
+                        return string.Empty;
+                }
+            }
+            if (cell != null && cell.CellType == CellType.Numeric && !DateUtil.IsCellDateFormatted(cell))
+            {
+                return cell.NumericCellValue.ToString();
+            }
+            return formatter.FormatCellValue(cell);
         }
 
         /// <summary>
