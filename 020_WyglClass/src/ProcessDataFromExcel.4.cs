@@ -224,7 +224,7 @@ namespace WyglClass
             EscapeSqlQuotes(SourceTable);
 
             StringBuilder sbSql = new StringBuilder();
-            int CompanyCode = (int)new SystemCompany().CompanyID;
+            int CompanyCode = new SystemCompany().CompanyID;
             if (Type == 0)
             {
 

@@ -286,7 +286,7 @@ namespace WyglClass
 
             // The company decides which template is expected. Company 240 needs three extra
             // columns: 物业经办人, 收房日期 and 是否收楼.
-            int CompanyID = (int)COSystemLib.Ado.SystemCompany.Company.CompanyID;
+            int CompanyID = COSystemLib.Ado.SystemCompany.Company.CompanyID;
 
             //先删除样表上传登陆者的数据   
             sb.Append("delete from 房屋入伙样表 where UserID = " + SystemUsers.UserID);

@@ -35,7 +35,7 @@ namespace Obtelix.ElecInvoice
             try
             {
 
-                int CompanyID = (int)new COSystemLib.Ado.SystemCompany().CompanyID;
+                int CompanyID = new COSystemLib.Ado.SystemCompany().CompanyID;
 
                 COSystemLib.Base.ParameterList pList = new COSystemLib.Base.ParameterList();
                 pList.addParameter("@BillNum", SqlDbType.VarChar, 0, BillNum);
@@ -645,7 +645,7 @@ namespace Obtelix.ElecInvoice
                 postobj.platFormPubKey = systemParamValue.getParamValue("3035200610", "32");
                 postobj.content = bill;
                 postobj.enterpriseCode = enterpriseCode;
-                int CompanyID = (int)new COSystemLib.Ado.SystemCompany().CompanyID;
+                int CompanyID = new COSystemLib.Ado.SystemCompany().CompanyID;
                 // Company 221 sends the enterprise code from system parameter 50 instead of the
                 // value passed in.
                 if (CompanyID == 221)
@@ -731,7 +731,7 @@ namespace Obtelix.ElecInvoice
                 postobj.companyPriKey = systemParamValue.getParamValue("3035200610", "31");
                 postobj.platFormPubKey = systemParamValue.getParamValue("3035200610", "32");
                 postobj.content = bill;
-                int CompanyID = (int)new COSystemLib.Ado.SystemCompany().CompanyID;
+                int CompanyID = new COSystemLib.Ado.SystemCompany().CompanyID;
                 // Company 221 replaces the caller's enterprise code with the value from system
                 // parameter 50, matching SendBill.
                 if (CompanyID == 221)

@@ -71,7 +71,7 @@ namespace SydeBex.BLL
                     if (version.SystemType == (int)EVersionType.APK)
                     {
                         string paramValue = new SystemParamValue().getParamValue("9010055010", "5");
-                        long companyID = new SystemCompany().CompanyID;
+                        int companyID = new SystemCompany().CompanyID;
                         version.FileUrl = paramValue + "?CompanyID=" + companyID+"&v="+version.VersionName;
                     }
                     // FileMaxID is DBNull when no System_File row matched, and its ToString gives

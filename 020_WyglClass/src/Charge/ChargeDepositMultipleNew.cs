@@ -233,7 +233,7 @@ namespace WyglClass.Charge
             DataSet ds = new DataSet();
 
             string sPorcName = "Charge_Deposit_DepositBalanceDetail3";
-            long iComapny = SystemCompany.Company.CompanyID;
+            int iComapny = SystemCompany.Company.CompanyID;
             if (iComapny == 118)
             {
                 sPorcName = "Charge_Deposit_DepositBalanceDetail3_118";

@@ -360,7 +360,7 @@ namespace WyglClass.StoreHouse
             HAVING SUM(a.Amount) >= b.Amount)
             " + condition;
 
-            int companyID = (int)new SystemCompany().CompanyID;
+            int companyID = new SystemCompany().CompanyID;
             if (companyID == 206)
             {
                 sql = @"

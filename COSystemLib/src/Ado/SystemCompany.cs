@@ -5,20 +5,23 @@ namespace COSystemLib.Ado
     /// <summary>The company of the current session.</summary>
     public class SystemCompany : NSDAOBase
     {
-        public long CompanyID { get; set; }
+        public int CompanyID { get; set; }
 
+        /// <summary>The company of the session where it holds one, else the configured one.</summary>
         public static SystemCompany Company
         {
             get
             {
                 System.Web.HttpContext context = System.Web.HttpContext.Current;
                 object id = context != null && context.Session != null ? context.Session["CompanyID"] : null;
-                return new SystemCompany { CompanyID = PublicFuction.CNullToInt64(id) };
+                return id != null ? new SystemCompany { CompanyID = PublicFuction.CNullToInt(id) } : new SystemCompany();
             }
         }
 
+        /// <summary>The company this installation is registered to (appSettings CompanyID, as Register reads it).</summary>
         public SystemCompany()
         {
+            CompanyID = PublicFuction.CNullToInt(new Register().CompanyID);
         }
 
         /// <summary>A company kept in another table than the session's (Service_Company).</summary>
