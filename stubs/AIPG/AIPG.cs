@@ -1,9 +1,7 @@
 // Stands in for com.aipg.AIPG, the Allinpay (通联支付) AIPG gateway client: a request is written as the AIPG
-// XML (GBK), signed SHA1withRSA with the merchant's certificate into INFO/SIGNED_MSG, posted to the gateway's
-// url; the answer's signature is checked with the gateway's certificate.
+// XML (GBK), signed SHA1withRSA with the merchant's certificate into INFO/SIGNED_MSG, handed to Gateway, which
+// answers that nothing is paid (RET_CODE 3999, "unpaid": no Allinpay gateway can be reached) unless a test sets it.
 using System;
-using System.IO;
-using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -64,7 +62,19 @@ namespace com.aipg
             return resp;
         }
 
-        /// <summary>Sends the request; the answer's XML, or null when it failed (LastErr, LastErrMsg say why).</summary>
+        /// <summary>
+        /// Takes the gateway's url and the signed request XML and gives the answer's AIPG XML. No Allinpay
+        /// gateway can be reached here: it answers that nothing is paid, unless a test sets it to something else.
+        /// </summary>
+        public static Func<string, string, string> Gateway = UnpaidGateway;
+
+        private static string UnpaidGateway(string url, string xml)
+        {
+            Match code = Regex.Match(xml, "<TRX_CODE>([^<]*)</TRX_CODE>");
+            return "<AIPG><INFO><TRX_CODE>" + code.Groups[1].Value + "</TRX_CODE><RET_CODE>3999</RET_CODE><ERR_MSG>unpaid</ERR_MSG></INFO></AIPG>";
+        }
+
+        /// <summary>Signs the request and hands it to Gateway; the answer's XML, or null when it failed (LastErr, LastErrMsg say why).</summary>
         public string Send2(Request request)
         {
             LastErr = null;
@@ -76,33 +86,7 @@ namespace com.aipg
                 RSACryptoServiceProvider key = (RSACryptoServiceProvider)SigneCert.PrivateKey;
                 string sign = ToHex(key.SignData(gbk.GetBytes(SignedMsg.Replace(xml, "")), "SHA1"));
                 xml = SignedMsg.Replace(xml, "<SIGNED_MSG>" + sign + "</SIGNED_MSG>");
-                byte[] data = gbk.GetBytes("<?xml version=\"1.0\" encoding=\"GBK\"?>" + xml);
-
-                HttpWebRequest http = (HttpWebRequest)WebRequest.Create(url);
-                http.Method = "POST";
-                http.ContentType = "text/xml; charset=GBK";
-                http.ContentLength = data.Length;
-                using (Stream os = http.GetRequestStream())
-                {
-                    os.Write(data, 0, data.Length);
-                }
-                string answer;
-                using (HttpWebResponse resp = (HttpWebResponse)http.GetResponse())
-                using (StreamReader reader = new StreamReader(resp.GetResponseStream(), gbk))
-                {
-                    answer = reader.ReadToEnd();
-                }
-                int start = answer.IndexOf("<AIPG>");
-                string body = start >= 0 ? answer.Substring(start) : answer;
-                Match m = Regex.Match(body, "<SIGNED_MSG>([^<]*)</SIGNED_MSG>");
-                RSACryptoServiceProvider verify = (RSACryptoServiceProvider)VerifyCert.PublicKey.Key;
-                if (!m.Success || !verify.VerifyData(gbk.GetBytes(SignedMsg.Replace(body, "")), "SHA1", FromHex(m.Groups[1].Value)))
-                {
-                    LastErr = "2";
-                    LastErrMsg = "响应报文验签失败";
-                    return null;
-                }
-                return body;
+                return Gateway(url, "<?xml version=\"1.0\" encoding=\"GBK\"?>" + xml);
             }
             catch (Exception ex)
             {
@@ -126,16 +110,6 @@ namespace com.aipg
                 sb.Append(b.ToString("x2"));
             }
             return sb.ToString();
-        }
-
-        private static byte[] FromHex(string hex)
-        {
-            byte[] bytes = new byte[hex.Length / 2];
-            for (int i = 0; i < bytes.Length; i++)
-            {
-                bytes[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
-            }
-            return bytes;
         }
     }
 }

@@ -1,4 +1,5 @@
 // Stands in for Aop.Api.DefaultAopClient of the Alipay AopSdk.dll: builds and signs the request parameters; pageExecute makes the browser form.
+// Execute hands the request to Gateway, which answers that nothing is paid (no Alipay gateway can be reached) unless a test sets it.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -37,22 +38,18 @@ namespace Aop.Api
         }
 
         /// <summary>
-        /// Posts the signed request to the gateway and reads the "method_response" node of its JSON reply.
+        /// Takes the gateway's address and the signed request parameters and gives the gateway's JSON
+        /// reply. No Alipay gateway can be reached here: it answers that nothing is paid, unless a test
+        /// sets it to something else.
+        /// </summary>
+        public static Func<string, IDictionary<string, string>, string> Gateway = UnpaidGateway;
+
+        /// <summary>
+        /// Hands the signed request to Gateway and reads the "method_response" node of its JSON reply.
         /// </summary>
         public T Execute<T>(IAopRequest<T> request) where T : AopResponse, new()
         {
-            Dictionary<string, string> txtParams = BuildParams(request);
-            System.Collections.Specialized.NameValueCollection form = new System.Collections.Specialized.NameValueCollection();
-            foreach (KeyValuePair<string, string> kv in txtParams)
-            {
-                form[kv.Key] = kv.Value;
-            }
-            Encoding encoding = Encoding.GetEncoding(string.IsNullOrEmpty(charset) ? "utf-8" : charset);
-            string reply;
-            using (System.Net.WebClient web = new System.Net.WebClient())
-            {
-                reply = encoding.GetString(web.UploadValues(serverUrl + "?charset=" + charset, "POST", form));
-            }
+            string reply = Gateway(serverUrl + "?charset=" + charset, BuildParams(request));
             Newtonsoft.Json.Linq.JObject json = Newtonsoft.Json.Linq.JObject.Parse(reply);
             Newtonsoft.Json.Linq.JToken body = json[request.GetApiName().Replace('.', '_') + "_response"] ?? json;
             T response = body.ToObject<T>();
@@ -90,6 +87,18 @@ namespace Aop.Api
                 response.Body = serverUrl + "?" + string.Join("&", pairs.ToArray());
             }
             return response;
+        }
+
+        private static string UnpaidGateway(string url, IDictionary<string, string> request)
+        {
+            Newtonsoft.Json.Linq.JObject body = new Newtonsoft.Json.Linq.JObject();
+            body["code"] = "40004";
+            body["msg"] = "Business Failed";
+            body["sub_code"] = "ACQ.TRADE_NOT_PAID";
+            body["sub_msg"] = "unpaid";
+            Newtonsoft.Json.Linq.JObject reply = new Newtonsoft.Json.Linq.JObject();
+            reply[request["method"].Replace('.', '_') + "_response"] = body;
+            return reply.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         private Dictionary<string, string> BuildParams<T>(IAopRequest<T> request) where T : AopResponse

@@ -1,10 +1,9 @@
 // Stands in for SzfsWebserviceV2Api (MsgHeader, SendParamters, TransferType, MsgSender), the KFT (快付通)
 // batch-collection client: a message is its header and body written as XML, signed with the merchant's
-// certificate (PFX), posted to the web service's address; the answer's fields are read into the response.
+// certificate (PFX), handed to Server, which answers that nothing is paid (status 01, "unpaid": no KFT
+// service can be reached) unless a test sets it; the answer's fields are read into the response.
 using System;
 using System.Collections;
-using System.IO;
-using System.Net;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -53,7 +52,18 @@ namespace SzfsWebserviceV2Api
             this.param = param;
         }
 
-        /// <summary>Sends the message and fills the response from the answer; throws when it cannot be sent.</summary>
+        /// <summary>
+        /// Takes the service's address and the signed message and gives the answer's XML. No KFT service
+        /// can be reached here: it answers that nothing is paid (status 01, failed), unless a test sets it.
+        /// </summary>
+        public static Func<string, string, string> Server = UnpaidServer;
+
+        private static string UnpaidServer(string url, string xml)
+        {
+            return "<msg><body><status>01</status><remark>unpaid</remark></body></msg>";
+        }
+
+        /// <summary>Signs the message, hands it to Server and fills the response from the answer.</summary>
         public void Send(object response)
         {
             XmlDocument doc = new XmlDocument();
@@ -73,21 +83,7 @@ namespace SzfsWebserviceV2Api
             sign.InnerText = Convert.ToBase64String(signature);
             head.AppendChild(sign);
 
-            byte[] data = Encoding.UTF8.GetBytes(doc.OuterXml);
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(param.wsAddr);
-            request.Method = "POST";
-            request.ContentType = "text/xml; charset=utf-8";
-            request.ContentLength = data.Length;
-            using (Stream os = request.GetRequestStream())
-            {
-                os.Write(data, 0, data.Length);
-            }
-            string answer;
-            using (HttpWebResponse resp = (HttpWebResponse)request.GetResponse())
-            using (StreamReader reader = new StreamReader(resp.GetResponseStream(), Encoding.UTF8))
-            {
-                answer = reader.ReadToEnd();
-            }
+            string answer = Server(param.wsAddr, doc.OuterXml);
             XmlDocument ans = new XmlDocument();
             ans.LoadXml(answer);
             XmlNode ansBody = ans.DocumentElement.SelectSingleNode("body") ?? ans.DocumentElement;
