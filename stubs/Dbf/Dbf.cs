@@ -1,10 +1,13 @@
 // Stands in for Dbf, the dBase file library (a wrapper of a native dbf DLL, handles as ints) with which
-// WyglClass writes a bank's collection file. Written here as a small dBase III writer: fields C and N (and
-// any other type as text), text in GBK, the file written when it is closed.
+// WyglClass writes a bank's collection file. The handle calls are kept; the file is written by
+// NetTopologySuite.IO.Esri.Shapefile's DbfWriter: fields C and N (any other type as C), text in GBK; the file is
+// made by Dbf_CreateFile, each record written by Dbf_AppendRec, the file closed by Dbf_Close.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using NetTopologySuite.IO.Esri.Dbf;
+using NetTopologySuite.IO.Esri.Dbf.Fields;
 
 public class Dbf
 {
@@ -21,10 +24,9 @@ public class Dbf
 
     private class Table
     {
-        public string Path;
-        public List<Field_REC> Fields = new List<Field_REC>();
+        public Stream File;
+        public DbfWriter Writer;
         public Dictionary<string, string> Record = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        public List<Dictionary<string, string>> Records = new List<Dictionary<string, string>>();
     }
 
     private static readonly Dictionary<int, Table> tables = new Dictionary<int, Table>();
@@ -44,24 +46,24 @@ public class Dbf
     /// <summary>Takes the fields up to the first with an empty name; false when there is none or the file cannot be made.</summary>
     public static bool Dbf_CreateFile(int handle, string path, Field_REC[] fields)
     {
-        Table t = Get(handle);
-        t.Fields.Clear();
+        List<DbfField> dbfFields = new List<DbfField>();
         foreach (Field_REC f in fields)
         {
             if (string.IsNullOrEmpty(f.field_name))
             {
                 break;
             }
-            t.Fields.Add(f);
+            dbfFields.Add(f.field_type == 'N' ? (DbfField)new DbfNumericDecimalField(f.field_name, f.len_info & 0xFF, (f.len_info >> 8) & 0xFF) : new DbfCharacterField(f.field_name, f.len_info));
         }
-        if (t.Fields.Count == 0)
+        if (dbfFields.Count == 0)
         {
             return false;
         }
-        t.Path = path;
         try
         {
-            Write(t);
+            Table t = Get(handle);
+            t.File = File.Create(path);
+            t.Writer = new DbfWriter(t.File, dbfFields, encoding);
         }
         catch (IOException)
         {
@@ -80,20 +82,31 @@ public class Dbf
         Get(handle).Record[fieldName] = value;
     }
 
+    /// <summary>Writes the record: N fields take the value as a number (empty where it is none), the others as text.</summary>
     public static void Dbf_AppendRec(int handle)
     {
         Table t = Get(handle);
-        t.Records.Add(t.Record);
+        foreach (DbfField field in t.Writer.Fields)
+        {
+            string value;
+            t.Record.TryGetValue(field.Name, out value);
+            decimal d;
+            field.Value = !(field is DbfNumericDecimalField) ? (object)(value ?? "")
+                : decimal.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out d) ? (object)decimal.Round(d, field.NumericScale) : null;
+        }
+        t.Writer.Write();
         t.Record = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     }
 
-    /// <summary>Writes the file with the records appended.</summary>
+    /// <summary>Closes the file.</summary>
     public static void Dbf_Close(int handle)
     {
         Table t = Get(handle);
-        if (t != null && t.Path != null)
+        if (t != null && t.Writer != null)
         {
-            Write(t);
+            t.Writer.Dispose();
+            t.File.Dispose();
+            t.Writer = null;
         }
     }
 
@@ -113,86 +126,5 @@ public class Dbf
             tables.TryGetValue(handle, out t);
             return t;
         }
-    }
-
-    private static int Length(Field_REC f)
-    {
-        return f.field_type == 'N' ? f.len_info & 0xFF : f.len_info;
-    }
-
-    private static int Decimals(Field_REC f)
-    {
-        return f.field_type == 'N' ? (f.len_info >> 8) & 0xFF : 0;
-    }
-
-    private static void Write(Table t)
-    {
-        int recordLength = 1;
-        foreach (Field_REC f in t.Fields)
-        {
-            recordLength += Length(f);
-        }
-        using (BinaryWriter w = new BinaryWriter(File.Create(t.Path)))
-        {
-            DateTime now = DateTime.Now;
-            w.Write((byte)0x03);
-            w.Write((byte)(now.Year - 1900));
-            w.Write((byte)now.Month);
-            w.Write((byte)now.Day);
-            w.Write(t.Records.Count);
-            w.Write((short)(32 + 32 * t.Fields.Count + 1));
-            w.Write((short)recordLength);
-            w.Write(new byte[20]);
-            foreach (Field_REC f in t.Fields)
-            {
-                byte[] name = new byte[11];
-                byte[] n = encoding.GetBytes(f.field_name.ToUpperInvariant());
-                Array.Copy(n, name, Math.Min(n.Length, 10));
-                w.Write(name);
-                w.Write((byte)f.field_type);
-                w.Write(new byte[4]);
-                w.Write((byte)Length(f));
-                w.Write((byte)Decimals(f));
-                w.Write(new byte[14]);
-            }
-            w.Write((byte)0x0D);
-            foreach (Dictionary<string, string> r in t.Records)
-            {
-                w.Write((byte)' ');
-                foreach (Field_REC f in t.Fields)
-                {
-                    string value;
-                    r.TryGetValue(f.field_name, out value);
-                    w.Write(Cell(f, value ?? ""));
-                }
-            }
-            w.Write((byte)0x1A);
-        }
-    }
-
-    /// <summary>A value as the field holds it: N right-aligned with its decimals, else text left-aligned, cut to the length.</summary>
-    private static byte[] Cell(Field_REC f, string value)
-    {
-        int length = Length(f);
-        byte[] cell = new byte[length];
-        for (int i = 0; i < length; i++)
-        {
-            cell[i] = (byte)' ';
-        }
-        if (f.field_type == 'N')
-        {
-            decimal d;
-            string text = decimal.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out d)
-                ? d.ToString("F" + Decimals(f), System.Globalization.CultureInfo.InvariantCulture) : "";
-            byte[] b = Encoding.ASCII.GetBytes(text);
-            int n = Math.Min(b.Length, length);
-            Array.Copy(b, 0, cell, length - n, n);
-        }
-        else
-        {
-            byte[] b = encoding.GetBytes(value);
-            Array.Copy(b, cell, Math.Min(b.Length, length));
-        }
-        return cell;
     }
 }
