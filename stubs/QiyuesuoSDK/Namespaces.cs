@@ -1,3 +1,5 @@
+// Stands in for the namespaces of the Qiyuesuo (契约锁) e-signature .NET SDK that its callers import
+// (QiyuesuoSDK, .Bean, .Bean.Request, ...), some of which hold nothing they use.
 namespace QiyuesuoSDK
 {
     internal class NamespaceMarker1

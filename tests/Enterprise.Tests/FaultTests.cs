@@ -126,5 +126,23 @@ namespace Enterprise.Tests
             Assert.True(string.IsNullOrEmpty(trade.TradeNo));
             Assert.Equal("unpaid", trade.SubMsg);
         }
+
+        /// <summary>
+        /// A WCF client made with no argument (the car-park sales system's BriviDex client here) finds its endpoint in
+        /// the site's configuration and fails as an unreachable service, which its caller reports its way.
+        /// </summary>
+        [Fact]
+        public void AWcfClientOfTheSiteFailsAsAnUnreachableService()
+        {
+            System.Xml.XmlDocument site = new System.Xml.XmlDocument();
+            site.Load(Path.Combine(SiteFixture.RepositoryRoot(), "004_ServerDemo", "src", "Web.config"));
+            System.Xml.XmlDocument tests = new System.Xml.XmlDocument();
+            tests.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
+            Assert.Equal(site.SelectSingleNode("/configuration/system.serviceModel").OuterXml, tests.SelectSingleNode("/configuration/system.serviceModel").OuterXml);
+
+            Exception failed = Assert.ThrowsAny<Exception>(() => new WyglClass.House.BriviDexInfo().getERP_Project());
+            Assert.StartsWith("查询明源房产失败：", failed.Message);
+            Assert.DoesNotContain("endpoint", failed.Message);
+        }
     }
 }
