@@ -34,7 +34,8 @@ namespace SydeBex.BLL.O2O.Base
         {
             // With no files found, the result stays empty.
             string result = "";
-            NSList<SystemFileE> files = new NSList<SystemFileE>(new COSystemLib.Ado.SystemFile().getFile(fileid));
+            var systemFile = new SystemFile() { FileID = fileid };
+            NSList<SystemFileE> files = systemFile.GetByFileID();
             foreach (var file in files)
             {
                 // Each URL gets a trailing comma, and TrimEnd removes the last one after the loop.
