@@ -161,7 +161,7 @@ namespace Obtelix.Interface
             _request.count = 99999;
             // The parameter must be in the form yyyy-MM-dd HH:mm. This method does not move it
             // forward.
-            _request.beginTimeStamp = PublicFuction.CNullToDate(PublicFuction.CNullToDate(new SystemParamValue().getParamValue("901012", "2"), "yyyy-MM-dd HH:mm"));
+            _request.beginTimeStamp = PublicFuction.CNullToDate(new SystemParamValue().getParamValue("901012", "2"), "yyyy-MM-dd HH:mm");
             try
             {
                 var sysSynchroOrgResult = App.getUpdatedElements(_request);
@@ -241,7 +241,7 @@ namespace Obtelix.Interface
             sysSynchroGetOrgInfoContext _request = new sysSynchroGetOrgInfoContext();
             _request.returnOrgType = "[{\"type\":\"person\"}]";
             _request.count = 99999;
-            _request.beginTimeStamp = PublicFuction.CNullToDate(PublicFuction.CNullToDate(new SystemParamValue().getParamValue("901012", "2"), "yyyy-MM-dd HH:mm"));
+            _request.beginTimeStamp = PublicFuction.CNullToDate(new SystemParamValue().getParamValue("901012", "2"), "yyyy-MM-dd HH:mm");
             try
             {
                 var sysSynchroOrgResult = App.getUpdatedElements(_request);

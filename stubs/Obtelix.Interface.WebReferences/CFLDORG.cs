@@ -42,7 +42,7 @@ namespace Obtelix.Interface.CFLDORG
     public class sysSynchroGetOrgInfoContext
     {
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
-        public DateTime beginTimeStamp { get; set; }
+        public string beginTimeStamp { get; set; }
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public int count { get; set; }
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
