@@ -358,7 +358,7 @@ namespace WyglClass.Quality
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@FromRecordSchduleID", System.Data.SqlDbType.BigInt, 8, id);
-            pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 8, COSystemLib.Ado.SystemUsers.UserID);
+            pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 8, Ado.SystemUsers.UserID);
             ReturnCode rc = DataSource.RunProc("Quality_QualityRecordSchdule_Copy ", pl);
             return rc;
         }
@@ -646,7 +646,7 @@ namespace WyglClass.Quality
             pl.addParameter("@ErrMsg", System.Data.SqlDbType.NVarChar, 50);
             pl.addParameter("@ScheduleID", System.Data.SqlDbType.BigInt, 8, scheduleID);
             pl.addParameter("@DepartmentIds", System.Data.SqlDbType.NVarChar, -1, DepartmentIds);
-            pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 8, COSystemLib.Ado.SystemUsers.UserID);
+            pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 8, Ado.SystemUsers.UserID);
             ReturnCode rc = DataSource.RunProc("Quality_QualityRecordFrequency_Add", pl);
             if (rc.Code <= -9010)
             {
@@ -660,7 +660,7 @@ namespace WyglClass.Quality
             ParameterList pl = new ParameterList();
             pl.addParameter("@ErrMsg", System.Data.SqlDbType.NVarChar, 50);
             pl.addParameter("@SaveStr", System.Data.SqlDbType.NVarChar, -1, saveStr);
-            pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 8, COSystemLib.Ado.SystemUsers.UserID);
+            pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 8, Ado.SystemUsers.UserID);
             ReturnCode rc = DataSource.RunProc("Quality_QualityRecordFrequency_Save", pl);
             if (rc.Code <= -9010)
             {

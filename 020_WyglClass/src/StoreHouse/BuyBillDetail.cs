@@ -52,7 +52,7 @@ namespace WyglClass.StoreHouse
                         , entity.BuyMount
                         , entity.BuyTotalMoney
                         , entity.MaterialDeliveryDate
-                        , COSystemLib.Ado.SystemUsers.UserID
+                        , Ado.SystemUsers.UserID
                         , entity.Remark
                         , entity.TaxRate
                         , entity.NoTaxPrice

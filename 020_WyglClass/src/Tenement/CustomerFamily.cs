@@ -293,9 +293,9 @@ namespace WyglClass.Tenement
         {
             StringBuilder constring = new StringBuilder();
             constring.AppendLine("INSERT INTO Wygl_Tenement_DeleteLog(BusinessFlag,CustomerRelation,UpdateDate,UpdateUserID)");
-            constring.AppendLine("select 1,ID,getdate()," + COSystemLib.Ado.SystemUsers.UserID + " from CRM_CustomerRelation with(nolock) where customerID=@CustomerCode and anotherCustomerID=@AnotherCustomerCode and (CustomerFamilyID=" + familyID+ " OR CustomerFamilyID IS NULL)");
+            constring.AppendLine("select 1,ID,getdate()," + Ado.SystemUsers.UserID + " from CRM_CustomerRelation with(nolock) where customerID=@CustomerCode and anotherCustomerID=@AnotherCustomerCode and (CustomerFamilyID=" + familyID+ " OR CustomerFamilyID IS NULL)");
             constring.AppendLine("INSERT INTO Wygl_Tenement_DeleteLog(BusinessFlag,CustomerRelation,UpdateDate,UpdateUserID)");
-            constring.AppendLine("select 1,ID,getdate()," + COSystemLib.Ado.SystemUsers.UserID + " from CRM_CustomerRelation with(nolock) where customerID=@AnotherCustomerCode and anotherCustomerID=@CustomerCode and (CustomerFamilyID=" + familyID + " OR CustomerFamilyID IS NULL)");
+            constring.AppendLine("select 1,ID,getdate()," + Ado.SystemUsers.UserID + " from CRM_CustomerRelation with(nolock) where customerID=@AnotherCustomerCode and anotherCustomerID=@CustomerCode and (CustomerFamilyID=" + familyID + " OR CustomerFamilyID IS NULL)");
             constring.AppendLine("delete from CRM_CustomerRelation where customerID=@CustomerCode and anotherCustomerID=@AnotherCustomerCode and (CustomerFamilyID=" + familyID + " OR CustomerFamilyID IS NULL) ");
             constring.AppendLine("delete from CRM_CustomerRelation where customerID=@AnotherCustomerCode and anotherCustomerID=@CustomerCode and (CustomerFamilyID=" + familyID + " OR CustomerFamilyID IS NULL) ");
             constring.AppendLine("update Wygl_Tenement_CustomerInfo set CustomerFamilyID=0,UpdateUserID="+System.Web.HttpContext.Current.Session["UserID"].ToString()+" where CustomerID=@AnotherCustomerCode and CustomerFamilyID=" + familyID);

@@ -175,7 +175,7 @@ namespace WyglClass.Tenement
                         union all
                         select A.ID,A.ParentID from CRM_HouseInfo A  with(nolock) 
                         Inner Join w_House B ON A.ParentID=B.ID
-                ) ", COSystemLib.Ado.SystemUsers.UserID);
+                ) ", Ado.SystemUsers.UserID);
                     resourSql = @" From w_House T 
                     Join Wygl_Tenement_MoveInMaster a with(nolock) ON T.ID=A.HouseID ";
                 }
@@ -274,7 +274,7 @@ namespace WyglClass.Tenement
                         union all
                         select A.ID,A.ParentID from CRM_HouseInfo A  with(nolock) 
                         Inner Join w_House B ON A.ParentID=B.ID
-                ) ", COSystemLib.Ado.SystemUsers.UserID);
+                ) ", Ado.SystemUsers.UserID);
                     resourSql = @" From w_House T 
                     Join Wygl_Tenement_MoveInMaster a with(nolock) ON T.ID=A.HouseID ";
                 }
@@ -477,7 +477,7 @@ namespace WyglClass.Tenement
                     if (dts.Rows.Count > 0 && isGet == 1)
                     {
                         ParameterList param = new ParameterList();
-                        param.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
+                        param.addParameter("@UserID", SqlDbType.BigInt, 0, Ado.SystemUsers.UserID);
                         param.addParameter("@HouseID", SqlDbType.BigInt, 0, HouseID);
                         param.addParameter("@CustomerID", SqlDbType.BigInt, 0, CustomerID);
                         param.addParameter("@IsGetHouse", SqlDbType.Int, 0, IsGetHouse);
@@ -607,7 +607,7 @@ namespace WyglClass.Tenement
                     if (dts.Rows.Count > 0 && isGet == 1)
                     {
                         ParameterList param = new ParameterList();
-                        param.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
+                        param.addParameter("@UserID", SqlDbType.BigInt, 0, Ado.SystemUsers.UserID);
                         param.addParameter("@HouseID", SqlDbType.BigInt, 0, HouseID);
                         param.addParameter("@CustomerID", SqlDbType.BigInt, 0, 0);
                         param.addParameter("@IsGetHouse", SqlDbType.Int, 0, 0);
