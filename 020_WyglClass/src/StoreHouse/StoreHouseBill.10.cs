@@ -20,6 +20,14 @@ namespace WyglClass.StoreHouse
             return (value ?? "").Replace("'", "''");
         }
 
+        private static string ToSqlDecimal(string value)
+        {
+            // Parses with the invariant culture so the text written into the SQL always uses '.'
+            // as the decimal point, whatever the server locale; for example "12.50" stays "12.50"
+            // and "1e3" becomes "1000". Input that is not numeric throws a FormatException before
+            // any SQL runs.
+            return decimal.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+        }
         /// <summary>
         /// Legacy overload: the same flow as the overload with a summary, but without the switch
         /// for approval-exempt business flags and without a message on failure. It returns -1/-2/-3
@@ -570,11 +578,11 @@ namespace WyglClass.StoreHouse
                     NoTaxPrice = GetResidueNoTaxAmount(MaterialDetailID, Card, Amount, NoTaxPrice);
                     // Numbers are normalised before being written into the SQL text. A value that
                     // does not parse aborts the whole update before Execute.
-                    Price = ToSqlNumber(Price);
-                    Amount = ToSqlNumber(Amount);
-                    Balance = ToSqlNumber(Balance);
-                    NoTaxAmount = ToSqlNumber(NoTaxAmount);
-                    NoTaxPrice = ToSqlNumber(NoTaxPrice);
+                    Price = ToSqlDecimal(Price);
+                    Amount = ToSqlDecimal(Amount);
+                    Balance = ToSqlDecimal(Balance);
+                    NoTaxAmount = ToSqlDecimal(NoTaxAmount);
+                    NoTaxPrice = ToSqlDecimal(NoTaxPrice);
                     pl.addParameter("@MaterialCode" + row, SqlDbType.VarChar, 4000, MaterialCode);
                     pl.addParameter("@BatchNo" + row, SqlDbType.VarChar, 4000, BatchNo);
                     pl.addParameter("@DetailRemark" + row, SqlDbType.VarChar, 4000, DetailRemark);
