@@ -80,7 +80,7 @@ namespace ObteLix.CheckHouseLib
             {
                 pl.addParameter("@ID", SqlDbType.BigInt, 0, existing);
                 rc = DataSource.Execute("update CheckHouse_CheckResult set CustomerName=@CustomerName,CustomerPhone=@CustomerPhone,Agent=@Agent,AgentPhone=@AgentPhone,"
-                    + "BeginDate=@BeginDate,EndDate=@EndDate,DoUserID=@DoUserID,Result=@Result,ResultContent=@ResultContent,Remark=@Remark,"
+                    + "BeginDate=@BeginDate,EndDate=@EndDate,DoUserID=@DoUserID,Result=@Result,ResultContent=@ResultContent,Remark=@Remark,CheckNo=@CheckNo,"
                     + "UpdateUserID=@UpdateUserID,UpdateDate=@UpdateDate,PrecinctID=@PrecinctID,CheckInTime=@CheckInTime where ID=@ID", pl);
                 if (rc.Code < 0)
                 {
@@ -91,8 +91,8 @@ namespace ObteLix.CheckHouseLib
                 return true;
             }
             DataTable dt = new DataTable();
-            rc = DataSource.Query("insert into CheckHouse_CheckResult(CheckPlanDetailID,HouseID,CustomerName,CustomerPhone,Agent,AgentPhone,BeginDate,EndDate,DoUserID,Result,ResultContent,Remark,CreateUserID,CreateDate,UpdateUserID,UpdateDate,PrecinctID,CheckInTime)"
-                + " values(@CheckPlanDetailID,@HouseID,@CustomerName,@CustomerPhone,@Agent,@AgentPhone,@BeginDate,@EndDate,@DoUserID,@Result,@ResultContent,@Remark,@CreateUserID,@CreateDate,@UpdateUserID,@UpdateDate,@PrecinctID,@CheckInTime)"
+            rc = DataSource.Query("insert into CheckHouse_CheckResult(CheckPlanDetailID,HouseID,CustomerName,CustomerPhone,Agent,AgentPhone,BeginDate,EndDate,DoUserID,Result,ResultContent,Remark,CheckNo,CreateUserID,CreateDate,UpdateUserID,UpdateDate,PrecinctID,CheckInTime)"
+                + " values(@CheckPlanDetailID,@HouseID,@CustomerName,@CustomerPhone,@Agent,@AgentPhone,@BeginDate,@EndDate,@DoUserID,@Result,@ResultContent,@Remark,@CheckNo,@CreateUserID,@CreateDate,@UpdateUserID,@UpdateDate,@PrecinctID,@CheckInTime)"
                 + " SELECT SCOPE_IDENTITY() as ID", pl, dt);
             if (rc.Code < 0 || dt.Rows.Count == 0)
             {
@@ -138,6 +138,7 @@ namespace ObteLix.CheckHouseLib
             pl.addParameter("@Result", SqlDbType.Int, 0, PublicFuction.CNullToInt(x.Result));
             pl.addParameter("@ResultContent", SqlDbType.NVarChar, 4000, x.ResultContent);
             pl.addParameter("@Remark", SqlDbType.NVarChar, 4000, x.Remark);
+            pl.addParameter("@CheckNo", SqlDbType.Int, 0, x.CheckNo);
             pl.addParameter("@CreateUserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(x.CreateUserID));
             pl.addParameter("@CreateDate", SqlDbType.DateTime, 0, SqlDate(x.CreateDate));
             pl.addParameter("@UpdateUserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(x.UpdateUserID));
@@ -164,6 +165,7 @@ namespace ObteLix.CheckHouseLib
             x.Result = Text(dr, "Result");
             x.ResultContent = Text(dr, "ResultContent");
             x.Remark = Text(dr, "Remark");
+            x.CheckNo = PublicFuction.CNullToInt(Text(dr, "CheckNo"));
             x.CreateUserID = Text(dr, "CreateUserID");
             x.CreateDate = Date(dr, "CreateDate");
             x.UpdateUserID = Text(dr, "UpdateUserID");
