@@ -895,8 +895,8 @@ WHERE a.[ID] IN (Select F1 From dbo.f_splitstr(@PaymentIDs,','))";
         }
 
         /// <summary>
-        /// The id of the used bill (Bill_BillUsed) of this type, number and code; null when there
-        /// is none. ParkingLotID is taken for the callers' form and narrows nothing.
+        /// The id of the used bill (Bill_BillUsed) of this type, number and code issued for the
+        /// parking lot (0: none); null when there is none.
         /// </summary>
         public object GetInvoiceIDBillNum(string BillType, string BillNum, string BillCode, long ParkingLotID)
         {
@@ -904,8 +904,9 @@ WHERE a.[ID] IN (Select F1 From dbo.f_splitstr(@PaymentIDs,','))";
             _db.addParameter("@BillType", SqlDbType.VarChar, 50, BillType);
             _db.addParameter("@BillNum", SqlDbType.VarChar, 100, BillNum);
             _db.addParameter("@BillCode", SqlDbType.VarChar, 100, BillCode);
+            _db.addParameter("@ParkingLotID", SqlDbType.BigInt, 0, ParkingLotID);
             DataTable _dt = new DataTable();
-            DataSource.Query("select top 1 id from Bill_BillUsed with(nolock) where BillType=@BillType and BillNum=@BillNum and BillCode=@BillCode", _db, _dt);
+            DataSource.Query("select top 1 id from Bill_BillUsed with(nolock) where BillType=@BillType and BillNum=@BillNum and BillCode=@BillCode and isnull(ParkingLotID,0)=@ParkingLotID", _db, _dt);
             return _dt.Rows.Count > 0 ? _dt.Rows[0][0] : null;
         }
 

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Configuration;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using COSystemLib.Ado;
 using COSystemLib.Base;
@@ -143,6 +145,46 @@ namespace Enterprise.Tests
             Exception failed = Assert.ThrowsAny<Exception>(() => new WyglClass.House.BriviDexInfo().getERP_Project());
             Assert.StartsWith("查询明源房产失败：", failed.Message);
             Assert.DoesNotContain("endpoint", failed.Message);
+        }
+    
+        /// <summary>The SQL that failed on the database while the call ran (DataSource logs it to the "DB" log).</summary>
+        private static string FailedSql(Action call)
+        {
+            log4net.Appender.MemoryAppender memory = new log4net.Appender.MemoryAppender();
+            log4net.Repository.Hierarchy.Hierarchy log = (log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository(typeof(COSystemLib.DataSource).Assembly);
+            log.Root.AddAppender(memory);
+            log.Configured = true;
+            try
+            {
+                call();
+            }
+            finally
+            {
+                log.Root.RemoveAppender(memory);
+            }
+            return string.Join("\n", memory.GetEvents().Where(e => e.LoggerName == "DB").Select(e => e.RenderedMessage));
+        }
+
+        [Fact]
+        public void ACheckResultKeepsItsCheckNo()
+        {
+            MethodInfo parameters = typeof(ObteLix.CheckHouseLib.CCheckResult).GetMethod("Parameters", BindingFlags.NonPublic | BindingFlags.Static);
+            ParameterList pl = (ParameterList)parameters.Invoke(null, new object[] { new ObteLix.CheckHouseLib.CCheckResultBase { CheckNo = 2 } });
+            Assert.Equal(2, pl.getParameter("@CheckNo").Value);
+            DataTable dt = new DataTable();
+            dt.Columns.Add("CheckNo");
+            dt.Rows.Add("2");
+            MethodInfo toEntity = typeof(ObteLix.CheckHouseLib.CCheckResult).GetMethod("ToEntity", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal(2, ((ObteLix.CheckHouseLib.CCheckResultBase)toEntity.Invoke(null, new object[] { dt.Rows[0] })).CheckNo);
+        }
+
+        [Fact]
+        public void TheUsedBillIsLookedUpOnItsParkingLot()
+        {
+            long id = -1;
+            string sql = FailedSql(() => id = Obtelix.ElecInvoice.ElecInvoiceImpl.DestUsedID("1", "0001", "C1", 12));
+            Assert.Equal(0, id);
+            Assert.Contains("isnull(ParkingLotID,0)=@ParkingLotID", sql);
         }
     }
 }
