@@ -16,7 +16,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Obtelix.ElecInvoice
 {
-    public class InvoiceGX
+    public partial class InvoiceGX
     {
         //客户税号
         public string CustomerTaxCode;

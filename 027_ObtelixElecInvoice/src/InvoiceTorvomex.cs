@@ -72,13 +72,5 @@ namespace Obtelix.ElecInvoice
         {
             return PostBillInfoSL(FPQQLSH, billTitle, paymentIDs, preIDs, SessionID, invType, IsAlipayCharge, TZDBH, spdetails, reasonType, TDYS03);
         }
-
-        /// <summary>
-        /// 作废：国信平台只开具电子发票（GP_FPKJ/GP_FPCX），电子发票只能红冲不能作废
-        /// </summary>
-        public string CancelInvoice(long BillUsedID)
-        {
-            return "电子发票只能红冲不能作废";
-        }
     }
 }

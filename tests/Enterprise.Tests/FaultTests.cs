@@ -186,5 +186,14 @@ namespace Enterprise.Tests
             Assert.Equal(0, id);
             Assert.Contains("isnull(ParkingLotID,0)=@ParkingLotID", sql);
         }
+    
+        [Fact]
+        public void AGxInvoiceVoidIsSentToItsPlatform()
+        {
+            string answer = new Obtelix.ElecInvoice.InvoiceTorvomex().CancelInvoice(1);
+            Assert.NotEqual("200", answer);
+            Assert.NotEqual("电子发票只能红冲不能作废", answer);
+            Assert.False(string.IsNullOrEmpty(answer));
+        }
     }
 }
