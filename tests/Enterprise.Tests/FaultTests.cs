@@ -195,5 +195,15 @@ namespace Enterprise.Tests
             Assert.NotEqual("电子发票只能红冲不能作废", answer);
             Assert.False(string.IsNullOrEmpty(answer));
         }
+    
+        [Fact]
+        public void TheLcOaFailsAsAnUnreachableService()
+        {
+            Obtelix.Interface.LCProcess oa = new Obtelix.Interface.LCProcess();
+            Assert.False(oa.TestConnection());
+            Assert.False(oa.VerifyOALoginInfo("admin", "secret"));
+            Assert.Equal(-1, oa.ProcessStart(5, 1, "报修", "title", 1, "admin", DateTime.Now, 0));
+            Assert.Equal(-103, oa.StepInsert(5, 0, "title", "step", "报修", "admin", DateTime.Now, "boss", 0));
+        }
     }
 }
