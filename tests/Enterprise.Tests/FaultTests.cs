@@ -207,3 +207,31 @@ namespace Enterprise.Tests
         }
     }
 }
+
+namespace Enterprise.Tests
+{
+    /// <summary>The file download of the mobile API (SydeBex.aspx?DownloadFile=1), asked through the running site.</summary>
+    [Collection("site")]
+    public class FaultSiteTests
+    {
+        [Fact]
+        public void TheDownloadServesOnlyTheUploadFolder()
+        {
+            string folder = "Upload/t" + Guid.NewGuid().ToString("N") + "/";
+            string path = Path.Combine(SiteFixture.RepositoryRoot(), "004_ServerDemo", "src", folder);
+            Directory.CreateDirectory(path);
+            File.WriteAllText(Path.Combine(path, "note.txt"), "uploaded");
+            try
+            {
+                Assert.Equal("uploaded", SiteFixture.Request("ServerDemo/SydeBex.aspx?DownloadFile=1&FilePath=" + folder + "&FileName=note.txt", null));
+                Assert.Equal("-1#文件路径不正确", SiteFixture.Request("ServerDemo/SydeBex.aspx?DownloadFile=1&FilePath=&FileName=Web.config", null));
+                Assert.Equal("-1#文件路径不正确", SiteFixture.Request("ServerDemo/SydeBex.aspx?DownloadFile=1&FilePath=Upload/&FileName=../Web.config", null));
+                Assert.Equal("-1#文件路径不正确", SiteFixture.Request("ServerDemo/SydeBex.aspx?DownloadFile=1&FilePath=bin/&FileName=COSystemLib.dll", null));
+            }
+            finally
+            {
+                Directory.Delete(path, true);
+            }
+        }
+    }
+}

@@ -5,8 +5,9 @@ using System.Web;
 namespace SydeBex.BLL.SystemBase.FileDownload
 {
     /// <summary>
-    /// 统一文件下载处理父类: sends the file FilePath/FileName under the site's root, the folder the
-    /// upload handler saves into, as an attachment; answers "-1#..." as the upload does when it cannot.
+    /// 统一文件下载处理父类: sends the file FilePath/FileName (FilePath from the site's root, as the
+    /// upload handler takes it: Upload/PublicRepair/) as an attachment, only from the site's Upload
+    /// folder; answers "-1#..." as the upload does when it cannot.
     /// </summary>
     public class CommonFileDownloadHandler
     {
@@ -22,12 +23,13 @@ namespace SydeBex.BLL.SystemBase.FileDownload
             HttpResponse response = HttpContext.Current.Response;
             string result = null;
             string rootPath = HttpContext.Current.Server.MapPath("~");
+            string uploadPath = Path.GetFullPath(Path.Combine(rootPath, "Upload")) + Path.DirectorySeparatorChar;
             string fullName = Path.Combine(Path.Combine(rootPath, FilePath ?? string.Empty), FileName ?? string.Empty);
             if (string.IsNullOrEmpty(FileName))
             {
                 result = "-1#文件名为空";
             }
-            else if (!Path.GetFullPath(fullName).StartsWith(Path.GetFullPath(rootPath), StringComparison.OrdinalIgnoreCase))
+            else if (!Path.GetFullPath(fullName).StartsWith(uploadPath, StringComparison.OrdinalIgnoreCase))
             {
                 result = "-1#文件路径不正确";
             }
