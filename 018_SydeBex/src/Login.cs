@@ -24,16 +24,13 @@ namespace SydeBex
         public string PushClientToken { get; set; }
 
         /// <summary>
-        /// 账号密码验证，成功时 UserID 为登录用户，Record[0] 为 LoginInfoEntity
+        /// 账号密码验证(System_Users，密码按 PublicFuction.Encrypt 保存)，成功时 UserID 为登录用户，
+        /// Record[0] 为 LoginInfoEntity(用户及其部门 System_Department)
         /// </summary>
         public ResponseData Auth(ref long UserID)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@Account", SqlDbType.VarChar, 100, Account);
-            pl.addParameter("@PassWord", SqlDbType.VarChar, 100, PassWord);
-            pl.addParameter("@Mac", SqlDbType.VarChar, 100, Mac);
             DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.RunProc("System_Mobile_Login", pl, dt);
+            ReturnCode rc = FindUser("select u.*,d.DepartmentName,d.AncestorName from System_Users u with(nolock) left join System_Department d with(nolock) on u.DepartmentID=d.DepartmentID where u.Account=@Account", dt);
             if (rc.Code < 0)
             {
                 return new ResponseData(rc.Code.ToString(), rc.Summary);
@@ -51,7 +48,22 @@ namespace SydeBex
         }
 
         /// <summary>
-        /// 读取库中保存的Key(UserID_Mac)
+        /// 账号(Account)的 System_Users 行；账号不存在或密码(PassWord)不符时表为空
+        /// </summary>
+        private ReturnCode FindUser(string sql, DataTable dt)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Account", SqlDbType.VarChar, 100, Account);
+            ReturnCode rc = DataSource.Query(sql, pl, dt);
+            if (dt.Rows.Count > 0 && PublicFuction.Decrypt(PublicFuction.CNullToStr(dt.Rows[0]["Password"])) != PassWord)
+            {
+                dt.Rows.Clear();
+            }
+            return rc;
+        }
+
+        /// <summary>
+        /// 读取库中保存的Key(System_MobileTokenKey 中 UserID_Mac 的行)
         /// </summary>
         public TokenKey MobileTokenKeyGet(string userIDMac)
         {
@@ -59,7 +71,7 @@ namespace SydeBex
             ParameterList pl = new ParameterList();
             pl.addParameter("@userIDMac", SqlDbType.VarChar, 100, userIDMac);
             DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.RunProc(new SqlConnection(SysConfig.ConnectionString), "System_MobileTokenKey_Get", pl, dt);
+            ReturnCode rc = DataSource.Query("select * from System_MobileTokenKey with(nolock) where UserIDMac=@userIDMac", pl, dt);
             if (rc.Code >= 0 && dt.Rows.Count > 0)
             {
                 token = ConvertHelper<TokenKey>.FillModel(dt.Rows[0]);
@@ -116,7 +128,7 @@ namespace SydeBex
         }
 
         /// <summary>
-        /// 修改密码：Account 的旧密码 PassWord 改为 NewPassWord
+        /// 修改密码：Account 的旧密码 PassWord 改为 NewPassWord(System_Users，按 PublicFuction.Encrypt 保存)
         /// </summary>
         public ResponseData ChangePassWord()
         {
@@ -124,11 +136,19 @@ namespace SydeBex
             {
                 return new ResponseData("-1", "新密码不能为空");
             }
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@Account", SqlDbType.VarChar, 100, Account);
-            pl.addParameter("@PassWord", SqlDbType.VarChar, 100, PassWord);
-            pl.addParameter("@NewPassWord", SqlDbType.VarChar, 100, NewPassWord);
-            ReturnCode rc = DataSource.RunProc("System_Mobile_ChangePassWord", pl);
+            DataTable dt = new DataTable();
+            ReturnCode rc = FindUser("select Password from System_Users with(nolock) where Account=@Account", dt);
+            if (rc.Code >= 0 && dt.Rows.Count == 0)
+            {
+                return new ResponseData("-1", "用户名或密码错误");
+            }
+            if (rc.Code >= 0)
+            {
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@Account", SqlDbType.VarChar, 100, Account);
+                pl.addParameter("@Password", SqlDbType.VarChar, 200, PublicFuction.Encrypt(NewPassWord));
+                rc = DataSource.Execute("update System_Users set Password=@Password where Account=@Account", pl);
+            }
             if (rc.Code < 0)
             {
                 return new ResponseData(rc.Code.ToString(), rc.Summary);

@@ -17,6 +17,7 @@ using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -196,6 +197,23 @@ namespace Enterprise.Tests
             Assert.False(string.IsNullOrEmpty(answer));
         }
     
+        [Fact]
+        public void TheMobileLoginAndThePasswordChangeCheckTheUserOnSystemUsers()
+        {
+            JObject login = null;
+            using (MobileApi api = new MobileApi())
+            {
+                string sql = FailedSql(() => login = api.Post("1", "", "{\"Account\":\"admin\",\"PassWord\":\"secret\",\"Mac\":\"ios\"}"));
+                Assert.Contains("from System_Users u", sql);
+            }
+            Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), (string)login.SelectToken("Response.Data.NWRespCode"));
+
+            SydeBex.Login change = new SydeBex.Login { Account = "admin", PassWord = "secret", NewPassWord = "" };
+            Assert.Equal("-1", change.ChangePassWord().NWRespCode);
+            change.NewPassWord = "better";
+            Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), change.ChangePassWord().NWRespCode);
+        }
+
         [Fact]
         public void TheLcOaFailsAsAnUnreachableService()
         {
