@@ -11,6 +11,7 @@ using SydeBex.BLL.OA;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Obtelix.Mobile.Common.Enums;
+using EMatterRecordType = ObteLix.Mobile.Common.Enums.EMatterRecordType;
 using ObteLix.Mobile.Index;
 using Obtelix.Interface;
 
@@ -527,7 +528,7 @@ namespace SydeBex
         public void MeterGetIDList(long UserID, string DataJson, int specialPermission)
         {
             SydeBex.EntityCondition.GetListByQueryE request = JsonConvert.DeserializeObject<SydeBex.EntityCondition.GetListByQueryE>(DataJson);
-            List<SydeBex.Entity.IDEntity> list = new SydeBex.BLL.Meter().GetIDList(request);
+            var list = new SydeBex.BLL.Meter().GetIDList(request);
             packrequest.Data = request;
             packresponse.Data = GetResponseData<IDEntity>(list);
             this.Response = JsonConvert.SerializeObject(packresponse);

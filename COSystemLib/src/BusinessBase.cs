@@ -77,6 +77,12 @@ namespace COSystemLib
         /// </summary>
         public int submit(OperatorType operatorType, LoggerType loggerType)
         {
+            return Submit(operatorType, loggerType, false);
+        }
+
+        /// <summary>As submit; with identity an Add gives the new row's ID in place of 100.</summary>
+        private int Submit(OperatorType operatorType, LoggerType loggerType, bool identity)
+        {
             List<string> columns = new List<string>();
             foreach (SqlParameter p in parameters.Items)
             {
@@ -90,7 +96,7 @@ namespace COSystemLib
                 case OperatorType.ADD:
                 case OperatorType.Insert:
                 case OperatorType.insert:
-                    sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ")";
+                    sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ")" + (identity ? " Select Convert(int, SCOPE_IDENTITY())" : "");
                     break;
                 case OperatorType.Edit:
                 case OperatorType.Update:
@@ -115,12 +121,39 @@ namespace COSystemLib
                 pl.addParameter(p.ParameterName, p.SqlDbType, p.Size, p.Value);
             }
             parameters.Clear();
-            int result = DataSource.Execute(sql, pl).Code;
+            int result;
+            if (identity && sql.StartsWith("Insert"))
+            {
+                System.Data.DataTable dt = new System.Data.DataTable();
+                ReturnCode rc = DataSource.Query(sql, pl, dt);
+                result = rc.Code < 0 ? rc.Code : (dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0);
+            }
+            else
+            {
+                result = DataSource.Execute(sql, pl).Code;
+            }
             if (loggerType != LoggerType.NO && loggerType != LoggerType.None && result >= 0)
             {
                 new SystemOperationLog().add(sql);
             }
             return result;
+        }
+
+        /// <summary>
+        /// As submit, with the columns of a table (key: column, value: its value) and a condition (" And ...",
+        /// none where empty); an Add gives the new row's ID.
+        /// </summary>
+        public int submit(OperatorType operatorType, System.Collections.Hashtable columns, string condition)
+        {
+            foreach (System.Collections.DictionaryEntry column in columns)
+            {
+                parameters.addParameter("@" + column.Key.ToString().TrimStart('@'), column.Value);
+            }
+            if (!string.IsNullOrEmpty(condition))
+            {
+                parameters.addConditions(string.Empty, condition);
+            }
+            return Submit(operatorType, LoggerType.NO, true);
         }
 
     }

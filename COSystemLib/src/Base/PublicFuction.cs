@@ -21,6 +21,13 @@ namespace COSystemLib.Base
             return value == null || value == DBNull.Value ? string.Empty : value.ToString();
         }
 
+        /// <summary>The value in the format given (a date or number format); null and DBNull give an empty string.</summary>
+        public static string CNullToStr(object value, string format)
+        {
+            IFormattable formattable = value as IFormattable;
+            return formattable != null ? formattable.ToString(format, null) : CNullToStr(value);
+        }
+
         public static decimal CNullToDec(object value)
         {
             decimal result;
@@ -92,9 +99,10 @@ namespace COSystemLib.Base
             return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
+        /// <summary>The day as "yyyy-MM-dd"; an unset date (DateTime.MinValue) as an empty string.</summary>
         public static string CDateToStr(DateTime value)
         {
-            return value.ToString("yyyy-MM-dd");
+            return value == DateTime.MinValue ? string.Empty : value.ToString("yyyy-MM-dd");
         }
 
         public static DateTime CStrToDate(string value)
@@ -263,10 +271,22 @@ namespace COSystemLib.Base
         /// </summary>
         public static string ConfirmRoleCode(string codeTypeId, string prefix, string number, string postfix)
         {
-            string code = (prefix + number + postfix).Length > 0 ? prefix + number + postfix : GetRoleCode(codeTypeId).Replace("&", "");
+            return ConfirmRoleCodeZhu(codeTypeId, prefix, number, postfix, null);
+        }
+
+        /// <summary>GetRoleCode on the given (main) database.</summary>
+        public static string GetRoleCodeZhu(string codeTypeId, System.Data.SqlClient.SqlConnection connection)
+        {
+            return GetRoleCode(connection, codeTypeId);
+        }
+
+        /// <summary>ConfirmRoleCode on the given (main) database (null: the program's own).</summary>
+        public static string ConfirmRoleCodeZhu(string codeTypeId, string prefix, string number, string postfix, System.Data.SqlClient.SqlConnection connection)
+        {
+            string code = (prefix + number + postfix).Length > 0 ? prefix + number + postfix : GetRoleCode(connection, codeTypeId).Replace("&", "");
             ParameterList pl = new ParameterList();
             pl.addParameter("@CodeTypeID", System.Data.SqlDbType.VarChar, 50, codeTypeId);
-            DataSource.Execute("UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
+            DataSource.Execute(connection, "UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
             return code;
         }
     

@@ -109,6 +109,12 @@ namespace COSystemLib.Tools
             file.SaveAs(fullPath);
         }
 
+        /// <summary>The FileID the next upload takes (one above the largest in System_File).</summary>
+        public static long GetMaxFileID
+        {
+            get { return new COSystemLib.Ado.SystemFile().getFileId(); }
+        }
+
         /// <summary>
         /// Whether an uploaded file of this extension (".jpg", case ignored) may be stored in the site:
         /// every extension but those the web server would run or that change how it runs.
@@ -149,6 +155,21 @@ namespace COSystemLib.Tools
                 Directory.CreateDirectory(folder);
                 file.SaveAs(Path.Combine(folder, Path.GetFileName(file.FileName)));
             }
+        }
+
+        /// <summary>The folder where the employees' photos and papers are kept (appSettings UserPhotoPath); empty where none is set.</summary>
+        public static string GetUserPhotoPath
+        {
+            get { return ConfigurationManager.AppSettings["UserPhotoPath"] ?? string.Empty; }
+        }
+
+        /// <summary>Splits a file name into its name before the last dot and its extension with the dot ("a.b.jpg": "a.b", ".jpg"; no dot: the name, "").</summary>
+        public void GetSuffix(string fileName, ref string strPre, ref string strExt)
+        {
+            string name = fileName ?? string.Empty;
+            int dot = name.LastIndexOf('.');
+            strPre = dot < 0 ? name : name.Substring(0, dot);
+            strExt = dot < 0 ? string.Empty : name.Substring(dot);
         }
 
         /// <summary>The extensions an upload may have (the product's list, as OnlineServiceLib's GlobalVars.ALLOWED_EXT gives it).</summary>
