@@ -70,12 +70,18 @@ namespace COSystemLib
         }
 
         /// <summary>
-        /// Writes the table with Parameters: Add inserts the columns and gives the new identity;
-        /// Edit/Update sets the columns where the conditions hold, Delete/del deletes where they
-        /// hold; both give the rows affected. A failure gives its negative code. The parameters and
-        /// conditions are cleared afterwards; LoggerType.YES writes the statement to the operation log.
+        /// Writes the table with Parameters: Add inserts the columns, Edit/Update sets the columns
+        /// where the conditions hold, Delete/del deletes where they hold; each gives 100. A failure
+        /// gives its negative code. The parameters and conditions are cleared afterwards; a logger
+        /// type other than NO and None writes the statement to the operation log.
         /// </summary>
         public int submit(OperatorType operatorType, LoggerType loggerType)
+        {
+            return Submit(operatorType, loggerType, false);
+        }
+
+        /// <summary>As submit; with identity an Add gives the new row's ID in place of 100.</summary>
+        private int Submit(OperatorType operatorType, LoggerType loggerType, bool identity)
         {
             List<string> columns = new List<string>();
             foreach (SqlParameter p in parameters.Items)
@@ -90,7 +96,7 @@ namespace COSystemLib
                 case OperatorType.ADD:
                 case OperatorType.Insert:
                 case OperatorType.insert:
-                    sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ") Select Convert(int, SCOPE_IDENTITY())";
+                    sql = "Insert Into " + tableName + " ([" + string.Join("],[", columns.ToArray()) + "]) Values (@" + string.Join(",@", columns.ToArray()) + ")" + (identity ? " Select Convert(int, SCOPE_IDENTITY())" : "");
                     break;
                 case OperatorType.Edit:
                 case OperatorType.Update:
@@ -116,7 +122,7 @@ namespace COSystemLib
             }
             parameters.Clear();
             int result;
-            if (operatorType == OperatorType.Add || operatorType == OperatorType.ADD)
+            if (identity && sql.StartsWith("Insert"))
             {
                 System.Data.DataTable dt = new System.Data.DataTable();
                 ReturnCode rc = DataSource.Query(sql, pl, dt);
@@ -126,14 +132,17 @@ namespace COSystemLib
             {
                 result = DataSource.Execute(sql, pl).Code;
             }
-            if (loggerType == LoggerType.YES && result >= 0)
+            if (loggerType != LoggerType.NO && loggerType != LoggerType.None && result >= 0)
             {
                 new SystemOperationLog().add(sql);
             }
             return result;
         }
 
-        /// <summary>As submit, with the columns of a table (key: column, value: its value) and a condition (" And ...", none where empty).</summary>
+        /// <summary>
+        /// As submit, with the columns of a table (key: column, value: its value) and a condition (" And ...",
+        /// none where empty); an Add gives the new row's ID.
+        /// </summary>
         public int submit(OperatorType operatorType, System.Collections.Hashtable columns, string condition)
         {
             foreach (System.Collections.DictionaryEntry column in columns)
@@ -144,7 +153,7 @@ namespace COSystemLib
             {
                 parameters.addConditions(string.Empty, condition);
             }
-            return submit(operatorType);
+            return Submit(operatorType, LoggerType.NO, true);
         }
 
     }

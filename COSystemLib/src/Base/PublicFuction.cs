@@ -267,7 +267,7 @@ namespace COSystemLib.Base
 
         /// <summary>
         /// Takes the code GetRoleCode showed: the type's counter moves on by one, and the code
-        /// (its three parts joined) is given back.
+        /// (its three parts joined; with empty parts, the code as GetRoleCode shows it) is given back.
         /// </summary>
         public static string ConfirmRoleCode(string codeTypeId, string prefix, string number, string postfix)
         {
@@ -283,10 +283,11 @@ namespace COSystemLib.Base
         /// <summary>ConfirmRoleCode on the given (main) database (null: the program's own).</summary>
         public static string ConfirmRoleCodeZhu(string codeTypeId, string prefix, string number, string postfix, System.Data.SqlClient.SqlConnection connection)
         {
+            string code = (prefix + number + postfix).Length > 0 ? prefix + number + postfix : GetRoleCode(connection, codeTypeId).Replace("&", "");
             ParameterList pl = new ParameterList();
             pl.addParameter("@CodeTypeID", System.Data.SqlDbType.VarChar, 50, codeTypeId);
             DataSource.Execute(connection, "UPDATE System_CodeRole SET BeginNo=BeginNo+1 WHERE CodeTypeID=@CodeTypeID", pl);
-            return prefix + number + postfix;
+            return code;
         }
     
 
