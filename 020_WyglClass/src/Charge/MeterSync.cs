@@ -160,8 +160,9 @@ insert into Wygl_Charge_HouseChargeStandard(MeterID,HouseID,ChargeID,BeginDate) 
                 ParameterList p = new ParameterList();
                 p.addParameter("@MeterID", SqlDbType.VarChar, 100, PublicFuction.CNullToStr((string)item["MeterID"]));
                 p.addParameter("@BaseDegree", SqlDbType.Decimal, 0, PublicFuction.CNullToDec((string)item["BaseDegree"]));
-                ReturnCode rc = DataSource.Execute("update Wygl_Charge_HouseMeter set BaseDegree=@BaseDegree where MeterID=@MeterID", p);
-                return rc.Code == 0 ? new ReturnCode(-1, "表号[" + (string)item["MeterID"] + "]不存在") : rc;
+                DataTable dt = new DataTable();
+                ReturnCode rc = DataSource.Query("update Wygl_Charge_HouseMeter set BaseDegree=@BaseDegree where MeterID=@MeterID select @@ROWCOUNT", p, dt);
+                return rc.Code >= 0 && PublicFuction.CNullToInt(dt.Rows.Count > 0 ? dt.Rows[0][0] : null) == 0 ? new ReturnCode(-1, "表号[" + (string)item["MeterID"] + "]不存在") : rc;
             });
         }
 
