@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Web;
 using System.Web.SessionState;
 using COSystemLib.Base;
@@ -43,6 +45,20 @@ namespace Enterprise.Tests
             string stream = "{\"Request\":{\"Head\":{\"NWVersion\":\"1\",\"NWCode\":\"" + nwCode + "\",\"NWGUID\":\"\",\"NWExID\":\"" + nwExID + "\"},\"Data\":" + data + "}}";
             stream = HttpUtility.UrlDecode(stream.Replace("+", "%2B").Replace(" ", "%20"));
             return JObject.Parse(new SydeBex.Package().DealRequest(stream));
+        }
+
+        /// <summary>
+        /// A Package method that no *DicInit registers, invoked the way DealRequest invokes one (its request head and
+        /// answer data made first, the seeded user); the whole answer it leaves in Package.Response.
+        /// </summary>
+        public JObject Call(string method, string data)
+        {
+            SydeBex.Package package = new SydeBex.Package();
+            BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+            ((SydeBex.RequestPackage)typeof(SydeBex.Package).GetField("packrequest", field).GetValue(package)).Head = new SydeBex.Head();
+            ((SydeBex.RsponsePackage)typeof(SydeBex.Package).GetField("packresponse", field).GetValue(package)).Data = new SydeBex.ResponseData { Record = new List<object>() };
+            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { UserID, data, 0 });
+            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", field).GetValue(package));
         }
 
         public void Dispose()

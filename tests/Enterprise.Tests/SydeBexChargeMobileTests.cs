@@ -16,26 +16,16 @@ namespace Enterprise.Tests
     /// </summary>
     public class SydeBexChargeMobileTests : IDisposable
     {
-        public SydeBexChargeMobileTests()
-        {
-            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
-            HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/SydeBex.aspx", ""), new HttpResponse(new StringWriter()));
-            HttpSessionStateContainer session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
-            SessionStateUtility.AddHttpSessionStateToContext(context, session);
-            HttpContext.Current = context;
-        }
+        private readonly MobileApi api = new MobileApi();
 
         public void Dispose()
         {
-            HttpContext.Current = null;
+            api.Dispose();
         }
 
-        /// <summary>A Package method that no *DicInit registers, called the way DealRequest invokes one; its Data.</summary>
-        private static JToken Call(string method, string data)
+        private JToken Call(string method, string data)
         {
-            SydeBex.Package package = new SydeBex.Package();
-            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { 7L, data, 0 });
-            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package))["Data"];
+            return api.Call(method, data)["Data"];
         }
 
         [Fact]

@@ -22,11 +22,9 @@ namespace Enterprise.Tests
 
         private static JObject Call(string method, string data)
         {
-            using (new MobileApi())
+            using (MobileApi api = new MobileApi())
             {
-                SydeBex.Package package = new SydeBex.Package();
-                typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { MobileApi.UserID, data, 0 });
-                return (JObject)JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package))["Data"];
+                return (JObject)api.Call(method, data)["Data"];
             }
         }
 

@@ -22,9 +22,10 @@ namespace Enterprise.Tests
 
         private static JObject Call(string method, string data)
         {
-            SydeBex.Package package = new SydeBex.Package();
-            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { MobileApi.UserID, data, 0 });
-            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package));
+            using (MobileApi api = new MobileApi())
+            {
+                return api.Call(method, data);
+            }
         }
 
         [Fact]

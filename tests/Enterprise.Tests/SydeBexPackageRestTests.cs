@@ -13,18 +13,12 @@ namespace Enterprise.Tests
     {
         private static readonly string Failure = COSystemLib.DataSource.FailureCode.ToString();
 
-        /// <summary>
-        /// A Package method that no *DicInit registers, invoked the way DealRequest invokes one (its request head and
-        /// answer data made first); its Data.
-        /// </summary>
         private static JToken Call(string method, string data)
         {
-            SydeBex.Package package = new SydeBex.Package();
-            BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
-            ((SydeBex.RequestPackage)typeof(SydeBex.Package).GetField("packrequest", field).GetValue(package)).Head = new SydeBex.Head();
-            ((SydeBex.RsponsePackage)typeof(SydeBex.Package).GetField("packresponse", field).GetValue(package)).Data = new SydeBex.ResponseData { Record = new List<object>() };
-            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { MobileApi.UserID, data, 0 });
-            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", field).GetValue(package))["Data"];
+            using (MobileApi api = new MobileApi())
+            {
+                return api.Call(method, data)["Data"];
+            }
         }
 
         [Fact]

@@ -14,37 +14,21 @@ namespace Enterprise.Tests
     /// </summary>
     public class SydeBexPackageTests : IDisposable
     {
-        public SydeBexPackageTests()
-        {
-            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
-            HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/SydeBex.aspx", ""), new HttpResponse(new StringWriter()));
-            HttpSessionStateContainer session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
-            SessionStateUtility.AddHttpSessionStateToContext(context, session);
-            HttpContext.Current = context;
-        }
+        private readonly MobileApi api = new MobileApi();
 
         public void Dispose()
         {
-            HttpContext.Current = null;
+            api.Dispose();
         }
 
-        private static JObject Post(string nwCode, string nwExID, string data)
+        private JObject Post(string nwCode, string nwExID, string data)
         {
-            string stream = "{\"Request\":{\"Head\":{\"NWVersion\":\"1\",\"NWCode\":\"" + nwCode + "\",\"NWGUID\":\"\",\"NWExID\":\"" + nwExID + "\"},\"Data\":" + data + "}}";
-            stream = stream.Replace("+", "%2B").Replace(" ", "%20");
-            stream = HttpUtility.UrlDecode(stream);
-            return JObject.Parse(new SydeBex.Package().DealRequest(stream));
+            return api.Post(nwCode, nwExID, data);
         }
 
-        /// <summary>
-        /// A Package method that no *DicInit gives an NWCode, called the way DealRequest invokes it; the answer it leaves
-        /// in Package.Response.
-        /// </summary>
-        private static JObject Call(string method, string data)
+        private JObject Call(string method, string data)
         {
-            SydeBex.Package package = new SydeBex.Package();
-            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { 7L, data, 0 });
-            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package));
+            return api.Call(method, data);
         }
 
         [Fact]

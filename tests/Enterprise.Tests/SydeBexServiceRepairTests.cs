@@ -18,24 +18,16 @@ namespace Enterprise.Tests
     /// </summary>
     public class SydeBexServiceRepairTests : IDisposable
     {
-        public SydeBexServiceRepairTests()
-        {
-            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
-            HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/SydeBex.aspx", ""), new HttpResponse(new StringWriter()));
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            HttpContext.Current = context;
-        }
+        private readonly MobileApi api = new MobileApi();
 
         public void Dispose()
         {
-            HttpContext.Current = null;
+            api.Dispose();
         }
 
-        private static JObject Call(string method, string data)
+        private JObject Call(string method, string data)
         {
-            SydeBex.Package package = new SydeBex.Package();
-            typeof(SydeBex.Package).GetMethod(method).Invoke(package, new object[] { 7L, data, 0 });
-            return JObject.Parse((string)typeof(SydeBex.Package).GetField("Response", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(package));
+            return api.Call(method, data);
         }
 
         private static ServiceRepairE Repair(string content)

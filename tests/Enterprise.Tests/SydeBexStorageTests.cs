@@ -15,18 +15,11 @@ namespace Enterprise.Tests
     /// </summary>
     public class SydeBexStorageTests : IDisposable
     {
-        public SydeBexStorageTests()
-        {
-            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
-            HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/SydeBex.aspx", ""), new HttpResponse(new StringWriter()));
-            HttpSessionStateContainer session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
-            SessionStateUtility.AddHttpSessionStateToContext(context, session);
-            HttpContext.Current = context;
-        }
+        private readonly MobileApi api = new MobileApi();
 
         public void Dispose()
         {
-            HttpContext.Current = null;
+            api.Dispose();
         }
 
         /// <summary>

@@ -76,44 +76,12 @@ namespace PrideNex
         /// </summary>
         public CustomBPMHandler CreateHandler(string processName, string incident)
         {
-            if (string.IsNullOrEmpty(processName))
+            CustomBPMHandler handler = COSystemLib.BPMWorkFlow.CustomBPMHandlerFactory.Find(processName);
+            if (handler != null)
             {
-                return null;
+                handler.TaskID = PublicFuction.CNullToInt(incident);
             }
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try
-                {
-                    types = assembly.GetTypes();
-                }
-                catch (ReflectionTypeLoadException ex)
-                {
-                    types = ex.Types;
-                }
-                foreach (Type type in types)
-                {
-                    if (type == null || type.IsAbstract || !type.IsSubclassOf(typeof(CustomBPMHandler)) || type.GetConstructor(Type.EmptyTypes) == null)
-                    {
-                        continue;
-                    }
-                    CustomBPMHandler handler;
-                    try
-                    {
-                        handler = (CustomBPMHandler)Activator.CreateInstance(type);
-                    }
-                    catch (Exception)
-                    {
-                        continue;
-                    }
-                    if (processName.Equals(handler.processName) || (string.IsNullOrEmpty(handler.processName) && processName.Equals(type.Name)))
-                    {
-                        handler.TaskID = PublicFuction.CNullToInt(incident);
-                        return handler;
-                    }
-                }
-            }
-            return null;
+            return handler;
         }
 
         private string Dispatch(string incident, string processName, string action, XmlDocument doc)

@@ -9,14 +9,28 @@ namespace COSystemLib.BPMWorkFlow
     public static class CustomBPMHandlerFactory
     {
         /// <summary>
-        /// The handler of the task's process (BPMInstTasks.ProcessName): the CustomBPMHandler subclass of the
-        /// loaded assemblies whose parameterless constructor names that process; the base handler, which does
-        /// nothing, where no subclass does.
+        /// The handler of the task's process (BPMInstTasks.ProcessName), found by Find; the base handler, which does
+        /// nothing, where no subclass takes that process.
         /// </summary>
         public static CustomBPMHandler Create(int taskID)
         {
             DataTable dt = BPMUtility.FindTask(taskID);
             string processName = dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["ProcessName"]) : string.Empty;
+            CustomBPMHandler handler = Find(processName) ?? new CustomBPMHandler(taskID, processName);
+            handler.TaskID = taskID;
+            return handler;
+        }
+
+        /// <summary>
+        /// The CustomBPMHandler subclass of the loaded assemblies whose parameterless constructor names the process, or
+        /// one that sets no process name (StampLend, StampSeal) by its class name; null where there is none.
+        /// </summary>
+        public static CustomBPMHandler Find(string processName)
+        {
+            if (string.IsNullOrEmpty(processName))
+            {
+                return null;
+            }
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;
@@ -34,15 +48,22 @@ namespace COSystemLib.BPMWorkFlow
                     {
                         continue;
                     }
-                    CustomBPMHandler handler = (CustomBPMHandler)Activator.CreateInstance(type);
-                    if (processName.Length > 0 && processName == handler.processName)
+                    CustomBPMHandler handler;
+                    try
                     {
-                        handler.TaskID = taskID;
+                        handler = (CustomBPMHandler)Activator.CreateInstance(type);
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
+                    if (processName.Equals(handler.processName) || (string.IsNullOrEmpty(handler.processName) && processName.Equals(type.Name)))
+                    {
                         return handler;
                     }
                 }
             }
-            return new CustomBPMHandler(taskID, processName);
+            return null;
         }
     }
 }
