@@ -1,8 +1,8 @@
-// Stands in for the web reference "ChargeToService" of WyglClass (namespace WyglClass.Charge): the
-// generated SOAP client of the receiving service to which one customer (company 172) has its charge
-// payments passed (ChargeToS after a reversal, ChargeToS2 after a payment) and which decrypts the
-// answers of its SMS gateway (Decrypt). Only the members WyglClass calls are here. It posts SOAP to
-// Url, which starts at 127.0.0.1 (the real proxy carries the server address from its WSDL).
+// The web reference "ChargeToService" of WyglClass (namespace WyglClass.Charge): the SOAP client of the
+// receiving service to which one customer (company 172) has its charge payments passed (ChargeToS after a
+// reversal, ChargeToS2 after a payment) and which decrypts the answers of its SMS gateway (Decrypt). Only the
+// members WyglClass calls are here. It posts SOAP to Url, which starts at 127.0.0.1 (no file shows the
+// service's address).
 using System.ComponentModel;
 using System.Web.Services;
 using System.Web.Services.Protocols;
