@@ -77,11 +77,11 @@ namespace COSystemLib
         /// </summary>
         public int submit(OperatorType operatorType, LoggerType loggerType)
         {
-            return Submit(operatorType, loggerType, false);
+            return Submit(operatorType, loggerType, false, null);
         }
 
-        /// <summary>As submit; with identity an Add gives the new row's ID in place of 100.</summary>
-        private int Submit(OperatorType operatorType, LoggerType loggerType, bool identity)
+        /// <summary>As submit; with identity an Add gives the new row's ID in place of 100; the values of the conditions come in conditionParameters.</summary>
+        private int Submit(OperatorType operatorType, LoggerType loggerType, bool identity, ParameterList conditionParameters)
         {
             List<string> columns = new List<string>();
             foreach (SqlParameter p in parameters.Items)
@@ -120,6 +120,13 @@ namespace COSystemLib
             {
                 pl.addParameter(p.ParameterName, p.SqlDbType, p.Size, p.Value);
             }
+            if (conditionParameters != null)
+            {
+                foreach (SqlParameter p in conditionParameters.Items)
+                {
+                    pl.addParameter(p.ParameterName, p.SqlDbType, p.Size, p.Value);
+                }
+            }
             parameters.Clear();
             int result;
             if (identity && sql.StartsWith("Insert"))
@@ -141,9 +148,9 @@ namespace COSystemLib
 
         /// <summary>
         /// As submit, with the columns of a table (key: column, value: its value) and a condition (" And ...",
-        /// none where empty); an Add gives the new row's ID.
+        /// none where empty) whose values come in conditionParameters; an Add gives the new row's ID.
         /// </summary>
-        public int submit(OperatorType operatorType, System.Collections.Hashtable columns, string condition)
+        public int submit(OperatorType operatorType, System.Collections.Hashtable columns, string condition, ParameterList conditionParameters = null)
         {
             foreach (System.Collections.DictionaryEntry column in columns)
             {
@@ -153,7 +160,7 @@ namespace COSystemLib
             {
                 parameters.addConditions(string.Empty, condition);
             }
-            return Submit(operatorType, LoggerType.NO, true);
+            return Submit(operatorType, LoggerType.NO, true, conditionParameters);
         }
 
     }

@@ -18,6 +18,7 @@ using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 using Newtonsoft.Json.Linq;
+using static Enterprise.Tests.DbLog;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -148,24 +149,6 @@ namespace Enterprise.Tests
             Assert.DoesNotContain("endpoint", failed.Message);
         }
     
-        /// <summary>The SQL that failed on the database while the call ran (DataSource logs it to the "DB" log).</summary>
-        private static string FailedSql(Action call)
-        {
-            log4net.Appender.MemoryAppender memory = new log4net.Appender.MemoryAppender();
-            log4net.Repository.Hierarchy.Hierarchy log = (log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository(typeof(COSystemLib.DataSource).Assembly);
-            log.Root.AddAppender(memory);
-            log.Configured = true;
-            try
-            {
-                call();
-            }
-            finally
-            {
-                log.Root.RemoveAppender(memory);
-            }
-            return string.Join("\n", memory.GetEvents().Where(e => e.LoggerName == "DB").Select(e => e.RenderedMessage));
-        }
-
         [Fact]
         public void ACheckResultKeepsItsCheckNo()
         {

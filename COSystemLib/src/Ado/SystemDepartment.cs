@@ -18,11 +18,11 @@ namespace COSystemLib.Ado
             int index = ancestorName.IndexOf("->");
             return index < 0 ? ancestorName : ancestorName.Substring(index + 2);
         }
-        /// <summary>The departments (alias A) that the given condition (" And ...") picks; D2 is the company of each (its CompanyID).</summary>
-        public DataTable Query(string condition)
+        /// <summary>The departments (alias A) that the given condition (" And ...") picks; D2 is the company of each (its CompanyID); pl holds the condition's values.</summary>
+        public DataTable Query(string condition, ParameterList pl = null)
         {
             DataTable dt = new DataTable();
-            DataSource.Query("select A.* from System_Department A with(nolock) left join System_Department D2 with(nolock) on D2.DepartmentID = A.CompanyID where 1=1 " + condition, dt);
+            DataSource.Query("select A.* from System_Department A with(nolock) left join System_Department D2 with(nolock) on D2.DepartmentID = A.CompanyID where 1=1 " + condition, pl, dt);
             return dt;
         }
 

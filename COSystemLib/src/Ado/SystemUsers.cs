@@ -224,11 +224,11 @@ where D.DepartmentID=@DepartmentID", pl, dt);
             + "left join System_ParamValue S with(nolock) on S.ParamTypeID = '27' and S.ParamValue = convert(varchar(50), A.SalaryLevel) "
             + "left join System_ParamValue G with(nolock) on G.ParamTypeID = '1040051170' and G.ParamValue = convert(varchar(50), A.GradeLevel) ";
 
-        /// <summary>The users (alias A) that the given condition (" AND ...") picks, with the names of their department, post, business, salary and grade levels.</summary>
-        public DataTable Query(string condition)
+        /// <summary>The users (alias A) that the given condition (" AND ...") picks, with the names of their department, post, business, salary and grade levels; pl holds the condition's values.</summary>
+        public DataTable Query(string condition, ParameterList pl = null)
         {
             DataTable dt = new DataTable();
-            DataSource.Query("select " + NameColumns + NameJoins + "where 1=1 " + condition, dt);
+            DataSource.Query("select " + NameColumns + NameJoins + "where 1=1 " + condition, pl, dt);
             return dt;
         }
 
