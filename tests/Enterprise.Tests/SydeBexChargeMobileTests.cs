@@ -139,7 +139,7 @@ namespace Enterprise.Tests
         [Fact]
         public void PushesToTheErpIotAndFinancePlatformsFailWithoutThem()
         {
-            Assert.Equal("", new WyglClass.Charge.ChargeDao().PushChargeDetailToERP("5,6", 0, null));
+            Assert.Contains("ID IN (SELECT F1 FROM dbo.f_splitstr(@IDs, ','))", DbLog.FailedSql(() => Assert.Equal("", new WyglClass.Charge.ChargeDao().PushChargeDetailToERP("5,6", 0, null))));
             Assert.Equal("", new WyglClass.Charge.ChargeDao().PushToCounpHouseERP(1, "3", "0350", "00012345"));
             Assert.Equal("", new ChargeBll().PushIOT("5,6", "0350", "00012345", 7, ""));
             Assert.StartsWith("0|", new WyglClass.Charge.PushBillHH().PushReceipt("BX-1"));

@@ -130,7 +130,8 @@ namespace Enterprise.Tests
         [Fact]
         public void AReturnWhoseApprovalCannotBeWrittenFails()
         {
-            JObject data = Post("6000512", "{\"ID\":5,\"CheckStatus\":3}");
+            JObject data = null;
+            Assert.Contains("WHERE ID = @ID SELECT @@ROWCOUNT", DbLog.FailedSql(() => data = Post("6000512", "{\"ID\":5,\"CheckStatus\":3}")));
             Assert.Equal("-100", (string)data["NWRespCode"]);
             Assert.Equal("处理失败！", (string)data["NWErrMsg"]);
         }

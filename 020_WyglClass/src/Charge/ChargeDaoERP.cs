@@ -38,8 +38,10 @@ namespace WyglClass.Charge
         /// </summary>
         public string PushChargeDetailToERP(string ChargePaymentID, int type, SqlConnection conn)
         {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@IDs", SqlDbType.VarChar, 0, ChargePaymentID);
             DataTable dt = new DataTable();
-            DataSource.Query(conn, "select * from Wygl_Charge_ChargePayment with(nolock) where ID in(" + SafeIdList(ChargePaymentID) + ")", null, dt);
+            DataSource.Query(conn, "select * from Wygl_Charge_ChargePayment with(nolock) where ID IN (SELECT F1 FROM dbo.f_splitstr(@IDs, ','))", pl, dt);
             return PushToERP(new { Type = type, ChargePaymentID, ChargePayment = dt });
         }
 

@@ -81,7 +81,7 @@ UPDATE s SET s.AssetsStatus = 1, s.UseUserID = 0 FROM SH_Assets s INNER JOIN SH_
         }
 
         /// <summary>
-        /// 改审核状态，再执行then；Code为改动的行数(找不到归还单时为0)
+        /// 改审核状态，再执行then；Code为改动的行数(找不到归还单时为0)，数据库失败时为其失败码
         /// </summary>
         private static ReturnCode SetCheckStatus(long ID, long UserID, int checkStatus, string then)
         {
@@ -89,7 +89,9 @@ UPDATE s SET s.AssetsStatus = 1, s.UseUserID = 0 FROM SH_Assets s INNER JOIN SH_
             pl.addParameter("@ID", SqlDbType.BigInt, 8, ID);
             pl.addParameter("@UserID", SqlDbType.BigInt, 8, UserID);
             pl.addParameter("@CheckStatus", SqlDbType.Int, 0, checkStatus);
-            return DataSource.Execute("UPDATE SH_AssetsReturn SET CheckStatus = @CheckStatus, UpdateUserID = @UserID, UpdateDate = GETDATE() WHERE ID = @ID" + then, pl);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("UPDATE SH_AssetsReturn SET CheckStatus = @CheckStatus, UpdateUserID = @UserID, UpdateDate = GETDATE() WHERE ID = @ID SELECT @@ROWCOUNT" + then, pl, dt);
+            return rc.Code < 0 ? rc : new ReturnCode(PublicFuction.CNullToInt(dt.Rows.Count > 0 ? dt.Rows[0][0] : null), rc.Summary);
         }
     }
 }
