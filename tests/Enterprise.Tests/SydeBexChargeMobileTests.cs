@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using SydeBex.BLL.Charge;
 using SydeBex.Entity.Charge;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -143,6 +144,14 @@ namespace Enterprise.Tests
             Assert.Equal("", new WyglClass.Charge.ChargeDao().PushToCounpHouseERP(1, "3", "0350", "00012345"));
             Assert.Equal("", new ChargeBll().PushIOT("5,6", "0350", "00012345", 7, ""));
             Assert.StartsWith("0|", new WyglClass.Charge.PushBillHH().PushReceipt("BX-1"));
+        }
+
+        [Fact]
+        public void ChargeDetailsAreBoundToTheServiceOrderByTheIDsGiven()
+        {
+            JToken data = null;
+            Assert.Contains("f_splitstr(@IDs", FailedSql(() => data = Call("ChargeDetailOperationByOrder", "{\"ChargeDetailID\":\"11,12\",\"ServicesID\":5}")));
+            Assert.Equal("4000", (string)data["NWRespCode"]);
         }
 
         [Fact]

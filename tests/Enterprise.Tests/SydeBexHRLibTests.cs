@@ -14,6 +14,7 @@ using SydeBex.HR.BasicSetting;
 using SydeBex.HR.HumanInfo;
 using SydeBex.HR.Salary;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -55,7 +56,8 @@ namespace Enterprise.Tests
             UserJoinE join = new UserJoinE { UserID = 5, UserCode = "E005", UserName = "张三" };
             Assert.Equal("入职失败,员工ID、工号、姓名和入职日期不能为空！", new ChangeDetail().SyncUserJoin(join).NWErrMsg);
             join.JoinDate = new DateTime(2024, 5, 6);
-            ResponseData rd = new ChangeDetail().SyncUserJoin(join);
+            ResponseData rd = null;
+            Assert.Contains("A.UserID=@UserID", FailedSql(() => rd = new ChangeDetail().SyncUserJoin(join)));
             Assert.Equal("-100", rd.NWRespCode);
             Assert.Equal("入职失败,员工不存在！", rd.NWErrMsg);
         }

@@ -114,8 +114,12 @@ namespace ServiceLib.Mobile
         /// <summary>The step of a running flow to work (its latest WF_SubProgress row, else a new one not yet saved).</summary>
         public static Activity GetActivity(long ProgressID, long FlowID, long StepID)
         {
-            string where = "progressId = " + ProgressID + " and flowId = " + FlowID + " and stepId = " + StepID;
-            ESubProgress subProgress = Runtime.GetFactory().GetObject(typeof(ESubProgress), where, "progressId, subProgressId DESC") as ESubProgress;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ProgressID", SqlDbType.BigInt, 0, ProgressID);
+            pl.addParameter("@FlowID", SqlDbType.BigInt, 0, FlowID);
+            pl.addParameter("@StepID", SqlDbType.BigInt, 0, StepID);
+            string where = "progressId = @ProgressID and flowId = @FlowID and stepId = @StepID";
+            ESubProgress subProgress = Runtime.GetFactory().GetObject(typeof(ESubProgress), where, "progressId, subProgressId DESC", pl) as ESubProgress;
             return new Activity(subProgress ?? new ESubProgress { ProgressID = ProgressID, FlowID = FlowID, StepID = StepID });
         }
 

@@ -550,8 +550,9 @@ select b.* from Wygl_Rent_RentContractCharge b with(nolock) inner join Wygl_Rent
             }
             ParameterList p = new ParameterList();
             p.addParameter("@ServicesID", SqlDbType.BigInt, 0, o.ServicesID);
+            p.addParameter("@IDs", SqlDbType.VarChar, 0, ids);
             DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query("update Wygl_Charge_CustomerChargeDetail set ServicesID=@ServicesID where ID in(" + ids + ")", p, dt);
+            ReturnCode rc = DataSource.Query("update Wygl_Charge_CustomerChargeDetail set ServicesID=@ServicesID where ID in (SELECT F1 FROM dbo.f_splitstr(@IDs, ','))", p, dt);
             return ChargeApiAnswer<ChargeDetailAddResponse>(rc, dt);
         }
 

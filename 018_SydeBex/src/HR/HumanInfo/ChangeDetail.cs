@@ -65,7 +65,9 @@ namespace SydeBex.HR.HumanInfo
             {
                 return Addlog("-100", "同步员工入职信息失败，员工ID、工号、姓名和入职日期不能为空！" + PublicFunction.Entity2Json(UserJoin), "入职失败,员工ID、工号、姓名和入职日期不能为空！", UserJoin.UserID.ToString(), "UserID", Account);
             }
-            DataTable dtUser = new SystemUsers().Query(" And A.UserID='" + UserJoin.UserID.ToString() + "'");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, UserJoin.UserID);
+            DataTable dtUser = new SystemUsers().Query(" And A.UserID=@UserID", pl);
             if (dtUser == null || dtUser.Rows.Count == 0)
             {
                 return Addlog("-100", "同步员工入职信息失败，员工不存在！" + PublicFunction.Entity2Json(UserJoin), "入职失败,员工不存在！", UserJoin.UserID.ToString(), "UserID", Account);
@@ -77,7 +79,10 @@ namespace SydeBex.HR.HumanInfo
             }
             if (!string.IsNullOrEmpty(UserJoin.DepartmentCode))
             {
-                DataTable dt = new SystemDepartment().Query(" AND A.DepartmentCode='" + EscapeSql(UserJoin.DepartmentCode) + "'" + (string.IsNullOrEmpty(UserJoin.CompanyCode) ? "" : " AND D2.DepartmentCode='" + EscapeSql(UserJoin.CompanyCode) + "'"));
+                ParameterList dpl = new ParameterList();
+                dpl.addParameter("@DepartmentCode", SqlDbType.VarChar, 0, UserJoin.DepartmentCode);
+                dpl.addParameter("@CompanyCode", SqlDbType.VarChar, 0, UserJoin.CompanyCode);
+                DataTable dt = new SystemDepartment().Query(" AND A.DepartmentCode=@DepartmentCode" + (string.IsNullOrEmpty(UserJoin.CompanyCode) ? "" : " AND D2.DepartmentCode=@CompanyCode"), dpl);
                 if (dt.Rows.Count == 0)
                 {
                     return Addlog("-100", "同步员工入职信息失败，部门不存在！" + PublicFunction.Entity2Json(UserJoin), "入职失败,部门不存在！", UserJoin.UserID.ToString(), "UserID", Account);
