@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -72,7 +73,8 @@ namespace Enterprise.Tests
         [Fact]
         public void TheEndOfAResignationLooksUpTheEmployeeBeforeWritingIt()
         {
-            JObject data = Call("HTUserFire", Callback("endevent", "agree", "yglz", "{\"TaskCode\":\"T1\",\"UserID\":5,\"UserName\":\"张三\",\"FireDate\":\"2024-05-01\",\"CreateUserID\":\"7\"}"));
+            JObject data = null;
+            Assert.Contains("A.UserID=@UserID", FailedSql(() => data = Call("HTUserFire", Callback("endevent", "agree", "yglz", "{\"TaskCode\":\"T1\",\"UserID\":5,\"UserName\":\"张三\",\"FireDate\":\"2024-05-01\",\"CreateUserID\":\"7\"}"))));
             Assert.Equal("-1000", (string)data["NWRespCode"]);
             Assert.Equal("操作失败,员工不存在！", (string)data["NWErrMsg"]);
             JObject contract = Call("HTSignLaborContract", Callback("taskcomplete", "agree", "Ldht", "{\"UserID\":5,\"contractCode\":\"HT-1\"}"));

@@ -8,6 +8,7 @@ using SydeBex.BLL.OfficeManagement.ProjectManager;
 using SydeBex.Entity.OA;
 using SydeBex.Entity.OfficeManagement.ProjectManager;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 using static ObteLix.Mobile.Common.Enums;
 
 namespace Enterprise.Tests
@@ -112,7 +113,7 @@ namespace Enterprise.Tests
             using (new MobileApi())
             {
                 V10Index index = new V10Index();
-                Assert.Empty(index.GetNewsList(new V10IndexNewsRequest { KindId = "0101", IsHomePic = 0, IsBar = 0, IsMix = 0, TopNum = 5 }, MobileApi.UserID));
+                Assert.Contains("Top (@Top)", FailedSql(() => Assert.Empty(index.GetNewsList(new V10IndexNewsRequest { KindId = "0101", IsHomePic = 0, IsBar = 0, IsMix = 0, TopNum = 5 }, MobileApi.UserID))));
                 Assert.Empty(index.GetNewsList(new V10IndexNewsRequest { IsHomePic = 0, IsBar = 1, IsMix = 0, TopNum = 5 }, MobileApi.UserID));
                 Assert.Empty(index.GetDocumentList(new V10IndexDocumentRequest { TopNum = 5, ClassTypeID = 2 }, MobileApi.UserID));
                 Assert.Empty(index.GetMailList(new V10IndexMailRequest { TopNum = 5 }, MobileApi.UserID));

@@ -145,7 +145,9 @@ namespace HumanResourceLib.HumanInfo.BPM.BLL
             }
             else
             {
-                dtUser = new SystemUsers().Query(" And A.UserID=" + UserID);
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@UserID", SqlDbType.BigInt, 0, UserID);
+                dtUser = new SystemUsers().Query(" And A.UserID=@UserID", pl);
                 if (dtUser == null || dtUser.Rows.Count == 0)
                 {
                     errorMsg = "操作失败,员工不存在！";

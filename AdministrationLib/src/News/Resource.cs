@@ -23,7 +23,7 @@ namespace AdministrationLib.News
         /// <summary>新闻及其分类、发布人与某用户的阅读</summary>
         private static string Select(int top)
         {
-            return "Select " + (top > 0 ? "Top " + top + " " : "") + "A.*,A.ID As ResourceID,K.KindName,U.UserName As CreateUserName,"
+            return "Select " + (top > 0 ? "Top (@Top) " : "") + "A.*,A.ID As ResourceID,K.KindName,U.UserName As CreateUserName,"
                 + "IsNull(R.ReadCount,0) As ReadCount,R.ReadDate,Case When IsNull(R.ReadCount,0)>0 Then 1 Else 0 End As IsRead,"
                 + "Case When IsNull(R.ReadCount,0)=0 Then 1 Else 0 End As ShowNewImage"
                 + " From WEB_Resource A With(NoLock)"
@@ -37,6 +37,10 @@ namespace AdministrationLib.News
         private static DataTable Query(int top, string condition, long userID, string orderBy, ParameterList pl)
         {
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, userID);
+            if (top > 0)
+            {
+                pl.addParameter("@Top", SqlDbType.Int, 0, top);
+            }
             DataTable dt = new DataTable();
             DataSource.Query(Select(top) + condition + " Order By " + (string.IsNullOrEmpty(orderBy) ? DefaultOrder : orderBy), pl, dt);
             return dt;

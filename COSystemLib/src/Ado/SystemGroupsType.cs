@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Data;
+using COSystemLib.Base;
 
 namespace COSystemLib.Ado
 {
@@ -28,7 +29,9 @@ namespace COSystemLib.Ado
         /// <summary>Sets the given columns of the group with that ID.</summary>
         public int update(Hashtable columns, long id)
         {
-            return submit(OperatorType.Update, columns, "And ID=" + id);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, id);
+            return submit(OperatorType.Update, columns, "And ID=@ID", pl);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Data;
+using COSystemLib.Base;
 
 namespace COSystemLib.Ado
 {
@@ -17,10 +18,10 @@ namespace COSystemLib.Ado
             return dt;
         }
 
-        private int Write(string table, OperatorType operatorType, Hashtable columns, string condition)
+        private int Write(string table, OperatorType operatorType, Hashtable columns, string condition, ParameterList conditionParameters = null)
         {
             TableName = table;
-            return submit(operatorType, columns, condition);
+            return submit(operatorType, columns, condition, conditionParameters);
         }
 
         /// <summary>The posts that the condition (" and ...") picks.</summary>
@@ -36,7 +37,9 @@ namespace COSystemLib.Ado
 
         public int update(Hashtable columns, long id)
         {
-            return Write("System_Post", OperatorType.Update, columns, "And ID=" + id);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, id);
+            return Write("System_Post", OperatorType.Update, columns, "And ID=@ID", pl);
         }
 
         /// <summary>The posts (alias A) that the condition picks, with the name of their group (GroupsTypeName).</summary>
@@ -64,7 +67,9 @@ namespace COSystemLib.Ado
 
         public int updateBusiness(Hashtable columns, long id)
         {
-            return Write("System_Business", OperatorType.Update, columns, "And ID=" + id);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, id);
+            return Write("System_Business", OperatorType.Update, columns, "And ID=@ID", pl);
         }
 
         /// <summary>The links of businesses and grade levels that the condition (" and ...") picks.</summary>

@@ -100,13 +100,18 @@ namespace HumanResourceLib.HumanInfo
             {
                 set["IsRun"] = 1;
             }
-            return submit(OperatorType.Update, set, "And ID=" + PublicFuction.CNullToInt64(ID));
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(ID));
+            return submit(OperatorType.Update, set, "And ID=@ID", pl);
         }
 
         /// <summary>Sets the given columns (ForceDate, NewDepDate) of the change with that ID of the employee.</summary>
         public ReturnCode Edit(Hashtable columns, long ID, long UserID)
         {
-            int code = submit(OperatorType.Update, columns, "And ID=" + ID + " And UserID=" + UserID);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, ID);
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, UserID);
+            int code = submit(OperatorType.Update, columns, "And ID=@ID And UserID=@UserID", pl);
             return new ReturnCode(code, code < 0 ? "人事变动记录保存失败！" : string.Empty);
         }
 

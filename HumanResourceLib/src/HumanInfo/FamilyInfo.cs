@@ -54,7 +54,9 @@ namespace HumanResourceLib.HumanInfo
                     continue;
                 }
                 long id = PublicFuction.CNullToInt64(pairs["ID"]);
-                int code = submit(id > 0 ? OperatorType.Update : OperatorType.Add, columns, id > 0 ? "And ID=" + id : null);
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@ID", SqlDbType.BigInt, 0, id);
+                int code = submit(id > 0 ? OperatorType.Update : OperatorType.Add, columns, id > 0 ? "And ID=@ID" : null, id > 0 ? pl : null);
                 if (code < 0)
                 {
                     return new ReturnCode(code, "家庭信息保存失败！");

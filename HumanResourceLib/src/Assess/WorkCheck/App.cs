@@ -36,23 +36,27 @@ namespace HumanResourceLib.Assess.WorkCheck
         /// <summary>Sets the given columns of the client with that ID.</summary>
         public ReturnCode Edit(Hashtable columns, long ID)
         {
-            int code = submit(OperatorType.Update, columns, "And ID=" + ID);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 0, ID);
+            int code = submit(OperatorType.Update, columns, "And ID=@ID", pl);
             return new ReturnCode(code, code < 0 ? "考勤客户端保存失败！" : string.Empty);
         }
 
-        /// <summary>The clients (alias A) that the condition picks, with the name of their brand.</summary>
-        public DataTable Query(string condition)
+        /// <summary>The clients (alias A) that the condition picks, with the name of their brand; the values of the condition in pl.</summary>
+        public DataTable Query(string condition, ParameterList pl = null)
         {
             DataTable dt = new DataTable();
             DataSource.Query("select A.*, P.ParamValueName BrandsName from HR_WorkCheckInstallation A with(nolock) "
-                + "left join System_ParamValue P with(nolock) on P.ParamTypeID = '10401512' and P.ParamValue = A.Brands where 1=1 " + condition, dt);
+                + "left join System_ParamValue P with(nolock) on P.ParamTypeID = '10401512' and P.ParamValue = A.Brands where 1=1 " + condition, pl, dt);
             return dt;
         }
 
         /// <summary>The clients the user manages.</summary>
         public DataTable GetAppList(long UserID)
         {
-            return Query(" And A.ManageUserID=" + UserID);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, UserID);
+            return Query(" And A.ManageUserID=@UserID", pl);
         }
 
         /// <summary>How many employees the client keeps.</summary>
@@ -84,13 +88,13 @@ drop table #Sync", pl, dt);
         /// <summary>Adds to the client the employees at work (IsDifficulty 1, 2) with a number that its condition (ConditionString, on System_Users U) picks and it does not keep yet.</summary>
         public ReturnCode SyncUser(long AppID, string AppName)
         {
-            DataTable app = Query(" And A.ID=" + AppID);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@AppID", SqlDbType.BigInt, 0, AppID);
+            DataTable app = Query(" And A.ID=@AppID", pl);
             if (app.Rows.Count == 0)
             {
                 return new ReturnCode(-100, "考勤客户端" + AppName + "不存在！");
             }
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@AppID", SqlDbType.BigInt, 0, AppID);
             return DataSource.Execute("insert into HR_WorkCheckInstallationUser (AppID, UserID, IsSync, CreateTime) select @AppID, U.UserID, 0, getdate() from System_Users U with(nolock) "
                 + "where U.IsDifficulty in (1, 2) and U.CertificateName <> '' and not exists (select 1 from HR_WorkCheckInstallationUser A where A.AppID = @AppID and A.UserID = U.UserID) "
                 + PublicFuction.CNullToStr(app.Rows[0]["ConditionString"]), pl);
