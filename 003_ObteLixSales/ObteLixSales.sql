@@ -408,7 +408,9 @@ GO
 -- ===== issue 31: Sales.Contract's search, add and modify =====
 
 -- 签约查询：结果列 ID, ContractDate, CustomerID, CustomerName, HouseName, SalesArea, HouseSignPrice, ActualChargeSum, PaidSum,
--- Commission(外部经纪人 @OutBrokerID 在该签约上的佣金)、ContractUserName, IsSubmitCheckName；只含用户可操作项目(CRM_OperatorHouse)的签约
+-- Commission(外部经纪人 @OutBrokerID 在该签约上的佣金)、ContractUserName, IsSubmitCheckName；只含用户可操作项目(CRM_OperatorHouse)的签约。
+-- @SearchSource 收而不用：唯一调用处(018 Business.ContractSearch)传 0(不限)；ESearchResource 的逾期未交首付、逾期未交清房款
+-- 由移动端送 Sales_MobileContract_Search，没有文件给出其数值所指的签约(逾期如何算)
 CREATE PROCEDURE Sales_Contract_Search @HouseName varchar(100), @CustomerName varchar(100), @BeginContractDate varchar(10), @EndContractDate varchar(10),
     @BeginDate varchar(10), @EndDate varchar(10), @IsSubmitCheck varchar(50), @IsCanceled varchar(50), @BStatus varchar(50), @SearchSource tinyint,
     @IsHasFile tinyint, @OutBrokerID bigint, @CustomerID bigint, @UserID int
@@ -512,7 +514,9 @@ BEGIN
 END
 GO
 
--- 签约新增：房间已有有效签约时拒绝；否则写签约、签约人、应收款，房间房态改为签约(第 5 位，清未售至预定各位)并记房态变更；结果 "签约ID|说明"
+-- 签约新增：房间已有有效签约时拒绝；否则写签约、签约人、应收款，房间房态改为签约(第 5 位，清未售至预定各位)并记房态变更；结果 "签约ID|说明"。
+-- 签约人的固话、手机、地址写入其在本项目的客户线索(Sales_CustomerClue 的 CustomerHPhone、CustomerMPhone、CustomerAddr，Reserve、SmallReserve、Obligate、Contract 的读处同此关联)。
+-- @MobilePhone2、@MobilePhone3、@TodayChargeSum 收而不存：没有首版文件给出其列(线索的 CustomerMPhone2 存明文，这里收的是加密后的号码)
 CREATE PROCEDURE Sales_Contract_Add @ReserveID bigint, @SmallReserveID bigint, @ObligateID bigint, @HouseID bigint, @ContractUserID bigint,
     @OtherContractUserID bigint, @ThirdContractUserID bigint, @CustomerID bigint, @SalesArea decimal(18,4), @HousePrice decimal(18,4), @ChargeSum decimal(18,2),
     @TodayChargeSum decimal(18,2), @ContractRate decimal(18,4), @OtherContractRate decimal(18,4), @ThirdContractRate decimal(18,4), @DiscountRate decimal(18,4),
@@ -549,6 +553,8 @@ BEGIN
         @ShouldChargeDate, @FirstChargeSum, @MortgageChargeSum, @MortgageBankShouldChargeDate, @MortgageUnitChargeSum, @MortgageUnitShouldChargeDate,
         @InstallmentInfo, @MainCustomerID OUTPUT
     UPDATE Sales_Contract SET CustomerID = @MainCustomerID WHERE ID = @ID
+    UPDATE Sales_CustomerClue SET CustomerHPhone = @HomePhone, CustomerMPhone = @MobilePhone, CustomerAddr = @MailAddress
+    WHERE CustomerID = @MainCustomerID AND PrecinctID = @PrecinctID
     UPDATE CRM_RoomInfo SET HouseStatus = stuff(stuff(isnull(HouseStatus, '0000000000'), 1, 4, '0000'), 5, 1, '1') WHERE HouseID = @HouseID
     INSERT INTO Sales_SalesMap_HouseStatusChange (HouseID, SubjectCode, OldHouseStatus, NowHouseStatus, OpDate, OpUserID, Remark)
     SELECT @HouseID, N'签约', @OldHouseStatus, HouseStatus, getdate(), @UserID, @Remark FROM CRM_RoomInfo WHERE HouseID = @HouseID
@@ -557,7 +563,8 @@ BEGIN
 END
 GO
 
--- 签约修改：签约不存在或已作废时拒绝；否则改签约并重写签约人、应收款；结果 "签约ID|说明"
+-- 签约修改：签约不存在或已作废时拒绝；否则改签约并重写签约人、应收款，签约人的固话、手机、地址同签约新增写入客户线索；结果 "签约ID|说明"。
+-- @MobilePhone2、@MobilePhone3、@TodayChargeSum 同签约新增，收而不存
 CREATE PROCEDURE Sales_Contract_Modify @ID bigint, @HouseID bigint, @ContractUserID bigint, @OtherContractUserID bigint, @ThirdContractUserID bigint,
     @CustomerID bigint, @SalesArea decimal(18,4), @HousePrice decimal(18,4), @ChargeSum decimal(18,2), @TodayChargeSum decimal(18,2), @ContractRate decimal(18,4),
     @OtherContractRate decimal(18,4), @ThirdContractRate decimal(18,4), @DiscountRate decimal(18,4), @DiscountRateMoney decimal(18,2), @DiscountSpecial decimal(18,2),
@@ -592,6 +599,8 @@ BEGIN
         @ShouldChargeDate, @FirstChargeSum, @MortgageChargeSum, @MortgageBankShouldChargeDate, @MortgageUnitChargeSum, @MortgageUnitShouldChargeDate,
         @InstallmentInfo, @MainCustomerID OUTPUT
     UPDATE Sales_Contract SET CustomerID = @MainCustomerID WHERE ID = @ID
+    UPDATE Sales_CustomerClue SET CustomerHPhone = @HomePhone, CustomerMPhone = @MobilePhone, CustomerAddr = @MailAddress
+    WHERE CustomerID = @MainCustomerID AND PrecinctID = (SELECT PrecinctID FROM Sales_Contract WHERE ID = @ID)
     COMMIT
     SELECT convert(varchar(20), @ID) + N'|修改成功'
 END

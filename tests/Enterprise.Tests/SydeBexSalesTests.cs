@@ -5,6 +5,7 @@ using System.Reflection;
 using Newtonsoft.Json.Linq;
 using ObteLix.Sales.SalesMap;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -47,10 +48,11 @@ namespace Enterprise.Tests
         [Fact]
         public void ClueListReachesTheClueSearch()
         {
-            // Sales_CustomerClue_Search answers no result set when the database cannot be reached.
-            JObject data = Post("12025", "{\"PrecinctID\":3,\"PageSize\":10,\"CurrentPage\":0}");
+            JObject data = null;
+            string sql = FailedSql(() => data = Post("12025", "{\"PrecinctID\":3,\"PageSize\":10,\"CurrentPage\":0}"));
+            Assert.Contains("Sales_CustomerClue_Search", sql);
             Assert.Equal("0001", (string)data["NWRespCode"]);
-            Assert.Contains("table 0", (string)data["NWErrMsg"]);
+            Assert.Equal("处理失败，原因：" + Unreachable(), (string)data["NWErrMsg"]);
         }
 
         [Fact]

@@ -353,7 +353,11 @@ from " + tableName + @" cc with(nolock)
             param.addParameter("@CustomerKind", SqlDbType.Int, 0, query.CustomerKind);
 
             DataSet ds = new DataSet();
-            DataSource.RunProc("Sales_CustomerClue_Search", param, ds);
+            ReturnCode rc = DataSource.RunProc("Sales_CustomerClue_Search", param, ds);
+            if (rc.Code < 0)
+            {
+                throw new Exception(rc.Summary);
+            }
             totalCount = ds.Tables.Count == 2 ? PublicFuction.CNullToInt(ds.Tables[1].Rows[0][0]) : ds.Tables[0].Rows.Count;
             return new CustomerInfo().DecryptPhoneForSales(ds.Tables[0]);
         }
