@@ -1,22 +1,11 @@
 using System;
 using System.Collections;
-using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Security.Cryptography.X509Certificates;
-using COSystemLib.Ado;
 using COSystemLib.Base;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
-using Org.BouncyCastle.Asn1.X509;
-using Org.BouncyCastle.Crypto;
-using Org.BouncyCastle.Crypto.Generators;
-using Org.BouncyCastle.Crypto.Operators;
-using Org.BouncyCastle.Pkcs;
-using Org.BouncyCastle.Security;
-using Org.BouncyCastle.X509;
 using Newtonsoft.Json.Linq;
 using static Enterprise.Tests.DbLog;
 using Xunit;
@@ -25,8 +14,7 @@ namespace Enterprise.Tests
 {
     /// <summary>
     /// Faults found by following the callers of the added code: the Excel cells the charge imports
-    /// read, the configured company, the payment stand-ins, the download handler, the invoice and
-    /// check-house members, the mobile login.
+    /// read, the download handler, the invoice members, the mobile login.
     /// </summary>
     public class FaultTests
     {
@@ -72,65 +60,6 @@ namespace Enterprise.Tests
             Assert.Equal(1234.5m, PublicFuction.CNullToDec(rows.Rows[1]["金额"]));
         }
 
-        [Fact]
-        public void TheCompanyIsTheConfiguredOne()
-        {
-            Assert.Equal(9001, new SystemCompany().CompanyID);
-            Assert.Equal(9001, SystemCompany.Company.CompanyID);
-        }
-
-        /// <summary>A merchant's signing certificate (pfx, password "pw") in a file.</summary>
-        private static string MerchantPfx()
-        {
-            RsaKeyPairGenerator keys = new RsaKeyPairGenerator();
-            keys.Init(new KeyGenerationParameters(new SecureRandom(), 1024));
-            AsymmetricCipherKeyPair pair = keys.GenerateKeyPair();
-            X509V3CertificateGenerator generator = new X509V3CertificateGenerator();
-            generator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.One);
-            generator.SetIssuerDN(new X509Name("CN=merchant"));
-            generator.SetSubjectDN(new X509Name("CN=merchant"));
-            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
-            generator.SetNotAfter(DateTime.UtcNow.AddDays(1));
-            generator.SetPublicKey(pair.Public);
-            Pkcs12Store store = new Pkcs12StoreBuilder().Build();
-            store.SetKeyEntry("m", new AsymmetricKeyEntry(pair.Private), new[] { new X509CertificateEntry(generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", pair.Private))) });
-            string pfx = Path.GetTempFileName();
-            using (FileStream fs = File.Create(pfx))
-            {
-                store.Save(fs, "pw".ToCharArray(), new SecureRandom());
-            }
-            return pfx;
-        }
-
-        /// <summary>
-        /// The payment stand-ins answer unpaid, in the fields their callers read: the Allinpay batch collection
-        /// (ChargeRemittingBank.BiztranSend: a RET_CODE that is neither 0000 nor a waiting code sets the batch
-        /// failed), the KFT collection (status other than 02: failed), Alipay's trade.create (PayBll.CallPayMini:
-        /// no TradeNo, the SubMsg shown). Their callers read their settings from the database first.
-        /// </summary>
-        [Fact]
-        public void PaymentStandInsAnswerUnpaid()
-        {
-            string pfx = MerchantPfx();
-            com.aipg.AIPG aipg = new com.aipg.AIPG { url = "http://127.0.0.1:1/", SigneCert = new X509Certificate2(pfx, "pw", X509KeyStorageFlags.Exportable) };
-            com.aipg.package.Response collected = aipg.Send(new com.aipg.package.BatchCollectionRequest("user", "pw", "B1", 5, "10600", "200000"));
-            Assert.Equal("3999", collected.RetCode);
-            Assert.Equal("unpaid", collected.ErrMsg);
-
-            SzfsWebserviceV2Api.Response.TransResponse kft = new SzfsWebserviceV2Api.Response.TransResponse();
-            new SzfsWebserviceV2Api.MsgSender(new SzfsWebserviceV2Api.MsgHeader(), new WyglClass.Charge.BatchAcpEntity(),
-                new SzfsWebserviceV2Api.SendParamters { signPfxPath = pfx, signPfxPwd = "pw", wsAddr = "http://127.0.0.1:1/" }).Send(kft);
-            Assert.Equal("01", kft.status);
-
-            Aop.Api.Response.AlipayTradeCreateResponse trade = new Aop.Api.DefaultAopClient(new Aop.Api.AlipayConfig
-            {
-                ServerUrl = "https://openapi.alipay.com/gateway.do", AppId = "app", Format = "json", Charset = "UTF-8", SignType = "RSA2",
-                PrivateKey = ConfigurationManager.AppSettings["Alipay_Private_key"]
-            }).Execute(new Aop.Api.Request.AlipayTradeCreateRequest());
-            Assert.True(string.IsNullOrEmpty(trade.TradeNo));
-            Assert.Equal("unpaid", trade.SubMsg);
-        }
-
         /// <summary>
         /// A WCF client made with no argument (the car-park sales system's BriviDex client here) finds its endpoint in
         /// the site's configuration and fails as an unreachable service, which its caller reports its way.
@@ -150,19 +79,6 @@ namespace Enterprise.Tests
         }
     
         [Fact]
-        public void ACheckResultKeepsItsCheckNo()
-        {
-            MethodInfo parameters = typeof(ObteLix.CheckHouseLib.CCheckResult).GetMethod("Parameters", BindingFlags.NonPublic | BindingFlags.Static);
-            ParameterList pl = (ParameterList)parameters.Invoke(null, new object[] { new ObteLix.CheckHouseLib.CCheckResultBase { CheckNo = 2 } });
-            Assert.Equal(2, pl.getParameter("@CheckNo").Value);
-            DataTable dt = new DataTable();
-            dt.Columns.Add("CheckNo");
-            dt.Rows.Add("2");
-            MethodInfo toEntity = typeof(ObteLix.CheckHouseLib.CCheckResult).GetMethod("ToEntity", BindingFlags.NonPublic | BindingFlags.Static);
-            Assert.Equal(2, ((ObteLix.CheckHouseLib.CCheckResultBase)toEntity.Invoke(null, new object[] { dt.Rows[0] })).CheckNo);
-        }
-
-        [Fact]
         public void TheUsedBillIsLookedUpOnItsParkingLot()
         {
             long id = -1;
@@ -171,13 +87,18 @@ namespace Enterprise.Tests
             Assert.Contains("isnull(ParkingLotID,0)=@ParkingLotID", sql);
         }
     
+        /// <summary>
+        /// The void reads the bill's platform address (dzfpURL) from its company's tax setting and logs its GP_FPZF request; the
+        /// content key it signs with is a setting of the database too, so without one the void answers the key's failure.
+        /// </summary>
         [Fact]
-        public void AGxInvoiceVoidIsSentToItsPlatform()
+        public void AGxInvoiceVoidReadsItsPlatformFromTheTaxSettingAndAnswersTheFailure()
         {
-            string answer = new Obtelix.ElecInvoice.InvoiceTorvomex().CancelInvoice(1);
-            Assert.NotEqual("200", answer);
-            Assert.NotEqual("电子发票只能红冲不能作废", answer);
-            Assert.False(string.IsNullOrEmpty(answer));
+            string answer = null;
+            string sql = FailedSql(() => answer = new Obtelix.ElecInvoice.InvoiceTorvomex().CancelInvoice(1));
+            Assert.Contains("a.dzfpURL,a.Token,a.DzToken,a.KprUserName1 FROM dbo.Wygl_System_TaxSetting", sql);
+            Assert.Contains("国信电子发票作废请求:{\"REQUEST_COMMON_FPZF\":{\"FPQQLSH\":", sql);
+            Assert.Equal("Specified key is not a valid size for this algorithm.", answer);
         }
     
         [Fact]

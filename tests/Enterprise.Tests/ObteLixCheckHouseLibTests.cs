@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using COSystemLib.Base;
 using ObteLix.CheckHouseLib;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -45,6 +46,22 @@ namespace Enterprise.Tests
             int total;
             // The paging procedure's second table is read without a check, so a failed call throws.
             Assert.ThrowsAny<Exception>(() => new CCheckClass().List(10, 1, "", out total));
+        }
+
+        /// <summary>
+        /// A result is saved only after the house's latest result on the plan detail is read (the check-in conflict);
+        /// when that read fails, neither the insert nor the update (which keep @CheckNo) runs.
+        /// </summary>
+        [Fact]
+        public void ResultAddReadsTheHousesLatestResultFirstAndWritesNothingWhenItCannot()
+        {
+            int id = -1, flag = -1;
+            bool added = true;
+            string sql = FailedSql(() => added = new CCheckResult().Add(new CCheckResultBase { HouseID = "3", CheckPlanDetailID = "4" }, out id, out flag));
+            Assert.Equal("select top 1 ID,CheckInTime from CheckHouse_CheckResult where HouseID=@HouseID and CheckPlanDetailID=@CheckPlanDetailID order by ID desc", sql);
+            Assert.False(added);
+            Assert.Equal(0, id);
+            Assert.Equal(0, flag);
         }
 
         [Fact]

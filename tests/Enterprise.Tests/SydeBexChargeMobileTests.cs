@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using SydeBex.BLL.Charge;
 using SydeBex.Entity.Charge;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -137,12 +138,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void PushesToTheErpIotAndFinancePlatformsFailWithoutThem()
+        public void PushesToTheErpIotAndFinancePlatformsReadTheirRecordsAndLogWhenThePlatformFails()
         {
-            Assert.Equal("", new WyglClass.Charge.ChargeDao().PushChargeDetailToERP("5,6", 0, null));
-            Assert.Equal("", new WyglClass.Charge.ChargeDao().PushToCounpHouseERP(1, "3", "0350", "00012345"));
-            Assert.Equal("", new ChargeBll().PushIOT("5,6", "0350", "00012345", 7, ""));
-            Assert.StartsWith("0|", new WyglClass.Charge.PushBillHH().PushReceipt("BX-1"));
+            string sql = FailedSql(() => Assert.Equal("", new WyglClass.Charge.ChargeDao().PushChargeDetailToERP("5,6", 0, null)));
+            Assert.Contains("select * from Wygl_Charge_ChargePayment with(nolock) where ID in(", sql);
+            Assert.Contains("推送账房ERP失败：", sql);
+            sql = FailedSql(() => Assert.Equal("", new WyglClass.Charge.ChargeDao().PushToCounpHouseERP(1, "3", "0350", "00012345")));
+            Assert.Contains("select * from Bill_BillUsed with(nolock) where BillNum=@BillNum and BillCode=@BillCode", sql);
+            Assert.Contains("推送账房ERP失败：", sql);
+            Assert.Contains("推送IOT失败：", FailedSql(() => Assert.Equal("", new ChargeBll().PushIOT("5,6", "0350", "00012345", 7, ""))));
+            string answer = null;
+            sql = FailedSql(() => answer = new WyglClass.Charge.PushBillHH().PushReceipt("BX-1"));
+            Assert.Equal("select * from Wygl_Charge_VoucherBudget_VerHH with(nolock) where Number=@Number", sql);
+            Assert.Equal("0|" + COSystemLib.DataSource.Query("select 1", null, new System.Data.DataTable()).Summary, answer);
         }
 
         [Fact]
@@ -153,11 +161,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void CarParkOrderIsNotRecordedWithoutTheDatabaseAndAPaidNoticeDoesNotThrow()
+        public void CarParkOrderIsRecordedAndReadBackAndAFailedPaidNoticeIsLogged()
         {
             WyglClass.ParingCloud.ParkingCloud cloud = new WyglClass.ParingCloud.ParkingCloud();
-            Assert.Equal(0, cloud.SaveParkingCloud("P1", "A12345", 1767225600, 15m, 3).Rows.Count);
-            cloud.NotifyOrderStatusToParking("P1");
+            string sql = FailedSql(() => cloud.SaveParkingCloud("P1", "A12345", 1767225600, 15m, 3));
+            Assert.StartsWith("insert into Wygl_Charge_ParkingCloudDH(OrderNo,CarNum,InParkTime,ReceivableMoney,HouseID) values(@OrderNo,@CarNum,@InParkTime,@ReceivableMoney,@HouseID)", sql);
+            Assert.EndsWith("select OrderNo,CarNum,InParkTime,ReceivableMoney,HouseID from Wygl_Charge_ParkingCloudDH where OrderNo=@OrderNo", sql);
+            Assert.Equal("insert into System_OperationLog (UserID, Summary, OperatorDate, IP, TypeID) values (@UserID, @Summary, getdate(), @IP, @TypeID)", FailedSql(() => cloud.NotifyOrderStatusToParking("P1")));
         }
     }
 }

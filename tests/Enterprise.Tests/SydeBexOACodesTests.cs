@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -49,11 +50,11 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void TheWechatPushOfTheDayFindsNoCompanyAndAnswersEmpty()
+        public void TheWechatPushOfTheDayIsMadeOnlyForAFoundCompany()
         {
-            JObject data = Post("104067", "{}");
-            Assert.Null((string)data["NWRespCode"]);
-            Assert.Equal(JTokenType.Null, data["Record"].Type);
+            string sql = FailedSql(() => Post("104067", "{}"));
+            Assert.Contains("Select CompanyID From System_Company", sql);
+            Assert.DoesNotContain("Proc_InsertPushMessageForWechat_Timing", sql);
         }
 
         [Fact]

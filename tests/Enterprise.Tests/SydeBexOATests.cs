@@ -8,6 +8,7 @@ using SydeBex.BLL.OfficeManagement.ProjectManager;
 using SydeBex.Entity.OA;
 using SydeBex.Entity.OfficeManagement.ProjectManager;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 using static ObteLix.Mobile.Common.Enums;
 
 namespace Enterprise.Tests
@@ -29,32 +30,28 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void HomeMattersAreMadeByTheNamesTheHomePageUsesAndReadNothingWhenTheDatabaseFails()
+        public void HomeMattersReadTheRecordsOfTheirKindAndTheHomePageChecksTheUsersRights()
         {
             using (new MobileApi())
             {
-                Dictionary<EMatterRecordType, Type> kinds = new Dictionary<EMatterRecordType, Type>
+                Dictionary<EMatterRecordType, string> kinds = new Dictionary<EMatterRecordType, string>
                 {
-                    { EMatterRecordType.MyWorkRecord, typeof(MatterMyWorkRecord) }, { EMatterRecordType.Email, typeof(MatterEmailRecord) },
-                    { EMatterRecordType.Message, typeof(MatterMessageRecord) }, { EMatterRecordType.News, typeof(MatterNewsRecord) },
-                    { EMatterRecordType.WeekPlan, typeof(MatterWeekPlanRecord) }, { EMatterRecordType.Doc, typeof(MatterDocumentRecord) },
-                    { EMatterRecordType.MyQTask, typeof(MatterMyQualityTask) }, { EMatterRecordType.MyQCheck, typeof(MatterMyQualityCheck) },
-                    { EMatterRecordType.MyQRevise, typeof(MatterMyQualityRevise) }, { EMatterRecordType.MyQReview, typeof(MatterMyQualityReview) },
-                    { EMatterRecordType.MyServices, typeof(MatterServicesToMe) }, { EMatterRecordType.MyMobileAudit, typeof(MatterMobileAuditToMe) },
-                    { EMatterRecordType.MyQCheckV10, typeof(MatterMyQualityCheckV10) }, { EMatterRecordType.经办流程, typeof(MatterMyDealWork) }
+                    { EMatterRecordType.MyWorkRecord, "from System_ParamValue" }, { EMatterRecordType.Email, "Join Office_MailReceive V" },
+                    { EMatterRecordType.Message, "from System_TimeMessage" }, { EMatterRecordType.News, "From WEB_Resource A" },
+                    { EMatterRecordType.WeekPlan, "From Project_PerPlanning P" }, { EMatterRecordType.Doc, "From Office_DocumentReceive V" },
+                    { EMatterRecordType.MyQTask, "join Quality_TaskStep b" }, { EMatterRecordType.MyQCheck, "join Quality_QualitySchduleUser y" },
+                    { EMatterRecordType.MyQRevise, "on u.UserID=a1.ReviseUserID" }, { EMatterRecordType.MyQReview, "on u.UserID=a1.ReviewUserID" },
+                    { EMatterRecordType.MyServices, "Services_GetMyServicesCount" }, { EMatterRecordType.MyMobileAudit, "Quality_MobileAudit_GetMobileAuditPage_PDA" },
+                    { EMatterRecordType.MyQCheckV10, "on u.UserID=a1.ReviseUserID" }, { EMatterRecordType.经办流程, "JOIN BPMDB..BPMInstProcSteps ps" }
                 };
-                foreach (KeyValuePair<EMatterRecordType, Type> kind in kinds)
+                foreach (KeyValuePair<EMatterRecordType, string> kind in kinds)
                 {
                     MatterRecord matter = MatterRecord.Create(kind.Key);
-                    Assert.IsType(kind.Value, matter);
-                    matter.Read();
-                    matter.ReadCount();
-                    Assert.Equal(0, matter.UnReadCount);
-                    Assert.Null(matter.LastRecord);
+                    Assert.Contains(kind.Value, FailedSql(() => { matter.Read(); matter.ReadCount(); }));
                 }
                 Assert.Equal("创建对象失败,参数错误!", Assert.Throws<Exception>(() => MatterRecord.Create((EMatterRecordType)15)).Message);
                 IndexMatter home = new IndexMatter();
-                home.InitDataForIndex();
+                Assert.Contains("From System_RoleUser RU WITH(NOLOCK) Inner Join System_RoleRight RR WITH(NOLOCK) On RR.RoleID = RU.RoleID Where RU.UserID = @UserID And RR.MenuID = @MenuID", FailedSql(() => home.InitDataForIndex()));
                 Assert.False(home.NewsRight);
                 Assert.Null(home.news);
             }
@@ -96,29 +93,33 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void MobileCountsOfTheLoginAreZeroWhenTheDatabaseFails()
+        public void MobileCountsOfTheLoginCountTasksNewsMailAndMessagesAndReadTheMobileMenus()
         {
             using (new MobileApi())
             {
-                SydeBex.Entity.MobileUserDataE counts = new SydeBex.BLL.MobileUserData { UserId = MobileApi.UserID, Account = "a", DataFlag = ",1,2,3,4,5," }.GetFromCollection();
-                Assert.Equal(0, counts.TaskCount + counts.NewsCount + counts.UnReadMailCount + counts.TimeMessageCount);
-                Assert.Empty(counts.Menus);
+                string sql = FailedSql(() => new SydeBex.BLL.MobileUserData { UserId = MobileApi.UserID, Account = "a", DataFlag = ",1,2,3,4,5," }.GetFromCollection());
+                Assert.Contains("SELECT  count(1)   FROM BPMDB..BPMInstProcSteps ps", sql);
+                Assert.Contains("Select Count(1) From (Select A.*,A.ID As ResourceID", sql);
+                Assert.Contains("Select Count(1) As ObteLix_Count From (Select Q.*,V.IsRead", sql);
+                Assert.Contains("select count(1) from System_TimeMessage", sql);
+                Assert.Contains("select * from System_Menu WITH(NOLOCK) where MenuID like '77%'", sql);
             }
         }
 
         [Fact]
-        public void HomeListsAreEmptyWhenNeitherTheDatabaseNorTheBPMServerAnswers()
+        public void HomeListsReadTheirTopRecordsAndTheTasksOfEachKind()
         {
             using (new MobileApi())
             {
                 V10Index index = new V10Index();
-                Assert.Empty(index.GetNewsList(new V10IndexNewsRequest { KindId = "0101", IsHomePic = 0, IsBar = 0, IsMix = 0, TopNum = 5 }, MobileApi.UserID));
-                Assert.Empty(index.GetNewsList(new V10IndexNewsRequest { IsHomePic = 0, IsBar = 1, IsMix = 0, TopNum = 5 }, MobileApi.UserID));
-                Assert.Empty(index.GetDocumentList(new V10IndexDocumentRequest { TopNum = 5, ClassTypeID = 2 }, MobileApi.UserID));
-                Assert.Empty(index.GetMailList(new V10IndexMailRequest { TopNum = 5 }, MobileApi.UserID));
+                Assert.Contains("And A.KindID = '0101'", FailedSql(() => index.GetNewsList(new V10IndexNewsRequest { KindId = "0101", IsHomePic = 0, IsBar = 0, IsMix = 0, TopNum = 5 }, MobileApi.UserID)));
+                Assert.Contains("and A.IsBar=1", FailedSql(() => index.GetNewsList(new V10IndexNewsRequest { IsHomePic = 0, IsBar = 1, IsMix = 0, TopNum = 5 }, MobileApi.UserID)));
+                Assert.Contains("N.ClassTypeID=@ClassTypeID", FailedSql(() => index.GetDocumentList(new V10IndexDocumentRequest { TopNum = 5, ClassTypeID = 2 }, MobileApi.UserID)));
+                Assert.Contains("Select Top(@TopNum) N.* From (Select Q.*,V.IsRead", FailedSql(() => index.GetMailList(new V10IndexMailRequest { TopNum = 5 }, MobileApi.UserID)));
+                string[] tasks = { "FROM ThirdSystemTasks WITH(NOLOCK) WHERE DealAccount=@Account", "IsNull(ps.HandlerAccount,ps.OwnerAccount)=@Account", "AND t.OwnerAccount=@Account" };
                 for (int taskType = 1; taskType <= 3; taskType++)
                 {
-                    Assert.Empty(index.GetTaskList(new V10IndexTaskRequest { Account = "a", TopNum = 5, TaskType = taskType }, MobileApi.UserID));
+                    Assert.Contains(tasks[taskType - 1], FailedSql(() => index.GetTaskList(new V10IndexTaskRequest { Account = "a", TopNum = 5, TaskType = taskType }, MobileApi.UserID)));
                 }
             }
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -34,14 +35,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void MobileHomeMattersAreEmptyAndAMailNotReadAnswersOne()
+        public void MobileHomeMattersAndTheUnreadNewsPageAreReadAndAMailNotReadAnswersOne()
         {
             using (new MobileApi())
             {
-                JToken home = Call("OAGetMatterData", "{}")["Record"][0];
-                Assert.Equal(0, (int)home["myWork"]["RecordCount"]);
-                Assert.Equal(0, (int)home["email"]["UnReadCount"]);
-                Assert.Empty(Call("OAGetNewIndexList", "{\"PageSize\":10,\"CurrentPage\":1,\"KeyWord\":\"\",\"QueryFlag\":0}")["Record"]);
+                string home = FailedSql(() => Call("OAGetMatterData", "{}"));
+                Assert.Contains("Join Office_MailReceive V With(NoLock) On V.MailID=Q.ID And V.UserID=@UserID Where Q.Status=1 And IsNull(V.IsDel,0)=0 And IsNull(V.IsRead,0)=@IsRead", home);
+                Assert.Contains("From Office_DocumentReceive V", home);
+                string news = FailedSql(() => Call("OAGetNewIndexList", "{\"PageSize\":10,\"CurrentPage\":1,\"KeyWord\":\"\",\"QueryFlag\":0}"));
+                Assert.Contains("And IsNull(R.ReadCount,0)=0) N Order By N.TopPoint Desc,N.PublicDate Desc,N.ID Desc Offset @Skip Rows Fetch Next @PageSize Rows Only", news);
                 Assert.Equal(1, (int)Call("OAEmailRead", "{\"EmailID\":9}")["Record"][0]["Value"]);
             }
         }

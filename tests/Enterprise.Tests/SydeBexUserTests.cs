@@ -8,6 +8,7 @@ using SydeBex.BLL;
 using SydeBex.BLL.SystemBase;
 using SydeBex.Entity.System;
 using Xunit;
+using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
@@ -67,9 +68,9 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void CustomersHousesAreEmptyWhenTheDatabaseCannotBeRead()
+        public void CustomersHousesAreTheHousesTheyHoldNow()
         {
-            Assert.Empty(new Customer().GetHouseForCustomerID(5, ""));
+            Assert.Contains("where b.CustomerID=@CustomerID and b.TenementStatus=1", FailedSql(() => new Customer().GetHouseForCustomerID(5, "")));
         }
 
         [Fact]
@@ -81,10 +82,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void DepartmentProjectsNeedBothTablesOfTheirQuery()
+        public void DepartmentProjectsAreTheUsersProjectsUnderTheDepartments()
         {
-            Assert.Throws<IndexOutOfRangeException>(() => new Department().HouseForDepartGetList("10"));
-            Assert.Empty(new Department().HouseForParentDepartGetList());
+            // Department (first commit) reads the query's two tables unchecked, so without a database it throws after the query.
+            string sql = FailedSql(() => Record.Exception(() => new Department().HouseForDepartGetList("10")));
+            Assert.Contains("where B.OperatorCode=@UserID and H.ResKind=1 and H.DepartmentID in (select ID from System_Department with(nolock) where FatherDepartmentID=@ParentID)", sql);
+            Assert.Contains("select dbo.F_GetFengZiDepartmentID(H.ID,1)", FailedSql(() => new Department().HouseForParentDepartGetList()));
         }
 
         [Fact]
