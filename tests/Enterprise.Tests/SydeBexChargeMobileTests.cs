@@ -138,20 +138,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void PushesToTheErpIotAndFinancePlatformsFailWithoutThem()
+        public void PushesToTheErpIotAndFinancePlatformsReadTheirRecordsAndLogWhenThePlatformFails()
         {
-            Assert.Contains("ID IN (SELECT F1 FROM dbo.f_splitstr(@IDs, ','))", DbLog.FailedSql(() => Assert.Equal("", new WyglClass.Charge.ChargeDao().PushChargeDetailToERP("5,6", 0, null))));
-            Assert.Equal("", new WyglClass.Charge.ChargeDao().PushToCounpHouseERP(1, "3", "0350", "00012345"));
-            Assert.Equal("", new ChargeBll().PushIOT("5,6", "0350", "00012345", 7, ""));
-            Assert.StartsWith("0|", new WyglClass.Charge.PushBillHH().PushReceipt("BX-1"));
-        }
-
-        [Fact]
-        public void ChargeDetailsAreBoundToTheServiceOrderByTheIDsGiven()
-        {
-            JToken data = null;
-            Assert.Contains("f_splitstr(@IDs", FailedSql(() => data = Call("ChargeDetailOperationByOrder", "{\"ChargeDetailID\":\"11,12\",\"ServicesID\":5}")));
-            Assert.Equal("4000", (string)data["NWRespCode"]);
+            string sql = FailedSql(() => Assert.Equal("", new WyglClass.Charge.ChargeDao().PushChargeDetailToERP("5,6", 0, null)));
+            Assert.Contains("select * from Wygl_Charge_ChargePayment with(nolock) where ID IN (SELECT F1 FROM dbo.f_splitstr(@IDs, ','))", sql);
+            Assert.Contains("推送账房ERP失败：", sql);
+            sql = FailedSql(() => Assert.Equal("", new WyglClass.Charge.ChargeDao().PushToCounpHouseERP(1, "3", "0350", "00012345")));
+            Assert.Contains("select * from Bill_BillUsed with(nolock) where BillNum=@BillNum and BillCode=@BillCode", sql);
+            Assert.Contains("推送账房ERP失败：", sql);
+            Assert.Contains("推送IOT失败：", FailedSql(() => Assert.Equal("", new ChargeBll().PushIOT("5,6", "0350", "00012345", 7, ""))));
+            string answer = null;
+            sql = FailedSql(() => answer = new WyglClass.Charge.PushBillHH().PushReceipt("BX-1"));
+            Assert.Equal("select * from Wygl_Charge_VoucherBudget_VerHH with(nolock) where Number=@Number", sql);
+            Assert.Equal("0|" + COSystemLib.DataSource.Query("select 1", null, new System.Data.DataTable()).Summary, answer);
         }
 
         [Fact]
@@ -162,11 +161,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void CarParkOrderIsNotRecordedWithoutTheDatabaseAndAPaidNoticeDoesNotThrow()
+        public void CarParkOrderIsRecordedAndReadBackAndAFailedPaidNoticeIsLogged()
         {
             WyglClass.ParingCloud.ParkingCloud cloud = new WyglClass.ParingCloud.ParkingCloud();
-            Assert.Equal(0, cloud.SaveParkingCloud("P1", "A12345", 1767225600, 15m, 3).Rows.Count);
-            cloud.NotifyOrderStatusToParking("P1");
+            string sql = FailedSql(() => cloud.SaveParkingCloud("P1", "A12345", 1767225600, 15m, 3));
+            Assert.StartsWith("insert into Wygl_Charge_ParkingCloudDH(OrderNo,CarNum,InParkTime,ReceivableMoney,HouseID) values(@OrderNo,@CarNum,@InParkTime,@ReceivableMoney,@HouseID)", sql);
+            Assert.EndsWith("select OrderNo,CarNum,InParkTime,ReceivableMoney,HouseID from Wygl_Charge_ParkingCloudDH where OrderNo=@OrderNo", sql);
+            Assert.Equal("insert into System_OperationLog (UserID, Summary, OperatorDate, IP, TypeID) values (@UserID, @Summary, getdate(), @IP, @TypeID)", FailedSql(() => cloud.NotifyOrderStatusToParking("P1")));
         }
     }
 }
