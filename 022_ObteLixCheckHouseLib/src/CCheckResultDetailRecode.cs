@@ -65,8 +65,10 @@ namespace ObteLix.CheckHouseLib
             {
                 return false;
             }
-            string strSql = "delete from CheckHouse_CheckResultDetailRecode where CheckResultDetailID in (" + string.Join(",", ids.ToArray()) + ")";
-            ReturnCode result = DataSource.Execute(strSql, new ParameterList());
+            string strSql = "delete from CheckHouse_CheckResultDetailRecode where CheckResultDetailID in (SELECT F1 FROM dbo.f_splitstr(@IDs,','))";
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@IDs", SqlDbType.VarChar, 0, string.Join(",", ids.ToArray()));
+            ReturnCode result = DataSource.Execute(strSql, pl);
             return result.Code >= 0;
         }
 

@@ -217,7 +217,7 @@ namespace WyglClass.StoreHouse
         }
 
         //入库单明细查询为服务业务需求
-        public DataTable QueryDetailByService(string strWhere)
+        public DataTable QueryDetailByService(string strWhere, ParameterList pl = null)
         {
             string SqlString = @"SELECT distinct a.MaterialID,b.MaterialCode,b.MaterialName,b.Spec,b.Unit,d.UserID,d.UserName 
 FROM SH_StoreHouseBillDetail a    with (nolock) 
@@ -239,7 +239,7 @@ LEFT JOIN Wygl_Charge_Business_RefDetail cb   with (nolock) ON cb.ReferID = A.St
             SqlString += " Order By a.MaterialID,b.MaterialCode ";
             DataTable DetailTable = new DataTable();
 
-            DataSource.Query(SqlString, null, DetailTable);
+            DataSource.Query(SqlString, pl, DetailTable);
             return DetailTable;
         }
 

@@ -208,7 +208,9 @@ namespace SydeBex.BLL.StorageBll
         /// </summary>
         public List<StoreHouseSLBillDetail> GetStoreHouseSLBillDetail(long ID)
         {
-            return ConvertHelper<StoreHouseSLBillDetail>.FillModel(new StoreHouseBill().QueryDetail(" AND a.StoreHouseBillID=" + ID));
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 8, ID);
+            return ConvertHelper<StoreHouseSLBillDetail>.FillModel(new StoreHouseBill().QueryDetail(" AND a.StoreHouseBillID=@ID", pl));
         }
 
         /// <summary>

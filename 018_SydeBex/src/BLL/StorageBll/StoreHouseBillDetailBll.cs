@@ -92,7 +92,9 @@ namespace SydeBex.BLL.StorageBll
         /// </summary>
         public List<StoreHouseInBillDetail> GetMaterialInDetailBillPage(MaterialBillCondition model)
         {
-            DataTable dt = new WyglClass.StoreHouse.StoreHouseBill().QueryDetailByService(" AND cb.BusinessID=" + model.ID);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@BusinessID", SqlDbType.BigInt, 8, model.ID);
+            DataTable dt = new WyglClass.StoreHouse.StoreHouseBill().QueryDetailByService(" AND cb.BusinessID=@BusinessID", pl);
             return ConvertHelper<StoreHouseInBillDetail>.FillModel(Page(dt, model));
         }
 
