@@ -487,9 +487,9 @@ namespace OnlineServiceLib.Ado
                 + ",SystemVersion=@Version"
                 + ",AdminAccount=@AdminAccount"
                 + ",AdminPassword=@AdminPassword"
-                + " where CompanyID=@CompanyID"
-                + " and SystemID= @SystemID";
+                + " where id=@ID";
             ParameterList pl = new ParameterList();
+            AddTextParameter(pl, "@ID", ID);
             AddTextParameter(pl, "@CompanyID", CompanyID);
             AddTextParameter(pl, "@CompanyName", CompanyName);
             AddTextParameter(pl, "@SystemID", SystemID);
