@@ -93,6 +93,23 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void UpgradeRunsTheStatementsAfterAnUpgradeRecordSectionEndedByUppercaseGo()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "upgrade-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "1.sql"), "--插入升级记录\ninsert into System_UpgradeRecord(Ver) values('2.0')\nGO\nupdate Service_company set VER='2.0'\nGO\n", System.Text.Encoding.Default);
+                string sql = DbLog.FailedSql(() => new ServiceUpgradeManager(1).ExcecuteSql(new DirectoryInfo(dir).GetFiles("*.sql"), dir, 1));
+                Assert.Contains("update Service_company set VER='2.0'", sql);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void ReminderMailHasNoSettingsWithoutTheDatabase()
         {
             Assert.False(new OnlineServiceEmail().ConfigMailSettings());

@@ -82,6 +82,10 @@ namespace OnlineServiceLib.Ado
 
                 oProcess.Start();
                 oProcess.WaitForExit(); //等待解压完成
+                if (oProcess.ExitCode != 0)
+                {
+                    throw new Exception("ExitCode:" + oProcess.ExitCode);
+                }
                 oProcess.Close();
                 ul.Update(UpgradeLogID, (int)GlobalVar.Product.UpgradeStep.UnZip, (int)GlobalVar.Product.UpgradeResult.Success, "");
                 RetVal = true;
@@ -232,7 +236,7 @@ namespace OnlineServiceLib.Ado
                         }
                         if (insertPointer > 0)
                         {
-                            if (line.Equals("go"))
+                            if (line.ToLower().Equals("go"))
                             {
                                 insertPointer--;
                             }
@@ -242,12 +246,12 @@ namespace OnlineServiceLib.Ado
                         {
                             message.Append(line + "\n");
                         }
-                        if (!line.ToLower().EndsWith("go"))
+                        if (!line.ToLower().Equals("go"))
                         {
                             curSentence.Append(line + "\n");
                             curInsertPointer++;
                         }
-                        if (line.ToLower().EndsWith("go"))
+                        if (line.ToLower().Equals("go"))
                         {
                             if (ExcecuteSqlText(curSentence, message))
                             {
