@@ -48,7 +48,8 @@ namespace OnlineServiceLib.Tool
                         PublicFuction.CNullToInt(drs[0]["ParamValue"]) : 25;
                     //UAT邮件服务器的登录用户名
                     drs = dt.Select("ParamValueID=9");
-                    this.EmailUserName =  drs[0]["ParamValue"].ToString();
+                    this.EmailUserName = drs.Length > 0 ?
+                        drs[0]["ParamValue"].ToString() : this.EmailUserName;
 
                     RetVal = true;
                 }
