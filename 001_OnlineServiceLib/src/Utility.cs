@@ -41,12 +41,12 @@ namespace OnlineServiceLib
         {
             RoleType roleType = RoleType.Unknow;
             String func = HttpContext.Current.Session["SpecialFunction"].ToString();
-            if (func.IndexOf(GlobalVars.OBTELIX_SERVICE_SPECIALFUNCTION) >0)
+            if (func.IndexOf(GlobalVars.OBTELIX_SERVICE_SPECIALFUNCTION) >= 0)
             {
                 roleType = RoleType.ObteLixServicer;
             }
             else
-                if (func.IndexOf(GlobalVars.WYGLSITE_ADMIN_SPECIALFUNCTION) > 0)
+                if (func.IndexOf(GlobalVars.WYGLSITE_ADMIN_SPECIALFUNCTION) >= 0)
                 {
                     roleType = RoleType.WYGLSiteAdmin;
                 }

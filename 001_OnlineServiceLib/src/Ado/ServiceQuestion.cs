@@ -68,15 +68,14 @@ namespace OnlineServiceLib.Ado
             RoleType roleType = RoleType.Unknow;
             int CompanyID = -1;
             long UserID = 0;
-            // The role comes from the session's special-function string. IndexOf must be greater
-            // than 0, so a code at position 0 does not count and falls through to the next branch.
+            // The role comes from the session's special-function string.
             string specialFunction = HttpContext.Current.Session["SpecialFunction"].ToString();
             // When both codes are present, the servicer code is checked first and wins.
-            if (specialFunction.IndexOf("9501") > 0)
+            if (specialFunction.IndexOf("9501") >= 0)
             {
                 roleType = RoleType.ObteLixServicer;
             }
-            else if (specialFunction.IndexOf("9502") > 0)
+            else if (specialFunction.IndexOf("9502") >= 0)
             {
                 CompanyID = Convert.ToInt32(HttpContext.Current.Session["CompanyID"]);
                 roleType = RoleType.WYGLSiteAdmin;
@@ -165,11 +164,11 @@ namespace OnlineServiceLib.Ado
             long UserID = 0;
             RoleType roleType = RoleType.Unknow;
             string specialFunction = HttpContext.Current.Session["SpecialFunction"].ToString();
-            if (specialFunction.IndexOf("9501") > 0)
+            if (specialFunction.IndexOf("9501") >= 0)
             {
                 roleType = RoleType.ObteLixServicer;
             }
-            else if (specialFunction.IndexOf("9502") > 0)
+            else if (specialFunction.IndexOf("9502") >= 0)
             {
                 CompanyID = Convert.ToInt32(HttpContext.Current.Session["CompanyID"]);
                 roleType = RoleType.WYGLSiteAdmin;
@@ -205,11 +204,11 @@ namespace OnlineServiceLib.Ado
             long UserID = 0;
             RoleType roleType = RoleType.Unknow;
             string specialFunction = HttpContext.Current.Session["SpecialFunction"].ToString();
-            if (specialFunction.IndexOf("9501") > 0)
+            if (specialFunction.IndexOf("9501") >= 0)
             {
                 roleType = RoleType.ObteLixServicer;
             }
-            else if (specialFunction.IndexOf("9502") > 0)
+            else if (specialFunction.IndexOf("9502") >= 0)
             {
                 CompanyID = Convert.ToInt32(HttpContext.Current.Session["CompanyID"]);
                 roleType = RoleType.WYGLSiteAdmin;
@@ -241,11 +240,11 @@ namespace OnlineServiceLib.Ado
             long UserID = 0;
             RoleType roleType = RoleType.Unknow;
             string specialFunction = HttpContext.Current.Session["SpecialFunction"].ToString();
-            if (specialFunction.IndexOf("9501") > 0)
+            if (specialFunction.IndexOf("9501") >= 0)
             {
                 roleType = RoleType.ObteLixServicer;
             }
-            else if (specialFunction.IndexOf("9502") > 0)
+            else if (specialFunction.IndexOf("9502") >= 0)
             {
                 CompanyID = Convert.ToInt32(HttpContext.Current.Session["CompanyID"]);
                 roleType = RoleType.WYGLSiteAdmin;
