@@ -245,7 +245,8 @@ namespace ObteLix.Sales
             String apigw_sign = (String)jb["apigw_sign"];
             if (this.PubKeyDir == null)
             {
-                checkValid = true;
+                checkValid = false;
+                Console.WriteLine("验签失败");
             }
             else if (apigw_sign == null)
             {
@@ -311,7 +312,8 @@ namespace ObteLix.Sales
                 String apigw_sign = (String)jb["apigw_sign"];
                 if (this.PubKeyDir == null)
                 {
-                    checkValid = true;
+                    checkValid = false;
+                    throw new Exception("验签失败");
                 }
                 else if (apigw_sign == null)
                 {
@@ -399,6 +401,7 @@ namespace ObteLix.Sales
             parameters.Add("apigw_format", apigw_format);
             parameters.Add("apigw_version", apigw_version);
             parameters.Add("apigw_signtype", apigw_signtype);
+            apigw_timestamp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             parameters.Add("apigw_timestamp", apigw_timestamp);
             foreach (var item in this.request_fields)
             {
