@@ -105,6 +105,10 @@ namespace ObteLix.Sales
                 string serverResult = Client.executeRQ(this.ApiUrl, this.EcontractApiName, this.ApiAppid, this.CheckSign);
                 ServerResult = serverResult;
                 result = JsonConvert.DeserializeObject<Result<EContractResultModel>>(serverResult).apigw_rspdata;
+                if (result == null)
+                {
+                    throw new InvalidOperationException("返回报文缺少apigw_rspdata");
+                }
             }
             catch (Exception e)
             {
@@ -201,9 +205,10 @@ namespace ObteLix.Sales
 
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                
+                AddOperationLog("[工行接口]推送合同失败：" + e.Message);
+                UpdatetContractGhSendResult(PublicFuction.CNullToInt64(ContractID), 2, e.Message);
             }
         }
         /// <summary>
