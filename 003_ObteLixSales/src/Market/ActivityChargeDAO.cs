@@ -60,6 +60,7 @@ namespace ObteLix.Sales.Market
             // detail rows and freeze updates either all apply or none do.
             StringBuilder sql = new StringBuilder();
             ParameterList param = new ParameterList();
+            sql.AppendLine("set xact_abort on ");
             sql.AppendLine("begin transaction ");
             string supplierName = COSystemLib.Base.PublicFuction.CNullToStr(obj.SupplierName);
             // The supplier lookup runs only when a name was given. With an empty name, SupplierID
@@ -167,6 +168,7 @@ namespace ObteLix.Sales.Market
             // the budget. This mirrors the amounts that ActivityChargeStart froze.
             StringBuilder sql = new StringBuilder();
             ParameterList param = new ParameterList();
+            sql.Append("set xact_abort on ");
             sql.Append("begin transaction ");
 
 
@@ -236,6 +238,7 @@ namespace ObteLix.Sales.Market
             StringBuilder sql = new StringBuilder();
             ParameterList param = new ParameterList();
 
+            sql.Append("set xact_abort on ");
             sql.Append("begin transaction ");
 
 
@@ -292,6 +295,7 @@ namespace ObteLix.Sales.Market
             // plan and the budget, and it does not freeze them again.
             StringBuilder sql = new StringBuilder();
             ParameterList param = new ParameterList();
+            sql.Append("set xact_abort on ");
             sql.Append("begin transaction ");
 
             for (int i = 0; i < obj.ActivityChargeDetailList.Count; i++)

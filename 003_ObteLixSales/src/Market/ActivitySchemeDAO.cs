@@ -91,6 +91,7 @@ namespace ObteLix.Sales.Market
             // freezes are written in that one round trip.
             StringBuilder sb = new StringBuilder();
             ParameterList param = new ParameterList();
+            sb.AppendLine("set xact_abort on ");
             sb.AppendLine("begin transaction ");
 
             // Only types 1, 3 and 4 carry a supplier name. For any other type CompanyName stays
@@ -209,6 +210,7 @@ namespace ObteLix.Sales.Market
         {
             StringBuilder sb = new StringBuilder();
             ParameterList param = new ParameterList();
+            sb.Append("set xact_abort on ");
             sb.Append("begin transaction ");
             for (int i = 0; i < recordList.Count; i++)
             {
@@ -252,6 +254,7 @@ namespace ObteLix.Sales.Market
             ReturnCode retc;
             StringBuilder sb = new StringBuilder();
             ParameterList param = new ParameterList();
+            sb.Append("set xact_abort on ");
             sb.Append("begin transaction ");
             for (int i = 0; i < recordList.Count; i++)
             {
@@ -292,6 +295,7 @@ namespace ObteLix.Sales.Market
             ReturnCode retc;
             StringBuilder sb = new StringBuilder();
             ParameterList param = new ParameterList();
+            sb.Append("set xact_abort on ");
             sb.Append("begin transaction ");
             for (int i = 0; i < recordList.Count; i++)
             {
