@@ -125,6 +125,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void MarketEfficiencyReportApprovalThatFailsIsReportedToTheWorkflow()
+        {
+            Assert.NotEqual("", new MarketEfficiency(5).Approved());
+            Assert.NotEqual("", new MarketEfficiency(5).DoCustomBusiness("5", "2", "", "0", null, "1"));
+        }
+
+        [Fact]
         public void ReservationsAndSmallReservationsComeBackEmptyWhenTheSearchFails()
         {
             Assert.Equal(0, new Reserve().ReserveSearch("HouseName=A§CustomerName=B").Rows.Count);

@@ -284,15 +284,21 @@ namespace ObteLix.Sales.Market
                 rc.Summary = new PublicFrame().GetReplacedMessage(exc.Message);
                 rc.Code = -999;
             }
-            // The workflow receives an empty string whatever code or message the procedure or the
-            // catch set in rc.
-            return "";
+            // The workflow receives an empty string on code 100, otherwise the message set in rc.
+            if (rc.Code == 100)
+            {
+                return "";
+            }
+            else
+            {
+                return rc.Summary;
+            }
         }
 
         /// <summary>
         /// Runs the step's own procedure for each workflow step. The TaskID and StepID here come
         /// from the parameters and are passed on as text, not from the TaskID property. As in
-        /// Approved, the workflow gets an empty string whatever the procedure or the catch set in
+        /// Approved, the workflow gets an empty string on code 100, otherwise the message set in
         /// rc.
         /// </summary>
         public override string DoCustomBusiness(string TaskID, string StepID, string Method, string IsFinished, XmlDocument doc, string isSaved)
@@ -324,7 +330,14 @@ namespace ObteLix.Sales.Market
                 rc.Summary = new PublicFrame().GetReplacedMessage(exc.Message);
                 rc.Code = -999;
             }
-            return "";
+            if (rc.Code == 100)
+            {
+                return "";
+            }
+            else
+            {
+                return rc.Summary;
+            }
         }
 
         /// <summary>
