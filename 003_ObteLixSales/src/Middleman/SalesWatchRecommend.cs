@@ -135,9 +135,9 @@ namespace ObteLix.Sales.Middleman
             parameter.addParameter("@CustomerSex", SqlDbType.TinyInt, 0, watchRecommendEntity.CustomerSex);
             parameter.addParameter("@CustomerMobilePhone", SqlDbType.VarChar, 128, watchRecommendEntity.CustomerMobilePhone);
             parameter.addParameter("@HouseID", SqlDbType.BigInt, 0, watchRecommendEntity.HouseID);
-            // This is VarChar here but NVarChar on insert, so non-ASCII house names can lose
+            // This is NVarChar here as on insert, so non-ASCII house names keep their
             // characters when they are updated.
-            parameter.addParameter("@HouseName", SqlDbType.VarChar, 128, watchRecommendEntity.HouseName);
+            parameter.addParameter("@HouseName", SqlDbType.NVarChar, 128, watchRecommendEntity.HouseName);
             parameter.addParameter("@WatchDateTime", SqlDbType.DateTime, 0, watchRecommendEntity.WatchDateTime);
             if (doSubmit)
             {
