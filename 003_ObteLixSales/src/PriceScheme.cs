@@ -52,7 +52,7 @@ namespace Obtelix.Sales
             }
             DataTable dt = new DataTable();
             ReturnCode result = DataSource.Query(sql.ToString(), null, dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
             return result;
         }
 

@@ -55,7 +55,7 @@ namespace Obtelix.Sales
             }
             DataTable dt = new DataTable();
             ReturnCode rcode = DataSource.Query(stb.ToString(), null,dt);
-            id = dt.Rows[0][0].CNullToInt64();
+            id = dt.Rows.Count > 0 ? dt.Rows[0][0].CNullToInt64() : 0;
 
             return rcode;
         }

@@ -175,7 +175,7 @@ namespace ObteLix.Sales.Biweekly
 
             DataTable dt = new DataTable();
             ReturnCode rs = DataSource.Query(strSql.ToString(), null, dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
             return rs;
         }
 

@@ -40,7 +40,7 @@ namespace ObteLix.Sales.SalesTrack
             }
             DataTable dataTable = new DataTable();
             ReturnCode returnCode = DataSource.Query(strSql.ToString(), null, dataTable);
-            id = PublicFuction.CNullToInt64(dataTable.Rows[0][0]);
+            id = dataTable.Rows.Count > 0 ? PublicFuction.CNullToInt64(dataTable.Rows[0][0]) : 0;
             return returnCode;
         }
         public ReturnCode Update(System.Collections.Hashtable ht, long id)
