@@ -462,7 +462,7 @@ namespace Obtelix.Sales
                 stb.Append("  where kp.CityID = pc.ID ");
                 stb.Append("  and ProjectHouseID=@precinctID \n");
                 stb.Append("  select * from Sales_ProjectCityProperty where ProjectCityID in ( ");
-                stb.Append("        select ID from Sales_ProjectCity where ID=@CityID or (CHARINDEX('|'+convert(varchar,ID),@AncestorID)>0  AND PropertyKind<>3) ");
+                stb.Append("        select ID from Sales_ProjectCity where ID=@CityID or (CHARINDEX('|'+convert(varchar,ID)+'|',@AncestorID)>0  AND PropertyKind<>3) ");
                 stb.Append(" )");
             }
             else
@@ -628,6 +628,10 @@ namespace Obtelix.Sales
                             stb.Append("</div>");
                         }
                         stb.Replace("()", "(" + total2.ToString() + ")");
+                    }
+                    else
+                    {
+                        stb.AppendFormat("<a onclick=\"SalesProject.showCity({1},'{0}','{2}');\" href=\"javascript:void(0)\" style=\" margin-left:20px; margin-top:5px; cursor:pointer; width:100%;display:block\">{0}(0)</a>", text, strSpan, lstNode[i].Attributes["ID"].Value);
                     }
                 }
                 stb.Append("</div>");
