@@ -29,10 +29,9 @@ namespace Obtelix.Sales
             string UserName = psv.getParamValue("250597", "2");
             string PassWord = psv.getParamValue("250597", "3");
             string ServerURL = psv.getParamValue("250597", "4");
-            // Form-encoded body with fixed client id and scope. The values are joined without URL
-            // encoding, so the user name and password are sent exactly as stored in the
-            // parameters.
-            string LoginStr = "uname=" + UserName + "&pwd=" + PassWord + "&clientId=crm&scope=crm";
+            // Form-encoded body with fixed client id and scope. The user name and password are
+            // URL encoded before they are joined.
+            string LoginStr = "uname=" + Uri.EscapeDataString(UserName ?? "") + "&pwd=" + Uri.EscapeDataString(PassWord ?? "") + "&clientId=crm&scope=crm";
             // Copy of the login body with the password masked, used only for the operation log so
             // the stored log never holds the real password.
             string LogLoginStr = "uname=" + UserName + "&pwd=******&clientId=crm&scope=crm";
