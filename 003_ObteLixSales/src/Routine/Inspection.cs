@@ -216,7 +216,7 @@ namespace ObteLix.Sales.Routine
                 if (sMsgTemplate != "")
                 {
                     // Any exception ends the whole run with nothing reported. That includes
-                    // long.Parse on an empty userid and a failed send. Rows after the failing one
+                    // a failed send. Rows after the failing one
                     // are not processed.
                     try
                     {
@@ -224,6 +224,7 @@ namespace ObteLix.Sales.Routine
                         long iUserId = -1;
                         string sMessage = "";
                         string sTaskNumber = "";
+                        string sNumber = "";
                         string MobileNo = "";
                         string sDetailReportPerson = "";
                         string MobilePhone;
@@ -233,6 +234,8 @@ namespace ObteLix.Sales.Routine
                         ReturnCode rc;
                         foreach (DataRow dr in Ds.Tables[0].Rows)
                         {
+                            if (dr["userid"] == DBNull.Value)
+                                continue;
                             // Rows are grouped by user and day-offset text. When either changes,
                             // the message built for the previous group is sent before the state is
                             // reset. This relies on the ORDER BY keeping each group's rows next to
@@ -243,6 +246,10 @@ namespace ObteLix.Sales.Routine
                                 // the first row.
                                 if (iUserId != -1)
                                 {
+                                    if (sTaskNumber != "")
+                                    {
+                                        sMessage += sMsgTemplate.Replace("[Task]", sNumber).Replace("[num]", iNum.ToString()).Replace("[text]", sText);
+                                    }
                                     if (MobileNo.Length > 0)
                                     {
                                         rc = new MessageInfo().SendMessage(MobileNo, sDetailReportPerson, sMessage, sTaskNumber, "105", iUserId);
@@ -272,6 +279,8 @@ namespace ObteLix.Sales.Routine
                                 sText = dr["text"].ToString();
                                 iUserId = long.Parse(dr["userid"].ToString());
                                 sMessage = "";
+                                sTaskNumber = "";
+                                iNum = 0;
                             }
                             // A new TaskID within the group appends one template block. iNum then
                             // restarts, so it counts the detail rows of each task.
@@ -281,13 +290,25 @@ namespace ObteLix.Sales.Routine
                                 {
                                     // At this point iNum still holds the row count of the task
                                     // that just ended.
-                                    sMessage += sMsgTemplate.Replace("[Task]", dr["Number"].ToString()).Replace("[num]", iNum.ToString()).Replace("[text]", sText);
+                                    sMessage += sMsgTemplate.Replace("[Task]", sNumber).Replace("[num]", iNum.ToString()).Replace("[text]", sText);
                                 }
                                 sTaskNumber = dr["TaskID"].ToString();
+                                sNumber = dr["Number"].ToString();
                                 iNum = 0;
                             }
                             // Counts this detail row towards the current task.
                             iNum++;
+                        }
+                        if (iUserId != -1)
+                        {
+                            if (sTaskNumber != "")
+                            {
+                                sMessage += sMsgTemplate.Replace("[Task]", sNumber).Replace("[num]", iNum.ToString()).Replace("[text]", sText);
+                            }
+                            if (MobileNo.Length > 0)
+                            {
+                                rc = new MessageInfo().SendMessage(MobileNo, sDetailReportPerson, sMessage, sTaskNumber, "105", iUserId);
+                            }
                         }
 
 
