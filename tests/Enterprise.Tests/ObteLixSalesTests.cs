@@ -139,6 +139,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AreaSupplementAndChangeSearchesWithNoFiltersReachTheDatabase()
+        {
+            Assert.Equal(0, new AreaSupplement().AreaSupplementSearch("").Rows.Count);
+            Assert.Equal(0, new ObteLix.Sales.Sales.Change().ChangeSearch("CustomerName=A§").Rows.Count);
+        }
+
+        [Fact]
         public void AReservationTheDatabaseCannotTakeIsReportedAsACode()
         {
             ReturnCode rc = new Reserve().ReserveAdd("HouseID=1§SalesArea=90.5§HousePrice=1000");

@@ -18,7 +18,7 @@ namespace ObteLix.Sales.Sales
         public AreaSupplement()
         { }
         /// <summary>
-        /// Parses "key=value§key=value" into a Hashtable. Every piece must contain p_2 or the
+        /// Parses "key=value§key=value" into a Hashtable. Every piece with a key must contain p_2 or the
         /// indexer throws. Text after a second p_2 is dropped. A repeated key makes Hashtable.Add
         /// throw.
         /// </summary>
@@ -32,7 +32,7 @@ namespace ObteLix.Sales.Sales
             for (int i = 0; i < Args.Length; i++)
             {
                 string key = Args[i].Split(Split_2)[0];//以=截分
-                string value = Args[i].Split(Split_2)[1];//以=截分
+                string value = key.Length == 0 ? "" : Args[i].Split(Split_2)[1];//以=截分
                 // Decoding runs after the split, so an encoded p_1 or p_2 inside a value survives
                 // as data.
                 if (need_decode)

@@ -17,7 +17,7 @@ namespace ObteLix.Sales.Sales
         public Change()
         { }
         /// <summary>
-        /// Same parser as in AreaSupplement: each piece needs the second separator, and duplicate
+        /// Same parser as in AreaSupplement: each piece with a key needs the second separator, and duplicate
         /// keys throw.
         /// </summary>
         protected Hashtable StringToHashTable(string condition_string, char p_1, char p_2, bool need_decode)
@@ -30,7 +30,7 @@ namespace ObteLix.Sales.Sales
             for (int i = 0; i < Args.Length; i++)
             {
                 string key = Args[i].Split(Split_2)[0];//以=截分
-                string value = Args[i].Split(Split_2)[1];//以=截分
+                string value = key.Length == 0 ? "" : Args[i].Split(Split_2)[1];//以=截分
                 if (need_decode)
                 {
                     value = HttpUtility.UrlDecode(value);

@@ -38,14 +38,14 @@ namespace ObteLix.Sales.Sales
             return_ht = new Hashtable();
             int loop1;
 
-            // Consecutive p_1 separators produce empty segments. Those segments have no p_2, so
-            // they throw rather than being skipped.
+            // Consecutive p_1 separators produce empty segments. Those segments have no name, so
+            // they are skipped.
             at = condition_string.Split(Splitter);
             for (loop1 = 0; loop1 < at.Length; loop1++)
             {
                 //从每个子条件中获取查询条件的名称和值
                 key = at[loop1].Split(Splitter2)[0];
-                value = at[loop1].Split(Splitter2)[1];
+                value = key.Length == 0 ? "" : at[loop1].Split(Splitter2)[1];
                 // The value is decoded here, after splitting. An encoded p_1 or p_2 inside a value
                 // therefore survives the split and is restored only afterwards.
                 if (need_decode)

@@ -25,15 +25,15 @@ namespace ObteLix.Sales.Sales
             char[] str_2 = { p_2 };
             string[] arr = new String[] { };
             Hashtable h = new Hashtable();
-            // Every segment, including one after a trailing p_1 or an empty input, must contain
-            // p_2, or the index [1] below throws IndexOutOfRangeException.
+            // Every segment with a name must contain p_2, or the index [1] below throws
+            // IndexOutOfRangeException.
             arr = condition_string.Split(str_1);
             for (int i = 0; i < arr.Length; i++)
             {
                 string str_name, str_value;
                 str_name = arr[i].Split(str_2)[0];
                 // Anything after a second p_2 is dropped, so "A=1=2" stores A="1".
-                str_value = arr[i].Split(str_2)[1];
+                str_value = str_name.Length == 0 ? "" : arr[i].Split(str_2)[1];
                 // Decoding happens before the empty-name check, so a skipped pair is still
                 // decoded.
                 if (need_decode)
