@@ -31,13 +31,13 @@ namespace ObteLix.Sales.Sales
                 // the text before it unless it is URL-encoded.
                 string key = l_1[i].Split(sp_2)[0];
                 // An entry with no p_2, including the empty piece left by a trailing p_1, has no
-                // index 1 and throws IndexOutOfRangeException.
+                // value and is skipped.
+                if (l_1[i].IndexOf(p_2) < 0) continue;
                 string value = l_1[i].Split(sp_2)[1];
                 // Decoding happens after splitting, so encoded separators inside a value survive
                 // the split and are restored here.
                 if (need_decode) value = HttpUtility.UrlDecode(value);
-                // Entries with an empty name are skipped, so a leading separator is tolerated only
-                // when the piece still holds a p_2.
+                // Entries with an empty name are skipped, so a leading separator is tolerated.
                 if (key.Length == 0) continue;
                 // Hashtable.Add throws ArgumentException on a repeated name, so each parameter may
                 // appear only once in the input.
