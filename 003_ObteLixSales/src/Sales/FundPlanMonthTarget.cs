@@ -26,7 +26,7 @@ namespace ObteLix.Sales.Sales
             for (int i = 0; i < l_1.Length; i++)
             {
                 string key = l_1[i].Split(sp_2)[0];
-                string value = l_1[i].Split(sp_2)[1];
+                string value = l_1[i].Split(sp_2).Length > 1 ? l_1[i].Split(sp_2)[1] : "";
                 if (need_decode) value = HttpUtility.UrlDecode(value);
                 if (key.Length == 0) continue;
                 al_1.Add(key, value);
