@@ -109,7 +109,11 @@ namespace ObteLix.Sales.Sales
             p = condition_string.Split(chars1);
             for (int i = 0; i < p.Length; i++)
             {
-                // Every segment must contain p_2; otherwise Split returns one element and the [1]
+                if (p[i].Length == 0)
+                {
+                    continue;
+                }
+                // Every non-empty segment must contain p_2; otherwise Split returns one element and the [1]
                 // index throws. Only the text between the first and second p_2 becomes the value,
                 // so any value containing p_2 is cut short.
                 string name = p[i].Split(chars2)[0];
