@@ -45,6 +45,7 @@ namespace ObteLix.Sales.Sales
              for (int i = 0; i < temp1.Length; i++)
              {
                  string name= temp1[i].Split(p2)[0];
+                 if (temp1[i].Split(p2).Length < 2) continue;
                  string value= temp1[i].Split(p2)[1];
                 // Decoding runs before the empty-name check, so skipped entries are still decoded.
                 if (need_decode) value = HttpUtility.UrlDecode(value);
