@@ -247,14 +247,17 @@ order by sg.PrecinctID, sg.OrderNO";
                 code = group2Consultant.UpdatePrecinct(PrecinctID,GroupID);
                 if (code.Code != 100)
                 {
-                    // This message is overwritten by the DoAddGroup2User result below, so a failed
-                    // UpdatePrecinct is not reported.
+                    // This message takes precedence over the DoAddGroup2User result below.
                     re = code.Summary;
                 }
 
                 // Membership is rebuilt on every successful update, even when the member list has
                 // not changed.
-                re = DoAddGroup2User(PrecinctID, GroupID, userIDs, UserID);
+                string memberRe = DoAddGroup2User(PrecinctID, GroupID, userIDs, UserID);
+                if (re == "")
+                {
+                    re = memberRe;
+                }
             }
             else
             {
@@ -271,9 +274,9 @@ order by sg.PrecinctID, sg.OrderNO";
         /// <returns>ReturnCode</returns>
         public ReturnCode Delete(long gid)
         {
-            // Removes consultants but not the rows in Sales_SalesGroup2User. After a rollback,
-            // commit still runs with no open transaction.
-            string sql = @"begin transaction delete Sales_SalesGroup where ID=@ID if @@Error<>0  begin  rollback transaction  end delete Sales_SalesGroup2Consultant where SalesGroupID=@ID if @@Error<>0  begin  rollback transaction  end commit transaction";
+            // Removes consultants and the rows in Sales_SalesGroup2User. After a rollback, the
+            // batch stops.
+            string sql = @"begin transaction delete Sales_SalesGroup where ID=@ID if @@Error<>0  begin  rollback transaction return end delete Sales_SalesGroup2Consultant where SalesGroupID=@ID if @@Error<>0  begin  rollback transaction return end delete Sales_SalesGroup2User where SalesGroupID=@ID if @@Error<>0  begin  rollback transaction return end commit transaction";
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", SqlDbType.BigInt, 0, gid);
 
