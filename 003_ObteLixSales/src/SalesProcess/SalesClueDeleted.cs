@@ -440,10 +440,8 @@ WHERE   {1};
             sql = string.Format(sql, clueIDWhereIn, trackIDWhereIn);
 
             var parameters = new ParameterList();
-            // The parameter is VarChar(100), so a longer ID list will not reach SQL in full, and
-            // IDs past that length are not restored even though the count in the message includes
-            // them.
-            parameters.addParameter("@ID", SqlDbType.VarChar, 100, idCollections);
+            // The parameter is sized to the whole ID list, so every listed ID reaches SQL in full.
+            parameters.addParameter("@ID", SqlDbType.VarChar, idCollections.Length, idCollections);
             Result = DataSource.Execute(sql, parameters);
 
             if (Result.Code == 100)
