@@ -414,9 +414,9 @@ namespace ObteLix.Sales.SalesProcess
             if (!string.IsNullOrEmpty(mobilePhone1))
             {
                 strWhere += " and cc.CustomerMPhone like '%' + @CustomerMPhone + '%'";
-                // Here the phone term is bound as given, without the EncryptPhoneForSales
-                // transform used in QueryNew.
-                paras.addParameter("@CustomerMPhone", SqlDbType.VarChar, 100, mobilePhone1);
+                // Here the phone term goes through the same EncryptPhoneForSales transform used
+                // in QueryNew.
+                paras.addParameter("@CustomerMPhone", SqlDbType.VarChar, 100, new CustomerInfo().EncryptPhoneForSales(mobilePhone1));
             }
 
             DataTable dt = QueryByCondition(strWhere, paras);
