@@ -574,7 +574,7 @@ from " + tableName + @" cc with(nolock)
                     // Otherwise the caller's new value is used.
                     customerAddr = customerAddr_X.Equals(customerEntityX.Address) ? customerAddr_X : customerAddr;
                     customerHPhone = customerHPhone_X.Equals(customerEntityX.HomePhone) ? customerHPhone_X : customerHPhone;
-                    customerSex = customerEntityX.Sex == customerSex_X ? customerSex_X :
+                    customerSex = customerEntityX.Sex == customerSex_X ? PublicFuction.CNullToInt(scRow["CustomerSex"]) :
                         customerEntityX.Sex == 0 ? 2 : customerEntityX.Sex;
 
                 }
