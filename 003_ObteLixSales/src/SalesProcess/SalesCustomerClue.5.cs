@@ -442,7 +442,7 @@ namespace ObteLix.Sales.SalesProcess {
                                             select 1 from Sales_Contract a with(nolock)
                                             JOIN dbo.CRM_RoomInfo ri with(nolock) ON a.HouseID=ri.HouseID 
                                             where cc.CustomerID = a.CustomerID and a.IsCanceled = 0 and a.BStatus not in (1,2,3,4,5)
-                                            and a.PrecinctID=" + query.PrecinctID + contractQuery;
+                                            and a.PrecinctID=" + (query.PrecinctID > 0 ? query.PrecinctID.ToString() : "cc.PrecinctID") + contractQuery;
                 if (!string.IsNullOrEmpty(query.BeginDate) && !string.IsNullOrEmpty(query.EndDate)) {
                     sqlcondition += " and a.ContractDate>='" + beginDate + "' and a.ContractDate<='" + endDate + " 23:59:59'";
                 }
@@ -469,7 +469,8 @@ namespace ObteLix.Sales.SalesProcess {
                 // Mode "2" counts a clue if its first contact was a visit within the range, or if
                 // a later visit track matches as in mode "1". The trailing "))" closes both the
                 // EXISTS and the outer OR group.
-                sqlcondition += " AND ((FirstVisiteWay=2 and cc.FirstContactDate>='" + beginDate + "' and cc.FirstContactDate<='" + endDate + " 23:59:59') or exists(select 1 from Sales_CustomerTrack where ClueID=cc.ID and TackState=1 and VisiteWay=2 and CreateBy<>3";
+                string firstRange = (!string.IsNullOrEmpty(query.BeginDate) && !string.IsNullOrEmpty(query.EndDate)) ? " and cc.FirstContactDate>='" + beginDate + "' and cc.FirstContactDate<='" + endDate + " 23:59:59'" : "";
+                sqlcondition += " AND ((FirstVisiteWay=2" + firstRange + ") or exists(select 1 from Sales_CustomerTrack where ClueID=cc.ID and TackState=1 and VisiteWay=2 and CreateBy<>3";
                 if (!string.IsNullOrEmpty(query.BeginDate) && !string.IsNullOrEmpty(query.EndDate)) {
                     sqlcondition += "  and InviteDate>='" + beginDate + "' and InviteDate<='" + endDate + " 23:59:59'";
                 }
