@@ -419,7 +419,7 @@ namespace ObteLix.Sales.SalesProcess
                             select    isnull(VisiteDate,'1990-01-01 00:00:00')VisiteDate ,users.UserName,ActualTalkContent,Intention.ParamValueName as IntentionLevel,VisiteWay.ParamValueName as VisiteWay
                             from Sales_CustomerTrack with(nolock) 
                             left join System_ParamValue Intention with(nolock) on Intention.ParamValue=IntentionLevel and Intention.ParamTypeID= 251020
-                            left join System_ParamValue VisiteWay with(nolock) on VisiteWay.ParamValue=IntentionLevel and VisiteWay.ParamTypeID= 35050509
+                            left join System_ParamValue VisiteWay with(nolock) on VisiteWay.ParamValue=Sales_CustomerTrack.VisiteWay and VisiteWay.ParamTypeID= 35050509
                            left join System_UserS users with(nolock) on users.ID=Sales_CustomerTrack.ReceptionUserID
                            where ClueID=@ClueID
                           )result
