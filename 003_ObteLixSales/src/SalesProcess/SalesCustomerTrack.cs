@@ -506,8 +506,8 @@ namespace ObteLix.Sales.SalesProcess
             paramList.addParameter("@UserID", SqlDbType.VarChar, 20, userID);
             paramList.addParameter("@BeginDate", SqlDbType.VarChar, 20, beginDate);
             paramList.addParameter("@EndDate", SqlDbType.VarChar, 20, endDate);
-            paramList.addParameter("@State", SqlDbType.VarChar, 2, state);
-            paramList.addParameter("@Level", SqlDbType.VarChar, 2, level);
+            paramList.addParameter("@State", SqlDbType.VarChar, 100, state);
+            paramList.addParameter("@Level", SqlDbType.VarChar, 100, level);
             paramList.addParameter("@Key", SqlDbType.NVarChar, 20, key);
             paramList.addParameter("@Key2", SqlDbType.NVarChar, 100, new CustomerInfo().IsPhoneNumberEncrypt == true ? PublicFuction.Encrypt(key) : key);
             paramList.addParameter("@GroupID", SqlDbType.NVarChar, 20, departmentID);
@@ -892,7 +892,7 @@ namespace ObteLix.Sales.SalesProcess
             paramList.addParameter("@InviteEndDate", SqlDbType.VarChar, 30, InviteEndDate);
 
             ReturnCode code = DataSource.RunProc("Sales_CustomerTack_Update_InvitePlan", paramList);
-            if (code.Code == 100)
+            if (code.Code == 100 && UpdateCustomerInfo)
             {
                 //客户姓名 联系电话 手机号码 客户性别 电话运作次数 客户年龄段 客户职业 意向等级 客户状态 最近到访时间 更新时间 更新人ID 关联的线索ID
                 customerClue.AddOrEditCustomerInfo(CustomerID, null, CustomerName, HPhone, MPhone, CustomerSex, -1, null, DateTime.MaxValue, UserID, ClueID.ToString());
