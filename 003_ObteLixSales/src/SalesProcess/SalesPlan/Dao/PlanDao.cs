@@ -317,6 +317,7 @@ FROM    dbo.Sales_Charge_ChargePayment a
 WHERE   a.IsCanceled = 0
         AND a.PrecinctID = @precinctID
         AND RealDoDate BETWEEN @begin AND @end
+        AND ( b.ID IS NOT NULL OR c.ID IS NOT NULL OR d.ID IS NOT NULL )
 UNION ALL
 SELECT  COUNT(1)                                                     --老客户回访-回访客户数：非新增客户跟进的数量
 FROM    dbo.Sales_CustomerTrack
