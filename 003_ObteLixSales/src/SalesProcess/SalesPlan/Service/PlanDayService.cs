@@ -250,9 +250,9 @@ namespace ObteLix.Sales.SalesProcess.SalesPlan.Service
             PlanDetailDao planDao = new PlanDetailDao();
             DataTable topTable = planDao.GetPlanDetailList(plan.UserID.ToString(), plan.PrecinctID.ToString(), range.Begin, range.End, PlanType.Month, true);
 
-            // At least three rows are required, although only the first two are read: row 0 holds
+            // At least two rows are required: row 0 holds
             // the contract target and row 1 the money target.
-            if (topTable.Rows.Count > 2)
+            if (topTable.Rows.Count > 1)
             {
                 int value;
                 value = COSystemLib.Base.PublicFuction.CNullToInt(topTable.Rows[0]["NextPlan"]);
