@@ -127,7 +127,7 @@ left join System_Users c on a.ConsultantID = c.UserID";
                 sb.Append("<tar ");
                 foreach (System.Collections.Generic.KeyValuePair<string, string> item in row)
                 {
-                    sb.AppendFormat("{0}=\"{1}\"  ", item.Key, item.Value);
+                    sb.AppendFormat("{0}=\"{1}\"  ", item.Key, System.Security.SecurityElement.Escape(item.Value));
                 }
                 sb.Append("></tar>");
             }
@@ -166,7 +166,7 @@ left join System_Users c on a.ConsultantID = c.UserID";
                 sb.Append("<tar ");
                 foreach (System.Collections.Generic.KeyValuePair<string, string> item in row)
                 {
-                    sb.AppendFormat("{0}=\"{1}\"  ", item.Key, item.Value);
+                    sb.AppendFormat("{0}=\"{1}\"  ", item.Key, System.Security.SecurityElement.Escape(item.Value));
                 }
                 sb.Append("></tar>");
             }
