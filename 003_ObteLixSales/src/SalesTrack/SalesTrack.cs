@@ -223,7 +223,11 @@ namespace ObteLix.Sales.SalesTrack
             strSql.AppendLine("");
             strSql.AppendLine("select COUNT(*) from Sales_CustomerTrack a with(nolock) ");
             strSql.AppendLine("         left join Sales_CustomerClue b with(nolock) on a.ClueID=b.ID");
+            strSql.AppendLine("         left join Wygl_Tenement_CustomerInfo b2 with(nolock) on b.CustomerID=b2.ID");
+            strSql.AppendLine("         left join CRM_HouseInfo b3 with(nolock) on b2.HouseID=b3.ID ");
             strSql.AppendLine("         left join System_Users c with(nolock) on a.ReceptionUserID = c.UserID");
+            strSql.AppendLine("         left join System_ParamValue d with(nolock) on b.VocationID = d.ParamValue and d.ParamTypeID=1013");
+            strSql.AppendLine("         left join System_ParamValue d2 with(nolock) on b.CustomerAgeRange = d2.ParamValue and d2.ParamTypeID=251001");
             strSql.AppendLine(" where 1=1 " + condition);
 
             DataSet dataSet = new DataSet();
