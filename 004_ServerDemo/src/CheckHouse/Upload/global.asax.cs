@@ -35,21 +35,21 @@ namespace CheckHouse.Upload
                     string directoryName = Path.GetDirectoryName(theEntry.Name);//获取压缩文件的目录 
                     string fileName = Path.GetFileName(theEntry.Name);//获取压缩文件的文件名 
 
-                    if (directoryName != " ")
+                    if (directoryName != "")
                     {
                         //创建文件目录 
                         if (!IsUnderDirectory(fileDir, fileDir + "\\" + directoryName + "\\"))
                         {
                             throw new IOException("Invalid entry path: " + theEntry.Name);
                         }
-                        if (!Directory.Exists(fileDir + "\\" + directoryName))
+                        rootDir = fileDir + "\\" + directoryName;
+                        if (!Directory.Exists(rootDir))
                         {
-                            rootDir = fileDir + "\\" + directoryName;
                             Directory.CreateDirectory(rootDir);
 
                         }
                     }
-                    else if (directoryName == " " && fileName != "")
+                    else if (directoryName == "" && fileName != "")
                     {
                         //此时是根目录文件，应当放到根目录文件夹中
                          rootDir = fileDir;//添加在压缩文件的目录中 
