@@ -32,12 +32,12 @@ namespace ServerDemo
                     }
                     else
                     {
-                        RouteUrl = Request.Url.AbsoluteUri.ToLower().Replace("apiroute.aspx", "sydebex.aspx");
+                        RouteUrl = Request.Url.GetLeftPart(UriPartial.Path).ToLower().Replace("apiroute.aspx", "sydebex.aspx") + Request.Url.Query;
                     }
                 }
                 else
                 {
-                    RouteUrl = Request.Url.AbsoluteUri.ToLower().Replace("apiroute.aspx", "sydebex.aspx");
+                    RouteUrl = Request.Url.GetLeftPart(UriPartial.Path).ToLower().Replace("apiroute.aspx", "sydebex.aspx") + Request.Url.Query;
                 }
                new SydeBex.Common().AddLog(0, "转发接口地址：" + RouteUrl, "", "", 1);
                 //1 上传文件 
@@ -48,6 +48,7 @@ namespace ServerDemo
                     string fileName = Guid.NewGuid() + COSystemLib.Base.PublicFuction.CNullToStr(Request["FileName"]);
                     string filePath = COSystemLib.Base.PublicFuction.CNullToStr(Request["FilePath"]);
                     string fileID = COSystemLib.Base.PublicFuction.CNullToStr(Request["FileID"]);
+                    string uploadUrl = RouteUrl.Split('?')[0];
                     string result = string.Empty;
 
                     if (Request.Files.Count > 0)
@@ -61,7 +62,7 @@ namespace ServerDemo
                             {
                                 byte[] bytesList = new byte[file.InputStream.Length];
                                 file.InputStream.Read(bytesList, 0, bytesList.Length);
-                                string url = RouteUrl + "?UploadFile=1&BusinessFlag=3&FileName=" + fileName + "&FilePath=" + filePath + "&FileID=" + fileID;
+                                string url = uploadUrl + "?UploadFile=1&BusinessFlag=3&FileName=" + HttpUtility.UrlEncode(fileName) + "&FilePath=" + HttpUtility.UrlEncode(filePath) + "&FileID=" + HttpUtility.UrlEncode(fileID);
                                 result = common.DoHttpPostFile(bytesList, url);
                             }
 
@@ -74,7 +75,7 @@ namespace ServerDemo
                         {
                             byte[] bytesList = new byte[len];
                             Request.InputStream.Read(bytesList, 0, bytesList.Length);
-                             string url = RouteUrl + "?UploadFile=1&BusinessFlag=3&FileName=" + fileName + "&FilePath=" + filePath + "&FileID=" + fileID;
+                             string url = uploadUrl + "?UploadFile=1&BusinessFlag=3&FileName=" + HttpUtility.UrlEncode(fileName) + "&FilePath=" + HttpUtility.UrlEncode(filePath) + "&FileID=" + HttpUtility.UrlEncode(fileID);
                              result = common.DoHttpPostFile(bytesList, url);
                         }
                     }
