@@ -82,7 +82,19 @@ namespace ServerDemo
                 oPOSTStream.Write(btPOSTData, 0, btPOSTData.Length);
             }
 
-            HttpWebResponse oHttpWebResponse = (HttpWebResponse)oRequest.GetResponse();
+            HttpWebResponse oHttpWebResponse;
+            try
+            {
+                oHttpWebResponse = (HttpWebResponse)oRequest.GetResponse();
+            }
+            catch (WebException ex)
+            {
+                oHttpWebResponse = ex.Response as HttpWebResponse;
+                if (oHttpWebResponse == null)
+                {
+                    throw;
+                }
+            }
 
             if (oHttpWebResponse.StatusCode != HttpStatusCode.OK)
             {
