@@ -98,6 +98,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ABankPaymentNoticeIsWrittenOffOnceAndAnsweredOnce()
+        {
+            Assert.Equal("SUCCESS", SiteFixture.Request("ServerDemo/AlipayAsynNotify.aspx", "billNo=BILL0001&billStatus=PAID"));
+        }
+
+        [Fact]
         public void TheTestPageFillsTheLoginRequestAndTheMobileApiAddress()
         {
             string page = WebUtility.HtmlDecode(SiteFixture.Request("ServerDemo/Default.aspx", null));

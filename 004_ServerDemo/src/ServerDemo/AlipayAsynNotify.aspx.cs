@@ -32,7 +32,6 @@ namespace ServerDemo
                 if (sParaTemp.Count > 0)//判断是否有带返回参数
                 {
                     isVerify = aliNotify.Verify(sParaTemp, Request.Form["notify_id"], Request.Form["sign"]);
-                    isVerify = true;//支付宝demo没有开启验证，获取的交易状态也是空的，这里跳过交易验证，在下面直接取得交易状态
                 }
                 else
                 {
@@ -486,6 +485,7 @@ namespace ServerDemo
                         string log = string.Format("" + froms + " 物业系统销账光大支付 订单号：{0} 订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                         common.AddLog(log);
                         Response.Write("ok");
+                        return;
                     }
                 }
                 else if (from == 10 && trade_status == "PAID")//支付和退款都成功都是此格式
@@ -498,6 +498,7 @@ namespace ServerDemo
                     string log = string.Format("" + froms + " 物业系统销账 订单号：{0} 通联订单号：{1} 交易状态：{2} 销账结果：{3}", out_trade_no, trade_no, trade_status, result);
                     common.AddLog(log);
                     Response.Write("SUCCESS");
+                    return;
                 }
                 else if (from == 11)//统一支付
                 {
