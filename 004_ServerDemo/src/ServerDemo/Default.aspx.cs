@@ -90,7 +90,16 @@ namespace ServerDemo
                 reqStream.Write(bJson, 0, bJson.Length);
             }
 
-            HttpWebResponse response = (HttpWebResponse)req.GetResponse();
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)req.GetResponse();
+            }
+            catch (WebException ex)
+            {
+                response = ex.Response as HttpWebResponse;
+                if (response == null) throw;
+            }
 
             if (!(response.StatusCode == HttpStatusCode.OK))
             {
