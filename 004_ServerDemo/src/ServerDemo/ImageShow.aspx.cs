@@ -18,6 +18,7 @@ namespace ServerDemo
             string url = Request.QueryString["URL"] != null ? PublicFunction.unescape(Request.QueryString["URL"].ToString()) : string.Empty;
             string fileName = Request.QueryString["textname"];
             long FileSize = 0;
+            bool isDbPath = false;
             //新版方式文件归档查看
             if (Request.QueryString["ID"] != null && Request.Url.Query.Length > 4)
             {
@@ -35,6 +36,7 @@ namespace ServerDemo
                         path = !url.Equals(string.Empty) && !filePath.Equals(string.Empty) ? filePath + url : (!url.Equals(string.Empty) ? Server.MapPath("~\\" + url) : "");
                         fileName = dataTable.Rows[0]["FileName"].ToString();
                         FileSize = PublicFuction.CNullToInt64(dataTable.Rows[0]["FileSize"]);
+                        isDbPath = true;
                     }
                 }
             }
@@ -56,11 +58,15 @@ namespace ServerDemo
                     path = !url.Equals(string.Empty) && !filePath.Equals(string.Empty) ? filePath + url : (!url.Equals(string.Empty) ? Server.MapPath("~\\" + url) : "");
                     fileName = dataTable.Rows[0]["FileName"].ToString();
                     FileSize = PublicFuction.CNullToInt64(dataTable.Rows[0]["FileSize"]);
+                    isDbPath = true;
                 }
             }
+            if (!isDbPath && !string.IsNullOrEmpty(path) && !IsUnderAppRoot(path))
+                path = string.Empty;
 
             bool isEnf = false;
             bool isDelWhenEnd = false;
+            string decryptedPath = path;
             if (File.Exists(path))
             {
                 isEnf = true;
@@ -84,7 +90,7 @@ namespace ServerDemo
                 }
                 else
                 {
-                    if (File.Exists(Request.PhysicalApplicationPath + url))
+                    if (IsUnderAppRoot(Request.PhysicalApplicationPath + url) && File.Exists(Request.PhysicalApplicationPath + url))
                     {
                         url = Request.PhysicalApplicationPath + url;
                     }
@@ -125,7 +131,7 @@ namespace ServerDemo
                     }
                     if (isDelWhenEnd)
                     {
-                        File.Delete(path);
+                        File.Delete(decryptedPath);
                     }
                 }
                 catch (Exception exception)
@@ -233,6 +239,19 @@ namespace ServerDemo
             return newPath;
         }
         #endregion
+
+        private bool IsUnderAppRoot(string p)
+        {
+            try
+            {
+                string root = Path.GetFullPath(Request.PhysicalApplicationPath);
+                return Path.GetFullPath(p).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
 
         private void GoError(string msg)
         {
