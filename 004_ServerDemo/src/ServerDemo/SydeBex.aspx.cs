@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.IO;
 using System.Web;
 using System.Data;
@@ -72,7 +73,7 @@ namespace ServerDemo
             #region 组织响应报文
             byte[] buf = System.Text.Encoding.UTF8.GetBytes(Result);
             Result = System.Text.Encoding.UTF8.GetString(buf);
-            if (Request["callback"] != null)
+            if (Request["callback"] != null && Regex.IsMatch(Request["callback"], @"^[A-Za-z_$][A-Za-z0-9_$.]*$"))
             {
                 Response.Write(string.Format("{0}('{1}')", Request["callback"], Result));//JsonP
             }
