@@ -27,6 +27,14 @@ namespace ServerDemo
             else if (Request.QueryString["Code"] == "3")
             {
                 //推送
+                if (Session == null || Session["UserID"] == null || COSystemLib.Base.PublicFuction.CNullToInt64(Session["UserID"]) <= 0)
+                {
+                    COSystemLib.Base.ReturnCode denied = new COSystemLib.Base.ReturnCode();
+                    denied.Code = -1;
+                    denied.Summary = "未登录";
+                    Response.Write(COSystemLib.Base.PublicFunction.Object2Json(denied));
+                    return;
+                }
                 string pushAccount = Request["Account"];
                 string pushMsgText = Request["MsgText"];
                 string pushMsgTitle = Request["MsgTitle"];
