@@ -25,7 +25,7 @@ namespace ServerDemo
                 SydeBex.Package.GetConfig();
             }
 
-            string requestStr1 = "{\"Request\":{\"Head\":{\"NWCode\":\"" + NWCode + "\"},\"Data\":{}}}";
+            string requestStr1 = "{\"Request\":{\"Head\":{\"NWCode\":\"" + HttpUtility.JavaScriptStringEncode(NWCode) + "\"},\"Data\":{}}}";
             requestStr1 = (new SydeBex.Common()).Encrypt(requestStr1, SydeBex.Package.EncryptKey);
 
             string url = "http://localhost:8007/sydebex.aspx";
