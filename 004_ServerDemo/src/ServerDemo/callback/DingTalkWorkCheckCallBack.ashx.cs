@@ -149,11 +149,17 @@ namespace ServerDemo.callback
                 else
                 {
                     // The platform gets its encrypted "success" reply before processing finishes;
-                    // any exception inside the task is never observed here and is not logged by
-                    // the catch below.
+                    // any exception inside the task is logged within the task itself.
                     Task t = Task.Factory.StartNew(() =>
                     {
-                        callHandle(dingTalk, eventType, callBackJson);
+                        try
+                        {
+                            callHandle(dingTalk, eventType, callBackJson);
+                        }
+                        catch (Exception taskEx)
+                        {
+                            logger.LogException("钉钉回调事件处理异常", taskEx);
+                        }
                     });
 
                     Dictionary<string, string> resultMap = dingTalk.getEncryptedMap("success");
@@ -286,20 +292,19 @@ namespace ServerDemo.callback
                                 ht.Add("Flag", 0);
                                 string tSQL = COSystemLib.Base.PublicFunction.GetInsertSql(ht, "HR_WorkCheckResult_CallBack");
 
-                                // Guards on InstID so a repeated callback for the same approval
-                                // inserts only once. Each overtime person shares one InstID, so
-                                // only the first person's row is inserted; later iterations skip
-                                // the insert but still run the handling procedure.
-                                tSQL = "if not exists(select 1 from HR_WorkCheckResult_CallBack where instid = @InstID) begin \r\n" + tSQL + "\r\n end";
+                                // Guards on InstID and DDUserID so a repeated callback for the
+                                // same approval inserts each overtime person's row only once.
+                                tSQL = "if not exists(select 1 from HR_WorkCheckResult_CallBack where instid = @InstID and DDUserID = @DDUserID) begin \r\n" + tSQL + "\r\n end";
                                 ParameterList existPms = new ParameterList();
                                 existPms.addParameter("@InstID", COSystemLib.Base.PublicFuction.CNullToStr(instInfo.processInstanceId));
+                                existPms.addParameter("@DDUserID", COSystemLib.Base.PublicFuction.CNullToStr(empId));
                                 ReturnCode code = COSystemLib.DataSource.Execute(tSQL, existPms);
 
                                 ParameterList pms = new ParameterList();
-                                pms.addParameter("@DDUserID", ddUserId);
+                                pms.addParameter("@DDUserID", empId);
                                 pms.addParameter("@BType", ParamValueID);
-                                // Called with the originator's id, not the per-person empId, once
-                                // for every person listed in the form.
+                                // Called with the per-person empId, once for every person listed
+                                // in the form.
                                 COSystemLib.DataSource.RunProc("HR_WorkCheckResult_CallBack_Hanlde", pms);
                             }
 
