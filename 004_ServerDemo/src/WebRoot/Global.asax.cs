@@ -201,12 +201,12 @@ namespace WebRoot
             /// "超时退出"
             try
             {
-                object userId = System.Web.HttpContext.Current.Session["UserID"] != null ? System.Web.HttpContext.Current.Session["UserID"] : null;
+                object userId = Session["UserID"] != null ? Session["UserID"] : null;
                 if (userId != null)
                 {
                     string operatorId = userId.ToString();
                     SystemOperationLog log = new SystemOperationLog();
-                    log.add(operatorId, "超时退出", Request.UserHostAddress, "0");
+                    log.add(operatorId, "超时退出", string.Empty, "0");
                 }
             }
             catch
