@@ -135,7 +135,7 @@ namespace webroot6._0.PropertyManagement.Check
                         string colName = dt.Columns[i].ColumnName;
                         string value = null;
                         if (!dr.IsNull(i))
-                            value = "\"" + dr[i].ToString() + "\"";
+                            value = "\"" + HttpUtility.JavaScriptStringEncode(dr[i].ToString()) + "\"";
                         else
                             value = "null";
                         cols.Add(string.Format(colFormat, dt.Columns[i].ColumnName, value));
@@ -147,7 +147,7 @@ namespace webroot6._0.PropertyManagement.Check
                     j++;
                 }
                 sb.Append("]");
-                data = sb.ToString().Replace(@"\", @"\\");
+                data = sb.ToString();
             }
             catch (Exception err)
             {
@@ -197,7 +197,7 @@ namespace webroot6._0.PropertyManagement.Check
                         string colName = dt.Columns[i].ColumnName;
                         string value = null;
                         if (!dr.IsNull(i))
-                            value = "\"" + dr[i].ToString() + "\"";
+                            value = "\"" + HttpUtility.JavaScriptStringEncode(dr[i].ToString()) + "\"";
                         else
                             value = "null";
                         cols.Add(string.Format(colFormat, dt.Columns[i].ColumnName, value));
@@ -211,7 +211,7 @@ namespace webroot6._0.PropertyManagement.Check
 
                 }
                 sb.Append("]");
-                data = sb.ToString().Replace(@"\", @"\\");
+                data = sb.ToString();
             }
             catch (Exception err)
             {
