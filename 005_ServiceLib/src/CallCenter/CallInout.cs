@@ -182,7 +182,7 @@ Where LogID=@LogID
 
             strSql += "DECLARE @MaxID bigint \n";
             // --获取流水号
-            if (ht["LogID"].ToString() == "HollyCRM" || ht["LogID"].ToString() == "JMVBCTI" || ht["CallsheetId"] != null && (PublicFuction.CNullToInt64(ht["LogID"]) == 0 && !string.IsNullOrEmpty(ht["CallsheetId"].ToString())))  strSql +=" SELECT @MaxID=Max(LogID)+1 FROM CRM_CallInOut \n";
+            if (ht["LogID"].ToString() == "HollyCRM" || ht["LogID"].ToString() == "JMVBCTI" || ht["CallsheetId"] != null && (PublicFuction.CNullToInt64(ht["LogID"]) == 0 && !string.IsNullOrEmpty(ht["CallsheetId"].ToString())))  strSql +=" SELECT @MaxID=ISNULL(Max(LogID),0)+1 FROM CRM_CallInOut WITH (UPDLOCK, HOLDLOCK) \n";
                 else strSql += " SELECT @MaxID=" + PublicFuction.CNullToInt64(ht["LogID"]).ToString() + " \n";
             strSql += "Insert Into CRM_CallInOut\n(";
             ht.Add("UserID", System.Web.HttpContext.Current.Session["UserID"].ToString());
