@@ -116,7 +116,7 @@ TreatmentLink=@TreatmentLink,
 @IsFeedBack=IsFeedBack,
 @BusinessID=BusinessID,
 IsFeedBack=1,
-@PurveyCompanyID=PurveyCompanyID
+PurveyCompanyID=@PurveyCompanyID
 Where ID=@ID
 
 

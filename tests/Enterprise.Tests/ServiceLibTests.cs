@@ -67,6 +67,16 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void FollowFeedBack_OfAnExistingFollow_WritesTheSupplierCompany()
+        {
+            FollowAndFeedback e = new FollowAndFeedback { ID = 4, FeedBackContent = "fixed", PurveyCompanyID = 9 };
+
+            string sql = DbLog.FailedSql(() => new Follow().FollowFeedBack(ref e));
+
+            Assert.Contains("PurveyCompanyID=@PurveyCompanyID", sql);
+        }
+
+        [Fact]
         public void RepairTaxRateInsert_FailedConnection_GivesFailureAndNoID()
         {
             long id;
