@@ -140,7 +140,7 @@ namespace ServiceLib.RepairManagement
             }
             DataTable ds = new DataTable();
             ReturnCode rc = DataSource.Query(sbSql.ToString(), null, ds);
-            id = PublicFuction.CNullToInt64(ds.Rows[0][0]);
+            id = ds.Rows.Count > 0 ? PublicFuction.CNullToInt64(ds.Rows[0][0]) : 0;
 
             return rc;
         }

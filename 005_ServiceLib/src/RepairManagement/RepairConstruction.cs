@@ -54,7 +54,7 @@ namespace ServiceLib.RepairManagement
             }
             DataTable oDataTable = new DataTable();
             ReturnCode returnCode = DataSource.Query(stringBuilder.ToString(), (ParameterList)null, oDataTable);
-            id = PublicFuction.CNullToInt64(oDataTable.Rows[0][0]);
+            id = oDataTable.Rows.Count > 0 ? PublicFuction.CNullToInt64(oDataTable.Rows[0][0]) : 0;
             return returnCode;
         }
 

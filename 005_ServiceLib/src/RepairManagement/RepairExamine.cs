@@ -394,8 +394,7 @@ namespace ServiceLib.RepairManagement
 
             DataTable dt=new DataTable();
             Base.ReturnCode rc = DataSource.Query(sbInsert.ToString(), null, dt);
-            // Relies on the batch returning a row with the identity value.
-            id=PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
 
             return rc;
         }

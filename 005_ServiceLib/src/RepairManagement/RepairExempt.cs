@@ -200,8 +200,7 @@ namespace ServiceLib.RepairManagement
             }
             DataTable dttmp = new DataTable();
             ReturnCode rc = DataSource.Query(sb.ToString(), null, dttmp);
-            // Rows[0] assumes the batch returned the identity row.
-            id = PublicFuction.CNullToInt64(dttmp.Rows[0][0]);
+            id = dttmp.Rows.Count > 0 ? PublicFuction.CNullToInt64(dttmp.Rows[0][0]) : 0;
             return rc;
         }
         /// <summary>

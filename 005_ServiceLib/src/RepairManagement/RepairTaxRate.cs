@@ -165,7 +165,7 @@ namespace ServiceLib.RepairManagement
             }
             DataTable dt=new DataTable();
             ReturnCode rCode=DataSource.Query(sql.ToString(),null,dt);
-            id=PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
 	        return rCode;
         }
 
