@@ -122,7 +122,7 @@ namespace ServiceLib.RepairManagement
             while (myEnumerator.MoveNext())
             {
                 // Spaces are removed from column names before they are bracketed.
-                sqlName.Append("[" + PublicFuction.CStrToSqlStr(myEnumerator.Key.ToString()).Replace(" ", "") + "],");
+                sqlName.Append("[" + PublicFuction.CStrToSqlStr(myEnumerator.Key.ToString()).Replace(" ", "").Replace("]", "]]") + "],");
                 // Empty text is written as NULL, and every other value as a quoted string literal.
                 // A null value throws here.
                 if (!myEnumerator.Value.ToString().Equals(""))
@@ -134,7 +134,7 @@ namespace ServiceLib.RepairManagement
                     sqlValue.Append("Null,");
                 }
             }
-            // An empty table produces no SQL, and the query and the Rows[0] read below then fail.
+            // An empty table produces no SQL, so the query below fails and id falls back to 0.
             if (sqlName.Length > 0)
             {
                 sql.AppendLine("Insert into SR_RepairCoefficient ");
@@ -149,7 +149,7 @@ namespace ServiceLib.RepairManagement
             }
             DataTable dt = new DataTable();
             ReturnCode rc = COSystemLib.DataSource.Query(sql.ToString(), null, dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
             return rc;
         }
 

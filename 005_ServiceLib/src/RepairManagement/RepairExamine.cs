@@ -368,7 +368,7 @@ namespace ServiceLib.RepairManagement
 
             while (idEnumerator.MoveNext())
             {
-                sbKey.Append("[" + PublicFuction.CStrToSqlStr(idEnumerator.Key.ToString()).Replace(" ", "") + "],");
+                sbKey.Append("[" + PublicFuction.CStrToSqlStr(idEnumerator.Key.ToString()).Replace(" ", "").Replace("]", "]]") + "],");
                 if (!idEnumerator.Value.ToString().Equals(""))
                 {
                     sbValue.Append("'" + PublicFuction.CStrToSqlStr(idEnumerator.Value.ToString()) + "',");

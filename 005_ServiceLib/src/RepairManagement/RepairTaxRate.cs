@@ -140,7 +140,7 @@ namespace ServiceLib.RepairManagement
 	
 	        while(itor.MoveNext())
 	        {
-                sb1.Append("[" + PublicFuction.CStrToSqlStr(itor.Key.ToString()).Replace(" ", "") + "],");
+                sb1.Append("[" + PublicFuction.CStrToSqlStr(itor.Key.ToString()).Replace(" ", "").Replace("]", "]]") + "],");
 		        if(!itor.Value.ToString().Equals(""))
 		        {
 			        sb2.Append("'"+PublicFuction.CStrToSqlStr(itor.Value.ToString())+"',");

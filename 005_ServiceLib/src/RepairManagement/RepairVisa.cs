@@ -28,7 +28,7 @@ namespace ServiceLib.RepairManagement
 
             while (itor.MoveNext())
             {
-                sb1.Append("[" + PublicFuction.CStrToSqlStr(itor.Key.ToString()).Replace(" ", "") + "],");
+                sb1.Append("[" + PublicFuction.CStrToSqlStr(itor.Key.ToString()).Replace(" ", "").Replace("]", "]]") + "],");
                 if (!itor.Value.ToString().Equals(""))
                 {
                     sb2.Append("'" + PublicFuction.CStrToSqlStr(itor.Value.ToString()) + "',");
@@ -85,7 +85,7 @@ namespace ServiceLib.RepairManagement
                     i++;
                 }
 
-                sql.Append("[" + itor.Key.ToString() + "]=");
+                sql.Append("[" + itor.Key.ToString().Replace("]", "]]") + "]=");
 
                 if (!itor.Value.ToString().Trim().Equals(""))
                 {
