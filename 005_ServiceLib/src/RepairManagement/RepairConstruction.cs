@@ -555,7 +555,7 @@ namespace ServiceLib.RepairManagement
             }
             catch (Exception ex)
             {
-                if (null != tran)
+                if (null != tran && null != tran.Connection)
                 {
                     tran.Rollback();
                 }
