@@ -114,7 +114,7 @@ namespace ServiceLib.RepairManagement
                 WYName = PublicFuction.CNullToStr(dr["WYName"]);
                 ShortName = PublicFuction.CNullToStr(dr["PrecinctShortName"]);
                 rc = RegionSyncOneServer(conn, PrecinctID, statistics, WYName);
-                if (rc.Code < 0) 
+                if (rc.Code <= 0) 
                 { 
                     zero++; 
                     summary += ShortName+",";
