@@ -520,7 +520,7 @@ namespace ServiceLib
         }
         public void deletefile(long fileid)
         {
-            string strsql = "delete from system_file   WITH(NOLOCK) where FileID=" + fileid;
+            string strsql = "delete from system_file where FileID=" + fileid;
             DataSource.Execute(strsql, null);
         }
 
