@@ -130,6 +130,7 @@ Begin
      Set @IsOK=1 
 End
  End 
+ select @TempServiceID=@ServiceID 
  select @ServiceID=@ServiceID + right(convert(varchar(20),1000000+@id),@ServiceIDLen) 
 declare @flag varchar(20) =''  
 IF EXISTS(SELECT 1 FROM System_ParamValue WHERE ParamTypeID='60200016' AND ParamValueID=6 and ParamValue='2')   
@@ -351,7 +352,7 @@ Select @ServiceID=" + ServiceID + @"
             if (ht["ReportPhoto"] != null && PublicFuction.CNullToInt64(ht["ReportPhoto"]) > 0)
             {
                 sb.AppendLine(@"Select @ReportPhoto=ReportPhoto From SR_Services WITH(NOLOCK) Where ID=@ServiceID");
-                sb.AppendLine(@"IF(@ReportPhoto!=" + PublicFuction.CNullToInt64(ht["ReportPhoto"]) + ")");
+                sb.AppendLine(@"IF(@ReportPhoto>0 and @ReportPhoto!=" + PublicFuction.CNullToInt64(ht["ReportPhoto"]) + ")");
                 sb.AppendLine(@"Begin
 ");
                 sb.AppendLine("Update System_File Set FileID=" + PublicFuction.CNullToInt64(ht["ReportPhoto"]) + " Where FileID=@ReportPhoto");
