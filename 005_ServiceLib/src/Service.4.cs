@@ -44,7 +44,7 @@ namespace ServiceLib
         {
             // Lists only leaf service types of style W, meaning types that no other type names as
             // FatherID.
-            string sql = "select ServiceTypeID,ServiceTypeName from SR_ServiceType with(nolock) where StyleID='W' and  not exists(select b.ServiceTypeID from SR_ServiceType b where b.FatherID=ServiceTypeID)";
+            string sql = "select a.ServiceTypeID,a.ServiceTypeName from SR_ServiceType a with(nolock) where a.StyleID='W' and  not exists(select b.ServiceTypeID from SR_ServiceType b where b.FatherID=a.ServiceTypeID)";
             DataTable dt = new DataTable();
             DataSource.Query(sql, null, dt);
             return dt;
@@ -261,12 +261,13 @@ namespace ServiceLib
 
 
             // If no workflow record is found for the order, one is rebuilt and the lookup runs
-            // again. The second call returns the newly inserted rows.
+            // again once. The second query returns the newly inserted rows, if any.
             if (dt.Rows.Count == 0)
             {
                 ReStartFlow(BusinessID);
 
-                dt = findFlowID(BusinessID);
+                dt = new DataTable();
+                DataSource.Query(dSql, null, dt);
             }
 
             return dt;

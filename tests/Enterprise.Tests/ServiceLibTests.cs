@@ -133,6 +133,14 @@ namespace Enterprise.Tests
             Assert.Equal("0", ddl.SelectedValue);
         }
 
+        [Fact]
+        public void PayServiceTypes_LeaveOutTypesThatHaveChildTypes()
+        {
+            string sql = DbLog.FailedSql(() => new Service().GetPayServiceTypeWList());
+
+            Assert.Contains("where b.FatherID=a.ServiceTypeID", sql);
+        }
+
         [Theory]
         [InlineData("w", "维修")]
         [InlineData("8", "投诉")]
