@@ -257,10 +257,15 @@ LEFT JOIN  (
                  string sql = " update WF_SubProgress set advice=@advice where ProgressID=" + ProgressID + " and SubProgressID=" + SubProgressID + " and UserID=" + UserID + " \n";
                  ParameterList pars = new ParameterList();
                  pars.addParameter("@advice", SqlDbType.NVarChar, 0, advice ?? "");
-                 DataSource.Execute(sql, pars);
+                 ReturnCode rc = DataSource.Execute(sql, pars);
+                 if (rc.Code < 0)
+                 {
+                     throw new Exception(rc.Summary);
+                 }
              }
              catch
              {
+                 throw;
              }
          }
 
