@@ -96,12 +96,17 @@ namespace ServiceLib
                     ppp.addParameter(ptr.Key.ToString()                        
                         , System.Data.SqlDbType.VarChar, 2000, ptr.Value == null ? (object)null : (object)ptr.Value.ToString());
                 }
-                DataSource.RunProc("Services_TransferBackFromLS", ppp, returnInfo);
+                ReturnCode rc = DataSource.RunProc("Services_TransferBackFromLS", ppp, returnInfo);
                 ppp.clareParameters();
+                if (rc.Code < 0)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                new SystemOperationLog().add(string.Format("集团转回失败，原因为：{0}", ex.ToString()));
+                throw;
             }
         }
         /// <summary>
@@ -120,12 +125,17 @@ namespace ServiceLib
                     ppp.addParameter(ptr.Key.ToString()
                         , System.Data.SqlDbType.VarChar, 2000, ptr.Value == null ? (object)null : (object)ptr.Value.ToString());
                 }
-                DataSource.RunProc("Services_TransferBackFromGX", ppp, returnInfo);
+                ReturnCode rc = DataSource.RunProc("Services_TransferBackFromGX", ppp, returnInfo);
                 ppp.clareParameters();
+                if (rc.Code < 0)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                new SystemOperationLog().add(string.Format("地产转回失败，原因为：{0}", ex.ToString()));
+                throw;
             }
         }
         public void SyncServiceStateFromLS(Hashtable ht)
@@ -140,12 +150,17 @@ namespace ServiceLib
                     ppp.addParameter(ptr.Key.ToString()
                         , System.Data.SqlDbType.VarChar, 2000, ptr.Value == null ? (object)null : (object)ptr.Value.ToString());
                 }
-                DataSource.RunProc("Services_SyncServiceStateFromLS", ppp, returnInfo);
+                ReturnCode rc = DataSource.RunProc("Services_SyncServiceStateFromLS", ppp, returnInfo);
                 ppp.clareParameters();
+                if (rc.Code < 0)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                new SystemOperationLog().add(string.Format("同步工单状态失败，原因为：{0}", ex.ToString()));
+                throw;
             }
         }
 
