@@ -411,8 +411,8 @@ F.CustomerIdea,F.Satisfaction,
 Convert(varchar(30),F.BackDate,20) As BackDateTime,
 Convert(varchar(10),F.BackDate,121) As BackDate,
 FU.UserName BackUserName,
-Case When (S.DistributeDate Is Null or Year(S.DistributeDate) IN(1900,9999) ) 
-	OR DATEDIFF(n,S.ReceptionDate,S.DistributeDate) <=10
+Case When (S.DistributeDate Is NOT Null and Year(S.DistributeDate) not IN(1900,9999) ) 
+	AND DATEDIFF(n,S.ReceptionDate,S.DistributeDate) <=10
 Then '√' ELSE ''
 END AS D10,
 Case When (S.DistributeDate Is NOT Null and Year(S.DistributeDate) not IN(1900,9999) ) 
@@ -436,7 +436,7 @@ P5.ParamValueName As StateName,PL.LevelName LevelName,CT.ServiceTypeName ,RU.Use
 MP.ProgressStatus,MP2.ParamValueName As ProgressStatusName, 
 P7.ParamValueName SiteName, 
 P8.ParamValueName As ModeName,F.CustomerIdea, 
-CASE Convert(varchar(20),WF.StyleID) WHEN '8' THEN '投诉事务' WHEN 'J' THEN '服务事务' WHEN 'K' THEN '咨询事务' WHEN 'W' THEN '维修事务' ELSE '' END StyleCatalogName , 
+CASE Convert(varchar(20),SC.StyleCatalog) WHEN '8' THEN '投诉事务' WHEN 'J' THEN '服务事务' WHEN 'K' THEN '咨询事务' WHEN 'W' THEN '维修事务' ELSE '' END StyleCatalogName , 
 CASE WHEN charindex('->',CT.AncestorName)=0 THEN CT.AncestorName ELSE SUBSTRING(CT.AncestorName,0,charindex('->',CT.AncestorName)) END FirstServiceTypeName, 
 WFSUser.UserName AS SecUserName 
 From Sr_Services S  WITH(NOLOCK) 
