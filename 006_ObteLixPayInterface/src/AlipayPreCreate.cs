@@ -251,9 +251,9 @@ namespace ObteLix.PayInterface
             // 147-pixel symbol before any border.
             objImage = qrCodeEncoder.Encode(strEncoderContent, Encoding.UTF8);
 
-            // Name is the 14-digit local timestamp, then "0000", then a random 1–9999. For
-            // example, random 42 ends the name in "000042.jpg".
-            string strImageName = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "0000" + new Random().Next(1, 10000).ToString() + ".jpg";
+            // Name is the 14-digit local timestamp, then a new GUID as 32 hex digits, so two
+            // requests in the same instant still get different names.
+            string strImageName = System.DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N") + ".jpg";
             // Needs HttpContext.Current, so this only works while serving a request.
             string path = HttpContext.Current.Server.MapPath("~/Images/");
             if (!Directory.Exists(path))

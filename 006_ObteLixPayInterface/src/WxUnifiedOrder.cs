@@ -232,8 +232,8 @@ namespace ObteLix.PayInterface
         }
         /// <summary>
         /// Renders code_url as a QR image under ~/Images/ and returns only the file name. The name
-        /// is built from the timestamp, "0000" and a random number from 1 to 9999, so two calls in
-        /// the same second can collide.
+        /// is built from the timestamp and a new GUID as 32 hex digits, so two calls in the same
+        /// second get different names.
         /// </summary>
         private string DoWaitProcess(string code_url)
         {
@@ -245,7 +245,7 @@ namespace ObteLix.PayInterface
             qrCodeEncoder.QRCodeVersion = 8;
             qrCodeEncoder.QRCodeErrorCorrect = QRCodeEncoder.ERROR_CORRECTION.H;
             Bitmap image = qrCodeEncoder.Encode(code_url, System.Text.Encoding.UTF8);
-            string fileName = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "0000" + new Random().Next(1, 10000).ToString() + ".jpg";
+            string fileName = System.DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N") + ".jpg";
             string path = HttpContext.Current.Server.MapPath("~/Images/");
             if (!Directory.Exists(path))
             {
