@@ -109,7 +109,15 @@ namespace ObteLix.PayInterface
                 // 生成签名
                 string sign = AlipayMD5.Sign(str.ToString(), "", "UTF-8");
 
-                string data = str + "&sign=" + sign;
+                StringBuilder postStr = new StringBuilder();
+                foreach (var item in param)
+                {
+                    if (item.Key != "key" && !string.IsNullOrEmpty(item.Value))
+                    {
+                        postStr.Append(postStr.Length > 0 ? "&" : "").Append(item.Key).Append("=").Append(item.Value);
+                    }
+                }
+                string data = postStr + "&sign=" + sign;
                 string logData = param.ContainsKey("key") && !string.IsNullOrEmpty(param["key"]) ? data.Replace("key=" + param["key"], "key=******") : data;
                 dbLog.LogMessage("通联收银宝请求：" + logData);
 
@@ -128,9 +136,12 @@ namespace ObteLix.PayInterface
                 System.IO.Stream reqStream = wr.GetRequestStream();
                 reqStream.Write(paybuf, 0, paybuf.Length);
                 reqStream.Close();
-                WebResponse wrp = wr.GetResponse();
-                StreamReader sr = new StreamReader(wrp.GetResponseStream(), Encoding.UTF8);
-                string val = sr.ReadToEnd();
+                string val;
+                using (WebResponse wrp = wr.GetResponse())
+                using (StreamReader sr = new StreamReader(wrp.GetResponseStream(), Encoding.UTF8))
+                {
+                    val = sr.ReadToEnd();
+                }
 
                 dbLog.LogMessage("通联收银宝响应：" + val);
 
@@ -594,7 +605,15 @@ namespace ObteLix.PayInterface
             }
             YLCancel obj = new YLCancel();
             obj.billDate = DateTime.Now.ToString("yyyy-MM-dd");
-            obj.billNo = oldOrderNo;
+            DataTable odt = new DataTable();
+            ParameterList oList = new ParameterList();
+            oList.addParameter("@OrderNo", SqlDbType.VarChar, 200, PublicFuction.CNullToStr(oldOrderNo));
+            DataSource.Query(" select convert(varchar(10),OrderTime,23) OrderTime from wygl_charge_Orders with(nolock) where OrderNo=@OrderNo", oList, odt);
+            if (odt != null && odt.Rows.Count > 0 && PublicFuction.CNullToStr(odt.Rows[0][0]) != "")
+            {
+                obj.billDate = PublicFuction.CNullToStr(odt.Rows[0][0]);
+            }
+            obj.billNo = preStr + oldOrderNo;
             obj.instMid = key;
             obj.mid = mid;//商户号
             obj.requestTimestamp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
