@@ -69,12 +69,12 @@ namespace ObteLix.PayInterface
             string _AppID = string.Empty, _PartnerId = string.Empty, _MD5Key = string.Empty, _RSAPrivateKey = string.Empty, _RSAPublicKey = string.Empty;
             new Common().GetWappaySetting(precinctShortName, out _AppID, out _MD5Key, out _RSAPrivateKey, out _RSAPublicKey, out _PartnerId);
 
-            // Missing settings only set Result; the method still goes on to record the order and
-            // call the gateway, and the SUCCESS, FAILED or UNKNOWN branch below overwrites this
-            // message.
+            // Missing settings return at once with the not-configured message; no order is
+            // recorded and the gateway is not called.
             if (String.IsNullOrEmpty(_AppID) || String.IsNullOrEmpty(_MD5Key) || String.IsNullOrEmpty(_RSAPrivateKey) || String.IsNullOrEmpty(_RSAPublicKey) || String.IsNullOrEmpty(_PartnerId))
             {
                 Result = precinctShortName + "支付宝支付信息未配置";
+                return new OrderEntity { Return_code = Result };
             }
             string subject = precinctShortName + "-" + subjectName;
             //订单标题
@@ -101,8 +101,9 @@ namespace ObteLix.PayInterface
 
             /// 创建：AlipayF2FPayResult
             Com.Alipay.IAlipayTradeService serviceClient = F2FBiz.CreateClientInstance(serverUrl, _PartnerId, _RSAPrivateKey, version, sign_type, _MD5Key, charset);//F2FBiz 里面包含支付、查询等各种功能相应的类
-            // The fourth argument fills the builder's seller_id, so the per-estate RSA public key
-            // read from settings is what goes out as the seller id here.
+            // The fourth argument fills the builder's seller_id. GetWappaySetting gives the
+            // PartnerID column in its fourth out value, so _RSAPublicKey holds the per-estate
+            // partner id that goes out as the seller id here.
             AlipayTradePayContentBuilder builder = BuildPayContent(payAmount, subject, _RSAPublicKey, dynamic_id, out_trade_no);
 
             AlipayF2FPayResult result = serviceClient.tradePay(builder, notify_url);

@@ -61,13 +61,12 @@ namespace Enterprise.Tests
         // ---- the pay channels ----
 
         [Fact]
-        public void BarcodePay_RecordsTheOrderAndReportsAnUnknownResultWhenTheGatewayCannotBeSigned()
+        public void BarcodePay_WithoutSiteSettings_StopsBeforeAnyOrder()
         {
             OrderEntity order = new BarcodePay().CallPay("12.50", "C-1", "", "物业费", "TEST", "1-101", "", 1, 0, "28763443825664394", 1, "", "", 0, "", 0, 0, "", "");
 
-            Assert.Equal("网络异常，请检查网络配置后，更换外部订单号重试", order.Return_code);
-            Assert.False(string.IsNullOrEmpty(order.OrderNo));
-            Assert.Equal(12.50m, order.OrderAmount);
+            Assert.Equal("TEST支付宝支付信息未配置", order.Return_code);
+            Assert.Null(order.OrderNo);
             Assert.Null(order.TradeNo);
         }
 
