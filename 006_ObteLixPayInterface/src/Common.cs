@@ -436,10 +436,11 @@ namespace ObteLix.PayInterface
                 else
                 {
                     // With an empty short name the order is written through the default
-                    // DataSource. Execution then carries on into the cache and route lookup below.
+                    // DataSource and the result is returned without any route lookup.
                     if (string.IsNullOrEmpty(precinctShortName))
                     {
                         rc = DataSource.RunProc("Charge_API_AddOrder", parameterList, dt);
+                        return rc;
                     }
 
                     // The cache is looked up by project short name and, when it holds a value,
@@ -460,9 +461,8 @@ namespace ObteLix.PayInterface
                         subConnString = HttpRuntime.Cache[precinctShortName].ToString();
                     }
 
-                    // SubDBIDRoute finds the partition through the ID column, while
-                    // SubConnStringRoute matches on DBID. The number recorded here is therefore
-                    // the DBID column of the config row selected by ID.
+                    // SubDBIDRoute and SubConnStringRoute both match on DBID, so the number
+                    // recorded here is the partition the order is written to.
                     AddOrderSubInfo(orderNo, SubDBIDRoute(precinctShortName));
                 }
 
@@ -507,11 +507,12 @@ namespace ObteLix.PayInterface
             {
                 String subConnString = string.Empty;
                 DataTable dataTable = new DataTable();
-                // With an empty short name the order is first written through the default
-                // DataSource. The cache and route lookup below still run with that same empty key.
+                // With an empty short name the order is written through the default
+                // DataSource and the result is returned without any route lookup.
                 if (string.IsNullOrEmpty(precinctShortName))
                 {
                     rc = DataSource.RunProc("Charge_API_AddOrder", parameterList, dataTable);
+                    return rc;
                 }
 
                 if (HttpRuntime.Cache[precinctShortName] == null)
@@ -958,12 +959,12 @@ namespace ObteLix.PayInterface
             {
                 String subConnString = string.Empty;
 
-                // With an empty short name the default database is queried first. The partitioned
-                // lookup below then still runs, and the results from both queries go into the same
-                // dataTable.
+                // With an empty short name the default database is queried and its status is
+                // returned without the partitioned lookup.
                 if (string.IsNullOrEmpty(precinctShortName))
                 {
                     DataSource.Query(sql, list, dataTable);
+                    return dataTable.Rows.Count > 0 ? PublicFuction.CNullToInt(dataTable.Rows[0]["OrderStatus"]) : 0;
                 }
 
                 if (HttpRuntime.Cache[precinctShortName] == null)
@@ -1049,10 +1050,9 @@ namespace ObteLix.PayInterface
             string connString = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
             SqlConnection conn = new SqlConnection(connString);
             int DBID = 0;//分区数据库编号
-            // Here the outer match is on ID, whereas SubConnStringRoute matches the same subquery
-            // against DBID.
+            // The outer match is on DBID, the same as SubConnStringRoute uses for this subquery.
             string sql = @"SELECT DBID FROM Wygl_System_SubConnConfig
-                            WHERE ID = (
+                            WHERE DBID = (
 	                            SELECT TOP 1 SubConnConfigID FROM Wygl_System_SubPrecinctConfig WHERE PrecinctShortName = @PrecinctShortName
                             )";
             ParameterList list = new ParameterList();

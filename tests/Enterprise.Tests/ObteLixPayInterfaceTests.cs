@@ -228,6 +228,14 @@ namespace Enterprise.Tests
         // ---- rules the jobs rest on ----
 
         [Fact]
+        public void Common_PartitionNumberOfAnOrder_IsFoundByDBIDAsItsConnectionIs()
+        {
+            string sql = DbLog.FailedSql(() => new Common().SubDBIDRoute("P1"));
+
+            Assert.Contains("WHERE DBID = (", sql);
+        }
+
+        [Fact]
         public void Allinpay_ReturnCode_MapsTheAnswerToCodes()
         {
             Allinpay pay = new Allinpay();
