@@ -37,9 +37,9 @@ namespace ObteLix.PayInterface
             parameters.Add("frontUrl", AllInConfig.PickupUrl);
             parameters.Add("backUrl", AllInConfig.ReceiveUrl);
             parameters.Add("language",AllInConfig.Language.ToString());
-            // The order number is second-resolution. Two payments started in the same second get
-            // the same orderNo.
-            parameters.Add("orderNo", "NO" + date.ToString("yyyyMMddHHmmss"));
+            // The order number is the order time plus a random suffix, so payments started in the
+            // same second get different orderNo values.
+            parameters.Add("orderNo", "NO" + date.ToString("yyyyMMddHHmmss") + GuidTo16String());
             // Yuan are converted to fen and rounded to an integer, for example "12.345" becomes
             // 1234.5, which "0" formats as "1235".
             parameters.Add("orderMoney", (decimal.Parse(payAmount) * 100).ToString("0")); //金额这里要乘以100
