@@ -30,11 +30,13 @@ namespace ObteLix.PayInterface
             string spbill_create_ip = "8.8.8.8";//终端IP
 
             common.GetWXpaySetting(precinctShortName, out wx_mchid, out wx_appid, out wx_key, out wx_seller);
-            // Missing configuration only sets return_code. The call still continues and posts with
-            // the empty credentials.
+            // Missing configuration sets return_code and returns without posting.
             if (string.IsNullOrEmpty(wx_mchid) || string.IsNullOrEmpty(wx_appid) || string.IsNullOrEmpty(wx_key) || string.IsNullOrEmpty(wx_seller))
             {
                 return_code = precinctShortName + "微信支付信息未配置";
+                OrderEntity cfgOe = new OrderEntity();
+                cfgOe.Return_code = return_code;
+                return cfgOe;
             }
 
 

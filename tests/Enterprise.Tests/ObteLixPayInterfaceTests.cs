@@ -88,7 +88,7 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void WxMicroPay_SignsTheRequestAndReadsTheAnswer()
+        public void WxMicroPay_WithoutSiteSettings_PostsNothing()
         {
             string posted = null;
             Func<string, string, string> old = WxPayAPI.HttpService.PayServer;
@@ -101,12 +101,9 @@ namespace Enterprise.Tests
             {
                 OrderEntity order = new WxMicroPay().CallPay("0.29", "C-1", "", "物业费", "TEST", "1-101", "", 3, 0, "134567890123456789", 1, "", "", 0, "", 0, 0, "", "");
 
-                Assert.Equal("10000", order.Return_code);
-                Assert.Equal("4200000001", order.TradeNo);
-                WxPayAPI.WxPayData sent = new WxPayAPI.WxPayData();
-                sent.FromXml(posted);
-                Assert.Equal("134567890123456789", sent.GetValue("auth_code"));
-                Assert.Equal(sent.MakeSign(""), sent.GetValue("sign"));
+                Assert.Equal("TEST微信支付信息未配置", order.Return_code);
+                Assert.Null(order.TradeNo);
+                Assert.Null(posted);
             }
             finally
             {
@@ -115,11 +112,11 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void WxMicroPay_UnpaidAnswer_GivesTheServersMessage()
+        public void WxMicroPay_WithoutSiteSettings_ReturnsNotConfigured()
         {
             OrderEntity order = new WxMicroPay().CallPay("5", "C-1", "", "物业费", "TEST", "1-101", "", 3, 0, "134567890123456789", 1, "", "", 0, "", 0, 0, "", "");
 
-            Assert.Equal("unpaid", order.Return_code);
+            Assert.Equal("TEST微信支付信息未配置", order.Return_code);
             Assert.Null(order.TradeNo);
         }
 
