@@ -109,9 +109,7 @@ namespace ObteLix.PayInterface
             }
 
 
-            // GetValue is called even when return_code or result_code is missing. It is reached
-            // after a FAIL or a missing return_code.
-            if (resData.GetValue("return_code").ToString() == "SUCCESS" && resData.GetValue("result_code").ToString() == "SUCCESS")
+            if (resData.IsSet("return_code") && resData.GetValue("return_code").ToString() == "SUCCESS" && resData.GetValue("result_code").ToString() == "SUCCESS")
             {
                 return_code = "10000";
                 oe.TradeNo = resData.GetValue("transaction_id").ToString();

@@ -81,7 +81,7 @@ namespace ObteLix.PayInterface
 
 
 
-            if (resData.GetValue("return_code").ToString() == "SUCCESS" && resData.GetValue("result_code").ToString() == "SUCCESS")
+            if (resData.IsSet("return_code") && resData.GetValue("return_code").ToString() == "SUCCESS" && resData.GetValue("result_code").ToString() == "SUCCESS")
             {
                 return_code = "10000";
             }
