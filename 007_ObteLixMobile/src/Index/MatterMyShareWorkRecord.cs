@@ -47,9 +47,9 @@ namespace ObteLix.Mobile.Index
             if (IsLoginBPM)
             {
                 NSTask bpm = new NSTask();
-                // Read counts the user's own task list, while ReadList below uses the shared-task
-                // query, so the count and the list come from different sources.
-                NSBPMTaskListCollection tasks = bpm.QueryMyTask(SystemUsers.Account);
+                // Read counts the same shared-task query that ReadList below uses, so the count
+                // and the list come from the same source.
+                NSBPMTaskListCollection tasks = bpm.QueryMyShareTask(SystemUsers.Account);
                 try
                 {
 
