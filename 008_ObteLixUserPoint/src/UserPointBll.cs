@@ -154,7 +154,7 @@ namespace ObteLix.UserPoint
                         {
                             // This runs only in the pipe form; lookup by single ID takes no
                             // department filter.
-                            sb.AppendFormat("and d.DepartmentID in ({0})", manageDepIDs);
+                            sb.AppendFormat(" and d.DepartmentID in ({0})", manageDepIDs);
                             
                         }
 
@@ -463,7 +463,7 @@ namespace ObteLix.UserPoint
                 }
                 else
                 {
-                    // These appends have no leading space and rely on the line break or trailing
+                    // Some of these appends have no leading space and rely on the line break or trailing
                     // space before them; a new filter needs its own leading space.
                     if (!string.IsNullOrEmpty(strArr[0]))
                     {
@@ -483,17 +483,17 @@ namespace ObteLix.UserPoint
                     }
                     if (!string.IsNullOrEmpty(strArr[3]))
                     {
-                        sb.Append("and convert(varchar(10),d.SendDate,120) <= @EndSendDate");
+                        sb.Append(" and convert(varchar(10),d.SendDate,120) <= @EndSendDate");
                         parameter.addParameter("@EndSendDate", SqlDbType.VarChar, 50, strArr[3]);
                     }
                     if (!string.IsNullOrEmpty(strArr[4]))
                     {
-                        sb.Append("and d.MobilePhone like '%' + @MobilePhone + '%'");
+                        sb.Append(" and d.MobilePhone like '%' + @MobilePhone + '%'");
                         parameter.addParameter("@MobilePhone", SqlDbType.VarChar, 200, strArr[4].Trim());
                     }
                     if (!string.IsNullOrEmpty(strArr[5]))
                     {
-                        sb.Append("and c.AncestorName like '%' + @AncestorName + '%'");
+                        sb.Append(" and c.AncestorName like '%' + @AncestorName + '%'");
                         parameter.addParameter("@AncestorName", SqlDbType.VarChar, 500, strArr[5].Trim());
                     }
                     // Field 6 is guarded for length, yet fields 7 to 9 are read without a guard,
@@ -510,7 +510,7 @@ namespace ObteLix.UserPoint
                     {
                         if (strArr[7] != "-1")
                         {
-                            sb.Append("and p1.ParamValue = @SendType");
+                            sb.Append(" and p1.ParamValue = @SendType");
                             parameter.addParameter("@SendType", SqlDbType.VarChar, 50, strArr[7]);
                         }
                     }

@@ -28,6 +28,13 @@ namespace Enterprise.Tests
             Assert.False(string.IsNullOrEmpty(rc.Summary));
         }
 
+        [Fact]
+        public void GetSendDetail_BeginAndEndDate_KeepsTheTwoFiltersApart()
+        {
+            string sql = DbLog.FailedSql(() => new UserPointBll().GetSendDetail("||2024-01-01|2024-01-31||||||", false));
+            Assert.Contains("@BeginSendDate and convert(varchar(10),d.SendDate,120) <= @EndSendDate order by", sql);
+        }
+
         [Theory]
         [InlineData("123", true)]
         [InlineData("12a", false)]
