@@ -50,7 +50,7 @@ namespace ObteLix.UserPoint {
             }
             DataTable dt = new DataTable();
             ReturnCode rc = DataSource.Query(strSql.ToString(), null, dt);
-            id = dt.Rows[0][0].CNullToInt64();
+            id = dt.Rows.Count > 0 ? dt.Rows[0][0].CNullToInt64() : 0;
             return rc;
         }
         /// <summary>

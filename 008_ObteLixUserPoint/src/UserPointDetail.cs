@@ -44,7 +44,7 @@ namespace ObteLix.UserPoint
             
             DataTable dt = new DataTable();
             currentRC = DataSource.Query(SQL.ToString(), null, dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
             return currentRC;
         }
 
