@@ -30,7 +30,7 @@ namespace ObteLix.Project.Common
                 Leaf = new List<ProjectMenu>(),
                 Url = row["URL"].ToString(),
                 fatherId = row["FatherMenuID"].ToString(),
-                Role = (ProjectRole)Convert.ToInt32(row["MenuRight"].ToString().PadRight(4), 2)
+                Role = (ProjectRole)Convert.ToInt32(row["MenuRight"].ToString().PadRight(4, '0'), 2)
             });
             return list;
         }
