@@ -46,13 +46,13 @@ namespace ObteLix.Project.Dao
             _sf.SetFileID(_fileID, " And FileID = 0"); //有上传附件情况
             if (_id == 0)
             {
+                sb.Append("begin transaction ");
                 sb.Append("declare @n int = 0 \r\n");
-                // The loan number is today's prefix plus a count of live loans already carrying
-                // that prefix, plus one. Soft-deleted loans are not counted, so deleting one of
-                // today's loans can let the next insert reuse a higher-looking number already
-                // taken. Example: with LZJK20240105001 and 002 live, @n is 3 and the new number
+                // The loan number is today's prefix plus a count of all loans, deleted or not,
+                // already carrying that prefix, plus one. The count holds its lock until commit.
+                // Example: with LZJK20240105001 and 002 present, @n is 3 and the new number
                 // ends in 003.
-                sb.AppendFormat("select @n = count(1) + 1 from Project_ProjectBorrow where isDelete = 0 and Number like '{0}%' \r\n", sNo);
+                sb.AppendFormat("select @n = count(1) + 1 from Project_ProjectBorrow with (updlock, holdlock) where Number like '{0}%' \r\n", sNo);
                 // Pads @n to three digits by prepending '000' and keeping the rightmost three
                 // characters. From 1000 loans on one day the right-three cut wraps, so 1000
                 // becomes 000 and 1001 becomes 001.
@@ -61,6 +61,7 @@ namespace ObteLix.Project.Dao
                 sb.Append("BorrowingRate,OverdueRate,ShouldRepayAmount,InterestType,BorrowUse,BorrowReson,BorrowPromise,IsProjectExpend,FileID,CreateUserID,UpdateUserID) values( \r\n");
                 sb.Append("@ProjectID,@number,@BorrowPerson,@UserName,@BorrowDate,@RepayDate,@BorrowType,@ApplyMoney,@ApproveMoney, \r\n");
                 sb.Append("@BorrowingRate,@OverdueRate,@ShouldRepayAmount,@InterestType,@BorrowUse,@BorrowReson,@BorrowPromise,@IsProjectExpend,@FileID,@UserID,@UserID) \r\n");
+                sb.Append("commit transaction ");
             }
             else
             {
