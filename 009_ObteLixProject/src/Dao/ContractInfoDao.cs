@@ -423,7 +423,7 @@ namespace ObteLix.Project.Dao
         {
             StringBuilder strSql = new StringBuilder();
             ReturnCode returnCode = new ReturnCode();
-            strSql.Append("begin transaction ");
+            strSql.Append("set xact_abort on begin transaction ");
 
             strSql.AppendLine(" delete Project_Contract_Material_Detail where ContractID=" + contractID);
 

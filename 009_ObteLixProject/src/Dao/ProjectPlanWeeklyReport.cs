@@ -138,7 +138,7 @@ namespace ObteLix.Project.Dao
             ParameterList ps = new ParameterList();
             int rowIndex = 0;
             ReturnCode res = new ReturnCode();
-            sql.Append("begin transaction ");
+            sql.Append("set xact_abort on begin transaction ");
             
             // The delete and all inserts run as one batch, so saving replaces every material row
             // of the task.
@@ -198,7 +198,7 @@ namespace ObteLix.Project.Dao
             // error.
             int rowIndex = 0;
             ReturnCode res = new ReturnCode();
-            sql.Append("begin transaction ");
+            sql.Append("set xact_abort on begin transaction ");
            
             sql.AppendLine(" delete Project_WeeklyReport_Certification where TaskID=" + taskid);
             

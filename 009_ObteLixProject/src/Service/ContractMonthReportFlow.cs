@@ -178,7 +178,7 @@ namespace ObteLix.Project.Service
                     planParas.addParameter("@TaskID", SqlDbType.VarChar, 50, TaskID);
                     planParas.addParameter("@StatMonth", SqlDbType.VarChar, 50, statMonth);
                     StringBuilder sb = new StringBuilder();
-                    sb.Append("begin transaction ");
+                    sb.Append("set xact_abort on begin transaction ");
 
                     sb.AppendLine(" delete from Project_ProjectFundPlan where TaskID = @TaskID");
 

@@ -215,7 +215,7 @@ namespace ObteLix.Project.Service
                     execParas.addParameter("@TaskID", SqlDbType.VarChar, 50, TaskID);
                     int rowIndex = 0;
 
-                    sbSql.Append("begin transaction ");
+                    sbSql.Append("set xact_abort on begin transaction ");
                     sbSql.AppendLine(" delete from Project_MaterialContractReview_Detail where TaskID = @TaskID");
                     // Rows are split by '§' and fields by '∝'; empty rows, such as after a
                     // trailing '§', are skipped.

@@ -399,7 +399,7 @@ namespace ObteLix.Project.Service
                 {
 
                     System.Text.StringBuilder sql = new System.Text.StringBuilder();
-                    sql.Append("begin transaction ");
+                    sql.Append("set xact_abort on begin transaction ");
                     sql.AppendLine(" delete from Project_ContractPayCondition where ContractID = " + contractid);
                     string[] rows = detaildata.Split('§');
                     string[] datalist;

@@ -154,6 +154,7 @@ namespace ObteLix.Project.Service
             {
                 string paymentID = dt.Rows[0]["PaymentID"].ToString();
                 StringBuilder sql = new StringBuilder();
+                sql.Append("set xact_abort on \r\n");
                 sql.Append("begin transaction \r\n");
                 sql.AppendFormat("update Project_ProjectPayment set BusinessState=1,TaskID=@TaskID where ID={0} \r\n", paymentID);
                 //插入明细表
