@@ -111,7 +111,7 @@ namespace ObteLix.Project.Dao
             StringBuilder sb = new StringBuilder();
             ReturnCode code = new ReturnCode();
 
-            sb.Append(@"begin transaction ");
+            sb.Append(@"set xact_abort on begin transaction ");
 
             sb.AppendLine(@" delete Project_MaterialPlan_Detail where TaskID=" + taskID);
 
