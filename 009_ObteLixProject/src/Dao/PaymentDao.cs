@@ -41,13 +41,14 @@ namespace ObteLix.Project.Dao
 
             StringBuilder strSql = new StringBuilder();
             string sApplyNum = "LZFK" + DateTime.Now.ToString("yyyyMMdd");
+            strSql.Append("set xact_abort on \r\n");
             strSql.Append("begin tran \r\n");
 
             if (iID == 0)
             {
                 strSql.Append("declare @n int = 0 \r\n");
                 strSql.Append("declare @PayID bigint = 0 \r\n");
-                strSql.AppendFormat("select @n = count(1) + 1 from Project_ProjectPayment where isDelete = 0 and ApplyNumber like '{0}%' \r\n", sApplyNum);
+                strSql.AppendFormat("select @n = count(1) + 1 from Project_ProjectPayment with (updlock, holdlock) where ApplyNumber like '{0}%' \r\n", sApplyNum);
                 strSql.AppendFormat("declare @number varchar(100) = '{0}' + right('000' + cast(@n as varchar(8)), 3) \r\n", sApplyNum);
                 strSql.Append("insert into Project_ProjectPayment(ProjectID,PaymentName,CompanyID,ApplyNumber,ApplyDate,ApplyUserID,ApplyMoney, \r\n");
                 strSql.Append("ReceiveTotal,UsedTotal,DebtTotal,ReceiptMoney,BusinessState,IsNeedFlow,Remark,CreateUserID,UpdateUserID) values( \r\n");
@@ -68,6 +69,7 @@ namespace ObteLix.Project.Dao
                 strSql.Append("UsedTotal = @UsedTotal, \r\n");
                 strSql.Append("DebtTotal = @DebtTotal, \r\n");
                 strSql.Append("ReceiptMoney = @ReceiptMoney, \r\n");
+                strSql.Append("Remark = @Remark, \r\n");
                 strSql.Append("UpdateUserID = @UserID, \r\n");
                 strSql.Append("UpdateDate = getdate() \r\n");
                 strSql.AppendFormat("where ID = {0} \r\n", iID);
