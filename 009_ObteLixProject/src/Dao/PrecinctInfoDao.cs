@@ -267,7 +267,7 @@ namespace ObteLix.Project.Dao
             paramter.addParameter("@accountCode", SqlDbType.VarChar, 0, maxAccountCode);
             paramter.addParameter("@orderStr", SqlDbType.VarChar, 0, "|0" + maxOrderID + "|");
             paramter.addParameter("@accountStr", SqlDbType.VarChar, 0, "|0" + maxAccountCode + "|");
-            paramter.addParameter("@departmentID", SqlDbType.BigInt, 8, null);
+            paramter.addParameter("@departmentID", SqlDbType.BigInt, 8, departmentID);
             var result = new DataTable();
             DataSource.Query(strSql, paramter, result);
             return Convert.ToInt64(result.Rows[0][0]);
@@ -283,7 +283,7 @@ namespace ObteLix.Project.Dao
 
             ParameterList paramter = new ParameterList();
             paramter.addParameter("@name", SqlDbType.VarChar, 0, name);
-            paramter.addParameter("@departmentID", SqlDbType.BigInt, 8, null);
+            paramter.addParameter("@departmentID", SqlDbType.BigInt, 8, departmentID);
             paramter.addParameter("@id", SqlDbType.BigInt, 8, id);
             DataSource.Execute(sql, paramter);
         }
