@@ -33,6 +33,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ContractsToReportOfAllSubCompaniesNameNoSubCompany()
+        {
+            string sql = DbLog.FailedSql(() => new ProjectInfoDao().QueryCanReportProjectContract(""));
+            Assert.Contains("c.IsSupplyContract =1", sql);
+            Assert.DoesNotContain("@SubCompanyID", sql);
+            Assert.Contains("AND f.SubCompanyID=@SubCompanyID", DbLog.FailedSql(() => new ProjectInfoDao().QueryCanReportProjectContract("12")));
+        }
+
+        [Fact]
         public void PlanMaxVersionOnFailedDatabaseIsZero()
         {
             Assert.Equal(0, new ProjectPlan().QueryMaxVersionID(12));

@@ -682,7 +682,7 @@ WHERE   b.Status =1 And ProjectState <> 1";
             condition += @" or( c.IsSupplyContract =1  and c.ID not in (SELECT ISNULL(d.ContractID,0)  FROM Project_ProjectContract_Detail d,dbo.Project_ProjectContract_Flow f,
                                     " + COSystemLib.BPMWorkFlow.BPMDBSetting.DBName + @"..BPMInstTasks t 
                                     WHERE d.TaskID=f.TaskID AND f.TaskID=t.TaskID
-                                    AND f.SubCompanyID=@SubCompanyID
+                                    " + (string.IsNullOrEmpty(subCompanyID) ? "" : "AND f.SubCompanyID=@SubCompanyID") + @"
                                     AND t.State ='Approved  '
                                     ) ))";
             ParameterList param = new ParameterList();  
