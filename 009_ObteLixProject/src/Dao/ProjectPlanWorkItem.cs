@@ -153,8 +153,10 @@ namespace ObteLix.Project.Dao
         {
             StringBuilder sb = new StringBuilder();
             // All inserts are sent as one batch inside a single transaction, so the import is
-            // applied as a whole rather than row by row. An empty list sends only BEGIN and
+            // applied as a whole rather than row by row. With XACT_ABORT on, any failing insert
+            // rolls the whole transaction back. An empty list sends only the setting, BEGIN and
             // COMMIT.
+            sb.AppendLine("SET XACT_ABORT ON");
             sb.AppendLine("BEGIN TRANSACTION");
             // The value order appended below must follow this column list one for one. The columns
             // left out here, such as float, critical and constraint, keep their table defaults.
