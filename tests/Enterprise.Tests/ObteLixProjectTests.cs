@@ -108,6 +108,18 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void RevisitRecordIsLoadedWithItsStoredType()
+        {
+            DataTable dt = new DataTable();
+            foreach (string c in new[] { "ID", "ProjectID", "CompanyID", "GradeClean", "GradeCooperate", "GradeEffective", "GradeTimely", "RevisitType", "Remark", "GradeTotal", "CreateDateTime", "CreateUserID", "UpdateDateTime", "UpdateUserID", "VisitDate", "VisitUser" })
+            {
+                dt.Columns.Add(c);
+            }
+            dt.Rows.Add("7", "3", "5", "4", "4", "4", "4", "1", "", "16", "2026-01-05", "1", "2026-01-05", "1", "2026-01-05", "王工");
+            Assert.Equal(1, new ProjectRevisitCompanyDao().DataRowToModel(dt.Rows[0]).RevisitType);
+        }
+
+        [Fact]
         public void ConditionStringBecomesATableOfDecodedValues()
         {
             Hashtable ht = Project.StringToHashTable("HID=3§Name=%E6%B5%8B%E8%AF%95§§=x§Memo=a=b", '§', '=', true);

@@ -135,6 +135,7 @@ namespace ObteLix.Project.Dao
                 GradeCooperate = PublicFuction.CNullToInt(row["GradeCooperate"]),
                 GradeEffective = PublicFuction.CNullToInt(row["GradeEffective"]),
                 GradeTimely = PublicFuction.CNullToInt(row["GradeTimely"]),
+                RevisitType = PublicFuction.CNullToInt(row["RevisitType"]),
                 Remark = row["Remark"].ToString(),
                 GradeTotal = PublicFuction.CNullToInt(row["GradeTotal"]),
                 CreateDateTime = PublicFuction.CNullToDate(row["CreateDateTime"]),
