@@ -28,7 +28,7 @@ namespace ObteLix.Project.Model
             _ParameterList.addParameter("@CurrentPage", System.Data.SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(_Condition["CurrentPage"]));
             _ParameterList.addParameter("@ProjectState", System.Data.SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(_Condition["ProjectState"]));
             _ParameterList.addParameter("@ProjectType", System.Data.SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(_Condition["ProjectType"]));
-            _ParameterList.addParameter("@ContractState", System.Data.SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToStr(_Condition["ContractState"]));
+            _ParameterList.addParameter("@ContractState", System.Data.SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(_Condition["ContractState"]));
             _ParameterList.addParameter("@ProjectName", System.Data.SqlDbType.VarChar, 200, COSystemLib.Base.PublicFuction.CNullToStr(_Condition["ProjectName"]));
             _ParameterList.addParameter("@ProjectNumber", System.Data.SqlDbType.VarChar, 100, COSystemLib.Base.PublicFuction.CNullToStr(_Condition["ProjectNumber"]));
             _ParameterList.addParameter("@OwnerDepartmentID", System.Data.SqlDbType.VarChar, 16, COSystemLib.Base.PublicFuction.CNullToStr(_Condition["OwnerDepartmentID"]));
