@@ -109,7 +109,7 @@ namespace ObteLix.Project.Service
                     left join System_Users uc on uc.Account = b.ContractManagerAccount
                     left join System_Users up on up.Account = b.ProjectManagerAccount
 		             WHERE a.ID=b.ProjectID AND b.TaskID=@TaskID and b.ContractState not in (2,3)
-                    IF @@ERROR>0 ROLLBACK TRANSACTION
+                    IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION RETURN END
 
                     UPDATE a 
 		             SET a.BidDate= b.BidDate,
@@ -124,7 +124,7 @@ namespace ObteLix.Project.Service
                     left join System_Users uc on uc.Account = b.ContractManagerAccount
                     left join System_Users up on up.Account = b.ProjectManagerAccount
 		             WHERE a.ID=b.ProjectID AND b.TaskID=@TaskID and  b.ContractState  in (2,3)
-                    IF @@ERROR>0 ROLLBACK TRANSACTION
+                    IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION RETURN END
             		
 		             UPDATE a 
 		             SET a.ContractNumber= b.ContractNumber,
@@ -135,14 +135,14 @@ namespace ObteLix.Project.Service
 		             FROM dbo.Project_ContractInfo a,dbo.Project_ProjectContract_Detail b
 		             WHERE a.ProjectID=b.ProjectID AND b.TaskID=@TaskID	and a.ID=b.ContractID
 		             AND a.ContractType = 3 and b.ContractState in (2,3)
-                    IF @@ERROR>0 ROLLBACK TRANSACTION
+                    IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION RETURN END
 
                 UPDATE a 
 		             SET a.ContractState = b.ContractState
 		             FROM dbo.Project_ContractInfo a,dbo.Project_ProjectContract_Detail b
 		             WHERE a.ProjectID=b.ProjectID AND b.TaskID=@TaskID	and a.ID=b.ContractID
 		             AND a.ContractType = 3 and b.ContractState not in (2,3)
-                    IF @@ERROR>0 ROLLBACK TRANSACTION
+                    IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION RETURN END
 		             COMMIT TRANSACTION";
 
             ParameterList pl = new ParameterList();
