@@ -85,10 +85,13 @@ namespace ObteLix.Project.Service
             }
             catch (Exception ex)
             {
-                // Errors are turned into code -999, but this method always returns an empty
-                // string, so the result is never reported to the flow.
+                // Errors are turned into code -999; a negative code is reported to the flow as an exception.
                 rc.Summary = new PublicFrame().GetReplacedMessage(ex.Message);
                 rc.Code = -999;
+            }
+            if (rc.Code < 0)
+            {
+                throw new NSBPMException(rc.Summary.ToString());
             }
             return "";
         }
@@ -138,8 +141,7 @@ namespace ObteLix.Project.Service
 
 
         /// <summary>
-        /// Runs the approval procedure. As in DoCustomBusiness, the code it gets back is not used
-        /// for the empty return value.
+        /// Runs the approval procedure. A code other than 100 is reported to the flow as an exception.
         /// </summary>
         public override string Approved()
         {
@@ -168,6 +170,10 @@ namespace ObteLix.Project.Service
             {
                 rc.Summary = new PublicFrame().GetReplacedMessage(ex.Message);
                 rc.Code = -999;
+            }
+            if (rc.Code != 100)
+            {
+                throw new NSBPMException(rc.Summary.ToString());
             }
             return "";
         }
