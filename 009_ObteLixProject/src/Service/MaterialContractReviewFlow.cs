@@ -97,10 +97,14 @@ namespace ObteLix.Project.Service
                             result.Summary = new COSystemLib.PublicFrame().GetReplacedMessage(ee.Message);
                             result.Code = -999;
                         }
+                        // A failed procedure is returned to the flow as its message.
+                        if (result.Code < 0)
+                        {
+                            return result.Summary.ToString();
+                        }
                     }
                 }
             }
-            // The outcome in result is never returned; callers always receive an empty string.
             return "";
         }
 
@@ -185,9 +189,8 @@ namespace ObteLix.Project.Service
                 result.Code = -999;
             }
 
-            // As in DoCustomBusiness, the procedure's code and summary are dropped and an empty
-            // string is returned.
-            return "";
+            // As in DoCustomBusiness, a failed procedure is returned to the flow as its message.
+            return result.Code < 0 ? result.Summary.ToString() : "";
         }
 
         /// <summary>

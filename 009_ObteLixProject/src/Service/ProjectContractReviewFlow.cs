@@ -68,7 +68,7 @@ namespace ObteLix.Project.Service
                 ret.Summary = new PublicFrame().GetReplacedMessage(err.Message);
                 ret.Code = -999;
             }
-            return "";
+            return ret.Code < 0 ? ret.Summary.ToString() : "";
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace ObteLix.Project.Service
                 ret.Summary = new PublicFrame().GetReplacedMessage(err.Message);
                 ret.Code = -999;
             }
-            return "";
+            return ret.Code < 0 ? ret.Summary.ToString() : "";
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace ObteLix.Project.Service
                 ret.Summary = new PublicFrame().GetReplacedMessage(err.Message);
                 ret.Code = -999;
             }
-            return "";
+            return ret.Code == 100 ? "" : ret.Summary.ToString();
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace ObteLix.Project.Service
                 ret.Summary = new PublicFrame().GetReplacedMessage(err.Message);
                 ret.Code = -999;
             }
-            return "";
+            return ret.Code == 100 ? "" : ret.Summary.ToString();
         }
     }
 }
