@@ -80,11 +80,12 @@ namespace ObteLix.Project.Service
                         }
                         sql.Append("commit transaction \r\n");
                         ReturnCode st = DataSource.Execute(sql.ToString(), pl);
+                        if (st.Code < 0) return "更新付款明细失败：" + st.Summary;
                     }
                 }
                 if (IsFinished == "1")
                 {
-                    DoApproved(TaskID);
+                    return DoApproved(TaskID);
                 }
                 return "";
             }
