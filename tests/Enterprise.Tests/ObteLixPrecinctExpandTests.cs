@@ -24,6 +24,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ContactsAreCountedBySearchAndCheckedForUseThroughTheirClues()
+        {
+            int count;
+            string sql = DbLog.FailedSql(() => Assert.Throws<System.IndexOutOfRangeException>(() => new CustomerService().GetContactList(1, 10, 3, "Li", out count)));
+            Assert.Contains("SELECT COUNT(*) FROM ProjectExpand_CustomerInfo_Contact WHERE CustomerID =@CustomerID AND (ContactName LIKE @ContactName", sql);
+            Assert.Contains("JOIN ProjectExpand_ExpandClue_Contact c on a.ID=c.ClueID", DbLog.FailedSql(() => new CustomerService().DeleteContact(5)));
+        }
+
+        [Fact]
         public void NewTalkRecordReachesItsInsertAndKeepsNoIdWhenTheDatabaseFails()
         {
             TalkRecordEntity talk = new TalkRecordEntity { ExpandClueID = 3, TalkContent = "first visit" };

@@ -533,12 +533,17 @@ ROW_NUMBER() OVER (ORDER BY a.ID) _rowindex
             DataSource.Query(sql, p, dt);
 
 
-            // The count is taken over all contacts of the developer.
+            // The count is taken over the developer's contacts that match the search text.
             sql
                 = @"SELECT COUNT(*) FROM ProjectExpand_CustomerInfo_Contact WHERE CustomerID =@CustomerID";
+            if (!string.IsNullOrEmpty(contactName))
+            {
+                sql += " AND (ContactName LIKE @ContactName OR PhoneNumber LIKE @ContactName OR	MobilePhoneNumber LIKE @ContactName)";
+            }
             DataTable dt2 = new DataTable();
             p = new ParameterList();
             p.addParameter("@CustomerID", SqlDbType.BigInt, 8, customerid);
+            p.addParameter("@ContactName", SqlDbType.VarChar, 20, "%" + contactName + "%");
             DataSource.Query(sql, p, dt2);
             count = Convert.ToInt32(dt2.Rows[0][0]);
             return (from DataRow row in dt.Rows select ConvertDataRow2ContactEntity(row)).ToList();
@@ -641,7 +646,7 @@ WHERE ID=@ID";
         /// </summary>
         private string CheckContact(long id)
         {
-            var sql = "SELECT b.ProjectName FROM dbo.ProjectExpand_ExpandClue a JOIN dbo.ProjectExpand_ProjectInfo b ON a.ProjectID=b.ID JOIN ProjectExpand_ExpandClue_Contact c on b.ID=c.ClueID  WHERE c.ContactID = @ID";
+            var sql = "SELECT b.ProjectName FROM dbo.ProjectExpand_ExpandClue a JOIN dbo.ProjectExpand_ProjectInfo b ON a.ProjectID=b.ID JOIN ProjectExpand_ExpandClue_Contact c on a.ID=c.ClueID  WHERE c.ContactID = @ID";
             DataTable dt = new DataTable();
             var p = new ParameterList();
             p.addParameter("@ID", SqlDbType.BigInt, 8, id);
