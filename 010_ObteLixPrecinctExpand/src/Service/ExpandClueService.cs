@@ -83,10 +83,11 @@ namespace ObteLix.PrecinctExpand.Service
             if (rc.Code > 0)
             {
                 // Child lists are written only after the main update succeeds, keyed by the
-                // existing project ID and clue ID. The second call's code replaces the first, so
+                // existing project ID and clue ID. A failed property save is returned; otherwise
                 // the caller receives the period-record result.
                 rc = new ProjectPropertyService().BatchSave(entity.ProjectInfo.ID, entity.ProjectInfo.ProjectPropertyList);
-                rc = new ReriodRecordService().BatchSave(entity.ID, entity.ProjectInfo.ReriodRecordList);
+                ReturnCode rcPeriod = new ReriodRecordService().BatchSave(entity.ID, entity.ProjectInfo.ReriodRecordList);
+                if (rc.Code > 0) rc = rcPeriod;
 
             }
             else
@@ -210,10 +211,11 @@ namespace ObteLix.PrecinctExpand.Service
                     entity.ID = PublicFuction.CNullToInt64(dtInsertRes.Rows[0]["ID"]);
                     entity.ProjectInfo.ID = PublicFuction.CNullToInt64(dtInsertRes.Rows[0]["ProjectID"]);
 
-                    // The second BatchSave overwrites rc, so the caller receives the period-record
-                    // result.
+                    // A failed property save is returned; otherwise the caller receives the
+                    // period-record result.
                     rc = new ProjectPropertyService().BatchSave(entity.ProjectInfo.ID, entity.ProjectInfo.ProjectPropertyList);
-                    rc = new ReriodRecordService().BatchSave(entity.ID, entity.ProjectInfo.ReriodRecordList);
+                    ReturnCode rcPeriod = new ReriodRecordService().BatchSave(entity.ID, entity.ProjectInfo.ReriodRecordList);
+                    if (rc.Code > 0) rc = rcPeriod;
                 }
             }
             else
