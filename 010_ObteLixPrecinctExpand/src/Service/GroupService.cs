@@ -245,7 +245,7 @@ LEFT JOIN System_Users c on b.MemberUserID = c.UserID
 WHERE 
 EXISTS(SELECT 1 FROM ProjectExpand_ExpandGroup_ViewUser d WHERE d.ExpandGroupID = a.ID AND d.UserID = @UserID)
 OR
-EXISTS(SELECT 1 FROM ProjectExpand_ExpandGroup_Member d WHERE b.IsCanceled = 0 AND d.ExpandGroupID = a.ID AND d.MemberUserID = @UserID)
+EXISTS(SELECT 1 FROM ProjectExpand_ExpandGroup_Member d WHERE d.IsCanceled = 0 AND d.ExpandGroupID = a.ID AND d.MemberUserID = @UserID)
 ORDER by a.OrderNO,a.ID,b.MemberUserID";
             var dataTable = new DataTable();
             var pList = new ParameterList();
