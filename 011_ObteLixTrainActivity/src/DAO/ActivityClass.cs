@@ -63,17 +63,20 @@ namespace ObteLix.TrainActivity.DAO
                     if @@Error<>0  
 	                begin   
 		                rollback transaction 
+		                return
 	                end 
                     update TR_Activity_Student set ClassID=0 where ClassID=@ClassID
 	                if @@Error<>0  
 	                begin   
 		                rollback transaction 
+		                return
 	                end 
                    
                     delete TR_Activity_Class where ID=@ClassID
 	                if @@Error<>0  
 	                begin   
 		                rollback transaction 
+		                return
 	                end 
                 commit transaction";
             ParameterList parameters = new ParameterList();
@@ -275,9 +278,13 @@ namespace ObteLix.TrainActivity.DAO
                 begin transaction
                 update TR_Activity_Student set ClassID=@ClassID 
                 where ID=@StudentID and ClassID=0
-                if @@Error<>0  
+                declare @Err int, @Rows int
+                select @Err=@@Error, @Rows=@@ROWCOUNT
+                if @Err<>0 or @Rows=0
                 begin   
 	                rollback transaction 
+	                if @Err=0 raiserror('学员不存在或已在其他班级中',16,1)
+	                return
                 end 
                 update TR_Activity_Class set ActualStudentCount=(select count(1) from TR_Activity_Student where ClassID=@ClassID)
                 where ID=@ClassID 
