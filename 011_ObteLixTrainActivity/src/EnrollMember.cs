@@ -316,7 +316,7 @@ namespace ObteLix.TrainActivity
 
             DataTable tmpSer = new DataTable();
             ReturnCode sqlRV = DataSource.Query(strSql.ToString(), null, tmpSer);
-            id = tmpSer.Rows[0][0].CNullToInt64();
+            id = tmpSer.Rows.Count > 0 ? tmpSer.Rows[0][0].CNullToInt64() : 0;
             return sqlRV;
         }
 

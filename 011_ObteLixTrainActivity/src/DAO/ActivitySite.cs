@@ -251,7 +251,7 @@ namespace ObteLix.TrainActivity.DAO
 
             DataTable dt = new DataTable();
             ReturnCode rt = DataSource.Query(sbSQL.ToString(), null, dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
 
             return rt;
         }
