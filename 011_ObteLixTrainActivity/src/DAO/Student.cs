@@ -94,7 +94,7 @@ namespace ObteLix.TrainActivity.DAO
             "j.Remark as JoinMemberRemark,\r\n" +
             "E.MemberType as EnrollMemberType,E1.IntentSiteID from " + this.TableName + " s\r\n" +
             "left join [TR_Activity_EnrollMember] E on s.EnrollMemberID=e.ID\r\n" +
-            "left join [TR_Activity2EnrollMember] E1 on E1.EnrollMemberID=e.ID\r\n" +
+            "left join [TR_Activity2EnrollMember] E1 on E1.EnrollMemberID=e.ID and E1.ActivityID=s.ActivityID\r\n" +
             "left join [TR_Activity_JoinMember] J on s.JoinMemberID=J.ID\r\n" +
             "left join [TR_ActivityInfo] A on E1.ActivityID=A.ID\r\n" +
             "left join TR_Activity_Site s1 on E1.IntentSiteID=s1.ID\r\n" +
@@ -173,8 +173,9 @@ namespace ObteLix.TrainActivity.DAO
                 rc= DataSource.Execute(strSql.ToString(), parameters);
             }
 
-            // The change logs below are written whether or not the updates above succeeded. Each
+            // The change logs below are written only when the updates above succeeded. Each
             // log insert replaces rc, so the last write decides the result.
+            if (rc.Code <= 0) return rc;
             COSystemLib.Ado.SystemParamValue data = new COSystemLib.Ado.SystemParamValue();
             //添加修改日志
             StudentChangeLog log = new StudentChangeLog();
@@ -347,6 +348,7 @@ namespace ObteLix.TrainActivity.DAO
                 parameters.addParameter("@UpdateUserID", SqlDbType.BigInt, 8, COSystemLib.Ado.SystemUsers.UserID);
                 string sql = "Update TR_Activity_Student set TestResult=@TestResult,UpdateDateTime=getdate(),UpdateUserID=@UpdateUserID where ID=@ID";
                 rc = DataSource.Execute(sql, parameters);
+                if (rc.Code <= 0) return rc;
                 //添加修改日志
                 StudentChangeLogEntity changeLog = new StudentChangeLogEntity();
                 changeLog.NewStudentState = -1;
@@ -356,8 +358,7 @@ namespace ObteLix.TrainActivity.DAO
                 changeLog.Remark = string.Format("考核结果从【{0}】变更为【{1}】", oldResult, newResult);
                 changeLog.StudentID = id;
                 StudentChangeLog log = new StudentChangeLog();
-                // The log insert replaces rc, so a failed update followed by a successful log
-                // still reports success.
+                // The log insert replaces rc; it runs only after a successful update.
                 rc = log.Insert(changeLog);
             }
             return rc;
