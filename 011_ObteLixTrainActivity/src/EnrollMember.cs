@@ -154,11 +154,11 @@ namespace ObteLix.TrainActivity
             sbSql.AppendLine(" begin transaction ");
             sbSql.AppendLine("Update TR_Activity_EnrollMember set MemberName=@MemberName,MemberType=@MemberType,MemberFrom=@MemberFrom,MemberSex=@MemberSex,DepartmentID=@DepartmentID,PhoneNumber=@PhoneNumber,LiveProvinceID=@LiveProvinceID,LiveCityID=@LiveCityID,LiveRemark=@LiveRemark,Remark=@Remark,PrecinctID=@PrecinctID,Phone2Number=@Phone2Number,UpdateDateTime=getdate(),UpdateUserID=@UpdateUserID,JoinMemberCount=@JoinMemberCount");
             sbSql.AppendLine("where ID=@ID");
-            sbSql.AppendLine(" if @@Error<>0  begin  rollback transaction  end ");
+            sbSql.AppendLine(" if @@Error<>0  begin  rollback transaction  return  end ");
             sbSql.AppendLine(" update TR_Activity2EnrollMember set ActivityID=@ActivityID,IntentSiteID=@IntentSiteID,IntentJoinDate = @IntentJoinDate ,IntentJoinDateRemark=@IntentJoinDateRemark,SecondIntentSiteID=@SecondIntentSiteID,IntentTimePeroid=@IntentTimePeroid where  EnrollMemberID = @ID ");
-            sbSql.AppendLine(" if @@Error<>0  begin  rollback transaction  end ");
+            sbSql.AppendLine(" if @@Error<>0  begin  rollback transaction  return  end ");
             sbSql.AppendLine(" update TR_Activity_Student set ActivityID=@ActivityID,IntentSiteID=@IntentSiteID,IntentJoinDate = @IntentJoinDate ,SecondIntentSiteID=@SecondIntentSiteID,IntentTimePeroid=@IntentTimePeroid where  EnrollMemberID = @ID and TR_Activity_Student.ClassID=0 ");
-            sbSql.AppendLine(" if @@Error<>0  begin  rollback transaction  end ");
+            sbSql.AppendLine(" if @@Error<>0  begin  rollback transaction  return  end ");
             sbSql.AppendLine(" commit transaction ");
             #endregion
 
@@ -544,7 +544,7 @@ WHERE a.id IN(" + ids + ")";
 
             StringBuilder sbSql = new StringBuilder();
             sbSql.AppendLine("Update TR_Activity2EnrollMember set IntentSiteID=@IntentSiteID,UpdateDateTime=getdate(),UpdateUserID=@UpdateUserID");
-            sbSql.AppendLine(" where ID=@ID");
+            sbSql.AppendLine(" where EnrollMemberID=@ID");
 
             #endregion
 
