@@ -22,9 +22,10 @@ namespace ObteLix.BI.Ado.BusinessScale
         {
         }
         /// <summary>
-        /// Static field shared by every instance; each call to the two-argument constructor
-        /// replaces the previous counts.
+        /// Static field kept per thread; each call to the two-argument constructor replaces
+        /// the previous counts of the calling thread.
         /// </summary>
+        [ThreadStatic]
         public static Dictionary<string, int> dictCityCount = null;
 
 
