@@ -35,10 +35,10 @@ namespace ObteLix.BI.Ado.CustomerService
             // The year and month are taken by splitting the "yyyy-MM-dd" string, so the range runs
             // from January 1 of that year to the first of the given month; the day part is
             // ignored.
-            strsql.AppendFormat( "[Dim_Global_DateTime].[SummaryDate].&[{0}-01-01T00:00:00]) \r\n", smday.Split('-')[0] );
+            strsql.AppendFormat( "[Dim_Global_DateTime].[SummaryDate].&[{0}-01-01T00:00:00] \r\n", smday.Split('-')[0] );
             // Both ends of the range are month-start members, so the cube's SummaryDate keys are
             // assumed to sit on the first of each month.
-            strsql.AppendFormat(":[Dim_Global_DateTime].[SummaryDate].&[{0}-{1}-01T00:00:00]) \r\n",smday.Split('-')[0],smday.Split('-')[1]  );
+            strsql.AppendFormat(":[Dim_Global_DateTime].[SummaryDate].&[{0}-{1}-01T00:00:00])}} \r\n",smday.Split('-')[0],smday.Split('-')[1]  );
             strsql.Append( "on rows FROM [CustomerService]\r\n");
             DataTable dt = new DataTable();
             DataSource.Query(strsql.ToString(), dt);
