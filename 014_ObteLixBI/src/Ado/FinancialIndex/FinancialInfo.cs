@@ -174,6 +174,10 @@ namespace ObteLix.BI.Ado.FinancialIndex
             sb.Append("[Dim_Global_DateTime].[PK_DateTime].[PK_DateTime],\r\n");
             sb.Append("(null\r\n");
             sb.AppendFormat(":[Dim_Global_DateTime].[SummaryDate] .&[{0}-{1}-01T00:00:00])\r\n",strSummaryDate.Split('-')[0],strSummaryDate.Split('-')[1]);
+            if (!string.IsNullOrEmpty(departmentId))
+            {
+                sb.AppendFormat(",([Dim_Global_Department].[DepartmentID].[DepartmentID].&[{0}])\r\n",departmentId.Replace("]", "]]"));
+            }
             sb.Append(")}on rows\r\n");
             sb.Append("from [FinancialIndex] \r\n");
             sb.Append("where\r\n");
