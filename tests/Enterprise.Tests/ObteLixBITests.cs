@@ -34,7 +34,8 @@ namespace Enterprise.Tests
         public void CubeFigureCannotBeReadWithoutACube()
         {
             SysConfig.CubeConnectionString = "Data Source=127.0.0.1:1;Catalog=BI";
-            Assert.ThrowsAny<Exception>(() => new FinancialInfo().QueryFinancialInfo(new DateTime(2026, 11, 30), "1"));
+            Assert.Equal(-101, new ObteLix.BI.Base.Database().ExecuteDataset("SELECT {} ON 0 FROM [BI]", new System.Data.DataTable()).Code);
+            Assert.Empty(new FinancialInfo().QueryFinancialInfo(new DateTime(2026, 11, 30), "1"));
         }
     }
 }

@@ -76,6 +76,11 @@ namespace ObteLix.BI.Base
                 // Reopens when there is no connection or it was closed by an earlier query, since
                 // every query closes it in finally.
                 if (con == null || con.State == ConnectionState.Closed) open();
+                if (con == null)
+                {
+                    rc.Code = -101;
+                    return rc;
+                }
                 AdomdCommand comm = con.CreateCommand();
                 comm.CommandText = commandText;
                 // The cell set is read fully into the table before the connection is closed in
