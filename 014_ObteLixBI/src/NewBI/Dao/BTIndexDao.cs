@@ -317,6 +317,7 @@ namespace ObteLix.BI.NewBI.Dao
                             AND a.StructureType = 0
                             AND YEAR(a.SummaryDate) <= @Year
                             AND YEAR(a.SummaryDate) >= @SYear
+                            AND a.DepartmentID in(" + DepartmentRight + @")
                             GROUP BY a.SummaryDate
                             ORDER BY a.SummaryDate DESC";
 
