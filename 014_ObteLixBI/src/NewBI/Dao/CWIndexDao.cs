@@ -338,9 +338,8 @@ namespace ObteLix.BI.NewBI.Dao
         {
             string sql = string.Empty;
             // ReportType 1 keeps the latest monthly filing for each SummaryDate. Any other type
-            // uses only the single latest approved SummaryDate across the whole table, which means
-            // that branch returns at most one date, and none at all if that date is later than
-            // @Year.
+            // uses the latest approved SummaryDate of that report type within each year, so that
+            // branch returns at most one date per year.
             if (reportType == 1)
             {
                 sql = @"SELECT SUM(TotalRevenue) AS IncomeFee,a.SummaryDate 
@@ -368,6 +367,9 @@ namespace ObteLix.BI.NewBI.Dao
 	                            FROM Fact_CW_Info a
 	                            INNER JOIN BPM_Decision_DataFillIn b ON a.TaskID = b.TaskID 
 	                            WHERE b.ItemStatus = 2
+	                            AND a.ReportType = @ReportType
+	                            AND a.DepartmentID in(" + DepartmentRight + @")
+	                            GROUP BY YEAR(a.SummaryDate)
                             ) b ON a.SummaryDate = b.SummaryDate
                             INNER JOIN BPM_Decision_DataFillIn c ON a.TaskID = c.TaskID
                             WHERE  ReportType = @ReportType
