@@ -70,17 +70,16 @@ namespace Obtelix.DataAccess.Oracle
                 strConnectionString = ConnectionString;
                 if (!string.IsNullOrEmpty(strConnectionString))
                 {
-                    // The pool options are appended straight after the configured text with only a
-                    // space, so ConnectionString must end in ';' or the last key's value absorbs
-                    // this suffix.
-                    strConnectionString = strConnectionString + " Statement Cache Size=100;Min Pool Size=10;Connection Lifetime=120;"
+                    // The pool options are appended after the configured text, separated by a
+                    // single ';' whether or not ConnectionString already ends in one.
+                    strConnectionString = strConnectionString.TrimEnd().TrimEnd(';') + "; Statement Cache Size=100;Min Pool Size=10;Connection Lifetime=120;"
                         + "Connection Timeout=30;Incr Pool Size=5;Decr Pool Size=2";
                 }
                 else
                 {
-                    // Used whenever ConnectionString has been set to null or empty, so callers
-                    // never get an empty result for Master.
-                    strConnectionString = "user id=xrisk;password=<PASSWORD>;data source=(DESCRIPTION=(ADDRESS=(PROTOCOL=tcp)(HOST=db-host.example)(PORT=1521))(CONNECT_DATA=(SERVICE_NAME=ORCL)));";
+                    // Left empty whenever ConnectionString has been set to null or empty, so
+                    // callers reject it.
+                    strConnectionString = null;
                 }
             }
             //返回连接字符串
@@ -772,8 +771,8 @@ namespace Obtelix.DataAccess.Oracle
         /// <param name="dataTable">数据表</param>
         public static void BulkCopy(string tableName, DataTable dataTable)
         {
-            // No empty-string check here, unlike the other entry points, since Master always
-            // resolves to a non-empty string.
+            // No empty-string check here, unlike the other entry points; an empty string fails
+            // when the connection is opened.
             string connectionString = GetConnectionString(ConnectionEnum.Master);
             using (OracleConnection conn = new OracleConnection(connectionString))
             {
