@@ -19,15 +19,14 @@ namespace ObteLix.Rent
         /// <returns>返回机构表DataTable</returns>
         public DataTable GetAgency(string condition)
         {
-            // Every key read below must be present in the condition string, otherwise the
-            // dictionary indexer throws; "ID", "CompanyName" and "ManageUserName" are all required
-            // here.
-            Dictionary<string, string> dt = ConditionToDict(condition);
+            // Keys absent from the condition string (or a null/empty condition) leave that
+            // parameter unset: an empty string for names, 0 for "ID".
+            Dictionary<string, string> dt = string.IsNullOrEmpty(condition) ? new Dictionary<string, string>() : ConditionToDict(condition);
             ParameterList param = new ParameterList();
             // The ID is passed as the raw string from the condition, not parsed to a number first.
-            param.addParameter("@ID", SqlDbType.BigInt, 0, dt["ID"]);
-            param.addParameter("@CompanyName", SqlDbType.NVarChar, 200, dt["CompanyName"].Trim());
-            param.addParameter("@ManageUserName", SqlDbType.NVarChar, 20, dt["ManageUserName"].Trim());
+            param.addParameter("@ID", SqlDbType.BigInt, 0, dt.ContainsKey("ID") ? (object)dt["ID"] : 0);
+            param.addParameter("@CompanyName", SqlDbType.NVarChar, 200, dt.ContainsKey("CompanyName") ? dt["CompanyName"].Trim() : string.Empty);
+            param.addParameter("@ManageUserName", SqlDbType.NVarChar, 20, dt.ContainsKey("ManageUserName") ? dt["ManageUserName"].Trim() : string.Empty);
             DataTable resultDt = new DataTable();
             ReturnCode code = DataSource.RunProc("Rent_Agency_Search", param, resultDt);
             return resultDt;
