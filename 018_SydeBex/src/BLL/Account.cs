@@ -51,8 +51,8 @@ namespace SydeBex.BLL
             DataSet ds = new DataSet();
             ReturnCode ReturnCode = DataSource.RunProc("System_Users_AccountRegister", parameterList, ds);
 
-            // Only -9599, -9600 and -9601 get their own messages. Any other negative code falls
-            // through and is still reported as "0000" success.
+            // Only -9599, -9600 and -9601 get their own messages. Any other negative code is
+            // reported with its own code and a general failure message.
             if (ReturnCode.Code < 0)
             {
                 string str = string.Empty;
@@ -69,6 +69,10 @@ namespace SydeBex.BLL
                     case -9601:
                         d.NWRespCode = "-9601";
                         d.NWErrMsg = "账号已存在!";
+                        break;
+                    default:
+                        d.NWRespCode = ReturnCode.Code.ToString();
+                        d.NWErrMsg = "处理失败！";
                         break;
                 }
             }
