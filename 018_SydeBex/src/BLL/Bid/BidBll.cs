@@ -509,7 +509,7 @@ namespace SydeBex.BLL.Bid
         {
             string xml = string.Empty;
             xml = "<" + key + ">";
-            xml += value;
+            xml += System.Security.SecurityElement.Escape(value);
             xml += "</" + key + ">";
             return xml;
         }
