@@ -54,7 +54,8 @@ namespace SydeBex.BLL
                 {
                     rlt[0].MaintainList = ConvertHelper<BuildMaintainPlanE_QR>.FillModel(ds.Tables[1]);
                     rlt[0].InspectList = ConvertHelper<BuildInspectPlanE_QR>.FillModel(ds.Tables[2]);
-                    rlt[0].MaintainFaultList = ConvertHelper<BuildMaintainFaultE_QR>.FillModel(ds.Tables[3]);
+                    if (ds.Tables.Count > 3)
+                        rlt[0].MaintainFaultList = ConvertHelper<BuildMaintainFaultE_QR>.FillModel(ds.Tables[3]);
                 }
             }
             return rlt;

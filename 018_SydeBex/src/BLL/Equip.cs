@@ -56,8 +56,10 @@ namespace SydeBex.BLL
                 {
                     list1[0].MaintainList = ConvertHelper<MaintainPlanE_QR>.FillModel(ds.Tables[1]);
                     list1[0].InspectList = ConvertHelper<InspectPlanE_QR>.FillModel(ds.Tables[2]);
-                    list1[0].MaintainFaultList = ConvertHelper<MaintainFaultE_QR>.FillModel(ds.Tables[3]);
-                    list1[0].SubordinateEquipList = ConvertHelper<SubordinateEquip_QR>.FillModel(ds.Tables[4]);
+                    if (ds.Tables.Count > 3)
+                        list1[0].MaintainFaultList = ConvertHelper<MaintainFaultE_QR>.FillModel(ds.Tables[3]);
+                    if (ds.Tables.Count > 4)
+                        list1[0].SubordinateEquipList = ConvertHelper<SubordinateEquip_QR>.FillModel(ds.Tables[4]);
                 }
             }
 
