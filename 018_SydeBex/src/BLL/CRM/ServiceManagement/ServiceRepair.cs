@@ -862,6 +862,11 @@ namespace SydeBex.BLL.CRM.ServiceManagement
 
                     DBAccessPageUrl.CONN_ROUTE.Clear();
                 }
+                else
+                {
+                    DBAccessPageUrl.CONN_ROUTE.Clear();
+                    throw new Exception(string.Format("提交失败！\n详细错误：{0}", rs.Code > 0 ? rsFeedBack.Summary : rs.Summary));
+                }
 
                 DBAccessPageUrl.CONN_ROUTE.Clear();
                 return result;
@@ -1130,9 +1135,9 @@ namespace SydeBex.BLL.CRM.ServiceManagement
                                 DataSource.RunProc("Sr_GetRelationByRoomId", paramLists, dt);
                                 if (dt != null && dt.Rows.Count > 0)
                                 {
+                                    e.BindUsers = string.Empty;
                                     for (int i = 0; i < dt.Rows.Count; i++)
                                     {
-                                        e.BindUsers = string.Empty;
                                         e.BindUsers += (dt.Rows[i]["RelationUserID"] + ",");
                                     }
                                     e.BindUsers = e.BindUsers.TrimEnd(',');
@@ -1244,6 +1249,7 @@ namespace SydeBex.BLL.CRM.ServiceManagement
             {
                 rc.Code = -1;
                 rc.Summary = ex.Message;
+                throw;
             }
 
 
