@@ -71,8 +71,7 @@ namespace SydeBex.BLL.CRM.ServiceManagement
                     r.state = "1";
                     r.errmsg = r.errmsg + ex.Message;
 
-                    // Unlike the branches above, this loop has no null check on lists.
-                    foreach (MGProblem p in lst[i].lists)
+                    foreach (MGProblem p in lst[i].lists ?? Enumerable.Empty<MGProblem>())
                     {
                         failID.Add(new string[] { lst[i].fullname, p.movingfloorid });
                     }
@@ -135,7 +134,7 @@ namespace SydeBex.BLL.CRM.ServiceManagement
 
                 //操作人员ID
                 Int64 OperatorUserID = GetUserIDByAccount(data.reportpsnid);
-                foreach (MGProblem m in data.lists)
+                foreach (MGProblem m in data.lists ?? Enumerable.Empty<MGProblem>())
                 {
                     try
                     {
@@ -312,7 +311,7 @@ delete from SR_Services where ID=@ServiceID
         public void UpdateRefuseDate(string BriviDexID, string RefuseDate)
         {
             string strsql = @"declare @RefuseHouseDate varchar(100)='' 
-select @RefuseHouseDate=RefuseHouseDate from CRM_HouseInfo where Ming_Yuan_HouseID=@BriviDex 
+select @RefuseHouseDate=convert(varchar(100),RefuseHouseDate,121) from CRM_HouseInfo where Ming_Yuan_HouseID=@BriviDex 
 if(@RefuseHouseDate='1900-01-01 00:00:00.000') 
 begin 
       UPDATE dbo.CRM_HouseInfo SET RefuseHouseDate=@RefuseDate,RefuseDate=@RefuseDate,DeliverDate='' WHERE Ming_Yuan_HouseID=@BriviDex 
