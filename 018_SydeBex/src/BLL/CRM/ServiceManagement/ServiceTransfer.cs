@@ -130,7 +130,7 @@ namespace SydeBex.BLL.CRM.ServiceManagement
             dto.questionRemarks = PublicFuction.CNullToStr(dt.Rows[0]["Content"]);//问题描述
             dto.urgentNum = PublicFuction.CNullToInt(dt.Rows[0]["ServiceLevel"]);//紧急程度ID
             dto.roomNum = PublicFuction.CNullToStr(dt.Rows[0]["Resname"]);//房间号
-            dto.floorNum = PublicFuction.CDateToStr(dt.Rows[0]["BelongFloor"]);//楼层号
+            dto.floorNum = PublicFuction.CNullToStr(dt.Rows[0]["BelongFloor"]);//楼层号
             dto.customerTelnum = PublicFuction.CNullToStr(dt.Rows[0]["ContactPhone"]);//客户电话
             dto.projectName = PublicFuction.CNullToStr(dt.Rows[0]["HouseName"]);//楼盘名称
 
