@@ -76,7 +76,12 @@ namespace SydeBex.BLL.Charge
                 {
                     string SerialNum = json["SN"].ToString();
                     //插入采购单订单信息
-                    InsertOrderInfo(entity, SerialNum);
+                    string insertErr = InsertOrderInfo(entity, SerialNum);
+                    if (!insertErr.Equals(""))
+                    {
+                        rdata.NWRespCode = "-900";
+                        rdata.NWErrMsg = "发起采购流程失败，原因:" + insertErr;
+                    }
                 }
                 else
                 {
@@ -466,7 +471,7 @@ namespace SydeBex.BLL.Charge
             bool isExist = false;
             string queryCheckSql = " SELECT 1 FROM " + BPMDBSetting.DBNameSql + "BPMInstTasks a ";
             queryCheckSql += " INNER JOIN " + BPMDBSetting.DBNameSql + "BPM_采购审批单 b ON a.TaskID=b.TaskID ";
-            queryCheckSql += " WHERE b.CGSn=@CGSn AND a.State <> 'Approved' ";
+            queryCheckSql += " WHERE b.CGSn=@CGSn AND a.State <> 'Deleted' AND a.State <> 'Rejected' ";
 
             ParameterList par = new ParameterList();
             par.addParameter("@CGSn", SqlDbType.BigInt, 0, CGSn);
@@ -722,7 +727,8 @@ namespace SydeBex.BLL.Charge
                         par.addParameter("@TransCost", SqlDbType.VarChar,200,PublicFuction.CNullToStr(GetOrderinfo.TransCost));
                         Freight += PublicFuction.CNullToDec(GetOrderinfo.TransCost);
                         DataTable dt = new DataTable();
-                        DataSource.Query(strSql, par, dt);
+                        ReturnCode rc = DataSource.Query(strSql, par, dt);
+                        if (rc.Code < 0) throw new Exception(rc.Summary);
                         if (dt != null && dt.Rows.Count > 0)
                         {
                             Int64 orderID = PublicFuction.CNullToInt64(dt.Rows[0]["OrderID"]);
@@ -763,7 +769,8 @@ namespace SydeBex.BLL.Charge
                     par.addParameter("@GoodsPrice", SqlDbType.Decimal, 0, PublicFuction.CNullToDec(info.GoodsPrice));
                     par.addParameter("@GoodsNum", SqlDbType.Int, 0, PublicFuction.CNullToInt(info.GoodsNum));
                     par.addParameter("@GoodsAmount", SqlDbType.Decimal, 0, PublicFuction.CNullToDec(info.GoodsAmount));
-                    DataSource.Execute(strSql, par);
+                    ReturnCode rc = DataSource.Execute(strSql, par);
+                    if (rc.Code < 0) throw new Exception(rc.Summary);
                 }
             }
         }
