@@ -156,25 +156,25 @@ namespace SydeBex.BLL.Charge
             //押金
             if (ds.Tables.Count > 3 && model.Count > 0)
             {
-                for (int i = 0; i < ds.Tables[4].Rows.Count; i++)
+                for (int i = 0; i < ds.Tables[3].Rows.Count; i++)
                 {
                     ChargePaidEntity item = new ChargePaidEntity();
 
-                    item.BillNo = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["BillNo"]);
+                    item.BillNo = PublicFuction.CNullToStr(ds.Tables[3].Rows[i]["BillNo"]);
                     // Deposit rows use different column names (OperatorDate, ChargeID, ChargeName,
                     // Balance, PayTypeName). They are mapped onto the same entity fields as charge
                     // lines.
-                    item.RealDoDate = PublicFuction.CNullToDate(ds.Tables[4].Rows[i]["OperatorDate"]);
-                    item.ChargeItemID = PublicFuction.CNullToInt64(ds.Tables[4].Rows[i]["ChargeID"]);
-                    item.ChargeItemName = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["ChargeName"]);
+                    item.RealDoDate = PublicFuction.CNullToDate(ds.Tables[3].Rows[i]["OperatorDate"]);
+                    item.ChargeItemID = PublicFuction.CNullToInt64(ds.Tables[3].Rows[i]["ChargeID"]);
+                    item.ChargeItemName = PublicFuction.CNullToStr(ds.Tables[3].Rows[i]["ChargeName"]);
                     // The "2_" prefix keeps deposit totals apart from charge items with the same
                     // id.
-                    item.SubjectName = "2_" + PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["ChargeID"]); ;
-                    item.ChargePaid = PublicFuction.CNullToDec(ds.Tables[4].Rows[i]["Balance"]);
-                    item.ParamValueName = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["PayTypeName"]);
-                    item.Remark = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["Remark"]);
-                    item.HouseName = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["HouseName"]);
-                    item.CustomerName = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["CustomerName"]);
+                    item.SubjectName = "2_" + PublicFuction.CNullToStr(ds.Tables[3].Rows[i]["ChargeID"]); ;
+                    item.ChargePaid = PublicFuction.CNullToDec(ds.Tables[3].Rows[i]["Balance"]);
+                    item.ParamValueName = PublicFuction.CNullToStr(ds.Tables[3].Rows[i]["PayTypeName"]);
+                    item.Remark = PublicFuction.CNullToStr(ds.Tables[3].Rows[i]["Remark"]);
+                    item.HouseName = PublicFuction.CNullToStr(ds.Tables[3].Rows[i]["HouseName"]);
+                    item.CustomerName = PublicFuction.CNullToStr(ds.Tables[3].Rows[i]["CustomerName"]);
                     model[0].ChargePaidList.Add(item);
                 }
             }
@@ -182,22 +182,22 @@ namespace SydeBex.BLL.Charge
             //预收
             if (ds.Tables.Count > 4 && model.Count > 0)
             {
-                for (int i = 0; i < ds.Tables[5].Rows.Count; i++)
+                for (int i = 0; i < ds.Tables[4].Rows.Count; i++)
                 {
                     ChargePaidEntity item = new ChargePaidEntity();
 
-                    item.BillNo = PublicFuction.CNullToStr(ds.Tables[5].Rows[i]["BillNo"]);
-                    item.RealDoDate = PublicFuction.CNullToDate(ds.Tables[5].Rows[i]["OperatorDate"]);
-                    item.ChargeItemID = PublicFuction.CNullToInt64(ds.Tables[5].Rows[i]["ChargeID"]);
-                    item.ChargeItemName = PublicFuction.CNullToStr(ds.Tables[5].Rows[i]["ChargeName"]);
+                    item.BillNo = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["BillNo"]);
+                    item.RealDoDate = PublicFuction.CNullToDate(ds.Tables[4].Rows[i]["OperatorDate"]);
+                    item.ChargeItemID = PublicFuction.CNullToInt64(ds.Tables[4].Rows[i]["ChargeID"]);
+                    item.ChargeItemName = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["ChargeName"]);
                     // The "3_" prefix keeps advance payment totals apart from charge and deposit
                     // lines with the same id.
-                    item.SubjectName = "3_" + PublicFuction.CNullToStr(ds.Tables[5].Rows[i]["ChargeID"]); ;
-                    item.ChargePaid = PublicFuction.CNullToDec(ds.Tables[5].Rows[i]["Balance"]);
-                    item.ParamValueName = PublicFuction.CNullToStr(ds.Tables[5].Rows[i]["PayTypeName"]);
-                    item.Remark = PublicFuction.CNullToStr(ds.Tables[5].Rows[i]["Remark"]);
-                    item.HouseName = PublicFuction.CNullToStr(ds.Tables[5].Rows[i]["HouseName"]);
-                    item.CustomerName = PublicFuction.CNullToStr(ds.Tables[5].Rows[i]["CustomerName"]);
+                    item.SubjectName = "3_" + PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["ChargeID"]); ;
+                    item.ChargePaid = PublicFuction.CNullToDec(ds.Tables[4].Rows[i]["Balance"]);
+                    item.ParamValueName = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["PayTypeName"]);
+                    item.Remark = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["Remark"]);
+                    item.HouseName = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["HouseName"]);
+                    item.CustomerName = PublicFuction.CNullToStr(ds.Tables[4].Rows[i]["CustomerName"]);
                     model[0].ChargePaidList.Add(item);
                 }
             }
