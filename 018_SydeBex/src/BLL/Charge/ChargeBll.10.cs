@@ -126,9 +126,13 @@ namespace SydeBex.BLL.Charge
                                 {
                                     // Setting runTimes=10 takes the row permanently out of the
                                     // select above. This happens only when the booking returned
-                                    // "1000". Any other booking result leaves ySql empty, so no
-                                    // update is written for this row.
+                                    // "1000". Any other booking result counts as one more
+                                    // attempt and releases the row with dBId=0.
                                     ySql = "update YouCuRedirectLog set runTimes=10,returnMsg='" + SqlEscape(ReturnData) + "|" + SqlEscape(suc_text) + "' where orderNo='" + SqlEscape(myOrderNo) + "'";
+                                }
+                                else
+                                {
+                                    ySql = "update YouCuRedirectLog set runTimes=runTimes+1,dBId=0,returnMsg='" + SqlEscape(ReturnData) + "|" + SqlEscape(suc_text) + "' where orderNo='" + SqlEscape(orderNo) + "'";
                                 }
 
                             }
@@ -155,8 +159,7 @@ namespace SydeBex.BLL.Charge
                             ySql = "update YouCuRedirectLog set runTimes=runTimes+1,dBId=0,returnMsg='" + SqlEscape(text) + "' where orderNo='" + SqlEscape(orderNo) + "'";
                         }
 
-                        // ySql is empty only on the SUCCESS path when the booking did not return
-                        // "1000".
+                        // Every path above sets ySql.
                         if (ySql != "")
                         {
                             EditYouCuRedirectLog(ySql);
@@ -619,12 +622,12 @@ where OrderNo='{0}'";
                     }
                     else
                     {
-                        // Every finRetcode other than "99" goes into the booking branch, while
-                        // "99" starts the polling loop.
+                        // finRetcode "00" goes into the booking branch, "99" starts the polling
+                        // loop, and any other code is reported as a failure.
                         string QuickPayResultCode = COSystemLib.Base.PublicFuction.CNullToStr(resultData["data"]["finRetcode"]);
 
                         //成功的就直接入库并返回每成功的进入20秒超时再查询一次，失败的继续查询
-                        if (QuickPayResultCode != "99")
+                        if (QuickPayResultCode == "00")
                         {
                             //金额入库
                             string pcTrace = COSystemLib.Base.PublicFuction.CNullToStr(resultData["data"]["pcTrace"]);
@@ -648,6 +651,11 @@ where OrderNo='{0}'";
                                        new decimal(0), pcTrace, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
                                        "TRADE_SUCCESS", new decimal(0), monthHouse, isUsingDBAccess, o.PrecinctShortName, "", "0", "", "", "", new decimal(0), out strMessage);
 
+                        }
+                        else if (QuickPayResultCode != "99")
+                        {
+                            oResponse.NWRespCode = "4000";
+                            oResponse.NWErrMsg = "处理失败：支付失败";
                         }
                         else
                         {

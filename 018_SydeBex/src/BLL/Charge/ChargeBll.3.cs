@@ -464,7 +464,7 @@ where OrderNo='{0}'";
                     else
                     {
                         string finRetcode = PublicFuction.CNullToStr(jobResp["data"]["finRetcode"]);
-                        if (finRetcode != "99")//不是用户支付中直接成功返回结果
+                        if (finRetcode == "00")//支付成功直接入库
                         {
                             string pcTrace = PublicFuction.CNullToStr(jobResp["data"]["pcTrace"]);
                             //除了二维码支付ifpay=217外，都记作刷卡支付ifpay=215
@@ -480,6 +480,11 @@ where OrderNo='{0}'";
                             }
                             String msg = "";
                             string OwnId = dao.AlipayCharge(o.OutTradeNo, 0, "", 0, pcTrace, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "TRADE_SUCCESS", 0, ifpay, isUsingDBAccess, o.PrecinctShortName, "", "0", "", "", "", 0, out msg, "");
+                        }
+                        else if (finRetcode != "99")
+                        {
+                            r.NWRespCode = "4000";
+                            r.NWErrMsg = "处理失败：支付失败";
                         }
                         else
                         {
