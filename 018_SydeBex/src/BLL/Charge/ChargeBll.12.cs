@@ -578,14 +578,15 @@ select @KpType KpType";
                     rturnCode = DataSource.RunProc(sConn, proName, pList, dt);
 
                 }
+                if (rturnCode.Code < 0) throw new Exception(rturnCode.Summary);
             }
             catch (Exception ex)
             {
-                // Errors are recorded only in rturnCode, which is never returned. The caller gets
-                // whatever rows dt holds, which may be none, so an empty list can mean either "no
-                // fee items" or "the query failed".
+                // Errors are recorded in rturnCode and then rethrown, so an empty list always
+                // means "no fee items" and never "the query failed".
                 rturnCode.Code = -9010;
                 rturnCode.Summary = ex.Message;
+                throw;
             }
 
             // FillModel maps columns onto ResultChargeEntity properties, so the procedure's column
