@@ -182,6 +182,10 @@ end";
                         {
                             rt2 = COSystemLib.DataSource.RunProc("Wygl_APP_ZBill_InputSave", parameter2, returnTable);
                         }
+                        if (rt2.Code < 0)
+                        {
+                            throw new Exception("开票失败：" + (returnTable.Rows.Count > 0 ? PublicFuction.CNullToStr(returnTable.Rows[0][0]) : PublicFuction.CNullToStr(rt2.Code)));
+                        }
 
                         if (queryEneity.BillType == PublicFuction.CNullToInt(GetDZReceiptType()) && COSystemLib.Base.PublicFuction.CNullToInt(new COSystemLib.Ado.SystemParamValue().getParamValue("3035200610", "11")) == 3)
                         {
@@ -323,6 +327,10 @@ end";
                             else
                             {
                                 rt2 = COSystemLib.DataSource.RunProc("Wygl_APP_Bill_InputSave", parameter3, returnTable);
+                            }
+                            if (rt2.Code < 0)
+                            {
+                                throw new Exception("开票失败：" + (returnTable.Rows.Count > 0 ? PublicFuction.CNullToStr(returnTable.Rows[0][0]) : PublicFuction.CNullToStr(rt2.Code)));
                             }
                         }
                         else

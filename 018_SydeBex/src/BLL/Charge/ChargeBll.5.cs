@@ -162,6 +162,10 @@ namespace SydeBex.BLL.Charge
                         {
                             f = COSystemLib.DataSource.RunProc("Wygl_APP_ZBill_InputSave", param, dtCheck);
                         }
+                        if (f.Code < 0)
+                        {
+                            throw new Exception("开票失败：" + (dtCheck.Rows.Count > 0 ? PublicFuction.CNullToStr(dtCheck.Rows[0][0]) : PublicFuction.CNullToStr(f.Code)));
+                        }
                         //增值税电子票
                         if (queryEneity.BillType == PublicFuction.CNullToInt(GetDZReceiptType()) && PublicFuction.CNullToInt(new SystemParamValue().getParamValue("3035200610", "11")) == 3)
                         {
@@ -290,6 +294,10 @@ namespace SydeBex.BLL.Charge
                             else
                             {
                                 f = COSystemLib.DataSource.RunProc("Wygl_APP_Bill_InputSave", param, dtCheck);
+                            }
+                            if (f.Code < 0)
+                            {
+                                throw new Exception("开票失败：" + (dtCheck.Rows.Count > 0 ? PublicFuction.CNullToStr(dtCheck.Rows[0][0]) : PublicFuction.CNullToStr(f.Code)));
                             }
                         }
                         else
