@@ -46,10 +46,6 @@ namespace SydeBex.BLL.Charge
             SqlConnection SqlConnectionYc = new SqlConnection(strSqlYc);
 
             COSystemLib.DataSource.Query(SqlConnectionYc, yucurediSql, null, yucuredi);
-            // Marks every still-open row (fewer than 10 attempts, dBId 0) as taken, so an
-            // overlapping run of this job does not query the same orders. Rows that stay pending
-            // are handed back by the dBId=0 reset in the retry updates below.
-            COSystemLib.DataSource.Execute(SqlConnectionYc, "update YouCuRedirectLog set dBId=1  where runTimes<10 and dBId=0", null);
 
             COSystemLib.Log.ILogger log = new COSystemLib.Log.DBLogger();
 
@@ -59,9 +55,16 @@ namespace SydeBex.BLL.Charge
                 {
                     string orderNo = COSystemLib.Base.PublicFuction.CNullToStr(yucuredi.Rows[jj]["orderNo"]);
                     string channelId = COSystemLib.Base.PublicFuction.CNullToStr(yucuredi.Rows[jj]["channelId"]);
+                    // Marks the row as taken while it is queried. Rows that stay pending are
+                    // handed back by the dBId=0 reset in the retry updates below.
+                    COSystemLib.Base.ParameterList claim = new COSystemLib.Base.ParameterList();
+                    claim.addParameter("@orderNo", SqlDbType.VarChar, 100, orderNo);
+                    COSystemLib.DataSource.Execute(SqlConnectionYc, "update YouCuRedirectLog set dBId=1  where runTimes<10 and dBId=0 and orderNo=@orderNo", claim);
 
                     if (channelId != "")
                     {
+                        try
+                        {
                         #region 订单查询
 
                         string srcD = "{\"merchantTransNo\":\"" + orderNo + "\",\"companyId\":\"" + channelId + "\"}";
@@ -84,6 +87,7 @@ namespace SydeBex.BLL.Charge
 
                         string ReturnData = "";
                         string ySql = "";
+                        COSystemLib.Base.ParameterList yParams = null;
                         if (COSystemLib.Base.PublicFuction.CNullToStr(resultData["retCode"]) == "AAAAAAA")
                         {
                             string suc_text = ss2.Decrypt3(COSystemLib.Base.PublicFuction.CNullToStr(resultData["retContent"]));
@@ -93,11 +97,9 @@ namespace SydeBex.BLL.Charge
                             var bckData = Newtonsoft.Json.Linq.JObject.Parse(suc_text);
                             if (COSystemLib.Base.PublicFuction.CNullToStr(bckData["orderStatus"]) == "SUCCESS")
                             {
-                                // The order and trade numbers are read from the outer response
-                                // envelope, not from the decrypted retContent.
-                                string myOrderNo = COSystemLib.Base.PublicFuction.CNullToStr(resultData["merchantTransNo"]);
+                                string myOrderNo = COSystemLib.Base.PublicFuction.CNullToStr(bckData["merchantTransNo"]);
                                 string out_trade_no = "0";
-                                string trade_no = COSystemLib.Base.PublicFuction.CNullToStr(resultData["orderNo"]);
+                                string trade_no = COSystemLib.Base.PublicFuction.CNullToStr(bckData["orderNo"]);
                                 string trade_status = "TRADE_SUCCESS";
 
                                 int isUsingDBAccess = GetIsUsingDBAccess();
@@ -109,11 +111,11 @@ namespace SydeBex.BLL.Charge
 
                                 // payType "0001" books as square type 99 and "0002" as 101. Any
                                 // other value keeps the default of 120.
-                                if (COSystemLib.Base.PublicFuction.CNullToStr(resultData["payType"]) == "0001")
+                                if (COSystemLib.Base.PublicFuction.CNullToStr(bckData["payType"]) == "0001")
                                 {
                                     SquareTypeID = "99";
                                 }
-                                if (COSystemLib.Base.PublicFuction.CNullToStr(resultData["payType"]) == "0002")
+                                if (COSystemLib.Base.PublicFuction.CNullToStr(bckData["payType"]) == "0002")
                                 {
                                     SquareTypeID = "101";
                                 }
@@ -132,7 +134,8 @@ namespace SydeBex.BLL.Charge
                                 }
                                 else
                                 {
-                                    ySql = "update YouCuRedirectLog set runTimes=runTimes+1,dBId=0,returnMsg='" + SqlEscape(ReturnData) + "|" + SqlEscape(suc_text) + "' where orderNo='" + SqlEscape(orderNo) + "'";
+                                    ySql = "update YouCuRedirectLog set runTimes=runTimes+1,dBId=0,returnMsg=@returnMsg where orderNo=@orderNo";
+                                    yParams = YouCuRedirectLogParams(orderNo, ReturnData + "|" + suc_text);
                                 }
 
                             }
@@ -162,9 +165,15 @@ namespace SydeBex.BLL.Charge
                         // Every path above sets ySql.
                         if (ySql != "")
                         {
-                            EditYouCuRedirectLog(ySql);
+                            EditYouCuRedirectLog(ySql, yParams);
                         }
                         #endregion
+                        }
+                        catch (Exception ex)
+                        {
+                            log.LogMessage("中信订单查询异常：" + ex.Message);
+                            EditYouCuRedirectLog("update YouCuRedirectLog set runTimes=runTimes+1,dBId=0,returnMsg=@returnMsg where orderNo=@orderNo", YouCuRedirectLogParams(orderNo, ex.Message));
+                        }
                     }
                 }
             }
@@ -258,8 +267,13 @@ namespace SydeBex.BLL.Charge
 
                         string respData = text;
                         // The response has the form sign|+|ciphertext. Empty pieces are dropped,
-                        // so a reply without a ciphertext part makes index 1 throw.
+                        // so a reply without a ciphertext part counts as one more attempt.
                         string[] respDataSple = respData.Split(new string[] { "|+|" }, StringSplitOptions.RemoveEmptyEntries);
+                        if (respDataSple.Length < 2)
+                        {
+                            EditYouCuRedirectLog("update YouCuRedirectLog set runTimes=runTimes+1,returnMsg=@returnMsg where orderNo=@orderNo", YouCuRedirectLogParams(orderNo, "|" + respData));
+                            continue;
+                        }
                         string sign = respDataSple[0];
                         string mess = ss2.Decrypt2(respDataSple[1]);
                         log.LogMessage("邮储订单查询返回明文：" + mess);
@@ -310,11 +324,19 @@ namespace SydeBex.BLL.Charge
         /// 更新邮储redirectlog
         /// </summary>
         /// <param name="sql"></param>
-        private void EditYouCuRedirectLog(string sql)
+        private void EditYouCuRedirectLog(string sql, COSystemLib.Base.ParameterList pl = null)
         {
             string strSqlYc = COSystemLib.Base.PublicFuction.Decrypt(System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString());
             System.Data.SqlClient.SqlConnection SqlConnectionYc = new System.Data.SqlClient.SqlConnection(strSqlYc);
-            COSystemLib.DataSource.Execute(SqlConnectionYc, sql, null);
+            COSystemLib.DataSource.Execute(SqlConnectionYc, sql, pl);
+        }
+
+        private static COSystemLib.Base.ParameterList YouCuRedirectLogParams(string orderNo, string returnMsg)
+        {
+            COSystemLib.Base.ParameterList pl = new COSystemLib.Base.ParameterList();
+            pl.addParameter("@orderNo", SqlDbType.VarChar, 100, orderNo);
+            pl.addParameter("@returnMsg", SqlDbType.NVarChar, 0, returnMsg);
+            return pl;
         }
 
         /// <summary>

@@ -44,7 +44,6 @@ namespace SydeBex.BLL.Charge
             String DataBase = PublicFuction.Decrypt(connectionString);
             SqlConnection cnt = new SqlConnection(DataBase);
             r.NWRecordCount = COSystemLib.DataSource.Query(cnt, sql, null, dt);
-            COSystemLib.DataSource.Execute(cnt, "update YouCuRedirectLog set dBId=1  where runTimes<10 and dBId=0", null);
             ILogger log = new DBLogger();
             if (dt != null && dt.Rows.Count > 0)
             {
@@ -52,8 +51,13 @@ namespace SydeBex.BLL.Charge
                 {
                     string logid = PublicFuction.CNullToStr(dt.Rows[i]["orderNo"]);
                     string CBSCOM_ID = PublicFuction.CNullToStr(dt.Rows[i]["channelId"]);
+                    ParameterList claim = new ParameterList();
+                    claim.addParameter("@orderNo", SqlDbType.VarChar, 100, logid);
+                    COSystemLib.DataSource.Execute(cnt, "update YouCuRedirectLog set dBId=1  where runTimes<10 and dBId=0 and orderNo=@orderNo", claim);
                     if (CBSCOM_ID != "")
                     {
+                        try
+                        {
                         #region 查询值接口
                         //明文JSON串
                         string enJsonStr = "{\"merchantTransNo\":\"" + logid + "\"," +
@@ -77,6 +81,7 @@ namespace SydeBex.BLL.Charge
                         JObject jo = (JObject)JsonConvert.DeserializeObject(resu);
                         string msg = "";
                         string editSql = "";
+                        ParameterList editParams = null;
                         if (PublicFuction.CNullToStr(jo["retCode"]) == "AAAAAAA")//成功
                         {
                             string resuJo = sm2util.Decrypt3(PublicFuction.CNullToStr(jo["retContent"]));
@@ -84,21 +89,21 @@ namespace SydeBex.BLL.Charge
 
                             if (PublicFuction.CNullToStr(retData["orderStatus"]) == "SUCCESS")
                             {
-                                string transferNo = PublicFuction.CNullToStr(jo["merchantTransNo"]);
+                                string transferNo = PublicFuction.CNullToStr(retData["merchantTransNo"]);
                                 string state = "0";
-                                string liqOrderCode = PublicFuction.CNullToStr(jo["orderNo"]);
+                                string liqOrderCode = PublicFuction.CNullToStr(retData["orderNo"]);
                                 string return_code = "TRADE_SUCCESS";
                                 //如果是单数据库，查询业主项目表的数据库ID
                                 int IsUsingDBAccess = GetIsUsingDBAccess();
                                 //调用接口入库
                                 string OwnId = "";
                                 string squareTypeId = "120";
-                                if (PublicFuction.CNullToStr(jo["payType"]) == "0001")
+                                if (PublicFuction.CNullToStr(retData["payType"]) == "0001")
                                 {
                                     squareTypeId = "99";
 
                                 }
-                                else if (PublicFuction.CNullToStr(jo["payType"]) == "0002")
+                                else if (PublicFuction.CNullToStr(retData["payType"]) == "0002")
                                 {
                                     squareTypeId = "101";
                                 }
@@ -106,6 +111,11 @@ namespace SydeBex.BLL.Charge
                                 if (msg == "1000")
                                 {
                                     editSql = "update YouCuRedirectLog set runTimes=10,returnMsg='" + msg.Replace("'", "''") + "|" + resuJo.Replace("'", "''") + "' where orderNo='" + transferNo.Replace("'", "''") + "'";
+                                }
+                                else
+                                {
+                                    editSql = "update YouCuRedirectLog set runTimes=runTimes+1,dBId=0,returnMsg=@returnMsg where orderNo=@orderNo";
+                                    editParams = YouCuRedirectLogParams(logid, PublicFuction.CNullToStr(msg) + "|" + resuJo);
                                 }
                             }
                             else if (PublicFuction.CNullToStr(retData["orderStatus"]) == "FAIL")
@@ -123,7 +133,13 @@ namespace SydeBex.BLL.Charge
                         }
                         if (editSql != "")
                         {
-                            EditYouCuRedirectLog(editSql);
+                            EditYouCuRedirectLog(editSql, editParams);
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            log.LogMessage("中信订单查询异常：" + ex.Message);
+                            EditYouCuRedirectLog("update YouCuRedirectLog set runTimes=runTimes+1,dBId=0,returnMsg=@returnMsg where orderNo=@orderNo", YouCuRedirectLogParams(logid, ex.Message));
                         }
                         #endregion
                     }
@@ -194,6 +210,11 @@ namespace SydeBex.BLL.Charge
                         var resu = DoHttpPost.DoPost(sendJson, httpUrl, "text/xml");
                         log.LogMessage("邮储订单查询返回：" + resu);
                         string[] retStr = resu.Split(new string[] { "|+|" }, StringSplitOptions.RemoveEmptyEntries);
+                        if (retStr.Length < 2)
+                        {
+                            EditYouCuRedirectLog("update YouCuRedirectLog set runTimes=runTimes+1,returnMsg=@returnMsg where orderNo=@orderNo", YouCuRedirectLogParams(logid, "|" + resu));
+                            continue;
+                        }
 
                         string resuHead = retStr[0];
                         string resuData = sm2util.Decrypt2(retStr[1]);
@@ -228,12 +249,20 @@ namespace SydeBex.BLL.Charge
         /// YouCuRedirectLog表操作
         /// </summary>
         /// <param name="sql"></param>
-        private void EditYouCuRedirectLog(String sql)
+        private void EditYouCuRedirectLog(String sql, ParameterList pl = null)
         {
             String connectionString = System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString();
             String DataBase = PublicFuction.Decrypt(connectionString);
             SqlConnection cnt = new SqlConnection(DataBase);
-            COSystemLib.DataSource.Execute(cnt, sql, null);
+            COSystemLib.DataSource.Execute(cnt, sql, pl);
+        }
+
+        private static ParameterList YouCuRedirectLogParams(string orderNo, string returnMsg)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@orderNo", SqlDbType.VarChar, 100, orderNo);
+            pl.addParameter("@returnMsg", SqlDbType.NVarChar, 0, returnMsg);
+            return pl;
         }
         #endregion
         #region 邮储H5请求
