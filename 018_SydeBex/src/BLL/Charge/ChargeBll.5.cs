@@ -90,7 +90,7 @@ namespace SydeBex.BLL.Charge
                     COSystemLib.Base.ReturnCode ur = new COSystemLib.Base.ReturnCode();
                     COSystemLib.Base.ParameterList uparam = new COSystemLib.Base.ParameterList();
                     uparam.addParameter("@OrderNo", SqlDbType.VarChar, 0, PublicFuction.CNullToStr(queryEneity.OrderNo));
-                    if (PublicFuction.CNullToInt(queryEneity.DBID) > 1)
+                    if (connString != "")
                     {
                         SqlConnection conn = new SqlConnection(PublicFuction.Decrypt(connString));
                         ur = COSystemLib.DataSource.RunProc(conn, "Charge_API_ChargeOrderDetailSearch", uparam, dtCheck);
