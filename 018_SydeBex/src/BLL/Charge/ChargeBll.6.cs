@@ -248,7 +248,7 @@ namespace SydeBex.BLL.Charge
             {
                 return PublicFuction.CNullToStr(dt.Rows[0]["ParamValue"]);
             }
-            return Sql;
+            return "";
         }
 
         /// <summary>
@@ -517,7 +517,7 @@ LEFT JOIN [CRM_HouseInfo] p  with (nolock) ON p.[ID] = a.[PrecinctID]
                     }
 
                     DataTable dtCustomerName = new DataTable();
-                    if (IsUsingDBAccess > 0)
+                    if (IsUsingDBAccess > 0 && PublicFuction.CNullToInt(DBID) > 1)
                     {
                         SqlConnection conn = new SqlConnection(PublicFuction.Decrypt(connString));
                         DataSource.Query(conn, Sql, idParameters, dtCustomerName);
@@ -583,6 +583,7 @@ LEFT JOIN [CRM_HouseInfo] p  with (nolock) ON p.[ID] = a.[PrecinctID]
                         {
                             //开票异常改变该条数据的状态
                             dao.UpdateIsBillInput(paymentID, 0, connString);
+                            throw;
                         }
                     }
                 }
