@@ -689,7 +689,12 @@ inner join Wygl_System_SubConnConfig b with(nolock) on a.SubConnConfigID=b.ID wh
                 pars.addParameter("@UserID", SqlDbType.BigInt, 8, SystemUsers.UserID);
                 res = DataSource.RunProc("Charge_API_NcBankWaterBill_Save", pars, data);
 
-                if (data.Rows.Count > 0)
+                if (res.Code < 0)
+                {
+                    result.NWRespCode = "4000";
+                    result.NWErrMsg = "处理失败：" + res.Message;
+                }
+                else if (data.Rows.Count > 0)
                 {
                     result.NWErrMsg = "处理成功！" + "新增" + data.Rows[0][1].CNullToInt() + "条，更新" + data.Rows[0][0].CNullToInt() + "条";
                 }
@@ -741,7 +746,12 @@ inner join Wygl_System_SubConnConfig b with(nolock) on a.SubConnConfigID=b.ID wh
                 pars.addParameter("@UserID", SqlDbType.BigInt, 8, 1);
                 res = DataSource.RunProc("Charge_API_NcCompanyCustomer_Save", pars, data);
 
-                if (data.Rows.Count > 0)
+                if (res.Code < 0)
+                {
+                    result.NWRespCode = "4000";
+                    result.NWErrMsg = "处理失败：" + res.Message;
+                }
+                else if (data.Rows.Count > 0)
                 {
                     result.NWErrMsg = "处理成功！" + "新增" + data.Rows[0][1].CNullToInt() + "条，更新" + data.Rows[0][0].CNullToInt() + "条";
                 }
