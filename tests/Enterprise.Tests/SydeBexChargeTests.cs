@@ -96,6 +96,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DepositOrderOnThePartitionedDatabaseReportsTheFailedInsert()
+        {
+            DepositEntity order = new DepositEntity { HouseID = 42, PayAmount = 300m, ContractNo = "C20261213", UsingDBAccess = 1, DBID = "0", Detail = new System.Collections.Generic.List<ChargeDepositDetail> { new ChargeDepositDetail { Balance = 300m, ChargeID = 5, Remark = "deposit" } } };
+            SydeBex.ResponseData result = new ChargeBll().AddDepositOrder(order);
+            Assert.Equal("4000", result.NWRespCode);
+            Assert.Contains("[" + COSystemLib.DataSource.FailureCode + "]", result.NWErrMsg);
+        }
+
+        [Fact]
         public void DepositSettingOfAHouseEndsInTheFailedQuery()
         {
             SydeBex.ResponseData result = new DepositSettingServer().GetDepositSetting(new WyglClass.Charge.Entity.DepositSettingModel { HouseID = 42, DepositType = "1" });

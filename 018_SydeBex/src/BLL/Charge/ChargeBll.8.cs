@@ -257,11 +257,11 @@ namespace SydeBex.BLL.Charge
                         }
 
                         SqlConnection sqlConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(connStr));
-                        COSystemLib.DataSource.RunProc(sqlConn, "Charge_API_AddDepositOrder", queryParameter, dt);
+                        rc = COSystemLib.DataSource.RunProc(sqlConn, "Charge_API_AddDepositOrder", queryParameter, dt);
                     }
                     else
                     {
-                        COSystemLib.DataSource.RunProc("Charge_API_AddDepositOrder", queryParameter, dt);
+                        rc = COSystemLib.DataSource.RunProc("Charge_API_AddDepositOrder", queryParameter, dt);
                     }
                 }
                 if (rc.Code < 0)
@@ -347,11 +347,11 @@ namespace SydeBex.BLL.Charge
                         }
 
                         SqlConnection sqlConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(connStr));
-                        COSystemLib.DataSource.RunProc(sqlConn, "Charge_API_AlipayChargeDepositEdit", queryParameter, ds);
+                        rc = COSystemLib.DataSource.RunProc(sqlConn, "Charge_API_AlipayChargeDepositEdit", queryParameter, ds);
                     }
                     else
                     {
-                        COSystemLib.DataSource.RunProc("Charge_API_AlipayChargeDepositEdit", queryParameter, ds);
+                        rc = COSystemLib.DataSource.RunProc("Charge_API_AlipayChargeDepositEdit", queryParameter, ds);
                     }
                 }
                 if (rc.Code < 0)
