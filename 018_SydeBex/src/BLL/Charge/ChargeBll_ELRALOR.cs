@@ -160,7 +160,7 @@ namespace SydeBex.BLL.Charge
                 }
                 catch (Exception ex)
                 {
-
+                    logger.LogMessage("光大支付查询异常：" + ex.ToString());
                 }
             }//end for
 
@@ -460,9 +460,9 @@ namespace SydeBex.BLL.Charge
                 {
                     PageSize = 20;
                 }
-                // With no house given, the procedure is asked for up to 200000 rows so that all
-                // data can be paged in memory below.
-                if (PublicFuction.CNullToStr(d.HouseID) == "")
+                // With no house given, or house "0", the procedure is asked for up to 200000 rows
+                // so that all data can be paged in memory below.
+                if (PublicFuction.CNullToStr(d.HouseID) == "" || PublicFuction.CNullToStr(d.HouseID) == "0")
                 {
                     //改成查询全部
                     PageSize = 200000;
@@ -474,8 +474,8 @@ namespace SydeBex.BLL.Charge
                 param.addParameter("@PageIndex", SqlDbType.Int, 0, PublicFuction.CNullToInt(d.PageIndex));
                 param.addParameter("@PageSize", SqlDbType.Int, 0, PageSize);
                 List<DzBillInfoOfELRALORResult> TempList = new List<DzBillInfoOfELRALORResult>();
-                // Both an empty HouseID and "0" mean search all partitions. Only the empty case
-                // raised the page size above, though.
+                // Both an empty HouseID and "0" mean search all partitions. Both raised the page
+                // size above.
                 if (PublicFuction.CNullToStr(d.HouseID) == "" || PublicFuction.CNullToStr(d.HouseID) == "0")
                 {
                     //房间Id为空 或为0，表示查询全部对应数据
@@ -565,7 +565,7 @@ namespace SydeBex.BLL.Charge
                     }
                     if (!string.IsNullOrEmpty(dbAccessId))
                     {
-                        SqlConnection conn = new SqlConnection(PublicFuction.Decrypt(dbString));
+                        SqlConnection conn = new SqlConnection(dbString == "" ? COSystemLib.Base.SysConfig.ConnectionString : PublicFuction.Decrypt(dbString));
                         rc = COSystemLib.DataSource.RunProc(conn, "Wygl_APP_Bill_SearchByELRALOR", param, ds);
                         if (ds != null && ds.Tables.Count > 0)
                         {
