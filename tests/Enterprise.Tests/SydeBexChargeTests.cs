@@ -113,6 +113,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DepositSettingFiltersOnTheRequestedDepositType()
+        {
+            string sql = DbLog.FailedSql(() => new DepositSettingServer().GetDepositSetting(new WyglClass.Charge.Entity.DepositSettingModel { HouseID = 42, DepositType = "2" }));
+            Assert.Contains("ds.DepositType = @DepositType", sql);
+            Assert.DoesNotContain("ds.DepositType = 1", sql);
+        }
+
+        [Fact]
         public void HangingChargesAreGroupedByBillWithTheirBalanceSummed()
         {
             System.Data.DataTable dt = new System.Data.DataTable();

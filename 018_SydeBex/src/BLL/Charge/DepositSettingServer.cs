@@ -22,6 +22,7 @@ namespace SydeBex.BLL.Charge
             rd.NWRespCode = "0000";
             rd.NWErrMsg = "处理成功！";
             string sqlCondition = string.Empty;
+            ParameterList pl = new ParameterList();
             try
             {
                 #region 验证参数
@@ -33,11 +34,11 @@ namespace SydeBex.BLL.Charge
                     rd.NWErrMsg = "处理失败：必须传房产ID！";
                     return rd; 
                 }
-                // Any non-empty DepositType narrows the results to type 1, whatever value was
-                // actually passed.
+                // Any non-empty DepositType narrows the results to the type that was passed.
                 if (!string.IsNullOrEmpty(dsm.DepositType))
                 {
-                    sqlCondition += " AND  ds.DepositType = 1 ";
+                    sqlCondition += " AND  ds.DepositType = @DepositType ";
+                    pl.addParameter("@DepositType", SqlDbType.VarChar, 50, dsm.DepositType);
                 }
                 #endregion
 
@@ -58,7 +59,7 @@ namespace SydeBex.BLL.Charge
 						{1}
 						ORDER BY hi.ID desc", dsm.HouseID, sqlCondition);
                 DataTable dt = new DataTable();
-                ReturnCode rc = DataSource.Query(sql, null, dt);
+                ReturnCode rc = DataSource.Query(sql, pl, dt);
                 if (rc.Code < 0)
                 {
                     // A negative query code is turned into an exception, so it ends up in the same
