@@ -1173,7 +1173,8 @@ namespace SydeBex.BLL
             // The batch runs in one transaction. It first deletes this audit's rows for the same
             // house type and then inserts the new set, so resubmitting replaces the earlier list
             // instead of adding to it.
-            string query = @"begin transaction 
+            string query = @"SET XACT_ABORT ON 
+begin transaction 
 DELETE Wygl_Tenement_HouseAudit WHERE CustomerAuditID=" + customerAuditID + @" AND HouseType=@HouseType 
 DECLARE @HType Char(2) 
 " + rows + @"SET @HType=@HouseType 
@@ -1386,7 +1387,8 @@ END
             }
             // The delete and insert are wrapped in one transaction, so describe entries for this
             // audit are replaced together or not at all.
-            string query = @"begin transaction 
+            string query = @"SET XACT_ABORT ON 
+begin transaction 
 DELETE Wygl_Tenement_DescribeAudit WHERE CustomerAuditID=" + o.CustomerAuditID + @" 
 DECLARE @CustomerID BIGINT 
 " + rows + @"IF EXISTS( SELECT 1 FROM Wygl_Tenement_CustomerInfoAudit WITH(NOLOCK) WHERE CustomerAuditID='" + o.CustomerAuditID + @"' AND Source=1) 
@@ -1455,7 +1457,8 @@ END
             }
             // The delete, the insert and the pending check run in one transaction. The family list
             // for this audit is replaced as a whole, and an empty list clears it.
-            string query = @"begin transaction 
+            string query = @"SET XACT_ABORT ON 
+begin transaction 
 DELETE Wygl_Tenement_FamilyAudit WHERE CustomerAuditID=" + o.CustomerAuditID + @" 
 DECLARE @CustomerID BIGINT 
 " + rows + @" IF EXISTS( SELECT 1 FROM Wygl_Tenement_CustomerInfoAudit WHERE CustomerAuditID='" + o.CustomerAuditID + @"' AND Source=1)
@@ -1519,7 +1522,8 @@ DECLARE @CustomerID BIGINT
             }
             // As with the other lists, old car rows for this audit are deleted before the new set
             // is inserted. An empty list clears all cars.
-            string query = @"begin transaction 
+            string query = @"SET XACT_ABORT ON 
+begin transaction 
 DELETE Wygl_Tenement_CarAudit WHERE CustomerAuditID=" + o.CustomerAuditID + @" 
 
 DECLARE @CustomerID BIGINT 
