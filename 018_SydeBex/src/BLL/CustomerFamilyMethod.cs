@@ -557,10 +557,14 @@ namespace SydeBex.BLL
             parameterList.addParameter("@PageSize", SqlDbType.Int, 0, PublicFuction.CNullToInt(o.pageSize));
             parameterList.addParameter("@PageIndex", SqlDbType.Int, 0, PublicFuction.CNullToInt(o.pageIndex));
 
-            // The return code of the procedure is ignored, so a procedure-level failure shows up
-            // as an empty, successful response.
-            DataSource.RunProc("Wygl_Tenement_CustomerInfo_GetHouseCustomers", parameterList, dt);
+            // A negative return code from the procedure is raised as an exception, so the caller
+            // reports it as a failure.
+            ReturnCode code = DataSource.RunProc("Wygl_Tenement_CustomerInfo_GetHouseCustomers", parameterList, dt);
             parameterList.clareParameters();
+            if (code.Code < 0)
+            {
+                throw new Exception(code.Summary);
+            }
             return dt;
         }
         #endregion
