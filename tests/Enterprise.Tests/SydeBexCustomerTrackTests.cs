@@ -32,6 +32,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CallsOfAClueAreLookedUpByTheClue()
+        {
+            string sql = DbLog.FailedSql(() => new CustomerTrack().QueryCallInOut(3, 9, "13800000000"));
+            Assert.Contains("AND ClueID = 9", sql);
+            Assert.DoesNotContain("AND ID = 9", sql);
+        }
+
+        [Fact]
         public void TextToCustomerIsNotSentWhenItCannotBeQueued()
         {
             ResponseData data = new CustomerTrack().SendMsg(7, "13800000000", "您好");

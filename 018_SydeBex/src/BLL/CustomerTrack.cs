@@ -32,7 +32,7 @@ namespace SydeBex.BLL
 	                                                    select MAX(b.ID) FileMaxID ,b.FileID from System_File b
 	                                                    group by b.FileID
                                                     ) z on z.FileID=convert(varchar(20),a.FileID)
-                                                     WHERE a.SoftName =  @SoftName and a.iscanceled=0 order by VerSionName desc
+                                                     WHERE a.SoftName =  @SoftName and a.iscanceled=0 order by a.VersionNumber desc
                                                     ";
                 ParameterList parameters = new ParameterList();
                 parameters.addParameter("@SoftName", SqlDbType.VarChar, 200, softName);
@@ -116,7 +116,7 @@ namespace SydeBex.BLL
             // true.
             string sql = @" declare @VersionNumber int=0
                 select @VersionNumber = VersionNumber from System_Version where SoftName=@SoftName and VersionName=@VersionName
-                select NeedForcedUpdate from System_Version where VersionNumber>@VersionNumber and NeedForcedUpdate=1
+                select NeedForcedUpdate from System_Version where SoftName=@SoftName and VersionNumber>@VersionNumber and NeedForcedUpdate=1
             ";
             ParameterList parameters = new ParameterList();
             parameters.addParameter("@VersionName", SqlDbType.VarChar, 200, ClientVersionName);
@@ -1116,7 +1116,7 @@ Select SCOPE_IDENTITY()
             build.AppendFormat("SELECT * FROM dbo.CRM_CallInOut WHERE UserID = {0}\r\n",UserID);
             if (clueID != 0)
             {
-                build.AppendFormat("AND ID = {0}",clueID);
+                build.AppendFormat("AND ClueID = {0}\r\n",clueID);
             }
             if (!string.IsNullOrEmpty(callerNum))
             {
