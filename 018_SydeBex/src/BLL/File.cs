@@ -113,6 +113,10 @@ namespace SydeBex.BLL
                 urlpath = System.DateTime.Now.ToString("yyyyMMddHHmmssffff") + "_" + fileName;
                 orgfileremark = fileName;
             }
+            if (!FileUoload.CheckAllowExt(Path.GetExtension(urlpath)))
+            {
+                throw new ArgumentException("Unsupported file type.", "fileName");
+            }
 
             byte[] bt = new byte[Request.InputStream.Length];
             Request.InputStream.Read(bt, 0, bt.Length);
@@ -121,7 +125,10 @@ namespace SydeBex.BLL
             if (FileUoload.ISOSS)
             {
                 bucketname = "MonoPhoto/" + System.DateTime.Now.ToString("yyyyMM") + "/" + urlpath;
-                OssHelper.UploadPart(bucketname, Request.InputStream);
+                using (MemoryStream ossStream = new MemoryStream(bt))
+                {
+                    OssHelper.UploadPart(bucketname, ossStream);
+                }
 
                 f.FileName = orgfileremark;
                 f.FileSize = bt.Length;
