@@ -139,6 +139,10 @@ namespace SydeBex.BLL
                         rc = DataSource.RunProc(sqlConn, "Wygl_Tenement_Fitment_Save", pl, dt);
                     }
                 }
+                else
+                {
+                    rc.Code = -333; //未找到对应的分区数据库链接
+                }
             }
 
             int valueCode = rc.Code;
