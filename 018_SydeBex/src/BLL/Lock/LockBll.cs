@@ -860,7 +860,7 @@ namespace SydeBex.BLL.Lock
                     BatteryVoltageEntity box = new BatteryVoltageEntity();
                     box.TFCardID = queryEntity.TFCardID;
                     box.InfoType = queryEntity.InfoType;
-                    box.InfoStatus = (byte)Convert.ToInt32(responseMe.ParametersList.Substring(6, 2), 2);
+                    box.InfoStatus = (byte)Convert.ToInt32(responseMe.ParametersList.Substring(6, 2), 16);
                     rd.Record.Add(box);
                     rd.RecordCount = 1;
                 }
