@@ -161,7 +161,8 @@ namespace SydeBex.BLL
 
             DataTable dt = new DataTable();
             ReturnCode rc = DataSource.RunProc("Wygl_Equip_Charge_HouseMeterDegrees_GetCurrent", Paras, dt);
-
+            if (dt.Rows.Count == 0)
+                return null;
             return ConvertHelper<MeterDegreeE>.FillModel(dt.Rows[0]);
         }
         /// <summary>

@@ -147,6 +147,8 @@ namespace SydeBex.BLL
             ps.addParameter("@MeterID", SqlDbType.Int, 8, meterID);
             DataTable _DataTable = new DataTable();
             DataSource.RunProc("Wygl_Charge_HouseMeterDegrees_GetCurrent", ps, _DataTable);        
+            if (_DataTable.Rows.Count == 0)
+                return null;
             return ConvertHelper<Entity.MeterDegreeE>.FillModel(_DataTable.Rows[0]);
         }
 
