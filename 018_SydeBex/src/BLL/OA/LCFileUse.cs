@@ -205,6 +205,10 @@ namespace SydeBex.BLL.OA
         private int GetHasEntityValue(LCFileEntity entity)
         {
             List<ListData> listData = entity.ListData;
+            if (listData == null)
+            {
+                return 0;
+            }
             for (int i = 0; i < listData.Count; i++)
             {
                 ListData record = listData[i];
