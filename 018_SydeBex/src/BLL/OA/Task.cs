@@ -144,6 +144,10 @@ namespace SydeBex.BLL.OA
         {
             SystemUsers sysUsers = new SystemUsers();
             DataTable userInfo = sysUsers.findCondition(" and a.Account='" + (Account ?? string.Empty).Replace("'", "''") + "'");
+            if (userInfo == null || userInfo.Rows.Count == 0)
+            {
+                return new NSList<NSTaskEntity>(new DataTable());
+            }
 
             NSList<NSTaskEntity> data = new NSTask().QueryHistory("", "", "", "", "", "", "", "",
                 "", "", "", Account,
