@@ -93,10 +93,11 @@ namespace SydeBex.BLL.OA
             ParameterList parms = new ParameterList();
 
             parms.addParameter("@DraftID", SqlDbType.VarChar, 0, DraftID);
+            parms.addParameter("@Account", SqlDbType.VarChar, 0, COSystemLib.Ado.SystemUsers.Account);
 
             // DraftID may be a comma-separated list, for example "a,b,c", which f_splitstr expands
             // so that several drafts are deleted in one statement.
-            string sql = @"delete " + BPMDBSetting.DBNameSql + @"BPMInstDrafts where DraftID in(select F1 from f_splitstr(@DraftID,','))";
+            string sql = @"delete " + BPMDBSetting.DBNameSql + @"BPMInstDrafts where DraftID in(select F1 from f_splitstr(@DraftID,',')) and Account=@Account";
 
             return DataSource.Execute(sql, parms);
         }
