@@ -168,13 +168,12 @@ namespace SydeBex.BLL.OA
                 dictionary.Add("Status", entity.Status);
                 dictionary.Add("UpdateTime", DateTime.Now.ToString());
                 // With neither MessageID nor PrimaryKey there is nothing to match. The method
-                // returns early, but the response still says "0000" success, and only the log
-                // records the failure.
+                // stops here, and both the response and the log record the failure.
                 if (entity.MessageID == 0 && string.IsNullOrEmpty(entity.PrimaryKey))
                 {
                     ErrorLog = "更新待办状态失败，失败原因：MessageID为0并且PrimaryKey为空，JSON：" + PublicFunction.Entity2Json(entity);
                     Addlog(ErrorLog, entity.MessageID.ToString(), "MessageID");
-                    return rd;
+                    throw new Exception("MessageID为0并且PrimaryKey为空");
                 }
                 ReturnCode rc1 = UpdateTasks(dictionary, entity.MessageID, entity.Type, PublicFuction.CNullToStr(entity.PrimaryKey));
 
