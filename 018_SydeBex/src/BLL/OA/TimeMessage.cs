@@ -142,7 +142,7 @@ namespace SydeBex.BLL.OA
                 {
                     endIndex = t.Location.IndexOf("');");
                 }
-                if (beginIndex < endIndex)
+                if (beginIndex >= 0 && beginIndex < endIndex)
                 {
                     t.Location = t.Location.Substring(beginIndex, endIndex - beginIndex);
                 }
