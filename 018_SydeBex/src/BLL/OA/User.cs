@@ -418,8 +418,8 @@ where U.Account=@Account";
                 sqlCmmName = "select 1 from System_DepartMent where DepartmentID=@DepartmentID";
                 ParameterList departmentParams = new ParameterList();
                 departmentParams.addParameter("@DepartmentID", e.DepartmentID);
-                // dt still holds the role rows. Query appears to add to it rather than clear it,
-                // so the row count check below would not catch a missing department.
+                // A fresh table is used so the role rows do not count toward the department check.
+                dt = new DataTable();
                 DataSource.Query(sqlCmmName, departmentParams, dt);
                 if (dt.Rows.Count < 1)
                 {
