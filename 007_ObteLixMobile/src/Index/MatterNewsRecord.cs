@@ -35,7 +35,7 @@ namespace ObteLix.Mobile.Index
             HumanResourceLib.Recruitting.Resource r = new HumanResourceLib.Recruitting.Resource();
             // Unread released notices still inside their display window. A LimitDay of 0 or null
             // is treated as 999999 days, which means no expiry.
-            DataTable dt = r.query(" and A.IsRelease=1 and isnull(R.ReadCount,0)=0  And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,999999) =0 Then 999999 Else A.LimitDay End)");//查询未读公告
+            DataTable dt = r.query(" and A.IsRelease=1 and isnull(R.ReadCount,0)=0  And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,0) =0 Then 999999 Else A.LimitDay End)");//查询未读公告
             if (dt != null && dt.Rows.Count > 0)
             {
                 UnReadCount = dt.Rows.Count;
@@ -57,7 +57,7 @@ namespace ObteLix.Mobile.Index
         {
             HumanResourceLib.Recruitting.Resource r = new HumanResourceLib.Recruitting.Resource();
             // Uses the same filter as Read so that the count agrees with the list.
-            UnReadCount = r.GetUnReadNews(" and A.IsRelease=1 and isnull(R.ReadCount,0)=0  And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,999999) =0 Then 999999 Else A.LimitDay End)");//查询未读公告
+            UnReadCount = r.GetUnReadNews(" and A.IsRelease=1 and isnull(R.ReadCount,0)=0  And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,0) =0 Then 999999 Else A.LimitDay End)");//查询未读公告
         }
 
 

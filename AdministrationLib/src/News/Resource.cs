@@ -16,7 +16,7 @@ namespace AdministrationLib.News
         private const string Released = " And A.IsRelease=1 ";
 
         /// <summary>有效期内(LimitDay 为 0 或空时不过期)</summary>
-        private const string InTime = " And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,999999) =0 Then 999999 Else A.LimitDay End) ";
+        private const string InTime = " And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,0) =0 Then 999999 Else A.LimitDay End) ";
 
         private const string DefaultOrder = " A.TopPoint Desc,A.PublicDate Desc,A.ID Desc";
 

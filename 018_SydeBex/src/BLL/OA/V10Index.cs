@@ -61,7 +61,7 @@ namespace SydeBex.BLL.OA
             str += " And isnull( A.IsHomeText,0)= 1";
             // A LimitDay of 0 or null counts as 999999 days, which means the article never
             // expires. An article started 10 days ago with LimitDay 7 is dropped.
-            str += " And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,999999) =0 Then 999999 Else A.LimitDay End)  \n";//有效期内
+            str += " And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,0) =0 Then 999999 Else A.LimitDay End)  \n";//有效期内
             COSystemLib.Ado.SystemParamValue pv = new COSystemLib.Ado.SystemParamValue();
             string IsRead = pv.getParamValue("10052004","3");//读取设置
             // Parameter value "1" limits the list to items this user has not read; any other value
@@ -87,7 +87,7 @@ namespace SydeBex.BLL.OA
             //where查询
             string str = "  AND A.IsRelease=1 ";//文章状态为发布
             str += " And isnull( A.IsHomeText,0)= 1";
-            str += " And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,999999) =0 Then 999999 Else A.LimitDay End)  \n";//有效期内
+            str += " And DateDiff(day,A.StartDate,getDate())<=(Case When IsNull(A.LimitDay,0) =0 Then 999999 Else A.LimitDay End)  \n";//有效期内
            COSystemLib.Ado.SystemParamValue pv = new COSystemLib.Ado.SystemParamValue();
             string IsRead = pv.getParamValue("10052004","3");//读取设置
             if (IsRead.Equals("1"))//0表示显示所有文章
