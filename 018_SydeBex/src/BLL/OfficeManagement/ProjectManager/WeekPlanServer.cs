@@ -141,7 +141,7 @@ namespace SydeBex.BLL.OfficeManagement.ProjectManager
             {
                 beginDate = DateTimeExtend.FirstDateOfWeek(now, false);
                 endDate = DateTimeExtend.LastDateOfWeek(now, false);
-                year = now.Year;
+                year = firstMonday.Year;
                 month = firstMonday.Month;
                 week = currWeek;
             }
