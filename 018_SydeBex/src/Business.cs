@@ -101,7 +101,6 @@ namespace SydeBex
                 // Any exception from building the filter, querying or parsing rows ends up here.
                 // Records added before the failure stay in Record.
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -177,7 +176,6 @@ namespace SydeBex
             catch (System.Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -239,7 +237,6 @@ namespace SydeBex
             catch (System.Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -294,7 +291,6 @@ namespace SydeBex
             catch (System.Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -402,7 +398,6 @@ namespace SydeBex
             catch (System.Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -520,7 +515,6 @@ namespace SydeBex
             catch (System.Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -641,7 +635,6 @@ namespace SydeBex
             catch (System.Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -705,7 +698,6 @@ namespace SydeBex
             catch (System.Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -846,7 +838,6 @@ namespace SydeBex
             catch (System.Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;

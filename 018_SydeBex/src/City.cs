@@ -85,9 +85,6 @@ namespace SydeBex
             catch (Exception e)
             {
                 rd.NWRespCode = "4000";
-                // This overwrites the "4000" just set, so callers see the exception message as the
-                // response code.
-                rd.NWRespCode = e.Message;
                 rd.NWErrMsg = "处理失败！";
             }
             return rd;
@@ -121,7 +118,6 @@ namespace SydeBex
             catch (Exception e)
             {
                 rd.NWRespCode = "4000";
-                rd.NWRespCode = e.Message;
                 rd.NWErrMsg = "处理失败！";
             }
             return rd;
@@ -180,7 +176,6 @@ namespace SydeBex
             catch (Exception e)
             {
                 rd.NWRespCode = "4000";
-                rd.NWRespCode = e.Message;
                 rd.NWErrMsg = "处理失败！";
             }
             return rd;

@@ -143,7 +143,6 @@ namespace SydeBex
             catch (Exception ex)
             {
                 resp.NWRespCode = "4000";
-                resp.NWRespCode = ex.Message;
                 resp.NWErrMsg = "处理失败！";
             }
             return resp;
@@ -443,7 +442,6 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             catch (Exception ex)
             {
                 resp.NWRespCode = "4000";
-                resp.NWRespCode = ex.Message;
                 resp.NWErrMsg = "处理失败！";
             }
             return resp;
@@ -493,7 +491,6 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             catch (Exception ex)
             {
                 resp.NWRespCode = "4000";
-                resp.NWRespCode = ex.Message;
                 resp.NWErrMsg = "处理失败！";
             }
             return resp;
@@ -537,7 +534,6 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             catch (Exception ex)
             {
                 resp.NWRespCode = "4000";
-                resp.NWRespCode = ex.Message;
                 resp.NWErrMsg = "处理失败！";
             }
             return resp;
@@ -747,7 +743,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             }
             catch (Exception ex)
             {
-                resp.NWRespCode = ex.Message;
+                resp.NWRespCode = "4000";
                 resp.NWErrMsg = "处理失败！";
             }
             return resp;
@@ -813,7 +809,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             }
             catch (Exception ex)
             {
-                resp.NWRespCode = ex.Message;
+                resp.NWRespCode = "4000";
                 resp.NWErrMsg = "处理失败！";
             }
             return resp;
@@ -901,7 +897,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             }
             catch (Exception ex)
             {
-                resp.NWRespCode = ex.Message;
+                resp.NWRespCode = "4000";
                 resp.NWErrMsg = "处理失败！";
             }
             return resp;
@@ -941,7 +937,6 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
             catch (Exception ex)
             {
                 resp.NWRespCode = "4000";
-                resp.NWRespCode = ex.Message;
                 resp.NWErrMsg = "处理失败！";
             }
             return resp;

@@ -264,10 +264,7 @@ namespace SydeBex
             }
             catch (Exception ex)
             {
-                // On failure NWRespCode ends up holding the exception message rather than "4000",
-                // because the next line overwrites it.
                 RspData.NWRespCode = "4000";
-                RspData.NWRespCode = ex.Message;
                 RspData.NWErrMsg = ("处理失败！");
             }
             return RspData;
@@ -307,7 +304,6 @@ namespace SydeBex
             catch (Exception ex)
             {
                 RspData.NWRespCode = "4000";
-                RspData.NWRespCode = ex.Message;
                 RspData.NWErrMsg = ("处理失败！");
             }
             return RspData;
@@ -344,7 +340,6 @@ namespace SydeBex
             catch (Exception ex)
             {
                 RspData.NWRespCode = "4000";
-                RspData.NWRespCode = ex.Message;
                 RspData.NWErrMsg = ("处理失败！");
             }
             return RspData;

@@ -63,8 +63,6 @@ namespace SydeBex
             catch (Exception ex)
             {
                 RspData.NWRespCode = "4000";
-                // As elsewhere, NWRespCode is overwritten with the exception text.
-                RspData.NWRespCode = ex.Message;
                 RspData.NWErrMsg = ("处理失败！");
             }
             return RspData;

@@ -134,7 +134,6 @@ namespace SydeBex
             catch (Exception ex)
             {
                 RspData.NWRespCode = "4000";
-                RspData.NWRespCode = ex.Message;
                 RspData.NWErrMsg = ("处理失败！");
             }
             return RspData;
@@ -214,7 +213,6 @@ namespace SydeBex
             catch (Exception ex)
             {
                 RspData.NWRespCode = "4000";
-                RspData.NWRespCode = ex.Message;
                 RspData.NWErrMsg = ("处理失败！");
             }
             return RspData;

@@ -128,6 +128,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PrecinctRankThatCannotBeReadKeepsTheFailureCode()
+        {
+            Assert.Equal("4000", (string)Post("12014", "{\"PrecinctID\":3}")["NWRespCode"]);
+        }
+
+        [Fact]
         public void ClueAnalysisOfAnUnknownKindIsRefused()
         {
             JObject data = Post("12055", "{\"PrecinctID\":3}");

@@ -96,7 +96,6 @@ namespace SydeBex.BLL
             catch (Exception e)
             {
                 data.NWRespCode = "4000";
-                data.NWRespCode = e.Message;
                 data.NWErrMsg = "处理失败！";
             }
 
@@ -164,7 +163,6 @@ namespace SydeBex.BLL
             catch (Exception e)
             {
                 data.NWRespCode = "4000";
-                data.NWRespCode = e.Message;
                 data.NWErrMsg = "处理失败！";
             }
 
@@ -355,7 +353,6 @@ namespace SydeBex.BLL
             catch (Exception ex)
             {
                 data.NWRespCode = "4000";
-                data.NWRespCode = ex.Message;
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;
@@ -398,7 +395,7 @@ namespace SydeBex.BLL
             }
             catch (Exception ex)
             {
-                data.NWRespCode = ex.Message;
+                data.NWRespCode = "4000";
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;
@@ -453,7 +450,7 @@ namespace SydeBex.BLL
             }
             catch (Exception ex)
             {
-                data.NWRespCode = ex.Message;
+                data.NWRespCode = "4000";
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;
@@ -490,7 +487,7 @@ namespace SydeBex.BLL
             }
             catch (Exception ex)
             {
-                data.NWRespCode = ex.Message;
+                data.NWRespCode = "4000";
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;
@@ -530,7 +527,6 @@ namespace SydeBex.BLL
             catch (Exception ex)
             {
                 data.NWRespCode = "4000";
-                data.NWRespCode = ex.Message;
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;
@@ -563,7 +559,7 @@ namespace SydeBex.BLL
             }
             catch (Exception ex)
             {
-                data.NWRespCode = ex.Message;
+                data.NWRespCode = "4000";
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;
@@ -600,7 +596,6 @@ namespace SydeBex.BLL
             catch (Exception ex)
             {
                 data.NWRespCode = "4000";
-                data.NWRespCode = ex.Message;
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;
@@ -676,7 +671,6 @@ namespace SydeBex.BLL
             catch (Exception ex)
             {
                 data.NWRespCode = "4000";
-                data.NWRespCode = ex.Message;
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;
@@ -738,7 +732,6 @@ namespace SydeBex.BLL
             catch (Exception ex)
             {
                 data.NWRespCode = "4000";
-                data.NWRespCode = ex.Message;
                 data.NWErrMsg = "处理失败！"; ;
             }
             return data;

@@ -51,9 +51,6 @@ namespace SydeBex.BLL.OA
             catch (Exception ex)
             {
                 model.NWRespCode = "4000";
-                // The message overwrites the "4000" code, so on error NWRespCode holds the
-                // exception text.
-                model.NWRespCode = ex.Message;
                 model.NWErrMsg = "处理失败！";
             }
 
@@ -121,7 +118,6 @@ namespace SydeBex.BLL.OA
             catch (Exception ex)
             {
                 model.NWRespCode = "4000";
-                model.NWRespCode = ex.Message;
                 model.NWErrMsg = "处理失败！";
             }
 
@@ -152,7 +148,6 @@ namespace SydeBex.BLL.OA
             catch (Exception ex)
             {
                 model.NWRespCode = "4000";
-                model.NWRespCode = ex.Message;
                 model.NWErrMsg = "处理失败！";
             }
 

@@ -133,7 +133,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -634,7 +633,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             MobileSales ms = new MobileSales();
@@ -676,7 +674,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             new MobileSales().AddPageView((int)Entity.Sales.EMobilePageName.MyReserve, "我的预定页面");
@@ -717,7 +714,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             new MobileSales().AddPageView((int)Entity.Sales.EMobilePageName.MyContract, "我的签约页面");
@@ -761,7 +757,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -798,7 +793,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -832,7 +826,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -866,7 +859,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -900,7 +892,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -934,7 +925,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -968,7 +958,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -1002,7 +991,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;
@@ -1075,7 +1063,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
 
@@ -2467,7 +2454,7 @@ namespace SydeBex.BLL.Sales
                             if (qe.ChargeInfoList[i].ChargeType == 5)
                             {
                                 ShouldChargeDate = qe.ChargeInfoList[i].ShouldChargeDate;
-                                FirstChargeSum = qe.ActualChargeSum.ToString();
+                                FirstChargeSum = qe.ChargeInfoList[i].ShouldChargeSum.ToString();
                             }
                             InstallmentInfo = InstallmentInfo + qe.ChargeInfoList[i].ShouldChargeSum.ToString() + "∝" + qe.ChargeInfoList[i].ShouldChargeDate.ToString() + "∮";
                         }
@@ -3560,7 +3547,6 @@ namespace SydeBex.BLL.Sales
             catch (Exception ex)
             {
                 rm.NWRespCode = "4000";
-                rm.NWRespCode = ex.Message;
                 rm.NWErrMsg = "处理失败！";
             }
             return rm;

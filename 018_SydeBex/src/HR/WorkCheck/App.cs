@@ -55,7 +55,6 @@ namespace SydeBex.HR.WorkCheck
             {
                 ResponseData rd = new ResponseData();
                 rd.NWRespCode = "4000";
-                rd.NWRespCode = e.Message;
                 rd.NWErrMsg = "处理失败！";
                 return rd;
             }
@@ -78,7 +77,6 @@ namespace SydeBex.HR.WorkCheck
             {
                 ResponseData rd = new ResponseData();
                 rd.NWRespCode = "4000";
-                rd.NWRespCode = e.Message;
                 rd.NWErrMsg = "处理失败！";
                 return rd;
             }
@@ -103,7 +101,6 @@ namespace SydeBex.HR.WorkCheck
             {
                 ResponseData rd = new ResponseData();
                 rd.NWRespCode = "4000";
-                rd.NWRespCode = e.Message;
                 rd.NWErrMsg = "处理失败！";
                 return rd;
             }
@@ -134,7 +131,6 @@ namespace SydeBex.HR.WorkCheck
             {
                 ResponseData rd = new ResponseData();
                 rd.NWRespCode = "4000";
-                rd.NWRespCode = e.Message;
                 rd.NWErrMsg = "处理失败！";
                 return rd;
             }
@@ -160,7 +156,6 @@ namespace SydeBex.HR.WorkCheck
             {
                 ResponseData rd = new ResponseData();
                 rd.NWRespCode = "4000";
-                rd.NWRespCode = e.Message;
                 rd.NWErrMsg = "处理失败！";
                 return rd;
             }

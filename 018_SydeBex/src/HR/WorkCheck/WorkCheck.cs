@@ -58,7 +58,6 @@ End
             catch (Exception ex)
             {
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
             }
             return responseData;
@@ -81,7 +80,6 @@ End
             {
                 ResponseData responseData = new ResponseData();
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
                 return responseData;
             }
@@ -99,7 +97,6 @@ End
             {
                 ResponseData responseData = new ResponseData();
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
                 return responseData;
             }
@@ -117,7 +114,6 @@ End
             {
                 ResponseData responseData = new ResponseData();
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
                 return responseData;
             }
@@ -198,7 +194,6 @@ End
             {
                 ResponseData responseData = new ResponseData();
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
                 return responseData;
             }
@@ -267,7 +262,6 @@ End
             {
                 ResponseData responseData = new ResponseData();
                 responseData.NWRespCode = "4000";
-                responseData.NWRespCode = ex.Message;
                 responseData.NWErrMsg = "处理失败！";
                 return responseData;
             }
