@@ -260,7 +260,12 @@ namespace SydeBex.BLL
                 string conStr_Home = PublicFuction.Decrypt(PublicFuction.CNullToStr(dt_ServerHome.Rows[0]["ParamValue"]));
                 SqlConnection con_Home = new SqlConnection(conStr_Home);
                 ReturnCode rtn = DataSource.Execute(con_Home, sql, paramList);
-                if (conStr_Home != PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString()))
+                if (rtn.Code < 0)
+                {
+                    data.NWRespCode = "4000";
+                    data.NWErrMsg = "处理失败！";
+                }
+                else if (conStr_Home != PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString()))
                 {
                     ParameterList paramList_Sync = new ParameterList();
                     paramList_Sync.addParameter("@Password", System.Data.SqlDbType.VarChar, 200, newPwd);
