@@ -120,6 +120,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ASavedApplyThatCannotBeDeletedIsNotReportedDeleted()
+        {
+            Assert.Equal("-100", (string)Post("6000510", "{\"ID\":5,\"CheckStatus\":\"1\"}")["NWRespCode"]);
+        }
+
+        [Fact]
         public void AnApplyThatCannotBeReadIsNotHandedOut()
         {
             JObject data = Post("6000511", "{\"ID\":5}");

@@ -499,6 +499,11 @@ namespace SydeBex.BLL.StorageBll
             else
             {
                 success = new AssetsApply().Delete(ID);
+                if (success.Code < 0)
+                {
+                    responseData.NWRespCode = "-100";
+                    responseData.NWErrMsg = success.Message;
+                }
             }
             return responseData;
         }
@@ -549,6 +554,12 @@ namespace SydeBex.BLL.StorageBll
                             };
                             returnRec = "0,0," + PublicFuction.CNullToInt(drDetail["AssetsID"]) + "," + PublicFuction.CNullToInt(drDetail["ApplyUserID"]) + "," + PublicFuction.CNullToInt(drDetail["StorageUserID"]) + ",'" + PublicFuction.CNullToStr(dataTable.Rows[0]["StartDepartmentID"]) + "','" + PublicFuction.CNullToStr(drDetail["Location"]) + "','" + PublicFuction.CNullToStr(drDetail["Remark"]) + "'";
                             success = assetsReturn.Save(assetsApplyReturn, returnRec);
+                            if (success.Code < 0)
+                            {
+                                responseData.NWRespCode = "-100";
+                                responseData.NWErrMsg = success.Message;
+                                return responseData;
+                            }
                         }
 
                     }
