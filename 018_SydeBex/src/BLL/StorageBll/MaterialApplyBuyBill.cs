@@ -61,7 +61,7 @@ namespace SydeBex.BLL.StorageBll
                 Sql += " WHERE (LEN(split.F1) > 0  OR smabb.CreaterID=" + userID + ")";
             }
             else
-                Sql += " Where 1=1 ";
+                Sql += " WHERE smabb.CreaterID=" + userID;
             //仓库ID
             if (model.StoreHouseID > 0)
             {
