@@ -44,6 +44,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TheOpenBuyBillFilterCountsEachLinesStockInsOnce()
+        {
+            string sql = DbLog.FailedSql(() => Post("6000351", "{\"BillNo\":\"\",\"TaksCheckStatus\":\"\",\"CheckType\":\"\",\"InStoreHouseStatus\":\"0\",\"KeyWord\":\"\",\"PageIndex\":1,\"PageSize\":10}"));
+            Assert.Contains("GROUP BY MaterialBuyDetailID) mbi ON mbi.MaterialBuyDetailID=mbbd.ID WHERE mbbd.MaterialBuyBillID=a.ID) > 0", sql);
+        }
+
+        [Fact]
         public void AReturnedBillCheckOfAnUnknownTypeIsRefused()
         {
             JObject data = Post("6000454", "{\"IDs\":\"5\",\"CheckType\":3}");

@@ -82,11 +82,11 @@ namespace SydeBex.BLL.StorageBll
                         // Received amounts are stored in small units and divided by
                         // UnitExchangeRatio (null counts as 1) to compare them with BuyMount in
                         // big units.
-                        condition += " AND (SELECT SUM(ISNULL(mbbd.BuyMount,0)-ISNULL(sbbd.Amount,0)/ISNULL(sbbd.UnitExchangeRatio,1)) FROM SH_MaterialBuyBillDetail mbbd WITH(NOLOCK) LEFT JOIN SH_StoreHouseBill_BuyDetail sbbd WITH(NOLOCK) ON sbbd.MaterialBuyDetailID=mbbd.ID WHERE mbbd.MaterialBuyBillID=a.ID) > 0 ";
+                        condition += " AND (SELECT SUM(ISNULL(mbbd.BuyMount,0)-ISNULL(mbi.BuyInNum,0)) FROM SH_MaterialBuyBillDetail mbbd WITH(NOLOCK) LEFT JOIN (SELECT MaterialBuyDetailID,SUM(ISNULL(Amount,0)/ISNULL(UnitExchangeRatio,1)) AS BuyInNum FROM SH_StoreHouseBill_BuyDetail WITH(NOLOCK) GROUP BY MaterialBuyDetailID) mbi ON mbi.MaterialBuyDetailID=mbbd.ID WHERE mbbd.MaterialBuyBillID=a.ID) > 0 ";
                     }
                     else
                     {
-                        condition += " AND (SELECT SUM(ISNULL(mbbd.BuyMount,0)-ISNULL(sbbd.Amount,0)/ISNULL(sbbd.UnitExchangeRatio,1)) FROM SH_MaterialBuyBillDetail mbbd WITH(NOLOCK) LEFT JOIN SH_StoreHouseBill_BuyDetail sbbd WITH(NOLOCK) ON sbbd.MaterialBuyDetailID=mbbd.ID WHERE mbbd.MaterialBuyBillID=a.ID) <= 0  ";
+                        condition += " AND (SELECT SUM(ISNULL(mbbd.BuyMount,0)-ISNULL(mbi.BuyInNum,0)) FROM SH_MaterialBuyBillDetail mbbd WITH(NOLOCK) LEFT JOIN (SELECT MaterialBuyDetailID,SUM(ISNULL(Amount,0)/ISNULL(UnitExchangeRatio,1)) AS BuyInNum FROM SH_StoreHouseBill_BuyDetail WITH(NOLOCK) GROUP BY MaterialBuyDetailID) mbi ON mbi.MaterialBuyDetailID=mbbd.ID WHERE mbbd.MaterialBuyBillID=a.ID) <= 0  ";
                     }
                 }
 
@@ -119,7 +119,7 @@ namespace SydeBex.BLL.StorageBll
             SELECT *, case when LeftAmount=0 then '已入库' when InStoreHouseAmount>0 then '部分入库' else '未入库' end as InStoreHouseStatus from 			
             (
                 SELECT row_number()over ( order by  a.BuyDate DESC) rowIndex,ID,BillNo,BuyDate,IsCheck,ApproveDate,PurveyID,PurveyName,DepartmentID,StoreHouseID,StoreHouseName,a.ApproveResult AS TaksCheckStatus,
-                (SELECT SUM(ISNULL(mbbd.BuyMount,0)-ISNULL(sbbd.Amount,0)/ISNULL(sbbd.UnitExchangeRatio,1)) FROM SH_MaterialBuyBillDetail mbbd WITH(NOLOCK) LEFT JOIN SH_StoreHouseBill_BuyDetail sbbd WITH(NOLOCK) ON sbbd.MaterialBuyDetailID=mbbd.ID WHERE mbbd.MaterialBuyBillID=a.ID) AS LeftAmount,
+                (SELECT SUM(ISNULL(mbbd.BuyMount,0)-ISNULL(mbi.BuyInNum,0)) FROM SH_MaterialBuyBillDetail mbbd WITH(NOLOCK) LEFT JOIN (SELECT MaterialBuyDetailID,SUM(ISNULL(Amount,0)/ISNULL(UnitExchangeRatio,1)) AS BuyInNum FROM SH_StoreHouseBill_BuyDetail WITH(NOLOCK) GROUP BY MaterialBuyDetailID) mbi ON mbi.MaterialBuyDetailID=mbbd.ID WHERE mbbd.MaterialBuyBillID=a.ID) AS LeftAmount,
                 (SELECT SUM(ISNULL(sbbd.Amount,0)/ISNULL(sbbd.UnitExchangeRatio,1)) FROM dbo.SH_MaterialBuyBillDetail mbbd WITH(NOLOCK) LEFT JOIN dbo.SH_StoreHouseBill_BuyDetail sbbd WITH(NOLOCK) ON sbbd.MaterialBuyDetailID=mbbd.ID WHERE mbbd.MaterialBuyBillID=a.ID) AS InStoreHouseAmount
                 FROM SH_MaterialBuyBill a WHERE 1=1  ";
             sql += condition;
