@@ -54,8 +54,8 @@ namespace SydeBex.BLL.StorageBll
         public List<MaterialClassE> GetByQuery(Int64 parentID)
         {
             ParameterList paras = new ParameterList();
-            // The parent ID is passed under the @PageIndex name of the same procedure.
-            paras.addParameter("@PageIndex", SqlDbType.BigInt, 4, parentID);
+            // The parent ID is passed under the @ParentID name of the same procedure.
+            paras.addParameter("@ParentID", SqlDbType.BigInt, 8, parentID);
             DataSet ds = new DataSet();
             ReturnCode re = DataSource.RunProc("Wygl_SH_MaterialClass_PDA", paras, ds);
             return ConvertHelper<MaterialClassE>.FillModel(ds.Tables[0]);
