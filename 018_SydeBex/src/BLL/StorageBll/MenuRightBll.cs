@@ -101,7 +101,7 @@ namespace SydeBex.BLL.StorageBll
             // An empty keyword matches every user who holds the menu through any role.
             string sql = @"SELECT DISTINCT su.UserID,su.UserName,su.Account FROM System_RoleUser sru
                             LEFT JOIN System_Users su ON su.UserID = sru.UserID
-                            WHERE EXISTS (SELECT RoleID FROM System_RoleRight WHERE MenuID = '" + SqlStr(model.MenuID) + @"' AND sru.RoleID=RoleID)
+                            WHERE EXISTS (SELECT RoleID FROM System_RoleRight WHERE MenuID = '" + SqlStr(model.MenuID) + @"' AND sru.RoleID=RoleID AND charindex('1',MenuRight) <> 0)
                             AND (su.UserID LIKE '%" + SqlStr(model.KeyWord) + "%' OR su.UserName LIKE '%" + SqlStr(model.KeyWord) + "%' OR su.Account LIKE '%" + SqlStr(model.KeyWord) + "%')";
 
             DataTable d = new DataTable();
