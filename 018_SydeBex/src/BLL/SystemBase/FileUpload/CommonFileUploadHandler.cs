@@ -39,7 +39,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 return "-1#文件路径不正确";
             }
             int Index = FileName.LastIndexOf(".");//1.检查后缀
-            if (Index > 0)
+            if (Index >= 0)
             {
                 string filetype = FileName.Substring(Index, FileName.Length - Index);
                 int indextype = filetype.LastIndexOf("\\");
@@ -117,7 +117,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 return "-1#文件路径不正确";
             }
             int Index = FileName.LastIndexOf(".");//1.检查后缀
-            if (Index > 0)
+            if (Index >= 0)
             {
                 string filetype = FileName.Substring(Index, FileName.Length - Index);
                 int indextype = filetype.LastIndexOf("\\");
