@@ -20,6 +20,11 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 return "-1#文件名为空";
             }
 
+            if (!FileUoload.CheckAllowExt(Path.GetExtension(FileName.TrimEnd('.', ' '))))
+            {
+                return "-1#文件类型检测未通过";
+            }
+
             string returnStr = "1#上传成功";
 
             FileStream vFileStream = null;
