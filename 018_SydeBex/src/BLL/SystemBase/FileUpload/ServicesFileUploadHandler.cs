@@ -25,7 +25,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 return "-1#文件名为空";
             }
             int Index = FileName.LastIndexOf(".");//1.检查后缀
-            if (Index > 0)
+            if (Index >= 0)
             {
                 string filetype = FileName.Substring(Index, FileName.Length - Index);
                 int indextype = filetype.LastIndexOf("\\");
@@ -125,7 +125,7 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 return "-1#文件名为空";
             }
             int Index = FileName.LastIndexOf(".");//1.检查后缀
-            if (Index > 0)
+            if (Index >= 0)
             {
                 string filetype = FileName.Substring(Index, FileName.Length - Index);
                 int indextype = filetype.LastIndexOf("\\");
