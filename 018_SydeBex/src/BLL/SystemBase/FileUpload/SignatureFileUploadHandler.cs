@@ -26,6 +26,10 @@ namespace SydeBex.BLL.SystemBase.FileUpload
             {
                 return "-1#文件路径不正确";
             }
+            if (!COSystemLib.Tools.FileUoload.CheckAllowExt(System.IO.Path.GetExtension(FileName.TrimEnd('.', ' '))))
+            {
+                return "-1#文件类型检测未通过";
+            }
             if (!System.IO.Directory.Exists(savePath))
             {
                 System.IO.Directory.CreateDirectory(savePath);
