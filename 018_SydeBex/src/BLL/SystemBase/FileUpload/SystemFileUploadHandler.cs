@@ -48,6 +48,11 @@ namespace SydeBex.BLL.SystemBase.FileUpload
                 return "-1#文件路径不正确";
             }
 
+            if (!FileUoload.CheckAllowExt(Path.GetExtension(FileName.TrimEnd('.', ' '))))
+            {
+                return "-1#文件类型检测未通过";
+            }
+
             if (!System.IO.Directory.Exists(SavePath))
             {
                 System.IO.Directory.CreateDirectory(SavePath);
