@@ -187,10 +187,10 @@ namespace SydeBex.BLL.SystemBase
         {
             #region MyRegion
             // Inserts one message per device of the user that accepts push. The UserID column is
-            // always the constant 1, and Title fills both Ticker and Title.
+            // always the device's user, and Title fills both Ticker and Title.
             string sql = @"
 INSERT INTO dbo.System_MobileMsgPush (PushKind,UserID,Ticker,Title,Text,PushClientID,BusinessKind,BusinessID,PushDate)
-SELECT @PushKind,1,@Title,@Title,@Content,PushClientID,@BusinessKind,@BusinessID,@PushDate
+SELECT @PushKind,a.UserID,@Title,@Title,@Content,PushClientID,@BusinessKind,@BusinessID,@PushDate
 FROM System_MobileTokenKey a WHERE a.UserID = @UserID AND IsReceivePush = 1";
             #endregion
 
