@@ -87,7 +87,10 @@ where B.DepartmentID is not null and A.DataType=6 ";
                 result.NWRespCode = "0000";
 
                 recordlist.PageSize = PageSize;
-                recordlist.RecordMaxPage = (int)Math.Ceiling((decimal)(listBasics.Count / PageSize));
+                DataSet dsTotal = new DataSet();
+                int totalCount = listBasics.Count;
+                if (COSystemLib.DataSource.Query(string.Format(@"select count(1) from ({0}) T", baseString), dsTotal).Code > 0 && dsTotal.Tables.Count > 0 && dsTotal.Tables[0].Rows.Count > 0) totalCount = PublicFuction.CNullToInt(dsTotal.Tables[0].Rows[0][0]);
+                recordlist.RecordMaxPage = (int)Math.Ceiling((decimal)totalCount / PageSize);
                 result.RecordCount = listBasics.Count;
                 recordlist.RecordList = listBasics;
                 recordlist.RecordCurrentPage = CurrentPage;//当前页码
@@ -191,7 +194,10 @@ where B.UserID is not null and A.DataType=7 ";
                 result.NWRespCode = "0000";
 
                 recordlist.PageSize = PageSize;
-                recordlist.RecordMaxPage = (int)Math.Ceiling((decimal)(listBasics.Count / PageSize));
+                DataSet dsTotal = new DataSet();
+                int totalCount = listBasics.Count;
+                if (COSystemLib.DataSource.Query(string.Format(@"select count(1) from ({0}) T", baseString), dsTotal).Code > 0 && dsTotal.Tables.Count > 0 && dsTotal.Tables[0].Rows.Count > 0) totalCount = PublicFuction.CNullToInt(dsTotal.Tables[0].Rows[0][0]);
+                recordlist.RecordMaxPage = (int)Math.Ceiling((decimal)totalCount / PageSize);
                 result.RecordCount = listBasics.Count;
                 recordlist.RecordList = listBasics;
                 recordlist.RecordCurrentPage = CurrentPage;//当前页码
