@@ -44,10 +44,11 @@ namespace SydeBex.BLL.SystemBase
                 DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
                 long timestamp = (DateTime.Now.Ticks - startTime.Ticks) / 10000000;
 
-                string postData = "{\"loginType\":104,\"password\":\"" + user.password + "\",\"staffNo\":\"" + user.staffNo + "\"}";
+                string postData = "{\"loginType\":104,\"password\":" + JsonConvert.ToString(user.password ?? "") + ",\"staffNo\":" + JsonConvert.ToString(user.staffNo ?? "") + "}";
                 string pms = "appInfo=APP_INFO_PLACEHOLDER&method=property.login.doLogin&params=" + postData + "&session_key=" + md5.data.session_key + "&timestamp=" + timestamp;
                 var sign = AlipayMD5.Sign(pms, md5.data.session_secret, "utf-8");
-                rtnJson = new Common().DoHttpPost("", apiUrl + pms + "&sign=" + sign,out rc);
+                string sendPms = "appInfo=APP_INFO_PLACEHOLDER&method=property.login.doLogin&params=" + Uri.EscapeDataString(postData) + "&session_key=" + md5.data.session_key + "&timestamp=" + timestamp;
+                rtnJson = new Common().DoHttpPost("", apiUrl + sendPms + "&sign=" + sign,out rc);
                 if (rc.Code > 0)
                 {
                     info = JsonConvert.DeserializeObject<YzsCodeMsgE<YzsTokenE>>(rtnJson);
