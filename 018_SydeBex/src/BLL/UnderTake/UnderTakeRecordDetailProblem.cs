@@ -88,7 +88,8 @@ namespace SydeBex.BLL.UnderTake
 
             List<UnderTakeRecordDetailProblemE> lst = new List<UnderTakeRecordDetailProblemE>();
             lst = ConvertHelper<UnderTakeRecordDetailProblemE>.FillModel(ds.Tables[0]);
-            lst[0].LogList = ConvertHelper<UnderTakeRecordDetailProblemLogE>.FillModel(dt);
+            if (lst.Count > 0)
+                lst[0].LogList = ConvertHelper<UnderTakeRecordDetailProblemLogE>.FillModel(dt);
             return lst;
         }
 
