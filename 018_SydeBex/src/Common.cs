@@ -343,7 +343,7 @@ namespace SydeBex
                         {
                             if (specialPermission == 1)
                             {
-                                if (dic[MenuKey] == "1" && MenuName == "预定"|| MenuName == "签约")
+                                if (dic.ContainsKey(MenuKey) && dic[MenuKey] == "1" && (MenuName == "预定" || MenuName == "签约"))
                                 {
                                     entity.MenuId = MenuKey;
                                     entity.MenuName = "我" + MenuName + "的";
@@ -352,7 +352,7 @@ namespace SydeBex
                                 }
                             }
                             else {
-                                if (dic[MenuKey] == "1")
+                                if (dic.ContainsKey(MenuKey) && dic[MenuKey] == "1")
                                 {
                                     entity.MenuId = MenuKey;
                                     entity.MenuName = "我" + MenuName + "的";
