@@ -45,10 +45,10 @@ namespace SydeBex.Entity.OA
         [DataMember(Order = 0)]
         public long MessageID
         {
-            // MessageID has no setter and is taken from the base entity's ID, so the message ID is
-            // set through the base class.
+            // MessageID is taken from the base entity's ID and its private setter writes back to it,
+            // so the message ID is set through the base class.
             get { return base.ID; }
-
+            private set { base.ID = value; }
         }
 
         /// <summary>
