@@ -172,8 +172,8 @@ namespace SydeBex.HR.BasicSetting
                     }
                     else
                     {
-                        long maxCode = new SystemParamValue().getMaxBusinessId("10400501") + 1;
-                        htaddSystemPostBusiness.Add("BusinessID", maxCode.ToString());
+                        long maxCode = PublicFuction.CNullToInt(dtparam2.Rows[0]["ParamValue"]);
+                        htaddSystemPostBusiness.Add("BusinessID", _BID);
                         htaddSystemPostBusiness.Add("OrderID", maxCode);
                         new SystemPostBusiness().addBusiness(htaddSystemPostBusiness);
                     }
