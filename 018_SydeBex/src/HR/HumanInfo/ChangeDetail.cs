@@ -215,7 +215,7 @@ namespace SydeBex.HR.HumanInfo
             {
                 DataTable dt = new DataTable();
                 string WhereCondition = " AND A.DepartmentCode='" + EscapeSql(UserZhuangZ.DepartmentCode) + "'";
-                if (UserZhuangZ.DepartmentName != "")
+                if (!string.IsNullOrEmpty(UserZhuangZ.DepartmentName))
                     WhereCondition += " AND A.DepartmentName='" + EscapeSql(UserZhuangZ.DepartmentName) + "'";
                 dt = new SystemDepartment().Query(WhereCondition);
                 if (dt == null || dt.Rows.Count == 0)
@@ -605,6 +605,12 @@ namespace SydeBex.HR.HumanInfo
                                  dtUser.Rows[0]["GradeLevel"].ToString(), 
                                  string.IsNullOrEmpty(UserZhuangZ.GradeLevel) || UserZhuangZ.GradeLevel == oldGradeLevel ? null : UserZhuangZ.GradeLevel,
                                   oldBusinessLevel, null);
+                            if (RC.Code < 0)
+                            {
+                                string Summary = "同步员工转正信息失败！" + PublicFunction.Entity2Json(UserZhuangZ);
+                                rd = Addlog("-100", Summary, "转正失败" + RC.Summary, UserZhuangZ.UserID.ToString(), "UserID", Account);
+                                return rd;
+                            }
 
                             // For each field the log shows the new name when it changed, or the
                             // current name from the employee record when it did not.
@@ -726,7 +732,7 @@ namespace SydeBex.HR.HumanInfo
             {
                 DataTable dt = new DataTable();
                 string WhereCondition = " AND A.DepartmentCode='" + EscapeSql(UserChange.DepartmentCode) + "'";
-                if (UserChange.DepartmentName != "")
+                if (!string.IsNullOrEmpty(UserChange.DepartmentName))
                     WhereCondition += " AND A.DepartmentName='" + EscapeSql(UserChange.DepartmentName) + "'";
                 dt = new SystemDepartment().Query(WhereCondition);
                 if (dt == null || dt.Rows.Count == 0)
@@ -1018,6 +1024,12 @@ namespace SydeBex.HR.HumanInfo
                                         UserChange.ChangeDate.ToString("yyyy-MM-dd"), SystemUsers.UserID.ToString()
                                         , dtUser.Rows[0]["GradeLevel"].ToString(),
                                         string.IsNullOrEmpty(UserChange.GradeLevel) || UserChange.GradeLevel == dtUser.Rows[0]["GradeLevel"].ToString() ? null : UserChange.GradeLevel, dtUser.Rows[0]["BusinessLevel"].ToString(), null);
+                        if (RC.Code < 0)
+                        {
+                            string Summary = "同步员工变动信息失败！" + PublicFunction.Entity2Json(UserChange);
+                            rd = Addlog("-100", Summary, "变动失败" + RC.Summary, UserChange.UserID.ToString(), "UserID", Account);
+                            return rd;
+                        }
 
                         //自定义
                         string remarkstr = "员工" + UserChange.UserName + "新增变动"
@@ -1252,6 +1264,12 @@ namespace SydeBex.HR.HumanInfo
                                     SystemUsers.UserID.ToString(),
                                     null, null, dtUser.Rows[0]["GradeLevel"].ToString(), null, 
                                     dtUser.Rows[0]["BusinessLevel"].ToString(), null, null);
+                        if (RC.Code < 0)
+                        {
+                            string Summary = "同步员工离职信息失败！" + PublicFunction.Entity2Json(UserFire);
+                            rd = Addlog("-100", Summary, "离职失败" + RC.Summary, UserFire.UserID.ToString(), "UserID", Account);
+                            return rd;
+                        }
 
 
                         // Removes the employee's work class from the resignation date on. This
