@@ -55,6 +55,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void SalaryAuditOfManySheetsFailsWhenTheSheetsCannotBeWritten()
+        {
+            SalaryAuditMultiE sheets = new SalaryAuditMultiE { Detail = new[] { new SalaryAuditE { SalaryID = 1, Account = "a", Flag = 1 } } };
+            Assert.Equal("-1000", new AuditSalary().SalaryAuditMulti(sheets).NWRespCode);
+        }
+
+        [Fact]
         public void SalaryLevelSyncNeedsItsIdsThenWritesTheSetting()
         {
             SalaryLevel level = new SalaryLevel();

@@ -127,6 +127,12 @@ namespace SydeBex.HR.Salary
                 #region 参数传递存储过程
                 //初始化批量插入临时表的数据
                 rcc = DataSource.Execute(Sqlcmd.ToString());
+                if (rcc == null || rcc.Code < 0)
+                {
+                    rd.NWErrMsg = rcc == null || string.IsNullOrEmpty(rcc.Message) ? "数据写入失败" : rcc.Message;
+                    rd.NWRespCode = "-1000";
+                    return rd;
+                }
                 paralist.addParameter("@Guid", Guid);
                 //执行处理
                 DataSource.RunProcAsync("HR_Interface_SalaryVerifyByGM", paralist);
