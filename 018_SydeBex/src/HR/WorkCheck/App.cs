@@ -46,8 +46,11 @@ namespace SydeBex.HR.WorkCheck
             try
             {
                 List<AppE> au = new List<AppE>();
-                App.AppCode = AppCode;
-                App.ID = ID;
+                if (App.ID <= 0)
+                {
+                    App.AppCode = AppCode;
+                    App.ID = ID;
+                }
                 au.Add(App);
                 return Package.GetResponseData<AppE>(au);
             }
