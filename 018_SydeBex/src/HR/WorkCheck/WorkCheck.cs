@@ -28,7 +28,7 @@ namespace SydeBex.HR.WorkCheck
         {
             StringBuilder SqlText = new StringBuilder(@"Declare @UserID bigint,@ID bigint 
 Select @UserID=U.UserID from System_Users U Where U.CertificateName=@UserCode
-Update HR_WorkCheckInstallation Set LastConnTime=GetDate() Where ID=@ID 
+Update HR_WorkCheckInstallation Set LastConnTime=GetDate() Where ID=@AppID 
 IF Not Exists(Select Top 1 1 From HR_WorkCheckRecord Where UserCode=@UserCode And CheckTime=@CheckTime)Insert Into HR_WorkCheckRecord(AppID,UserID,UserCode,CheckTime,IP,CreateUserID)
 ");
 
