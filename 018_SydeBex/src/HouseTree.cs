@@ -62,7 +62,6 @@ namespace SydeBex
             strSql.Append(")\r\n");
             if (pageIndex > 0)
             {
-                strSql = new StringBuilder("");
                 strSql.Append("select * from(\r\n");
             }
             strSql.Append("select c.ID,c.ResKind,c.ParentID,c.ResName,c.HouseName,c.HouseShortName,c.[Level],\r\n");
@@ -72,7 +71,7 @@ namespace SydeBex
             if (pageIndex > 0)
             {
                 strSql.Append(",ROW_NUMBER()OVER(order by c.OrderStr) RowID \r\n");
-                strSql.Append("from Crm_HouseInfo c\r\n");
+                strSql.Append("from cte c\r\n");
             }
             else
             {
@@ -301,6 +300,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                         item.nIsHandOver = PublicFuction.CNullToStr(dt.Rows[i]["nIsHandOver"]);//交付标志
                         item.nProjectKind = PublicFuction.CNullToStr(dt.Rows[i]["nProjectKind"]);//产品类型
 
+                        IsVisibleUserInfo = true;
                         string houseStatus = PublicFuction.CNullToStr(dt.Rows[i]["HouseStatus"]);
                         if (SystemCompany.Company.CompanyID == 45)
                         {
@@ -787,6 +787,7 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                             {
                                 item.BusinessID = businessId;
                                 item.BusinessTable = businessTable;
+                                resp.Record.Add(item);
                                 continue;
                             }
                             DataTable bllDt = salesDao.GetBllStatusId(houseId, status);
@@ -961,8 +962,8 @@ left join Wygl_Rent_RentContract rrc with(nolock)  on rrc.ID = rrch.ContractID a
                     string roomStatus = salesDao.ToRoomStatus(houseStatus);
                     Color color = ColorHx16toRGB(colorDict[roomStatus]);
 
-                    int bllUserId = salesDao.GetBllOperUserId(roomStatus, dt, j);
-                    int bllId = salesDao.GetBllId(roomStatus, dt, j);
+                    int bllUserId = salesDao.GetBllOperUserId(roomStatus, dt, dt.Rows.IndexOf(drs[j]));
+                    int bllId = salesDao.GetBllId(roomStatus, dt, dt.Rows.IndexOf(drs[j]));
                     string bllName = roomStatus;
 
                     if (specialPermission == 1)

@@ -89,6 +89,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AHouseTreePageKeepsTheUsersHouses()
+        {
+            string sql = DbLog.FailedSql(() => new SydeBex.HouseTree().GetHouseTreeList(0, 4, 10, 2, "", 7));
+            Assert.Contains("OperatorCode=7", sql);
+            Assert.Contains("from cte c", sql);
+        }
+
+        [Fact]
         public void HouseNodeByIdReportsTheFailedQuery()
         {
             SydeBex.ResponseData resp = new SydeBex.HouseTree().GetHouseById(12, 0, 7);
