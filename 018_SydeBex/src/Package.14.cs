@@ -491,6 +491,7 @@ namespace SydeBex
             this.packrequest.Data = pack;
             // IsUsingDBAccess is passed as an argument here instead of being set on the entity.
             List<Entity.Charge.ResultChargeEntity> result = ChargeBLL.EasyQueryCharge(pack, IsUsingDBAccess);
+            this.packresponse.Data = GetResponseData<Entity.Charge.ResultChargeEntity>(result);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(this.packresponse);
         }
 
