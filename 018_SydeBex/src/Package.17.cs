@@ -263,6 +263,11 @@ namespace SydeBex
                 userWell.UserID = PublicFuction.CNullToInt64(salaryBaseSet.UserID);
                 userWell.StartDate = salaryBaseSet.StartDate;
                 packresponse.Data = new UserWell().SetUserWell(userWell);
+                if (packresponse.Data.NWRespCode != "1000")
+                {
+                    Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
+                    return;
+                }
             }
 
             packresponse.Data = new ResponseData

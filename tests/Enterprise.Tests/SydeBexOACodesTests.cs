@@ -97,6 +97,9 @@ namespace Enterprise.Tests
             Assert.Equal("校验成功！", (string)check["NWErrMsg"]);
             JObject noDetail = Call("HTSetUserWell", Callback("endevent", "agree", "xcjs", "{\"TaskCode\":\"T2\",\"UserID\":\"5\"}"));
             Assert.Equal("操作失败,基数明细Detail不能为空！", (string)noDetail["NWErrMsg"]);
+            JObject set = Call("HTSetUserWell", Callback("endevent", "agree", "xcjs", "{\"TaskCode\":\"T2\",\"UserID\":\"5\",\"sub_xcjsxq\":[{\"WellName\":\"社保基数\",\"WellValue\":\"3000\"}]}"));
+            Assert.Equal("-1000", (string)set["NWRespCode"]);
+            Assert.Equal("员工不存在！", (string)set["NWErrMsg"]);
             JObject publish = Call("HTSalaryAction", Callback("endevent", "agree", "xcsplc", "{\"TaskCode\":\"T3\",\"CAID\":\"12\"}"));
             Assert.Equal("-1000", (string)publish["NWRespCode"]);
             Assert.False(string.IsNullOrEmpty((string)publish["NWErrMsg"]));
