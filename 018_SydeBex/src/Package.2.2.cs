@@ -427,6 +427,11 @@ namespace SydeBex
                     model.CustomerRoomID = COSystemLib.Base.PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
                     model.CustomerRoomName = COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[0]["HouseName"]);
                 }
+                else
+                {
+                    code = new ReturnCode() { Code = -100, Summary = string.Format("事务创建失败！\n详细错误：{0}", "房号名称(" + model.CustomerRoomName + ")对应的id不存在") };
+                    return code;
+                }
             }
             else
             {

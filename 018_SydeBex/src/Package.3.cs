@@ -456,8 +456,7 @@ namespace SydeBex
 
             #region CustomerRoomID处理 
             // The room name is resolved with the same lookup as the project name. If no row
-            // matches, no error is returned and the request continues with CustomerRoomID still 0.
-            // The project branch above fails in that case.
+            // matches, the request is rejected, as in the project branch above.
             if (PublicFuction.CNullToInt64(model.CustomerRoomID) == 0)
             {
                 dt = new DataTable();
@@ -467,6 +466,11 @@ namespace SydeBex
                     model.CustomerRoomID = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
                     model.CustomerRoomName = PublicFuction.CNullToStr(dt.Rows[0]["HouseName"]);
 
+                }
+                else
+                {
+                    returnCode = new ReturnCode() { Code = -100, Summary = string.Format("事务创建失败！\n详细错误：{0}", ("房号名称(" + model.CustomerRoomName + ")对应的id不存在")) };
+                    return returnCode;
                 }
             }
             else
