@@ -19,7 +19,7 @@ namespace SydeBex
             if (!string.IsNullOrEmpty(query.MobilePhone))
             {
                 DataTable tb = new DataTable();
-                DataSource.Query("select UserID from System_Users with(nolock) where MobilePhone='" + query.MobilePhone.Replace("'", "''") + "'", null, tb);
+                DataSource.Query("select UserID from System_Users with(nolock) where MobilePhone='" + query.MobilePhone.Replace("'", "''") + "' and UserID=" + UserID, null, tb);
                 if (tb != null && tb.Rows.Count > 0)
                 {
                     UserID = PublicFuction.CNullToInt64(tb.Rows[0][0]);
