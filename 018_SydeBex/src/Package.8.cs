@@ -268,7 +268,7 @@ namespace SydeBex
 			CustomerTrack customerTrack = new CustomerTrack();
 			CustomerClueQueryEntity customerClueQueryEntity = JsonConvert.DeserializeObject<CustomerClueQueryEntity>(DataJson);
 			PackageHeadRonse packheadronse = packresponse.Head;
-			ResponseData responseData = packresponse.Data = customerTrack.QueryCustomerInfo(customerClueQueryEntity.UserID, customerClueQueryEntity.PrecinctID, customerClueQueryEntity.CustomerID, customerClueQueryEntity.CustomerName, customerClueQueryEntity.MobilePhone1, customerClueQueryEntity.BrokerID, customerClueQueryEntity.BrokerName, customerClueQueryEntity.ConsultantID, customerClueQueryEntity.SourceType);
+			ResponseData responseData = packresponse.Data = customerTrack.QueryCustomerInfo(UserID, customerClueQueryEntity.PrecinctID, customerClueQueryEntity.CustomerID, customerClueQueryEntity.CustomerName, customerClueQueryEntity.MobilePhone1, customerClueQueryEntity.BrokerID, customerClueQueryEntity.BrokerName, customerClueQueryEntity.ConsultantID, customerClueQueryEntity.SourceType);
 			packresponse.Head = packheadronse;
 			Response = JsonConvert.SerializeObject(packresponse);
 		}

@@ -40,6 +40,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CustomersAskedForThroughTheAppAreTheCallersClues()
+        {
+            using (MobileApi api = new MobileApi())
+            {
+                Assert.Contains("cc.ConsultantID=@UserID", DbLog.FailedSql(() => api.Call("QueryCustomerInfo", "{\"PrecinctID\":11}")));
+            }
+        }
+
+        [Fact]
         public void TextToCustomerIsNotSentWhenItCannotBeQueued()
         {
             ResponseData data = new CustomerTrack().SendMsg(7, "13800000000", "您好");
