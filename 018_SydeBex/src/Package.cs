@@ -244,6 +244,11 @@ namespace SydeBex
                     userWellE.UserID = PublicFuction.CNullToInt64(ChangePostApplyE.UserID);
                     userWellE.StartDate = ChangePostApplyE.StartDate;
                     packresponse.Data = new SydeBex.HR.Salary.UserWell().SetUserWell(userWellE);
+                    if (packresponse.Data.NWRespCode != "1000")
+                    {
+                        Response = JsonConvert.SerializeObject(packresponse);
+                        return;
+                    }
                 }
                 packresponse.Data = new ResponseData()
                 {
