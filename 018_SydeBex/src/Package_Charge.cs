@@ -821,11 +821,14 @@ namespace SydeBex
 
             ChargeBll oChargeBll = new ChargeBll();
             ChargeItemQueryEntity oChargeItemQueryEntity = JsonConvert.DeserializeObject<ChargeItemQueryEntity>(DataJson);
-            // This handler assigns the head's SubDBConfigID without the above-zero check used
-            // elsewhere, so a zero head value replaces any DBID in the body. The final argument to
+            // This handler applies the head's SubDBConfigID only when it is above zero, as
+            // elsewhere, so a zero head value keeps the DBID in the body. The final argument to
             // QueryChargeItem is 1 here and 0 in QueryChargeItem, so the two handlers reach the
             // same query with a different last argument.
-            oChargeItemQueryEntity.DBID = packrequest.Head.SubDBConfigID;
+            if (PublicFuction.CNullToInt(packrequest.Head.SubDBConfigID) > 0)
+            {
+                oChargeItemQueryEntity.DBID = packrequest.Head.SubDBConfigID;
+            }
             packresponse.Data = oChargeBll.QueryChargeItem(oChargeItemQueryEntity, UserID, IsUsingDBAccess, 1);
             
             Response = JsonConvert.SerializeObject(packresponse);
