@@ -403,7 +403,7 @@ namespace SydeBex {
         /// <param name="specialPermission"></param>
         public void MobileAuditPage(long UserID, string DataJson, int specialPermission) {
             QualityMobileAudit_RequstE request = JsonConvert.DeserializeObject<QualityMobileAudit_RequstE>(DataJson);
-            long uID = request.UserID > 0 ? request.UserID : UserID;
+            long uID = UserID > 0 ? UserID : request.UserID;
             List<MobileAuditPageViewE> list = new QualityMobileAudit().GetMobileAuditPage(uID);
             packrequest.Data = request;
             packresponse.Data = GetResponseData<MobileAuditPageViewE>(list);
