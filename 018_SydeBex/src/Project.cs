@@ -20,6 +20,13 @@ namespace SydeBex
         /// One static DAO instance is shared by every request and every Project instance.
         /// </summary>
         private static readonly SalesMapDao salesDao = new SalesMapDao();
+
+        private static float ParseFloatOrZero(object value)
+        {
+            float result;
+            float.TryParse(PublicFuction.CNullToStr(value), out result);
+            return result;
+        }
         /// <summary>
         /// 按手机号码查询客户
         /// </summary>
@@ -139,10 +146,9 @@ namespace SydeBex
                             Entity.CityName = PublicFuction.CNullToStr(projectList.Rows[i]["CityName"]);
                             Entity.CityID = PublicFuction.CNullToInt(projectList.Rows[i]["CityId"]);
                             Entity.AreaName = PublicFuction.CNullToStr(projectList.Rows[i]["AreaName"]);
-                            // float.Parse throws on an empty or non-numeric value, so a row with
-                            // no coordinates makes the whole request fail.
-                            Entity.Longitude = float.Parse(PublicFuction.CNullToStr(projectList.Rows[i]["Longitude"]));
-                            Entity.Latitude = float.Parse(PublicFuction.CNullToStr(projectList.Rows[i]["Latitude"]));
+                            // An empty or non-numeric coordinate is returned as 0.
+                            Entity.Longitude = ParseFloatOrZero(projectList.Rows[i]["Longitude"]);
+                            Entity.Latitude = ParseFloatOrZero(projectList.Rows[i]["Latitude"]);
                             Entity.OrderStr = PublicFuction.CNullToStr(projectList.Rows[i]["OrderStr"]);
                             Entity.ProjectImageUrl = strProjectImageUrl;
                             Entity.ProductProperty = PublicFuction.CNullToStr(projectList.Rows[i]["ProductPropertyList"]);
@@ -165,9 +171,8 @@ namespace SydeBex
                             Entity.FloorAreaRatio = PublicFuction.CNullToStr(projectList.Rows[i]["FloorAreaRatio"]);
                             Entity.GreeningRate = PublicFuction.CNullToStr(projectList.Rows[i]["GreeningRate"]);
                             Entity.PropertyCompany = PublicFuction.CNullToStr(projectList.Rows[i]["PropertyCompany"]);
-                            // As with the coordinates, an empty PropertyPrice throws and fails the
-                            // whole request.
-                            Entity.PropertyPrice = float.Parse(PublicFuction.CNullToStr(projectList.Rows[i]["PropertyPrice"]));
+                            // As with the coordinates, an empty PropertyPrice is returned as 0.
+                            Entity.PropertyPrice = ParseFloatOrZero(projectList.Rows[i]["PropertyPrice"]);
                             Entity.CarCount = PublicFuction.CNullToInt(projectList.Rows[i]["CarCount"]);
                             Entity.CarRate = PublicFuction.CNullToStr(projectList.Rows[i]["CarRate"]);
                             Entity.PropertyTelePhone = PublicFuction.CNullToStr(projectList.Rows[i]["PropertyTelePhone"]);
@@ -223,8 +228,8 @@ namespace SydeBex
                             {
                                 Entity.ProvinceName = PublicFuction.CNullToStr(projectList.Rows[i]["ProvinceName"]);
                                 Entity.CityName = PublicFuction.CNullToStr(projectList.Rows[i]["CityName"]);
-                                Entity.Longitude = float.Parse(PublicFuction.CNullToStr(projectList.Rows[i]["Longitude"]));
-                                Entity.Latitude = float.Parse(PublicFuction.CNullToStr(projectList.Rows[i]["Latitude"]));
+                                Entity.Longitude = ParseFloatOrZero(projectList.Rows[i]["Longitude"]);
+                                Entity.Latitude = ParseFloatOrZero(projectList.Rows[i]["Latitude"]);
                                 Entity.CommunityID = PublicFuction.CNullToInt64(projectList.Rows[i]["ID"]);
                                 Entity.Developers = PublicFuction.CNullToStr(projectList.Rows[i]["Developer"]);
                                 Entity.Contractor = PublicFuction.CNullToStr(projectList.Rows[i]["Builder"]);
