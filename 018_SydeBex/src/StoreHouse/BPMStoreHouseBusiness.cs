@@ -257,6 +257,7 @@ namespace SydeBex.StoreHouse
                                 // Copies only this supplier's detail lines into the new order. The
                                 // create and update user IDs are fixed at 1.
                                 sql2 += "  insert into SH_MaterialBuyBillDetail(MaterialBuyBillID,MaterialApplyBuyBillID,MaterialApplyBuyBillDetailID,MaterialID,BuyPrice,BuyMount,BuyTotalMoney,MaterialDeliveryDate,CreateUserID,UpdateUserID,Remark,TaxRate,NoTaxPrice,NoTaxAmount,PurveyID,PurveyChangeExplain,PriceChangeExplain,Usage,MaterialCategory,BigUnit,UnitExchangeRatio,StockAmount) select @MaterialBuyBillID,MaterialApplyBuyBillID,ID,MaterialID,Price,Mount,TotalPrice,null,1,1,null,null,Price,TotalPrice,PurveyID,null,null,Usage,MaterialCategory,BigUnit,UnitExchangeRatio,StockAmount from SH_MaterialApplyBuyBillDetail where MaterialApplyBuyBillID=@RecordID and PurveyID=" + purveyIDParam;
+                                sql2 += "; ";
                                 purveyIndex++;
                             }
                         }
