@@ -374,7 +374,7 @@ namespace PrideNex.Process
             {
                 // SbTran is assigned before WriteToServer runs. Any failure after BeginTransaction
                 // therefore rolls back the whole copy.
-                if (null != SbTran)
+                if (null != SbTran && SbTran.Connection != null)
                 {
                     SbTran.Rollback();
                 }
@@ -564,8 +564,8 @@ namespace PrideNex.Process
         /// Runs after each submit. An empty StepID with a valid taskID means the request is being
         /// started. In that case it binds the request to the current region, copies the request's
         /// rows there and records the DBID. On later steps it re-syncs and, when IsFinished is "1",
-        /// marks the request as finished on both sides. Errors are logged but never returned,
-        /// because the method always returns an empty string.
+        /// marks the request as finished on both sides. Errors are logged; unless the procedure
+        /// reports code 100, the summary is returned to the workflow as the failure message.
         /// </summary>
         public override string DoCustomBusiness(string TaskID, string StepID, string Method, string IsFinished, System.Xml.XmlDocument doc, string isSaved)
         {
@@ -701,8 +701,10 @@ namespace PrideNex.Process
                 AddLog(msg);
 
             }
-            // Failures are logged only. The engine always sees success.
-            return string.Empty;
+            if (result.Code == 100)
+                return "";
+            else
+                return result.Summary;
         }
 
         #endregion

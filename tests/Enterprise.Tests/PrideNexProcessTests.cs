@@ -36,6 +36,28 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DelayDiscountStepReportsTheFailedProcedure()
+        {
+            Assert.NotEqual("", WithSession(() => new ShouldChargeDelayDiscount(5).DoCustomBusiness("5", "2", "", "0", null, "1")));
+        }
+
+        private static string WithSession(Func<string> step)
+        {
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://127.0.0.1/", ""), new System.Web.HttpResponse(new System.IO.StringWriter()));
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(System.Web.HttpContext.Current,
+                new System.Web.SessionState.HttpSessionStateContainer("t", new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true,
+                    System.Web.HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
+            try
+            {
+                return step();
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = null;
+            }
+        }
+
+        [Fact]
         public void AppointmentOfAnUserThatCannotBeReadIsRefused()
         {
             ReturnCode rc = new UserAppoint().CheckUserIsExists("12", "");

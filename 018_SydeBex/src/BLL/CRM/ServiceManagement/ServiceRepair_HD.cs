@@ -1094,7 +1094,7 @@ where a.HD_NCHouseID=@NCHouseID";
                 // transSQL is assigned when the transaction begins. A failure before that, such as
                 // reading the source or opening the connection, leaves it null, and nothing is
                 // rolled back.
-                if (null != transSQL)
+                if (null != transSQL && null != transSQL.Connection)
                     transSQL.Rollback();
                 rc.Code = 0;
                 rc.Summary = "数据表[" + tableName + "]:" + ex.Message;
