@@ -73,9 +73,9 @@ namespace PrideNex.Process
                 returnCode.Code = -999;
                 string msgException = string.Format("应收数减免申请TaskID={0} DoCustomBusiness异常[{1}]", TaskID, returnCode.Summary);
                 AddLog(msgException);
+                return ex.ToString();
             }
-            // Exceptions are only logged here, so the workflow sees an empty string just as it
-            // does on success.
+            // Exceptions are logged and their text returned; an empty string means success.
             return string.Empty;
         }
         public override string StepApproved(int stepid)
@@ -166,7 +166,7 @@ namespace PrideNex.Process
                     JObject json_o = JObject.Parse(res);//解析返回的Json文件
                     // A reply without resultCode or resultMsg makes the indexer return null and
                     // ToString throws; in Reject and Abort the exception text is returned, and in
-                    // DoCustomBusiness it is logged and an empty string is returned.
+                    // DoCustomBusiness it is logged and its text is returned.
                     string resultCode = json_o["resultCode"].ToString();
                     string resultMsg = json_o["resultMsg"].ToString();
                     // Only a resultCode of "200", ignoring surrounding spaces, counts as success;
