@@ -322,8 +322,8 @@ namespace PrideNex.Process
         /// <returns></returns>
         public override string Approved()
         {
-            // Approval always returns an empty string, so the result of the approval procedure
-            // never blocks the workflow.
+            // Approval returns an empty string only when the approval procedure reports code 100;
+            // otherwise the summary is passed back as the failure message.
             DataTable dtInfo = new DataTable();
             ReturnCode rc = new ReturnCode();
             try
@@ -348,8 +348,10 @@ namespace PrideNex.Process
                 rc.Summary = new PublicFrame().GetReplacedMessage(ex.Message);
                 rc.Code = -999;
             }
-            // The code and summary in rc are not passed back; even -999 counts as success here.
-            return "";
+            if (rc.Code == 100)
+                return "";
+            else
+                return rc.Summary;
         }
         #endregion
 
@@ -395,8 +397,11 @@ namespace PrideNex.Process
                 rc.Summary = new PublicFrame().GetReplacedMessage(ex.Message);
                 rc.Code = -999;
             }
-            // Custom business always reports success, whatever the procedure returns.
-            return "";
+            // Custom business reports success only when the procedure returns code 100.
+            if (rc.Code == 100)
+                return "";
+            else
+                return rc.Summary;
         }
         #endregion
 

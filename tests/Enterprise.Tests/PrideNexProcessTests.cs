@@ -41,6 +41,13 @@ namespace Enterprise.Tests
             Assert.NotEqual("", WithSession(() => new ShouldChargeDelayDiscount(5).DoCustomBusiness("5", "2", "", "0", null, "1")));
         }
 
+        [Fact]
+        public void SmallReserveQuitApprovalAndStepReportTheFailedProcedure()
+        {
+            Assert.NotEqual("", WithSession(() => new SmallReserveQuitApprove(5).Approved()));
+            Assert.NotEqual("", WithSession(() => new SmallReserveQuitApprove(5).DoCustomBusiness("5", "2", "", "0", null, "1")));
+        }
+
         private static string WithSession(Func<string> step)
         {
             System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://127.0.0.1/", ""), new System.Web.HttpResponse(new System.IO.StringWriter()));
