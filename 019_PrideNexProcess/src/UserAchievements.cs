@@ -48,20 +48,23 @@ namespace PrideNex.Process
         }
 
         /// <summary>
-        /// The exception text goes into a local result that is never returned, so a failure in the
-        /// stored procedure never reaches the caller; the method always returns an empty string.
+        /// When the stored procedure fails or throws, its message is returned to the caller; on
+        /// success the method returns an empty string.
         /// </summary>
         public override string DoCustomBusiness(string TaskID, string StepID, string Method, string IsFinished, System.Xml.XmlDocument doc, string isSaved)
         {
             ReturnCode result = new ReturnCode();
             try
             {
-                this.Business2BPM(TaskID, StepID, "");
+                result = this.Business2BPM(TaskID, StepID, "");
+                if (result.Code < 0)
+                    return result.Summary;
             }
             catch (System.Exception ex)
             {
                 result.Summary = new COSystemLib.PublicFrame().GetReplacedMessage(ex.Message);
                 result.Code = -999;
+                return result.Summary;
             }
             return "";
         }
@@ -333,7 +336,7 @@ namespace PrideNex.Process
             DataTable UserDt = GetBPMTable("BPM_年度个人绩效审批流程", TaskID);
             DataTable CeoDt = GetBPMTable("BPM_个人绩效_事业部总经理", TaskID);
             DataTable PMDt = GetBPMTable("BPM_个人绩效_项目经理", TaskID);
-            string type = "";//1:事业部总经理 2:项目经理
+            string type = "";//2:事业部总经理 1:项目经理
             string UserID = "";
             string CheckYear = "";
 
@@ -349,9 +352,9 @@ namespace PrideNex.Process
                 throw new Exception("事业部总经理和项目经理数据不存在！");
             }
             #region 新增重復校驗
-            // In this overload the role codes map the other way round from the XML overload: "1"
-            // checks the division general manager rows and "2" checks the project manager rows.
-            if (type == "1")//事业部总经理
+            // In this overload the role codes map the same way as in the XML overload: "2"
+            // checks the division general manager rows and "1" checks the project manager rows.
+            if (type == "2")//事业部总经理
             {
                 if (CeoDt.Rows.Count > 0)
                 {
@@ -382,7 +385,7 @@ namespace PrideNex.Process
                     }
                 }
             }
-            else if (type == "2")//项目经理
+            else if (type == "1")//项目经理
             {
                 if (PMDt.Rows.Count > 0)
                 {
@@ -427,9 +430,9 @@ namespace PrideNex.Process
         /// Runs HR_BPM_Achievements for this task. TaskID is sent only when non-empty, StepID only
         /// when it converts to a positive number, and ActionName only when not empty, so the
         /// procedure must cope with any of these being absent. The current user's ID is always
-        /// sent.
+        /// sent. The procedure's result is returned.
         /// </summary>
-        public void Business2BPM(string TaskID, string StepID, string ActionName)
+        public ReturnCode Business2BPM(string TaskID, string StepID, string ActionName)
         {
             ParameterList pl = new ParameterList();
             if (!string.IsNullOrEmpty(TaskID))
@@ -443,7 +446,7 @@ namespace PrideNex.Process
                 pl.addParameter("@ActionName", System.Data.SqlDbType.VarChar, 20, ActionName);
             }
             pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 0, SystemUsers.UserID);
-            DataSource.RunProc("HR_BPM_Achievements", pl);
+            return DataSource.RunProc("HR_BPM_Achievements", pl);
         }
 
         /// <summary>

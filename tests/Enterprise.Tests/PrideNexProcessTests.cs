@@ -48,6 +48,12 @@ namespace Enterprise.Tests
             Assert.NotEqual("", WithSession(() => new SmallReserveQuitApprove(5).DoCustomBusiness("5", "2", "", "0", null, "1")));
         }
 
+        [Fact]
+        public void AchievementStepReportsTheFailedProcedure()
+        {
+            Assert.NotEqual("", new UserAchievements(5).DoCustomBusiness("5", "2", "", "0", null, "1"));
+        }
+
         private static string WithSession(Func<string> step)
         {
             System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://127.0.0.1/", ""), new System.Web.HttpResponse(new System.IO.StringWriter()));
