@@ -35,6 +35,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void BillExportAndBillNumberSearchKeepTheRightsOfTheList()
+        {
+            BillInfoMultiple list = new BillInfoMultiple("s1", "1", "", "");
+            string sql = DbLog.FailedSql(() => Assert.ThrowsAny<System.Exception>(() => list.QueryBillToExcel("bu_sBillNum_more￡100§bu_sBillNum_less￡200")));
+            Assert.DoesNotContain("m.UserID = b.UserID", sql);
+            Assert.DoesNotContain(" or ( ", sql);
+            Assert.Contains(" or '100' BETWEEN d.FromNum AND d.ToNum", sql);
+            BillInfoMultiple unfiltered = new BillInfoMultiple("s1", "1", "", "");
+            unfiltered.SetWhereSql("bu_sBillNum_more￡§bu_sBillNum_less￡");
+            Assert.Contains(" and ( 1=1 ", unfiltered.WhereSql);
+        }
+
+        [Fact]
         public void BillListQueryStopsOnTheFailedConnection()
         {
             int total;

@@ -148,10 +148,10 @@ namespace WyglClass.Charge
         {
             Hashtable ht = new Hashtable();
             WhereSql += PaginationQuery.GetStandardWhereSql(BindCondition, out ht);
-            WhereSql += " or ( 1=0 ";
+            WhereSql += " and ( " + ((PublicFuction.CNullToStr(ht["bu_sBillNum_more"]) + PublicFuction.CNullToStr(ht["bu_sBillNum_less"])).Length > 0 ? "1=0 " : "1=1 ");
             if (ht.ContainsKey("bu_sBillNum_more"))
             {
-                WhereSql += " and '" + PublicFuction.CNullToStr(ht["bu_sBillNum_more"]).Replace("'", "''") + "' BETWEEN d.FromNum AND d.ToNum ";
+                WhereSql += " or '" + PublicFuction.CNullToStr(ht["bu_sBillNum_more"]).Replace("'", "''") + "' BETWEEN d.FromNum AND d.ToNum ";
             }
             if (ht.ContainsKey("bu_sBillNum_less"))
             {
@@ -213,7 +213,7 @@ namespace WyglClass.Charge
 			    LEFT JOIN dbo.Bill_BillInfo a  with (nolock) ON a.ID = d.BillID 
 			    left join System_Users b with (nolock) on b.UserID = a.UserID
 			    LEFT JOIN Bill_BillUsed bu WITH(NOLOCK) ON bu.BillDetailID = d.ID 
-			    left join System_UserDepartmentRight m with (nolock) on m.UserID = b.UserID AND m.DepartmentID=b.DepartmentID 
+			    left join System_UserDepartmentRight m with (nolock) on m.UserID = " + COSystemLib.Ado.SystemUsers.UserID + @" AND m.DepartmentID=b.DepartmentID 
 			    left join System_ParamValue pv  with (nolock) on pv.ParamTypeID = '30350005' and pv.ParamValue = d.BillType
                 left join Bill_BillBookSerailRule bsr with(nolock) on bsr.BillType = d.BillType
 			    LEFT JOIN 
