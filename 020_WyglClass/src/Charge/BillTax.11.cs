@@ -120,9 +120,9 @@ namespace WyglClass.Charge
                     if (TaxRes.result == "success" && PublicFuction.CNullToStr(TaxRes.list[0].c_fphm) != "")
                     {
                         // This inner catch covers only the write-back after an invoice was issued.
-                        // It marks the request failed with DBID 0 and does not set return2. As a
-                        // result, the method still returns an empty string unless a later step
-                        // sets a message.
+                        // It marks the request failed with DBID 0 and sets return2 to the error
+                        // message, so the caller sees the failure unless a later step replaces
+                        // that message.
                         try
                         {
                             for (int i = 0; i < strPaymentIDs.Length; i++)
@@ -151,6 +151,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
 
                         // The connection string is stored encrypted in the config file and is
@@ -220,6 +221,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -260,6 +262,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -295,6 +298,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -355,6 +359,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -389,6 +394,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -425,6 +431,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -462,6 +469,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -497,6 +505,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -533,6 +542,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {                            
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -572,6 +582,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -613,6 +624,7 @@ namespace WyglClass.Charge
                             {
                                 DoFailDzBillInfo(OrderNo, 0);
                             }
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -651,6 +663,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -688,6 +701,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -722,6 +736,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -763,6 +778,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -803,6 +819,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -855,6 +872,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -890,6 +908,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -927,6 +946,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else
@@ -974,6 +994,7 @@ namespace WyglClass.Charge
                         catch (Exception ex)
                         {
                             DoFailDzBillInfo(OrderNo, 0);
+                            return2 = ex.Message;
                         }
                     }
                     else

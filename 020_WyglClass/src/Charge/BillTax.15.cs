@@ -188,9 +188,11 @@ namespace WyglClass.Charge
                                 }
                                 catch (Exception ex)
                                 {
-                                    // A failure here is recorded against DzID and swallowed, so
-                                    // the method still reports the default code to the caller.
+                                    // A failure here is recorded against DzID and reported to
+                                    // the caller as Code -100.
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -324,6 +326,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                                 // The red-letter sync runs after the try block whether or not the
                                 // corrections succeeded. A status above 0 other than 100 leaves
@@ -451,6 +455,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                                 Obtelix.ElecInvoice.RedFlushInvoice RedInvoice = new Obtelix.ElecInvoice.RedFlushInvoice();
                                 Obtelix.ElecInvoice.RedResult RedRes = RedInvoice.GetRedFlushInvoiceJson(objRe.list[0].c_fphm, objRe.list[0].c_fpdm);
@@ -572,6 +578,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -653,6 +661,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -756,6 +766,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -856,6 +868,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -935,6 +949,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1012,6 +1028,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1100,6 +1118,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1173,6 +1193,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1250,6 +1272,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1335,6 +1359,8 @@ namespace WyglClass.Charge
                                         {
                                             DoFailDzBillInfo(DzID, 0);
                                         }
+                                        code.Code = -100;
+                                        code.Summary = ex.Message;
                                     }
                                 }
                                 else
@@ -1486,6 +1512,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1575,6 +1603,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1663,6 +1693,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1747,6 +1779,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1823,6 +1857,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1912,6 +1948,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -1993,6 +2031,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
@@ -2086,6 +2126,8 @@ namespace WyglClass.Charge
                                 catch (Exception ex)
                                 {
                                     DoFailDzBillInfo(DzID, 0);
+                                    code.Code = -100;
+                                    code.Summary = ex.Message;
                                 }
                             }
                             else
