@@ -405,7 +405,7 @@ WHERE a.[ID] IN (" + safeIDs + ")";
             catch (Exception ex)
             {
                 dbLog.LogMessage("电子发票保持待开票信息异常:Fpqqlsh=" + Fpqqlsh + "?Message=" + ex.Message);
-                RowID = SaveDzBillInfo(DFileID, IsAlipayCharge,BillFund,NotTaxAmount,TaxAmount,CustomerID,HouseList,FHRUserName,SKRUserName,KPRUserName,MobilePhone,Email,ListStandard,IsCheck,PrecinctID,ChargePaymentID,ChargePreID,SessionID,CustomerName,CustomerTaxCode,CustomerAddressPhone,CustomerBankAccount,Fpqqlsh,OrderNo,TaxNo,BillIdentity,Remark,CompanyName,IsBill,DBID);
+                throw;
             }
             return RowID;
         }
@@ -476,7 +476,7 @@ WHERE a.[ID] IN (" + safeIDs + ")";
             catch (Exception ex)
             {
                 dbLog.LogMessage("电子发票保持待开票信息异常:Fpqqlsh=" + Fpqqlsh + "?Message=" + ex.Message);
-                RowID = SaveDzBillInfo(PrecinctID, ChargePaymentID,ChargePreID,SessionID,CustomerName,CustomerTaxCode,CustomerAddressPhone,CustomerBankAccount,Fpqqlsh,OrderNo,TaxNo,BillIdentity,Remark,IsBill,DBID);
+                throw;
             }
             return RowID;
         }
@@ -550,7 +550,7 @@ WHERE a.[ID] IN (" + safeIDs + ")";
             catch (Exception ex)
             {
                 dbLog.LogMessage("电子发票保持待开票信息异常:Fpqqlsh=" + Fpqqlsh + "?Message=" + ex.Message);
-                RowID = SaveDzBillInfo(PrecinctID, ChargePaymentID,ChargePreID,SessionID,CustomerName,CustomerTaxCode,CustomerAddressPhone,CustomerBankAccount,Fpqqlsh,OrderNo,TaxNo,BillIdentity,Remark,Xml1,Xml2,Xml3,IsBill,DBID);
+                throw;
              }
             return RowID;
         }
