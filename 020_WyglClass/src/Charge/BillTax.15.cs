@@ -911,6 +911,10 @@ namespace WyglClass.Charge
                                 }
                             }
                         }
+                        else
+                        {
+                            throw new Exception(WHKpRes.RETURNMESSAGE + "[" + WHKpRes.RETURNCODE + "]" + this.skMessage);
+                        }
                     }
                     else if (InvoiceTypeDefault == 1) //电子票-强华
                     {
@@ -990,6 +994,10 @@ namespace WyglClass.Charge
                                     this.DoCancelFailInfo(DzID);
                                 }
                             }
+                        }
+                        else
+                        {
+                            throw new Exception(res.ReturnMsg + "[" + res.ReturnCode + "]" + this.skMessage);
                         }
                     }
                     else if (InvoiceTypeDefault == 6) //电子票-强华-51
@@ -1394,6 +1402,10 @@ namespace WyglClass.Charge
                                     }
                                     code = COSystemLib.DataSource.RunProc("Wygl_APP_Bill_InputSave", p, dt);
                                 }
+                            }
+                            else
+                            {
+                                throw new Exception(result.ReturnMsg + "[" + result.ReturnCode + "]" + this.skMessage);
                             }
                         }
                         else  //普票
