@@ -32,7 +32,8 @@ namespace WyglClass.Charge
             SystemParamValue v = new SystemParamValue();
             // This is the system-wide default provider type. A per-house setting that parses as an
             // integer overrides it in the loop below.
-            int dzType = PublicFuction.CNullToInt(v.getParamValue("3035200605", "8"));
+            int dzTypeDefault = PublicFuction.CNullToInt(v.getParamValue("3035200605", "8"));
+            int dzType = dzTypeDefault;
             try
             {
                 if (dt.Rows.Count > 0)
@@ -40,6 +41,8 @@ namespace WyglClass.Charge
                     HouseTaxInfo h = new HouseTaxInfo();
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
+                        try
+                        {
                         long id = PublicFuction.CNullToInt64(dt.Rows[i]["ID"]);
                         string customname = PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]);
                         string customertaxcode = PublicFuction.CNullToStr(dt.Rows[i]["CustomerTaxCode"]);
@@ -71,16 +74,15 @@ namespace WyglClass.Charge
                         {
                             h = GetHouseTaxSetting(chargepaymentid, dbID);
                         }
+                        dzType = dzTypeDefault;
                         string dzTypeinfo = h.dzfpType;
                         if (!string.IsNullOrEmpty(dzTypeinfo))
                         {
                             int ss = 0;
                             if (int.TryParse(dzTypeinfo, out ss))
                             {
-                                // dzType is declared outside the loop, so an override from one row
-                                // carries into later rows whose house setting is empty or not
-                                // numeric. Those rows use the previous row's type, not the
-                                // parameter default.
+                                // dzType is reset to the parameter default for each row, so an
+                                // override applies only to the row whose house setting sets it.
                                 dzType = ss;
                             }
                         }
@@ -316,15 +318,15 @@ namespace WyglClass.Charge
                                         ExportUFIDAForWygl J = new ExportUFIDAForWygl();
                                         //这里场合需要单独推送收款
                                         J.PostCWToInterface(cnn, chargepaymentid, SystemUsers.UserID);
-                                        // The ledger push is started with BeginInvoke and never
-                                        // awaited, so this loop moves on to the next row while it
-                                        // may still be running on the same connection object.
-                                        System.Action act = async delegate() {
-                                            await PostTicketRelateToUfidaMideBex(cnn, chargepaymentid, SystemUsers.UserID);
+                                        // The ledger push is waited for before this loop moves on
+                                        // to the next row, so it does not share the connection
+                                        // with later commands.
+                                        System.Action act = delegate() {
+                                            System.Threading.Tasks.Task.Run(() => PostTicketRelateToUfidaMideBex(cnn, chargepaymentid, SystemUsers.UserID)).Wait();
                                         };
-                                        // Any exception inside the async delegate is not observed
-                                        // here, and it does not mark the row as failed.
-                                        act.BeginInvoke(null, null);
+                                        // Any exception from the push surfaces here; it does not
+                                        // mark the row as failed.
+                                        act();
                                     }
                                 }
                             }
@@ -421,6 +423,10 @@ namespace WyglClass.Charge
                                     DataSource.RunProc(cnn, "Wygl_APP_Bill_InputSave", p, dt1);
                                 }
                             }
+                        }
+                        }
+                        catch (Exception)
+                        {
                         }
                     }
                 }
