@@ -275,13 +275,13 @@ namespace WyglClass.Charge
                 {
                     beiZhuDetail = beiZhuDetail.Substring(0, beiZhuDetail.Length - 1);
                 }
-                beiZhu = beiZhu.Replace("[房产全称],", GetHouseList(paymentIDs, DBID) + ";");
+                beiZhu = beiZhuDetail.Replace("[房产全称],", GetHouseList(paymentIDs, DBID) + ";");
             }
             else
             {
                 beiZhu = PublicFuction.CNullToStr(BillRemark);
             }
-            beiZhu = PublicFuction.CNullToStr(BillRemark).Replace("->", "-");
+            beiZhu = beiZhu.Replace("->", "-");
             if (flagStr == -1)
             {
                 // A reversal note always names the original invoice code and number in place of
