@@ -212,9 +212,9 @@ namespace WyglClass.Charge
 			invoiceXml = string.Concat(new object[]
 			{
 				invoiceHead,
-				"<COMMON_FPKJ_XMXXS class=\"COMMON_FPKJ_XMXX\" size=",
+				"<COMMON_FPKJ_XMXXS class=\"COMMON_FPKJ_XMXX\" size=\"",
 				dataTable.Rows.Count,
-				">"
+				"\">"
 			});
 			invoiceXml += itemsXml;
 			invoiceXml += "</COMMON_FPKJ_XMXXS>";
