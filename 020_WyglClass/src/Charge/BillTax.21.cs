@@ -30,6 +30,8 @@ namespace WyglClass.Charge
             // the house tax setting replaces it. A blank or non-numeric setting keeps the
             // parameter value.
             int defaultDzfpType = PublicFuction.CNullToInt(sv.getParamValue("3035200605", "8"));
+            // Set once a branch has taken its own path for a provider failure.
+            bool failureHandled = false;
 
             try
             {
@@ -141,6 +143,7 @@ namespace WyglClass.Charge
                     }
                     else
                     {
+                        failureHandled = true;
                         // invoiceCode "1" throws at once, without reversing payments or clearing
                         // the session. The catch block finds this message's leading marker text
                         // and skips the reversal there as well.
@@ -231,6 +234,7 @@ namespace WyglClass.Charge
                     }
                     else
                     {
+                        failureHandled = true;
                         // Failure handling matches type 7, except there is no early throw on
                         // invoiceCode "1".
                         if (IsAlipayCharge == 0)
@@ -293,9 +297,7 @@ namespace WyglClass.Charge
                         paraList.addParameter("@FileID", SqlDbType.BigInt, 0, FileID);
                         paraList.addParameter("@UserID", SqlDbType.BigInt, 8, needOpUserID);
                         returnCode = DataSource.RunProc("Wygl_APP_Bill_InputSave", paraList, dt);
-                        // A zero code neither deletes the session nor records a failure. This
-                        // branch never reads BillUsedID, so it returns "0" even after a successful
-                        // save.
+                        // A zero code neither deletes the session nor records a failure.
                         if (returnCode.Code > 0)
                         {
                             DeleteSessionID(SessionID);
@@ -305,9 +307,14 @@ namespace WyglClass.Charge
                             // Only a negative code records the failure against FPQQLSH.
                             DoFailDzBillInfo(FPQQLSH, 0);
                         }
+                        if (dt.Rows.Count > 0)
+                        {
+                            Bill_UsedID = PublicFuction.CNullToStr(dt.Rows[0]["BillUsedID"]);
+                        }
                     }
                     else
                     {
+                        failureHandled = true;
                         // Reversal here depends only on IsAlipayCharge, not on the delay
                         // parameter.
                         if (IsAlipayCharge == 0)
@@ -368,6 +375,7 @@ namespace WyglClass.Charge
                     }
                     else
                     {
+                        failureHandled = true;
                         if (IsAlipayCharge == 0)
                         {
                             foreach (string fpid in ChargePaymentID.Split(','))
@@ -424,6 +432,7 @@ namespace WyglClass.Charge
                     }
                     else
                     {
+                        failureHandled = true;
                         // Return codes 9991 and 9992 skip the reversal and keep the session, then
                         // throw the provider message.
                         if (IsAlipayCharge == 0 && invoiceRes.ReturnCode != 9991 && invoiceRes.ReturnCode != 9992)
@@ -495,6 +504,7 @@ namespace WyglClass.Charge
                     {
                         if (IsAlipayCharge == 0)
                         {
+                            failureHandled = true;
                             // On a "success" result with an empty invoice number, the payments are
                             // kept but the session is still deleted.
                             if (dzfp.result != "success")
@@ -572,6 +582,7 @@ namespace WyglClass.Charge
                     }
                     else
                     {
+                        failureHandled = true;
                         // Code 100 with this exact message means issuing is still in progress. The
                         // method returns this text instead of a bill ID. Nothing is reversed, the
                         // session is kept, and the caller must not treat the result as numeric.
@@ -652,6 +663,7 @@ namespace WyglClass.Charge
                     }
                     else
                     {
+                        failureHandled = true;
                         // Reversal depends on the result and IsAlipayCharge only, not on the delay
                         // parameter.
                         if (invoiceRes.result != "SUCCESS" && IsAlipayCharge == 0)
@@ -728,6 +740,7 @@ namespace WyglClass.Charge
                     }
                     else
                     {
+                        failureHandled = true;
                         // The session is deleted only when IsAlipayCharge and the delay parameter
                         // are both 0. The payments are reversed only when ReturnCode is also
                         // non-zero.
@@ -810,6 +823,7 @@ namespace WyglClass.Charge
                                 }
                             }
                             this.DeleteSessionID(SessionID);
+                            failureHandled = true;
                             // The failure message reads result[0] even when the code is not
                             // "E0000", so the response is expected to carry an entry.
                             throw new Exception(dzfp.result[0].statusMsg + "[" + dzfp.result[0].failCause + "]" + skMessage);
@@ -864,6 +878,7 @@ namespace WyglClass.Charge
                     {
                         if (IsAlipayCharge == 0)
                         {
+                            failureHandled = true;
                             if (dzfp.code != "0")
                             {
                                 foreach (string fpid in ChargePaymentID.Split(','))
@@ -925,6 +940,7 @@ namespace WyglClass.Charge
                     {
                         if (IsAlipayCharge == 0)
                         {
+                            failureHandled = true;
                             if (dzfp.code != "0000")
                             {
                                 foreach (string fpid in ChargePaymentID.Split(','))
@@ -1006,6 +1022,7 @@ namespace WyglClass.Charge
                                 }
                             }
                             this.DeleteSessionID(SessionID);
+                            failureHandled = true;
                             // With code "E0000" but an empty number, status "20" means issuing is
                             // still in progress. The method returns text instead of a bill ID,
                             // even though the session has already been deleted.
@@ -1073,6 +1090,7 @@ namespace WyglClass.Charge
                     {
                         if (IsAlipayCharge == 0)
                         {
+                            failureHandled = true;
                             if (dzfp.code != "200")
                             {
                                 foreach (string fpid in ChargePaymentID.Split(','))
@@ -1112,12 +1130,12 @@ namespace WyglClass.Charge
             }
             catch (Exception ex)
             {
-                // Every exception thrown above ends here, including the provider failures, so the
-                // payments may be reversed again when IsAlipayCharge and the delay parameter are
-                // both 0. The marker text from the invoiceCode "1" throw in the type 7 branch
-                // skips the reversal.
+                // Every exception thrown above ends here. The payments are reversed here only when
+                // IsAlipayCharge and the delay parameter are both 0 and no branch has already
+                // handled the provider failure. The marker text from the invoiceCode "1" throw in
+                // the type 7 branch skips the reversal.
                 int isDelayMakerBill = PublicFuction.CNullToInt(sv.getParamValue("303534099", "1"));
-                if (IsAlipayCharge == 0 && isDelayMakerBill == 0 && !ex.Message.Contains("得力"))
+                if (IsAlipayCharge == 0 && isDelayMakerBill == 0 && !ex.Message.Contains("得力") && !failureHandled)
                 {
                     foreach (string fpid in ChargePaymentID.Split(','))
                         new PaymentInfo().PaymentCancelDzBill(PublicFuction.CNullToInt64(fpid), "1", PublicFuction.CNullToInt(SystemUsers.UserID.ToString()));
