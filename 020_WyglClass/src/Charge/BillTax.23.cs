@@ -72,8 +72,8 @@ namespace WyglClass.Charge
 
             if (RevPaid > 0)
             {
-                // The refund offset can drop IDs from ChargePaymentID and ChargePreID. zjArray was
-                // split before this point, so the payment loops below still walk the original
+                // The refund offset can drop IDs from ChargePaymentID and ChargePreID. zjArray is
+                // split again after the offset, so the payment loops below walk only the narrowed
                 // payment IDs. The advance-payment loops re-split ChargePreID and see only the
                 // narrowed list.
                 var jeData = this.UpdateRevPaid(ChargePaymentID,ChargePreID, RevPaid,DBID);
@@ -82,6 +82,7 @@ namespace WyglClass.Charge
                 {
                     ChargePaymentID = PublicFuction.CNullToStr(jeData.Rows[0]["ChargePaymentID"]);
                     ChargePreID = PublicFuction.CNullToStr(jeData.Rows[0]["ChargePreID"]);
+                    zjArray = ChargePaymentID.Split(',');
                 }
                 // If every ID was consumed by the offset, no invoice is requested and this message
                 // is returned.
@@ -166,10 +167,10 @@ namespace WyglClass.Charge
                     }
                     catch (Exception ex)
                     {
-                        // Every catch below only marks the flow failed and leaves strReturn empty.
-                        // A failure while recording the invoice therefore returns "" to the
-                        // caller, the same value as success.
+                        // The flow is marked failed and the error message is returned to the
+                        // caller, so a recording failure is not reported as success.
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -219,6 +220,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -263,6 +265,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -270,10 +273,9 @@ namespace WyglClass.Charge
                     strReturn = dzData.method;
                 }
             }
-            // This starts a new if chain rather than continuing the one above. When invType is
-            // 129, the paper branch runs first and then whichever branch below matches kpType also
-            // runs. For kpType 7 and 10 nothing below matches, so only one request is made.
-            if (kpType == 11)
+            // This continues the chain above. When invType is 129, only the paper branch runs and
+            // no branch below is taken, so only one request is made.
+            else if (kpType == 11)
             {
                 var oSiDZFP = new InvoiceLeShui(BillNum, BillCode, CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount);
                 var DZDate = oSiDZFP.PostBillInfoSL(Fpqqlsh, BillTitle, ChargePaymentID, ChargePreID, "", "", invType, 0);
@@ -302,6 +304,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -351,6 +354,7 @@ namespace WyglClass.Charge
                         {
                             this.DoFailDzBillInfo(Fpqqlsh);
                         }
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -386,6 +390,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -419,6 +424,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -456,6 +462,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -510,6 +517,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -546,6 +554,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -588,6 +597,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -622,6 +632,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -681,6 +692,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -717,6 +729,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -751,6 +764,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -786,6 +800,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -820,6 +835,7 @@ namespace WyglClass.Charge
                     catch (Exception ex)
                     {
                         this.DoFailDzBillInfo(Fpqqlsh);
+                        strReturn = ex.Message;
                     }
                 }
                 else
@@ -827,8 +843,8 @@ namespace WyglClass.Charge
                     strReturn = dzData.message;
                 }
             }
-            // An empty string means issued and recorded, or a swallowed recording failure. Any
-            // other value is the provider's message, or the refund-offset or missing-number text.
+            // An empty string means issued and recorded. Any other value is the provider's
+            // message, a recording failure's message, or the refund-offset or missing-number text.
             return strReturn;
         }
     }
