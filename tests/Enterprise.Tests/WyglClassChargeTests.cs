@@ -60,6 +60,17 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void HouseAndResourceNamesOfNoHouseIDsRunNoQuery()
+        {
+            string sql = DbLog.FailedSql(() =>
+            {
+                Assert.Equal("", new BillTax().GetHouseNameList(""));
+                Assert.Equal("", new BillTax().GetResNameList("x"));
+            });
+            Assert.DoesNotContain("IN ()", sql);
+        }
+
+        [Fact]
         public void GuoxinInvoiceFailsWhenTheTaxSettingCannotBeRead()
         {
             var invoice = new Obtelix.ElecInvoice.InvoiceTorvomex("", "", "", "", "", "", "", "");

@@ -483,8 +483,11 @@ namespace WyglClass.Charge
             string HouseName = "";
             // The IDs are passed through SafeIdList, which keeps only values that parse as long,
             // before they are concatenated into the IN list.
+            string idList = SafeIdList(houseIDs);
+            if (idList == "")
+                return HouseName;
             string sql = "SELECT DISTINCT c.[HouseName] FROM [CRM_HouseInfo] c  with (nolock) \r\n" +
-                            "WHERE c.[ID] IN (" + SafeIdList(houseIDs) + ")";
+                            "WHERE c.[ID] IN (" + idList + ")";
             System.Data.DataTable dt = new System.Data.DataTable();
             DataSource.Query(sql, null, dt);
             if (dt.Rows.Count > 0)
@@ -512,8 +515,11 @@ namespace WyglClass.Charge
             string HouseName = "";
             // This is the same pattern as GetHouseNameList, but it returns distinct ResName
             // values.
+            string idList = SafeIdList(houseIDs);
+            if (idList == "")
+                return HouseName;
             string sql = "SELECT DISTINCT c.[ResName] FROM [CRM_HouseInfo] c  with (nolock) \r\n" +
-                            "WHERE c.[ID] IN (" + SafeIdList(houseIDs) + ")";
+                            "WHERE c.[ID] IN (" + idList + ")";
             System.Data.DataTable dt = new System.Data.DataTable();
             DataSource.Query(sql, null, dt);
             if (dt.Rows.Count > 0)
