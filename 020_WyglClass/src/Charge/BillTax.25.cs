@@ -317,18 +317,19 @@ namespace WyglClass.Charge
                                        kPRUserName,
                                        fHRUserName,
                                        sKRUserName,
-                                       MobilePhone,
+                                       Mobile,
                                        Email
                                   );
 
                 //重打需要开具红票
                 if (IsdztaxType > 0)
                 {
+                    Obtelix.ElecInvoice.InvoiceNuonuo bt1 = new Obtelix.ElecInvoice.InvoiceNuonuo(SourBillNum, SourBillCode, CustomerTaxCode2, CustomerAddressPhone2, CustomerBankAccount2);
                     // The red request passes 1 in the position where the blue request below passes
                     // dztaxType.
-                    var resp1 = bt.PostDZFPBillInfoCxfServerKp(
-                                        FPQQLSH,
-                                        CustomerName,
+                    var resp1 = bt1.PostDZFPBillInfoCxfServerKp(
+                                        FPQQLSH2,
+                                        CustomerName2,
                                         ChargePaymentID,
                                         ChargePreID,
                                         "",
@@ -1385,18 +1386,18 @@ namespace WyglClass.Charge
                     // PostDZFPBillInfoCxfServerKp.
                     if (dztaxType > 3)
                     {
-                        // The red invoice in this branch is sent with FPQQLSH, the same serial the
-                        // blue invoice uses below, not with FPQQLSH2.
-                        resp0 = bt.PostQDZFPBillInfo(FPQQLSH, CustomerName2, ChargePaymentID, ChargePreID, "", 0, 0, dztaxType, "", "", nTDYS03, 0, "");
+                        // The red invoice in this branch is sent with FPQQLSH2, not with FPQQLSH,
+                        // which the blue invoice uses below.
+                        resp0 = bt.PostQDZFPBillInfo(FPQQLSH2, CustomerName2, ChargePaymentID, ChargePreID, "", 0, 0, dztaxType, "", "", nTDYS03, 0, "");
                     }
                     else
                     {
-                        resp0 = bt.PostDZFPBillInfoCxfServerKp(FPQQLSH, CustomerName2, ChargePaymentID, ChargePreID, "", 0, dztaxType, "", "", "");
+                        resp0 = bt.PostDZFPBillInfoCxfServerKp(FPQQLSH2, CustomerName2, ChargePaymentID, ChargePreID, "", 0, dztaxType, "", "", "");
                     }
 
                     // Success here depends only on a non-empty BillNum. ReturnCode is only used to
                     // build the error text.
-                    if (resp0.BillNum != "")
+                    if (PublicFuction.CNullToStr(resp0.BillNum) != "")
                     {
                         plm.addParameter("@OpposeBillNum", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(resp0.BillNum));
                         plm.addParameter("@OpposeBillCode", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(resp0.BillCode));
@@ -1754,7 +1755,7 @@ namespace WyglClass.Charge
                     0, dztaxType, ""
                 );
 
-                if (resp.code == "E0000")
+                if (resp.code == "E0000" && PublicFuction.CNullToStr(resp.result[0].invoiceNo) != "")
                 {
                     plm.addParameter("@DestBillNum", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(resp.result[0].invoiceNo));
                     plm.addParameter("@DestBillCode", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(resp.result[0].invoiceCode));
@@ -1849,9 +1850,9 @@ namespace WyglClass.Charge
                     0, dztaxType, ""
                 );
 
-                // Only code "200" is checked here, so a blue invoice still being issued with
-                // status 0 and no number is stored as success with an empty number.
-                if (resp.code == "200")
+                // Code "200" with an invoice number in data[0] is success; a pending or failed
+                // blue invoice goes to the branch below.
+                if (resp.code == "200" && PublicFuction.CNullToStr(resp.data[0].invoiceNumber) != "")
                 {
                     plm.addParameter("@DestBillNum", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(resp.data[0].invoiceNumber));
                     plm.addParameter("@DestBillCode", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(resp.data[0].invoiceCode));
