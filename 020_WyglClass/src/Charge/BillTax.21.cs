@@ -824,11 +824,18 @@ namespace WyglClass.Charge
                             }
                             this.DeleteSessionID(SessionID);
                             failureHandled = true;
-                            // The failure message reads result[0] even when the code is not
-                            // "E0000", so the response is expected to carry an entry.
+                            // The failure message reads result[0] only when the code is "E0000".
+                            if (dzfp.code == "E0000")
+                            {
+                                throw new Exception(dzfp.result[0].statusMsg + "[" + dzfp.result[0].failCause + "]" + skMessage);
+                            }
+                            throw new Exception(dzfp.describe + "[" + dzfp.code + "]" + skMessage);
+                        }
+                        if (dzfp.code == "E0000")
+                        {
                             throw new Exception(dzfp.result[0].statusMsg + "[" + dzfp.result[0].failCause + "]" + skMessage);
                         }
-                        throw new Exception(dzfp.result[0].statusMsg + "[" + dzfp.result[0].failCause + "]" + skMessage);
+                        throw new Exception(dzfp.describe + "[" + dzfp.code + "]" + skMessage);
                     }
                 }
                 else if (defaultDzfpType == 18)

@@ -532,7 +532,7 @@ namespace WyglClass.Charge
                 var dzData = dztb.PostDZFPBillInfoCxfServerKp(Fpqqlsh, BillTitle, ChargePaymentID, ChargePreID, "", DBID, invType, TZDBH);
 
                 // The invoice number, code and links all come from result[0]. The failure branch
-                // also reads result[0].statusMsg for the message.
+                // reads result[0].statusMsg for the message only when the code is "E0000".
                 if (dzData.code == "E0000" && PublicFuction.CNullToStr(dzData.result[0].invoiceNo) != "")
                 {
                     try
@@ -559,7 +559,7 @@ namespace WyglClass.Charge
                 }
                 else
                 {
-                    strReturn = dzData.result[0].statusMsg;
+                    strReturn = dzData.code == "E0000" ? dzData.result[0].statusMsg : dzData.describe;
                 }
             }
             else if (kpType == 18)// 众赏科技

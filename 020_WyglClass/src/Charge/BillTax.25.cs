@@ -1474,16 +1474,20 @@ namespace WyglClass.Charge
                        0, dztaxType, ""
                    );
                     // Code "E0000" with a non-empty invoice number in result[0] is success.
-                    // Failures read statusMsg and failCause from result[0], so an empty result
-                    // list is not handled here.
+                    // Failures read statusMsg and failCause from result[0] only when the code is
+                    // "E0000".
                     if (resp1.code == "E0000" && PublicFuction.CNullToStr(resp1.result[0].invoiceNo) != "")
                     {
                         plm.addParameter("@OpposeBillNum", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(resp1.result[0].invoiceNo));
                         plm.addParameter("@OpposeBillCode", SqlDbType.VarChar, 20, PublicFuction.CNullToStr(resp1.result[0].invoiceCode));
                     }
-                    else
+                    else if (resp1.code == "E0000")
                     {
                         throw new Exception(resp1.result[0].statusMsg + "[" + resp1.result[0].failCause + "]" + skMessage);
+                    }
+                    else
+                    {
+                        throw new Exception(resp1.describe + "[" + resp1.code + "]" + skMessage);
                     }
                 }
 
@@ -1530,7 +1534,7 @@ namespace WyglClass.Charge
                 }
                 else
                 {
-                    throw new Exception(resp.result[0].statusMsg + "[" + resp.result[0].failCause + "]" + skMessage);
+                    throw new Exception(resp.describe + "[" + resp.code + "]" + skMessage);
                 }
             }
             else if (TaxType == 18)

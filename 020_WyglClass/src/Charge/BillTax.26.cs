@@ -528,7 +528,7 @@ namespace WyglClass.Charge
                 Obtelix.ElecInvoice.InvoiceNuonuoEnterprise Demo = new Obtelix.ElecInvoice.InvoiceNuonuoEnterprise(CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount, Remark, m, n, o, "");
                 var result = Demo.PostDZFPBillInfoCxfServerKp(FPQQLSH, CustomerName, SourList, SourList1, "", 0, 1, "");
                 // Success needs code "E0000" and a number on the first result item. The failure
-                // message also reads the first result item.
+                // message reads the first result item only when the code is "E0000".
                 if (result.code == "E0000" && COSystemLib.Base.PublicFuction.CNullToStr(result.result[0].invoiceNo) != "")
                 {
                     pars2.addParameter("@DestBillNum", SqlDbType.VarChar, 1000, COSystemLib.Base.PublicFuction.CNullToStr(result.result[0].invoiceNo));
@@ -543,7 +543,14 @@ namespace WyglClass.Charge
                 }
                 else
                 {
-                    throw new Exception(result.result[0].statusMsg + "[" + result.result[0].failCause + "]" + skMessage);
+                    if (result.code == "E0000")
+                    {
+                        throw new Exception(result.result[0].statusMsg + "[" + result.result[0].failCause + "]" + skMessage);
+                    }
+                    else
+                    {
+                        throw new Exception(result.describe + "[" + result.code + "]" + skMessage);
+                    }
                 }
             }
             else if (dztype == 18)  //中盛科技
