@@ -376,6 +376,8 @@ namespace WyglClass.Charge
                         InsertSystemLog("url:" + urlQeryResult + ",发票抬头:" + billTitle + ",缴款明细ID:" + paymentIDs + ",预收款明细ID:" + preIDs + ",电子发票[查询开票结果]返回报文:" + BackMessage);
                        
                         //最终查询结果
+                        if (backTCISDZFPResponse.@object != null)
+                        {
                         Dictionary<string, string> Parameters3 = new Dictionary<string, string>();
                         // The invoice code and number come from the last poll response, so the
                         // final state decides which file is fetched.
@@ -408,6 +410,8 @@ namespace WyglClass.Charge
                             backTCISDZFPResponse.url = backTCISDZFPResponse1.@object.url;
                         }
 
+
+                        }
 
                         // Code "3" from the result query means the invoice was issued. Anything
                         // else is saved with status 0.
@@ -449,8 +453,8 @@ namespace WyglClass.Charge
             //需要在json格式中赋值的
             string TCISRestrict = string.Empty;
             Dictionary<string, string> Parameters = new Dictionary<string, string>();
-            // Set to -1 as soon as any row has a negative amount, and it stays -1 for the rows
-            // after it. Quantity, tax and totals are all multiplied by it.
+            // Set per row: -1 when that row has a negative amount, otherwise 1. Quantity, tax and
+            // totals are all multiplied by it.
             int flag = 1;//用来判断是蓝票还是红票，1是蓝票，－1是红票
             string remark = "";
             decimal allMoney = 0m;
@@ -484,6 +488,10 @@ namespace WyglClass.Charge
                     if (BillFund < 0)
                     {
                         flag = -1;
+                    }
+                    else
+                    {
+                        flag = 1;
                     }
                     // TaxRate is stored as a percentage and sent as a fraction, e.g. 13 becomes
                     // "0.13".
