@@ -354,9 +354,9 @@ namespace WyglClass.Charge
                             cxfServerKpDiscount.tax = discountTaxAmount.ToString("0.00");
                             cxfServerKpDetails.Add(cxfServerKpDiscount);
 
-                            totalNotTaxAmount -= discountNotTaxAmount;
-                            totalTaxAmount -= discountTaxAmount;
-                            totalAmount -= discount;
+                            totalNotTaxAmount += discountNotTaxAmount;
+                            totalTaxAmount += discountTaxAmount;
+                            totalAmount += discount;
 
                             BillDetail billDetailD = new BillDetail();
                             billDetailD.GoodsTaxNo = COSystemLib.Base.PublicFuction.CNullToStr(row["GoodsTaxNo"]);
