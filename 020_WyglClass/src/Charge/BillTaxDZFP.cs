@@ -202,7 +202,7 @@ namespace WyglClass.Charge
             }
             catch (Exception ex)
             {
-
+                InsertSystemLog("电子发票签章异常:" + ex.Message);
             }
 
             return pdfUrl;
@@ -469,9 +469,9 @@ namespace WyglClass.Charge
                     {
                         notaxamount = -notaxamount;
                     }
-                    // Once any line is negative, flag stays -1 and the invoice type is "2" for
-                    // every later line. Lines already built keep the sign they had.
-                    if (notaxamount < 0)
+                    // When an original invoice number is set, every line reverses that invoice:
+                    // flag is -1 and the invoice type is "2". Otherwise lines keep their own sign.
+                    if (PublicFuction.CNullToStr(YFPHM) != "")
                     {
                         flag = -1;
                         kplx = "2";
