@@ -498,7 +498,7 @@ namespace WyglClass.Charge
                             PL.addParameter("@BillFlag", SqlDbType.VarChar, 100, BillFlag);
                             PL.addParameter("@UserID", SqlDbType.Int, 0, UserID);
                             PL.addParameter("@ByBill", SqlDbType.Int, 0, 1);
-                            DataSource.RunProc("Charge_Calc_ChargePaymentCancel", PL, dt);
+                            DataSource.RunProc("Charge_Calc_ChargePaymentCancel", PL, new DataTable());
                         }
                         else if (PublicFuction.CNullToStr(dt.Rows[tRow]["TableName"]) == "Wygl_Charge_PrePaymentDetail")
                         {
@@ -506,7 +506,7 @@ namespace WyglClass.Charge
                             PL.addParameter("@RowID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(dt.Rows[tRow]["BusinessID"]));
                             PL.addParameter("@BillFlag", SqlDbType.VarChar, 100, BillFlag);
                             PL.addParameter("@UserID", SqlDbType.Int, 0, UserID);
-                            DataSource.RunProc("Charge_Calc_ChargePrePaymentCancel2", PL, dt);
+                            DataSource.RunProc("Charge_Calc_ChargePrePaymentCancel2", PL, new DataTable());
                         }
                         else if (PublicFuction.CNullToStr(dt.Rows[tRow]["TableName"]) == "Wygl_Charge_ChargeDepositDetail")
                         {
@@ -514,7 +514,7 @@ namespace WyglClass.Charge
                             PL.addParameter("@RowID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(dt.Rows[tRow]["BusinessID"]));
                             PL.addParameter("@BillFlag", SqlDbType.VarChar, 100, BillFlag);
                             PL.addParameter("@UserID", SqlDbType.Int, 0, UserID);
-                            DataSource.RunProc("Charge_Calc_ChargeDepositCancel", PL, dt);
+                            DataSource.RunProc("Charge_Calc_ChargeDepositCancel", PL, new DataTable());
                         }
                     }
                     ParameterList param4 = new ParameterList();
@@ -750,9 +750,12 @@ left join Card_CustomerCardDetail e  with (nolock) on a.TableName = 'Card_Custom
 
             if (dt.Rows.Count > 0)
             {
-                if (int.Parse(dt.Rows[0]["IsClosing"].ToString()) > 0)
+                foreach (DataRow row in dt.Rows)
                 {
-                    value = true;
+                    if (int.Parse(row["IsClosing"].ToString()) > 0)
+                    {
+                        value = true;
+                    }
                 }
             }
 
