@@ -815,9 +815,8 @@ namespace WyglClass.Charge
             ;
             DataTable dt = new DataTable();
             DataSource.Query(ParamTypesql, null, dt);
-            // Returns true when the query returns at least one row. GROUP BY a.ID yields one row
-            // per existing listed bill, whatever the meter count is.
-            if (dt.Rows.Count > 0)
+            // Returns true when at least one listed bill has a meter-linked payment row.
+            if (dt.Rows.Count > 0 && dt.Select("MeterID > 0").Length > 0)
             {
                 return true;
             }
@@ -840,10 +839,9 @@ namespace WyglClass.Charge
                      " where a.ID in (" + ID + ")  GROUP BY a.ID \r\n"
         ;
             DataTable dt = new DataTable();
-            // Returns true when the query returns at least one row, counted the same way as
-            // GetIsMeter.
+            // Returns true when at least one listed bill has a temporary-charge detail.
             DataSource.Query(ParamTypesql, null, dt);
-            if (dt.Rows.Count > 0)
+            if (dt.Rows.Count > 0 && dt.Select("ChargeSource > 0").Length > 0)
             {
                 return true;
             }
@@ -1628,7 +1626,7 @@ and len(dbo.Get_StrArrayStrOfIndex(b.MobilePhone,'|',1))=11";
            ,[CreateUserID]
            ,[HouseID])
            Values('{0}','{1}','{2}','{3}','{4}','{5}',{6},{7})";
-            sql = string.Format(sql, PublicFuction.CNullToStr(TemplateParamJson).Replace("'", "''"), PublicFuction.CNullToStr(CustomerID).Replace("'", "''"), PublicFuction.CNullToStr(ErrorMsg).Replace("'", "''"), PublicFuction.CNullToStr(TemplateCode).Replace("'", "''"), PublicFuction.CNullToStr(MessageContent).Replace("'", "''"), PublicFuction.CNullToStr(LogType).Replace("'", "''"), COSystemLib.Ado.SystemUsers.UserID, HouseID);
+            sql = string.Format(sql, PublicFuction.CNullToStr(TemplateParamJson).Replace("'", "''"), PublicFuction.CNullToStr(CustomerID).Replace("'", "''"), PublicFuction.CNullToStr(ErrorMsg).Replace("'", "''"), PublicFuction.CNullToStr(TemplateCode).Replace("'", "''"), PublicFuction.CNullToStr(MessageContent).Replace("'", "''"), PublicFuction.CNullToStr(LogType).Replace("'", "''"), COSystemLib.Ado.SystemUsers.UserID, PublicFuction.CNullToInt64(HouseID));
             DataSource.Execute(sql, null);
         }
 
@@ -1748,9 +1746,9 @@ and len(dbo.Get_StrArrayStrOfIndex(b.MobilePhone,'|',1))=11";
                     // month minus one day. For a 30-day month it gives 30.
                     int days = (DateTime.Parse(DateTime.Now.ToString("yyyy-MM") + "-01").AddMonths(1).AddDays(-1)).Day;
                     // When the configured day is on or after the month's last day (for example 31
-                    // in a 30-day month), the reminder goes out at the first run in that hour
-                    // instead of waiting for a day that never comes.
-                    if (days <= int.Parse(arr[0]))
+                    // in a 30-day month), the reminder goes out on the month's last day instead of
+                    // waiting for a day that never comes.
+                    if (days <= int.Parse(arr[0]) && DateTime.Now.Day == days)
                     {
                         // The month is stamped before sending, so a failure part-way through is
                         // not retried this month.
