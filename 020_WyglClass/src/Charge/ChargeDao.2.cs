@@ -114,7 +114,7 @@ namespace WyglClass.Charge
             if (string.IsNullOrEmpty(OutTradeNo))
             {
                 //加入手工优惠金额与优惠类型
-                pl.addParameter("@ChargeDiscount", SqlDbType.Int, 8, Discount);
+                pl.addParameter("@ChargeDiscount", SqlDbType.Decimal, 20, Discount);
                 pl.addParameter("@ChargeDiscountType", SqlDbType.Int, 8, DiscountType);
                 ProcName="Charge_API_AlipayCharge";//调用现有存储过程
             }
@@ -303,7 +303,7 @@ namespace WyglClass.Charge
             if (string.IsNullOrEmpty(OutTradeNo))
             {
                 //加入手工优惠金额与优惠类型
-                pl.addParameter("@ChargeDiscount", SqlDbType.Int, 8, Discount);
+                pl.addParameter("@ChargeDiscount", SqlDbType.Decimal, 20, Discount);
                 pl.addParameter("@ChargeDiscountType", SqlDbType.Int, 8, DiscountType);
                 ProcName = "Charge_API_AlipayCharge";//调用现有存储过程
             }
@@ -423,7 +423,7 @@ namespace WyglClass.Charge
             if (string.IsNullOrEmpty(OutTradeNo))
             {
                 //加入手工优惠金额与优惠类型
-                pl.addParameter("@ChargeDiscount", SqlDbType.Int, 8, Discount);
+                pl.addParameter("@ChargeDiscount", SqlDbType.Decimal, 20, Discount);
                 pl.addParameter("@ChargeDiscountType", SqlDbType.Int, 8, DiscountType);
                 ProcName = "Charge_API_AlipayCharge";//调用现有存储过程
             }
