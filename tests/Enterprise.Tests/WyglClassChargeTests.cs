@@ -54,6 +54,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PrePaymentSaveWithoutAPartitionNumberGoesToTheMainDatabaseAsTheSearchDoes()
+        {
+            COSystemLib.Base.ReturnCode main = new ChargeDao().ChargePrePaymentSave(5, 7, 3, 100m, "", "B1", 1, "", "", "", 0, "0");
+            COSystemLib.Base.ReturnCode routed = new ChargeDao().ChargePrePaymentSave(5, 7, 3, 100m, "", "B1", 1, "", "", "", 1, "0");
+            Assert.Equal(main.Summary, routed.Summary);
+        }
+
+        [Fact]
         public void BillTaxFindsNoUncancelledPaymentsWithoutTheDatabase()
         {
             Assert.Equal("", new BillTax().GetChargePaymentID("12,15"));

@@ -169,9 +169,9 @@ namespace WyglClass.Charge
             DataTable table = new DataTable();
             ReturnCode rc = new ReturnCode();
 
-            // Unlike the search, this branch checks only UsingDBAccess, so a zero DBID with
-            // partition access turned on does not fall back to the main database.
-            if (UsingDBAccess == 0)
+            // As in the search, a zero DBID with partition access turned on falls back to the
+            // main database.
+            if (UsingDBAccess == 0 || PublicFuction.CNullToInt(DBID) == 0)
             {
                 rc = DataSource.RunProc("Charge_API_SavePrePayment", para, table);
             }
@@ -504,7 +504,7 @@ namespace WyglClass.Charge
                         {
                             int SubConnConfigID = PublicFuction.CNullToInt(dt.Rows[i]["ParamValueID"]);
 
-                            string SubConnString = PublicFuction.Decrypt(PublicFuction.CNullToStr(dt.Rows[i]["ParamValue"]));
+                            string SubConnString = PublicFuction.CNullToStr(dt.Rows[i]["ParamValue"]);
                             #region
                             ParameterList para = new ParameterList();
                             para.addParameter("@HouseID", SqlDbType.BigInt, 8, HouseID);
@@ -723,7 +723,7 @@ namespace WyglClass.Charge
                 para.addParameter("@AutoID", SqlDbType.VarChar, 50, AutoID);
                 // AutoID is sent both as @AutoID and as @CarNum.
                 para.addParameter("@CarNum", SqlDbType.VarChar, 50, AutoID);
-                if (UsingDBAccess == 0)
+                if (UsingDBAccess == 0 || PublicFuction.CNullToInt(DBID) == 0)
                 {
                     returnCode = DataSource.RunProc("Charge_API_ChargePaymentTempAdd", para, tb);
                 }
