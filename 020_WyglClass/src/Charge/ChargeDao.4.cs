@@ -91,7 +91,7 @@ namespace WyglClass.Charge
                 // A SquareTypeID of 0 is sent as 1, so the procedure never receives 0.
                 pList.addParameter("@SquareTypeID", SqlDbType.Int, 0, SquareTypeID == 0 ? 1 : SquareTypeID);//面积类型ID
                 pList.addParameter("@Remark", SqlDbType.VarChar, 360, Remark);//备注
-                pList.addParameter("@IsOrder", SqlDbType.Int, 0, 1);//是否走支付流程
+                pList.addParameter("@IsOrder", SqlDbType.Int, 0, IsOrder);//是否走支付流程
                 pList.addParameter("@IsSplit", SqlDbType.Int, 0, IsSplit);//是否走拆分
                 pList.addParameter("@CustomerName", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(CustomerName));//客户名称条件带业主方
                 pList.addParameter("@HouseShortName", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(houseShortName));//房间短路径
