@@ -44,6 +44,10 @@ namespace WyglClass.Charge
             ParameterList pa = new ParameterList();
             ParameterList pa1 = new ParameterList();
             int nChargeType = 0;
+            int nMarked = 0;
+            bool bContractMarked = false;
+            string strMarkedZ = "";
+            string streGroup = "";
             try
             {
                 #region 交易订单的验证
@@ -108,12 +112,12 @@ namespace WyglClass.Charge
                 }
                 #endregion
                 #region 通过票据号开票
-                // The bill-number path reuses pa, so it adds its parameters after any order
-                // parameters already in the list. Its charges are appended to lstCharge, not kept
-                // separately.
+                // The bill-number path starts pa afresh, so no order parameters carry over. Its
+                // charges are appended to lstCharge, not kept separately.
                 if (PublicFuction.CNullToStr(BillNo) != "")
                 {
                     DataTable dtno = new DataTable();
+                    pa = new ParameterList();
                     pa.addParameter("@BillNo", SqlDbType.VarChar, 0, PublicFuction.CNullToStr(BillNo));
                     pa.addParameter("@ContractNo", SqlDbType.VarChar, 0, "");
                     pa.addParameter("@ChargeDetailIDList", SqlDbType.VarChar, 0, "");
@@ -274,6 +278,7 @@ namespace WyglClass.Charge
                             // The mark is set only around the special-invoice save. Ordinary
                             // invoices are saved directly through the stored procedure without
                             // setting it.
+                            strMarkedZ = ChargePaymentIDsZ;
                             UpdateIsBillInput(ChargePaymentIDsZ, 1, ctn);
                             BillTax bt = new BillTax(
                             CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount, BillRemark
@@ -361,6 +366,7 @@ namespace WyglClass.Charge
                                 }
 
                                 //开票过程中将此记录设成开票中状态
+                                nMarked = i + 1;
                                 UpdateIsBillInput(bc.ChargePaymentIDs, 1, ctn);
                                 if (bc.ChargePreIDs.Length > 0)
                                     UpdatePreIsBillInput(bc.ChargePreIDs, 1, ctn);
@@ -382,7 +388,8 @@ namespace WyglClass.Charge
                                 strbillid, BillTitle, CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount, BillRemark
                                 , bc.ChargePaymentIDs, bc.ChargePreIDs, PublicFuction.CNullToStr(KPRUserName), PublicFuction.CNullToStr(FHRUserName)
                                 , SKRUserName, PublicFuction.CNullToStr(GmfLxfs), "", 1, PublicFuction.CNullToInt(DBID)
-                                , Email, Uid, ListStandard, UserID, out stre, sslkly, nBillType, carNum);
+                                , Email, Uid, ListStandard, UserID, out streGroup, sslkly, nBillType, carNum);
+                                if (streGroup != "") stre = streGroup;
 
                                 dtbill.Merge(dt);
                                 UpdateIsBillInput(bc.ChargePaymentIDs, 0, ctn);
@@ -593,6 +600,7 @@ namespace WyglClass.Charge
                                 }
                             }
                             //开票过程中将此记录设成开票中状态
+                            bContractMarked = true;
                             UpdateIsBillInput(strp, 1);
                             dt = bt.DZFPBillInputSave(
                             GuidTo16String(), BillTitle, CustomerTaxCode, CustomerAddressPhone, CustomerBankAccount, BillRemark
@@ -617,19 +625,23 @@ namespace WyglClass.Charge
             }
             catch (Exception ex)
             {
-                // On any failure, every group built by the grouping loop has its in-progress mark
-                // on payment and prepayment IDs reset to 0, so a thrown error leaves none of those
-                // records stuck in the "being invoiced" state. Groups that never reached the
-                // marking step are reset as well, which only rewrites 0 over 0.
-                for (int j = 0; j < lst.Count; j++)
+                // On any failure, every group that reached the marking step has its in-progress
+                // mark on payment and prepayment IDs reset to 0, so a thrown error leaves none of
+                // those records stuck in the "being invoiced" state. Groups that never reached the
+                // marking step are left untouched.
+                for (int j = 0; j < nMarked; j++)
                 {
                     UpdateIsBillInput(lst[j].ChargePaymentIDs, 0, ctn);
                     UpdatePreIsBillInput(lst[j].ChargePreIDs, 0, ctn);
                 }
                 // strp is only non-empty when the contract path ran, so this reset runs only for
-                // that path; the ordinary/special path of nChargeType 1 relies on its own reset
-                // after the save.
-                if (strp.Length > 0)
+                // that path and only once it has set the mark; the special path of nChargeType 1
+                // is reset through strMarkedZ.
+                if (strMarkedZ.Length > 0)
+                {
+                    UpdateIsBillInput(strMarkedZ, 0, ctn);
+                }
+                if (strp.Length > 0 && bContractMarked)
                 {
                     UpdateIsBillInput(strp, 0, ctn);
                 }
