@@ -62,6 +62,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AlipaySettlementOnTheDefaultDatabaseGoesOnToTheFailureAlert()
+        {
+            string bankBillNo;
+            string sql = DbLog.FailedSql(() => new ChargeDao().AlipayCharge("", 0, "", 100m, "B1", "2024-01-01", "", 0m, "99", 1, "", "", "0", "", "", "", 0m, out bankBillNo));
+            Assert.Contains("from System_Users", sql);
+        }
+
+        [Fact]
         public void BillTaxFindsNoUncancelledPaymentsWithoutTheDatabase()
         {
             Assert.Equal("", new BillTax().GetChargePaymentID("12,15"));

@@ -127,10 +127,6 @@ where b.AllInRemark in(select PrecinctShortName from Wygl_Charge_Orders where Or
                         else
                         {
                             returnCode = DataSource.RunProc(ProcName, paramList, dt1);
-                            // Returns before the failure alert, the auto-invoicing step and the
-                            // per-row invoice push below, so an order settled on the default
-                            // database by this route gets none of them.
-                            return Math.Abs(returnCode.Code).ToString();
                         }
                     }
                     else
@@ -149,8 +145,11 @@ where b.AllInRemark in(select PrecinctShortName from Wygl_Charge_Orders where Or
                 }
                 // Connection strings from every route are stored encrypted and must be decrypted
                 // before use.
-                System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
-                returnCode = DataSource.RunProc(subConn, ProcName, paramList, dt1);
+                if (conenctionString != "")
+                {
+                    System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
+                    returnCode = DataSource.RunProc(subConn, ProcName, paramList, dt1);
+                }
             }
             // A negative code from the procedure means settlement failed. The message holds the
             // order, bill, contract and detail ids so staff can find the payment.
@@ -618,10 +617,9 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
         {
             DataTable dtInvoice = new DataTable();
             ParameterList paramList = new ParameterList();
-            // Both id lists are looked up on the default database, even when DBID selects a
-            // partition for the bill row below.
-            string ChargePaymentID = GetChargePaymentID(BillNum, BillCode, BillType);
-            string PreFeeID = GetChargePreID(BillNum, BillCode, BillType);
+            // Both id lists are looked up on the same database as the bill row below.
+            string ChargePaymentID = GetChargePaymentID(BillNum, BillCode, BillType, DBID);
+            string PreFeeID = GetChargePreID(BillNum, BillCode, BillType, DBID);
 
             string BillTitle = "";
             string NewBillTitle = "";
@@ -663,6 +661,11 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
 
         public string GetChargePaymentID(string BillNum, string BillCode, string BillType)
         {
+            return GetChargePaymentID(BillNum, BillCode, BillType, 0);
+        }
+
+        private string GetChargePaymentID(string BillNum, string BillCode, string BillType, int DBID)
+        {
             DataTable dt = new DataTable();
             ParameterList paramList = new ParameterList();
             string Str = "";
@@ -672,7 +675,17 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
             // Ids of uncancelled payments on this bill are joined with commas, for example "3,7".
             // A null IsCanceled counts as not cancelled.
             string sql = " select stuff((select ','+cast(ID as varchar(100)) from Wygl_Charge_ChargePayment  with (nolock)  where BillNo=@BillNum and  BillCode=@BillCode and BillType=@BillType and isnull(IsCanceled,0)=0 FOR xml PATH('')), 1, 1, '')  as ChargePaymentID ";
-            DataSource.Query(sql, paramList, dt);
+            if (DBID > 1)
+            {
+                string conenctionString = SubConnStringRouteByDBID(DBID.ToString());
+                if (conenctionString == "") throw new Exception("参数[分区数据库编号]未找到对应的分区数据库链接");
+                System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
+                DataSource.Query(subConn, sql, paramList, dt);
+            }
+            else
+            {
+                DataSource.Query(sql, paramList, dt);
+            }
 
             if (dt.Rows.Count > 0)
             {
@@ -683,6 +696,11 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
 
         public string GetChargePreID(string BillNum, string BillCode, string BillType)
         {
+            return GetChargePreID(BillNum, BillCode, BillType, 0);
+        }
+
+        private string GetChargePreID(string BillNum, string BillCode, string BillType, int DBID)
+        {
             DataTable dt = new DataTable();
             ParameterList paramList = new ParameterList();
             string Str = "";
@@ -692,7 +710,17 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
             // The prepayment equivalent of GetChargePaymentID, matching on BillNum instead of
             // BillNo.
             string sql = " select stuff((select ','+cast(ID as varchar(100)) from Wygl_Charge_PrePaymentDetail  with (nolock)  where BillNum=@BillNum and  BillCode=@BillCode and BillType=@BillType and isnull(IsCanceled,0)=0 FOR xml PATH('')), 1, 1, '')  as ChargePaymentID ";
-            DataSource.Query(sql, paramList, dt);
+            if (DBID > 1)
+            {
+                string conenctionString = SubConnStringRouteByDBID(DBID.ToString());
+                if (conenctionString == "") throw new Exception("参数[分区数据库编号]未找到对应的分区数据库链接");
+                System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
+                DataSource.Query(subConn, sql, paramList, dt);
+            }
+            else
+            {
+                DataSource.Query(sql, paramList, dt);
+            }
 
             if (dt.Rows.Count > 0)
             {
