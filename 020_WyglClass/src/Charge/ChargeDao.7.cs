@@ -443,6 +443,7 @@ where a.OrderStatus=1 and a.OrderNo=@OrderNo";
         public bool ScoreBankCharge(string OrderNo, string PrecinctShortName, int IsUsingDBAccess, int RetryCount)
         {
             bool result = false;
+            bool requestSent = false;
             try
             {
                 SqlConnection connPrecinct = null;
@@ -491,6 +492,7 @@ where a.OrderStatus=1 and a.OrderNo=@OrderNo";
 
                     //发送积分支付
                     string response = chargeScoreBank.doRequest(entity.ApiCode, entity.ReqData);
+                    requestSent = true;
                     Logger logger = new DBLogger();
                     logger.LogMessage("积分支付响应，" + OrderNo + "：" + response);
 
@@ -509,6 +511,7 @@ where a.OrderStatus=1 and a.OrderNo=@OrderNo";
                     }
                     else
                     {
+                        requestSent = false;
                         throw new Exception(code + "-" + msg);
                     }
                 }
@@ -523,7 +526,7 @@ where a.OrderStatus=1 and a.OrderNo=@OrderNo";
                 logger.LogMessage("积分支付(重发第" + RetryCount + "次)，" + OrderNo + "：" + e.Message);
 
                 //重试
-                if (RetryCount < 3)
+                if (RetryCount < 3 && !requestSent)
                 {
                     Thread.Sleep(3000);
                     result = ScoreBankCharge(OrderNo, PrecinctShortName, IsUsingDBAccess, RetryCount + 1);
