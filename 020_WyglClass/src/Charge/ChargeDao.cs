@@ -545,14 +545,14 @@ namespace WyglClass.Charge
                     }
                 }
                 // The meter post runs only when system parameter 3035200701/2 equals 1.
-                // ChargeItemIDs are matched by substring against parameter 3035200701/4, so item
-                // "12" also matches a list containing "112".
+                // ChargeItemIDs are matched as whole entries of the list in parameter 3035200701/4.
                 if (dt != null && dt.Rows.Count > 0 && PublicFuction.CNullToInt(new SystemParamValue().getParamValue("3035200701", "2")) == 1)
                 {
                     string Rhome = "";
                     string sql100 = "";
                     string sql200 = "";//房屋id
                     decimal h100 = 0;
+                    int Rmeter = 0;
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         sql100 = "select HouseID,ChargeItemID,ChargePaid,isnull(MeterID,0) MeterID from Wygl_Charge_ChargePayment with(nolock) where id = @ID ";
@@ -564,34 +564,34 @@ namespace WyglClass.Charge
                         for (int ie = 0; ie < dt100.Rows.Count; ie++)
                         {
                             sql200 = dt100.Rows[ie]["HouseID"].ToString();
-                            if (!string.IsNullOrEmpty(strChargeItemIDs) && strChargeItemIDs.Contains(dt100.Rows[ie]["ChargeItemID"].ToString()))
+                            if (!string.IsNullOrEmpty(strChargeItemIDs) && strChargeItemIDs.Split(new[] { ',', ';', '|', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).Contains(dt100.Rows[ie]["ChargeItemID"].ToString()))
                             {
                                 // Paid amounts for the same house are added up across consecutive
                                 // payment rows. When the house changes, the previous house's total
-                                // is posted using the current row's MeterID, and the total
+                                // is posted using that house's MeterID, and the total
                                 // restarts from the current row. For example, with house A paid 10
                                 // and 5 and then house B paid 8, A is posted with 15 and B's total
                                 // starts at 8.
                                 if (sql200 != Rhome && !string.IsNullOrEmpty(Rhome))
                                 {
                                     new TempChargeMeterPostZH().TempChargeMeterPost(PublicFuction.CNullToInt64(Rhome),
-                                        h100, PublicFuction.CNullToInt(dt100.Rows[ie]["MeterID"]));
+                                        h100, Rmeter);
                                     h100 = PublicFuction.CNullToDec(dt100.Rows[ie]["ChargePaid"]);
                                 }
                                 else
                                 {
                                     h100 += PublicFuction.CNullToDec(dt100.Rows[ie]["ChargePaid"]);
                                 }
+                                Rhome = dt100.Rows[ie]["HouseID"].ToString();
+                                Rmeter = PublicFuction.CNullToInt(dt100.Rows[ie]["MeterID"]);
                             }
-                            Rhome = dt100.Rows[ie]["HouseID"].ToString();
                         }
-                        // After the last payment row, the final house's total is posted with the
-                        // MeterID from the first row of that last lookup. If the last lookup
-                        // returned no rows, indexing row 0 throws.
+                        // After the last payment row, the final house's total is posted with
+                        // that house's MeterID.
                         if (dt.Rows.Count - 1 == i && h100 > 0)
                         {
                             new TempChargeMeterPostZH().TempChargeMeterPost(PublicFuction.CNullToInt64(Rhome),
-                                h100, PublicFuction.CNullToInt(dt100.Rows[0]["MeterID"]));
+                                h100, Rmeter);
                         }
                     }
                 }
