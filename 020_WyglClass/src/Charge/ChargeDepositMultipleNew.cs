@@ -310,7 +310,7 @@ namespace WyglClass.Charge
                     }
                 }
                
-                strAuthority = strAuthority + "select distinct a.ID, a.CustomerID, a.ChargeID,c.Remark \r\n" +
+                strAuthority = strAuthority + "select a.ID, a.CustomerID, a.ChargeID, max(c.Remark) as Remark \r\n" +
                 "from Wygl_Charge_ChargeDeposit a with (nolock) \r\n" +
                 "left join Wygl_Tenement_CustomerInfo b  with (nolock) on b.ID = a.CustomerID\r\n" +
                 "left join CRM_HouseInfo y  with (nolock) on y.ID = a.HouseID\r\n" +
@@ -320,7 +320,7 @@ namespace WyglClass.Charge
                 "LEFT JOIN Wygl_Charge_ChargeDepositDetail c  with (nolock) ON c.MainID = a.ID \r\n" +
                 "left join Bill_BillDetailBusiness f  with (nolock) on f.TableName = 'Wygl_Charge_ChargeDepositDetail' and f.BusinessID = c.ID\r\n" +
                 "left join Bill_BillUsedDetail g  with (nolock) on g.ID = f.BillDetailID\r\n" +
-                "left join Bill_BillUsed h  with (nolock) on h.ID = g.BillUsedID\r\n" + WhereSql + strBindCondition + "\r\n";
+                "left join Bill_BillUsed h  with (nolock) on h.ID = g.BillUsedID\r\n" + WhereSql + strBindCondition + "\r\n" + "group by a.ID, a.CustomerID, a.ChargeID\r\n";
                 strAuthority += "order by a.CustomerID, a.ChargeID"; 
 
                 ReturnCode RC = DataSource.Query(strAuthority, null, dtbufferkey);
@@ -358,7 +358,7 @@ namespace WyglClass.Charge
                         strBindCondition = strBindCondition + " and a.DepartmentID=" + COSystemLib.Base.PublicFuction.CNullToInt(OCValues["hidDepartmentID"]);
                     }
                 }
-                string strAuthority = "select distinct a.ID, a.CustomerID, a.ChargeID,c.Remark \r\n" +
+                string strAuthority = "select a.ID, a.CustomerID, a.ChargeID, max(c.Remark) as Remark \r\n" +
                   "from Wygl_Charge_ChargeDeposit a with (nolock) \r\n" +
                   "left join Wygl_Tenement_CustomerInfo b  with (nolock) on b.ID = a.CustomerID\r\n" +
                   "left join CRM_HouseInfo y  with (nolock) on y.ID = a.HouseID\r\n" +                
@@ -366,7 +366,7 @@ namespace WyglClass.Charge
                   "inner join Fn_System_UserDepartmentRight_GetDepartmentID(" + SystemUsers.UserID + ") ugd on ugd.DepartmentID=a.DepartmentID\r\n" +
                   "left join Bill_BillDetailBusiness f  with (nolock) on f.TableName = 'Wygl_Charge_ChargeDepositDetail' and f.BusinessID = c.ID\r\n" +
                   "left join Bill_BillUsedDetail g  with (nolock) on g.ID = f.BillDetailID\r\n" +
-                  "left join Bill_BillUsed h  with (nolock) on h.ID = g.BillUsedID\r\n" + WhereSql + strBindCondition + "\r\n";
+                  "left join Bill_BillUsed h  with (nolock) on h.ID = g.BillUsedID\r\n" + WhereSql + strBindCondition + "\r\n" + "group by a.ID, a.CustomerID, a.ChargeID\r\n";
 
                 strAuthority += "order by a.CustomerID, a.ChargeID";
 
@@ -437,11 +437,7 @@ namespace WyglClass.Charge
 
         public DataTable BindAllDataNew(string BindCondition)
         {
-            DataTable dtResult = new DataTable();
-            string SQL = SelectDataSql + FromAndJoinSql + "where a.ID in (\r\n" + GetBindAllSql(BindCondition) + ")\r\n" + OrderSql;
-            ReturnCode Rc = DataSource.Query(SQL, null, dtResult);
-            if (Rc.Code <= 0) { throw new Exception(Rc.Summary); }
-            return dtResult;
+            return BindAllDataNew(BindCondition, "");
         }
 
         public DataTable BindAllDataNew(string BindCondition, string ConditionSql)
@@ -485,6 +481,7 @@ namespace WyglClass.Charge
                 "inner JOIN cte on cte.ID = a.HouseID\r\n" +
                 "left join Wygl_Tenement_CustomerInfo b  with (nolock) on b.ID = a.CustomerID\r\n" +
                 "left join CRM_HouseInfo y  with (nolock) on y.ID = a.HouseID\r\n" +                
+                "LEFT JOIN Wygl_Charge_ChargeDepositDetail c  with (nolock) ON c.MainID = a.ID \r\n" +
                 WhereSql + "\r\n";
             if (NeedRoleRight())
             {
