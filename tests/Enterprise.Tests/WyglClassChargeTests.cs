@@ -146,6 +146,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ADepositRefundRollsBackItsGuardAndNumbersItsBillForTheDepositsHouse()
+        {
+            string sql = DbLog.FailedSql(() => Assert.ThrowsAny<System.Exception>(() => new ChargeDepositSingle().UpdateBalance("5", "1", "302101", 100m, "", "", "1", "2024-01-01", "", "", "", 0, 0, 0, "")));
+            Assert.Contains("BEGIN\r\n    ROLLBACK TRANSACTION\r\n    select -1 BusinessID", sql);
+            Assert.Contains("select @HouseID = HouseID from Wygl_Charge_ChargeDeposit with(nolock) where ID = 5", sql);
+        }
+
+        [Fact]
         public void AMeterNumberCountsAsTakenWhenItCannotBeChecked()
         {
             Assert.True(new HouseMeter().testMeterID("M1", "1,x"));

@@ -432,6 +432,12 @@ namespace WyglClass.Charge
             try
             {
                 string bankName = "DECLARE @PayBankName VARCHAR(1000),@PayBankNo VARCHAR(1000) \r\n";
+                PayBankName = SqlText(PayBankName);
+                PayBankValueID = SqlText(PayBankValueID);
+                Remark = SqlText(Remark);
+                euTitle = SqlText(euTitle);
+                CWCompanyName = SqlText(CWCompanyName);
+                CWName = SqlText(CWName);
                 bankName += "set @PayBankName ='" + PayBankName + "'  \r\nset @PayBankNo ='" + PayBankValueID + "'  \r\n";
 
                 //调用代码
@@ -445,7 +451,7 @@ namespace WyglClass.Charge
 "declare @DailyClosingHour int --日结时间 \r\n" +
 "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
 "select @DailyClosingHour = ParamValue from System_ParamValue  with (nolock)  where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
-"if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+"if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
 "begin \r\n" +
 "     set @DailyClosingHour = 24 \r\n" +
 "end \r\n" +
@@ -616,6 +622,11 @@ namespace WyglClass.Charge
                         BillNum = billnum;
                     }
                 }
+                BillNum = SqlText(BillNum);
+                BillCode = SqlText(BillCode);
+                Remark = SqlText(Remark);
+                AccountCustomer = SqlText(AccountCustomer);
+                AccountTime = SqlText(AccountTime);
                 if (SubjectCode.Equals("300135"))//反冲收费单
                 {
                     Query += "insert into Wygl_Charge_ChargeDeposit (CustomerID, ChargeID, FrozenHangSum,HouseID,ContractID) values (" + CustomerID + ", " + ChargeID + ", " + OccurBalance + "," + HouseID + "," + ContractID.ToString() + ")\r\n";
@@ -630,7 +641,7 @@ namespace WyglClass.Charge
                 Query += "declare @DailyClosingHour int --日结时间 \r\n";
                 Query += "declare @DailyClosingDay varchar(10) --日结日期 \r\n";
                 Query += "select @DailyClosingHour = ParamValue from System_ParamValue   with (nolock) where ParamTypeID='10000000' and paramValueID = '91' \r\n";
-                Query += "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n";
+                Query += "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n";
                 Query += "begin \r\n";
                 Query += "     set @DailyClosingHour = 24 \r\n";
                 Query += "end \r\n";
@@ -763,6 +774,10 @@ namespace WyglClass.Charge
                     " from CRM_HouseInfo with (nolock) where ID = " + HouseID + " begin transaction " +
                     "--插入\r\n";
 
+                BillNum = SqlText(BillNum);
+                BillCode = SqlText(BillCode);
+                Remark = SqlText(Remark);
+                FinanceShareNo = SqlText(FinanceShareNo);
                 if (SubjectCode.Equals("300135"))//反冲收费单
                 {
                     Query += "insert into Wygl_Charge_ChargeDeposit (CustomerID, ChargeID, FrozenHangSum,HouseID,ContractID) values (" + CustomerID + ", " + ChargeID + ", " + OccurBalance + "," + HouseID + "," + ContractID.ToString() + ")\r\n";
@@ -777,7 +792,7 @@ namespace WyglClass.Charge
                 Query += "declare @DailyClosingHour int --日结时间 \r\n";
                 Query += "declare @DailyClosingDay varchar(10) --日结日期 \r\n";
                 Query += "select @DailyClosingHour = ParamValue from System_ParamValue   with (nolock) where ParamTypeID='10000000' and paramValueID = '91' \r\n";
-                Query += "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n";
+                Query += "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n";
                 Query += "begin \r\n";
                 Query += "     set @DailyClosingHour = 24 \r\n";
                 Query += "end \r\n";
@@ -947,7 +962,7 @@ namespace WyglClass.Charge
                 "declare @DailyClosingHour int --日结时间 \r\n" +
                 "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
                 "select @DailyClosingHour = ParamValue from System_ParamValue with (nolock)  where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
-                "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+                "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
                 "begin \r\n" +
                 "     set @DailyClosingHour = 24 \r\n" +
                 "end \r\n" +
@@ -968,6 +983,8 @@ namespace WyglClass.Charge
                 {
                     Query = Query + "IF EXISTS(SELECT 1 FROM Wygl_Charge_ChargeDeposit  with (nolock) WHERE ID = " + RowID + " AND Balance" + OccurBalance + "<0)\r\n" +
                     "BEGIN\r\n" +
+                    "    ROLLBACK TRANSACTION\r\n" +
+                    "    select -1 BusinessID,-1 CustomerID,-1 HouseID,-1 ChargeID\r\n" +
                     "    RETURN\r\n" +
                     "END\r\n";
                 }
@@ -978,7 +995,7 @@ namespace WyglClass.Charge
                 "declare @AfterBalance decimal(9,2)\r\n" +
                 "select @AfterBalance = Balance from Wygl_Charge_ChargeDeposit with (nolock)  where ID = " + RowID + "\r\n" +
                 "insert into Wygl_Charge_ChargeDepositDetail (CustomerID, ChargeID, SubjectCode, SquareTypeID,OperatorDate, BeforeBalance, OccurBalance, AfterBalance, UserID, MainID,DailyClosingDay,Remark,BillNum,BillType,BillCode)\r\n" +
-                "values (@CustomerID, @ChargeID, '" + SubjectCode + "', '" + SquareTypeID + "','" + OperatorDate + "', @BeforeBalance, " + OccurBalance + ", @AfterBalance, " + UserID + "," + RowID + ",@DailyClosingDay,'" + Remark + "', '" + BillNum + "', '" + BillType + "', '" + BillCode + "')\r\n" + 
+                "values (@CustomerID, @ChargeID, '" + SubjectCode + "', '" + SquareTypeID + "','" + OperatorDate + "', @BeforeBalance, " + OccurBalance + ", @AfterBalance, " + UserID + "," + RowID + ",@DailyClosingDay,'" + SqlText(Remark) + "', '" + SqlText(BillNum) + "', '" + BillType + "', '" + SqlText(BillCode) + "')\r\n" + 
                 " if @@error <> 0 goto ERROR_HANDLER \r\n" +
                 " select @BusinessID = SCOPE_IDENTITY() \r\n" +
                 "declare @AddSum decimal(9,2)\r\n" +
@@ -1115,7 +1132,7 @@ namespace WyglClass.Charge
                 "declare @DailyClosingHour int --日结时间 \r\n" +
                 "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
                 "select @DailyClosingHour = ParamValue from System_ParamValue  with (nolock)  where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
-                "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+                "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
                 "begin \r\n" +
                 "     set @DailyClosingHour = 24 \r\n" +
                 "end \r\n" +
@@ -1135,7 +1152,9 @@ namespace WyglClass.Charge
                 "select @HouseID = HouseID,@CustomerID = CustomerID,@CustomerID2=CustomerID, @ChargeID = ChargeID, @BeforeBalance = Balance from Wygl_Charge_ChargeDeposit  with (nolock)  where ID = " + RowID + "\r\n";
 
                 string BillNumQuery =
-"\r    declare @oldBillNum varchar(500)\r" +
+"\r    declare @HouseID bigint\r" +
+"    select @HouseID = HouseID from Wygl_Charge_ChargeDeposit with(nolock) where ID = {3}\r" +
+"    declare @oldBillNum varchar(500)\r" +
 "    set @oldBillNum='{1}'\r" +
 "if exists(select 1 from Bill_BillBookSerailRule with(nolock) where BillType='{0}' and ZDGR>0)\r" +
 "begin\r" +
@@ -1169,7 +1188,7 @@ namespace WyglClass.Charge
 "\tend\r" +
 "end \r\n" +
 "select @oldBillNum BillNum\r\n";
-                BillNumQuery = string.Format(BillNumQuery, BillType, BillNum, UserID);
+                BillNumQuery = string.Format(BillNumQuery, BillType, BillNum, UserID, RowID);
                 string billnum = "";
                 System.Data.DataTable dt1 = new System.Data.DataTable();
                 DataSource.Query(BillNumQuery, null, dt1);
@@ -1190,6 +1209,8 @@ namespace WyglClass.Charge
                 {
                     Query = Query + "IF EXISTS(SELECT 1 FROM Wygl_Charge_ChargeDeposit   with (nolock) WHERE ID = " + RowID + " AND Balance+" + OccurBalance + "<0)\r\n" +
                     "BEGIN\r\n" +
+                    "    ROLLBACK TRANSACTION\r\n" +
+                    "    select -1 BusinessID,-1 CustomerID,-1 HouseID,-1 ChargeID\r\n" +
                     "    RETURN\r\n" +
                     "END\r\n";
                 }
@@ -1200,10 +1221,10 @@ namespace WyglClass.Charge
               "declare @AfterBalance decimal(9,2)\r\n" +
               "select @AfterBalance = Balance from Wygl_Charge_ChargeDeposit   with (nolock) where ID = " + RowID + "\r\n" +
               "declare @payBankName varchar(500)\r\n"+
-              "select @payBankName=isnull(ParamValueName,'') from System_ParamValue  with (nolock)  where ParamTypeID=25051530 and CONVERT(varchar(200),ParamText)='" + PayBankNo + "'\r\n"+
-              "if('" + PayBankName + "'!='') \r\nBEGIN\r\n    SET @payBankName='" + PayBankName + "' \r\nEND\r\n"+
+              "select @payBankName=isnull(ParamValueName,'') from System_ParamValue  with (nolock)  where ParamTypeID=25051530 and CONVERT(varchar(200),ParamText)='" + SqlText(PayBankNo) + "'\r\n"+
+              "if('" + SqlText(PayBankName) + "'!='') \r\nBEGIN\r\n    SET @payBankName='" + SqlText(PayBankName) + "' \r\nEND\r\n"+
                 "insert into Wygl_Charge_ChargeDepositDetail (CustomerID, ChargeID, SubjectCode, SquareTypeID,OperatorDate, BeforeBalance, OccurBalance, AfterBalance, UserID, MainID,DailyClosingDay,Remark,BillNum,BillType,BillCode,PayBankNo,IsCharge,PurveyCompanyID,PayBankName,ChargePosID,FinanceShareNo,CnapsCode,AccountName,FileID,RefundCause)\r\n" +
-              "values (@CustomerID, @ChargeID, '" + SubjectCode + "', '" + SquareTypeID + "','" + OperatorDate + "', @BeforeBalance, " + OccurBalance + ", @AfterBalance, " + UserID + "," + RowID + ",@DailyClosingDay,'" + Remark + "', '" + BillNum + "', '" + BillType + "', '" + BillCode + "','" + PayBankNo + "'," + COSystemLib.Base.PublicFuction.CNullToInt(isCharge) + ",@CustomerID2,@payBankName," + ChargePosID + ",'" + FinanceShareNo + "','" + CnapsCode + "','" + AccountName + "'," + FileID + "," + RefundCause + ")\r\n" +
+              "values (@CustomerID, @ChargeID, '" + SubjectCode + "', '" + SquareTypeID + "','" + OperatorDate + "', @BeforeBalance, " + OccurBalance + ", @AfterBalance, " + UserID + "," + RowID + ",@DailyClosingDay,'" + SqlText(Remark) + "', '" + SqlText(BillNum) + "', '" + BillType + "', '" + SqlText(BillCode) + "','" + SqlText(PayBankNo) + "'," + COSystemLib.Base.PublicFuction.CNullToInt(isCharge) + ",@CustomerID2,@payBankName," + ChargePosID + ",'" + SqlText(FinanceShareNo) + "','" + SqlText(CnapsCode) + "','" + SqlText(AccountName) + "'," + FileID + "," + RefundCause + ")\r\n" +
               " if @@error <> 0 goto ERROR_HANDLER \r\n" +
               " select @BusinessID = SCOPE_IDENTITY() \r\n" +
               "declare @AddSum decimal(9,2)\r\n" +
@@ -1335,7 +1356,7 @@ namespace WyglClass.Charge
                 "declare @DailyClosingHour int --日结时间 \r\n" +
                 "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
                 "select @DailyClosingHour = ParamValue from System_ParamValue with (nolock)  where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
-                "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+                "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
                 "begin \r\n" +
                 "     set @DailyClosingHour = 24 \r\n" +
                 "end \r\n" +
@@ -1363,6 +1384,8 @@ namespace WyglClass.Charge
                 {
                     Query = Query + "IF EXISTS(SELECT 1 FROM Wygl_Charge_ChargeDeposit with (nolock)  WHERE ID = " + RowID + " AND Balance+" + OccurBalance + "<0)\r\n" +
                     "BEGIN\r\n" +
+                    "    ROLLBACK TRANSACTION\r\n" +
+                    "    select -1 BusinessID,-1 CustomerID,-1 HouseID,-1 ChargeID\r\n" +
                     "    RETURN\r\n" +
                     "END\r\n";
                 }
@@ -1373,9 +1396,9 @@ namespace WyglClass.Charge
               "declare @AfterBalance decimal(9,2)\r\n" +
               "select @AfterBalance = Balance from Wygl_Charge_ChargeDeposit with (nolock)  where ID = " + RowID + "\r\n" +
               "declare @payBankName varchar(500)\r\n" +
-              "select @payBankName=isnull(ParamValueName,'') from System_ParamValue with (nolock)  where ParamTypeID=25051530 and CONVERT(varchar(200),ParamText)='" + PayBankNo + "'" +
+              "select @payBankName=isnull(ParamValueName,'') from System_ParamValue with (nolock)  where ParamTypeID=25051530 and CONVERT(varchar(200),ParamText)='" + SqlText(PayBankNo) + "'" +
                 "insert into Wygl_Charge_ChargeDepositDetail (HouseID,ChargeType,DepartmentID,CustomerID, ChargeID, SubjectCode, SquareTypeID,OperatorDate, BeforeBalance, OccurBalance, AfterBalance, UserID, MainID,DailyClosingDay,Remark,BillNum,BillType,BillCode,PayBankNo,IsCharge,PurveyCompanyID,PayBankName)\r\n" +
-                "values (-1,1,@DepartmentID,@CustomerID, @ChargeID, '" + SubjectCode + "', '" + SquareTypeID + "','" + OperatorDate + "', @BeforeBalance, " + OccurBalance + ", @AfterBalance, " + UserID + "," + RowID + ",@DailyClosingDay,'" + Remark + "', '" + BillNum + "', '" + BillType + "', '" + BillCode + "','" + PayBankNo + "'," + COSystemLib.Base.PublicFuction.CNullToInt(isCharge) + ",@CustomerID2,@payBankName)\r\n" +
+                "values (-1,1,@DepartmentID,@CustomerID, @ChargeID, '" + SubjectCode + "', '" + SquareTypeID + "','" + OperatorDate + "', @BeforeBalance, " + OccurBalance + ", @AfterBalance, " + UserID + "," + RowID + ",@DailyClosingDay,'" + SqlText(Remark) + "', '" + SqlText(BillNum) + "', '" + BillType + "', '" + SqlText(BillCode) + "','" + SqlText(PayBankNo) + "'," + COSystemLib.Base.PublicFuction.CNullToInt(isCharge) + ",@CustomerID2,@payBankName)\r\n" +
               " if @@error <> 0 goto ERROR_HANDLER \r\n" +
               " select @BusinessID = SCOPE_IDENTITY() \r\n" +
               "declare @AddSum decimal(9,2)\r\n" +
@@ -1508,7 +1531,7 @@ namespace WyglClass.Charge
             "declare @DailyClosingHour int --日结时间 \r\n" +
             "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
             "select @DailyClosingHour = ParamValue from System_ParamValue  with (nolock)  where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
-            "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+            "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
             "begin \r\n" +
             "     set @DailyClosingHour = 24 \r\n" +
             "end \r\n" +
@@ -1591,6 +1614,7 @@ namespace WyglClass.Charge
             rc = DataSource.Query(Query, null, dt);
             if (rc.Code <= 0)
             {
+                Cancel(BusinessID, "1", UserID);
                 throw new Exception(rc.Summary);
             }
         }
@@ -1632,7 +1656,7 @@ namespace WyglClass.Charge
             "declare @DailyClosingHour int --日结时间 \r\n" +
             "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
             "select @DailyClosingHour = ParamValue from System_ParamValue with(nolock)  where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
-            "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+            "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
             "begin \r\n" +
             "     set @DailyClosingHour = 24 \r\n" +
             "end \r\n" +
@@ -1784,6 +1808,14 @@ namespace WyglClass.Charge
             return string.Format("{0:x}", i - DateTime.Now.Ticks);
         }
 
+        /// <summary>
+        /// 转义SQL字符串中的单引号
+        /// </summary>
+        private static string SqlText(string s)
+        {
+            return s == null ? null : s.Replace("'", "''");
+        }
+
         public void OpBill(string OpType, string BusinessID, string TableName)
         {
             ParameterList myParameterList = new ParameterList();
@@ -1814,7 +1846,7 @@ namespace WyglClass.Charge
             "declare @DailyClosingHour int --日结时间 \r\n" +
             "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
             "select @DailyClosingHour = ParamValue from System_ParamValue with(nolock)  where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
-            "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+            "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
             "begin \r\n" +
             "     set @DailyClosingHour = 24 \r\n" +
             "end \r\n" +
