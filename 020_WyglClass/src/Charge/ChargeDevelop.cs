@@ -918,11 +918,11 @@ group by CustomerID,HouseID,b.ChargeItemID,a.ID";
                 {
                     where += " and CustomerID=" + nCustomerID;
                 }
-                where += " and (";
                 // Builds " and ( ChargeItemID=1 or ChargeItemID=2 )" by trimming the last "or".
-                // With no charge item, the "(" stays unclosed and Select throws a syntax error.
+                // With no charge item, no item filter is added.
                 if (!string.IsNullOrEmpty(nChargeItemID))
                 {
+                    where += " and (";
                     string[] strIDS = nChargeItemID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string strID in strIDS)
@@ -1023,9 +1023,9 @@ group by CustomerID,HouseID,b.ChargeItemID,a.ID";
                 {
                     where += " and CustomerID=" + nCustomerID;
                 }
-                where += " and (";
                 if (!string.IsNullOrEmpty(nChargeItemID))
                 {
+                    where += " and (";
                     string[] strIDS = nChargeItemID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string strID in strIDS)
@@ -1165,9 +1165,9 @@ group by CustomerID,HouseID,b.ChargeItemID,a.ID";
                 {
                     where += " and CustomerID=" + nCustomerID;
                 }
-                where += " and (";
                 if (!string.IsNullOrEmpty(nChargeItemID))
                 {
+                    where += " and (";
                     string[] strIDS = nChargeItemID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string strID in strIDS)
@@ -1322,9 +1322,9 @@ group by CustomerID,HouseID,b.ChargeItemID,a.ID";
                 {
                     where += " and CustomerID=" + nCustomerID;
                 }
-                where += " and (";
                 if (!string.IsNullOrEmpty(nChargeItemID))
                 {
+                    where += " and (";
                     string[] strIDS = nChargeItemID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string strID in strIDS)
@@ -1456,9 +1456,9 @@ group by CustomerID,HouseID,b.ChargeItemID,a.ID";
                 {
                     where += " and CustomerID=" + nCustomerID;
                 }
-                where += " and (";
                 if (!string.IsNullOrEmpty(nChargeItemID))
                 {
+                    where += " and (";
                     string[] strIDS = nChargeItemID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string strID in strIDS)
@@ -1561,9 +1561,9 @@ group by CustomerID,HouseID,b.ChargeItemID,a.ID";
                 {
                     where += " and CustomerID=" + nCustomerID;
                 }
-                where += " and (";
                 if (!string.IsNullOrEmpty(nChargeItemID))
                 {
+                    where += " and (";
                     string[] strIDS = nChargeItemID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string strID in strIDS)
@@ -1627,17 +1627,16 @@ group by CustomerID,HouseID,b.ChargeItemID,a.ID";
 
                     // If the balance exceeds the future fees, those fees count as covered and the
                     // rest carries over. Example: sum 800 against future 300 adds 300 and carries
-                    // 500. Otherwise sum_remain is overwritten with sum instead of added to, and
-                    // each balance row overwrites nextStore.
+                    // 500. Otherwise the whole balance is added and nothing carries over. Both
+                    // totals accumulate across balance rows.
                     if(sum > futureRemain)
                     {
                         sum_remain += futureRemain;
-                        nextStore = sum - futureRemain;                        
+                        nextStore += sum - futureRemain;
                     }
                     else
                     {
-                        sum_remain = sum;
-                        nextStore = 0;
+                        sum_remain += sum;
                     }                 
                 }
             }
@@ -1694,9 +1693,9 @@ group by CustomerID,HouseID,b.ChargeItemID,a.ID";
                 {
                     where += " and CustomerID=" + nCustomerID;
                 }
-                where += " and (";
                 if (!string.IsNullOrEmpty(nChargeItemID))
                 {
+                    where += " and (";
                     string[] strIDS = nChargeItemID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string strID in strIDS)
@@ -1845,11 +1844,20 @@ group by CustomerID,HouseID,b.ChargeItemID,a.PreSettingID";
                 decimal sum = ShouldCharge - PreChargePaid;
 
                 bool isContainCust = dt.Columns.Contains("CustomerID");
-                // With no charge item, the filter is just "(", and Select throws.
-                string where = "(";
+                bool isContainH = dt.Columns.Contains("HouseID");
+                string where = "1=1";
+                if (isContainCust)
+                {
+                    where += " and CustomerID=" + nCustomerID;
+                }
+                if (isContainH)
+                {
+                    where += " and HouseID=" + PublicFuction.CNullToInt64(dr["HouseID"]);
+                }
 
                 if (!string.IsNullOrEmpty(nChargeItemID))
                 {
+                    where += " and (";
                     string[] strIDS = nChargeItemID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string strID in strIDS)
@@ -1947,9 +1955,8 @@ on a.PreSettingID=b.ID where HouseID in(select ID from cte) group by CustomerID,
                 {
                     where += " and CustomerID=" + nCustomerID;
                 }
-                // This adds the item filter only when the ID is empty, which gives an empty IN
-                // list.
-                if (string.IsNullOrEmpty(nChargeItemID))
+                // The item filter is added only when the balance row has a charge item.
+                if (!string.IsNullOrEmpty(nChargeItemID))
                 {
                     where += " and ChargeItemID in (" + nChargeItemID + ")";
                 }
