@@ -18,6 +18,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void HouseChargeStandardAddWritesTheHouseChargeAndBeginDate()
+        {
+            Assert.Contains("([HouseID],[ChargeID],[BeginDate],[Remark])", DbLog.FailedSql(() => new ChargeHouse().add("1", "2", "2024-01-01", "note")));
+        }
+
+        [Fact]
         public void DepositListTurnsDateAndBalanceIntoWhereText()
         {
             DepositList list = new DepositList();

@@ -784,6 +784,12 @@ left join (select b.ID,b.ChargeName from #ChargeHouseTemp a
         /// <returns>操作情况返回码</returns>
         public int add(string HouseID, string ChargeID, string BeginDate, string Remark)
         {
+            if (HouseID != null)
+                base.Parameters.addParameter("@HouseID", HouseID);
+            if (ChargeID != null)
+                base.Parameters.addParameter("@ChargeID", ChargeID);
+            if (BeginDate != null)
+                base.Parameters.addParameter("@BeginDate", BeginDate);
             if (Remark != null)
                 base.Parameters.addParameter("@Remark", Remark);
             return base.submit(BusinessBase.OperatorType.ADD, BusinessBase.LoggerType.LOG);
