@@ -152,6 +152,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DeletingChargeItemsSparesThoseThatChargeStandardsUse()
+        {
+            string sql = DbLog.FailedSql(() => new ChargeItem().delAll("5"));
+            Assert.Contains("ID NOT IN ( Select ChargeItemID From Wygl_Charge_ChargeStandard Where ChargeItemID IN ('+@ID+') )", sql);
+            Assert.DoesNotContain("Select ID From Wygl_Charge_ChargeStandard", sql);
+        }
+
+        [Fact]
         public void ADepositRefundRollsBackItsGuardAndNumbersItsBillForTheDepositsHouse()
         {
             string sql = DbLog.FailedSql(() => Assert.ThrowsAny<System.Exception>(() => new ChargeDepositSingle().UpdateBalance("5", "1", "302101", 100m, "", "", "1", "2024-01-01", "", "", "", 0, 0, 0, "")));

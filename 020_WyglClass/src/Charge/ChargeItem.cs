@@ -218,6 +218,7 @@ namespace WyglClass.Charge
             strSQL += " INNER JOIN Wygl_Charge_ChargeStandard b   with (nolock) ON a.id=b.ChargeItemID \r\n";
             strSQL += " INNER JOIN cte ON cte.id=b.HouseID \r\n";
             strSQL += " Where 1=1 \n";
+            strSQL += roleStr;
             if (strWhere != null && !strWhere.Equals(""))
             {
                 strSQL += strWhere;
@@ -258,6 +259,7 @@ namespace WyglClass.Charge
             strSQL += " INNER JOIN Wygl_Charge_ChargeStandard b   with (nolock) ON a.id=b.ChargeItemID \r\n";
             strSQL += " INNER JOIN cte ON cte.id=b.HouseID \r\n";
             strSQL += " Where 1=1 \n";
+            strSQL += roleStr;
 
             dt = new DataTable();
             COSystemLib.DataSource.Query(strSQL, null, dt);
@@ -662,7 +664,7 @@ namespace WyglClass.Charge
         /// <returns></returns>
         public int delAll(string ID)
         {
-            string sql = " Declare @ID varchar(1000)  \n Set @ID='" + ToIdList(ID) + "' \n Declare @ExecStr varchar(8000) \n Set @ExecStr='DELETE FROM System_RoleRight WHERE [MenuID] IN(SELECT menuid FROM [Wygl_Charge_ChargeItem] WHERE id IN ('+@ID+') ' \n Set @ExecStr=@ExecStr+ ' And ID NOT IN ( Select ID From Wygl_Charge_ChargeStandard Where ChargeItemID IN ('+@ID+') ) )' \n Set @ExecStr=@ExecStr+ 'DELETE FROM System_Menu WHERE [MenuID] IN(SELECT menuid FROM [Wygl_Charge_ChargeItem] WHERE id IN ('+@ID+') ' \n Set @ExecStr=@ExecStr+ ' And ID NOT IN ( Select ID From Wygl_Charge_ChargeStandard Where ChargeItemID IN ('+@ID+') ) )' \n Set @ExecStr=@ExecStr+ 'Delete Wygl_Charge_ChargeItem Where ID In ('+@ID+') ' \n Set @ExecStr=@ExecStr+ ' And ID NOT IN ( Select ID From Wygl_Charge_ChargeStandard Where ChargeItemID IN ('+@ID+') ) ' \n Exec(@ExecStr) \n ";
+            string sql = " Declare @ID varchar(1000)  \n Set @ID='" + ToIdList(ID) + "' \n Declare @ExecStr varchar(8000) \n Set @ExecStr='DELETE FROM System_RoleRight WHERE [MenuID] IN(SELECT menuid FROM [Wygl_Charge_ChargeItem] WHERE id IN ('+@ID+') ' \n Set @ExecStr=@ExecStr+ ' And ID NOT IN ( Select ChargeItemID From Wygl_Charge_ChargeStandard Where ChargeItemID IN ('+@ID+') ) )' \n Set @ExecStr=@ExecStr+ 'DELETE FROM System_Menu WHERE [MenuID] IN(SELECT menuid FROM [Wygl_Charge_ChargeItem] WHERE id IN ('+@ID+') ' \n Set @ExecStr=@ExecStr+ ' And ID NOT IN ( Select ChargeItemID From Wygl_Charge_ChargeStandard Where ChargeItemID IN ('+@ID+') ) )' \n Set @ExecStr=@ExecStr+ 'Delete Wygl_Charge_ChargeItem Where ID In ('+@ID+') ' \n Set @ExecStr=@ExecStr+ ' And ID NOT IN ( Select ChargeItemID From Wygl_Charge_ChargeStandard Where ChargeItemID IN ('+@ID+') ) ' \n Exec(@ExecStr) \n ";
             return COSystemLib.DataSource.Execute(sql, null).Code;
         }
         /// <summary>
