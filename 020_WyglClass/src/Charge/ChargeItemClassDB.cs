@@ -108,8 +108,8 @@ namespace WyglClass.Charge
             {
                 tab = new DataTable();
 
-                // The batch inserts the row and then reads back the highest ID, taking it as the
-                // new row. It appends "|ID|" to the AncestorID the caller passed in, so the stored
+                // The batch inserts the row and then reads back the identity value it created for
+                // the new row. It appends "|ID|" to the AncestorID the caller passed in, so the stored
                 // path ends with the row's own ID. For example, "|1|" becomes "|1||7|" for ID 7.
                 sql = @"INSERT INTO [dbo].[Wygl_Charge_ChargeItem_Class]
            ([ClassCode]
@@ -132,7 +132,7 @@ namespace WyglClass.Charge
            ,@UpdateUserID
            ,@UpdateTime);
            declare @mID int
-           select top 1 @mID= ID from Wygl_Charge_ChargeItem_Class WITH(NOLOCK) order by iD desc
+           set @mID = SCOPE_IDENTITY()
            update Wygl_Charge_ChargeItem_Class set AncestorID=AncestorID+'|'+  CONVERT(nvarchar(200),@mID)+'|' where ID=@mID";
 
                 ParameterList pars = new ParameterList();
