@@ -24,7 +24,7 @@ namespace WyglClass.Charge
         /// <returns></returns>
         public DataTable ChargePaymentQuery(string strWhere, int HouseID, string ServicesID,int PageSize,int CurrentPage,out int Count)
         {
-            int minRowsResult = PageSize * (CurrentPage - 1) == 0 ? 1 : PageSize * (CurrentPage - 1);
+            int minRowsResult = PageSize * (CurrentPage - 1) + 1;
             int maxRowsResult = PageSize * CurrentPage;
 
             string strText = string.Empty;
@@ -321,16 +321,23 @@ select @count as NeedRoleCheck";
             try
             {
 
+                CustomerID = long.Parse(CustomerID).ToString();
+                HouseID = long.Parse(HouseID).ToString();
+                ChargeItemID = long.Parse(ChargeItemID).ToString();
+                ChargeID = long.Parse(ChargeID).ToString();
+                SquareTypeID = long.Parse(SquareTypeID).ToString();
+                ChargeSum = decimal.Parse(ChargeSum, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 string strSql = "";
                 strSql = " Begin Transaction  \n insert into Wygl_Charge_CustomerChargeDetail ( CustomerID	, \n HouseID		,MeterID		,ChargeItemID,ChargeID	,ShouldChargeDate, \n CalcStartDate   ,CalcEndDate	, Price		,Amount		, \n ChargeSum	,Discount	,DelaySum	,DelayDays	,DelayDate, \n DelayDiscount	,ActualChargeSum	,Rate,IsCheck		,CheckUserID	, \n CheckDate	,PaidChargeSum	,IsPaid		,PaidDate	, \n ChargeSource	,PaidCustomerType, \n LastReadDegree	,CurrentReadDegree,UseDegrees	,Dynameter	, \n IsClosing	,Remark		 \n ) \n values (  \n" + CustomerID + "," + HouseID + ",0," + ChargeItemID + "," + ChargeID + ",'" + OperatorDate.Replace("'", "''") + "','" + OperatorDate.Replace("'", "''") + "','" + OperatorDate.Replace("'", "''") + "'," + ChargeSum + ",1," + ChargeSum + ",0,0,0,'', 0," + ChargeSum + " ,1,1," + HttpContext.Current.Session["UserID"].ToString() + ", getdate()," + ChargeSum + ",2,getdate(), 4,0, 0,0,0,0, 0,'') \n if ( @@rowcount < 0 )  \nBegin  \n 	Rollback transaction   \nEnd  \n declare @ID bigint \nselect @ID = SCOPE_IDENTITY()\r\ndeclare @CustomerChargeDetailID bigint\r\ndeclare @AfterChargeSum	decimal(18,2) \r\ndeclare @AfterDiscount decimal(18,2)\r\ndeclare @AfterBalance decimal(18,2)\r\ndeclare @ModifyDetailInfo varchar(8000)\r\nselect @CustomerChargeDetailID = @ID\r\nselect @AfterChargeSum = ChargeSum,@AfterDiscount=Discount,@AfterBalance= ActualChargeSum from Wygl_Charge_CustomerChargeDetail WITH(NOLOCK) where ID = @CustomerChargeDetailID\r\nselect @ModifyDetailInfo = '新增应收款:'\r\nif (@AfterChargeSum > 0)\r\nbegin\r\nselect @ModifyDetailInfo = @ModifyDetailInfo + '应收金额' + convert(varchar(18),@AfterChargeSum)\r\nend\r\nif (@AfterDiscount > 0)\r\nbegin\r\nselect @ModifyDetailInfo = @ModifyDetailInfo + '减免金额' + convert(varchar(18),@AfterDiscount)\r\nend\r\nif (@AfterBalance > 0)\r\nbegin\r\nselect @ModifyDetailInfo = @ModifyDetailInfo + '实际应收' + convert(varchar(18),@AfterBalance)\r\nend\r\nexec Charge_Charge_ChargeModifyDetailAdd @ChargeDetailID=@CustomerChargeDetailID,@BeforeChargeSum=0,@AfterChargeSum=@AfterChargeSum,\r\n@BeforeDiscount=0,@AfterDiscount=@AfterDiscount,@BeforeBalance=0,@AfterBalance=@AfterBalance,\r\n@ModifyDetailInfo=@ModifyDetailInfo,@BackBalance=0,@BillType='',@BillNum='',@UserID=" + System.Web.HttpContext.Current.Session["UserID"].ToString() + @"
 if @@Error <> 0
 begin
 Rollback transaction
+return
 end
 declare @DailyClosingHour int --日结时间 
 declare @DailyClosingDay varchar(10) --日结日期 
 select @DailyClosingHour = ParamValue from System_ParamValue where ParamTypeID='10000000' and paramValueID = '91' 
-if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
+if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
 begin 
      set @DailyClosingHour = 24 
 end 
@@ -364,7 +371,7 @@ end
         /// <returns></returns>
         public DataTable GetLastPreOperInfo(string CustomerID, string HouseID, string ChargeItemID,string IsUse)
         {
-            string strSql = string.Format("SELECT top 1 * FROM Wygl_Charge_PrePaymentDetail WITH(NOLOCK) WHERE CustomerID = {0} AND HouseID = {1} AND ChargeItemID = {2} AND ISNULL(IsCanceled,0) != 1 ORDER BY ID DESC", CustomerID, HouseID, IsUse.Equals("1") ? "0" : ChargeItemID);
+            string strSql = string.Format("SELECT top 1 * FROM Wygl_Charge_PrePaymentDetail WITH(NOLOCK) WHERE CustomerID = {0} AND HouseID = {1} AND ChargeItemID = {2} AND ISNULL(IsCanceled,0) != 1 ORDER BY ID DESC", long.Parse(CustomerID), long.Parse(HouseID), IsUse.Equals("1") ? 0 : long.Parse(ChargeItemID));
             DataTable dt = new DataTable();
             DataSource.Query(strSql, null, dt);
             return dt;
@@ -582,7 +589,7 @@ inner join (
             StringBuilder strText = new StringBuilder();
             strText.AppendLine("declare @EndTime DATETIME,@Hours DECIMAL(18,2)");
             strText.AppendLine("SELECT TOP 1 @EndTime=OperatorDate FROM dbo.Wygl_Charge_ChargePayment WITH(NOLOCK) WHERE IsCanceled=0 ORDER BY ID DESC");
-            strText.AppendLine("SELECT @Hours = DATEDIFF(HOUR,GETDATE(),@EndTime)");
+            strText.AppendLine("SELECT @Hours = DATEDIFF(HOUR,@EndTime,GETDATE())");
             strText.AppendLine("IF((@Hours/24) > 3)");
             strText.AppendLine("BEGIN");
             strText.AppendLine(" SELECT 1");
@@ -691,7 +698,7 @@ inner join (
             try
             {
                 StringBuilder sb_strSql = new StringBuilder();
-                sb_strSql.AppendFormat(" DELETE FROM SystemUser_Remark_History WHERE ID IN ({0});", ids);
+                sb_strSql.AppendFormat(" DELETE FROM SystemUser_Remark_History WHERE ID IN ({0});", string.Join(",", Array.ConvertAll(ids.Split(','), s => long.Parse(s.Trim()).ToString())));
 
                 int result = DataSource.Execute(sb_strSql.ToString(), null).Code;
                 return result;

@@ -1927,7 +1927,7 @@ set @OperatorDate2 = convert(datetime,@OperatorDateStr)" + "  \r\n" +
  "declare @DailyClosingHour int --日结时间 \r\n" +
  "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
  "select @DailyClosingHour = ParamValue from System_ParamValue  with (nolock) where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
- "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+ "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
  "begin \r\n" +
  "     set @DailyClosingHour = 24 \r\n" +
  "end \r\n" +
@@ -2128,7 +2128,7 @@ set @OperatorDate2 = convert(datetime,@OperatorDateStr)" + "  \r\n" +
  "declare @DailyClosingHour int --日结时间 \r\n" +
  "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
  "select @DailyClosingHour = ParamValue from System_ParamValue  with (nolock) where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
- "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+ "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
  "begin \r\n" +
  "     set @DailyClosingHour = 24 \r\n" +
  "end \r\n" +
@@ -2823,7 +2823,7 @@ set @OperatorDate2 = convert(datetime,@OperatorDateStr)" + "  \r\n" +
  "declare @DailyClosingHour int --日结时间 \r\n" +
  "declare @DailyClosingDay varchar(10) --日结日期 \r\n" +
  "select @DailyClosingHour = ParamValue from System_ParamValue with (nolock)  where ParamTypeID='10000000' and paramValueID = '91' \r\n" +
- "if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
+ "if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) \r\n" +
  "begin \r\n" +
  "     set @DailyClosingHour = 24 \r\n" +
  "end \r\n" +
