@@ -42,8 +42,9 @@ namespace WyglClass.Charge
             DefineFromAndJoinSql(GetFromAndJoinSql());
             DefineWhereSql(GetWhereSql());
             DefineOrderSql(GetOrderSql());
-            // This runs inside the constructor, while ManageDepartmentsID still has its initial
-            // empty value, so it yields an empty string unless the field is set before this point.
+            // This runs inside the constructor, so ManageDepartmentsID is taken from the same
+            // session value that decides the department join in GetFromAndJoinSql.
+            this.ManageDepartmentsID = PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["ManageDepartmentsID"]);
             DefineTempTableSql(GetTempTableSql());
         }
 
