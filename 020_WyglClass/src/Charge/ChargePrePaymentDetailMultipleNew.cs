@@ -141,21 +141,24 @@ namespace WyglClass.Charge
             if (Restart)
             {
                 SetWhereSql(BindCondition);
+                string houseJoinSql =
+                    "left join CRM_HouseInfo y  with (nolock) on y.ID = a.HouseID\r\n" +
+                    "left join CRM_OperatorHouse z  with (nolock) on z.AncestorID like '%|' + convert(varchar(20),y.ID) + '|%' or y.AncestorID + convert(varchar(20),y.ID) + '|' like + '%|' + convert(varchar(20),z.HouseID) + '|%'\r\n";
+                string houseWhereSql = GetWhereHouseSql();
                 string strSql =
                     "select distinct a.ID, a.CustomerID, a.HouseID, a.ChargeItemID,a.OperatorDate \r\n" +
                     "from Wygl_Charge_PrePaymentDetail a with (nolock) \r\n" +
                     "left join Wygl_Tenement_CustomerInfo b  with (nolock) on b.ID = a.CustomerID\r\n" +
                     "left join Wygl_Charge_ChargeItem c  with (nolock) on c.ID = a.ChargeItemID\r\n" +
-                    "left join CRM_HouseInfo y  with (nolock) on y.ID = a.HouseID\r\n" +
-                    "left join CRM_OperatorHouse z  with (nolock) on z.AncestorID like '%|' + convert(varchar(20),y.ID) + '|%' or y.AncestorID + convert(varchar(20),y.ID) + '|' like + '%|' + convert(varchar(20),z.HouseID) + '|%'\r\n" +
-                    WhereSql + GetWhereHouseSql();
+                    houseJoinSql +
+                    WhereSql + houseWhereSql;
 
                 strSql += OrderSql;
                 COSystemLib.Base.ReturnCode rc = COSystemLib.DataSource.Query(strSql, null, dt);
                 if (rc.Code <= 0) throw new Exception(rc.Summary);
 
                 DataBuffer.Instance.SetData(BusinessKey, dt);
-                DataBuffer.Instance.SetData(BusinessKey + "_CONDITION", SelectKeySql + FromAndJoinSql + WhereSql);
+                DataBuffer.Instance.SetData(BusinessKey + "_CONDITION", SelectKeySql + FromAndJoinSql + houseJoinSql + WhereSql + houseWhereSql);
             }
             else
             {
