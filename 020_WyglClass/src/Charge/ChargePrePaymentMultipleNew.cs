@@ -298,7 +298,7 @@ namespace WyglClass.Charge
             }
             else
             {
-                dt = DataBuffer.Instance.GetData(BusinessKey) as DataTable;
+                dt = GetBufferKeyNew(true, BindCondition, PageIndex, PageSize, ref TotalCount);
             }
             return dt;
         }
