@@ -168,6 +168,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void APrepaymentTransferOfTwoItemsIsOneBatchWithOneErrorHandler()
+        {
+            string sql = DbLog.FailedSql(() => Assert.ThrowsAny<System.Exception>(() => new ChargePrePaymentSingle().SaveData("1", "2", "3", "4￡5￡6￡10§7￡8￡9￡20", "1")));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(sql, "ERROR_HANDLER:"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(sql, "begin transaction"));
+        }
+
+        [Fact]
         public void AMeterNumberCountsAsTakenWhenItCannotBeChecked()
         {
             Assert.True(new HouseMeter().testMeterID("M1", "1,x"));

@@ -185,9 +185,9 @@ where isnull(IsCanceled,0) <> 1 and a.CustomerID = @CustomerID
                 }
 
                 strSqlUsed += " exec Charge_Bill_AddUsedDetail @BillType='" + SqlText(BillType) + "',@BillNum=@oldBillNum,@BillCode='" + SqlText(BillCode) +
-                        "',@CustomerID='" + SqlText(CustomerID) + "',@HouseID=" + HouseID + ",@ChargeItemID=" +
-                       ChargeItemID + ",@ChargeID=0,@SubjectCode='" + SqlText(SubjectCode) + "',@Amount=1,@Price=" + did + ",@BillFund=" + did + ",@Content='',@TotalRemark='" + SqlText(Remark) +
-                        "',@UserID=" + UserID + ",@OperatorDate='" + SqlText(OperatorDate) + "'";
+                        "',@CustomerID='" + SqlText(CustomerID) + "',@HouseID='" + SqlText(HouseID) + "',@ChargeItemID='" +
+                       SqlText(ChargeItemID) + "',@ChargeID=0,@SubjectCode='" + SqlText(SubjectCode) + "',@Amount=1,@Price=" + did + ",@BillFund=" + did + ",@Content='',@TotalRemark='" + SqlText(Remark) +
+                        "',@UserID='" + SqlText(UserID) + "',@OperatorDate='" + SqlText(OperatorDate) + "'";
 
                 strSqlUsed += ",@TableName='Wygl_Charge_PrePaymentDetail',@BusinessID=@preBusinessID";
                 strSqlUsed += " select @preBusinessID as BusinessID ";
@@ -340,9 +340,9 @@ if exists(select 1 from Bill_BillBookSerailRule with(nolock) where BillType = '{
                 }
 
                 strSqlUsed += " exec Charge_Bill_AddUsedDetail @BillType='" + SqlText(BillType) + "',@BillNum=@oldBillNum,@BillCode='" + SqlText(BillCode) +
-                        "',@CustomerID='" + SqlText(CustomerID) + "',@HouseID=" + HouseID + ",@ChargeItemID=" +
-                       ChargeItemID + ",@ChargeID=0,@SubjectCode='" + SqlText(SubjectCode) + "',@Amount=1,@Price=" + did + ",@BillFund=" + did + ",@Content='',@TotalRemark='" + SqlText(Remark) +
-                       "',@UserID=" + UserID + ",@OperatorDate='" + SqlText(OperatorDate) + "'";
+                        "',@CustomerID='" + SqlText(CustomerID) + "',@HouseID='" + SqlText(HouseID) + "',@ChargeItemID='" +
+                       SqlText(ChargeItemID) + "',@ChargeID=0,@SubjectCode='" + SqlText(SubjectCode) + "',@Amount=1,@Price=" + did + ",@BillFund=" + did + ",@Content='',@TotalRemark='" + SqlText(Remark) +
+                       "',@UserID='" + SqlText(UserID) + "',@OperatorDate='" + SqlText(OperatorDate) + "'";
 
                 strSqlUsed += ",@TableName='Wygl_Charge_PrePaymentDetail',@BusinessID=@preBusinessID";
                 strSqlUsed += " select @preBusinessID as BusinessID ";
@@ -493,9 +493,9 @@ if exists(select 1 from Bill_BillBookSerailRule with(nolock) where BillType = '{
                 }
 
                 strSqlUsed += " exec Charge_Bill_AddUsedDetail @BillType='" + SqlText(BillType) + "',@BillNum='" + SqlText(BillNum) + "',@BillCode='" + SqlText(BillCode) +
-                        "',@CustomerID='" + SqlText(CustomerID) + "',@HouseID=" + HouseID + ",@ChargeItemID=" +
-                       ChargeItemID + ",@ChargeID=0,@SubjectCode='" + SqlText(SubjectCode) + "',@Amount=1,@Price=" + did + ",@BillFund=" + did + ",@Content='',@TotalRemark='" + SqlText(Remark) +
-                        "',@UserID=" + UserID + ",@OperatorDate='" + SqlText(OperatorDate) + "'";
+                        "',@CustomerID='" + SqlText(CustomerID) + "',@HouseID='" + SqlText(HouseID) + "',@ChargeItemID='" +
+                       SqlText(ChargeItemID) + "',@ChargeID=0,@SubjectCode='" + SqlText(SubjectCode) + "',@Amount=1,@Price=" + did + ",@BillFund=" + did + ",@Content='',@TotalRemark='" + SqlText(Remark) +
+                        "',@UserID='" + SqlText(UserID) + "',@OperatorDate='" + SqlText(OperatorDate) + "'";
 
                 strSqlUsed += ",@TableName='Wygl_Charge_PrePaymentDetail',@BusinessID=@preBusinessID";
                 strSqlUsed += " select @preBusinessID as BusinessID ";
@@ -577,9 +577,9 @@ if exists(select 1 from Bill_BillBookSerailRule with(nolock) where BillType = '{
                 }
 
                 strSqlUsed += " exec Charge_Bill_AddUsedDetail @BillType='" + SqlText(BillType) + "',@BillNum='" + SqlText(BillNum) + "',@BillCode='" + SqlText(BillCode) +
-                        "',@CustomerID='" + SqlText(CustomerID) + "',@HouseID=" + HouseID + ",@ChargeItemID=" +
-                       ChargeItemID + ",@ChargeID=0,@SubjectCode='" + SqlText(SubjectCode) + "',@Amount=1,@Price=" + did + ",@BillFund=" + did + ",@Content='',@TotalRemark='" + SqlText(Remark) +
-                        "',@UserID=" + UserID + ",@OperatorDate='" + SqlText(OperatorDate) + "'";
+                        "',@CustomerID='" + SqlText(CustomerID) + "',@HouseID='" + SqlText(HouseID) + "',@ChargeItemID='" +
+                       SqlText(ChargeItemID) + "',@ChargeID=0,@SubjectCode='" + SqlText(SubjectCode) + "',@Amount=1,@Price=" + did + ",@BillFund=" + did + ",@Content='',@TotalRemark='" + SqlText(Remark) +
+                        "',@UserID='" + SqlText(UserID) + "',@OperatorDate='" + SqlText(OperatorDate) + "'";
 
                 strSqlUsed += ",@TableName='Wygl_Charge_PrePaymentDetail',@BusinessID=@preBusinessID";
                 strSqlUsed += " select @preBusinessID as BusinessID ";
@@ -1032,14 +1032,15 @@ where z.OperatorCode = @UserID";
             StringBuilder sb = new StringBuilder();
 
             sb.Append(GetPrefix());
+            sb.Append(" begin transaction ");
 
             string[] Remains = ParamInfo.Split('§');
             foreach (string Remainsp in Remains)
             {
                 string[] pRemains = Remainsp.Split('￡');
-                string inCustomerID = pRemains[0];
-                string inHouseID = pRemains[1];
-                string inChargeItemID = pRemains[2];
+                string inCustomerID = long.Parse(pRemains[0]).ToString();
+                string inHouseID = long.Parse(pRemains[1]).ToString();
+                string inChargeItemID = long.Parse(pRemains[2]).ToString();
                 decimal indec = decimal.Parse(pRemains[3]);
                 string inCW_Code = "", inCW_Code2 = "";
                 if (pRemains.Length > 4)
@@ -1052,17 +1053,16 @@ where z.OperatorCode = @UserID";
                 {
                     throw new Exception("相同客户房产收费项目不需划转");
                 }
-                sb.Append(" begin transaction ");
                 sb.Append(GetClear());
                 sb.Append(GetPrePaymentSql(CustomerID, HouseID, ChargeItemID, "301007", inCW_Code2, indec, "0", UserID, false, string.Empty, string.Empty, inCW_Code, "0", IsDevelopers));
                 sb.Append(GetClear());
                 sb.Append(GetPrePaymentSql(inCustomerID, inHouseID, inChargeItemID, "301006", inCW_Code2, indec, "0", UserID, false, string.Empty, string.Empty, inCW_Code, "0", IsDevelopers));
                 sb.Append(GetPostfixNew());
-                sb.Append(" commit transaction");
-                sb.Append(" return ");
-                sb.Append(" ERROR_HANDLER:");
-                sb.Append("\tROLLBACK TRANSACTION ");
             }
+            sb.Append(" commit transaction");
+            sb.Append(" return ");
+            sb.Append(" ERROR_HANDLER:");
+            sb.Append("\tROLLBACK TRANSACTION ");
             ReturnCode rc = DataSource.Execute(sb.ToString(), null);
             if (rc.Code < 0)
             {
@@ -1154,7 +1154,7 @@ declare @DailyClosingDay varchar(10) --日结日期
 
             //插入预收款流水
             string strSql = @"select @DailyClosingHour = ParamValue from System_ParamValue where ParamTypeID='10000000' and paramValueID = '91' 
-if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
+if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
 begin 
      set @DailyClosingHour = 24 
 end 
@@ -1235,8 +1235,8 @@ declare @DailyClosingDay varchar(10) --日结日期
 
             if (!string.IsNullOrEmpty(PayBankValueID))
             {
-                sqlOut += "SELECT @PayBankName=ParamValueName,@PayBankNo=ParamText FROM dbo.System_ParamValue  with (nolock) WHERE ID=" + PayBankValueID + " \r\n";
-                sqlOut += "  IF EXISTS(SELECT 1 FROM dbo.System_ParamValue  with (nolock) WHERE ParamTypeID='30350002' and ParamValue=" + SquareTypeID + " AND CW_Code='04')  BEGIN  SELECT @PayBankName=ParamValueName,@PayBankNo=ParamText FROM dbo.System_ParamValue WITH(NOLOCK)  WHERE ParamTypeID=25051530 AND fatherParamTypeID=" + SquareTypeID + " and PrecinctID  in (select PrecinctID from CRM_RoomInfo  with (nolock) where HouseID=" + HouseID + ")   select @PayBankNo=isnull(@PayBankNo,'POS')   end    ";
+                sqlOut += "SELECT @PayBankName=ParamValueName,@PayBankNo=ParamText FROM dbo.System_ParamValue  with (nolock) WHERE ID='" + SqlText(PayBankValueID) + "' \r\n";
+                sqlOut += "  IF EXISTS(SELECT 1 FROM dbo.System_ParamValue  with (nolock) WHERE ParamTypeID='30350002' and ParamValue='" + SquareTypeID + "' AND CW_Code='04')  BEGIN  SELECT @PayBankName=ParamValueName,@PayBankNo=ParamText FROM dbo.System_ParamValue WITH(NOLOCK)  WHERE ParamTypeID=25051530 AND fatherParamTypeID='" + SquareTypeID + "' and PrecinctID  in (select PrecinctID from CRM_RoomInfo  with (nolock) where HouseID=" + HouseID + ")   select @PayBankNo=isnull(@PayBankNo,'POS')   end    ";
             }
 
 
@@ -1249,7 +1249,7 @@ declare @DailyClosingDay varchar(10) --日结日期
 
             //插入预收款流水
             string strSql = @"select @DailyClosingHour = ParamValue from System_ParamValue with (nolock)  where ParamTypeID='10000000' and paramValueID = '91' 
-if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
+if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
 begin 
      set @DailyClosingHour = 24 
 end 
@@ -1421,7 +1421,7 @@ DECLARE @NotTaxAmount DECIMAL(18,4)	--不含税金额
             //插入预收款流水
             string strSql = @" DECLARE @CW_CompanyCode VARCHAR(1000)  SELECT @CW_CompanyCode=''  DECLARE @CW_CodeName VARCHAR(1000)  SELECT @CW_CodeName=''  if('" + CW_Code + @"'='2')  begin  select @CW_CodeName=CW_Code2,@CW_CompanyCode=CompanyCode2  from CRM_HouseInfo with (nolock) where ID = " + HouseID + @" end  else  begin  select @CW_CodeName=CW_Code  from CRM_HouseInfo with (nolock) where ID = " + HouseID + @" end  begin transaction 
 select @DailyClosingHour = ParamValue from System_ParamValue with (nolock)  where ParamTypeID='10000000' and paramValueID = '91' 
-if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
+if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
 begin 
      set @DailyClosingHour = 24 
 end 
@@ -1582,7 +1582,7 @@ DECLARE @NotTaxAmount DECIMAL(18,4)	--不含税金额
             //插入预收款流水
             string strSql = @" DECLARE @CW_CompanyCode VARCHAR(1000)  SELECT @CW_CompanyCode=''  DECLARE @CW_CodeName VARCHAR(1000)  SELECT @CW_CodeName=''  if('" + CW_Code + @"'='2')  begin  select @CW_CodeName=CW_Code2,@CW_CompanyCode=CompanyCode2  from CRM_HouseInfo with (nolock) where ID = " + HouseID + @" end  else  begin  select @CW_CodeName=CW_Code  from CRM_HouseInfo with (nolock) where ID = " + HouseID + @" end  begin transaction 
 select @DailyClosingHour = ParamValue from System_ParamValue with(nolock)  where ParamTypeID='10000000' and paramValueID = '91' 
-if (@DailyClosingHour = 0 or @DailyClosingHour = null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
+if (@DailyClosingHour = 0 or @DailyClosingHour is null or @DailyClosingHour > 24 or @DailyClosingHour < 0) 
 begin 
      set @DailyClosingHour = 24 
 end 
