@@ -284,10 +284,11 @@ namespace WyglClass.Charge
                         list.userType=((System.Collections.Generic.IEnumerable<int>)myint).ToList<int>();
                         entity.feeList.Add(list);
 
-                        // A batch is sent at 500 houses or at the last row. If the last row is
-                        // skipped at 739, its pending houses are never sent.
-                        if (number >= 500 || i == dataTable.Rows.Count - 1)
+                        // A batch is sent at 500 houses or at the last row that has a UserType.
+                        if (number >= 500 || IsLastPushRow(dataTable, i))
                         {
+                            bool tokenRetried = false;
+                        resend:
                             //执行推送
                             string jsonStr = JsonConvert.SerializeObject(entity);
 
@@ -337,9 +338,8 @@ namespace WyglClass.Charge
                             //根据返回代码执行程序
                             RetEntity ret = JsonConvert.DeserializeObject<RetEntity>(result);
                             // 00499 means the token has expired. The cache is cleared and the
-                            // whole push restarts from the first row with a new token, and batches
-                            // already sent are sent again.
-                            if (ret.code == "00499")
+                            // current batch is sent once more with a new token.
+                            if (ret.code == "00499" && !tokenRetried)
                             {
                                 //Token失效
                                 StringBuilder sbSql = new StringBuilder();
@@ -355,7 +355,9 @@ namespace WyglClass.Charge
                                 }
 
                                 #region 再次推送数据
-                                return PushReminderData(ids, state);
+                                tokenRetried = true;
+                                token = GetToken();
+                                goto resend;
                                 #endregion
                             }
                             else if (ret.code != "00000")
@@ -413,6 +415,16 @@ namespace WyglClass.Charge
 
                 return "0|"+ex.Message;
             }
+        }
+
+        private static bool IsLastPushRow(DataTable dataTable, int i)
+        {
+            for (int j = i + 1; j < dataTable.Rows.Count; j++)
+            {
+                if (!string.IsNullOrEmpty(dataTable.Rows[j]["UserType"].ToString()))
+                    return false;
+            }
+            return true;
         }
 
         public void AutoPostdData()
