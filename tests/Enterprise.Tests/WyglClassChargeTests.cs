@@ -191,6 +191,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AKftBatchThatFailsBeforeItsIDMarksNoOtherBatchAndReportsTheFailure()
+        {
+            Assert.Contains("set KStatus=-1  where ID=0", DbLog.FailedSql(() => new ChargeRemittingBank().Batchacp("HouseName￡A1§RemittingBankBeginDate￡2024-01-01")));
+            string msg = new ChargeRemittingBank().Batchacp3("HouseName￡A1§RemittingBankBeginDate￡2024-01-01");
+            Assert.DoesNotContain("托收单产生成功", msg);
+            Assert.False(string.IsNullOrEmpty(msg));
+        }
+
+        [Fact]
         public void AHouseThatCannotBeReadIsNoGarageForTheCommunityPlatform()
         {
             Assert.False(new SmartCommunity().IsCarRoom("5"));

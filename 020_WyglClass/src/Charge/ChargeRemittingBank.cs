@@ -932,7 +932,7 @@ namespace WyglClass.Charge
 
             string sql = GetCteSql(houseID) + "\r\n";
             sql +=
-                " Select max(p.ID) as PrecinctID,sum(isnull(a.ShouldPaidBalance,0)) ShouldPaidBalance,a.BankCardID, max(cb.BankCardName) BankCardName,max(cb.BankCode) BankCode, a.RemittingBankDate,  a.HouseID,a.HouseName"
+                " Select max(p.ID) as PrecinctID,sum(isnull(a.ShouldPaidBalance,0)) ShouldPaidBalance,a.BankCardID, max(cb.BankCardName) BankCardName,max(cb.BankCode) BankCode, a.RemittingBankDate,  a.HouseID,a.HouseName,max(cb.Agrmno) Agrmno"
                 + " FROM Wygl_Charge_ChargeRemittingBank_View a  with (nolock) "
                  + HouseJoin +
                 "left join CRM_RoomInfo r  with (nolock) on r.HouseID = a.HouseID " +
@@ -1002,7 +1002,7 @@ namespace WyglClass.Charge
             string msg = "托收单产生成功，请到快付通回盘页面确认后发送托收单";
 
             string BatNo = DateTime.Now.ToString("yyyyMMdd");
-            long ID = 1;
+            long ID = 0;
             System.Collections.Generic.List<BatchTrnDetailEntity> JyLishList = new System.Collections.Generic.List<BatchTrnDetailEntity>();
             try
             {
@@ -1129,7 +1129,7 @@ namespace WyglClass.Charge
             string msg = "";
 
             string BatNo = DateTime.Now.ToString("yyyyMMdd");
-            long ID = 1;
+            long ID = 0;
             System.Collections.Generic.List<BatchTrnDetailEntity> JyLishList = new System.Collections.Generic.List<BatchTrnDetailEntity>();
             try
             {
@@ -1463,9 +1463,14 @@ namespace WyglClass.Charge
 
                 ReturnCode rc = DataSource.RunProc("Charge_InsertKftRemittingBankDetail", pl);
                 pl.clareParameters();
+                if (rc.Code == DataSource.FailureCode)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new Exception(ex.Message);
             }
 
             return dt;
@@ -1490,9 +1495,14 @@ namespace WyglClass.Charge
 
                 ReturnCode rc = DataSource.RunProc("Charge_InsertKftRemittingBank", pl, dt);
                 pl.clareParameters();
+                if (rc.Code == DataSource.FailureCode)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new Exception(ex.Message);
             }
 
             return dt;
@@ -1813,7 +1823,7 @@ namespace WyglClass.Charge
 
             string BatNo = DateTime.Now.ToString("yyyyMMddHH");
             string KftMsgNo = DateTime.Now.ToString("yyyyMMddHH");
-            long ID = 1;
+            long ID = 0;
             long PrecinctID = 0;
             int BatchMsg = 0;
             int Batchfail = 0;
@@ -1851,6 +1861,7 @@ namespace WyglClass.Charge
                                 //批量托收单明细
                                 string lastBankCardID = "";
                                 int lastNum = 1;
+                                int lstNo = 1;
                                 for (int i = dt.Rows.Count - 1; i >= 0; i--)
                                 {
                                     if (lastNum > MaxNum)
@@ -1864,7 +1875,7 @@ namespace WyglClass.Charge
                                     detail.custaccno = PublicFuction.CNullToStr(dt.Rows[i]["BankCardID"]);
                                     detail.custaccname = PublicFuction.CNullToStr(dt.Rows[i]["BankCardName"]);
                                     detail.money = PublicFuction.CNullToDec(dt.Rows[i]["ShouldPaidBalance"]);//应收账单表
-                                    detail.lstno = lastNum;
+                                    detail.lstno = lstNo++;
 
                                     if (lastNum == 1)
                                     {
@@ -1894,6 +1905,10 @@ namespace WyglClass.Charge
                                 UpdateKftRemittingBank(ID);
 
                             }
+                            else
+                            {
+                                throw new Exception("托收单产生失败");
+                            }
                         
                         }
                     
@@ -1903,6 +1918,7 @@ namespace WyglClass.Charge
             {
                 SetFail(ID);
                 msg = ex.Message;
+                return msg;
             }
             DataTable dt2 = BindDataGroupByKft2(Condition);
             if (dt2.Rows.Count > 0)
@@ -2282,7 +2298,7 @@ namespace WyglClass.Charge
                 //把base64串变为byte[ ],再写入磁盘
                 string strValue = base64String.Trim();
                 MemoryStream memStream = new MemoryStream(Convert.FromBase64String(strValue));
-                FileStream fileOutStream = new FileStream(recvDir +"\\"+ fileName + ".zip", FileMode.OpenOrCreate, FileAccess.Write);
+                FileStream fileOutStream = new FileStream(recvDir +"\\"+ fileName + ".zip", FileMode.Create, FileAccess.Write);
                 byte[] databuff = memStream.ToArray();
                 fileOutStream.Write(databuff, 0, databuff.Length);
                 fileOutStream.Close();
