@@ -207,6 +207,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ArrearsWithoutARecentLetterKeepThePrecinctFilter()
+        {
+            string sql = DbLog.FailedSql(() => new ChargeSentLetter().GetArrearageChargeDetail_bak("", "", 7, "", "", "", "", "",
+                "2024-01-01", "2024-01-31", "", "", "2", "", ""));
+            Assert.Contains("AND (f.SentDate IS NULL OR f.SentDate < @LastSentStartDate", sql);
+        }
+
+        [Fact]
         public void AgentPaymentBulkSendGivesBackTheFailureWhenTheBankCannotBeReached()
         {
             Assert.False(string.IsNullOrEmpty(new ChargeRemittingBank().AgentPaymentMul("<msg/>", 2)));

@@ -442,15 +442,15 @@ namespace WyglClass.Charge
             {
                 if (!string.IsNullOrEmpty(LastSentStartDate) && string.IsNullOrEmpty(LastSentEndDate))
                 {
-                    strSql.Append("or f.SentDate < @LastSentStartDate\r\n");
+                    strSql.Append("AND (f.SentDate IS NULL OR f.SentDate < @LastSentStartDate)\r\n");
                 }
                 if (string.IsNullOrEmpty(LastSentStartDate) && !string.IsNullOrEmpty(LastSentEndDate))
                 {
-                    strSql.Append("or f.SentDate > @LastSentEndDate\r\n");
+                    strSql.Append("AND (f.SentDate IS NULL OR f.SentDate > @LastSentEndDate)\r\n");
                 }
                 if (!string.IsNullOrEmpty(LastSentStartDate) && !string.IsNullOrEmpty(LastSentEndDate))
                 {
-                    strSql.Append("or (f.SentDate < @LastSentStartDate\r\n");
+                    strSql.Append("AND (f.SentDate IS NULL OR f.SentDate < @LastSentStartDate\r\n");
                     strSql.Append("or f.SentDate > @LastSentEndDate)\r\n");
                 }
             }
