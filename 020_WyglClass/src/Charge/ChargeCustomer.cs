@@ -455,7 +455,7 @@ select @count as NeedRoleCheck";
         public int delAllSet(string ID)
         {
             string safeID = ID == null ? null : System.Text.RegularExpressions.Regex.Replace(ID, @"[^0-9,]", "");
-            string sql = " Declare @ID varchar(1000)  \n Set @ID='" + COSystemLib.Base.PublicFuction.CStrToSqlStr(safeID) + "' \n Declare @ExecStr varchar(8000) \n Set @ExecStr='Select Count(*) As Count From Wygl_Charge_HouseChargeStandardCustomer Where HouseChargeID In ( Select HouseChargeID From Wygl_Charge_HouseChargeStandardCustomer Where ID IN('+@ID+')) ' \n Exec(@ExecStr) \n Set @ExecStr=' Delete Wygl_Charge_HouseChargeStandardCustomer Where HouseChargeID IN ( Select HouseChargeID From Wygl_Charge_HouseChargeStandardCustomer Where ID IN('+@ID+'))' \n Exec(@ExecStr) \n ";
+            string sql = " Declare @ID varchar(max)  \n Set @ID='" + COSystemLib.Base.PublicFuction.CStrToSqlStr(safeID) + "' \n Declare @ExecStr varchar(max) \n Set @ExecStr='Select Count(*) As Count From Wygl_Charge_HouseChargeStandardCustomer Where HouseChargeID In ( Select HouseChargeID From Wygl_Charge_HouseChargeStandardCustomer Where ID IN('+@ID+')) ' \n Exec(@ExecStr) \n Set @ExecStr=' Delete Wygl_Charge_HouseChargeStandardCustomer Where HouseChargeID IN ( Select HouseChargeID From Wygl_Charge_HouseChargeStandardCustomer Where ID IN('+@ID+'))' \n Exec(@ExecStr) \n ";
             DataTable dt = new DataTable();
             COSystemLib.DataSource.Query(sql, null, dt);
 

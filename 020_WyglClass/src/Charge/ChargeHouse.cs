@@ -846,7 +846,7 @@ left join (select b.ID,b.ChargeName from #ChargeHouseTemp a
         /// <returns>成功删除的记录数</returns>
         public int delAll(string ID)
         {
-            string execStr = " Declare @ID varchar(1000)  \n Set @ID='" + PublicFuction.CStrToSqlStr(ID) + "' \n Declare @ExecStr varchar(8000) \n Declare @MeterID bigint \n Set @ExecStr='Select Count(*) As Count From Wygl_Charge_HouseChargeStandard WITH(NOLOCK) Where ID In ('+@ID+') ' \n Exec(@ExecStr) \n Set @ExecStr=' Delete Wygl_Charge_HouseChargeStandardCustomer Where HouseChargeID IN ('+@ID+') ' \n Set @ExecStr=@ExecStr+' Delete Wygl_Charge_HouseChargeStandard Where ID In ('+@ID+') ' \n Exec(@ExecStr) \n";
+            string execStr = " Declare @ID varchar(max)  \n Set @ID='" + PublicFuction.CStrToSqlStr(ID) + "' \n Declare @ExecStr varchar(max) \n Declare @MeterID bigint \n Set @ExecStr='Select Count(*) As Count From Wygl_Charge_HouseChargeStandard WITH(NOLOCK) Where ID In ('+@ID+') ' \n Exec(@ExecStr) \n Set @ExecStr=' Delete Wygl_Charge_HouseChargeStandardCustomer Where HouseChargeID IN ('+@ID+') ' \n Set @ExecStr=@ExecStr+' Delete Wygl_Charge_HouseChargeStandard Where ID In ('+@ID+') ' \n Exec(@ExecStr) \n";
 
             DataTable dt = new DataTable();
             DataSource.Query(execStr, null, dt);

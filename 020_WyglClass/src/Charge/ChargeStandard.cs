@@ -847,9 +847,9 @@ select @count as NeedRoleCheck";
 
         public int delAll(string ID)
         {
-            string strSql = @" Declare @ID varchar(1000)  
+            string strSql = @" Declare @ID varchar(max)  
  Set @ID='" + FormatIdList(ID) + @"' 
- Declare @ExecStr varchar(8000) 
+ Declare @ExecStr varchar(max) 
  Set @ExecStr='Delete Wygl_Charge_ChargeStandard Where ID In ('+@ID+') ' 
  Set @ExecStr=@ExecStr+ ' And ID NOT IN ( Select ChargeID From Wygl_Charge_HouseChargeStandard Where ChargeID IN ('+@ID+') ) ' 
  Set @ExecStr=@ExecStr+ ' And ID NOT IN ( Select ChargeID From Wygl_Charge_CustomerChargeDetail Where ChargeID IN ('+@ID+') ) ' 

@@ -1261,9 +1261,9 @@ namespace WyglClass.Charge
             try
             {
                 ID = SafeIdList(ID);
-                string strCmd = " Declare @ID varchar(1000),@DelMeterCount int,@DelCount int  " + "\n" +
+                string strCmd = " Declare @ID varchar(max),@DelMeterCount int,@DelCount int  " + "\n" +
                 " Set @ID='" + PublicFuction.CStrToSqlStr(ID) + "' " + "\n" +
-                " Declare @ExecStr varchar(8000) " + "\n" +
+                " Declare @ExecStr varchar(max) " + "\n" +
                 " Select @DelCount=IsNull(Count(*),0) From Wygl_Charge_DummyMeterCustomer Where DummyMeterID In ("
                     + ID + ") \n" +
                 " Exec(@ExecStr) \n" +
@@ -1294,9 +1294,9 @@ namespace WyglClass.Charge
             try
             {
                 ID = SafeIdList(ID);
-                string strCmd = " Declare @ID varchar(1000),@DelNotCount int,@DelCount int  " + "\n" +
+                string strCmd = " Declare @ID varchar(max),@DelNotCount int,@DelCount int  " + "\n" +
                 " Set @ID='" + PublicFuction.CStrToSqlStr(ID) + "' " + "\n" +
-                " Declare @ExecStr varchar(8000) " + "\n" +
+                " Declare @ExecStr varchar(max) " + "\n" +
                 " Select @DelCount=IsNull(Count(*),0) From  Wygl_Charge_DummyMeter A Left Join Wygl_Charge_DummyMeterDegrees B On A.ID=B.DummyMeterID Where A.ID In ("
                     + ID + ") And B.ID Is Null \n" +
                 " Exec(@ExecStr) \n" +

@@ -1168,9 +1168,9 @@ from Wygl_Charge_HouseMeterDegrees WITH(NOLOCK) where 1=1" + SqlWhere + @"
         {
             try
             {
-                string strSql = @" Declare @ID varchar(1000)  
+                string strSql = @" Declare @ID varchar(max)  
 Set @ID='" + PublicFuction.CStrToSqlStr(ToIdList(ID)) + @"' 
-Declare @ExecStr varchar(8000) 
+Declare @ExecStr varchar(max) 
 Set @ExecStr='Select Count(*) As Count From Wygl_Charge_HouseMeterDegrees WITH(NOLOCK) Where ID In ('+@ID+') And IsClosing=0 and CustomerChargeDetailID=0 '  
 Exec(@ExecStr) 
 Set @ExecStr=' Delete Wygl_Charge_HouseMeterDegrees Where ID IN ('+@ID+')  And IsClosing=0 and CustomerChargeDetailID=0 ' 
