@@ -69,8 +69,7 @@ namespace WyglClass.Charge
                     string fhrxm = PublicFuction.CNullToStr(dt.Rows[i]["fHRUserName"]);
                     string skrxm = PublicFuction.CNullToStr(dt.Rows[i]["sKRUserName"]);
                     string fkdxh = PublicFuction.CNullToStr(dt.Rows[i]["PayIDs"]);
-                    // A failing record is swallowed, so the loop goes on to the next remitting row
-                    // and nothing is logged.
+                    // A failing record is logged, and the loop goes on to the next remitting row.
                     try
                     {
                         BillTax yhzGrant = new BillTax(nsrsbh, dzdh, yhzh, "", kprxm, fhrxm, skrxm, 1.ToString());
@@ -80,6 +79,7 @@ namespace WyglClass.Charge
                     }
                     catch (Exception ex)
                     {
+                        DBLog.LogException("InputBillWorkDetail DBID " + DBID + " PayIDs " + fkdxh, ex);
 
                     }
                 }
