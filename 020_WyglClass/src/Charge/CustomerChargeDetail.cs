@@ -1819,6 +1819,8 @@ begin
 		if @@Error<>0 
 		begin 
 			rollback transaction 
+			drop table #TempTable 
+			return 
 		end 
     delete from #TempTable where ID = @CustomerChargeDetailID  
     set @k = @k + 1  
