@@ -748,12 +748,10 @@ left join Wygl_Charge_ChargeItem f  with (nolock) on f.id = c.ChargeItemID
             string ChargeSource = dr["ChargeSource"].ToString();
             string PaidChargeSum = dr["PaidChargeSum"].ToString();
             string CDTMSelects = "0";
-            // Entry data is read by row position, not from the dictionary. With skipped or
-            // unselected rows, ii counts only rows that passed the filters, so the position may
-            // not line up with the ID used as the key.
+            // Entry data is read from the dictionary by the row's ID.
             ii++;
-            CDTMSelects = TransferInfo.Split(new char[] { '#' })[ii].Split(new char[] { '&' })[0];
-            string chargeDetailMode = TransferInfo.Split(new char[] { '#' })[ii].Split(new char[] { '&' })[1];
+            CDTMSelects = SelectedChargeDict[ID].Split(new char[] { '&' })[0];
+            string chargeDetailMode = SelectedChargeDict[ID].Split(new char[] { '&' })[1];
             decimal ActualChargeSum_ = 0;
             // The base for splitting is the actual charge minus the outstanding late fee.
             ActualChargeSum_ = decimal.Parse(ActualChargeSum) - (DelaySum - DelayDiscount - DelayPaidSum);//实收-算完违约金未收
@@ -848,7 +846,7 @@ left join Wygl_Charge_ChargeItem f  with (nolock) on f.id = c.ChargeItemID
                             NewChargeSum = NewChargeSum + decimal.Parse(Discount);
                         }
                         rsCode = this.CustomerChargeDetailUpdate(ID, ChargeID, "", TransferDateTime.AddDays(-1).ToString("yyyy-MM-dd"), ShouldChargeDate,
-                            (OldChargeSum + decimal.Parse(PaidChargeSum) - DelayPaidSum + FrozenChargeSum + decimal.Parse(Discount)).ToString(), IsCheck, CheckUserID, CheckDate);
+                            (OldChargeSum + decimal.Parse(PaidChargeSum) - DelayPaidSum + FrozenChargeSum).ToString(), IsCheck, CheckUserID, CheckDate);
                         rsCode = this.CustomerChargeDetailAdd(HouseID, CustomerName, NewCustomerID, ChargeID, strTransferDateTime, sCalcEndDate, ShouldChargeDate, NewChargeSum.ToString(), ChargeSource, Price, Amount, ID);
                     }
                 }
