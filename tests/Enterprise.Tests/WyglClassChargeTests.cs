@@ -215,6 +215,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PrePaymentOccurrencePageIsReadWhenTheListIsNotRestarted()
+        {
+            int total;
+            PrePaymentOccurDetailMultipleNew list = new PrePaymentOccurDetailMultipleNew("s1", "1");
+            string sql = DbLog.FailedSql(() => Record.Exception(() => list.BindDataNew(false, 2, 10, "", out total)));
+            Assert.Contains("RowNo BETWEEN 11 AND 20", sql);
+        }
+
+        [Fact]
         public void AgentPaymentBulkSendGivesBackTheFailureWhenTheBankCannotBeReached()
         {
             Assert.False(string.IsNullOrEmpty(new ChargeRemittingBank().AgentPaymentMul("<msg/>", 2)));

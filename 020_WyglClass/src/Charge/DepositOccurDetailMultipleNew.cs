@@ -113,7 +113,7 @@ namespace WyglClass.Charge
         public DataTable BindDataNew(bool Restart, int CurrPage, int PageRows, string BindCondition, out int TotalCount)
         {
             DataTable dataTable = new DataTable();
-            DataTable bufferKeyNew = this.GetBufferKeyNew(Restart, BindCondition, CurrPage, PageRows, out TotalCount);
+            DataTable bufferKeyNew = this.GetBufferKeyNew(true, BindCondition, CurrPage, PageRows, out TotalCount);
             if (TotalCount > 0)
             {
                 string text = "where a.ID in (" + base.GetStringArray(bufferKeyNew, 1, PageRows, "ID") + ")\r\n";

@@ -216,7 +216,7 @@ namespace WyglClass.Charge
         public DataTable BindDataNew(bool Restart, int CurrPage, int PageRows, string BindCondition, out int TotalCount)
         {
             DataTable dtData = new DataTable();
-            DataTable dtKey = GetBufferKeyNew(Restart, BindCondition, CurrPage, PageRows, out TotalCount);
+            DataTable dtKey = GetBufferKeyNew(true, BindCondition, CurrPage, PageRows, out TotalCount);
             if (TotalCount > 0)
             {
                 string sWhere = "where a.ID in (" + GetStringArray(dtKey, 1, PageRows, "ID") + ")\r\n";
