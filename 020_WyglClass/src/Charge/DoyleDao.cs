@@ -179,10 +179,11 @@ where a.ID in({0}) and isnull(b.ContractIDV10,0)>0";
                     DataSource.Query(sql, null, dt);
 
                     // The rewrite only applies inside this block; the points block below compares
-                    // against the value as it stands at that point.
-                    if (chargeStatusStr == "红冲") chargeStatusStr = "冲销红冲";
+                    // against the value passed in.
+                    string v10StatusStr = chargeStatusStr;
+                    if (v10StatusStr == "红冲") v10StatusStr = "冲销红冲";
 
-                    if (chargeStatusStr.Contains("冲销"))
+                    if (v10StatusStr.Contains("冲销"))
                     {
                         if (dt != null && dt.Rows.Count > 0)
                         {
@@ -208,7 +209,7 @@ where a.ID in({0}) and isnull(b.ContractIDV10,0)>0";
                         }
                     }
 
-                    if (chargeStatusStr.Contains("红冲"))
+                    if (v10StatusStr.Contains("红冲"))
                     {
 
                         if (dt != null && dt.Rows.Count > 0)
@@ -1078,10 +1079,10 @@ select PrecinctID from CRM_HouseInfo where ID={0})";
                             t.InsertSystemLog("科拓修改车位信息修改Modify返回:" + returnStr2);
                             dbLog.LogMessage("科拓修改车位信息修改Modify返回:" + returnStr2);
                         }
-                        else
+                        else if (ModeType != "del")
                         {
-                            // No existing card: the area is queried and a new card is added with
-                            // every listed plate.
+                            // No existing card and not a delete: the area is queried and a new card
+                            // is added with every listed plate.
                             reqId = System.Guid.NewGuid().ToString().Replace("-", "").Substring(0, 16);
                             ts = ConvertDateTimeToLong2().ToString();
                             queryStr = "parkId=" + parkId + "&reqId=" + reqId + "&serviceCode=getParkingPlaceArea&ts=" + ts + "&" + appKey;
@@ -1842,7 +1843,7 @@ where a.ID in ({0}) {1}";
                     }
                 }
                 catch
-                { }
+                { if (IsUpdate == 1) return; }
             }
 
             string strHouseIDWhere = "";
@@ -2148,9 +2149,9 @@ where ID={2}";
                     dbLog.LogMessage("通通道闸车位信息查询返回:" + returnStr);
 
                     ResponseSpaceByPlate dataMessage = JsonConvert.DeserializeObject<ResponseSpaceByPlate>(returnStr);
-                    // An unsuccessful lookup returns from the method and abandons the remaining
-                    // rows, not just this car.
-                    if (!dataMessage.success)
+                    // An empty or unsuccessful lookup returns from the method and abandons the
+                    // remaining rows, not just this car.
+                    if (dataMessage == null || !dataMessage.success)
                     {
                         return;
                     }
@@ -2225,7 +2226,7 @@ where ID={2}";
                     t.InsertSystemLog("通通道闸车位延期返回:" + returnStr);
                     dbLog.LogMessage("通通道闸车位延期返回:" + returnStr);
 
-                    ResponseSpaceByPlate dataMessage2 = JsonConvert.DeserializeObject<ResponseSpaceByPlate>(returnStr);
+                    ResponseSpaceByPlate dataMessage2 = JsonConvert.DeserializeObject<ResponseSpaceByPlate>(returnStr) ?? new ResponseSpaceByPlate();
 
                     if (dataMessage2.success)
                     {
@@ -2382,9 +2383,9 @@ where ID={2}";
                         t.InsertSystemLog("道尔道闸获取月卡信息返回:" + returnStr);
                         dbLog.LogMessage("道尔道闸获取月卡信息返回:" + returnStr);
 
-                        // Reading head or body throws when the response is empty, and this method
-                        // has no catch.
+                        // An empty response skips this car, since this method has no catch.
                         MonthResult mm = JsonConvert.DeserializeObject<MonthResult>(returnStr);
+                        if (mm == null) continue;
                         // The card is renewed when the lookup finds a card ID. Otherwise a new
                         // card is opened with type 11.
                         if (mm.head.status == 1 && CNullToStr(mm.body.cardId) != "")
@@ -2440,9 +2441,9 @@ where ID={2}";
                             dbLog.LogMessage("道尔道闸月租卡开户返回:" + returnStr);
                         }
 
-                        // A null response from the POST helper fails to deserialize here. The
-                        // outer method has no catch, so the exception reaches the caller.
-                        MonthResult mm2 = JsonConvert.DeserializeObject<MonthResult>(returnStr);
+                        // A null or empty response from the POST helper is treated as a failure
+                        // and logged for resending.
+                        MonthResult mm2 = JsonConvert.DeserializeObject<MonthResult>(returnStr ?? "") ?? new MonthResult { head = new MotnHead() };
                         if (mm2.head.status == 1)
                         {
                             //成功
@@ -2516,10 +2517,11 @@ where ID={2}";
 
                 string ts = ConvertDateTimeToLong2().ToString();
                 string reqId = System.Guid.NewGuid().ToString().Replace("-", "").Substring(0, 16);
-                // The request gets a new timestamp and request ID, and the signature is recomputed
-                // over them.
+                // The request gets a new timestamp, request ID and creation time, and the
+                // signature is recomputed over them.
                 ktFee.ts = ts;
                 ktFee.reqId = reqId;
+                ktFee.createTime = createTime;
                 // Normalizes the stored amount through int.Parse. A non-integer string throws
                 // here.
                 ktFee.amount = int.Parse(ktFee.amount).ToString();
