@@ -224,6 +224,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void HouseCustomersWithoutAHouseNeedNoHouseTree()
+        {
+            Assert.DoesNotContain("join cte", DbLog.FailedSql(() => new DummyMeter().queryHouseCustomer(0, "", "1")));
+            Assert.DoesNotContain("join cte", DbLog.FailedSql(() => new DummyMeter().queryHouseCusterMeter(0, 3, "")));
+        }
+
+        [Fact]
         public void AgentPaymentBulkSendGivesBackTheFailureWhenTheBankCannotBeReached()
         {
             Assert.False(string.IsNullOrEmpty(new ChargeRemittingBank().AgentPaymentMul("<msg/>", 2)));

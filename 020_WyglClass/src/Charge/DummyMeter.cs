@@ -101,7 +101,7 @@ namespace WyglClass.Charge
             "End As CustomerID,A.HouseName,A.ID As HouseID ,\n" +
             "I.BelongFloor ,I.ChargeArea,I.FloorSpace \n" +
             "From CRM_HouseInfo a   with (nolock) \n" +
-            "inner join cte tt on a.ID=tt.ID \n" +
+            (HouseID > 0 ? "inner join cte tt on a.ID=tt.ID \n" : "") +
             "Left JOin Wygl_Tenement_RentMaster r with (nolock)  On a.ID=r.HouseID And r.IsCeased='1' \n" +
             "Left join Wygl_Tenement_Sales S  with (nolock) on a.ID=S.HouseID and S.TenementStatus = '1' \n" +
             "Join CRM_RoomInfo I  with (nolock) On A.ID=I.HouseID \n" +
@@ -141,7 +141,7 @@ namespace WyglClass.Charge
             "End As CustomerID,A.HouseName,A.ID As HouseID ,\n" +
             "I.BelongFloor ,I.ChargeArea,I.FloorSpace \n" +
             "From CRM_HouseInfo a   with (nolock) \n" +
-            "inner join cte tt on a.ID=tt.ID \n" +
+            (HouseID > 0 ? "inner join cte tt on a.ID=tt.ID \n" : "") +
             "Left JOin Wygl_Tenement_RentMaster r with (nolock)  On a.ID=r.HouseID And r.IsCeased='1' \n" +
             "Left join Wygl_Tenement_Sales S  with (nolock) on a.ID=S.HouseID and S.TenementStatus = '1' \n" +
             "Join CRM_RoomInfo I  with (nolock) On A.ID=I.HouseID \n" +
@@ -180,7 +180,7 @@ namespace WyglClass.Charge
             "End As CustomerID,A.HouseName,A.ID As HouseID ,\n" +
             "I.BelongFloor ,I.ChargeArea,I.FloorSpace,I.ApportionArea \n" +
             "From CRM_HouseInfo a   with (nolock) \n" +
-            "inner join cte tt on a.ID=tt.ID \n" +
+            (HouseID > 0 ? "inner join cte tt on a.ID=tt.ID \n" : "") +
             "Left JOin Wygl_Tenement_RentMaster r  with (nolock) On a.ID=r.HouseID And r.IsCeased='1' \n" +
             "Left join Wygl_Tenement_Sales S  with (nolock) on a.ID=S.HouseID and S.TenementStatus = '1' \n" +
             "Join CRM_RoomInfo I  with (nolock) On A.ID=I.HouseID \n" +
@@ -222,7 +222,7 @@ namespace WyglClass.Charge
                 "End As CustomerID,A.HouseName,BB.ParamValueName As MeterTypeName ,A.ID As HouseID ,\n" +
                 "I.BelongFloor ,I.ChargeArea,I.FloorSpace \n" +
                 "From CRM_HouseInfo a   with (nolock) \n" +
-                "inner join cte tt on a.ID=tt.ID \n" +
+                (HouseID > 0 ? "inner join cte tt on a.ID=tt.ID \n" : "") +
                 "Left JOin Wygl_Tenement_RentMaster r  with (nolock) On a.ID=r.HouseID And r.IsCeased='1' \n" +
                 "Left join Wygl_Tenement_Sales S  with (nolock) on a.ID=S.HouseID and S.TenementStatus = '1' \n" +
                 "Join CRM_RoomInfo I  with (nolock) On A.ID=I.HouseID \n" +
@@ -445,7 +445,7 @@ namespace WyglClass.Charge
                 strCmd += " Left join crm_operatorhouse x  with (nolock) on x.AncestorID like '%|'+convert(varchar(20),y.id)+'|%'  " + "\n" +
                 "  or y.AncestorID + convert(varchar(20),y.id) + '|' " +
                 " like +'%|'+convert(varchar(20),x.HouseID)+'|%' " + "\n" +
-                " where ( x.operatorcode = @UserID " + "\n";
+                " where ( x.operatorcode = @UserID AND B.IsUsing=1 " + "\n";
             }
             else
             {
@@ -494,7 +494,7 @@ namespace WyglClass.Charge
                 strCmd += " Left join crm_operatorhouse x  with (nolock) on x.AncestorID like '%|'+convert(varchar(20),y.id)+'|%'  " + "\n" +
                 "  or y.AncestorID + convert(varchar(20),y.id) + '|' " +
                 " like +'%|'+convert(varchar(20),x.HouseID)+'|%' " + "\n" +
-                " where ( x.operatorcode = @UserID " + "\n";
+                " where ( x.operatorcode = @UserID AND B.IsUsing=1 " + "\n";
             }
             else
             {
