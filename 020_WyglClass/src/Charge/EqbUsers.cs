@@ -93,7 +93,7 @@ namespace WyglClass.Charge
             string strSql = " SELECT eu.DepartmentID,sd.DepartmentName,eu.AccountID,eu.CertID,eu.SealID,eu.Remark,u.UserName FROM " +
                             " dbo.Wygl_System_EqbUsers eu WITH(NOLOCK) " +
                             " LEFT JOIN System_Department sd WITH(NOLOCK) ON eu.DepartmentID = sd.DepartmentID " +
-                            " LEFT JOIN dbo.System_Users u WITH(NOLOCK) ON eu.CreateUserID = u.ID where 1=1 and eu.ID = " + ID + "";
+                            " LEFT JOIN dbo.System_Users u WITH(NOLOCK) ON eu.CreateUserID = u.UserID where 1=1 and eu.ID = " + ID + "";
             DataTable dt = new DataTable();
             COSystemLib.Base.ReturnCode rcode = COSystemLib.DataSource.Query(strSql, null, dt);
             return dt;
