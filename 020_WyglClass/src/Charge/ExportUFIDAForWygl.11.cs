@@ -144,10 +144,10 @@ namespace WyglClass.Charge
 
                         }
                         cwInter.receiptdetail = CWInterFaceDetailList;
+                        cwInterFaceList.Clear();
                         cwInterFaceList.Add(cwInter);
-                        // cwInterFaceList is created once, before the batch loop, and is never
-                        // cleared. So the post for batch N carries batches 1 to N: the first post
-                        // sends one batch, the second sends two, and so on.
+                        // cwInterFaceList is created once, before the batch loop, and is cleared
+                        // before each batch is added. So each post carries only the current batch.
                         xmlString = j.Serialize(cwInterFaceList).Replace("\\u003e", ">");
 
                         // 推送到财务数据
@@ -203,7 +203,7 @@ namespace WyglClass.Charge
                             }
                             else
                             {
-                                for (int k = 0; k < result.fail.Count; k++)
+                                for (int k = 0; result.fail != null && k < result.fail.Count; k++)
                                 {
                                     UpdateReceiveRemark(subconn, result.fail[k].batchno, result.fail[k].errorinfo, iLegalBatchSno);
                                 }
@@ -326,6 +326,7 @@ namespace WyglClass.Charge
 
                         }
                         cwInter.receiptdetail = CWInterFaceDetailList;
+                        cwInterFaceList.Clear();
                         cwInterFaceList.Add(cwInter);
                         xmlString = j.Serialize(cwInterFaceList).Replace("\\u003e", ">");
 
@@ -376,7 +377,7 @@ namespace WyglClass.Charge
                             {
                                 addLog(subconn, "推送财务数据到财务接口失败,responseStr:" + responseStr, UserID);
                                 dbLog.LogMessage("推送财务数据到财务接口失败,responseStr:" + responseStr);
-                                for (int k = 0; k < result.fail.Count; k++)
+                                for (int k = 0; result.fail != null && k < result.fail.Count; k++)
                                 {
                                     UpdateReceiveRemark(subconn, result.fail[k].batchno, result.fail[k].errorinfo, iLegalBatchSno);
                                 }
@@ -495,6 +496,7 @@ namespace WyglClass.Charge
 
                         }
                         cwInter.receiptdetail = CWInterFaceDetailList;
+                        cwInterFaceList.Clear();
                         cwInterFaceList.Add(cwInter);
                         xmlString = j.Serialize(cwInterFaceList).Replace("\\u003e", ">");
 
@@ -542,7 +544,7 @@ namespace WyglClass.Charge
                             {
                                 new SystemOperationLog().add("推送财务数据到财务接口失败,responseStr:" + responseStr);
                                 dbLog.LogMessage("推送财务数据到财务接口失败,responseStr:" + responseStr);
-                                for (int k = 0; k < result.fail.Count; k++)
+                                for (int k = 0; result.fail != null && k < result.fail.Count; k++)
                                 {
                                     UpdateReceiveRemark(result.fail[k].batchno, result.fail[k].errorinfo, iLegalBatchSno);
                                 }
