@@ -95,8 +95,14 @@ where a.IsPush=0";
                     lsthousedocs.Add(ackinventory);
                 }
             }
-            else
+            else if (lstexpenseitem.Count == 0)
+            {
+                //推送修改信息
+                DataSyncCWToThirdInterfaceUpdate();
+                //推送收费记录
+                DataSyncCWToThirdInterfaceChargeInsert();
                 return;
+            }
 
             //如果对象不为空才推送到BS, 防止空对象
             if ((lstexpenseitem != null && lstexpenseitem.Count > 0) || (lsthousedocs != null && lsthousedocs.Count > 0))
@@ -105,6 +111,8 @@ where a.IsPush=0";
                 // Ceiling division into pages of 1000. For example, 2500 rows give 3 pages of
                 // 1000, 1000 and 500, and exactly 1000 rows give 1 page.
                 int page = lsthousedocs.Count % 1000 > 0 ? lsthousedocs.Count / 1000 + 1 : lsthousedocs.Count / 1000;//总记录数/每页行数，得到总页数
+                if (page == 0)
+                    page = 1;
                 for (int i = 0; i < page; i++)
                 {
                     // Fee items go only with the first batch. Later batches send a null list so
