@@ -589,6 +589,7 @@ namespace WyglClass.Charge
             DBAccess[] acccess = new DBAccessPageUrl().GetDBAccessAll();
 
             string connectStr = string.Empty;
+            Exception failure = null;
             foreach (DBAccess access in acccess)
             {
                 connectStr = PublicFuction.Decrypt(access.ConnStr);
@@ -597,9 +598,19 @@ namespace WyglClass.Charge
                 {
                     SqlConnection subconn = new SqlConnection(connectStr);
                     //推送数据到财务
-                    CWToInterfaceAuto2(subconn);
+                    try
+                    {
+                        CWToInterfaceAuto2(subconn);
+                    }
+                    catch (Exception ex)
+                    {
+                        if (failure == null)
+                            failure = ex;
+                    }
                 }
             }
+            if (failure != null)
+                throw new Exception(failure.Message, failure);
         }
     }
     #endregion

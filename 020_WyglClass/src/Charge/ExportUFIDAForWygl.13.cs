@@ -55,6 +55,7 @@ namespace WyglClass.Charge
             // with many detail rows goes over that cap.
             serializer.MaxJsonLength = Int32.MaxValue;
             ResultData result = new ResultData();
+            Exception failure = null;
             string responseStr = string.Empty;
             string requestStr = string.Empty;
             try
@@ -77,6 +78,8 @@ namespace WyglClass.Charge
 
                     for (int i = 0; i < dtVoucherInfo.Rows.Count; i++)
                     {
+                        try
+                        {
                         // The list always holds exactly one header, so each voucher batch is a
                         // separate HTTP call with its own response.
                         List<CWInterFaceMain2> list = new List<CWInterFaceMain2>();
@@ -204,7 +207,7 @@ namespace WyglClass.Charge
                             else
                             {
                                 //接收失败，修改备注
-                                for (int m = 0; m < result.fail.Count; m++)
+                                for (int m = 0; result.fail != null && m < result.fail.Count; m++)
                                 {
                                     UpdateReceiveRemark(subconn, result.fail[m].batchno, result.fail[m].errorinfo, voucherNo);
                                 }
@@ -212,7 +215,16 @@ namespace WyglClass.Charge
                                 dbLog.LogMessage("推送财务数据到财务接口失败,responseStr:" + responseStr);
                             }
                         }
+                        }
+                        catch (Exception ex)
+                        {
+                            if (failure == null)
+                                failure = ex;
+                            dbLog.LogMessage("推送财务数据到财务接口异常,VoucherNo:" + COSystemLib.Base.PublicFuction.CNullToStr(dtVoucherInfo.Rows[i]["VoucherNo"]) + "," + ex.ToString());
+                        }
                     }
+                    if (failure != null)
+                        throw new Exception(failure.Message, failure);
                 }
 
 
@@ -220,7 +232,7 @@ namespace WyglClass.Charge
 
             catch (Exception)
             {
-
+                throw;
             }
 
         }
