@@ -167,9 +167,8 @@ namespace WyglClass.Charge
                     string UserConfig = string.Empty;
 
 
-                    // The envelope is assembled by hand in SOAP-encoded style. Field values are
-                    // concatenated without escaping, so a remark containing '<' or '&' makes the
-                    // XmlDocument load below throw.
+                    // The envelope is assembled by hand in SOAP-encoded style. The account,
+                    // creator and remark values are escaped before they are concatenated.
                     string postData = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n";
                     postData += "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:soapenc=\"http://schemas.xmlsoap.org/soap/encoding/\" xmlns:tns=\"http://203.0.113.10:6888/ormrpc/services/WSWSVoucher\" xmlns:types=\"http://203.0.113.10:6888/ormrpc/services/WSWSVoucher/encodedTypes\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">\n" +
                         "<soap:Header><ns1:SessionId xmlns:ns1=\"http://login.webservice.bos.kingdee.com\">" + sessionH + "</ns1:SessionId></soap:Header>\n" +
@@ -230,7 +229,7 @@ namespace WyglClass.Charge
                         // importVoucher and the array. Entry 0 gets q3 and id2.
                         string q = "q" + (i + 3);
                         postData += "<" + q + ":WSWSVoucher xmlns:" + q + "=\"urn:client.wsvoucher\" id=\"id" + (i + 2) + "\" xsi:type=\"" + q + ":WSWSVoucher\">\n" +
-                        "<accountNumber>" + ticInfo.accountNumber + "</accountNumber>\n" + AsstActName + "\n" + asstActNumber + "\n" + AsstActType + "\n" +
+                        "<accountNumber>" + System.Security.SecurityElement.Escape(ticInfo.accountNumber) + "</accountNumber>\n" + AsstActName + "\n" + asstActNumber + "\n" + AsstActType + "\n" +
                          "<asstSeq xsi:type=\"xsd:int\">1</asstSeq><attaches xsi:type=\"xsd:int\">0</attaches><auditor xsi:nil=\"true\"/>\n" +
                         "<bizDate xsi:type=\"xsd:string\">" + ticInfo.bizDate + "</bizDate>\n" +
                         "<bizNumber xsi:nil=\"true\"/><bookedDate xsi:type=\"xsd:string\">" + ticInfo.bookedDate + "</bookedDate>\n" +
@@ -241,8 +240,8 @@ namespace WyglClass.Charge
                         "<cashflowAmountOriginal xsi:type=\"xsd:double\">0</cashflowAmountOriginal>\n" +
                         "<cashflowAmountRpt xsi:type=\"xsd:double\">0</cashflowAmountRpt>\n" +
                         "<companyNumber xsi:type=\"xsd:string\">" + ticInfo.companyNumber + "</companyNumber>\n" + //公司代码
-                        "<creator xsi:type=\"xsd:string\">" + ticInfo.creator + "</creator>\n" +//打制人员
-                        "<creditAmount xsi:type=\"xsd:double\">0</creditAmount>\n" + //贷方数额
+                        "<creator xsi:type=\"xsd:string\">" + System.Security.SecurityElement.Escape(ticInfo.creator) + "</creator>\n" +//打制人员
+                        "<creditAmount xsi:type=\"xsd:double\">" + ticInfo.creditAmount + "</creditAmount>\n" + //贷方数额
                         "<currencyNumber xsi:type=\"xsd:string\">" + ticInfo.currencyNumber + "</currencyNumber>\n" +//币种 
                         "<cussent xsi:type=\"xsd:int\">0</cussent>\n" +
                         "<customerNumber xsi:nil=\"true\"/>\n" +
@@ -271,7 +270,7 @@ namespace WyglClass.Charge
                         "<supplyItem xsi:nil=\"true\"/>\n" +
                         "<tempNumber xsi:nil=\"true\"/>\n" +
                         "<type xsi:nil=\"true\"/>\n" +
-                        "<voucherAbstract xsi:type=\"xsd:string\">" + ticInfo.voucherAbstract + "</voucherAbstract>\n" + //摘要
+                        "<voucherAbstract xsi:type=\"xsd:string\">" + System.Security.SecurityElement.Escape(ticInfo.voucherAbstract) + "</voucherAbstract>\n" + //摘要
                         "<voucherNumber xsi:type=\"xsd:string\">" + ticInfo.voucherNumber + "</voucherNumber>\n" + //凭证号
                         "<voucherType xsi:type=\"xsd:string\">" + VoucherTypeNumber + "</voucherType>\n" + // 凭证类型编码
                         "</" + q + ":WSWSVoucher>\n";
@@ -468,17 +467,15 @@ namespace WyglClass.Charge
                             {
                                 string newValue = vlist[j].Replace("[", "").Replace("]", "");
 
-                                // A "项目" item fills every asstAct* slot (Type, Number, Name for
-                                // all indexes) with the department values. The match on "asstAct"
+                                // A "项目" item fills its own asstAct* slot j + 1 (Type, Number,
+                                // Name) with the department values. The match on "asstAct"
                                 // is case-sensitive, so cashAsstAct* properties are left alone.
-                                // Because it overwrites every slot, items handled earlier in the
-                                // list lose their values, while later "人员"/"往来户" items overwrite
-                                // only their own slot j + 1.
+                                // Like the "人员"/"往来户" items, it writes only its own slot j + 1.
                                 if (vlist[j].Contains("项目"))
                                 {
                                     #region
                                     System.Reflection.PropertyInfo[] asstinfo = tic.GetType().GetProperties();
-                                    var asstList = asstinfo.Where(p => p.Name.Contains("asstAct")).ToArray();
+                                    var asstList = asstinfo.Where(p => p.Name.Contains("asstAct") && p.Name.EndsWith((j + 1).ToString())).ToArray();
 
                                     foreach (System.Reflection.PropertyInfo info in asstList)
                                     {

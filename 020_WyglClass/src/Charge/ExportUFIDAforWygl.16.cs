@@ -335,7 +335,7 @@ namespace WyglClass.Charge
             {
                 if (Type == "asstActName")
                 {
-                    Item = string.Format(Item, COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["NC_DepartmentName"]));
+                    Item = string.Format(Item, System.Security.SecurityElement.Escape(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["NC_DepartmentName"])));
                 }
                 else if (Type == "asstActNumber")
                 {
@@ -346,7 +346,7 @@ namespace WyglClass.Charge
             {
                 if (Type == "asstActName")
                 {
-                    Item = string.Format(Item, COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["SFLCName"]));
+                    Item = string.Format(Item, System.Security.SecurityElement.Escape(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["SFLCName"])));
                 }
                 else if (Type == "asstActNumber")
                 {
@@ -357,7 +357,7 @@ namespace WyglClass.Charge
             {
                 if (Type == "asstActName")
                 {
-                    Item = string.Format(Item, COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["XJLLName"]));
+                    Item = string.Format(Item, System.Security.SecurityElement.Escape(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["XJLLName"])));
                 }
                 else if (Type == "asstActNumber")
                 {
@@ -368,7 +368,7 @@ namespace WyglClass.Charge
             {
                 if (Type == "asstActName")
                 {
-                    Item = string.Format(Item, COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["BankName"]));
+                    Item = string.Format(Item, System.Security.SecurityElement.Escape(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["BankName"])));
                 }
                 else if (Type == "asstActNumber")
                 {
@@ -390,7 +390,7 @@ namespace WyglClass.Charge
             {
                 if (Type == "asstActName")
                 {
-                    Item = string.Format(Item, COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["NC_CustomerName"]));
+                    Item = string.Format(Item, System.Security.SecurityElement.Escape(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[j]["NC_CustomerName"])));
                 }
                 else if (Type == "asstActNumber")
                 {
