@@ -59,6 +59,11 @@ namespace SAPbobsCOM
             return SetError(-111, "Connection to the license server " + LicenseServer + " failed: the SAP Business One DI API is not installed");
         }
 
+        public void Disconnect()
+        {
+            Connected = false;
+        }
+
         public void GetLastError(out int errCode, out string errMsg)
         {
             errCode = lastErrorCode;

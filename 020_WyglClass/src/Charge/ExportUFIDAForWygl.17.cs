@@ -370,6 +370,7 @@ LastUpdateUserID = '" + SystemUsers.UserID + @"' WHERE ID = " + m.ID + "";
         {
             int res = 0;
             string error = "";
+            SAPbobsCOM.Company oCompany = null;
             try
             {
                 // Only the first row's PrecinctID decides the connection settings and the BPLID.
@@ -385,7 +386,7 @@ LastUpdateUserID = '" + SystemUsers.UserID + @"' WHERE ID = " + m.ID + "";
                 string Password = PublicFuction.CNullToStr(new SystemParamValue().GetParamValue(30352007050L, PrecinctID, "Password"));
                 //SAP登陆
                 int ret = 0;
-                SAPbobsCOM.Company oCompany = new SAPbobsCOM.Company();
+                oCompany = new SAPbobsCOM.Company();
                 oCompany.Server = Server;    //IP地址
                 // The connection is opened with the MSSQL 2008 server type and database login, not
                 // trusted Windows login.
@@ -496,6 +497,20 @@ LastUpdateUserID = '" + SystemUsers.UserID + @"' WHERE ID = " + m.ID + "";
                 // message.
                 res = -1;
                 AddVoucherSendHistory(VoucherBatchID, 0, PublicFuction.CNullToStr(res), PublicFuction.CNullToStr(error) + " 发送异常:" + ex.Message, 1, 0);//写日志
+            }
+            finally
+            {
+                if (oCompany != null)
+                {
+                    if (oCompany.Connected)
+                    {
+                        oCompany.Disconnect();
+                    }
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(oCompany))
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(oCompany);
+                    }
+                }
             }
             // res stays 0 when connect and add both succeed. Only then is a success history row
             // written, and "0" is returned.
