@@ -28,6 +28,32 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void NccVoucherLineWithoutAuxiliaryCodesGetsNoAuxiliaryEntries()
+        {
+            DataTable dt = new DataTable();
+            foreach (string c in new[] { "VoucherDate", "EnterUserCode", "DebitCode", "CreditCode", "Balance", "NC_VoucherCode", "Remark", "Remark2", "CalcYear",
+                "NC_UserCode", "NC_CustomerCode", "BankCode", "NC_DepartmentCode", "DepositCode", "CashDepositCode", "CompanyCode", "CashCode", "ChargeCode",
+                "BusinessCode", "XMLBCode", "BankAccountCode", "Ass_DepartmentCode" })
+            {
+                dt.Columns.Add(c);
+            }
+            DataRow first = dt.Rows.Add();
+            first["VoucherDate"] = "2024-05-31";
+            first["DebitCode"] = "1122";
+            first["Balance"] = "100";
+            first["NC_CustomerCode"] = "K01";
+            DataRow second = dt.Rows.Add();
+            second["CreditCode"] = "6001";
+            second["Balance"] = "100";
+
+            string json = new WyglClass.Charge.ExportUFIDAForWygl().GetNCCSendJson(dt, "1");
+
+            Newtonsoft.Json.Linq.JArray details = (Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.Linq.JObject.Parse(json)["detail"];
+            Assert.Single(details[0]["ass"]);
+            Assert.Empty(details[1]["ass"]);
+        }
+
+        [Fact]
         public void StaffSyncForNcDropsAccountsWithChineseCharacters()
         {
             DataTable dt = new DataTable();

@@ -351,6 +351,7 @@ namespace WyglClass.Charge
                 for (int i = 0; i < dt.Rows.Count; ++i)
                 {
                     NCCDeatilone = new NCCdetails();
+                    listasses = new List<NCCass>();
                     string debitcode = COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["DebitCode"]);
                     string creditcode = COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["CreditCode"]);
                     // Balance must hold a parsable number; a null or empty value throws and the
@@ -408,9 +409,8 @@ namespace WyglClass.Charge
                     int calcyear = COSystemLib.Base.PublicFuction.CNullToInt(dt.Rows[i]["CalcYear"]);
                     string enterusercode = COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["NC_UserCode"]);
 
-                    // The auxiliary list is rebuilt only when a row has at least one relevant
-                    // code; otherwise the row keeps the list of the previous row that had codes,
-                    // or an empty list if there was none.
+                    // The auxiliary list is filled only when a row has at least one relevant
+                    // code; otherwise the row gets an empty list.
                     if (dt.Rows[i]["NC_CustomerCode"].ToString().Length > 0 || dt.Rows[i]["BankCode"].ToString().Length > 0 || dt.Rows[i]["NC_DepartmentCode"].ToString().Length > 0 || dt.Rows[i]["DepositCode"].ToString().Length > 0 || dt.Rows[i]["CashDepositCode"].ToString().Length > 0 || calcyear > 1900 || COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["CompanyCode"]).Length > 0 || enterusercode.Length > 0
                         || COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["CashCode"]).Length > 0 || COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["ChargeCode"]).Length > 0 || COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["BusinessCode"]).Length > 0 || COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["XMLBCode"]).Length > 0 || COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["BankAccountCode"]).Length > 0)
                     {
