@@ -606,7 +606,7 @@ namespace WyglClass.Charge
             request.ContentType = "application/json";
             #region sheader信息
             //添加请求头报文
-            request.Headers = head;
+            request.Headers.Add(head);
             #endregion
             using (Stream reqStream = request.GetRequestStream())
             {
@@ -895,9 +895,9 @@ namespace WyglClass.Charge
                         url = "/service/querydept";
                         break;
                 }
-                // Both Flag values share the cache key "NCCDetailData". An empty condition always
+                // Each Flag value has its own cache key, "NCCDetailData" plus the Flag. An empty condition always
                 // forces a fresh request. Otherwise the cached text is used whenever it exists.
-                string obj = PublicFuction.CNullToStr(System.Web.HttpRuntime.Cache.Get("NCCDetailData"));
+                string obj = PublicFuction.CNullToStr(System.Web.HttpRuntime.Cache.Get("NCCDetailData" + Flag));
                 if (string.IsNullOrEmpty(condition) || string.IsNullOrEmpty(obj))
                 {
                     obj = GetPostData(baseUrl + url);
@@ -906,7 +906,7 @@ namespace WyglClass.Charge
                 {
                     // Whatever text was fetched or reused is cached again before it is
                     // deserialized.
-                    System.Web.HttpRuntime.Cache.Insert("NCCDetailData", obj);
+                    System.Web.HttpRuntime.Cache.Insert("NCCDetailData" + Flag, obj);
                     ListResult = JsonConvert.DeserializeObject<List<DetailData>>(obj);
                 }
             }
