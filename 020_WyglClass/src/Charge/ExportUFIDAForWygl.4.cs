@@ -99,7 +99,7 @@ namespace WyglClass.Charge
             sb.AppendLine("     WHERE AttributeKey='company' and DepartmentID = @FatherDepartmentID AND PrecinctID=0");
             // The department is moved up one level only after the lookup, so each pass checks the
             // current department before stepping to its parent.
-            sb.AppendLine("     SELECT @FatherDepartmentID=FatherDepartmentID FROM dbo.System_Department WITH(NOLOCK) WHERE DepartmentID=@FatherDepartmentID");
+            sb.AppendLine("     SELECT @FatherDepartmentID=ISNULL((SELECT TOP 1 FatherDepartmentID FROM dbo.System_Department WITH(NOLOCK) WHERE DepartmentID=@FatherDepartmentID),'')");
             sb.AppendLine("END");
             sb.AppendLine("IF(@NCCode='')");
             sb.AppendLine("BEGIN");
