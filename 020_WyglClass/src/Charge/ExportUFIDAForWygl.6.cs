@@ -511,7 +511,8 @@ namespace WyglClass.Charge
             string returnValue = string.Empty;
 
             ParameterList parameterList = new ParameterList();
-            parameterList.addParameter("@ID", SqlDbType.BigInt, 0, departmentID);
+            parameterList.addParameter("@HouseID", SqlDbType.BigInt, 0, 0);
+            parameterList.addParameter("@DepartmentID", SqlDbType.BigInt, 0, departmentID);
 
             DataTable dataTable = new DataTable();
             ReturnCode returnValue_Proc = DataSource.RunProc("Wygl_Charge_GetCompanyCode", parameterList, dataTable);
