@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using COSystemLib.Base;
 using Xunit;
 
@@ -51,6 +52,29 @@ namespace Enterprise.Tests
             Newtonsoft.Json.Linq.JArray details = (Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.Linq.JObject.Parse(json)["detail"];
             Assert.Single(details[0]["ass"]);
             Assert.Empty(details[1]["ass"]);
+        }
+
+        [Fact]
+        public void NcVoucherFileHoldsEveryVoucher()
+        {
+            DataTable dt = new DataTable();
+            dt.Columns.Add("VoucherNumber");
+            dt.Columns.Add("UUID");
+            dt.Columns.Add("VoucherDate");
+            dt.Columns.Add("EnterUserCode");
+            dt.Rows.Add("1", "u1", "2024-05-31", "A");
+            dt.Rows.Add("2", "u2", "2024-05-31", "A");
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                new WyglClass.Charge.ExportUFIDAForWygl("1", "1", 0).SysExport(dt, file);
+
+                Assert.Equal(2, System.Xml.Linq.XDocument.Load(file).Root.Elements("voucher").Count());
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
         }
 
         [Fact]

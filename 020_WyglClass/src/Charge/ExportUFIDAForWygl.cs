@@ -184,7 +184,10 @@ namespace WyglClass.Charge
                             {
                                 tw.WriteEndElement();
                             }
-                            tw.WriteEndElement();
+                            if (ISNCVersion == 1)
+                            {
+                                tw.WriteEndElement();
+                            }
                             tw.WriteEndElement();
 
                         }
@@ -272,7 +275,10 @@ namespace WyglClass.Charge
                             {
                                 tw.WriteEndElement();
                             }
-                            tw.WriteEndElement();
+                            if (ISNCVersion == 1)
+                            {
+                                tw.WriteEndElement();
+                            }
                             tw.WriteEndElement();
 
                         }
