@@ -194,7 +194,7 @@ namespace WyglClass.Charge
             sqlPars.addParameter("@PrecinctID", SqlDbType.BigInt, 0, COSystemLib.Base.PublicFuction.CNullToInt64(ht["PrecinctID"]));
             sqlPars.addParameter("@PaidBeginDate", SqlDbType.VarChar, 10, COSystemLib.Base.PublicFuction.CNullToStr(ht["PaidBeginDate"]));
             sqlPars.addParameter("@PaidEndDate", SqlDbType.VarChar, 10, COSystemLib.Base.PublicFuction.CNullToStr(ht["PaidEndDate"]));
-            sqlPars.addParameter("@ChargeType", SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToStr(ht["ChargeType"]));
+            sqlPars.addParameter("@ChargeType", SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(ht["ChargeType"]));
             sqlPars.addParameter("@ItemClassID", SqlDbType.Int, 0, COSystemLib.Base.PublicFuction.CNullToInt(ht["ItemClassID"]));
             sqlPars.addParameter("@SquareType", SqlDbType.VarChar, 0, COSystemLib.Base.PublicFuction.CNullToStr(ht["SquareType"]));
             sqlPars.addParameter("@PayBankNo", SqlDbType.VarChar, 0, COSystemLib.Base.PublicFuction.CNullToStr(ht["PayBankNo"]));
