@@ -456,12 +456,12 @@ namespace WyglClass.Charge
             string beginDate = QueryHash["beginDate"].ToString();
             string endDate = QueryHash["endDate"].ToString();
             ParameterList pars = new ParameterList();
-            // These sizes limit what reaches the procedure: dates are 10 characters, as in
-            // yyyy-MM-dd, the business list is 20 and the precinct list is 100.
-            pars.addParameter("@businessArray", SqlDbType.VarChar, 20, gathering);
+            // Dates are limited to 10 characters, as in yyyy-MM-dd. The business and precinct
+            // lists are passed without a size limit.
+            pars.addParameter("@businessArray", SqlDbType.VarChar, 0, gathering);
             pars.addParameter("@beginDate", SqlDbType.VarChar, 10, beginDate);
             pars.addParameter("@endDate", SqlDbType.VarChar, 10, endDate);
-            pars.addParameter("@precinctArray", SqlDbType.VarChar, 100, precinct);
+            pars.addParameter("@precinctArray", SqlDbType.VarChar, 0, precinct);
 
             ReturnCode RetCode = DataSource.RunProc("Charge_BusinessType_Export", pars, dt);
             if (RetCode.Code < 0)
