@@ -183,6 +183,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void MeterWithOnlyAThirdChargeGetsItsThirdSubMeters()
+        {
+            string xml = "<Root><Item><MeterID>W{0}</MeterID><MeterTypeID CID=\"1\"/><ChargeID CID=\"3\"/><ChargeID3>7</ChargeID3>"
+                + "<Specification>DN20</Specification></Item></Root>";
+
+            string sql = DbLog.FailedSql(() => new HouseMeter().add("5", xml, 0));
+
+            int count = sql.IndexOf("select @Count1=Max(ID)");
+            Assert.True(count >= 0 && count < sql.IndexOf("MeterID+'_3'"));
+            Assert.Contains("'DN20'", sql);
+        }
+
+        [Fact]
         public void KftBatchCollectionMakesNoBatchWhenTheBillsCannotBeRead()
         {
             string msg = new ChargeRemittingBank().Batchacp("HouseName￡A1§RemittingBankBeginDate￡2024-01-01");

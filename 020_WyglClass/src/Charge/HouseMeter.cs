@@ -557,7 +557,8 @@ namespace WyglClass.Charge
                     try
                     {
 
-                        string tmpSpecification = xmlNode[i].SelectSingleNode("Specification").InnerText.Replace("\n", "<BR/>").Substring(0, 100);
+                        string tmpSpecification = xmlNode[i].SelectSingleNode("Specification").InnerText.Replace("\n", "<BR/>");
+                        tmpSpecification = tmpSpecification.Length > 100 ? tmpSpecification.Substring(0, 100) : tmpSpecification;
                         TmpStr = TmpStr + "'" + PublicFuction.CStrToSqlStr(tmpSpecification) + "',";
                     }
                     catch
@@ -566,7 +567,8 @@ namespace WyglClass.Charge
                     }
                     try
                     {
-                        string tmpPosition = xmlNode[i].SelectSingleNode("Position").InnerText.Replace("\n", "<BR/>").Substring(0, 100);
+                        string tmpPosition = xmlNode[i].SelectSingleNode("Position").InnerText.Replace("\n", "<BR/>");
+                        tmpPosition = tmpPosition.Length > 100 ? tmpPosition.Substring(0, 100) : tmpPosition;
                         TmpStr = TmpStr + "'" + PublicFuction.CStrToSqlStr(tmpPosition) + "',";
                     }
                     catch
@@ -645,7 +647,8 @@ namespace WyglClass.Charge
                     }
                     try
                     {
-                        string tmpRemark = xmlNode[i].SelectSingleNode("Remark").InnerText.Replace("\n", "<BR/>").Substring(0, 250);
+                        string tmpRemark = xmlNode[i].SelectSingleNode("Remark").InnerText.Replace("\n", "<BR/>");
+                        tmpRemark = tmpRemark.Length > 250 ? tmpRemark.Substring(0, 250) : tmpRemark;
                         TmpStr = TmpStr + "'" + PublicFuction.CStrToSqlStr(tmpRemark) + "') \n";
                     }
                     catch
@@ -799,6 +802,7 @@ namespace WyglClass.Charge
                 "DECLARE @NewMeterID BIGINT \n" +
                 "declare @Count1 bigint \n" +
                 "declare @Index1 bigint \n" +
+                "select @Count1=Max(ID) from Wygl_Charge_HouseMeter where ID>@MaxID \n" +
                 tmpSubMater + " \n" +
                 tmpSubMater2 + " \n" +
                 "Drop Table #HouseMeter \n" +
