@@ -155,19 +155,7 @@ namespace ServerDemo
                 reqStream.Write(bJson, 0, bJson.Length);
             }
 
-            HttpWebResponse response;
-            try
-            {
-                response = (HttpWebResponse)req.GetResponse();
-            }
-            catch (WebException ex)
-            {
-                response = ex.Response as HttpWebResponse;
-                if (response == null)
-                {
-                    throw;
-                }
-            }
+            HttpWebResponse response = APIRoute.GetResponse(req);
 
             if (!(response.StatusCode == HttpStatusCode.OK))
             {
@@ -186,6 +174,24 @@ namespace ServerDemo
             Response.Write(strResult);
             response.Close();
 
+        }
+
+        /// <summary>The answer to the request, also where the server answers with an error status.</summary>
+        internal static HttpWebResponse GetResponse(HttpWebRequest req)
+        {
+            try
+            {
+                return (HttpWebResponse)req.GetResponse();
+            }
+            catch (WebException ex)
+            {
+                HttpWebResponse response = ex.Response as HttpWebResponse;
+                if (response == null)
+                {
+                    throw;
+                }
+                return response;
+            }
         }
     }
 }

@@ -78,19 +78,7 @@ namespace ServerDemo
                 reqStream.Write(bJson, 0, bJson.Length);
             }
 
-            HttpWebResponse response;
-            try
-            {
-                response = (HttpWebResponse)req.GetResponse();
-            }
-            catch (WebException ex)
-            {
-                response = ex.Response as HttpWebResponse;
-                if (response == null)
-                {
-                    throw;
-                }
-            }
+            HttpWebResponse response = APIRoute.GetResponse(req);
 
             if (!(response.StatusCode == HttpStatusCode.OK))
             {

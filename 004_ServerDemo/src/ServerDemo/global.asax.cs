@@ -82,19 +82,7 @@ namespace ServerDemo
                 oPOSTStream.Write(btPOSTData, 0, btPOSTData.Length);
             }
 
-            HttpWebResponse oHttpWebResponse;
-            try
-            {
-                oHttpWebResponse = (HttpWebResponse)oRequest.GetResponse();
-            }
-            catch (WebException ex)
-            {
-                oHttpWebResponse = ex.Response as HttpWebResponse;
-                if (oHttpWebResponse == null)
-                {
-                    throw;
-                }
-            }
+            HttpWebResponse oHttpWebResponse = APIRoute.GetResponse(oRequest);
 
             if (oHttpWebResponse.StatusCode != HttpStatusCode.OK)
             {
