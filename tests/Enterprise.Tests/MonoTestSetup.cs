@@ -53,6 +53,13 @@ namespace Enterprise.Tests
                 AppDomain.CurrentDomain.SetData(".appVPath", "/");
             }
             FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            // The tests run in the test host's own domain (xunit.runner.json), since Mono on arm64 could crash unloading a
+            // test domain after the run: give that domain the test assembly's folder and App.config.
+            string assembly = typeof(MonoTestConfig).Assembly.Location;
+            AppDomainSetup setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+            setup.ApplicationBase = Path.GetDirectoryName(assembly) + Path.DirectorySeparatorChar;
+            setup.ConfigurationFile = assembly + ".config";
+            configSystem.SetValue(null, Activator.CreateInstance(configSystem.FieldType.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
             object clientConfig = configSystem == null ? null : configSystem.GetValue(null);
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
             HttpContext.Current = null;
