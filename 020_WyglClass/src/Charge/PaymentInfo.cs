@@ -802,8 +802,12 @@ namespace WyglClass.Charge
                 pal.addParameter("@BillFlag", SqlDbType.VarChar, 20, BillFlag);
                 pal.addParameter("@UserID", SqlDbType.Int, 0, UserID);
 
-                DataSource.RunProc("Charge_Calc_ChargePaymentCancelList", pal);
+                ReturnCode RC = DataSource.RunProc("Charge_Calc_ChargePaymentCancelList", pal);
                 pal.clareParameters();
+                if (RC.Code < 0)
+                {
+                    return false;
+                }
 
                 return true;
 
@@ -815,8 +819,8 @@ namespace WyglClass.Charge
         }
 
         /// <summary>
-        /// Corrects one payment row with new paid and discount amounts and receipt data. As with
-        /// the batch reversal, true only means the call did not throw.
+        /// Corrects one payment row with new paid and discount amounts and receipt data. True
+        /// only means the call did not throw.
         /// </summary>
         public bool PaymentCorrect(long PaymentID, string SubjectCode, decimal CorrectPaid, decimal CorrectDiscount,
             decimal CorrectDelayPaid, decimal CorrectDelayDiscount, int UserID, string Prefix, string Number, string Postfix,
