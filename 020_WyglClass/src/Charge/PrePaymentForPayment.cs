@@ -55,7 +55,7 @@ namespace WyglClass.Charge
         /// </summary>
         public decimal GetBalanceDevelopers(string HouseID, string ChargeItemID)
         {
-            string sWhere = "where z.OperatorCode = " + UserID;
+            string sWhere = "where z.OperatorCode = '" + UserID + "'";
             if (HouseID.Length > 0)
             {
                 sWhere += " and a.HouseID in ( " + HouseID + ")";
