@@ -26,7 +26,7 @@ namespace WyglClass.Charge
         {
             string Sql = "select a.ID, a.OrderID,a.FileID, a.GroupID, g.GroupName, a.CompanyName, a.SimpleName, a.CorporationDelegate,a.DispatcherUserId,"
                         + " a.BusinessRange, a.RegisteFund, a.SaleType,a.Capacity, b.ParamValueName SaleTypeName, a.CompanyType, c.ParamValueName CompanyTypeName, a.SquareMoney,"
-                        + " d.ParamValueName SquareMoneyName, a.SquareType, d.ParamValueName SquareTypeName, a.OpenBank, e.ParamValueName OpenBankName,a.BankAccount, a.TaxRegister, a.LinkMan, "
+                        + " d.ParamValueName SquareMoneyName, a.SquareType, e.ParamValueName SquareTypeName, a.OpenBank, f.ParamValueName OpenBankName,a.BankAccount, a.TaxRegister, a.LinkMan, "
                         + " a.Phone, a.Fax, a.Email, a.Province, a.City, a.Province + a.City ProvinceCity, a.Postalcode, a.Address, a.InetAddress,Term,a.TaxRate,a.ResAddress,a.UnitName,a.BillType,a.BusinessLicense,a.IdCard,a.IdentityProof,a.BankOpeningLicense"
                         + " ,A.DepartmentID,d1.DepartmentName,D1.AncestorName,InGroup,a.Code,A.SupplyRangeID,A.SupplyRangeName,a.SRMServiceRange,a.guid "
                         + " from CRM_PurveyCompany a with (nolock) "
@@ -34,7 +34,7 @@ namespace WyglClass.Charge
                         + " left join System_ParamValue c  with (nolock) on c.ParamTypeID = '30350009' and c.ParamValue = a.CompanyType"
                         + " left join System_ParamValue d  with (nolock) on d.ParamTypeID = '30350010' and d.ParamValue = a.SquareMoney"
                         + " left join System_ParamValue e  with (nolock) on e.ParamTypeID = '30350011' and e.ParamValue = a.SquareType"
-                        + " left join System_ParamValue f  with (nolock) on e.ParamTypeID = '30350012' and e.ParamValue = a.OpenBank"
+                        + " left join System_ParamValue f  with (nolock) on f.ParamTypeID = '30350012' and f.ParamValue = a.OpenBank"
                         + " left join CRM_PurveyCompanyGroup g  with (nolock) on g.GroupID = a.GroupID"
                         + " left join System_Department d1  with (nolock) on A.DepartmentID = d1.DepartmentID"
                         + " where a.ID = @RowID ";
@@ -230,7 +230,7 @@ OR PrecinctID IN (SELECT id FROM dbo.Project_PrecinctInfo  with (nolock) WHERE B
             ReturnCode rCode = new ReturnCode();
             if (!(new SystemCompany().CompanyID == 172))
                 BindCondition += " and  ISNULL(a.SourceType,1) in (1,2)";
-            string strSql = @" a.ID, a.CompanyName, a.SimpleName, a.CorporationDelegate, a.BusinessRange, a.RegisteFund, a.SaleType,a.CorporationDelegate,a.Address,a.SupplyRangeName,a.Linkman,a.Phone, b.ParamValueName SaleTypeName, a.CompanyType, c.ParamValueName CompanyTypeName, a.SquareMoney, d.ParamValueName SquareMoneyName, a.SquareType, d.ParamValueName SquareTypeName, a.OpenBank, e.ParamValueName OpenBankName,a.BankAccount, a.TaxRegister, a.LinkMan, a.Phone, a.Fax, a.Email, a.Province, a.City, pc1.AncestorName ProvinceCity, a.Postalcode, a.ResAddress ResAddress, a.InetAddress,a.Code
+            string strSql = @" a.ID, a.CompanyName, a.SimpleName, a.CorporationDelegate, a.BusinessRange, a.RegisteFund, a.SaleType,a.CorporationDelegate,a.Address,a.SupplyRangeName,a.Linkman,a.Phone, b.ParamValueName SaleTypeName, a.CompanyType, c.ParamValueName CompanyTypeName, a.SquareMoney, d.ParamValueName SquareMoneyName, a.SquareType, e.ParamValueName SquareTypeName, a.OpenBank, f.ParamValueName OpenBankName,a.BankAccount, a.TaxRegister, a.LinkMan, a.Phone, a.Fax, a.Email, a.Province, a.City, pc1.AncestorName ProvinceCity, a.Postalcode, a.ResAddress ResAddress, a.InetAddress,a.Code
 ,CONVERT(varchar(20),a.CreateTime,23) CreateTime,su.UserName  CreateUserName,A.DepartmentID,d1.DepartmentName,D1.AncestorName,g.GroupName,st.ServiceTypeName 
 ";
 
@@ -240,7 +240,7 @@ OR PrecinctID IN (SELECT id FROM dbo.Project_PrecinctInfo  with (nolock) WHERE B
                 + " left join System_ParamValue d  with (nolock) on d.ParamTypeID = '30350010' and d.ParamValue = a.SquareMoney"
                 + " left join system_users su with (nolock) on  su.UserID=a.CreateUserId "
                 + " left join System_ParamValue e  with (nolock) on e.ParamTypeID = '30350011' and e.ParamValue = a.SquareType"
-                + " left join System_ParamValue f  with (nolock) on e.ParamTypeID = '30350012' and e.ParamValue = a.OpenBank"
+                + " left join System_ParamValue f  with (nolock) on f.ParamTypeID = '30350012' and f.ParamValue = a.OpenBank"
                 + " left join CRM_PurveyCompanyGroup g with (nolock)  on g.GroupID = a.GroupID"
                 + " left join System_Department d1  with (nolock) on d1.DepartmentID=convert(varchar(100),a.DepartmentID) "
                 + " left join Sales_ProjectCity pc  with (nolock) on a.City = convert(varchar(100),pc.ID) "
