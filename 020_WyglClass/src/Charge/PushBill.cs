@@ -2011,7 +2011,7 @@ namespace WyglClass.Charge
                                     InsertSystemLog("推送销售收款单到财务接口成功["+ BatchGuid + "]:" + Newtonsoft.Json.JsonConvert.SerializeObject(billReturn));
                                     DBLog.LogDebugTime("推送销售收款单到财务接口成功["+ BatchGuid + "]:" + Newtonsoft.Json.JsonConvert.SerializeObject(billReturn));
 
-                                    isSuccess = "1";
+                                    if (isSuccess == "0") isSuccess = "1";
                                 }
                                 else
                                 {
@@ -2030,11 +2030,11 @@ namespace WyglClass.Charge
                         }
                     }
                 }
-                // After at least one id has been processed, the method always returns "1",
-                // whatever each id's outcome. Per-id failures appear only in the logs and in
-                // @IsPush. An exception in any id is not caught here and propagates to the caller,
+                // After at least one id has been processed, the method returns "1" unless an id
+                // was refused, in which case the failure text is returned. An exception in any id
+                // is not caught here and propagates to the caller,
                 // leaving the later ids unprocessed.
-                isSuccess = "1";
+                if (isSuccess == "0") isSuccess = "1";
             }
             return isSuccess;
         }
@@ -2124,7 +2124,7 @@ namespace WyglClass.Charge
                                     InsertSystemLog("推送付款结算单到财务接口成功:" + json);
                                     DBLog.LogDebugTime("推送付款结算单到财务接口成功:" + json);
 
-                                    isSuccess = "1";
+                                    if (isSuccess == "0") isSuccess = "1";
                                 }
                                 else
                                 {
@@ -2145,7 +2145,7 @@ namespace WyglClass.Charge
                         }
                     }
                 }
-                isSuccess = "1";
+                if (isSuccess == "0") isSuccess = "1";
             }
             return isSuccess;
         }
@@ -2232,7 +2232,7 @@ namespace WyglClass.Charge
                                     InsertSystemLog("推送销售应收单到财务接口成功[" + BatchGuid + "]:" + Newtonsoft.Json.JsonConvert.SerializeObject(billReturn));
                                     DBLog.LogDebugTime("推送销售应收单到财务接口成功[" + BatchGuid + "]:" + Newtonsoft.Json.JsonConvert.SerializeObject(billReturn));
 
-                                    isSuccess = "1";
+                                    if (isSuccess == "0") isSuccess = "1";
                                 }
                                 else
                                 {
@@ -2255,8 +2255,8 @@ namespace WyglClass.Charge
                         }
                     }
                 }
-                // Returns "1" once any id has been processed, as in PushCollection2.
-                isSuccess = "1";
+                // Returns "1" once any id has been processed unless one was refused, as in PushCollection2.
+                if (isSuccess == "0") isSuccess = "1";
             }
             return isSuccess;
         }
