@@ -248,5 +248,14 @@ namespace Enterprise.Tests
         {
             Assert.False(string.IsNullOrEmpty(new ChargeRemittingBank().AgentPaymentMul("<msg/>", 2)));
         }
+
+        [Fact]
+        public void AnApprovalWhoseChargeIsNotMadeLeavesTheChangeUnchecked()
+        {
+            bool done = true;
+            string sql = DbLog.FailedSql(() => done = new ShouldChargeModify().DoCheck("5", 1));
+            Assert.False(done);
+            Assert.DoesNotContain("Set IsCheck", sql);
+        }
     }
 }

@@ -304,7 +304,10 @@ namespace WyglClass.Charge
                 ids = ToIdList(ids);
                 System.Data.DataTable dt = new DataTable();
                 StringBuilder queryStr = new StringBuilder();
-                queryStr.AppendFormat(" UPDATE Wygl_BPM_ShouldChargeModifyInfoDetail Set IsCheck = {0} Where ID IN ({1});", state, ids);
+                if (state != 1)
+                {
+                    queryStr.AppendFormat(" UPDATE Wygl_BPM_ShouldChargeModifyInfoDetail Set IsCheck = {0} Where ID IN ({1});", state, ids);
+                }
                 queryStr.AppendFormat(" SELECT * FROM Wygl_BPM_ShouldChargeModifyInfoDetail WITH(NOLOCK) WHERE ID IN ({0});", ids);
                 COSystemLib.DataSource.Query(queryStr.ToString(), null, dt);
                 if (state == 1)
@@ -351,6 +354,10 @@ namespace WyglClass.Charge
                                 throw new Exception(drResult[0].ToString());
                             }
                         }
+                        COSystemLib.Base.ParameterList checkList = new COSystemLib.Base.ParameterList();
+                        checkList.addParameter("@IsCheck", System.Data.SqlDbType.Int, 0, state);
+                        checkList.addParameter("@ID", System.Data.SqlDbType.BigInt, 0, strId[i]);
+                        COSystemLib.DataSource.Execute(" UPDATE Wygl_BPM_ShouldChargeModifyInfoDetail Set IsCheck = @IsCheck Where ID = @ID;", checkList);
                     }
                 }
 
@@ -358,6 +365,7 @@ namespace WyglClass.Charge
             }
             catch (Exception ex)
             {
+                AddLog(string.Format("应收款调整审核ids={0} ", ids) + ex.Message);
                 return false;
             }
 
