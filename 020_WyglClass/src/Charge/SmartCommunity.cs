@@ -166,8 +166,7 @@ namespace WyglClass.Charge
                         replaceStr = "\"carportErpId\"";
                         // When the singular carportErpId is empty, the first element of
                         // carportErpIds is used instead. A body with neither key throws here, and
-                        // the outer catch then drops the whole post silently, without logging it
-                        // for resend.
+                        // the outer catch then logs the post for resend.
                         if (string.IsNullOrEmpty(houseErpId))
                         {
                             houseErpId = erpId.carportErpIds[0];
@@ -236,8 +235,8 @@ and ResKind='10'";
                     }
                     string Result = SmartCommunity.HttpsPost(SmartCommunityUrl + url, json, postWay, token);
                     // An empty or non-JSON response, for example after a transport failure in
-                    // HttpsPost, throws here and is swallowed by the outer catch. In that case the
-                    // log row is neither added nor updated.
+                    // HttpsPost, throws here and is handled by the outer catch, which adds or
+                    // updates the log row.
                     JObject job = (JObject)JsonConvert.DeserializeObject(Result);
                     string code = PublicFuction.CNullToStr(job["code"]);
                     // "00000" means success. "00499" is treated as an expired token: one fresh
@@ -297,9 +296,23 @@ and ResKind='10'";
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                try
+                {
+                    dbLog.LogException($"智慧科技调用接口[{postWay}]失败", ex);
+                    if (typeID == 0)
+                    {
+                        AddPostLog(url, json, postWay);
+                    }
+                    else
+                    {
+                        UpdatePostLog(typeID, 0, ex.Message);
+                    }
+                }
+                catch
+                {
+                }
             }
         }
         public void Post2Community(string json, string postWay, string url)
@@ -828,7 +841,6 @@ and CONVERT(varchar(100),CeaseDate,23)= CONVERT(varchar(100), GETDATE(), 23)";
                                     }
                                     else
                                     {
-                                        foreach (DataRow row1 in dt3.Rows)
                                         {
                                             WyglClass.Charge.SmartCommunity.authPackage auth = new WyglClass.Charge.SmartCommunity.authPackage()
                                             {
@@ -855,9 +867,9 @@ where a.ParkingSpaceID=@HouseID and ISNULL(a.AutoID,'')<>''";
                             ParameterList paralist2 = new ParameterList();
                             paralist2.addParameter("@HouseID", System.Data.SqlDbType.BigInt, 0, HouseID);
                             dt = new DataTable();
-                            // Runs on the default data source rather than this tenant's
-                            // connection, and so does the IsUsing update below.
-                            DataSource.Query(sql2, paralist2, dt);
+                            // Runs on this tenant's connection, and so does the IsUsing update
+                            // below.
+                            DataSource.Query(Conn, sql2, paralist2, dt);
                             if (dt != null && dt.Rows.Count > 0)
                             {
                                 foreach (DataRow row1 in dt.Rows)
@@ -883,7 +895,7 @@ where a.ParkingSpaceID=@HouseID and ISNULL(a.AutoID,'')<>''";
                                     sql2 = "update Wygl_Tenement_AutoRecord set IsUsing=0 where ID=@ID";
                                     ParameterList paralist3 = new ParameterList();
                                     paralist3.addParameter("@ID", System.Data.SqlDbType.BigInt, 0, ID);
-                                    DataSource.Execute(sql2, paralist3);
+                                    DataSource.Execute(Conn, sql2, paralist3);
 
                                     WyglClass.ParingCloud.ParkingCloud pakingCloud = new WyglClass.ParingCloud.ParkingCloud(item.ConnStr);
                                     // The delay is withdrawn in the parking cloud before the
