@@ -316,10 +316,10 @@ namespace WyglClass.DashBorad
             pList.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
             StringBuilder strSql = new StringBuilder();
             strSql.AppendLine("SELECT a.DepartmentName AS '单位名称',");
-            strSql.AppendLine("CASE WHEN a.ReportType=0 THEN CONVERT(VARCHAR(10),a.FillYear)+'-'+RIGHT('00'+CONVERT(VARCHAR(10),a.FillMonth),2) ELSE CONVERT(VARCHAR(10),a.FillYear) END AS '指标年月',");
+            strSql.AppendLine("CASE WHEN a.ReportType=0 THEN CONVERT(VARCHAR(10),a.FillYear)+'-'+RIGHT('00'+CONVERT(VARCHAR(10),a.FillMonth),2) WHEN a.ReportType=2 THEN CONVERT(VARCHAR(10),a.FillYear)+'-'+RIGHT('00'+CONVERT(VARCHAR(10),a.FillQuarter),2) ELSE CONVERT(VARCHAR(10),a.FillYear) END AS '指标年月',");
             strSql.AppendLine("p1.ParamValueName AS '指标项类型',c.TargetItem AS '指标项', ");
             strSql.AppendLine("c.Unit AS '指标单位',c.ShouldTarget AS '目标值',c.ActualTarget AS '实际值',");
-            strSql.AppendLine("CASE WHEN a.ReportType=0 THEN '月报' ELSE '年报' END AS '填报类型'");
+            strSql.AppendLine("CASE WHEN a.ReportType=0 THEN '月报' WHEN a.ReportType=2 THEN '季报' ELSE '年报' END AS '填报类型'");
             strSql.AppendLine("FROM Target_Data_List a ");
             strSql.AppendLine("INNER JOIN dbo.Target_Data_Detail c ON a.ID=c.TargetID");
             strSql.AppendLine("LEFT JOIN System_UserDepartmentRight b ON a.DepartmentID=b.DepartmentID");
