@@ -117,10 +117,10 @@ namespace WyglClass.Equip
             //快捷维护异常
             if (FinishStatus == "1")
             {
-                // Plan Status becomes 1 while any item of this plan still has IsChecked below 2
-                // and the plan is FinishStatus 1; otherwise it becomes 2. This branch also sets
-                // FinishStatus to 1 and clears the abnormal reason.
-                isupdate_planset = "UPDATE Wygl_Equip_MaintainPlan  SET Status=CASE WHEN EXISTS(SELECT 1 FROM WygL_Equip_MaintainPlanItem a WITH(NOLOCK)  LEFT JOIN Wygl_Equip_MaintainPlan b WITH(NOLOCK) ON a.MaintainPlanID=b.ID  WHERE a.IsChecked<2 AND b.FinishStatus=1 AND b.ID=" + SqlNumber(PlanID) + ") THEN 1 ELSE 2 END,FinishStatus = 1,UnusualFinishReason=''  WHERE ID=" + SqlNumber(PlanID) + " ";
+                // Plan Status becomes 1 while any item of this plan still has IsChecked below 2;
+                // otherwise it becomes 2. This branch also sets FinishStatus to 1 and clears the
+                // abnormal reason.
+                isupdate_planset = "UPDATE Wygl_Equip_MaintainPlan  SET Status=CASE WHEN EXISTS(SELECT 1 FROM WygL_Equip_MaintainPlanItem a WITH(NOLOCK)  LEFT JOIN Wygl_Equip_MaintainPlan b WITH(NOLOCK) ON a.MaintainPlanID=b.ID  WHERE a.IsChecked<2 AND b.ID=" + SqlNumber(PlanID) + ") THEN 1 ELSE 2 END,FinishStatus = 1,UnusualFinishReason=''  WHERE ID=" + SqlNumber(PlanID) + " ";
             }
             else if(FinishStatus == "2")
             {
@@ -130,8 +130,8 @@ namespace WyglClass.Equip
             }
             else
             {
-                // Recomputes Status the same way but leaves FinishStatus and the reason as they
-                // are.
+                // Recomputes Status the same way, but only while the plan is FinishStatus 1, and
+                // leaves FinishStatus and the reason as they are.
                 isupdate_planset = "UPDATE Wygl_Equip_MaintainPlan  SET Status=CASE WHEN EXISTS(SELECT 1 FROM WygL_Equip_MaintainPlanItem a WITH(NOLOCK)  LEFT JOIN Wygl_Equip_MaintainPlan b WITH(NOLOCK) ON a.MaintainPlanID=b.ID  WHERE a.IsChecked<2 AND b.FinishStatus=1 AND b.ID=" + SqlNumber(PlanID) + ") THEN 1 ELSE 2 END  WHERE ID=" + SqlNumber(PlanID) + " ";
             }
             // The follow-up statements run only when submit returns 100; any other code makes the
@@ -191,7 +191,7 @@ namespace WyglClass.Equip
             //快捷维护异常
             if (FinishStatus == "1")
             {
-                isupdate_planset = "UPDATE Wygl_Equip_MaintainPlan  SET Status=CASE WHEN EXISTS(SELECT 1 FROM WygL_Equip_MaintainPlanItem a WITH(NOLOCK)  LEFT JOIN Wygl_Equip_MaintainPlan b WITH(NOLOCK) ON a.MaintainPlanID=b.ID  WHERE a.IsChecked<2 AND b.FinishStatus=1 AND b.ID=" + SqlNumber(PlanID) + ") THEN 1 ELSE 2 END,FinishStatus = 1,UnusualFinishReason=''  WHERE ID=" + SqlNumber(PlanID) + " ";
+                isupdate_planset = "UPDATE Wygl_Equip_MaintainPlan  SET Status=CASE WHEN EXISTS(SELECT 1 FROM WygL_Equip_MaintainPlanItem a WITH(NOLOCK)  LEFT JOIN Wygl_Equip_MaintainPlan b WITH(NOLOCK) ON a.MaintainPlanID=b.ID  WHERE a.IsChecked<2 AND b.ID=" + SqlNumber(PlanID) + ") THEN 1 ELSE 2 END,FinishStatus = 1,UnusualFinishReason=''  WHERE ID=" + SqlNumber(PlanID) + " ";
             }
             else if (FinishStatus == "2")
             {
