@@ -128,6 +128,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void BriviDexProductTypeThatCannotBeSavedIsReported()
+        {
+            Assert.ThrowsAny<System.Exception>(() => new WyglClass.House.BriviDexInfo().UpdateERP_ProductType("01", "住宅"));
+        }
+
+        [Fact]
         public void LossBillUpdatePassesTheMonthClosingChecksAndReportsTheFailedBatch()
         {
             // Neither closing query can be read, so the month counts as open and the previous one as closed.

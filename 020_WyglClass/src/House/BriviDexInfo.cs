@@ -137,7 +137,7 @@ namespace WyglClass.House
                         }
                     }
                     // The count reported comes from the service, so it can differ from
-                    // DataRows.Count, and rows whose update failed silently are still counted.
+                    // DataRows.Count; a failed update throws before it is reported.
                     num = PublicFuction.CNullToInt(records.totalCount);
                 }
                 return num;
@@ -276,9 +276,14 @@ namespace WyglClass.House
                 // Every write is stamped with the user currently signed in to the system.
                 paramList.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
                 rc = COSystemLib.DataSource.RunProc("CRM_HouseInfo_UpdateERP_ProductType", paramList);
+                if (rc.Code < 0)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -297,9 +302,14 @@ namespace WyglClass.House
                 paramList.addParameter("@Projectcode", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(projectcode));
                 paramList.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
                 rc = COSystemLib.DataSource.RunProc("CRM_HouseInfo_UpdateERP_Project", paramList);
+                if (rc.Code < 0)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -318,9 +328,14 @@ namespace WyglClass.House
                 paramList.addParameter("@Buildingname", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(buildingname));
                 paramList.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
                 rc = COSystemLib.DataSource.RunProc("CRM_HouseInfo_UpdateERP_Building", paramList);
+                if (rc.Code < 0)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -362,9 +377,14 @@ namespace WyglClass.House
                 paramList.addParameter("@postcodeList", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(room.postcodeList));
                 paramList.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
                 rc = COSystemLib.DataSource.RunProc("CRM_HouseInfo_UpdateERP_RoomToCustomer", paramList);
+                if (rc.Code < 0)
+                {
+                    throw new Exception(rc.Summary);
+                }
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
