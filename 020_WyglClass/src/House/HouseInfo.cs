@@ -477,7 +477,7 @@ ORDER BY a.OrderID,a.ID ";
             foreach (DataRow item in oDataTable.Rows)
             {
                 DataRow dr = dtVal.NewRow();
-                if (dBAccess == 1)
+                if (isObteLix)
                 {
                     dr["ID"] = item["ID"] + "_" + item["ObteLix_DbId"];
                     dr["ObteLix_DbId"] = item["ObteLix_DbId"];
@@ -1702,7 +1702,7 @@ ORDER BY a.OrderID,a.ID ";
         public string GetRootHouses(string RoomID)
         {
             string Sql = @";with  tmp as(
-	                            select ID,ParentID,5 Lay from CRM_HouseInfo WITH(NOLOCK) where ID in(" + RoomID + @")
+	                            select ID,ParentID,5 Lay from CRM_HouseInfo WITH(NOLOCK) where ID in(" + ToIdList(RoomID) + @")
 	                            union all
 	                            select a.ParentID as ID ,c.ParentID,Lay-1 as Lay
 	                            from CRM_HouseInfo a WITH(NOLOCK) 
@@ -1727,6 +1727,11 @@ ORDER BY a.OrderID,a.ID ";
             return result;
         }
 
+        private static string ToIdList(string ids)
+        {
+            return string.Join(",", (ids ?? string.Empty).Split(',').Select(s => PublicFuction.CStrToInt64(s.Trim()).ToString()).ToArray());
+        }
+
         /// <summary>
         /// 筛选了数据，以供在界面通过直接点上或下一条记录
         /// </summary>
@@ -1744,10 +1749,10 @@ ORDER BY a.OrderID,a.ID ";
             {
                 strSql = " select a.HouseID from CRM_RoomInfo a WITH(NOLOCK) \n " +
                 " inner join CRM_HouseInfo b WITH(NOLOCK) on a.HouseID=b.ID \n " +
-                " inner join CRM_OperatorHouse c on WITH(NOLOCK) \n " +
+                " inner join CRM_OperatorHouse c WITH(NOLOCK) on \n " +
                 " c.AncestorID like '%|'+convert(varchar(20),b.id)+'|%' " +
                 " or (b.id=c.HouseID) " +
-                " or c.AncestorID like +'%|'+convert(varchar(20),c.HouseID)+'|%' " +
+                " or b.AncestorID like +'%|'+convert(varchar(20),c.HouseID)+'|%' " +
                 " where 1=1 \n";
                 strSql += " and c.OperatorCode = '" + HttpContext.Current.Session["UserID"].ToString() + "'";
             }
@@ -2074,7 +2079,10 @@ ORDER BY a.OrderID,a.ID ";
                 {
                     COSystemLib.DataSource.Execute(sql2, paras2);
                 }
-                COSystemLib.DataSource.Execute(sql, paras);
+                if (isBelongFloor == "1" || isRoomDetailID == "1" || isHouseType == "1" || isHouseKind == "1" || isChargeArea == "1" || isHelpInput == "1")
+                {
+                    COSystemLib.DataSource.Execute(sql, paras);
+                }
             }
             catch (Exception err)
             {
@@ -2175,6 +2183,8 @@ ORDER BY a.OrderID,a.ID ";
                 ReturnCode returnCode = new ReturnCode();
                 return returnCode;
             }
+
+            HouseIds = ToIdList(HouseIds);
 
             StringBuilder sql = new StringBuilder();
 
