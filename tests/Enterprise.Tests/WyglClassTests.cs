@@ -134,6 +134,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void SurveyAnswerInsertGivesTheFailedConnection()
+        {
+            long id;
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Invest.InvestAnswer().Insert(new Hashtable { { "QuestionID", "5" } }, out id).Code);
+            Assert.Equal(0, id);
+        }
+
+        [Fact]
         public void LossBillUpdatePassesTheMonthClosingChecksAndReportsTheFailedBatch()
         {
             // Neither closing query can be read, so the month counts as open and the previous one as closed.

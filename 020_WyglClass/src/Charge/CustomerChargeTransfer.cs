@@ -1128,7 +1128,7 @@ FROM Wygl_Charge_CustomerChargeDetail WHERE ID = @ChargeDetailID
             prmList.addParameter("@ChargeDetailID", SqlDbType.BigInt, 0, ChargeDetailID);
             DataTable dt = new DataTable();
             ReturnCode rsCode = DataSource.Query(strSQL, prmList, dt);
-            if (dt != null)
+            if (dt.Rows.Count > 0)
             {
                 backUpID = PublicFuction.CNullToInt64(dt.Rows[0][0]);
             }
@@ -1146,7 +1146,7 @@ FROM Wygl_Charge_CustomerChargeDetail WHERE ID = @ChargeDetailID
             prmList.addParameter("@ChargeDetailID", SqlDbType.BigInt, 0, ChargeDetailID);
             DataTable dt = new DataTable();
             ReturnCode rsCode = DataSource.Query(strSQL, prmList, dt);
-            if (dt != null)
+            if (dt.Rows.Count > 0)
             {
                 backUpID = PublicFuction.CNullToInt64(dt.Rows[0][0]);
             }

@@ -49,7 +49,7 @@ namespace WyglClass.Invest
             //执行保存
             DataTable dt = new DataTable();
             ReturnCode rc=COSystemLib.DataSource.Query(sbSql.ToString(), null,dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
             return rc;
         }
         /// <summary>
