@@ -5,8 +5,8 @@ using System.Threading.Tasks;
 namespace WyglClass.ParingCloud
 {
     /// <summary>
-    /// Process-wide static cache shared by all threads; the plain Dictionary has no locking, so
-    /// concurrent writes and the expiry removal can corrupt it.
+    /// Process-wide static cache shared by all threads; every access locks the Dictionary, so
+    /// concurrent writes and the expiry removal run one at a time.
     /// </summary>
     public class CacheHelper
     {
@@ -18,7 +18,7 @@ namespace WyglClass.ParingCloud
         public static void Add(string key, object value)
         {
             // Throws ArgumentException if the key already exists; use Set to overwrite.
-            CacheDictionary.Add(key, value);
+            lock (CacheDictionary) { CacheDictionary.Add(key, value); }
         }
         /// <summary>
         /// 获取缓存值
@@ -27,7 +27,7 @@ namespace WyglClass.ParingCloud
         {
             // Throws KeyNotFoundException for a missing or expired key, and InvalidCastException
             // if T does not match the stored type; check Exsits first.
-            return (T)CacheDictionary[key];
+            lock (CacheDictionary) { return (T)CacheDictionary[key]; }
         }
 
         /// <summary>
@@ -35,14 +35,14 @@ namespace WyglClass.ParingCloud
         /// </summary>
         public static void Set(string key, object value)
         {
-            CacheDictionary[key] = value;
+            lock (CacheDictionary) { CacheDictionary[key] = value; }
         }
         /// <summary>
         /// 判断缓存key是否存在
         /// </summary>
         public static bool Exsits(string key)
         {
-            return CacheDictionary.ContainsKey(key);
+            lock (CacheDictionary) { return CacheDictionary.ContainsKey(key); }
         }
         /// <summary>
         /// 设置超期时间
@@ -54,7 +54,7 @@ namespace WyglClass.ParingCloud
             ThreadPool.QueueUserWorkItem(o =>
             {
                 Thread.Sleep(1000 * seconds);
-                CacheDictionary.Remove(key);
+                lock (CacheDictionary) { CacheDictionary.Remove(key); }
             });
         }
     }
