@@ -166,7 +166,7 @@ namespace WyglClass
                             sb.Append(StrHead + "(" + StrHeadValue + StrTail + ")").Append("\r\n");
                             StrHasNoCharge = "1";
                         }
-                        if (StrValue应收金额 == "" && StrValue已收金额 != "")
+                        else if (StrValue应收金额 == "" && StrValue已收金额 != "")
                         {
                             sb.Append(StrHead + "(" + StrHeadValue + StrTail + ")").Append("\r\n");
                             StrHasNoCharge = "1";
@@ -336,7 +336,7 @@ namespace WyglClass
                             sb.Append(StrHead + "(" + StrHeadValue + StrTail + ")").Append("\r\n");
                             StrHasNoCharge = "1";
                         }
-                        if (StrValue应收金额 == "" && StrValue已收金额 != "")
+                        else if (StrValue应收金额 == "" && StrValue已收金额 != "")
                         {
                             sb.Append(StrHead + "(" + StrHeadValue + StrTail + ")").Append("\r\n");
                             StrHasNoCharge = "1";
