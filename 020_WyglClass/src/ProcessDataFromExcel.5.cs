@@ -193,9 +193,9 @@ namespace WyglClass
                 throw new Exception("上传文件没有发送数据！");
             }
             StringBuilder sb = new StringBuilder();
-            // Truncate empties the whole table, not only this user's rows. The read-back below
-            // still filters by CreateUserID.
-            sb.Append("truncate table  公租房退租样表 ");
+            // Clears only this user's earlier rows. The read-back below also filters by
+            // CreateUserID.
+            sb.Append("delete from 公租房退租样表 where CreateUserID = " + Convert.ToInt32(HttpContext.Current.Session["UserID"].ToString()) + " \r\n");
 
             for (int i = 0; i < dt.Rows.Count; i++)
             {
@@ -408,9 +408,9 @@ namespace WyglClass
                 throw new Exception("上传文件没有发送数据！");
             }
             StringBuilder sb = new StringBuilder();
-            // Empties the whole staging table before the load, for every user. This runs as its
+            // Clears this user's staged rows before the load. This runs as its
             // own query before the bulk copy, so it stays done even if the copy below fails.
-            sb.Append("delete from 部门批量定编人数样表 ");
+            sb.Append("delete from 部门批量定编人数样表 where UserID = " + SystemUsers.UserID + " ");
             DataTable DT = new DataTable();
             ReturnCode Result = DataSource.Query(sb.ToString(), null, DT);
 
@@ -527,8 +527,8 @@ namespace WyglClass
                 throw new Exception("上传文件没有发送数据！");
             }
             StringBuilder sb = new StringBuilder();
-            // Clears the whole table for all users before the load, as its own query.
-            sb.Append("delete from 部门预定编制人数样表 ");
+            // Clears this user's staged rows before the load, as its own query.
+            sb.Append("delete from 部门预定编制人数样表 where UserID = " + SystemUsers.UserID + " ");
             DataTable DT = new DataTable();
             ReturnCode Result = DataSource.Query(sb.ToString(), null, DT);
 
