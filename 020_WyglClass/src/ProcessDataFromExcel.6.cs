@@ -59,7 +59,7 @@ namespace WyglClass
             DataRow dr;
             if (Type == 0)
             {
-                Sql.Append("truncate table 员工培训记录样表 \r\n");
+                Sql.Append("delete from 员工培训记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " \r\n");
                 dr = null;
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -74,7 +74,7 @@ namespace WyglClass
                              + "','" + SqlText(dr[10]) + "','" + SqlText(dr[11]) + "','" + COSystemLib.Ado.SystemUsers.UserID + "') \r\n";
                     Sql.Append(s).Append("\r\n");
                 }
-                Sql.Append("select ID, 姓名,部门,培训开始时间,培训结束时间,培训时间,培训类型,培训单位,培训方式,培训内容,培训结果,发证情况,备注  from 员工培训记录样表 order by id \r\n");
+                Sql.Append("select ID, 姓名,部门,培训开始时间,培训结束时间,培训时间,培训类型,培训单位,培训方式,培训内容,培训结果,发证情况,备注  from 员工培训记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " order by id \r\n");
             }
 
             DataTable subdt = new DataTable();
@@ -114,7 +114,7 @@ namespace WyglClass
             DataRow dr;
             if (Type == 0)
             {
-                Sql.Append("truncate table 员工奖惩记录样表 \r\n");
+                Sql.Append("delete from 员工奖惩记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " \r\n");
                 dr = null;
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -127,7 +127,7 @@ namespace WyglClass
 + "','" + SqlText(dr[5]) + "','" + COSystemLib.Ado.SystemUsers.UserID + "','" + SqlText(dr[6]) + "','" + SqlText(dr[7]) + "','" + SqlText(dr[8]) + "') \r\n";
                     Sql.Append(s).Append("\r\n");
                 }
-                Sql.Append("select ID,员工编号,奖惩人员,所在部门,奖惩名称,奖惩种类,奖惩日期,奖惩金额,奖惩说明,身份证  from 员工奖惩记录样表 order by id \r\n");
+                Sql.Append("select ID,员工编号,奖惩人员,所在部门,奖惩名称,奖惩种类,奖惩日期,奖惩金额,奖惩说明,身份证  from 员工奖惩记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " order by id \r\n");
             }
 
             //*************触发写入临时表查询数据以及出错返回信息 *******************
@@ -167,7 +167,7 @@ namespace WyglClass
             if (Type == 0)
             {
                 bool isScore = new COSystemLib.Ado.SystemParamValue().getParamValue("10400567", "1").Equals("1");
-                Sql.Append("truncate table 员工考评记录样表 \r\n");
+                Sql.Append("delete from 员工考评记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " \r\n");
                 DataRow dr = null;
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -193,11 +193,11 @@ namespace WyglClass
                 }
                 if (isScore)
                 {
-                    Sql.Append("select ID, 姓名,工号,年份,考评类型,考评时间,考评等级,是否面谈,考评分数,考评人姓名,考评人工号,备注 from 员工考评记录样表 order by id \r\n");
+                    Sql.Append("select ID, 姓名,工号,年份,考评类型,考评时间,考评等级,是否面谈,考评分数,考评人姓名,考评人工号,备注 from 员工考评记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " order by id \r\n");
                 }
                 else
                 {
-                    Sql.Append("select ID, 姓名,所在部门,身份证,年份,考评类型,考评等级,考评时间,是否面谈,备注  from 员工考评记录样表 order by id \r\n");
+                    Sql.Append("select ID, 姓名,所在部门,身份证,年份,考评类型,考评等级,考评时间,是否面谈,备注  from 员工考评记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " order by id \r\n");
                 }
             }
 
@@ -458,7 +458,7 @@ namespace WyglClass
             DataRow dr;
             if (Type == 0)
             {
-                Sql.Append("truncate table 员工测评信息样表 \r\n");
+                Sql.Append("delete from 员工测评信息样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " \r\n");
                 dr = null;
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -469,7 +469,7 @@ namespace WyglClass
                              + "','" + SqlText(dr[5]) + "','" + SqlText(dr[6]) + "','" + COSystemLib.Ado.SystemUsers.UserID + "') \r\n";
                     Sql.Append(s).Append("\r\n");
                 }
-                Sql.Append("select ID, 姓名,所在部门,身份证,测评时间,测评类型,测评成绩,备注  from 员工测评信息样表 order by id \r\n");
+                Sql.Append("select ID, 姓名,所在部门,身份证,测评时间,测评类型,测评成绩,备注  from 员工测评信息样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " order by id \r\n");
             }
 
             //*************触发写入临时表查询数据以及出错返回信息 *******************
@@ -510,7 +510,7 @@ namespace WyglClass
             DataRow dr;
             if (Type == 0)
             {
-                Sql.Append("truncate table 员工银行卡记录样表 \r\n");
+                Sql.Append("delete from 员工银行卡记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " \r\n");
                 dr = null;
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -521,7 +521,7 @@ namespace WyglClass
                              + COSystemLib.Ado.SystemUsers.UserID + "','" + SqlText(dr[4]) + "') \r\n";
                     Sql.Append(s).Append("\r\n");
                 }
-                Sql.Append("select ID, 姓名,身份证,发卡银行,银行卡号,银行开户行  from 员工银行卡记录样表 order by id \r\n");
+                Sql.Append("select ID, 姓名,身份证,发卡银行,银行卡号,银行开户行  from 员工银行卡记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " order by id \r\n");
             }
 
             DataTable subdt = new DataTable();
@@ -561,7 +561,7 @@ namespace WyglClass
             DataRow dr;
             if (Type == 0)
             {
-                Sql.Append("truncate table 员工合同记录样表 \r\n");
+                Sql.Append("delete from 员工合同记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " \r\n");
                 dr = null;
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -577,7 +577,7 @@ namespace WyglClass
 
                     Sql.Append(s).Append("\r\n");
                 }
-                Sql.Append("select ID, 姓名,身份证,劳动合同编号,合同签订日期,合同状态,合同签订次数,其中2008年后的签订次数,合同主体,合同类型,合同期限类型,是否签岗位协议,合同开始日期,合同结束日期,备注 from 员工合同记录样表 order by id \r\n");
+                Sql.Append("select ID, 姓名,身份证,劳动合同编号,合同签订日期,合同状态,合同签订次数,其中2008年后的签订次数,合同主体,合同类型,合同期限类型,是否签岗位协议,合同开始日期,合同结束日期,备注 from 员工合同记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " order by id \r\n");
             }
 
             //*************触发写入临时表查询数据以及出错返回信息 *******************
@@ -618,7 +618,7 @@ namespace WyglClass
             DataRow dr;
             if (Type == 0)
             {
-                Sql.Append("truncate table 员工离职记录样表 \r\n");
+                Sql.Append("delete from 员工离职记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " \r\n");
                 dr = null;
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -627,7 +627,7 @@ namespace WyglClass
                     string s = "insert into 员工离职记录样表(姓名,身份证,离职类型,离职日期,UserID) values('" + SqlText(dr[0]) + "','" + SqlText(dr[1]) + "','" + SqlText(dr[2]) + "','" + SqlText(dr[3]) + "','" + COSystemLib.Ado.SystemUsers.UserID + "')";
                     Sql.Append(s).Append("\r\n");
                 }
-                Sql.Append("select ID,姓名,身份证,离职类型,离职日期 from 员工离职记录样表 order by id \r\n");
+                Sql.Append("select ID,姓名,身份证,离职类型,离职日期 from 员工离职记录样表 where UserID = " + COSystemLib.Ado.SystemUsers.UserID + " order by id \r\n");
             }
 
             DataTable subdt = new DataTable();

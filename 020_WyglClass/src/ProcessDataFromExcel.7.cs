@@ -49,9 +49,9 @@ namespace WyglClass
             // falls through to the query with nothing to run.
             if (Type == 0)
             {
-                // Truncate clears the whole sample table for every user, not just the caller. The
-                // select at the end then returns every row in the table.
-                Sb.Append("truncate table 人才库数据样表 \r\n");
+                // Only the caller's staged rows are cleared, and the select at the end returns
+                // only the caller's rows.
+                Sb.Append("delete from 人才库数据样表 where UserID = " + SystemUsers.UserID + " \r\n");
                 for (int i = 0; i < dtTemp.Rows.Count; i++)
                 {
                     DataRow dr = dtTemp.Rows[i];
@@ -121,7 +121,7 @@ namespace WyglClass
                                     "                                    ,籍贯 ,户籍地址 ,户籍性质 ,现居住地址 ,现居住地址邮编 ,人才分类,人才梯队,招聘渠道,是否关键岗位,电子邮箱 ,紧急联系人 ,紧急联系人电话 \r\n" +
                                     "                                    ,政治面貌 ,婚姻状况 ,生育状况 ,身高 ,体重 ,血型 ,职称 ,最高学历 ,最高学历毕业学校 \r\n" +
                                     "                                    ,最高学历所学专业 ,第一学历 ,第一学历毕业学校 ,第一学历所学专业 ,爱好与特长 ,个人重大疾病 \r\n" +
-                                    "                                    ,家族遗传史 ,个人过敏史 ,教育经历 ,工作经历 ,培训经历 ,资格证书 ,家庭信息 from 人才库数据样表 order by id \r\n");
+                                    "                                    ,家族遗传史 ,个人过敏史 ,教育经历 ,工作经历 ,培训经历 ,资格证书 ,家庭信息 from 人才库数据样表 where UserID = " + SystemUsers.UserID + " order by id \r\n");
                 }
                 else
                 {
@@ -129,13 +129,13 @@ namespace WyglClass
                                     "                                    ,籍贯 ,户籍地址 ,户籍性质 ,现居住地址 ,现居住地址邮编 ,电子邮箱 ,紧急联系人 ,紧急联系人电话 \r\n" +
                                     "                                    ,政治面貌 ,婚姻状况 ,生育状况 ,身高 ,体重 ,血型 ,职称 ,最高学历 ,最高学历毕业学校 \r\n" +
                                     "                                    ,最高学历所学专业 ,第一学历 ,第一学历毕业学校 ,第一学历所学专业 ,爱好与特长 ,个人重大疾病 \r\n" +
-                                    "                                    ,家族遗传史 ,个人过敏史 ,教育经历 ,工作经历 ,培训经历 ,资格证书 ,家庭信息 from 人才库数据样表 order by id \r\n");
+                                    "                                    ,家族遗传史 ,个人过敏史 ,教育经历 ,工作经历 ,培训经历 ,资格证书 ,家庭信息 from 人才库数据样表 where UserID = " + SystemUsers.UserID + " order by id \r\n");
                 }
             }
             DataTable dtTemp2 = new DataTable();
             try
             {
-                // Truncate, inserts and select all go to the database as one batch. dtTemp2 is
+                // Delete, inserts and select all go to the database as one batch. dtTemp2 is
                 // filled from the final select, so its row order follows id, which is the insert
                 // order.
                 ReturnCode myCode = DataSource.Query(Sb.ToString(), null, dtTemp2);
@@ -183,9 +183,9 @@ namespace WyglClass
             DataRow drTemp = null;
             if (Type == 0)
             {
-                // As with the applicant table, truncate empties the insurance sample table for all
-                // users before this sheet is staged.
-                Sb.Append("truncate table 员工加金保险信息记录样表 \r\n");
+                // As with the applicant table, only the caller's staged insurance rows are cleared
+                // before this sheet is staged, and the select below returns only the caller's rows.
+                Sb.Append("delete from 员工加金保险信息记录样表 where UserID = " + SystemUsers.UserID + " \r\n");
                 for (int i = 0; i < dtTemp.Rows.Count; i++)
                 {
                     DataRow dr = dtTemp.Rows[i];
@@ -203,7 +203,7 @@ namespace WyglClass
                 }
                 // UserID is left out of the returned columns, so the review grid shows only the
                 // nine sheet fields.
-                Sb.Append("select 姓名,身份证,保险类型,参保情况,发生日期,金额,费用发生日期,保险到期日期,备注 from 员工加金保险信息记录样表 order by id \r\n");
+                Sb.Append("select 姓名,身份证,保险类型,参保情况,发生日期,金额,费用发生日期,保险到期日期,备注 from 员工加金保险信息记录样表 where UserID = " + SystemUsers.UserID + " order by id \r\n");
             }
             DataTable dtTemp2 = new DataTable();
             try
@@ -350,9 +350,8 @@ namespace WyglClass
             DataRow drTemp = null;
             if (Type == 0)
             {
-                // This delete has no UserID filter, so it clears every user's staged bank rows.
-                // The select below, however, returns only the caller's.
-                mySb.Append("delete from 客户银行托收信息导入样表 \r\n");
+                // Only the caller's staged bank rows are cleared, matching the select below.
+                mySb.Append("delete from 客户银行托收信息导入样表 where UserID = " + Convert.ToInt32(HttpContext.Current.Session["UserID"].ToString()) + " \r\n");
                 for (int i = 0; i < dtTemp.Rows.Count; i++)
                 {
                     DataRow dr = dtTemp.Rows[i];
