@@ -240,7 +240,7 @@ namespace WyglClass
                 foreach (int Index in ArrDelRowResult)
                 {
 
-                    if (Index < dtOrg.Rows.Count / 2)
+                    if (Index < dtOrg.Rows.Count)
                     {
                         dtOrg.Rows[Index].Delete();
                     }
@@ -336,7 +336,7 @@ namespace WyglClass
             newTable.BeginLoadData();
             foreach (DataRow row in source.Rows)
             {
-                int code = string.Concat(row.ItemArray).GetHashCode();
+                string code = RowKey(row);
                 if (ht.Contains(code)) continue;
                 ht.Add(code, code);
                 args = new object[source.Columns.Count];
@@ -345,6 +345,22 @@ namespace WyglClass
             }
             newTable.EndLoadData();
             return newTable;
+        }
+
+        private static string RowKey(DataRow row)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (object item in row.ItemArray)
+            {
+                if (item == null || item == DBNull.Value)
+                {
+                    sb.Append("N;");
+                    continue;
+                }
+                string s = item.ToString();
+                sb.Append(s.Length).Append(':').Append(s).Append(';');
+            }
+            return sb.ToString();
         }
 
         public int InitData(DataTable dt, string TableName)
