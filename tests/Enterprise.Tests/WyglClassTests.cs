@@ -67,6 +67,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void QualityStandardInsertGivesTheFailedConnection()
+        {
+            long id;
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new QualityCheckStandard().Insert(new Hashtable { { "Name", "Lobby" } }, out id).Code);
+            Assert.Equal(0, id);
+        }
+
+        [Fact]
         public void EquipmentTreeHangsRowsUnderTheirParents()
         {
             DataTable dt = new DataTable();

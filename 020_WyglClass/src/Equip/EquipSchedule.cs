@@ -218,7 +218,7 @@ namespace WyglClass.Equip
             }
             DataTable dt = new DataTable();
             ReturnCode ret = DataSource.Query(insertSQL.ToString(), null, dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
             return ret;
         }
 

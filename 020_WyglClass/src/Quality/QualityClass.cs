@@ -50,7 +50,7 @@ namespace WyglClass.Quality
 			}
 			DataTable dt=new DataTable ();
 			ReturnCode rc= DataSource.Query(strSql.ToString(),null,dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
 			return rc;
 		}
 
