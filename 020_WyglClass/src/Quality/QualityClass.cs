@@ -116,7 +116,7 @@ namespace WyglClass.Quality
 		{
 			ReturnCode rc=new ReturnCode ();
             DataTable dt = new DataTable();
-            DataSource.Query(" select count(*) from Quality_QualityCheckStandard a with(nolock) where a.QualityClassID =" + id, null, dt);
+            DataSource.Query(" select count(*) from Quality_QualityCheckStandard a with(nolock) where a.QualityClassID =" + id + " or a.QualityClassID in (select c.ID from Quality_QualityClass c with(nolock) where c.AncestorID like '%|" + id + "|%')", null, dt);
             if (dt.Rows[0][0].ToString() != "0")
             {
                 rc.Code = -99;
