@@ -205,7 +205,7 @@ namespace WyglClass.Quality
             {
                 //更新
                 str += string.Format(@"update Quality_QualityPointItem set PointID=@PointID 
-                         where ItemID={0} ;", ItemID);
+                         where ItemID={0} and PointID in (select ID from Quality_QualityPoint where PrecinctID={1}) ;", ItemID, PrecinctID);
             }
             else
             {
@@ -243,7 +243,7 @@ namespace WyglClass.Quality
         public ReturnCode UpdatePointItem(long ItemID, string PointID)
         {
             string str = string.Format(@"update Quality_QualityPointItem set PointID={0}
-                         where ItemID={1} ;", ToIdList(PointID), ItemID);
+                         where ItemID={1} and PointID in (select ID from Quality_QualityPoint where PrecinctID=(select PrecinctID from Quality_QualityPoint where ID={0})) ;", ToIdList(PointID), ItemID);
             ReturnCode rc = DataSource.Execute(str.ToString());
             return rc;
         }
@@ -290,7 +290,7 @@ namespace WyglClass.Quality
             int dtCount = dt == null ? 0 : dt.Rows.Count;
 
             ///2.获取点项
-            string str1 = "select a.ID PID,b.* from Quality_QualityPoint a with(nolock) inner join Quality_QualityPointItem b with(nolock) on b.PointID=a.ID and b.ItemID=" + ItemID;
+            string str1 = "select a.ID PID,b.* from Quality_QualityPoint a with(nolock) inner join Quality_QualityPointItem b with(nolock) on b.PointID=a.ID and b.ItemID=" + ItemID + " where a.PrecinctID=" + PrecinctID;
             DataTable dt1 = new DataTable();
             DataSource.Query(str1, null, dt1);
             int dtCount1 = dt1 == null ? 0 : dt1.Rows.Count;
