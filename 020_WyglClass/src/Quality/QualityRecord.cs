@@ -281,7 +281,7 @@ namespace WyglClass.Quality
             ParameterList paras = new ParameterList();
             paras.addParameter("@id", SqlDbType.BigInt, 8, id);
             paras.addParameter("@qualityCheckStandardID", SqlDbType.BigInt, 8, qualityCheckStandardID);
-            paras.addParameter("@whereCondition", SqlDbType.VarChar, 1, whereCondition);
+            paras.addParameter("@whereCondition", SqlDbType.VarChar, -1, whereCondition);
             DataSource.RunProc("Quality_QualityGetRecordItems", paras, dt);
             return dt;
         }
