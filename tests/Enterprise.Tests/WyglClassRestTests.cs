@@ -157,6 +157,16 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void QualityScheduleUpdateOfItsStandardsAloneBuildsNoEmptySet()
+        {
+            Hashtable ht = new Hashtable();
+            ht["StandardID"] = "1,2";
+            string sql = DbLog.FailedSql(() => Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Quality.QualityRecordSchedule().Update(ht, 5).Code));
+            Assert.DoesNotContain("Update Quality_QualityRecordSchedule", sql);
+            Assert.Contains("delete Quality_QualityRecordScheduleStandard WHERE ScheduleID=5", sql);
+        }
+
+        [Fact]
         public void DashboardTargetDeleteGivesTheFailedConnection()
         {
             Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.DashBorad.TargetDataFill().doDelete("1,2").Code);

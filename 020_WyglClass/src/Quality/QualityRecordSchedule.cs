@@ -474,7 +474,10 @@ namespace WyglClass.Quality
             }
             DataTable dt = new DataTable();
             ReturnCode rc = DataSource.Query(sb.ToString(), null, dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            if (dt.Rows.Count > 0)
+                id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            else
+                id = 0;
             return rc;
 
         }
@@ -492,7 +495,6 @@ namespace WyglClass.Quality
             string standardIDS = string.Empty;
             sb.AppendLine("begin transaction");
             sb.AppendLine("declare @StandardIDs varchar(max)");
-            sb.AppendLine("Update Quality_QualityRecordSchedule Set");
             int i = 1;
             while (dic.MoveNext())
             {
@@ -503,7 +505,10 @@ namespace WyglClass.Quality
                         sb.Append(",");
                     }
                     else
+                    {
+                        sb.AppendLine("Update Quality_QualityRecordSchedule Set");
                         i++;
+                    }
                     sb.Append(QuoteColumnName(dic.Key.ToString()) + "=");
                     if (!dic.Value.ToString().Trim().Equals(""))
                     {
@@ -522,7 +527,8 @@ namespace WyglClass.Quality
             string strSQL = String.Empty;
             if (sb.Length > 0)
             {
-                sb.AppendLine(" where ID=" + id);
+                if (i > 1)
+                    sb.AppendLine(" where ID=" + id);
                 //先删除所有关联的记录
                 sb.AppendLine("delete Quality_QualityRecordScheduleStandard WHERE ScheduleID=" + id);
                 if (!string.IsNullOrEmpty(standardIDS))
