@@ -249,7 +249,7 @@ namespace WyglClass.Quality
                 strSelect.AppendLine("(");
 
                 // Each Substring drops the trailing comma. An empty ht leaves strSelect empty, so
-                // no insert runs and the read of Rows[0] below throws.
+                // no insert runs and id stays 0.
                 strSelect.AppendLine(strFieldNames.ToString().Substring(0, strFieldNames.ToString().Length - 1));
 
                 strSelect.AppendLine(")");
@@ -265,7 +265,7 @@ namespace WyglClass.Quality
             }
             DataTable dtb = new DataTable();
             COSystemLib.Base.ReturnCode result = DataSource.Query(strSelect.ToString(), null, dtb);
-            id = PublicFuction.CNullToInt64(dtb.Rows[0][0]);
+            id = dtb.Rows.Count > 0 ? PublicFuction.CNullToInt64(dtb.Rows[0][0]) : 0;
 
             return result;
         }
