@@ -159,6 +159,10 @@ namespace WyglClass.Equip
         public EquipScheduleEntity GetEntity(long id)
         {
             DataTable dt = Get(id);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
             return ConvertEntity(dt.Rows[0]);
         }
         public List<EquipScheduleEntity> GetListByQuery(int pageSize, int currentPage, string condition, string orderby, out int totalCount)

@@ -435,6 +435,10 @@ namespace WyglClass.Quality
         public QualityPointEntity GetEntity(long id)
         {
             DataTable dt = Get(id);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
             return ConvertEntity(dt.Rows[0]);
         }
         /// <summary>

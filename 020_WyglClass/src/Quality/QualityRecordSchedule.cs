@@ -398,6 +398,10 @@ namespace WyglClass.Quality
         public QualityRecordScheduleEntity GetEntity(long id, long userID)
         {
             DataTable dt = Get(id, userID);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
             return ConvertEntity(dt.Rows[0]);
         }
 

@@ -182,9 +182,12 @@ namespace WyglClass.Quality
         /// <returns></returns>
         public QualitySchduleEntity GetEntity(Int64 id)
         {
-            // This throws IndexOutOfRange when no schedule has this id, because Get returns an
-            // empty table.
+            // No schedule with this id gives null, because Get returns an empty table.
             DataTable dtb = Get(id);
+            if (dtb.Rows.Count == 0)
+            {
+                return null;
+            }
             return ConvertEntity(dtb.Rows[0]);
         }
 

@@ -112,6 +112,10 @@ namespace WyglClass.Quality
         public QualitySolutionEntity GetEntity(long id)
         {
             DataTable objTab = Get(id);
+            if (objTab.Rows.Count == 0)
+            {
+                return null;
+            }
             return ConvertEntity(objTab.Rows[0]);
         }
 
@@ -212,7 +216,7 @@ namespace WyglClass.Quality
             }
             DataTable objTab = new DataTable();
             ReturnCode result = DataSource.Query(sql.ToString(), null, objTab);
-            id = PublicFuction.CNullToInt64(objTab.Rows[0][0]);
+            id = objTab.Rows.Count > 0 ? PublicFuction.CNullToInt64(objTab.Rows[0][0]) : 0;
             return result;
         }
         /// <summary>
@@ -329,7 +333,7 @@ namespace WyglClass.Quality
             list.addParameter("@ErrMsg", SqlDbType.NVarChar, 100);
             ReturnCode ReturnCode = DataSource.RunProc("Quality_QualitySolutionItem_SaveBatch", list);
             if (ReturnCode.Code <= -9010)
-                ReturnCode.Summary = list.getParameter(0).Value.ToString();
+                ReturnCode.Summary = list.getParameter(2).Value.ToString();
             return ReturnCode;
         }
         /// <summary>

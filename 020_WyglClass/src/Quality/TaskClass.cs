@@ -503,6 +503,10 @@ namespace WyglClass.Quality
         public TaskEntity GetEntity(long id)
         {
             DataTable dt = Get(id);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
             return ConvertEntity(dt.Rows[0]);
         }
 
