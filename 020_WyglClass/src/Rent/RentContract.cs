@@ -297,7 +297,7 @@ namespace WyglClass.Rent
             strSql.AppendLine("insert into Wygl_Rent_RentContractHouse(contractID,houseID,ChargeId,BeginDate,EndDate) ----新增在页面没有增加的");
             strSql.AppendLine("     select @RentContractID," + "Id," + ht["rentChargeID"].ToString() + ",'" + ht["BeginDate"].ToString() + "'," );
             strSql.AppendLine("'" + ht["EndDate"].ToString() + "'" );
-            strSql.AppendLine("     from crm_houseInfo where id in (" + strHouseIds + ") ");
+            strSql.AppendLine("     from crm_houseInfo where id in (" + CheckIdList(strHouseIds) + ") ");
             strSql.AppendLine("     and id not in(select houseID from Wygl_Rent_RentContractHouse where contractID=@RentContractID )");
             strSql.AppendLine("");
             strSql.AppendLine(GetInsertDisDateSql("@RentContractID", disDate));
@@ -413,10 +413,10 @@ namespace WyglClass.Rent
             strSql.AppendLine("insert into Wygl_Rent_RentContractHouse(contractID,houseID,ChargeId,BeginDate,EndDate) ----新增在页面没有增加的");
             strSql.AppendLine("     select @RentContractID," + "Id," + ht["rentChargeID"].ToString() + ",'" + ht["BeginDate"].ToString() + "'," );
             strSql.AppendLine("'" + ht["EndDate"].ToString() + "'" );
-            strSql.AppendLine("     from crm_houseInfo where id in (" + strHouseIds + ") ");
+            strSql.AppendLine("     from crm_houseInfo where id in (" + CheckIdList(strHouseIds) + ") ");
             strSql.AppendLine("     and id not in(select houseID from Wygl_Rent_RentContractHouse where contractID=@RentContractID )");
             strSql.AppendLine("");
-            strSql.AppendLine("delete from Wygl_Rent_RentContractHouse where contractID=@RentContractID  and houseID not in (" + strHouseIds + ") ---删除房产");
+            strSql.AppendLine("delete from Wygl_Rent_RentContractHouse where contractID=@RentContractID  and houseID not in (" + CheckIdList(strHouseIds) + ") ---删除房产");
             //分割利润
             strSql.AppendLine(GetProfitSql(strProfit));
             strSql.AppendLine("Commit Transaction");
@@ -784,7 +784,7 @@ namespace WyglClass.Rent
         }
         public string GetCustomerInfo(string customerID)
         {
-            string sql = "  if exists (select 1 from Wygl_Tenement_CustomerInfo where ID = @CustomerID and CustomerKind in ('1') ) ---个人客户 \r\n     select IDType+'$'+IDNumber+'$'+HomePhone+'$'+MobilePhone+'$'+MailAddress +'$'+Address+'$'+LinkMan+'$'        from Wygl_Tenement_IndividualInfo      where customerID = @CustomerID"
+            string sql = "  if exists (select 1 from Wygl_Tenement_CustomerInfo where ID = @CustomerID and CustomerKind in ('1') ) ---个人客户 \r\n     select isnull(IDType,'')+'$'+isnull(IDNumber,'')+'$'+isnull(HomePhone,'')+'$'+isnull(MobilePhone,'')+'$'+isnull(MailAddress,'') +'$'+isnull(Address,'')+'$'+isnull(LinkMan,'')+'$'        from Wygl_Tenement_IndividualInfo      where customerID = @CustomerID"
                          + " else  --企业客户 \r\n     select '-99$'+''+'$'+isnull(LinkPhone,'')+'$'+isnull(linkMobilePhone,'')+'$'+isnull(MailAddress,'') +'$'+isnull(MailAddress,'')+'$'+isnull(LinkMan,'')+'$'+isnull(Licence,'') from Wygl_Tenement_GroupInfo       where customerID = @CustomerID";
 
             ParameterList pl = new ParameterList();
@@ -1031,7 +1031,7 @@ namespace WyglClass.Rent
             //是否开启手机加密
             SystemParamValue sysParamVal = new SystemParamValue();
             System.Data.DataTable dtParamValue = sysParamVal.findByType("30250008");
-            if (dtParamValue.Rows[0]["ParamValue"].ToString() == "1")
+            if (dtParamValue != null && dtParamValue.Rows.Count > 0 && dtParamValue.Rows[0]["ParamValue"].ToString() == "1")
             {
                 if (customerArray[2] != "-99")
                 {
@@ -1156,6 +1156,7 @@ namespace WyglClass.Rent
         /// <returns></returns>
         private string GetRentMasterSql(Hashtable ht, string strHouseIds)
         {
+            string rentCustomerID = Convert.ToString(ht["RentCustomerID"]) == "@MaxID" ? "@MaxID" : "'" + Convert.ToString(ht["RentCustomerID"]).Replace("'", "''") + "'";
             Regex r = new Regex(@"(?<=(,|^))\d+(?=,*)", RegexOptions.IgnoreCase);  //正则表达式2
             MatchCollection mc = r.Matches(strHouseIds);
             
@@ -1169,7 +1170,7 @@ namespace WyglClass.Rent
                 strSql.AppendLine("     update CRM_RoomInfo set RoomStatus = substring(RoomStatus,1,4) + '1' + substring(RoomStatus,6,10) --房产状态改为已出租");
                 strSql.AppendLine("     where HouseID =" + ma.Value);
                 strSql.AppendLine("     insert into Wygl_Tenement_RentMaster(CustomerID,ContractID,RentContractID,HouseID,IsMainHouse,RentCustomerID,BeginDate,IsCeased,Cause,CeaseDate,Remark)");
-                strSql.AppendLine("     values(" + ht["OwnerCustomerID"].ToString() + ",'" + ht["ContractID"].ToString() + "',@RentContractID ," + ma.Value + ",0,@MaxID,'" + ht["BeginDate"].ToString() + "',1,'','" + ht["EndDate"].ToString() + "','新增')");
+                strSql.AppendLine("     values(" + ht["OwnerCustomerID"].ToString() + ",'" + ht["ContractID"].ToString() + "',@RentContractID ," + ma.Value + ",0," + rentCustomerID + ",'" + ht["BeginDate"].ToString() + "',1,'','" + ht["EndDate"].ToString() + "','新增')");
                 strSql.AppendLine("     ");
             }
             return strSql.ToString();
@@ -1239,6 +1240,7 @@ namespace WyglClass.Rent
         /// <param name="ht"></param>
         private string GetOtherInsertSql(string houseIds, string contractId, Hashtable ht,string userID)
         {
+            houseIds = CheckIdList(houseIds);
             StringBuilder strSql = new StringBuilder();
             strSql.AppendLine("update Crm_RoomInfo set  RentStatus = 3 where houseId in (" + houseIds + ") and RentStatus = 0 --更新房间状态为待审核");
             strSql.AppendLine("insert into Wygl_Rent_RentContractHouse(contractID,houseID,ChargeId,BeginDate,EndDate,CreateUserID,UpdateUserID) ----新增在页面没有增加的");
@@ -1265,7 +1267,7 @@ namespace WyglClass.Rent
         public string IsCheckRContract(string idS)
         {
             string Contracts = string.Empty;
-            string sql = "SELECT ContractID,IsChecked ,ContractStatus FROM Wygl_Rent_RentContract   with (nolock) WHERE ID in (" + idS + ")  \r\n";
+            string sql = "SELECT ContractID,IsChecked ,ContractStatus FROM Wygl_Rent_RentContract   with (nolock) WHERE ID in (" + CheckIdList(idS) + ")  \r\n";
             DataTable dt = new DataTable();
             DataSource.Query(sql, null, dt);
             if (dt.Rows.Count > 0)
@@ -1301,13 +1303,13 @@ namespace WyglClass.Rent
                     if (recordCount == 0)
                     {
                         columns += arrNameValue[0];
-                        values += "'" + arrNameValue[1] + "'";
+                        values += "'" + arrNameValue[1].Replace("'", "''") + "'";
                         recordCount++;
                     }
                     else
                     {
                         columns += "," + arrNameValue[0];
-                        values += ",'" + arrNameValue[1] + "'";
+                        values += ",'" + arrNameValue[1].Replace("'", "''") + "'";
                     }
                 }
             }
@@ -1340,7 +1342,7 @@ namespace WyglClass.Rent
                         if (int.TryParse(arrNameValue[1], out id)) orElse = " or ID = " + arrNameValue[1];
                         arrNameValue[0] = dbColumnName;
                         declare = " declare @ID" + RecordID.ToString() + "  bigint \r\n";
-                        declare += "select @ID" + RecordID.ToString() + " = ID from " + dbFromTableName + " where GUID = '" + arrNameValue[1] + "'" + orElse + " \r\n";
+                        declare += "select @ID" + RecordID.ToString() + " = ID from " + dbFromTableName + " where GUID = '" + arrNameValue[1].Replace("'", "''") + "'" + orElse + " \r\n";
                         arrNameValue[1] =  "@ID"+ RecordID.ToString() ;
                         strFix = "";
                     }
@@ -1348,13 +1350,13 @@ namespace WyglClass.Rent
                     if (recordCount == 0)
                     {
                         columns += arrNameValue[0];
-                        values +=  strFix + arrNameValue[1] + strFix;
+                        values +=  strFix + arrNameValue[1].Replace("'", "''") + strFix;
                         recordCount++;
                     }
                     else
                     {
                         columns += "," + arrNameValue[0];
-                        values += "," + strFix + arrNameValue[1] + strFix  ;
+                        values += "," + strFix + arrNameValue[1].Replace("'", "''") + strFix  ;
                     }
                 }
             }
@@ -1381,7 +1383,7 @@ namespace WyglClass.Rent
                 {
                     if (arrNameValue[0].ToLower() == "id")
                     {
-                        where.Append(" id= " + arrNameValue[1]);
+                        where.Append(" id= '" + arrNameValue[1].Replace("'", "''") + "'");
                     }
                     else if (arrNameValue[0].ToLower().IndexOf("createuserid") >= 0|| arrNameValue[0].ToLower().IndexOf("createtime") >= 0)
                     {
@@ -1391,12 +1393,12 @@ namespace WyglClass.Rent
                     {
                         if (recordCount == 0)
                         {
-                            setBuilder.Append(arrNameValue[0] + " = '" + arrNameValue[1] + "'");
+                            setBuilder.Append(arrNameValue[0] + " = '" + arrNameValue[1].Replace("'", "''") + "'");
                             recordCount++;
                         }
                         else
                         {
-                            setBuilder.Append("," + arrNameValue[0] + " = '" + arrNameValue[1] + "'");
+                            setBuilder.Append("," + arrNameValue[0] + " = '" + arrNameValue[1].Replace("'", "''") + "'");
                         }
                     }
                 }
@@ -1506,6 +1508,27 @@ namespace WyglClass.Rent
 
 
         /// <summary>
+        /// 校验逗号分隔的数字ID列表
+        /// </summary>
+        private string CheckIdList(string ids)
+        {
+            if (!Regex.IsMatch(ids, @"^\s*-?\d+(\s*,\s*-?\d+)*\s*$"))
+                throw new ArgumentException("ids");
+            return ids;
+        }
+
+        /// <summary>
+        /// 逗号分隔的编码列表逐项加单引号
+        /// </summary>
+        private string QuoteCodeList(string list)
+        {
+            string[] items = list.Split(',');
+            for (int i = 0; i < items.Length; i++)
+                items[i] = "'" + items[i].Trim().Trim('\'').Replace("'", "''") + "'";
+            return string.Join(",", items);
+        }
+
+        /// <summary>
         /// 加单引号
         /// </summary>
         /// <param name="Source"></param>
@@ -1586,7 +1609,7 @@ namespace WyglClass.Rent
             StringBuilder sb = new StringBuilder();
             sb.Append(" SELECT a.MaterialCode,dbo.Get_StrArrayStrOfIndex(b.AncestorID + Cast(a.MaterialClassID as varchar(50)) + '|','|',4) AS 'MaterialTypeCode',dbo.Get_StrArrayStrOfIndex(b.AncestorName,'->',2) AS 'MaterialType' FROM dbo.SH_Material a WITH(NOLOCK) ");
             sb.Append(" LEFT JOIN dbo.SH_MaterialClass b WITH(NOLOCK) ON a.MaterialClassID = b.ID ");
-            sb.AppendFormat(" WHERE a.MaterialCode IN  ({0}) ", materialList);
+            sb.AppendFormat(" WHERE a.MaterialCode IN  ({0}) ", QuoteCodeList(materialList));
             System.Data.DataTable dt = new System.Data.DataTable();
             DataSource.Query(sb.ToString(), null, dt);
             return dt;
