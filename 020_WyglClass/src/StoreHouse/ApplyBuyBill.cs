@@ -1197,7 +1197,7 @@ COMMIT TRANSACTION";
 
 
              //更改预算信息
-             QuerySql += @"delete from SH_MaterialApplyBuyBillBudget where BillType=0 and BillID=@ID";
+             QuerySql += @" delete from SH_MaterialApplyBuyBillBudget where BillType=0 and BillID=@ID";
              if (BudgetInfoDetails != null)
              {
                         foreach (string one in BudgetInfoDetails)
@@ -1209,7 +1209,7 @@ COMMIT TRANSACTION";
                             string ItemName = temp[2];
                             string AfterMoney = temp[3];
                             string ThisMoney = temp[4];
-                QuerySql += @"INSERT INTO SH_MaterialApplyBuyBillBudget(BillType,BillID,ClassType,BudgetItemCode,BudgetItemName,AfterMoney,ThisMoney) VALUES
+                QuerySql += @" INSERT INTO SH_MaterialApplyBuyBillBudget(BillType,BillID,ClassType,BudgetItemCode,BudgetItemName,AfterMoney,ThisMoney) VALUES
                         (0,@ID," + AddText(pl, "@ClassType" + budgetIndex, ClassType) + "," + AddText(pl, "@ItemCode" + budgetIndex, ItemCode) + "," + AddText(pl, "@ItemName" + budgetIndex, ItemName) + "," + AddText(pl, "@AfterMoney" + budgetIndex, AfterMoney) + "," + AddText(pl, "@ThisMoney" + budgetIndex, ThisMoney) + ")";
                 budgetIndex++;
              }
