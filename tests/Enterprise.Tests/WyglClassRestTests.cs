@@ -180,6 +180,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void StoreHouseApplyListCountsAndPagesByTheFilter()
+        {
+            string sql = DbLog.FailedSql(() => new WyglClass.StoreHouse.ApplyUser().Query(20, 1, " AND apply.StoreHouseID=7"));
+            Assert.Equal(2, sql.Split(new[] { "apply.StoreHouseID=7" }, StringSplitOptions.None).Length - 1);
+        }
+
+        [Fact]
         public void OaDepartmentListStopsOnTheFailedConnection()
         {
             Hashtable ht = new Hashtable();

@@ -40,13 +40,13 @@ namespace WyglClass.StoreHouse
             }
 
             System.Text.StringBuilder strSql = new System.Text.StringBuilder();
-            strSql.AppendLine("SELECT COUNT(1) AS Total FROM SH_MaterialApplyUser WITH (NOLOCK); ");
+            strSql.AppendLine("SELECT COUNT(1) AS Total FROM SH_MaterialApplyUser apply WITH (NOLOCK) WHERE 1=1 " + strWhere + "; ");
             strSql.AppendLine(@"SELECT * FROM ( SELECT ROW_NUMBER() OVER (ORDER BY ApplyData desc) AS Row , ");
             strSql.AppendLine("apply.* ,");
             strSql.AppendLine(@"CASE WHEN apply.AuditResult=1 THEN '同意' WHEN apply.AuditResult=2 THEN '不同意' ELSE '未审批' END AS AuditResultName,");
-            strSql.AppendLine(@"CASE WHEN apply.CheckStatus=1 THEN '未审核' WHEN apply.AuditResult=2 THEN '已审核' ELSE '' END AS CheckStatusName,");
+            strSql.AppendLine(@"CASE WHEN apply.CheckStatus=1 THEN '未审核' WHEN apply.CheckStatus=2 THEN '已审核' ELSE '' END AS CheckStatusName,");
             strSql.AppendLine(@"a.UserName AS ApplyUserName,b.UserName AS AuditorName , ");
-            strSql.AppendLine(@"c.DepartmentName AS ApplyDeptName,c.DepartmentName AS CostBearDeptName, ");
+            strSql.AppendLine(@"c.DepartmentName AS ApplyDeptName,d.DepartmentName AS CostBearDeptName, ");
             strSql.AppendLine("s.StoreHouseName AS StoreHouseName ");
             strSql.AppendLine(@"FROM SH_MaterialApplyUser apply WITH (NOLOCK) ");
             strSql.AppendLine(@"LEFT JOIN System_Users a   with (nolock) ON apply.ApplyUserID=a.UserID ");
@@ -54,6 +54,7 @@ namespace WyglClass.StoreHouse
             strSql.AppendLine(@"LEFT JOIN System_Department c   with (nolock) ON apply.ApplyDeptID=c.DepartmentID ");
             strSql.AppendLine(@"LEFT JOIN System_Department d   with (nolock) ON apply.CostBearDeptID=d.DepartmentID ");
             strSql.AppendLine(@"LEFT JOIN SH_StoreHouse s WITH (NOLOCK) ON apply.StoreHouseID=s.ID ");
+            strSql.AppendLine(" WHERE 1=1 " + strWhere);
             strSql.AppendFormat(@" )t WHERE Row BETWEEN {0} AND {1}  ", startIndex, endIndex);
             DataSet ds = new DataSet();
             COSystemLib.DataSource.Query(strSql.ToString(), ds);
