@@ -215,11 +215,14 @@ namespace WyglClass.StoreHouse
                 if (dt.Rows.Count > 0)
                 {
                     entity.ID = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
-                    // DetailList is used here without a null check. CheckInput accepts a null
-                    // list, so a null list fails at this point.
-                    foreach (ArrivalBillDetailEntity item in entity.DetailList)
+                    // CheckInput accepts a null DetailList, so the lines are stamped with the new
+                    // ID only when a list is present.
+                    if (entity.DetailList != null)
                     {
-                        item.MaterialArrivalBillID = entity.ID;
+                        foreach (ArrivalBillDetailEntity item in entity.DetailList)
+                        {
+                            item.MaterialArrivalBillID = entity.ID;
+                        }
                     }
                     result = new ArrivalBillDetail().BatchSave(
                             entity.ID,entity.MaterialBuyBillID, entity.DetailList);
