@@ -166,6 +166,14 @@ namespace WyglClass.StoreHouse
                         select ID from @tbDetail
                     )
                     Group by MaterialBuyBillDetailID,MaterialApplyBuyBillDetailID
+
+                    insert into @tb
+                    select bbd.ID,bbd.MaterialApplyBuyBillDetailID,0
+                    from SH_MaterialBuyBillDetail bbd
+                    where bbd.ID in (
+                        select ID from @tbDetail
+                    )
+                    and not exists (select 1 from @tb t where t.MaterialBuyBillDetailID = bbd.ID)
                 	
                     update  a set a.CountInArrivalBill=b.MaterialCount
                     from SH_MaterialBuyBillDetail a,@tb b
