@@ -185,6 +185,7 @@ namespace WyglClass.StoreHouse
             string IsAssets, string ApplyRange)
         {
             ParentID = this.findItem(id).Rows[0]["ParentID"].ToString();
+            string oldfullName = this.findItem(id).Rows[0]["AncestorName"].ToString();
             string newfullName;
 
             if ((ParentID != null) && (!ParentID.Equals("")) && (!ParentID.Equals("0")))
@@ -222,7 +223,23 @@ namespace WyglClass.StoreHouse
             Parameters.addParameter("@ApplyRange", ApplyRange);
             Parameters.addConditions("AND", "ID=" + Convert.ToString(PublicFuction.CNullToInt64(id)));
             UpdateMaterialApplyRange(Code,PublicFuction.CNullToInt64(id), ApplyRange);
-            return submit(OperatorType.Update);
+            int result = submit(OperatorType.Update);
+            if (result > 0 && oldfullName != newfullName)
+            {
+                UpdateChildAncestorName(PublicFuction.CNullToInt64(id), oldfullName, newfullName);
+            }
+            return result;
+        }
+
+        private void UpdateChildAncestorName(long classID, string oldfullName, string newfullName)
+        {
+            ParameterList parameters = new ParameterList();
+            string sql = " UPDATE SH_MaterialClass SET AncestorName = STUFF(AncestorName, 1, LEN(@OldName), @NewName) "
+                + " WHERE AncestorID LIKE '%|' + CAST(@ID AS VARCHAR(100)) + '|%' AND LEFT(AncestorName, LEN(@OldName) + 2) = @OldName + '->'";
+            parameters.addParameter("@ID", System.Data.SqlDbType.BigInt, 8, classID);
+            parameters.addParameter("@OldName", oldfullName);
+            parameters.addParameter("@NewName", newfullName);
+            DataSource.Execute(sql, parameters);
         }
         #endregion
 
