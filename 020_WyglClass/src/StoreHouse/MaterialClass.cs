@@ -332,7 +332,7 @@ namespace WyglClass.StoreHouse
         public string GetMaxOrderID(string ParentID)
         {
             string sqltxt = " declare @MaxOrderID int \n";
-            sqltxt += " select @MaxOrderID = OrderID from SH_MaterialClass   with (nolock) where ParentID=@ParentID \n";
+            sqltxt += " select @MaxOrderID = max(OrderID) from SH_MaterialClass   with (nolock) where ParentID=@ParentID \n";
             sqltxt += " select @MaxOrderID = isnull(@MaxOrderID,0)+1 \n";
             sqltxt += " select @MaxOrderID as MaxOrderID \n";
 
