@@ -169,7 +169,7 @@ namespace WyglClass.StoreHouse
         public ReturnCode SaveMaterialReturned(Int64 ReturnID, string billNo, string returnOpDate, string returnUserID, string remark, string BillDetails, Int64 UserID)
         {
             ReturnCode rc = new ReturnCode();
-            string returnBillNo = DateTime.Now.ToString("yyyyMMddHHmmsssss");
+            string returnBillNo = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             ParameterList prams = new ParameterList();
             prams.addParameter("@ReturnID", SqlDbType.BigInt, 0, ReturnID);
             prams.addParameter("@ReturnBillNo", SqlDbType.VarChar, 0, returnBillNo);
@@ -394,10 +394,11 @@ right join SH_StoreHouseBillDetail b on r.StoreHouseBillDetailID=b.id
                 DataSource.Query(strSql, null, dt);
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    if (!string.IsNullOrEmpty(PublicFuction.CNullToStr(dt.Rows[0]["ReturnBillNo"])))
+                    DataRow returnedRow = dt.Rows.Cast<DataRow>().FirstOrDefault(r => !string.IsNullOrEmpty(PublicFuction.CNullToStr(r["ReturnBillNo"])));
+                    if (returnedRow != null)
                     {
                         rc.Code = -100;
-                        rc.Summary = "已存在相应退货单："+PublicFuction.CNullToStr(dt.Rows[0]["ReturnBillNo"]);
+                        rc.Summary = "已存在相应退货单："+PublicFuction.CNullToStr(returnedRow["ReturnBillNo"]);
                         return rc;
                     }
                     Int64 UserID = SystemUsers.UserID;//登录人
@@ -421,7 +422,11 @@ right join SH_StoreHouseBillDetail b on r.StoreHouseBillDetailID=b.id
                         DataSource.Query(strSql, null, dt);
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            ReturnedBillCheck(PublicFuction.CNullToInt64(dt.Rows[0]["ID"]), 1);
+                            ReturnCode checkRc = ReturnedBillCheck(PublicFuction.CNullToInt64(dt.Rows[0]["ID"]), 1);
+                            if (checkRc.Code < 0)
+                            {
+                                return checkRc;
+                            }
                             rc.ReturnData = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
                         }
                         else
