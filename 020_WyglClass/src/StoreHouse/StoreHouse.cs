@@ -36,7 +36,7 @@ namespace WyglClass.StoreHouse
                 string SplitString = ",";
                 string ManageDepartmentsIDs = string.Join(SplitString,
                  ((from p in dt.Rows[0]["ManageDepartmentsID"].ToString().Split(',').AsEnumerable() where p.Trim() != "" select p).ToArray()));
-                string outStr = ManageDepartmentsIDs;
+                string outStr = ManageDepartmentsIDs == "" ? "''" : ManageDepartmentsIDs;
                 return outStr;
             }
             else
@@ -561,7 +561,7 @@ shm.UserID AS SHKeeperID,ISNULL(shm.Account,'') AS SHKeeperAccount,ISNULL(shm.Us
         /// </summary>
         public DataTable GetStoreHouseServiceArea(long DepartmentID)
         {
-            string SqlString = "SELECT ID,DepartmentID,StoreHouseName,ServiceDepartmentID FROM SH_StoreHouse WHERE ServiceDepartmentID LIKE '%" + DepartmentID.ToString() + "%' OR DepartmentID="
+            string SqlString = "SELECT ID,DepartmentID,StoreHouseName,ServiceDepartmentID FROM SH_StoreHouse WHERE ',' + ServiceDepartmentID + ',' LIKE '%," + DepartmentID.ToString() + ",%' OR DepartmentID="
                 + DepartmentID.ToString();
             DataTable dt = new DataTable();
             DataSource.Query(SqlString, null, dt);
@@ -666,7 +666,7 @@ shm.UserID AS SHKeeperID,ISNULL(shm.Account,'') AS SHKeeperAccount,ISNULL(shm.Us
                     pList.addParameter("@High" + i, High);
                     sql += " (@StoreHouseID,@MaterialID" + i + ",@Low" + i + ",@High" + i + ")";
                 }
-                sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+                sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
                 return DataSource.Execute(sql, pList);
             }
             else
