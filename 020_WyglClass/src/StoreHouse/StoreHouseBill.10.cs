@@ -587,9 +587,9 @@ namespace WyglClass.StoreHouse
                     pl.addParameter("@BatchNo" + row, SqlDbType.VarChar, 4000, BatchNo);
                     pl.addParameter("@DetailRemark" + row, SqlDbType.VarChar, 4000, DetailRemark);
                     pl.addParameter("@Card" + row, SqlDbType.VarChar, 4000, Card);
-                    // If the code matches no material, @MaterialID keeps its value from the
-                    // previous line.
-                    sql = sql + " SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode=@MaterialCode" + row;
+                    // @MaterialID is cleared first, so a code that matches no material leaves it
+                    // NULL instead of the previous line's material.
+                    sql = sql + " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode=@MaterialCode" + row;
                     // The new quantity is frozen on the out storehouse. If no balance row exists
                     // for material, storehouse and batch, one is created with zero stock and the
                     // amount frozen.
@@ -614,7 +614,7 @@ namespace WyglClass.StoreHouse
             str_sql += sql;
             // The header updates, deletes, freeze adjustments and inserts run as one transaction
             // in a single Execute, so partial rewrites are not committed together.
-            str_sql = "BEGIN TRANSACTION \r\n" + str_sql + " \r\nCOMMIT TRANSACTION";
+            str_sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + str_sql + " \r\nCOMMIT TRANSACTION";
             ReturnCode returncode =
                 COSystemLib.DataSource.Execute(str_sql, pl);
             return returncode.Code;

@@ -456,7 +456,7 @@ namespace WyglClass.StoreHouse
             // The detail statements run inside one transaction and end by selecting the log table.
             // If BillDetails is null or no detail row is found, the batch only creates the temp
             // table, selects nothing from it and drops it, so the method returns the query code.
-            sqlStr = "BEGIN TRANSACTION \r\n" +
+            sqlStr = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" +
                              sqlStr + " select * from #tempMaterialLog \r\n" +
                              " drop table #tempMaterialLog COMMIT TRANSACTION";
             int ok = 0;
@@ -626,7 +626,7 @@ namespace WyglClass.StoreHouse
                 }
 
             }
-            sQLStr = "BEGIN TRANSACTION \r\n" + sQLStr + " \r\nCOMMIT TRANSACTION";
+            sQLStr = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sQLStr + " \r\nCOMMIT TRANSACTION";
             DataTable dt = new DataTable();
             COSystemLib.DataSource.Query(sQLStr, batchParameters, dt);
             // When at least one bill was rejected, the method returns how many were rejected.
