@@ -87,7 +87,7 @@ namespace WyglClass.StoreHouse
             while (!(ofd > (dtOldDetail.Rows.Count - 1)))
             {
                 string BatchOld = SqlText(dtOldDetail.Rows[ofd]["BatchNo"].ToString());
-                sql += " UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount-" + dtOldDetail.Rows[ofd]["Amount"].ToString() + " WHERE MaterialID=" + dtOldDetail.Rows[ofd]["MaterialID"].ToString() + " AND StoreHouseID=" + lastStoreHouse + " AND BatchNo='" + BatchOld + "'";
+                sql += " UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount-(" + dtOldDetail.Rows[ofd]["Amount"].ToString() + ") WHERE MaterialID=" + dtOldDetail.Rows[ofd]["MaterialID"].ToString() + " AND StoreHouseID=" + lastStoreHouse + " AND BatchNo='" + BatchOld + "'";
                 ofd++;
             }
             //保存细单
@@ -138,7 +138,7 @@ namespace WyglClass.StoreHouse
                     DetailID = SqlText(DetailID);
 
                     //保存细单
-                    sql += " SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode='" + MaterialcoDE + "' SELECT @BillID=ID FROM SH_StoreHouseBill  with (nolock)  where BillNo='" + BillNo + "' INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,NoTaxPrice,NoTaxAmount,UpdateUserID,LossMaterialBuyDate,LossMaterialOutDate,LossCheckResult,Remark,fromDetialID)Values(@BillID," + i + ",@MaterialID,'" + Batch + "'," + Price + "," + Amount + "," + Balance + "," + NoTaxPrice + "," + NoTaxAmount + "," + UpdateUserID + ",'" + Buydate + "','" + Out + "','" + Result + "','" + DetailRemark + "','" + DetailID + "') ";
+                    sql += " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode='" + MaterialcoDE + "' SELECT @BillID=ID FROM SH_StoreHouseBill  with (nolock)  where BillNo='" + BillNo + "' INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,NoTaxPrice,NoTaxAmount,UpdateUserID,LossMaterialBuyDate,LossMaterialOutDate,LossCheckResult,Remark,fromDetialID)Values(@BillID," + i + ",@MaterialID,'" + Batch + "'," + Price + "," + Amount + "," + Balance + "," + NoTaxPrice + "," + NoTaxAmount + "," + UpdateUserID + ",'" + Buydate + "','" + Out + "','" + Result + "','" + DetailRemark + "','" + DetailID + "') ";
                     //更新或保存物料结存
                     sql += " SELECT @count=COUNT(*) FROM SH_MaterialBalance WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID + " AND BatchNo='" + Batch + "' IF @count>0 UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount+" + decimal.Parse(Amount) + ",UpdateUserID=" + UpdateUserID + ",UpdateDate='" + UpdateDate + "' WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID + " AND BatchNo='" + Batch + "' ELSE INSERT INTO SH_MaterialBalance(MaterialID,BatchNo,StoreHouseID,Amount,Balance,UpdateUserID) VALUES(@MaterialID,'" + Batch + "'," + StoreHouseID + "," + (decimal.Parse("-1") * decimal.Parse(Amount)) + "," + (decimal.Parse("-1") * decimal.Parse(Price) * decimal.Parse(Amount)) + "," + UpdateUserID + ") \r\n";
                 }
@@ -146,7 +146,7 @@ namespace WyglClass.StoreHouse
             strSql += sql;
             // Explicit BEGIN/COMMIT wraps the whole script so all statements in it commit
             // together.
-            strSql = "BEGIN TRANSACTION \r\n" + strSql + " \r\nCOMMIT TRANSACTION";
+            strSql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + strSql + " \r\nCOMMIT TRANSACTION";
             int iResult = DataSource.Execute(strSql, null).Code;
             return iResult;
         }
@@ -242,7 +242,7 @@ namespace WyglClass.StoreHouse
                 }
             }
 
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             DataTable dt = new DataTable();
             DataSource.Query(sql, null, dt);
             // Success is counted when the SQL is queued, not from the rows the batch actually
@@ -345,7 +345,7 @@ namespace WyglClass.StoreHouse
                 }
             }
 
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             var dtsql = new DataTable();
             DataSource.Query(sql, null, dtsql);
             if (delSuccess == 0)
@@ -444,7 +444,7 @@ namespace WyglClass.StoreHouse
                 }
             }
 
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             DataTable dttt = new DataTable();
             DataSource.Query(sql, null, dttt);
             if (delSuccess == 0)
@@ -542,7 +542,7 @@ namespace WyglClass.StoreHouse
                 }
             }
 
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             DataTable dttt = new DataTable();
             DataSource.Query(sql, null, dttt);
             if (delSuccess == 0)
@@ -622,7 +622,7 @@ namespace WyglClass.StoreHouse
                     {
                         for (int i = 0; i <= (dt.Rows.Count - 1); i++)
                         {
-                            sql += " UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount-" + dt.Rows[i]["Amount"].ToString() + " WHERE MaterialID=" + dt.Rows[i]["MaterialID"].ToString() + " AND StoreHouseID=@storehouseid  AND BatchNo='" + SqlText(dt.Rows[i]["BatchNo"].ToString()) + "'";
+                            sql += " UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount-(" + dt.Rows[i]["Amount"].ToString() + ") WHERE MaterialID=" + dt.Rows[i]["MaterialID"].ToString() + " AND StoreHouseID=@storehouseid  AND BatchNo='" + SqlText(dt.Rows[i]["BatchNo"].ToString()) + "'";
                         }
                     }
 
@@ -632,7 +632,7 @@ namespace WyglClass.StoreHouse
                 }
             }
 
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             DataTable dttt = new DataTable();
             DataSource.Query(sql, null, dttt);
             if (delSuccess == 0)
