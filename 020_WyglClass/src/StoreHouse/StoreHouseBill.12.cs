@@ -148,7 +148,7 @@ namespace WyglClass.StoreHouse
                 #endregion
 
 
-                SQL = "BEGIN TRANSACTION \r\n" + SQL + " \r\nCOMMIT TRANSACTION";
+                SQL = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + SQL + " \r\nCOMMIT TRANSACTION";
                 ParameterList executeParameters = BillIDParameter(BillID);
                 executeParameters.addParameter("@CheckUserID", System.Data.SqlDbType.BigInt, 8, CheckUserID);
                 executeParameters.addParameter("@UpdateUserID", System.Data.SqlDbType.BigInt, 8, UpdateUserID);
@@ -231,13 +231,11 @@ namespace WyglClass.StoreHouse
             }
             #endregion
 
-            SQL = "UPDATE SH_StoreHouseBill SET IsCheck=0,CheckUserID=0,TaskID=NULL  WHERE ID=@BillID \r\n";
-
-            SQL += @" SELECT A.*,B.StoreHouseID FROM [SH_StoreHouseBillDetail] A   with (nolock) LEFT JOIN [SH_StoreHouseBill] B   with (nolock) ON A.StoreHouseBillID=B.ID WHERE A.StoreHouseBillID=@BillID";
+            SQL = @" SELECT A.*,B.StoreHouseID FROM [SH_StoreHouseBillDetail] A   with (nolock) LEFT JOIN [SH_StoreHouseBill] B   with (nolock) ON A.StoreHouseBillID=B.ID WHERE A.StoreHouseBillID=@BillID";
             DataTable Sub_DataTable = new DataTable();
             DataSource.Query(SQL, BillIDParameter(BillID), Sub_DataTable);
 
-            SQL = "";
+            SQL = "UPDATE SH_StoreHouseBill SET IsCheck=0,CheckUserID=0,TaskID=NULL  WHERE ID=@BillID \r\n";
             if (Sub_DataTable != null && Sub_DataTable.Rows.Count > 0)
             {
                 foreach (DataRow Sub_DataRow in Sub_DataTable.Rows)
@@ -271,7 +269,7 @@ namespace WyglClass.StoreHouse
             }
             #endregion
 
-            SQL = "BEGIN TRANSACTION \r\n" + SQL + " \r\nCOMMIT TRANSACTION";
+            SQL = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + SQL + " \r\nCOMMIT TRANSACTION";
             ParameterList executeParameters = BillIDParameter(BillID);
             executeParameters.addParameter("@UpdateUserID", System.Data.SqlDbType.BigInt, 8, UpdateUserID);
             ReturnCode returnCode = DataSource.Execute(SQL, executeParameters);
