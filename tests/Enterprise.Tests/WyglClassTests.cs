@@ -150,6 +150,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DrawBillDeleteOfSeveralBillsTakesThemAll()
+        {
+            string sql = DbLog.FailedSql(() => new StoreHouseBill().DelDrawBill("5,6", 4));
+            Assert.Contains("b.ID IN(5,6)", sql);
+            Assert.Contains("a.StoreHouseBillID IN(5,6)", sql);
+        }
+
+        [Fact]
         public void LossBillUpdatePassesTheMonthClosingChecksAndReportsTheFailedBatch()
         {
             // Neither closing query can be read, so the month counts as open and the previous one as closed.

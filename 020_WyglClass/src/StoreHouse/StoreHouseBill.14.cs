@@ -44,7 +44,7 @@ namespace WyglClass.StoreHouse
                                             FROM SH_StoreHouseBillDetail a WITH(NOLOCK)
                                             INNER JOIN SH_StoreHouseBill b WITH(NOLOCK) ON a.StoreHouseBillID=b.ID
                                             LEFT JOIN SH_StoreHouseBillDetail c WITH(NOLOCK) ON c.ID=a.FromDetialID
-                                            WHERE  b.ID=" + billIDs + @"
+                                            WHERE  b.ID IN(" + billIDs + @")
 
                                             DECLARE @Count INT,@index INT
                                             SELECT @Count=COUNT(*) FROM @TempDetail
@@ -70,7 +70,7 @@ namespace WyglClass.StoreHouse
                 stringBuilder.AppendLine(" SELECT @OutAmount=ISNULL(SUM(t.Amount),0)");
                 stringBuilder.AppendLine(" FROM SH_StoreHouseBillDetail a WITH(NOLOCK)");
                 stringBuilder.AppendLine(" LEFT JOIN (SELECT ApplyBillDetailID,SUM(Amount) Amount FROM SH_StoreHouseBillDetail WITH(NOLOCK) GROUP BY ApplyBillDetailID) t ON a.ID=t.ApplyBillDetailID");
-                stringBuilder.AppendLine(" WHERE a.StoreHouseBillID= " + COSystemLib.Base.PublicFuction.CNullToInt64(storeHouseBillID));
+                stringBuilder.AppendLine(" WHERE a.StoreHouseBillID IN(" + billIDs + ")");
                 stringBuilder.AppendLine("IF @OutAmount> 0 ");
                 stringBuilder.AppendLine("BEGIN");
                 stringBuilder.AppendLine("     SELECT -2");
@@ -456,7 +456,7 @@ namespace WyglClass.StoreHouse
                 param.addParameter("@ConfirmRemark" + index, System.Data.SqlDbType.NVarChar, 4000, Remark);
                 index++;
             }
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             return DataSource.Execute(sql, param);
         }
 
