@@ -70,11 +70,15 @@ namespace WyglClass.StoreHouse
                     long storehouseID = COSystemLib.Base.PublicFuction.CNullToInt64(dt.Rows[0]["StoreHouseID"]);
 
                     ArrayList list = new ArrayList();
+                    Dictionary<string, decimal> usedAmounts = new Dictionary<string, decimal>();
                     foreach (DataRow drRow in dt.Rows)
                     {
                         MaterialBatchE e = new MaterialBatchE();
                         e.Amount = COSystemLib.Base.PublicFuction.CNullToDec(drRow["Amount"]);
                         e.MaterialID = COSystemLib.Base.PublicFuction.CNullToStr(drRow["MaterialID"]);
+                        decimal skipAmount = 0;
+                        usedAmounts.TryGetValue(e.MaterialID, out skipAmount);
+                        e.Amount += skipAmount;
                         e.StoreHouseID = storehouseID;
                         // A StoreHouseBillID of zero is passed on to QueryMaterialBatch2 along
                         // with the material and storehouse.
@@ -95,16 +99,27 @@ namespace WyglClass.StoreHouse
                         foreach (MaterialBatchEQ model in models)
                         {
                             MaterialBatchEQ model1 = (MaterialBatchEQ)model;
+                            decimal takeAmount = model1.AvailableAmount;
+                            if (skipAmount > 0)
+                            {
+                                if (skipAmount >= takeAmount)
+                                {
+                                    skipAmount -= takeAmount;
+                                    continue;
+                                }
+                                takeAmount -= skipAmount;
+                                skipAmount = 0;
+                            }
                             string batch = model1.BatchNO;
                             decimal price = model1.Price;
 
                             // GetBatchList has already capped AvailableAmount on the last batch
                             // used, so this is the quantity taken from this batch, not its full
                             // stock.
-                            decimal leftAmount = model1.AvailableAmount;
-                            decimal leftbalance = model1.AvailableBalance;
+                            decimal leftAmount = takeAmount;
+                            decimal leftbalance = takeAmount == model1.AvailableAmount ? model1.AvailableBalance : model1.Price * takeAmount;
                             decimal noTaxPrice = model1.NoTaxPrice;
-                            decimal noTaxAmount = model1.AvailableNoTaxAmount;
+                            decimal noTaxAmount = takeAmount == model1.AvailableAmount ? model1.AvailableNoTaxAmount : model1.NoTaxPrice * takeAmount;
                             //说明
                             string summay = "总余:" + (allAmount - e.Amount).ToString("F2") +
                                            " 本批余:" + (model1.YAmount - model1.AvailableAmount).ToString("F2");
@@ -131,7 +146,7 @@ namespace WyglClass.StoreHouse
                                                 noTaxPrice,
                                                 "0"));
 
-                            currAmount += model1.AvailableAmount;
+                            currAmount += takeAmount;
                             i++;
                         }
                         // If the batches together cannot cover the return quantity the whole call
@@ -143,6 +158,7 @@ namespace WyglClass.StoreHouse
                             result.Summary = COSystemLib.Base.PublicFuction.CNullToStr(drRow["MaterialName"]) + "库存数量为" + currAmount + ",库存不足";
                             return result;
                         }
+                        usedAmounts[e.MaterialID] = e.Amount;
                     }
 
                     string[] strList = new string[list.Count];
