@@ -377,8 +377,8 @@ namespace WyglClass.StoreHouse
                 var depts = PublicFuction.CNullToStr(HttpContext.Current.Session["ManageDepartmentsID"]);
                 if (!string.IsNullOrEmpty(depts))
                 {
-                    strSql.AppendFormat(@" LEFT JOIN dbo.System_UserDepartmentRight udr ON udr.UserID={0} AND udr.DepartmentID=c.DepartmentID 
-                                    Where 1=1 AND udr.UserID={0} ", SystemUsers.UserID);
+                    strSql.Append(@" LEFT JOIN (SELECT F1 FROM dbo.f_splitstr('" + depts + @"',',')) split ON split.F1 = c.DepartmentID ");
+                    strSql.Append(@" WHERE (LEN(split.F1) > 0  OR a.CreateUserID=" + HttpContext.Current.Session["UserID"].ToString() + ")");
                 }
                 else
                 {
