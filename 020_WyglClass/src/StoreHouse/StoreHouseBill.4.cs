@@ -346,7 +346,7 @@ AND m.MaterialCode=@MaterialCode AND b.StoreHouseID=@StoreHouseID ";
         {
             return add(BillNo, IsManuCode, BuyBillID, InOutOpDate, Flag, StoreHouseID, PurveyID, PurveyCompanyName,
              IsEstimated, InOutUserID, CreateUserID, UpdateUserID, Remark, InvoiceNo, BillDetails, ManuBillNo, "", FileID,
-             "0", BuyBillNo, "", InOutUserName);
+             RelateDepartmentID, BuyBillNo, "", InOutUserName);
         }
 
         /// <summary>
@@ -404,7 +404,7 @@ AND m.MaterialCode=@MaterialCode AND b.StoreHouseID=@StoreHouseID ";
                     string Usage = "";
                     string UseDepartment = "";
                     string MaterialCategory = "";
-                    if (str.Split('&').Length > 15)
+                    if (str.Split('&').Length > 21)
                     {
                         ActualAmount = str.Split('&')[16];        //实际数量
                         ActualPrice = str.Split('&')[17];         //实际单价
