@@ -431,7 +431,7 @@ namespace WyglClass.StoreHouse
                         if (dts.Rows[0]["MaterialCode"].ToString().Trim() != materialid.Trim())
                         {
                             sqlStr1 = sqlStr1 +
-                       " SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode=@MaterialCode" + suffix + " " +
+                       " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode=@MaterialCode" + suffix + " " +
                        " SELECT @BillID=ID FROM SH_StoreHouseBill  with (nolock)  where BillNo=@BillNo" +
                        " SELECT @count=COUNT(*) FROM SH_StoreHouseBillDetail   with (nolock) WHERE StoreHouseBillID=@BillID AND (MaterialID='" + materialId_Old + "' OR MaterialID=@MaterialID) AND ID<>@DetailID" + suffix +
                        " IF @count>0 insert into #tempMaterialLog(OldMC,NewMC,Code) SELECT @OldMC" + suffix + " as OldMC,@MaterialCode" + suffix + " as NewMC, -1 AS code " +

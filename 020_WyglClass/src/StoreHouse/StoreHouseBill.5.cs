@@ -41,7 +41,7 @@ namespace WyglClass.StoreHouse
             // Type 2 is validation receipt, so the empty BillNo is replaced by a generated number.
             // BuyBillID "0", IsEstimated "0" and RelateDepartmentID "0" are fixed, and FileID 0
             // makes addBill allocate a new file id.
-            var rc = this.addBill("", IsManuCode, "0", 2, DateTimeExtend.ToDateTimeString(DateTimeExtend.ToSqlDateTime(DateTime.Now)), "9020", StoreHouseID, eArriveval.PurveyID.ToString(), eArriveval.PurveyName, "0", item.ReceiveUserID.ToString(), SystemUsers.UserID.ToString(), SystemUsers.UserID.ToString(), item.Remark, "", tBillDetails, "", item.ArrivalBillID, "0", ref FileID);
+            var rc = this.addBill("", false, "0", 2, DateTimeExtend.ToDateTimeString(DateTimeExtend.ToSqlDateTime(DateTime.Now)), "9020", StoreHouseID, eArriveval.PurveyID.ToString(), eArriveval.PurveyName, "0", item.ReceiveUserID.ToString(), SystemUsers.UserID.ToString(), SystemUsers.UserID.ToString(), item.Remark, "", tBillDetails, "", item.ArrivalBillID, "0", ref FileID);
             // OpDateTime is read again here, so it can differ slightly from the date stored on the
             // bill. Result carries the codes from addBill: 100 on reaching the insert, or -1 to -4
             // when a check stops it.
@@ -304,6 +304,7 @@ namespace WyglClass.StoreHouse
                     {
                         // Other types identify the material by code and take price and balance
                         // from the caller as given.
+                        strSQL.AppendLine(" SELECT @MaterialID=NULL");
                         strSQL.AppendLine(" SELECT @MaterialID=ID FROM Sh_Material WHERE MaterialCode='" + SqlSafe(tInfo.MaterialCode) + "'");
                         strSQL.AppendLine(" SELECT @Price=" + tInfo.Price);
                         strSQL.AppendLine(" SELECT @MaterialCode='" + SqlSafe(tInfo.MaterialCode) + "'");
@@ -363,7 +364,7 @@ namespace WyglClass.StoreHouse
             AddBillSQL += strSQL.ToString();
             // The header insert, the source-document updates, every detail line and the balance
             // changes run as one transaction. They are committed together or not at all.
-            AddBillSQL = "BEGIN TRANSACTION \r\n" + AddBillSQL + " \r\nCOMMIT TRANSACTION";
+            AddBillSQL = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + AddBillSQL + " \r\nCOMMIT TRANSACTION";
             return DataSource.Execute(AddBillSQL, null);
         }
 
