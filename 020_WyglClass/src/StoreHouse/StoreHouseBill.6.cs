@@ -110,7 +110,7 @@ namespace WyglClass.StoreHouse
                 {
                     Sql += "null,";
                 }
-                Sql += "'"+ sBillType +"','"+ Flag +"',"+InOutUserID+","+ PurveyID +",'"+ PurveyCompanyName +"',"+ CreateUserID +","+ UpdateUserID +",'"+ Remark +"','"+InvoiceNo+"',"+ IsEstimated +",'"+ManuBillNo+"',1,'"+SystemUsers.UserID+"',getdate(),"+ ArrivalBillID +","+FileID+",'"+BillSource+"','"+RelateDepartmentID+"','"+BuyBillNo+"',"+ strDrawDepartmentID + ",'" + sbInOutUserID + "','" + InOutUserName1 + "') ";
+                Sql += "'"+ EscapeSqlText(sBillType) +"','"+ EscapeSqlText(Flag) +"',"+InOutUserID+","+ PurveyID +",'"+ EscapeSqlText(PurveyCompanyName) +"',"+ CreateUserID +","+ UpdateUserID +",'"+ EscapeSqlText(Remark) +"','"+EscapeSqlText(InvoiceNo)+"',"+ IsEstimated +",'"+EscapeSqlText(ManuBillNo)+"',1,'"+SystemUsers.UserID+"',getdate(),"+ ArrivalBillID +","+FileID+",'"+BillSource+"','"+EscapeSqlText(RelateDepartmentID)+"','"+EscapeSqlText(BuyBillNo)+"',"+ strDrawDepartmentID + ",'" + EscapeSqlText(sbInOutUserID) + "','" + EscapeSqlText(InOutUserName1) + "') ";
             }
             else
             {
@@ -132,7 +132,7 @@ namespace WyglClass.StoreHouse
                 {
                     Sql += "null,";
                 }
-                Sql += "'" + sBillType + "','" + Flag + "'," + InOutUserID + "," + PurveyID + ",'" + PurveyCompanyName + "'," + CreateUserID + "," + UpdateUserID + ",'" + Remark + "','" + InvoiceNo + "'," + IsEstimated + ",'"+ManuBillNo+"',"+ ArrivalBillID +","+FileID+",'"+BillSource+"','"+RelateDepartmentID+"','"+BuyBillNo+"'," + strDrawDepartmentID + ",'"+ sbInOutUserID +"','"+ InOutUserName1 +"') ";
+                Sql += "'" + EscapeSqlText(sBillType) + "','" + EscapeSqlText(Flag) + "'," + InOutUserID + "," + PurveyID + ",'" + EscapeSqlText(PurveyCompanyName) + "'," + CreateUserID + "," + UpdateUserID + ",'" + EscapeSqlText(Remark) + "','" + EscapeSqlText(InvoiceNo) + "'," + IsEstimated + ",'"+EscapeSqlText(ManuBillNo)+"',"+ ArrivalBillID +","+FileID+",'"+BillSource+"','"+EscapeSqlText(RelateDepartmentID)+"','"+EscapeSqlText(BuyBillNo)+"'," + strDrawDepartmentID + ",'"+ EscapeSqlText(sbInOutUserID) +"','"+ EscapeSqlText(InOutUserName1) +"') ";
 
             }
 
@@ -172,22 +172,22 @@ namespace WyglClass.StoreHouse
                     }
                     else
                     {
-                        SqlTemp.AppendLine(" SELECT @MaterialID=ID,@BigUnit=BigUnit,@UnitExchangeRatio=UnitExchangeRatio FROM Sh_Material WHERE MaterialCode='" + Items.MaterialCode + "'");
+                        SqlTemp.AppendLine(" SELECT @MaterialID=NULL SELECT @MaterialID=ID,@BigUnit=BigUnit,@UnitExchangeRatio=UnitExchangeRatio FROM Sh_Material WHERE MaterialCode='" + EscapeSqlText(Items.MaterialCode) + "'");
                         SqlTemp.AppendLine(" SELECT @Price=" + Items.Price + "");
-                        SqlTemp.AppendLine(" SELECT @MaterialCode='" + Items.MaterialCode + "'");
+                        SqlTemp.AppendLine(" SELECT @MaterialCode='" + EscapeSqlText(Items.MaterialCode) + "'");
                         SqlTemp.AppendLine(" SELECT @Balance=" + Items.Balance + "");
                     }
-                    SqlTemp.AppendLine(" SELECT @BillID=ID FROM SH_StoreHouseBill where BillNo='" + BillNo + "'");
+                    SqlTemp.AppendLine(" SELECT @BillID=ID FROM SH_StoreHouseBill where BillNo='" + EscapeSqlText(BillNo) + "'");
                     if (Items.MaterialCategory.Length > 0)
                     {
-                        SqlTemp.AppendLine(" SELECT @MaterialCategory='" + Items.MaterialCategory + "'");
+                        SqlTemp.AppendLine(" SELECT @MaterialCategory='" + EscapeSqlText(Items.MaterialCategory) + "'");
                     }
                     else
                     {
-                        SqlTemp.AppendLine(" SELECT @MaterialCategory=MaterialCategory FROM SH_Material WHERE MaterialCode='" + Items.MaterialCode + "'");
+                        SqlTemp.AppendLine(" SELECT @MaterialCategory=MaterialCategory FROM SH_Material WHERE MaterialCode='" + EscapeSqlText(Items.MaterialCode) + "'");
                     }
                     SqlTemp.AppendLine(@" INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,NoTaxPrice,NoTaxAmount,TaxRate,Application,UpdateUserID,Remark,Purvey,PurveyPhone,ProductDate,ValidDate,PurveyID,ActualUnit,ActualAmount,ActualPrice,ActualNoTaxPrice,MaterialCategory,Usage,UseDepartment,UnitExchangeRatio,InOutUsage,InOutProject)");
-                    SqlTemp.AppendLine("Values(@BillID," + count + ",@MaterialID,'" + BillNo + "',@Price,@Amount,@Balance," + Items.NoTaxPrice + ",'" + Items.NoTaxAmount + "','" + Items.TaxRate + "','" + Items.Application + "'," + UpdateUserID + ",'" + Items.Remark + "','" + Items.Purvey + "','" + Items.PurveyPhone + "','" + DateTimeExtend.ToDateTimeString(DateTimeExtend.ToSqlDateTime(Items.ProductDate)) + "','" + DateTimeExtend.ToDateTimeString(DateTimeExtend.ToSqlDateTime(Items.ValidDate)) + "','" + Items.PurveyID + "',@BigUnit," + Items.ActualAmount + "," + Items.ActualPrice + "," + Items.ActualNoTaxPrice + ",@MaterialCategory,'" + Items.Usage + "','" + Items.UseDepartment + "',@UnitExchangeRatio,'" + Items.InOutUsage + "','"+ Items.InOutProject +"') ");
+                    SqlTemp.AppendLine("Values(@BillID," + count + ",@MaterialID,'" + EscapeSqlText(BillNo) + "',@Price,@Amount,@Balance," + Items.NoTaxPrice + ",'" + Items.NoTaxAmount + "','" + EscapeSqlText(Items.TaxRate) + "','" + EscapeSqlText(Items.Application) + "'," + UpdateUserID + ",'" + EscapeSqlText(Items.Remark) + "','" + EscapeSqlText(Items.Purvey) + "','" + EscapeSqlText(Items.PurveyPhone) + "','" + DateTimeExtend.ToDateTimeString(DateTimeExtend.ToSqlDateTime(Items.ProductDate)) + "','" + DateTimeExtend.ToDateTimeString(DateTimeExtend.ToSqlDateTime(Items.ValidDate)) + "','" + Items.PurveyID + "',@BigUnit," + Items.ActualAmount + "," + Items.ActualPrice + "," + Items.ActualNoTaxPrice + ",@MaterialCategory,'" + EscapeSqlText(Items.Usage) + "','" + EscapeSqlText(Items.UseDepartment) + "',@UnitExchangeRatio,'" + EscapeSqlText(Items.InOutUsage) + "','"+ EscapeSqlText(Items.InOutProject) +"') ");
 
                     if (inStoreHouseType == (int)Enums.StoreHouseBillEnum.InStoreHouseType.PutStore)
                     {
@@ -215,7 +215,7 @@ namespace WyglClass.StoreHouse
                     if (CanCheckInOutBill == "0")//不需审核
                     {
                         //刷新库存
-                        SqlTemp.AppendLine(" SELECT @count=COUNT(*) FROM SH_MaterialBalance WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID + " AND BatchNo='" + Items.BatchNo + "' IF @count>0 UPDATE SH_MaterialBalance SET Amount=Amount+(@Amount),Balance=Balance+(@Balance),Price=@Price,UpdateUserID=" + UpdateUserID + ",UpdateDate='" + DateTime.Now.ToString() + "' WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID + " AND BatchNo='" + Items.BatchNo + "' ELSE INSERT INTO SH_MaterialBalance(MaterialID,BatchNo,StoreHouseID,Amount,Balance,Price,UpdateUserID) VALUES(@MaterialID,'" + Items.BatchNo + "'," + StoreHouseID + ",@Amount,@Balance,@Price," + UpdateUserID + ") \r\n");
+                        SqlTemp.AppendLine(" SELECT @count=COUNT(*) FROM SH_MaterialBalance WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID + " AND BatchNo='" + EscapeSqlText(Items.BatchNo) + "' IF @count>0 UPDATE SH_MaterialBalance SET Amount=Amount+(@Amount),Balance=Balance+(@Balance),Price=@Price,UpdateUserID=" + UpdateUserID + ",UpdateDate='" + DateTime.Now.ToString() + "' WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID + " AND BatchNo='" + EscapeSqlText(Items.BatchNo) + "' ELSE INSERT INTO SH_MaterialBalance(MaterialID,BatchNo,StoreHouseID,Amount,Balance,Price,UpdateUserID) VALUES(@MaterialID,'" + EscapeSqlText(Items.BatchNo) + "'," + StoreHouseID + ",@Amount,@Balance,@Price," + UpdateUserID + ") \r\n");
                     }
                 }
             }
@@ -226,7 +226,7 @@ namespace WyglClass.StoreHouse
             {
                 Sql += " INSERT INTO Wygl_Charge_Business_RefDetail(BusinessTableName,BusinessID,ReferTableName,ReferID) VALUES('" + TableName1 + "'," + BusinessID + ",'SH_StoreHouseBill',@BillID) ";
             }
-            Sql = "BEGIN TRANSACTION \r\n" + Sql + " \r\nCOMMIT TRANSACTION";
+            Sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + Sql + " \r\nCOMMIT TRANSACTION";
             return DataSource.Execute(Sql, null);
         }
 
@@ -251,7 +251,7 @@ namespace WyglClass.StoreHouse
             }
             #endregion
             if (IsExistBillNo(BillNo)) return -3;
-            string Sql = "INSERT INTO SH_StoreHouseBill(BillNo,StoreHouseID,InStoreHouseID,InOutOpdate,BusinessFlag,InOutUserID,DrawUserID,DrawDepartmentID,IsRed,CreateUserID,UpdateUserID,Remark,MaterialUsage,ManuBillNo) VALUES('" + BillNo + "'," + StoreHouseID + "," + StoreHouseID + ",'" + InOutOpDate + "','" + Flag + "'," + InOutUserID + "," + DrawUserID + ",'" + DrawDepartmentID + "'," + IsRed + "," + CreateUserID + "," + UpdateUserID + ",'" + Remark + "','" + Usage + "','" + ManuBillNo + "') ";
+            string Sql = "INSERT INTO SH_StoreHouseBill(BillNo,StoreHouseID,InStoreHouseID,InOutOpdate,BusinessFlag,InOutUserID,DrawUserID,DrawDepartmentID,IsRed,CreateUserID,UpdateUserID,Remark,MaterialUsage,ManuBillNo) VALUES('" + EscapeSqlText(BillNo) + "'," + StoreHouseID + "," + StoreHouseID + ",'" + EscapeSqlText(InOutOpDate) + "','" + EscapeSqlText(Flag) + "'," + InOutUserID + "," + DrawUserID + ",'" + EscapeSqlText(DrawDepartmentID) + "'," + IsRed + "," + CreateUserID + "," + UpdateUserID + ",'" + EscapeSqlText(Remark) + "','" + EscapeSqlText(Usage) + "','" + EscapeSqlText(ManuBillNo) + "') ";
             string SqlTemp = "declare @MaterialID bigint \r\ndeclare @BillID bigint \r\ndeclare @count int \r\n";
             if (BillDetails != null)
             {
@@ -274,10 +274,10 @@ namespace WyglClass.StoreHouse
                     string DetailRemark = Items.Split('&')[6];
                     string CostCheckItemID = Items.Split('&')[7];
                     string DrawUserID2 = Items.Split('&')[8];
-                    SqlTemp += " SELECT @MaterialID=ID FROM Sh_Material WHERE MaterialCode='" + MaterialCode + "' SELECT @BillID=ID FROM SH_StoreHouseBill where BillNo='" + BillNo + "' INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,UpdateUserID,Remark,CostCheckItemID,DrawUserID,FromDetialID)Values(@BillID," + count + ",@MaterialID,'" + BatchNo + "'," + Price + "," + Amount + "," + Balance + "," + UpdateUserID + ",'" + DetailRemark + "'," + CostCheckItemID + "," + DrawUserID2 + "," + FromDetialID + ") ";
+                    SqlTemp += " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material WHERE MaterialCode='" + EscapeSqlText(MaterialCode) + "' SELECT @BillID=ID FROM SH_StoreHouseBill where BillNo='" + EscapeSqlText(BillNo) + "' INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,UpdateUserID,Remark,CostCheckItemID,DrawUserID,FromDetialID)Values(@BillID," + count + ",@MaterialID,'" + EscapeSqlText(BatchNo) + "'," + Price + "," + Amount + "," + Balance + "," + UpdateUserID + ",'" + EscapeSqlText(DetailRemark) + "'," + CostCheckItemID + "," + DrawUserID2 + "," + FromDetialID + ") ";
                     if (IsRed != "1")
                     {
-                        SqlTemp += "UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount+" + Amount + " WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID + " AND BatchNo='" + BatchNo + "' \r\n";
+                        SqlTemp += "UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount+" + Amount + " WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID + " AND BatchNo='" + EscapeSqlText(BatchNo) + "' \r\n";
                     }
                 }
             }
@@ -286,7 +286,7 @@ namespace WyglClass.StoreHouse
             {
                 Sql += " INSERT INTO Wygl_Charge_Business_RefDetail(BusinessTableName,BusinessID,ReferTableName,ReferID) VALUES('" + TableName + "'," + BusinessID + ",'SH_StoreHouseBill',@BillID) ";
             }
-            Sql = "BEGIN TRANSACTION \r\n" + Sql + " \r\nCOMMIT TRANSACTION";
+            Sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + Sql + " \r\nCOMMIT TRANSACTION";
             count = DataSource.Execute(Sql, null).Code;
             if (TableName == "Wygl_Equip_Maintain" || TableName == "Wygl_Equip_MaintainPlan")
             {
