@@ -48,11 +48,11 @@ namespace WyglClass.StoreHouse
             }
             string strSql = "INSERT INTO SH_StoreHouseBill"
                       + "(BillNo,StoreHouseID,InStoreHouseID,InOutOpdate,BusinessFlag,InOutUserID,DrawUserID,DrawDepartmentID,IsRed,CreateUserID,UpdateUserID,Remark,MaterialUsage,ManuBillNo,RepairOrderNo,DrawUName,ShareDeptID,CostDeparmetID,ApplyBillID)"
-                      + " VALUES('" + BillNo + "'," + StoreHouseID + "," + StoreHouseID + ",'"
-                      + InOutOpDate + "','" + Flag + "'," + InOutUserID + "," + PublicFuction.CNullToInt64(DrawUserID) + ",'" + DrawDepartmentID + "',"
-                      + IsRed + "," + CreateUserID + "," + UpdateUserID + ",'" + Remark + "','" + Usage + "','"
-                      + ManuBillNo + "','" + RepairOrderNo + "','" + DrawUName + "','" + ShareDeptID + "','"
-                      + CostDeparmetID + "','" + ApplyBillID + "') ";
+                      + " VALUES('" + EscapeSqlText(BillNo) + "'," + StoreHouseID + "," + StoreHouseID + ",'"
+                      + EscapeSqlText(InOutOpDate) + "','" + EscapeSqlText(Flag) + "'," + InOutUserID + "," + PublicFuction.CNullToInt64(DrawUserID) + ",'" + EscapeSqlText(DrawDepartmentID) + "',"
+                      + IsRed + "," + CreateUserID + "," + UpdateUserID + ",'" + EscapeSqlText(Remark) + "','" + EscapeSqlText(Usage) + "','"
+                      + EscapeSqlText(ManuBillNo) + "','" + EscapeSqlText(RepairOrderNo) + "','" + EscapeSqlText(DrawUName) + "','" + EscapeSqlText(ShareDeptID) + "','"
+                      + EscapeSqlText(CostDeparmetID) + "','" + EscapeSqlText(ApplyBillID) + "') ";
 
             string addBillDetails = "declare @MaterialID bigint \r\n"
                                       + "declare @BillID bigint \r\n"
@@ -141,22 +141,22 @@ namespace WyglClass.StoreHouse
                         FromDetialID = PublicFuction.CNullToStr(UpdateDrawUserID(DrawUserName));
                     }
                     addBillDetails = addBillDetails
-                                   + " SELECT @MaterialID=ID FROM Sh_Material  WITH(NOLOCK) WHERE MaterialCode='" + MaterialCode + "'"
-                                   + " SELECT @BillID=ID FROM SH_StoreHouseBill  WITH(NOLOCK) where BillNo='" + BillNo + "'"
+                                   + " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material  WITH(NOLOCK) WHERE MaterialCode='" + EscapeSqlText(MaterialCode) + "'"
+                                   + " SELECT @BillID=ID FROM SH_StoreHouseBill  WITH(NOLOCK) where BillNo='" + EscapeSqlText(BillNo) + "'"
                                    + " INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,NoTaxPrice,Amount,Balance,NoTaxAmount,UpdateUserID,Remark,CostCheckItemID,DrawUserID,FromDetialID,DrawUserName,MaterialRemark,ApplyBillDetailID)"
-                                   + "Values(@BillID," + nCount + ",@MaterialID,'" + BatchNo + "'," + Price + "," + Balance + "," + Amount + "," + BalanceAmount + "," + NoTaxAmount + "," + UpdateUserID + ",'" + DetailRemark + "'," + CostCheckItemID + "," + PublicFuction.CNullToInt64(FromDetialID) + "," + NoTaxPrice + ",'" + DrawUserName + "','" + InOutUsage + "','" + InOutProject + "' ) ";
+                                   + "Values(@BillID," + nCount + ",@MaterialID,'" + EscapeSqlText(BatchNo) + "'," + Price + "," + Balance + "," + Amount + "," + BalanceAmount + "," + NoTaxAmount + "," + UpdateUserID + ",'" + EscapeSqlText(DetailRemark) + "'," + CostCheckItemID + "," + PublicFuction.CNullToInt64(FromDetialID) + "," + NoTaxPrice + ",'" + EscapeSqlText(DrawUserName) + "','" + EscapeSqlText(InOutUsage) + "','" + EscapeSqlText(InOutProject) + "' ) ";
 
 
                     if (IsRed != "1" && CheckIsSL(BatchNo) == 0)
                     {
-                        strBalanceCheck += @" select @MaterialID=ID FROM Sh_Material  WITH(NOLOCK) WHERE MaterialCode='" + MaterialCode + "' "
+                        strBalanceCheck += @" select @MaterialID=NULL select @MaterialID=ID FROM Sh_Material  WITH(NOLOCK) WHERE MaterialCode='" + EscapeSqlText(MaterialCode) + "' "
                         + "     SELECT '物资:' + b.MaterialName + '('+ b.Spec +'),批次:' + a.BatchNo + '的可用库存为【' + CAST(a.Amount-a.FreezeAmount-a.ReturnAmount  AS varchar(100) )+ '】，请重新填写出库数量' FROM SH_MaterialBalance a WITH(NOLOCK)\r\n"
                         + "     LEFT JOIN SH_Material b WITH(NOLOCK) ON a.MaterialID = b.ID \r\n"
                         + "     WHERE a.Amount - a.FreezeAmount - a.ReturnAmount < " + Amount + @"
                         AND MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID
-                        + " AND BatchNo='" + BatchNo + "' \r\n";
+                        + " AND BatchNo='" + EscapeSqlText(BatchNo) + "' \r\n";
                         addBillDetails += " UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount+" + Amount + " WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID
-                           + " AND BatchNo='" + BatchNo + "' \r\n";
+                           + " AND BatchNo='" + EscapeSqlText(BatchNo) + "' \r\n";
                     }
 
                 }
@@ -167,8 +167,6 @@ namespace WyglClass.StoreHouse
                 strRelatedCheck += " select @ThisApplyAmount = Amount,@detailid = ApplyBillDetailID from #temp2 where rownum=@num \r\n";
                 strRelatedCheck += " SELECT @ApplyAmount= ISNULL(Amount, 0),@MaterialName = b.MaterialName,@MaterialCode = b.MaterialCode FROM dbo.SH_StoreHouseBillDetail a LEFT JOIN dbo.SH_Material b ON a.MaterialID = b.id  WHERE a.id = @detailid \r\n";
                 strRelatedCheck += " SELECT @HaveApplyAmount = ISNULL(SUM(Amount), 0) FROM SH_StoreHouseBillDetail WHERE ApplyBillDetailID = @detailid \r\n";
-                strRelatedCheck += " drop table #temp;";
-                strRelatedCheck += " drop table #temp2;";
                 strRelatedCheck += " IF @ThisApplyAmount +@HaveApplyAmount > @ApplyAmount \r\n";
                 strRelatedCheck += " BEGIN \r\n";
                 strRelatedCheck += " SET @ErrorCount = 1 \r\n";
@@ -176,6 +174,8 @@ namespace WyglClass.StoreHouse
                 strRelatedCheck += " END \r\n";
                 strRelatedCheck += " select @num = @num + 1 \r\n";
                 strRelatedCheck += " END \r\n";
+                strRelatedCheck += " drop table #temp;";
+                strRelatedCheck += " drop table #temp2;";
                 strRelatedCheck += " IF @ErrorCount = 1 \r\n";
                 strRelatedCheck += " BEGIN \r\n";
                 strRelatedCheck += " SELECT @MaterialName + '(' + @MaterialCode + ')最大可申领数为' + cast(@ApplyAmount-@HaveApplyAmount AS VARCHAR(max))  AS ErrorMsg \r\n";
@@ -212,13 +212,13 @@ namespace WyglClass.StoreHouse
                 return -902;
             }
 
-            strSql = "BEGIN TRANSACTION \r\n" + strSql + " \r\n"
+            strSql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + strSql + " \r\n"
                 + "COMMIT TRANSACTION";
             err = DataSource.Execute(strSql, null);
             result = err.Code;
             if (TableName == "Wygl_Equip_Maintain" || TableName == "Wygl_Equip_MaintainPlan")
             {
-                strSql = " SELECT ID FROM SH_StoreHouseBill  WITH(NOLOCK) where BillNo='" + BillNo + "'";
+                strSql = " SELECT ID FROM SH_StoreHouseBill  WITH(NOLOCK) where BillNo='" + EscapeSqlText(BillNo) + "'";
                 DataTable tb = new DataTable();
                 err = DataSource.Query(strSql, null, tb);
                 summary = err.Summary;
@@ -239,7 +239,7 @@ namespace WyglClass.StoreHouse
             }
             if (IsAutoAudit == "0" || (!string.IsNullOrEmpty(NoneAuditTypes) && !NoOutAudit.Contains(Flag)))
             {
-                DataTable tbp = Query(" and a.BillNo='" + BillNo + "'");
+                DataTable tbp = Query(" and a.BillNo='" + EscapeSqlText(BillNo) + "'");
                 if (tbp.Rows.Count == 1)
                 {
                     new StoreHouseBill().OutBillCheck(tbp.Rows[0]["ID"].ToString(), SystemUsers.UserID.ToString(), SystemUsers.UserID.ToString());
@@ -293,11 +293,11 @@ namespace WyglClass.StoreHouse
 
             string strSql = "INSERT INTO SH_StoreHouseBill"
                       + "(BillNo,StoreHouseID,InStoreHouseID,InOutOpdate,BusinessFlag,InOutUserID,DrawUserID,DrawDepartmentID,IsRed,CreateUserID,UpdateUserID,Remark,MaterialUsage,ManuBillNo,RepairOrderNo,DrawUName,ShareDeptID,CostDeparmetID,ApplyBillID,FileID)"
-                      + " VALUES('" + BillNo + "'," + StoreHouseID + "," + StoreHouseID + ",'"
-                      + InOutOpDate + "','" + Flag + "'," + InOutUserID + "," + PublicFuction.CNullToInt64(DrawUserID) + ",'" + DrawDepartmentID + "',"
-                      + IsRed + "," + CreateUserID + "," + UpdateUserID + ",'" + Remark + "','" + Usage + "','"
-                      + ManuBillNo + "','" + RepairOrderNo + "','" + DrawUName + "','" + ShareDeptID + "','"
-                      + CostDeparmetID + "','" + ApplyBillID + "'," + FileID + ") ";
+                      + " VALUES('" + EscapeSqlText(BillNo) + "'," + StoreHouseID + "," + StoreHouseID + ",'"
+                      + EscapeSqlText(InOutOpDate) + "','" + EscapeSqlText(Flag) + "'," + InOutUserID + "," + PublicFuction.CNullToInt64(DrawUserID) + ",'" + EscapeSqlText(DrawDepartmentID) + "',"
+                      + IsRed + "," + CreateUserID + "," + UpdateUserID + ",'" + EscapeSqlText(Remark) + "','" + EscapeSqlText(Usage) + "','"
+                      + EscapeSqlText(ManuBillNo) + "','" + EscapeSqlText(RepairOrderNo) + "','" + EscapeSqlText(DrawUName) + "','" + EscapeSqlText(ShareDeptID) + "','"
+                      + EscapeSqlText(CostDeparmetID) + "','" + EscapeSqlText(ApplyBillID) + "'," + FileID + ") ";
 
             string addBillDetails = "declare @MaterialID bigint \r\n"
                                       + "declare @BillID bigint \r\n"
@@ -403,22 +403,22 @@ namespace WyglClass.StoreHouse
                         FromDetialID = PublicFuction.CNullToStr(UpdateDrawUserID(DrawUserName));
                     }
                     addBillDetails = addBillDetails
-                                   + " SELECT @MaterialID=ID FROM Sh_Material  WITH(NOLOCK) WHERE MaterialCode='" + MaterialCode + "'"
-                                   + " SELECT @BillID=ID FROM SH_StoreHouseBill  WITH(NOLOCK) where BillNo='" + BillNo + "'"
+                                   + " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material  WITH(NOLOCK) WHERE MaterialCode='" + EscapeSqlText(MaterialCode) + "'"
+                                   + " SELECT @BillID=ID FROM SH_StoreHouseBill  WITH(NOLOCK) where BillNo='" + EscapeSqlText(BillNo) + "'"
                                    + " INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,NoTaxPrice,Amount,Balance,NoTaxAmount,UpdateUserID,Remark,CostCheckItemID,DrawUserID,FromDetialID,DrawUserName,MaterialRemark,ApplyBillDetailID,InOutUsage,InOutProject)"
-                                   + "Values(@BillID," + nCount + ",@MaterialID,'" + BatchNo + "'," + Price + "," + Balance + "," + Amount + "," + BalanceAmount + "," + NoTaxAmount + "," + UpdateUserID + ",'" + DetailRemark + "'," + CostCheckItemID + "," + PublicFuction.CNullToInt64(FromDetialID) + "," + NoTaxPrice + ",'" + DrawUserName + "','" + InOutUsage + "','" + InOutProject + "','" + BfMount + "','" + BfMaterialValue + "' ) ";
+                                   + "Values(@BillID," + nCount + ",@MaterialID,'" + EscapeSqlText(BatchNo) + "'," + Price + "," + Balance + "," + Amount + "," + BalanceAmount + "," + NoTaxAmount + "," + UpdateUserID + ",'" + EscapeSqlText(DetailRemark) + "'," + CostCheckItemID + "," + PublicFuction.CNullToInt64(FromDetialID) + "," + NoTaxPrice + ",'" + EscapeSqlText(DrawUserName) + "','" + EscapeSqlText(InOutUsage) + "','" + EscapeSqlText(InOutProject) + "','" + BfMount + "','" + BfMaterialValue + "' ) ";
 
 
                     if (IsRed != "1" && CheckIsSL(BatchNo) == 0)
                     {
                         //先将物资插入临时表，汇总后再判断物资余额是否足够
-                        strBalanceCheck += " select @MaterialID=ID FROM Sh_Material  WITH(NOLOCK) WHERE MaterialCode='" + MaterialCode + "' ";
-                        strBalanceCheck += @"insert into #temp3  values(" + Amount + ",'" + BatchNo + "','" + MaterialCode + "',@MaterialID) \r\n"; /*比较余额*/
+                        strBalanceCheck += " select @MaterialID=NULL select @MaterialID=ID FROM Sh_Material  WITH(NOLOCK) WHERE MaterialCode='" + EscapeSqlText(MaterialCode) + "' ";
+                        strBalanceCheck += @"insert into #temp3  values(" + Amount + ",'" + EscapeSqlText(BatchNo) + "','" + EscapeSqlText(MaterialCode) + "',@MaterialID) \r\n"; /*比较余额*/
 
 
 
                         addBillDetails += " UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount+" + Amount + " WHERE MaterialID=@MaterialID AND StoreHouseID=" + StoreHouseID
-                           + " AND BatchNo='" + BatchNo + "' \r\n";
+                           + " AND BatchNo='" + EscapeSqlText(BatchNo) + "' \r\n";
                     }
 
                 }
@@ -484,13 +484,13 @@ namespace WyglClass.StoreHouse
                 return -902;
             }
 
-            strSql = "BEGIN TRANSACTION \r\n" + strSql + " \r\n"
+            strSql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + strSql + " \r\n"
                 + "COMMIT TRANSACTION";
             err = DataSource.Execute(strSql, null);
             result = err.Code;
             if (TableName == "Wygl_Equip_Maintain" || TableName == "Wygl_Equip_MaintainPlan")
             {
-                strSql = " SELECT ID FROM SH_StoreHouseBill  WITH(NOLOCK) where BillNo='" + BillNo + "'";
+                strSql = " SELECT ID FROM SH_StoreHouseBill  WITH(NOLOCK) where BillNo='" + EscapeSqlText(BillNo) + "'";
                 DataTable tb = new DataTable();
                 err = DataSource.Query(strSql, null, tb);
                 summary = err.Summary;
@@ -511,7 +511,7 @@ namespace WyglClass.StoreHouse
             }
             if (IsAutoAudit == "0" || (!string.IsNullOrEmpty(NoneAuditTypes) && !NoOutAudit.Contains(Flag)) || IsAutoCheck == true)
             {
-                DataTable tbp = Query(" and a.BillNo='" + BillNo + "'");
+                DataTable tbp = Query(" and a.BillNo='" + EscapeSqlText(BillNo) + "'");
                 if (tbp.Rows.Count == 1)
                 {
                     summary = PublicFuction.CNullToStr(tbp.Rows[0]["ID"]);
