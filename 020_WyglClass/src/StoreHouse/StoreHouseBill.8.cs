@@ -24,13 +24,13 @@ namespace WyglClass.StoreHouse
         {
             string sql = string.Format(@"DECLARE @ID BIGINT,@FromDetialID BIGINT,@CurrentOutMount DECIMAL(18,4),@CurrentNoTaxAmount MONEY,@TaxRate VARCHAR(20),@NoTaxAmount MONEY,
 @Amount DECIMAL(18,4),@OutStoreHouseAmount DECIMAL(18,4),@OutStoreHouseNoTaxAmount MONEY
-SELECT @FromDetialID={0},@CurrentOutMount={1},@CurrentNoTaxAmount={2},@ID={3}
+SELECT @FromDetialID='{0}',@CurrentOutMount='{1}',@CurrentNoTaxAmount='{2}',@ID='{3}'
 SELECT @OutStoreHouseAmount=ISNULL(SUM(Amount),0),@OutStoreHouseNoTaxAmount=ISNULL(SUM(NoTaxAmount),0) FROM SH_StoreHouseBillDetail WITH(NOLOCK) WHERE FromDetialID=@FromDetialID AND ID <> @ID
 SELECT @Amount=Amount,@NoTaxAmount=NoTaxAmount,@TaxRate=TaxRate FROM SH_StoreHouseBillDetail WITH(NOLOCK) WHERE ID=@FromDetialID
 IF @TaxRate > 0 AND @CurrentOutMount = (@Amount-@OutStoreHouseAmount)
 	SELECT @NoTaxAmount-@OutStoreHouseNoTaxAmount
 ELSE
-	SELECT @CurrentNoTaxAmount", fromDetailID, CurrentOutMount, CurrentNoTaxAmount, ID);
+	SELECT @CurrentNoTaxAmount", EscapeSqlText(fromDetailID), EscapeSqlText(CurrentOutMount), EscapeSqlText(CurrentNoTaxAmount), EscapeSqlText(ID));
                                 DataTable dt = new DataTable();
                                 DataSource.Query(sql, null, dt);
                                 if (dt != null&&dt.Rows.Count>0)
@@ -79,6 +79,8 @@ ELSE
 			{
 				return -3;//已存在单据
 			}
+            BillNo = EscapeSqlText(BillNo);
+            Remark = EscapeSqlText(Remark);
             string sql = @"INSERT INTO SH_StoreHouseBill(BillNo,StoreHouseID,InStoreHouseID,InOutOpdate,BusinessFlag,InOutUserID,CreateUserID,UpdateUserID,Remark,IsFactor,AllotType) VALUES('" + BillNo + "'," + MoveOutStoreHouseID + "," + MoveInStoreHouseID + ",'" + InOutOpDate + "','9008'," + InOutUserID + "," + CreateUserID + "," + UpdateUserID + ",'" + Remark + "','" + IsFactor + "','" + AllotType + "') ";
             //生成对应的入库单(转入)
             sql += " declare @ID bigint \r\n";
@@ -114,7 +116,10 @@ ELSE
 
                     //计算未税金额和差异金额
                     noTaxAmount = GetResidueNoTaxAmount(materialCode, fromdetailid, amount, noTaxAmount);
-                    sqlDetail += " SELECT @MaterialID=ID FROM Sh_Material "
+                    MaterialID = EscapeSqlText(MaterialID);
+                    BatchNo = EscapeSqlText(BatchNo);
+                    remark = EscapeSqlText(remark);
+                    sqlDetail += " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material "
                       + " WHERE MaterialCode='" + MaterialID + "' "
                       + " SELECT @BillID=ID FROM SH_StoreHouseBill "
                       + " WHERE BillNo='" + BillNo + "' "
@@ -139,7 +144,7 @@ ELSE
                 }
 			}
 			sql+=sqlDetail;
-			sql="BEGIN TRANSACTION \r\n"+sql+ " \r\nCOMMIT TRANSACTION";
+			sql="SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n"+sql+ " \r\nCOMMIT TRANSACTION";
 			return DataSource.Execute(sql,null).Code;
 		}
 		/// <summary>
@@ -197,7 +202,7 @@ ELSE
 			}	
 			sql+="update SH_StoreHouseBill set isCheck=1,TaskCheckStatus=2,CheckUserID='"+CheckUserID+"',CheckDate=getdate() "
                 + "where id in ('" + refID + "','" + BillID + "') and businessFlag in('9008','9009') --更新调拨（出入）单为已审核 \r\n";
-			sql="BEGIN TRANSACTION \r\n"+sql+ " \r\nCOMMIT TRANSACTION";
+			sql="SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n"+sql+ " \r\nCOMMIT TRANSACTION";
 			return DataSource.Execute(sql,null).Code;
 		}
 
@@ -211,7 +216,7 @@ ELSE
             //将调拨出库单ID转换为调拨入单ID
             foreach(string billID in CID.Split(','))
             {
-                string str2 = " select * from Sh_StoreHouseBill   with (nolock) where ID  =" + billID + " ";
+                string str2 = " select * from Sh_StoreHouseBill   with (nolock) where ID  ='" + EscapeSqlText(billID) + "' ";
                 DataTable dt2 = new DataTable();
                 DataSource.Query(str2, null, dt2);
                 if (dt2.Rows.Count > 0)
@@ -245,12 +250,12 @@ ELSE
                 }
                 string str="select a.StoreHouseID,a.InStoreHouseID,a.RefID,a.IsCheck,a.TaskCheckStatus,b.MaterialID,b.Amount,b.Price,b.Balance,b.BatchNo from SH_StoreHouseBill a   with (nolock) "
 					+ "left join SH_StoreHouseBillDetail b   with (nolock) "
-					+ "on a.ID = b.StoreHouseBillID where a.isCheck=1 and a.ID="+billID+" ";
+					+ "on a.ID = b.StoreHouseBillID where a.ID="+billID+" ";
 				DataTable dt1=new DataTable();
                 DataSource.Query(str, null, dt1);
                 if (dt1 != null && dt1.Rows.Count > 0)
                 {
-                    if (PublicFuction.CNullToInt(dt1.Rows[0]["IsCheck"]) == 0)
+                    if (PublicFuction.CNullToInt(dt1.Rows[0]["IsCheck"]) != 1)
                     {
                         return -110;//表示未审核
                     }
@@ -286,7 +291,7 @@ where ID in (" + refID + "," + billID + ")  \r\n";
                 }
 			}
 
-			sqlSel="BEGIN TRANSACTION \r\n"+sqlSel+ " \r\nCOMMIT TRANSACTION";
+			sqlSel="SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n"+sqlSel+ " \r\nCOMMIT TRANSACTION";
 			return DataSource.Execute(sqlSel,null).Code;
 		}
 		/// <summary>
@@ -324,6 +329,9 @@ where ID in (" + refID + "," + billID + ")  \r\n";
 			{
 				return -3;//已存在单据
 			}
+            BillNo = EscapeSqlText(BillNo);
+            Remark = EscapeSqlText(Remark);
+            ContractNo = EscapeSqlText(ContractNo);
             string sql = "INSERT INTO SH_StoreHouseBill(BillNo,StoreHouseID,InStoreHouseID,InOutOpdate,BusinessFlag,InOutUserID,CreateUserID,UpdateUserID,Remark,LossCheckUserID,ContractNo) VALUES('" + BillNo + "'," + StoreHouseID + "," + StoreHouseID + ",'" + InOutOpDate + "','" + Flag + "'," + InOutUserID + "," + CreateUserID + "," + UpdateUserID + ",'" + Remark + "'," + LossCheckUserID + ",'" + ContractNo + "') ";
 			string sqlDetail="";
 			sqlDetail="declare @MaterialID bigint \r\ndeclare @BillID bigint \r\ndeclare @count int \r\n";
@@ -354,7 +362,7 @@ where ID in (" + refID + "," + billID + ")  \r\n";
                     }
                     //剩余未收金额
                     noAmount = GetResidueNoTaxAmount(materialCode, fromdetailid, amount, noAmount);
-                    sqlDetail += " SELECT @MaterialID=ID FROM Sh_Material   with (nolock) "
+                    sqlDetail += " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material   with (nolock) "
 							+" WHERE MaterialCode='"+MaterialID+"' "
 							+" SELECT @BillID=ID FROM SH_StoreHouseBill   with (nolock) "
 							+" where BillNo='"+BillNo+"' "
@@ -373,7 +381,7 @@ where ID in (" + refID + "," + billID + ")  \r\n";
 				}
 			}
 			sql+=sqlDetail;
-			sql="BEGIN TRANSACTION \r\n"+sql+ " \r\nCOMMIT TRANSACTION";
+			sql="SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n"+sql+ " \r\nCOMMIT TRANSACTION";
 			return DataSource.Execute(sql,null).Code;
 		}
 	
