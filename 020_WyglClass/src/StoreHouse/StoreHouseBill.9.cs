@@ -71,7 +71,7 @@ namespace WyglClass.StoreHouse
             DataTable dtCheckUpdateStatus = new DataTable();
             string strCheckUpdateStatus = "SELECT COUNT(0) FROM SH_StoreHouseBill WHERE ID=" + ToSqlNumber(ID) + @" AND CONVERT(varchar(100),UpdateDate,20)=CONVERT(varchar(100),'" + ToSqlText(OldUpdateDate) + "',20) AND IsCheck=0 And ISNULL(TaskCheckStatus,0) <> 1";
             DataSource.Query(strCheckUpdateStatus, null, dtCheckUpdateStatus);
-            if (dtCheckUpdateStatus != null && dtCheckUpdateStatus.Rows[0][0].CNullToInt() != 1) return -3;
+            if (dtCheckUpdateStatus != null && dtCheckUpdateStatus.Rows[0][0].CNullToInt() != 1) return RestoreInBillCheck(IsNoAutoInHouse, ID, -3);
             string softSql = "";
             if (!string.IsNullOrEmpty(DrawDepartmentID))
             {
@@ -160,18 +160,18 @@ namespace WyglClass.StoreHouse
                             p.MaterialCode == MaterialCode &&
                             p.TaxRate == TaxRate).ToList().Count)
                     {
-                        return -102;
+                        return RestoreInBillCheck(IsNoAutoInHouse, ID, -102);
                     }
                     //检查同一个物资，是否是同时有设置为不同税率
                     list.Add(e);
                     //为指定物资单独插入
                     if (sMaterialCategory.Length > 0)
                     {
-                        updaetBillDetail += "SELECT @MaterialID=ID,@BigUnit=BigUnit,@UnitExchangeRatio=UnitExchangeRatio,@MaterialCategory='" + ToSqlText(sMaterialCategory) + "' FROM Sh_Material   with (nolock) WHERE MaterialCode='" + ToSqlText(MaterialCode) + "'";
+                        updaetBillDetail += "SELECT @MaterialID=NULL SELECT @MaterialID=ID,@BigUnit=BigUnit,@UnitExchangeRatio=UnitExchangeRatio,@MaterialCategory='" + ToSqlText(sMaterialCategory) + "' FROM Sh_Material   with (nolock) WHERE MaterialCode='" + ToSqlText(MaterialCode) + "'";
                     }
                     else
                     {
-                        updaetBillDetail += "SELECT @MaterialID=ID,@BigUnit=BigUnit,@UnitExchangeRatio=UnitExchangeRatio,@MaterialCategory=MaterialCategory FROM Sh_Material   with (nolock) WHERE MaterialCode='" + ToSqlText(MaterialCode) + "'";
+                        updaetBillDetail += "SELECT @MaterialID=NULL SELECT @MaterialID=ID,@BigUnit=BigUnit,@UnitExchangeRatio=UnitExchangeRatio,@MaterialCategory=MaterialCategory FROM Sh_Material   with (nolock) WHERE MaterialCode='" + ToSqlText(MaterialCode) + "'";
                     }
                     updaetBillDetail += @"  SELECT @BillID=ID FROM SH_StoreHouseBill   with (nolock) where BillNo='" + ToSqlText(BillNo) + @"' INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,NoTaxPrice,NoTaxAmount,TaxRate,Application,UpdateUserID,Remark,Purvey,PurveyPhone,ProductDate,ValidDate,PurveyID,ActualUnit,ActualAmount,ActualPrice,ActualNoTaxPrice,MaterialCategory,Usage,UseDepartment,UnitExchangeRatio,InOutUsage,InOutProject)Values(@BillID," + i +
                        ",@MaterialID,'" + ToSqlText(BatchNo) + "'," + ToSqlNumber(Price) + "," + ToSqlNumber(Amount) + "," + ToSqlNumber(TotalPrice) + "," + ToSqlNumber(NoTaxPrice) + "," + ToSqlNumber(NoTaxAmount) + ",'" + ToSqlText(TaxRate) + "','" + ToSqlText(Application) + "'," + ToSqlNumber(UpdateUserID) + ",'" + ToSqlText(DetailRemark) + "','" + ToSqlText(Brand) + "','" + ToSqlText(Phone) + "','" + ProductDate + "','" + ValidDate + "','" + ToSqlText(PurveyCompany) + "',@BigUnit," + ActualAmount + "," + ActualPrice + "," + ActualNoTaxPrice + ",@MaterialCategory,'" + ToSqlText(Usage) + "','" + ToSqlText(UseDepartment) + "',@UnitExchangeRatio,'" + ToSqlText(InOutUsage) + "','" + ToSqlText(InOutProject) + "') ";
@@ -200,12 +200,12 @@ namespace WyglClass.StoreHouse
                                     WHERE MaterialCode  IN(" + sMaterialCode + ")";
                     DataTable dtp = new DataTable();
                     DataSource.Query(strSelectAssetsCategory, null, dtp);
-                    if (dtp != null && dtp.Rows.Count > 1) return -101;//物资存在不同物资分类
+                    if (dtp != null && dtp.Rows.Count > 1) return RestoreInBillCheck(IsNoAutoInHouse, ID, -101);//物资存在不同物资分类
                 }
             }
 
             sql += updaetBillDetail;
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             int returnn = DataSource.Execute(sql, null).Code;
             if (IsNoAutoInHouse == "0")
             {
@@ -281,8 +281,8 @@ namespace WyglClass.StoreHouse
                     string CostCheckItemID = s.Split('&')[8];
                     string FromDetialID = s.Split('&')[9];
 
-                    updaetBillDetail += " SELECT @MaterialID=ID FROM Sh_Material WHERE MaterialCode='" + ToSqlText(MaterialCode) + "' SELECT @BillID=ID FROM SH_StoreHouseBill where BillNo='" + ToSqlText(BillNo) + "' INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,UpdateUserID,Remark,CostCheckItemID,DrawUserID,FromDetialID)Values(@BillID," + k +
-                        ",@MaterialID,'" + ToSqlText(BatchNo) + "'," + ToSqlNumber(Price) + "," + ToSqlNumber(Amount) + "," + ToSqlNumber(Balance) + "," + ToSqlNumber(UpdateUserID) + ",'" + ToSqlText(UseDepartment) + "'," + ToSqlNumber(DetailRemark) + "," + ToSqlNumber(CostCheckItemID) +  ","+ToSqlNumber(FromDetialID) +") ";
+                    updaetBillDetail += " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material WHERE MaterialCode='" + ToSqlText(MaterialCode) + "' SELECT @BillID=ID FROM SH_StoreHouseBill where BillNo='" + ToSqlText(BillNo) + "' INSERT INTO Sh_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,UpdateUserID,Remark,CostCheckItemID,DrawUserID,FromDetialID,UseDepartment)Values(@BillID," + k +
+                        ",@MaterialID,'" + ToSqlText(BatchNo) + "'," + ToSqlNumber(Price) + "," + ToSqlNumber(Amount) + "," + ToSqlNumber(Balance) + "," + ToSqlNumber(UpdateUserID) + ",'" + ToSqlText(DetailRemark) + "'," + ToSqlNumber(CostCheckItemID) + "," + ToSqlNumber(DrawUserID) +  ","+ToSqlNumber(FromDetialID) + ",'" + ToSqlText(UseDepartment) + "') ";
                     if (IsRed != "1")//非红冲库存增加
                     {
                         updaetBillDetail += "UPDATE SH_MaterialBalance SET FreezeAmount=FreezeAmount+" + ToSqlNumber(Amount) + " WHERE MaterialID=@MaterialID AND StoreHouseID=" + ToSqlNumber(StoreHouseID) + " AND BatchNo='" + ToSqlText(BatchNo) + "' \r\n";//原仓库的盘点
@@ -290,8 +290,17 @@ namespace WyglClass.StoreHouse
                 }
             }
             sql += updaetBillDetail;
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             return DataSource.Execute(sql, null).Code;
+        }
+
+        private static int RestoreInBillCheck(string isNoAutoInHouse, string id, int code)
+        {
+            if (isNoAutoInHouse == "0")
+            {
+                new StoreHouseBill().InBillCheck(id, SystemUsers.UserID.ToString(), SystemUsers.UserID.ToString());
+            }
+            return code;
         }
 
         private static string ToSqlText(string value)
