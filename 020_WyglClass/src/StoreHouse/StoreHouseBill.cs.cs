@@ -18,7 +18,7 @@ namespace WyglClass.StoreHouse
         {
             string strBatch = "";
 
-            string selectsql = "select a.StoreHouseID,a.IsCheck,a.TaskCheckStatus,b.* from SH_StoreHouseBill a   with (nolock) left join SH_StoreHouseBillDetail b   with (nolock) on a.ID = b.StoreHouseBillID where a.isCheck=0 and a.ID=" + SafeSqlNumber(LossID) + " ";
+            string selectsql = "select a.StoreHouseID,a.IsCheck,a.TaskCheckStatus,b.* from SH_StoreHouseBill a   with (nolock) left join SH_StoreHouseBillDetail b   with (nolock) on a.ID = b.StoreHouseBillID where a.ID=" + SafeSqlNumber(LossID) + " ";
             DataTable checkTable = new DataTable();
 
             COSystemLib.DataSource.Query(selectsql, null, checkTable);
@@ -26,9 +26,8 @@ namespace WyglClass.StoreHouse
             if (checkTable != null && checkTable.Rows.Count > 0)
             {
 
-                // The query already filters isCheck=0, so this branch cannot be reached from these
-                // rows. An already audited or missing bill yields no rows and falls through to
-                // just the header update.
+                // An already audited bill returns -110 here. A missing bill yields no rows and
+                // falls through to just the header update.
                 if (PublicFuction.CNullToInt(checkTable.Rows[0]["IsCheck"]) != 0)
                 {
                     return -110;
@@ -59,10 +58,10 @@ namespace WyglClass.StoreHouse
                 // Each detail row reduces Amount and FreezeAmount by its amount and Balance by
                 // amount times price, for the matching material, storehouse and batch. For
                 // example, amount 5 at price 2 takes 5 off Amount and 10 off Balance.
-                strBatch += "  UPDATE SH_MaterialBalance SET Amount=Amount-"
-                    + PublicFuction.CNullToDec(Amount) + ",Balance=Balance-" + PublicFuction.CNullToDec(Amount) + "*"
-                    + PublicFuction.CNullToDec(Price) + ",FreezeAmount=FreezeAmount-"
-                    + PublicFuction.CNullToDec(Amount) + " ,UpdateUserID="
+                strBatch += "  UPDATE SH_MaterialBalance SET Amount=Amount-("
+                    + PublicFuction.CNullToDec(Amount) + "),Balance=Balance-(" + PublicFuction.CNullToDec(Amount) + "*"
+                    + PublicFuction.CNullToDec(Price) + "),FreezeAmount=FreezeAmount-("
+                    + PublicFuction.CNullToDec(Amount) + ") ,UpdateUserID="
                     + SafeSqlNumber(UpdateUserID) + ",UpdateDate='" + System.DateTime.Now.ToString() + "' WHERE MaterialID="
                     + SafeSqlNumber(MaterialID) + " AND StoreHouseID=" + SafeSqlNumber(stroreHouserID)
                     + " AND BatchNo='" + EscapeSqlText(batchNo) + "' ";
@@ -71,7 +70,7 @@ namespace WyglClass.StoreHouse
             strBatch += "update SH_StoreHouseBill set isCheck=1,TaskCheckStatus=2,CheckUserID='" + EscapeSqlText(CheckUserID) + "',CheckDate=getdate() where ID=" + SafeSqlNumber(LossID) + "  \r\n";
 
             // All balance changes and the status change are committed together in one transaction.
-            strBatch = "BEGIN TRANSACTION \r\n"
+            strBatch = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n"
                         + strBatch + " \r\n"
                         + "COMMIT TRANSACTION";
             return COSystemLib.DataSource.Execute(strBatch, null).Code;
@@ -131,7 +130,7 @@ namespace WyglClass.StoreHouse
 
             }
             // One transaction covers every bill in the list.
-            temp = "BEGIN TRANSACTION \r\n"
+            temp = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n"
                         + temp + " \r\n"
                         + "COMMIT TRANSACTION";
             return COSystemLib.DataSource.Execute(temp, null).Code;
@@ -266,13 +265,13 @@ namespace WyglClass.StoreHouse
                         noTaxPrice = s.Split('&')[14];
                     }
 
-                    strBatch += " SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode='" + EscapeSqlText(materialCode) + "' " + "SELECT @BillID=" + SafeSqlNumber(ID)
+                    strBatch += " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode='" + EscapeSqlText(materialCode) + "' " + "SELECT @BillID=" + SafeSqlNumber(ID)
                         + " SELECT @BillNo = BillNo FROM SH_StoreHouseBill  with (nolock)  where ID='" + EscapeSqlText(ID) + "'"
                         + " INSERT INTO Sh_StoreHouseBillDetail"
                         + "(StoreHouseBillID,OrderID,MaterialID,BatchNo,Price,Amount,Balance,NoTaxPrice,NoTaxAmount,TaxRate,"
                         + "UpdateUserID,Remark,Purvey,PurveyPhone,ProductDate,ValidDate,PurveyID)"
                         + "Values(@BillID," + orderID + ",@MaterialID,@BillNo," + SafeSqlNumber(price) + "," + SafeSqlNumber(amount) + ","
-                        + SafeSqlNumber(balance) + "," + SafeSqlNumber(noTaxPrice) + "," + SafeSqlNumber(noTaxAmount) + ",'"
+                        + SafeSqlNumber(balance) + "," + SafeSqlNumberOrNull(noTaxPrice) + "," + SafeSqlNumberOrNull(noTaxAmount) + ",'"
                         + EscapeSqlText(taxRate) + "'," + SafeSqlNumber(UpdateUserID)
                         + ",'" + EscapeSqlText(remark) + "','" + EscapeSqlText(purvey) + "','" + EscapeSqlText(purveyphone)
                         + "','" + EscapeSqlText(producedate) + "','" + EscapeSqlText(validdate) + "','" + EscapeSqlText(purveyID) + "') ";
@@ -312,7 +311,7 @@ namespace WyglClass.StoreHouse
                     }
                 }
             }
-            strBatch = "BEGIN TRANSACTION \r\n"
+            strBatch = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n"
                         + strBatch + " \r\n"
                         + "COMMIT TRANSACTION";
             return COSystemLib.DataSource.Execute(strBatch, null).Code;
@@ -450,7 +449,7 @@ namespace WyglClass.StoreHouse
                     // @BillID is found by BillNo, not by ID. The header UPDATE above has already
                     // written BillNo, so the new number is the one that matches. If two bills
                     // share a BillNo, the last row read wins.
-                    strBatch += " SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode='" + EscapeSqlText(materialCode) + "' " + "SELECT @BillID=ID FROM SH_StoreHouseBill  with (nolock)  where BillNo='" + EscapeSqlText(BillNo1) + "' "
+                    strBatch += " SELECT @MaterialID=NULL SELECT @MaterialID=ID FROM Sh_Material   with (nolock) WHERE MaterialCode='" + EscapeSqlText(materialCode) + "' " + "SELECT @BillID=ID FROM SH_StoreHouseBill  with (nolock)  where BillNo='" + EscapeSqlText(BillNo1) + "' "
                         + "SELECT @MaterialCategory=MaterialCategory,@BigUnit=BigUnit,@UnitExchangeRatio=UnitExchangeRatio FROM SH_MaterialBuyBillDetail with (nolock) WHERE ID=" + SafeSqlNumber(id)
                         + " SELECT @MaterialCategory='" + EscapeSqlText(materialCategory) + "' "
                         + "INSERT INTO Sh_StoreHouseBillDetail"
@@ -458,12 +457,12 @@ namespace WyglClass.StoreHouse
                         + "UpdateUserID,Remark,Purvey,PurveyPhone,ProductDate,ValidDate,PurveyID,ActualUnit,ActualAmount,ActualPrice,ActualNoTaxPrice,MaterialCategory,Usage,UseDepartment,UnitExchangeRatio"
                         + ")"
                         + "Values(@BillID," + orderID + ",@MaterialID,'" + EscapeSqlText(BillNo1) + "'," + SafeSqlNumber(price) + "," + SafeSqlNumber(amount) + ","
-                        + SafeSqlNumber(balance) + "," + SafeSqlNumber(noTaxAmount) + ",'" + EscapeSqlText(taxRate) + "',"
-                        + SafeSqlNumber(noTaxPrice) + "," + SafeSqlNumber(UpdateUserID)
+                        + SafeSqlNumber(balance) + "," + SafeSqlNumberOrNull(noTaxAmount) + ",'" + EscapeSqlText(taxRate) + "',"
+                        + SafeSqlNumberOrNull(noTaxPrice) + "," + SafeSqlNumber(UpdateUserID)
                         + ",'" + EscapeSqlText(remark) + "','" + EscapeSqlText(purvey) + "','" + EscapeSqlText(purveyphone)
                         + "','" + COSystemLib.Base.DateTimeExtend.ToSqlDateTime(COSystemLib.Base.PublicFuction.CNullToDate(producedate)).ToDateTimeString()
                         + "','" + COSystemLib.Base.DateTimeExtend.ToSqlDateTime(COSystemLib.Base.PublicFuction.CNullToDate(validdate)).ToDateTimeString()
-                        + "','" + EscapeSqlText(purveyID) + "',@BigUnit," + SafeSqlNumber(actualAmount) + "," + SafeSqlNumber(actualPrice) + "," + SafeSqlNumber(actualNoTaxPrice) + ",@MaterialCategory,'" + EscapeSqlText(useType) + "','" + EscapeSqlText(useDepartment) + "',@UnitExchangeRatio) ";
+                        + "','" + EscapeSqlText(purveyID) + "',@BigUnit," + SafeSqlNumberOrNull(actualAmount) + "," + SafeSqlNumberOrNull(actualPrice) + "," + SafeSqlNumberOrNull(actualNoTaxPrice) + ",@MaterialCategory,'" + EscapeSqlText(useType) + "','" + EscapeSqlText(useDepartment) + "',@UnitExchangeRatio) ";
                     // Same ordering rule as in update: this has to run right after the detail
                     // insert and before the link-table insert that reads it.
                     strBatch += " SELECT @StoreHouseBillDetailID=SCOPE_IDENTITY() \r\n";
@@ -495,7 +494,7 @@ namespace WyglClass.StoreHouse
                     }
                 }
             }
-            strBatch = "BEGIN TRANSACTION \r\n"
+            strBatch = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n"
                         + strBatch + " \r\n"
                         + "COMMIT TRANSACTION";
             return COSystemLib.DataSource.Execute(strBatch, null).Code;
@@ -519,6 +518,14 @@ namespace WyglClass.StoreHouse
                 return value;
             }
             return "NULL";
+        }
+
+        /// <summary>
+        /// Like SafeSqlNumber, but null, empty or blank input becomes the literal NULL.
+        /// </summary>
+        private static string SafeSqlNumberOrNull(string value)
+        {
+            return string.IsNullOrWhiteSpace(value) ? "NULL" : SafeSqlNumber(value);
         }
     }
 }
