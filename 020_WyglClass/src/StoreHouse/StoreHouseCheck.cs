@@ -120,7 +120,7 @@ namespace WyglClass.StoreHouse
                 }
             }
             strSql += strDetail;
-            strSql = "BEGIN TRANSACTION \r\n" + strSql + " \r\nCOMMIT TRANSACTION";
+            strSql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + strSql + " \r\nCOMMIT TRANSACTION";
             return COSystemLib.DataSource.Execute(strSql, null).Code;
 
         }
@@ -153,7 +153,7 @@ namespace WyglClass.StoreHouse
                 }
             }
             strCount += strUpdate;
-            strCount = "BEGIN TRANSACTION \r\n" + strCount + " \r\nCOMMIT TRANSACTION";
+            strCount = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + strCount + " \r\nCOMMIT TRANSACTION";
             return COSystemLib.DataSource.Execute(strCount, null).Code;
         }
 
@@ -170,7 +170,7 @@ namespace WyglClass.StoreHouse
             }
             strCount += " Select @count=@count- Count(*) From SH_CheckScheme   with (nolock) Where ID IN( " + safeCID + ") \n";
             strCount += " Select @count \n";
-            strCount = "BEGIN TRANSACTION \r\n" + strCount + " \r\nCOMMIT TRANSACTION";
+            strCount = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + strCount + " \r\nCOMMIT TRANSACTION";
             DataTable dt = new DataTable();
             COSystemLib.DataSource.Query(strCount, null, dt);
             return PublicFuction.CNullToInt(dt.Rows[0][0]);
@@ -291,7 +291,9 @@ namespace WyglClass.StoreHouse
         private static string SqlNumber(string value)
         {
             decimal number;
-            if (string.IsNullOrEmpty(value) || decimal.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number))
+            if (string.IsNullOrEmpty(value))
+                return "NULL";
+            if (decimal.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number))
                 return value;
             return "'" + value.Replace("'", "''") + "'";
         }
