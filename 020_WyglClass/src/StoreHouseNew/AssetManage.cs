@@ -147,8 +147,8 @@ END
 	left join InventoryPlanDetail IPD  WITH (NOLOCK) ON ID.PlanDetailID=IPD.ID
 	left join InventoryPlan IP  WITH (NOLOCK) ON IPD.PlanID=IP.ID	
     INNER JOIN SH_MaterialBalance SMB with (nolock) on ID.RKDetailId = SMB.RKDetailId
-	WHERE  IPD.SchemeStatus=4 and  (IP.InventoryType='1' or IP.InventoryType='2') and ID.RKDetailId=@RKDetailId
-          OR (ISNULL(SMB.AssetCode,'') <> '' AND SMB.AssetCode = @AssetCode)
+	WHERE  IPD.SchemeStatus=4 and  (IP.InventoryType='1' or IP.InventoryType='2') and (ID.RKDetailId=@RKDetailId
+          OR (ISNULL(SMB.AssetCode,'') <> '' AND SMB.AssetCode = @AssetCode))
 
 --盘亏赔偿
     INSERT INTO #TEMP(BillID,BillNo,BusType,SubmitDate,InOutStockDate,CreateUserID,FileID)
@@ -156,7 +156,7 @@ END
 	FROM SH_AssetCompensationBillDetail a WITH (NOLOCK) 
 	LEFT JOIN SH_AssetCompensationBill b WITH (NOLOCK) ON a.BillID = b.ID
 	INNER JOIN SH_MaterialBalance SMB with (nolock) on a.RKDetailId = SMB.RKDetailId
-	WHERE b.CheckStatus=1 AND a.RKDetailID=@RKDetailId OR (ISNULL(SMB.AssetCode,'') <> '' AND SMB.AssetCode = @AssetCode)
+	WHERE b.CheckStatus=1 AND (a.RKDetailID=@RKDetailId OR (ISNULL(SMB.AssetCode,'') <> '' AND SMB.AssetCode = @AssetCode))
 
 
 ;WITH X AS(
