@@ -364,6 +364,7 @@ COMMIT TRANSACTION";
                     AreaLeaderAccount=@AreaLeaderAccount,
                     GroupLeaderName=@GroupLeaderName,
                     GroupLeaderAccount=@GroupLeaderAccount,
+                    FileID=@FileID,
                     UpdateUserID=@UpdateUserID,
                     UpdateDate=GETDATE(),
                     Remark=@Remark,
@@ -440,7 +441,7 @@ COMMIT TRANSACTION";
                 pl.addParameter("@GroupLeaderAccount", e.GroupLeaderAccount);
                 pl.addParameter("@UpdateUserID", SqlDbType.BigInt, 64, COSystemLib.Ado.SystemUsers.UserID);
                 pl.addParameter("@Remark", e.Remark);
-                pl.addParameter("@FileID", e.FileID.ToString());
+                pl.addParameter("@FileID", SqlDbType.BigInt, 64, e.FileID);//附件
 
                 sql = @"SET XACT_ABORT ON 
 BEGIN TRANSACTION 
