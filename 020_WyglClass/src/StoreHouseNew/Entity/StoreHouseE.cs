@@ -60,8 +60,8 @@ namespace WyglClass.StoreHouseNew.Entity
                 if (!String.IsNullOrEmpty(houseCode) && houseCode.Split('-').Length > 1)
                 {
                     // Example: a result of "A-0012", type "3" and OrderNum 4 give "0012-034". A
-                    // null StoreHouseTypeId throws here, because PadLeft is called on it directly.
-                    storeHouseCode = houseCode.Split('-')[1] + "-" + this.StoreHouseTypeId.PadLeft(2, '0') + this.OrderNum;
+                    // null StoreHouseTypeId is treated as empty, so it pads to "00".
+                    storeHouseCode = houseCode.Split('-')[1] + "-" + (this.StoreHouseTypeId ?? "").PadLeft(2, '0') + this.OrderNum;
                 }
                 return storeHouseCode;
             }
