@@ -460,6 +460,7 @@ ELSE
                 // Before the details are rebuilt, the quantities this bill froze earlier are
                 // released, summed per stock-in detail. This must run before the details are
                 // deleted, because it reads them to find what to release.
+                if (e.BusType != "9209")
                 sql += @"
 DECLARE  @tempTable table ( FromDetailID bigint,Amount decimal(18,4)) 
 INSERT INTO @tempTable (FromDetailID,Amount)
