@@ -633,29 +633,29 @@ COMMIT TRANSACTION";
             StringBuilder sbList = new StringBuilder();
             sbList.AppendLine(@"UPDATE a SET a.CompensationAmount = a.CompensationAmount-ISNULL(sabd.Amount,0)");
             sbList.AppendLine(@"FROM SH_AssetInOutStockBillDetail a WITH(NOLOCK)");
-            sbList.AppendLine(@"INNER JOIN (SELECT a.BillID,b.CheckStatus,a.InventoryDetailID,SUM(Amount) AS Amount FROM SH_AssetCompensationBillDetail a WITH(NOLOCK) LEFT JOIN SH_AssetCompensationBill b ON a.BillID = b.ID WHERE a.FromTypeID=1 GROUP BY a.BillID,a.InventoryDetailID,b.CheckStatus) sabd ON a.ID = sabd.InventoryDetailID");
+            sbList.AppendLine(@"INNER JOIN (SELECT a.BillID,b.CheckStatus,a.InventoryDetailID,SUM(Amount) AS Amount FROM SH_AssetCompensationBillDetail a WITH(NOLOCK) LEFT JOIN SH_AssetCompensationBill b ON a.BillID = b.ID WHERE a.FromTypeID=1 AND ISNULL(b.IsDel,0)=0 GROUP BY a.BillID,a.InventoryDetailID,b.CheckStatus) sabd ON a.ID = sabd.InventoryDetailID");
             sbList.AppendLine(@"WHERE sabd.BillID in (" + ids + ") AND sabd.CheckStatus in (0,3)");
 
             sbList.AppendLine(@"UPDATE smb SET smb.FreezeAmount = smb.FreezeAmount-ISNULL(sabd.Amount,0)");
             sbList.AppendLine(@"FROM SH_MaterialBalance smb WITH(NOLOCK)");
-            sbList.AppendLine(@"INNER JOIN (SELECT a.BillID,b.CheckStatus,a.InventoryDetailID,SUM(Amount) AS Amount FROM SH_AssetCompensationBillDetail a WITH(NOLOCK) LEFT JOIN SH_AssetCompensationBill b ON a.BillID = b.ID WHERE a.FromTypeID=2 GROUP BY a.BillID,a.InventoryDetailID,b.CheckStatus) sabd ON smb.ID = sabd.InventoryDetailID");
+            sbList.AppendLine(@"INNER JOIN (SELECT a.BillID,b.CheckStatus,a.InventoryDetailID,SUM(Amount) AS Amount FROM SH_AssetCompensationBillDetail a WITH(NOLOCK) LEFT JOIN SH_AssetCompensationBill b ON a.BillID = b.ID WHERE a.FromTypeID=2 AND ISNULL(b.IsDel,0)=0 GROUP BY a.BillID,a.InventoryDetailID,b.CheckStatus) sabd ON smb.ID = sabd.InventoryDetailID");
             sbList.AppendLine(@"WHERE sabd.BillID in (" + ids + ") AND sabd.CheckStatus in (0,3)");
 
             sbList.AppendLine(@"UPDATE id SET id.CompensationAmount = id.CompensationAmount-ISNULL(sabd.Amount,0)");
             sbList.AppendLine(@"FROM SH_AssetInOutStockBillDetail id WITH(NOLOCK)");
-            sbList.AppendLine(@"INNER JOIN (SELECT a.BillID,b.CheckStatus,a.InventoryDetailID,SUM(Amount) AS Amount FROM SH_AssetCompensationBillDetail a WITH(NOLOCK) LEFT JOIN SH_AssetCompensationBill b ON a.BillID = b.ID WHERE a.FromTypeID=4 GROUP BY a.BillID,a.InventoryDetailID,b.CheckStatus) sabd ON id.ID = sabd.InventoryDetailID");
+            sbList.AppendLine(@"INNER JOIN (SELECT a.BillID,b.CheckStatus,a.InventoryDetailID,SUM(Amount) AS Amount FROM SH_AssetCompensationBillDetail a WITH(NOLOCK) LEFT JOIN SH_AssetCompensationBill b ON a.BillID = b.ID WHERE a.FromTypeID=4 AND ISNULL(b.IsDel,0)=0 GROUP BY a.BillID,a.InventoryDetailID,b.CheckStatus) sabd ON id.ID = sabd.InventoryDetailID");
             sbList.AppendLine(@"WHERE sabd.BillID in (" + ids + ") AND sabd.CheckStatus in (0,3)");
 
             sbList.AppendLine(@"UPDATE a SET a.CompensationAmount = a.CompensationAmount-ISNULL(sabd.Amount,0)");
             sbList.AppendLine(@"FROM InventoryDetail a WITH(NOLOCK)");
-            sbList.AppendLine(@"INNER JOIN (SELECT a.BillID,b.CheckStatus,a.InventoryDetailID,SUM(Amount) AS Amount FROM SH_AssetCompensationBillDetail a WITH(NOLOCK) LEFT JOIN SH_AssetCompensationBill b ON a.BillID = b.ID WHERE a.FromTypeID=9 GROUP BY a.BillID,a.InventoryDetailID,b.CheckStatus) sabd ON a.ID = sabd.InventoryDetailID");
+            sbList.AppendLine(@"INNER JOIN (SELECT a.BillID,b.CheckStatus,a.InventoryDetailID,SUM(Amount) AS Amount FROM SH_AssetCompensationBillDetail a WITH(NOLOCK) LEFT JOIN SH_AssetCompensationBill b ON a.BillID = b.ID WHERE a.FromTypeID=9 AND ISNULL(b.IsDel,0)=0 GROUP BY a.BillID,a.InventoryDetailID,b.CheckStatus) sabd ON a.ID = sabd.InventoryDetailID");
             sbList.AppendLine(@"WHERE sabd.BillID in (" + ids + ") AND sabd.CheckStatus in (0,3)");
 
             sbList.AppendLine(@"UPDATE a SET a.AssetStatus = b.FromTypeID ");
             sbList.AppendLine(@"FROM SH_MaterialBalance a WITH(NOLOCK)");
             sbList.AppendLine(@"INNER JOIN SH_AssetCompensationBillDetail b  WITH(NOLOCK) ON a.RKDetailId = b.RKDetailId");
             sbList.AppendLine(@"LEFT JOIN SH_AssetCompensationBill c  WITH(NOLOCK) ON b.BillID = c.ID");
-            sbList.AppendLine(@"WHERE a.MaterialType IN (2,3) AND c.CheckStatus in (0,3) AND b.BillID in (" + ids + ")");
+            sbList.AppendLine(@"WHERE a.MaterialType IN (2,3) AND c.CheckStatus in (0,3) AND ISNULL(c.IsDel,0)=0 AND b.BillID in (" + ids + ")");
 
             sbList.AppendFormat("update SH_AssetCompensationBill set IsDel=1,UpdateUserID={0},UpdateDate=GETDATE() where CheckStatus in (0,3) and ID in ({1})", UserID, ids);
             sbList.AppendLine(" select @@ROWCOUNT as RowNum");

@@ -37,7 +37,7 @@ namespace WyglClass.StoreHouseNew
                     INSERT INTO @tempTable(FromDetailID, Amount)
                     SELECT a.FromDetailID,Sum(a.Amount) from SH_AssetInOutStockBillDetail A 
                     INNER JOIN SH_AssetInOutStockBill B on B.ID = A.BillID 
-                    WHERE B.ID IN({ids}) AND b.CheckStatus=0 GROUP BY a.FromDetailID
+                    WHERE B.ID IN({ids}) AND b.CheckStatus=0 AND ISNULL(b.IsDel,0)=0 GROUP BY a.FromDetailID
 
                     UPDATE SH_AssetBuyBillDetail
                     SET InStockAmount = InStockAmount - B.Amount
@@ -511,8 +511,9 @@ WHERE ID=" + e.ID;
             }
             else
             {
-                // This runs without an explicit transaction. If an insert fails after the DELETE,
-                // the bill can be left with fewer lines.
+                // The DELETE and the inserts run in one transaction, so a failed insert leaves
+                // the bill's lines as they were.
+                executeSql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + executeSql + " \r\nCOMMIT TRANSACTION";
                 recode = COSystemLib.DataSource.Execute(executeSql, null);
             }
             return recode;

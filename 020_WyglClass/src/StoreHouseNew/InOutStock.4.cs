@@ -37,7 +37,7 @@ namespace WyglClass.StoreHouseNew
                 INSERT INTO @tempTable(FromDetailID, Amount)
                 SELECT FromDetailID, SUM(MinUnitAmount)from SH_AssetInOutStockBillDetail A
                 INNER JOIN SH_AssetInOutStockBill B on B.ID = A.BillID
-                WHERE B.ID IN(" + ids + @") AND B.CheckStatus IN(0, 3)
+                WHERE B.ID IN(" + ids + @") AND B.CheckStatus IN(0, 3) AND ISNULL(B.IsDel, 0) = 0
                 GROUP BY FromDetailID
 
                 UPDATE SH_MaterialBalance
@@ -467,8 +467,9 @@ INNER JOIN @tempTable B ON A.RKDetailId = B.FromDetailID";
                 rtc.Summary = "资产编号生成失败，存在生成了重复的资产编码，请联系管理员！";
                 return rtc;
             }
-            // This batch is not wrapped in SET XACT_ABORT / BEGIN TRANSACTION like the other
+            // This batch is wrapped in SET XACT_ABORT / BEGIN TRANSACTION like the other
             // approvals.
+            strSql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + strSql + " \r\nCOMMIT TRANSACTION";
             rtc = DataSource.Execute(strSql, pl);
 
             return rtc;
