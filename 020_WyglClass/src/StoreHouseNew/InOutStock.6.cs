@@ -551,8 +551,8 @@ WHERE A.BillID=@BillID ";
             str.AppendFormat("update SH_AssetInOutStockBill set IsDel=1,UpdateUserID={0},UpdateDate=GETDATE() where CheckStatus = 0 and ID in ({1})", Operator, SqlIdList(ids));
             str.AppendLine(" select @@ROWCOUNT as RowNum");
             DataTable dt = new DataTable();
-            DataSource.Query(str.ToString(), null, dt);
             ReturnAmountBack(ids);
+            DataSource.Query(str.ToString(), null, dt);
             return dt;
         }
         /// <summary>
@@ -566,7 +566,7 @@ SET BackAmount=B.BackAmount-A.MinUnitAmount
 FROM SH_AssetInOutStockBillDetail A 
 INNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID
 LEFT JOIN SH_AssetInOutStockBill C ON A.BillID=C.ID
-WHERE A.BillID in (" + SqlIdList(ids) + ") AND C.CheckStatus IN(0,3) ";
+WHERE A.BillID in (" + SqlIdList(ids) + ") AND C.CheckStatus=0 AND ISNULL(C.IsDel,0)=0 ";
             return DataSource.Execute(sql, null);
         }
 
