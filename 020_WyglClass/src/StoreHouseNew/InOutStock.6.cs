@@ -477,9 +477,8 @@ ELSE
                 strSql += @"
 UPDATE  B
 SET BackAmount=B.BackAmount-A.MinUnitAmount
-FROM SH_AssetInOutStockBillDetail A 
-INNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID
-WHERE A.BillID=@BillID ";
+FROM (SELECT FromDetailID,SUM(MinUnitAmount) AS MinUnitAmount FROM SH_AssetInOutStockBillDetail WHERE BillID=@BillID GROUP BY FromDetailID) A 
+INNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID ";
                 strSql += "\n DELETE SH_AssetInOutStockBillDetail WHERE BillID=@BillID;\n";
                 strSql += BackListSqlFormat(lst, e.ID.ToString());
                 ParameterList m_param = new ParameterList();
@@ -563,10 +562,10 @@ WHERE A.BillID=@BillID ";
             string sql = @"
 UPDATE  B
 SET BackAmount=B.BackAmount-A.MinUnitAmount
-FROM SH_AssetInOutStockBillDetail A 
-INNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID
-LEFT JOIN SH_AssetInOutStockBill C ON A.BillID=C.ID
-WHERE A.BillID in (" + SqlIdList(ids) + ") AND C.CheckStatus=0 AND ISNULL(C.IsDel,0)=0 ";
+FROM (SELECT D.FromDetailID,SUM(D.MinUnitAmount) AS MinUnitAmount FROM SH_AssetInOutStockBillDetail D
+LEFT JOIN SH_AssetInOutStockBill C ON D.BillID=C.ID
+WHERE D.BillID in (" + SqlIdList(ids) + @") AND C.CheckStatus=0 AND ISNULL(C.IsDel,0)=0 GROUP BY D.FromDetailID) A 
+INNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID ";
             return DataSource.Execute(sql, null);
         }
 

@@ -45,7 +45,7 @@ namespace WyglClass.StoreHouseNew
             }
             else if (CheckStatus == 4)//未通过
             {
-                sql += "UPDATE  B\r\nSET BackAmount=B.BackAmount-A.MinUnitAmount\r\nFROM SH_AssetInOutStockBillDetail A \r\nINNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID\r\nLEFT JOIN SH_AssetInOutStockBill C ON A.BillID=C.ID\r\nWHERE A.BillID=@ID";
+                sql += "UPDATE  B\r\nSET BackAmount=B.BackAmount-A.MinUnitAmount\r\nFROM (SELECT FromDetailID,SUM(MinUnitAmount) AS MinUnitAmount FROM SH_AssetInOutStockBillDetail WHERE BillID=@ID GROUP BY FromDetailID) A \r\nINNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID";
             }
             sql += "   SELECT 1 \n";
             sql += "END \n";
@@ -239,7 +239,7 @@ COMMIT TRANSACTION";
                     PropertyManagementLeader = @PropertyManagementLeader,
                     PropertyManagementLeaderName = @PropertyManagementLeaderName
                     WHERE ID=@BillID";
-                sql += "\n\r\nUPDATE  B\r\nSET BackAmount=B.BackAmount-A.MinUnitAmount\r\nFROM SH_AssetInOutStockBillDetail A \r\nINNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID\r\nWHERE A.BillID=@BillID ";
+                sql += "\n\r\nUPDATE  B\r\nSET BackAmount=B.BackAmount-A.Amount\r\nFROM (SELECT FromDetailID,SUM(MinUnitAmount) AS Amount FROM SH_AssetInOutStockBillDetail WHERE BillID=@BillID GROUP BY FromDetailID) A \r\nINNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID ";
                 sql += "\n DELETE SH_AssetInOutStockBillDetail WHERE BillID=@BillID;\n";
                 sql += this.BFCLListSqlFormat(lst, e.ID.ToString());
                 ParameterList p = new ParameterList();
@@ -362,7 +362,7 @@ COMMIT TRANSACTION";
             string sql = "update SH_AssetInOutStockBill set CheckStatus=@CheckStatus where BusType='9601' and BPMIncident=@Incident \n";
             if (CheckStatus == 4)//未通过
             {
-                sql += "UPDATE  B\r\nSET BackAmount=B.BackAmount-A.MinUnitAmount\r\nFROM SH_AssetInOutStockBillDetail A \r\nINNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID\r\nLEFT JOIN SH_AssetInOutStockBill C ON A.BillID=C.ID\r\nWHERE C.BusType='9601' and C.BPMIncident=@Incident";
+                sql += "UPDATE  B\r\nSET BackAmount=B.BackAmount-A.MinUnitAmount\r\nFROM (SELECT D.FromDetailID,SUM(D.MinUnitAmount) AS MinUnitAmount FROM SH_AssetInOutStockBillDetail D\r\nLEFT JOIN SH_AssetInOutStockBill C ON D.BillID=C.ID\r\nWHERE C.BusType='9601' and C.BPMIncident=@Incident GROUP BY D.FromDetailID) A \r\nINNER JOIN SH_AssetInOutStockBillDetail B ON B.ID = A.FromDetailID";
             }
                 else if(CheckStatus == 1)//通过
             {

@@ -159,7 +159,7 @@ namespace WyglClass.StoreHouseNew
         {
             String sql = "update a \r\n" + 
             "            set a.BackAmount=a.BackAmount-b.Amount\r\n" +
-            "            from SH_StoreHouseBillDetail a,SH_StoreHouseBillDetail b\r\n" +
+            "            from SH_StoreHouseBillDetail a,(select FromDetialID,StoreHouseBillID,sum(Amount) Amount from SH_StoreHouseBillDetail group by FromDetialID,StoreHouseBillID) b\r\n" +
             "            where a.ID=b.FromDetialID and b.StoreHouseBillID=" + StoreHouseBillID + " \n";
             return sql;
         }
