@@ -96,7 +96,7 @@ where d.BillID=@CID");
             // This status reset runs in its own batch, separate from the FreezeAmount release
             // further down.
             strSql.AppendFormat(@"update SH_MaterialBalance set AssetStatus=(case when OldAssetStatus=3 then 3 else 2 end) where RKDetailId in  (select ss.FromDetailID from SH_AssetCrossGroupStockBill s inner join SH_AssetCrossGroupStockBillDetail ss on s.ID=ss.BillID where (s.CheckStatus = 0 or s.CheckStatus = 3) and s.ID in ({0})) ", safeIds);
-            strSql.AppendFormat("update SH_AssetCrossGroupStockBill set IsDel=1,UpdateUserID={0},UpdateDate=GETDATE() where (CheckStatus = 0 or CheckStatus = 3) and ID in ({1})", Operator, safeIds);
+            strSql.AppendFormat("update SH_AssetCrossGroupStockBill set IsDel=1,UpdateUserID={0},UpdateDate=GETDATE() where (CheckStatus = 0 or CheckStatus = 3) and ISNULL(IsDel,0) = 0 and ID in ({1})", Operator, safeIds);
             // @@ROWCOUNT follows the IsDel update, so the returned RowNum counts the bills
             // actually deleted, not the balance rows reset above.
             strSql.AppendLine(" select @@ROWCOUNT as RowNum");
@@ -304,7 +304,7 @@ COMMIT TRANSACTION";
                               InDeptChargePerson,InDeptChargePersonName,OutDeptChargePerson,OutDeptChargePersonName,InDeptFixManage,InDeptFixManageName,OutDeptFixManage,OutDeptFixManageName,InDeptHeadPerson,InDeptHeadPersonName,
                               OutDeptHeadPerson,OutDeptHeadPersonName)
                               select BillNo,CompanyId,HouseId,CreateDate,ApplyUserAccount,ApplyUserName,OutDeptId,   Invoice,InvoiceType,'9304', StoreHouseId,1,CreateUserID,getdate(),getdate(), MoveOutHouse,FileID,OutDeptCheckAccount,OutDeptCheckName,
-                              InDeptAssetManagerAccount,InDeptAssetManager,InDeptCheckAccount,InDeptCheckName,Title,IsContainFinancialAccountAsset,MoveOutHouse,InvoiceBelongHouse,InDeptChargePerson,InDeptChargePersonName,OutDeptChargePerson,
+                              InDeptAssetManager,InDeptAssetManagerAccount,InDeptCheckAccount,InDeptCheckName,Title,IsContainFinancialAccountAsset,MoveOutHouse,InvoiceBelongHouse,InDeptChargePerson,InDeptChargePersonName,OutDeptChargePerson,
                               OutDeptChargePersonName,InDeptFixManage,InDeptFixManageName,OutDeptFixManage,OutDeptFixManageName,InDeptHeadPerson,InDeptHeadPersonName,OutDeptHeadPerson,OutDeptHeadPersonName
                               from SH_AssetCrossGroupStockBill where ID=@ID
 
