@@ -212,7 +212,7 @@ INNER JOIN @tempTable B ON A.RKDetailId = B.FromDetailID";
             // table, not from a separate count result.
             DataSource.RunProcAllDB("Proc_AssetOutStockBillList_GetForWX", pl, dt, 0);
 
-            totalCount = PublicFuction.CNullToInt(dt);
+            totalCount = dt.Rows.Count;
 
             return dt;
         }
