@@ -376,7 +376,7 @@ WHERE 1=1" + Condition;
                     {
                         strArray += ",";
                     }
-                    strArray += "[" + item.DBAccessID + "," + item.IsChecked + ",'" + item.DBAccessName + "','" + item.ConnStr + "']";
+                    strArray += "[" + item.DBAccessID + "," + item.IsChecked + ",'" + JsText(item.DBAccessName) + "','" + JsText(item.ConnStr) + "']";
                     ht.Add(item.DBAccessID, item.DBAccessName);
                     if (item.IsChecked == 1)
                     {
@@ -392,6 +392,16 @@ WHERE 1=1" + Condition;
 
             checkedDBAccessID = checkedID;
             return "[" + strArray + "]";
+        }
+
+        /// <summary>
+        /// 转义js字符串中的特殊字符
+        /// </summary>
+        private static string JsText(object value)
+        {
+            string s = Convert.ToString(value) ?? string.Empty;
+            return s.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"")
+                .Replace("\r", "\\r").Replace("\n", "\\n").Replace("<", "\\x3C").Replace(">", "\\x3E");
         }
         #endregion
     }
