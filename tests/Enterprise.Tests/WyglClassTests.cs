@@ -120,6 +120,16 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void SurveyAnswerInsertGivesTheFailedConnection()
+        {
+            Hashtable ht = new Hashtable();
+            ht["SurveyID"] = "3";
+            long id;
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Survey.SurveyAnswer().InsertSurveyAnswer(ht, out id).Code);
+            Assert.Equal(0, id);
+        }
+
+        [Fact]
         public void ParkingCloudCacheSetReplacesAndGetReads()
         {
             WyglClass.ParingCloud.CacheHelper.Set("wygl-test-key", 1);

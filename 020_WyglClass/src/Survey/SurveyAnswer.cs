@@ -40,7 +40,7 @@ namespace WyglClass.Survey
             }
            DataTable dt = new DataTable();
            ReturnCode rt=DataSource.Query(strSql.ToString(), null,dt);
-           id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+           id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
            return rt;
         }
         public ReturnCode UpdateSurveyAnswer(System.Collections.Hashtable ht,long id)
