@@ -441,13 +441,17 @@ namespace WyglClass.Tenement
                 sb.AppendLine(" if ('" + SqlText(Flag) + "'='0') \n");
                 sb.AppendLine("  begin \n");
                 sb.AppendLine(SBSQL.ToString());
+                sb.AppendLine(" and a.CustomerID<>@CustomerID ");
                 sb.AppendLine(SBWHERE.ToString());
+                sb.AppendLine(" and a.CustomerID<>@CustomerID ");
                 sb.AppendLine(" end \n");
 
                 sb.AppendLine(" else \n");
                 sb.AppendLine(" begin \n");
                 sb.AppendLine(SBSQL.ToString());
+                sb.AppendLine(" and a.CustomerID=@CustomerID ");
                 sb.AppendLine(SBWHERE.ToString());
+                sb.AppendLine(" and a.CustomerID=@CustomerID ");
                 sb.AppendLine(" end \n");
 
                 sb.AppendLine(" end \n");
