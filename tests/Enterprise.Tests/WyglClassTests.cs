@@ -67,14 +67,6 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void QualityStandardInsertGivesTheFailedConnection()
-        {
-            long id;
-            Assert.Equal(COSystemLib.DataSource.FailureCode, new QualityCheckStandard().Insert(new Hashtable { { "Name", "Lobby" } }, out id).Code);
-            Assert.Equal(0, id);
-        }
-
-        [Fact]
         public void EquipmentTreeHangsRowsUnderTheirParents()
         {
             DataTable dt = new DataTable();
@@ -120,12 +112,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void SurveyAnswerInsertGivesTheFailedConnection()
+        public void InsertsWhoseNewIDCannotBeReadAnswerTheFailure()
         {
-            Hashtable ht = new Hashtable();
-            ht["SurveyID"] = "3";
             long id;
-            Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Survey.SurveyAnswer().InsertSurveyAnswer(ht, out id).Code);
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new QualityCheckStandard().Insert(new Hashtable { { "Name", "Lobby" } }, out id).Code);
+            Assert.Equal(0, id);
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Survey.SurveyAnswer().InsertSurveyAnswer(new Hashtable { { "SurveyID", "3" } }, out id).Code);
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Invest.InvestAnswer().Insert(new Hashtable { { "QuestionID", "5" } }, out id).Code);
+            Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Tenement.CustomerFamily().Insert(new Hashtable(), out id, "").Code);
             Assert.Equal(0, id);
         }
 
@@ -149,14 +143,6 @@ namespace Enterprise.Tests
         public void BriviDexProductTypeThatCannotBeSavedIsReported()
         {
             Assert.ThrowsAny<System.Exception>(() => new WyglClass.House.BriviDexInfo().UpdateERP_ProductType("01", "住宅"));
-        }
-
-        [Fact]
-        public void SurveyAnswerInsertGivesTheFailedConnection()
-        {
-            long id;
-            Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Invest.InvestAnswer().Insert(new Hashtable { { "QuestionID", "5" } }, out id).Code);
-            Assert.Equal(0, id);
         }
 
         [Fact]

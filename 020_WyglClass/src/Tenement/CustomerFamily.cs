@@ -58,7 +58,7 @@ namespace WyglClass.Tenement
 
             DataTable dt = new DataTable();
             ReturnCode result= DataSource.Query(insertString.ToString(), param,dt);
-            id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
+            id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
             return result;
         }
 
