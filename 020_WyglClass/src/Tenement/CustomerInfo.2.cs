@@ -59,7 +59,7 @@ namespace WyglClass.Tenement
                 {
                     throw new Exception(RC.Message);
                 }
-                return DT;
+                return DecryptPhone(DT);
             }
             catch (Exception Err)
             {
@@ -473,7 +473,7 @@ GetBusinessSaveString("@MaxID", BCustomerType, BSpecialIdentity) + "\n if @@Erro
                 DepartmentID = QuoteSqlText(DepartmentID);
                 string SqlStr = @"begin transaction 
 update Wygl_Tenement_CustomerInfo set CustomerName='" + CustomerName + @"',CardNumber='" + CardNumber + @"', 
- LogName='" + LogName + @"',LogPwd='" + LogPwd + @"',NickName='" + NickName + @"',HouseID='" + HouseID + @"',DepartmentID='" + DepartmentID + @"',UpdateUserID=" + HttpContext.Current.Session["UserID"].ToString() + " where ID=" + CustomerID + @" 
+ LogName='" + LogName + @"',LogPwd='" + LogPwd + @"',NickName='" + NickName + @"',HouseID=" + HouseID + @",DepartmentID='" + DepartmentID + @"',UpdateUserID=" + HttpContext.Current.Session["UserID"].ToString() + " where ID=" + CustomerID + @" 
  if @@Error<>0 
 begin 
   rollback transaction 
@@ -578,7 +578,7 @@ commit transaction
                 CustomerClass = QuoteSqlText(CustomerClass);
                 string SqlStr = @"begin transaction 
 update Wygl_Tenement_CustomerInfo set CustomerName='" + CustomerName + "',IsIntrabranch='" + IsIntrabranch + @"',CardNumber='" + CardNumber + @"', 
- LogName='" + LogName + @"',LogPwd='" + LogPwd + @"',NickName='" + NickName + @"',HouseID='" + HouseID + "',DepartmentID='" + DepartmentID +"',CustomerBank='" + sCustomerBank + "',CustomerBankAccount='" + sCustomerBankAccount + "',CustomerAddress='" + sCustomerAddress + "',CustomerAddressPhone='" + sCustomerAddressPhone +"',UpdateUserID=" + HttpContext.Current.Session["UserID"].ToString() + " where ID=" + CustomerID + @" 
+ LogName='" + LogName + @"',LogPwd='" + LogPwd + @"',NickName='" + NickName + @"',HouseID=" + HouseID + ",DepartmentID='" + DepartmentID +"',CustomerBank='" + sCustomerBank + "',CustomerBankAccount='" + sCustomerBankAccount + "',CustomerAddress='" + sCustomerAddress + "',CustomerAddressPhone='" + sCustomerAddressPhone +"',UpdateUserID=" + HttpContext.Current.Session["UserID"].ToString() + " where ID=" + CustomerID + @" 
  if @@Error<>0 
 begin 
   rollback transaction 
