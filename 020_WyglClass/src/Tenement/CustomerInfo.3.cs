@@ -154,7 +154,7 @@ namespace WyglClass.Tenement
                 //存在房间条件查询获取共有所有房间
                 sb.AppendLine(";with cte as(");
                 // A house list that is not numeric becomes -1, so the CTE is then empty.
-                sb.AppendLine("select ID from CRM_HouseInfo with(nolock) where id = " + ToSqlNumberList(PublicFuction.CNullToStr(h["txtHouseID"])));
+                sb.AppendLine("select ID from CRM_HouseInfo with(nolock) where id in (" + ToSqlNumberList(PublicFuction.CNullToStr(h["txtHouseID"])) + ")");
                 sb.AppendLine("union all");
                 sb.AppendLine("select a.ID from CRM_HouseInfo a with(nolock)");
                 sb.AppendLine("inner join cte b on a.ParentID = b.ID)");
@@ -437,8 +437,8 @@ namespace WyglClass.Tenement
             {
                 // When neither box is checked, both parts stay "(1=1)", so every customer linked
                 // to a house in cte matches.
-                string tenementStr = "(1=1";
-                string rentStr = "(1=1";
+                string tenementStr = PublicFuction.CNullToStr(h["ckbIsCurRenter"]).Equals("1") && !PublicFuction.CNullToStr(h["ckbIsCurOwner"]).Equals("1") ? "(1=0" : "(1=1";
+                string rentStr = PublicFuction.CNullToStr(h["ckbIsCurOwner"]).Equals("1") && !PublicFuction.CNullToStr(h["ckbIsCurRenter"]).Equals("1") ? "(1=0" : "(1=1";
                 if (PublicFuction.CNullToStr(h["ckbIsCurOwner"]).Equals("1"))
                 {//客户当前是否是业主
                     tenementStr += " and TenementStatus='1'";  
@@ -453,6 +453,11 @@ namespace WyglClass.Tenement
                 // cte comes from GetCteString for the same txtHouseID.
                 sSql+= " and a.ID IN (SELECT ID FROM dbo.Wygl_Tenement_CustomerHouse_View WITH(NOLOCK) WHERE HouseID IN(SELECT ID FROM cte)" + " and (" + tenementStr + " or " + rentStr + ")";
                 sSql += ")";
+            }
+            else if (!(SystemUsers.UserID == 1) && PublicFuction.CNullToInt(new SystemParamValue().getParamValue("30255020", "1")) == 1)
+            {
+                // cte holds the operator's houses, built by GetCteString.
+                sSql += " and a.ID IN (SELECT ID FROM dbo.Wygl_Tenement_CustomerHouse_View WITH(NOLOCK) WHERE HouseID IN(SELECT ID FROM cte))";
             }
             //房间名称查询
             if (!PublicFuction.CNullToStr(h["txtHouseName"]).Equals(""))
