@@ -124,6 +124,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CustomerLinkManCountWithNoPhoneIsZero()
+        {
+            Assert.Equal(0, new WyglClass.Tenement.CustomerInfo().count2("1", "李四", "", "张三"));
+        }
+
+        [Fact]
         public void ParkingCloudCacheSetReplacesAndGetReads()
         {
             WyglClass.ParingCloud.CacheHelper.Set("wygl-test-key", 1);

@@ -376,7 +376,7 @@ namespace WyglClass.Tenement
                 parameterList.addParameter("@LinkMan", SqlDbType.NVarChar, 0, LinkMan == null ? "" : LinkMan);
             }
             COSystemLib.DataSource.Query(sb.ToString(), parameterList, dt);
-            int c1 = COSystemLib.Base.PublicFuction.CNullToInt(dt.Rows[0][0]);
+            int c1 = dt.Rows.Count > 0 ? COSystemLib.Base.PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
             return c1;
         }
 
