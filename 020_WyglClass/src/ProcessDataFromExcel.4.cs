@@ -372,7 +372,7 @@ namespace WyglClass
             StringBuilder sbSql = new StringBuilder();
             SystemParamValue syspv = new SystemParamValue();
             DataTable phoneConfigDt = syspv.findByType("30250008");
-            bool encrypt = phoneConfigDt.Rows[0]["ParamValue"].ToString() == "1" ? true : false;
+            bool encrypt = phoneConfigDt.Rows.Count > 0 && phoneConfigDt.Rows[0]["ParamValue"].ToString() == "1" ? true : false;
             if (Type == 0)
             {
                 sbSql.Append("delete from 个人客户信息导入样表 where UserID = " + Convert.ToInt32(HttpContext.Current.Session["UserID"].ToString()) + " \r\n");

@@ -29,9 +29,9 @@ namespace WyglClass
                 {
                     COSystemLib.Ado.SystemParamValue pa = new SystemParamValue();
                     // Phone-type fields are encrypted only when the first row of this parameter
-                    // type has ParamValue "1". If the type has no rows, Rows[0] throws.
+                    // type has ParamValue "1". If the type has no rows, nothing is encrypted.
                     DataTable dts = pa.findByType("30250008");
-                    if (dts.Rows[0]["ParamValue"].ToString() == "1")
+                    if (dts.Rows.Count > 0 && dts.Rows[0]["ParamValue"].ToString() == "1")
                     {
                         // Empty or null phones become "" rather than an encrypted empty value.
                         WorkPhone = System.String.IsNullOrEmpty(WorkPhone) ? "" : 
@@ -160,7 +160,7 @@ namespace WyglClass
                 {
                     COSystemLib.Ado.SystemParamValue pa = new SystemParamValue();
                     DataTable dts = pa.findByType("30250008");
-                    if (dts.Rows[0]["ParamValue"].ToString() == "1")
+                    if (dts.Rows.Count > 0 && dts.Rows[0]["ParamValue"].ToString() == "1")
                     {
                         if (!string.IsNullOrEmpty(HomePhone))
                         {
@@ -226,7 +226,7 @@ namespace WyglClass
                 {
                     COSystemLib.Ado.SystemParamValue pa = new SystemParamValue();
                     DataTable dts = pa.findByType("30250008");
-                    if (dts.Rows[0]["ParamValue"].ToString() == "1")
+                    if (dts.Rows.Count > 0 && dts.Rows[0]["ParamValue"].ToString() == "1")
                     {
                         MobilePhone = System.String.IsNullOrEmpty(MobilePhone) ? "" : PublicFuction.Encrypt(MobilePhone);
                         MobilePhone2 = System.String.IsNullOrEmpty(MobilePhone2) ? "" : PublicFuction.Encrypt(MobilePhone2);
@@ -505,7 +505,7 @@ namespace WyglClass
                             // flag is "1".
                             if (("|HomePhone|WorkPhone|MobilePhone|MobilePhone2|MobilePhone3|Fax|Pas|LinkPhone|LinkMobilPhone|".ToLower()).IndexOf("|" + param.Substring(1).ToLower() + "|") >= 0)
                             {
-                                if (dts.Rows[0]["ParamValue"].ToString() == "1")
+                                if (dts.Rows.Count > 0 && dts.Rows[0]["ParamValue"].ToString() == "1")
                                 {
                                     paramValue = PublicFuction.Encrypt(paramValue);
                                 }
@@ -538,7 +538,7 @@ namespace WyglClass
                         {
                             if (("|HomePhone|WorkPhone|MobilePhone|MobilePhone2|MobilePhone3|Fax|Pas|LinkPhone|LinkMobilPhone|".ToLower()).IndexOf("|" + param.Substring(1).ToLower() + "|") >= 0)
                             {
-                                if (dts.Rows[0]["ParamValue"].ToString() == "1")
+                                if (dts.Rows.Count > 0 && dts.Rows[0]["ParamValue"].ToString() == "1")
                                 {
                                     paramValue = PublicFuction.Encrypt(paramValue);
                                 }

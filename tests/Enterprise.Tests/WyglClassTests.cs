@@ -106,6 +106,16 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TenementIndividualAddKeepsTheUrgentContactAddress()
+        {
+            // No phone-encryption parameter row is found here; the customer is still added.
+            string sql = DbLog.FailedSql(() => Assert.ThrowsAny<System.Exception>(() => new WyglClass.Tenement.CustomerInfo().AddIndividual(
+                "张三", "张", "三", "", "1", "", "1", "1990-01-01", "", "", "", "", "", "", "", "", "", "", "", "13800000000", "", "", "", "", "李四", "13900000000",
+                "北京路1号", "", "", "", "", "", "", "", "", "", "", "1", "1", "", "")));
+            Assert.Contains("'13900000000','北京路1号'", sql);
+        }
+
+        [Fact]
         public void SurveyAnswerDeleteReachesTheDatabase()
         {
             Assert.Equal(COSystemLib.DataSource.FailureCode, new WyglClass.Survey.SurveyAnswer().DeleteSurveyAnswer(5).Code);

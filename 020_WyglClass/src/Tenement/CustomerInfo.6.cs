@@ -362,7 +362,7 @@ namespace WyglClass.Tenement
 from Wygl_Tenement_CustomerInfo ci WITH(NOLOCK) ,Wygl_Tenement_IndividualInfo ii WITH(NOLOCK)  where ci.ID = ii.CustomerID and ci.CustomerName=@Name and (ii.MobilePhone=@MobilePhone or ii.HomePhone=@HomePhone)";
             SystemParamValue param = new SystemParamValue();
             DataTable dtParam = param.findByType("30250008");
-            if (dtParam.Rows[0]["ParamValue"].ToString() == "1")
+            if (dtParam.Rows.Count > 0 && dtParam.Rows[0]["ParamValue"].ToString() == "1")
             {
                 mobilePhone = PublicFuction.Encrypt(mobilePhone);
                 homePhone = PublicFuction.Encrypt(homePhone);

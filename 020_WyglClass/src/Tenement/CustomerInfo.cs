@@ -480,7 +480,7 @@ namespace WyglClass.Tenement
                     string BankCardNumber)
         {
             return AddIndividual(CustomerName, CustomerSurName, CustomerFirstName, Appellation, IDType, IDNumber, Gender, Birthday, NativePlace, CountryID, ProvinceID, CityID, PostCode, Address, MailAddress, IDAddress, HttpAddress,
-                        WorkPhone, HomePhone, MobilePhone, Pas, Email, Msn, QQ, LinkMan, HurryPhone, "", Remark, AssociateType, LogName, LogPwd,
+                        WorkPhone, HomePhone, MobilePhone, Pas, Email, Msn, QQ, LinkMan, HurryPhone, UrgentLinkAddress, Remark, AssociateType, LogName, LogPwd,
                         NickName, CardNumber, Fax, DepartmentID, WorkUnit, "", WorkPlace, UserID, CustomerType, BankID, BankCardNumber, false, "", "", "");
         }
 
@@ -528,7 +528,7 @@ namespace WyglClass.Tenement
                     string CollectionNo)
         {
             return AddIndividual(CustomerName, CustomerSurName, CustomerFirstName, Appellation, IDType, IDNumber, Gender, Birthday, NativePlace, CountryID, ProvinceID, CityID, PostCode, Address, MailAddress, IDAddress, HttpAddress,
-                        WorkPhone, HomePhone, MobilePhone, Pas, Email, Msn, QQ, LinkMan, HurryPhone, "", Remark, AssociateType, LogName, LogPwd,
+                        WorkPhone, HomePhone, MobilePhone, Pas, Email, Msn, QQ, LinkMan, HurryPhone, UrgentLinkAddress, Remark, AssociateType, LogName, LogPwd,
                         NickName, CardNumber, Fax, DepartmentID, WorkUnit, "", WorkPlace, UserID, CustomerType, BankID, BankCardNumber, false, "", "", CollectionNo);
         }
 
@@ -631,7 +631,7 @@ namespace WyglClass.Tenement
             string CollectionNo)
         {
             DataTable dtparams = new SystemParamValue().findByType("30250008");
-            if (dtparams.Rows[0]["ParamValue"].ToString() == "1")
+            if (dtparams != null && dtparams.Rows.Count > 0 && dtparams.Rows[0]["ParamValue"].ToString() == "1")
             {
                 WorkPhone = string.IsNullOrEmpty(WorkPhone) ? "" : PublicFuction.Encrypt(WorkPhone);
                 HomePhone = string.IsNullOrEmpty(HomePhone) ? "" : PublicFuction.Encrypt(HomePhone);
