@@ -48,6 +48,7 @@ namespace WyglClass.Tenement
             if (res.Code <= -9010)
             {
                 res.Summary = list.getParameter(0).Value.ToString();
+                throw new System.Exception(res.Summary);
             }
             return ds.Tables[0];
         }
@@ -66,6 +67,7 @@ namespace WyglClass.Tenement
             if (res.Code <= -9010)
             {
                 res.Summary = list.getParameter(0).Value.ToString();
+                throw new System.Exception(res.Summary);
             }
             return ds.Tables[0];
         }
