@@ -83,7 +83,7 @@ namespace WyglClass.Tenement
 
         public DataTable BindFitment2(long HouseID, string Flag, string ApplyBeginDate, string ApplyEndDate, string FinishedBeginDate, string FinishedEndDate, string ProcessState)
         {
-            return BindFitment(HouseID, Flag, ApplyBeginDate, ApplyEndDate, FinishedBeginDate, FinishedEndDate, ProcessState, "");
+            return BindFitment2(HouseID, Flag, ApplyBeginDate, ApplyEndDate, FinishedBeginDate, FinishedEndDate, ProcessState, "");
         }
         public DataTable BindFitment2(long HouseID, string Flag, string ApplyBeginDate, string ApplyEndDate, string FinishedBeginDate, string FinishedEndDate, string ProcessState, string CustomerID)
         {
@@ -665,6 +665,7 @@ e.ResKind,a.CompanyMaster TakeChargeByName,'' CheckByName,a.CompanyID CompanyNam
 "','" + CheckBillNo + "','" + StaffCount + "','" + StaffCountOvernight + "','" + DBID + @"') if @@Error<>0 
  begin 
   rollback transaction 
+  return 
  end 
  declare @oldRoomStatus char(10),@RoomStatus char(10) 
  select @oldRoomStatus = RoomStatus,@RoomStatus=RoomStatus from CRM_RoomInfo with(nolock) where HouseID =" + HouseID + @" 
@@ -851,6 +852,7 @@ CheckBillNo + "',IsIllegal='" + IsIllegal + "',IsIllegalResult='" + IsIllegalRes
  if @@Error<>0 
  begin 
   rollback transaction 
+  return 
  end 
  if(@MaxID=" + ID + @") 
  begin 
@@ -960,6 +962,7 @@ select @RoomStatus = substring(RoomStatus,1,2)+'3'+substring(RoomStatus,4,7) fro
 " + FitmentKind + @",'" + FitmentFileList + @"','" + FitmentStageList + @"','" + AuditReason + @"','"+ Remark +"','"+ FileIDApprove +@"') if @@Error<>0 
  begin 
   rollback transaction 
+  return 
  end 
   select SCOPE_IDENTITY()
  declare @oldRoomStatus char(10),@RoomStatus char(10) 
@@ -1067,6 +1070,7 @@ CheckBillNo + "',IsIllegal='" + IsIllegal + "',IsIllegalResult='" + IsIllegalRes
  if @@Error<>0 
  begin 
   rollback transaction 
+  return 
  end 
  if(@MaxID=" + ID + @") 
  begin 
