@@ -359,7 +359,7 @@ namespace WyglClass.Tenement
         {
             try
             {
-                string sSql = " begin transaction \n"
+                string sSql = " set xact_abort on \n begin transaction \n"
                 + "declare @IsGetHouse int"
                 + "  select @IsGetHouse=0 "
                 + "  declare @OldGetHouse int "
@@ -544,7 +544,7 @@ namespace WyglClass.Tenement
                 + "create table #TempTable( \r\n"
                 + "ID	bigint default 0 \r\n"
                 + ") \r\n"
-                + " begin transaction \n"
+                + " set xact_abort on \n begin transaction \n"
                 + " \n"
                 + "  declare @OldGetHouse int"
                 + "  select @OldGetHouse=ISNULL(IsGetHouse,0),@OldCustomerID=CustomerID from Wygl_Tenement_MoveInMaster with(nolock) "
