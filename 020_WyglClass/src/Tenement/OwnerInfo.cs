@@ -71,6 +71,9 @@ namespace WyglClass.Tenement
             try
             {
                 ParameterList pl = new ParameterList();
+                string HouseTypeList = HouseType.Equals("") ? "" : InList(pl, "HouseType", HouseType);
+                string HouseKindList = HouseKind.Equals("") ? "" : InList(pl, "HouseKind", HouseKind);
+                string CustomerIDList = (CustomerID.Equals("") || CustomerID.Equals("0")) ? "" : InList(pl, "CustomerID", CustomerID);
                 string sql = "SELECT * FROM (" +
                     "\tSelect \r\n\t\tA.ID,\r\n\t\tA.CustomerName,\r\n\t\tISNULL(y.HouseName,'') HouseName ,\r\n\t\tISNULL(z.[ChargeArea],0) ChargeArea,\r\n\t\tISNULL(z.[FloorSpace],0) FloorSpace,\r\n\t\tcase s.[TenementStatus] \r\n\t\t\tWHEN 0 THEN '历史业主'\r\n\t\t\tWHEN 1 THEN  '当前业主'\r\n\t\t\telse  '未知'\r\n\tEND Status,\r\n  y.[OrderStr]\r\n\tFrom Wygl_Tenement_CustomerInfo A with(nolock) \r\n\tLeft Join Wygl_Tenement_Sales S with(nolock) On A.ID = S.CustomerID \r\n\tLeft Join Crm_HouseInfo y with(nolock) On s.HouseID = Y.ID \r\n\tLEFT JOIN [CRM_RoomInfo] z with(nolock) ON s.[HouseID] =  z.[HouseID]\r\n\tLeft join crm_operatorhouse x with(nolock) on x.AncestorID like '%|'+convert(varchar(20),y.id)+'|%'  \r\n\tor y.AncestorID + convert(varchar(20),y.id) + '|'  like +'%|'+convert(varchar(20),x.HouseID)+'|%' \r\n where  x.operatorcode = " + HttpContext.Current.Session["UserID"].ToString() + " \n";
                 if (!HouseID.Equals("") && !HouseID.Equals("0"))
@@ -79,11 +82,11 @@ namespace WyglClass.Tenement
                 }
                 if (!HouseType.Equals(""))
                 {
-                    sql += " and z.[HouseType] IN (" + HouseType + ") ";
+                    sql += " and z.[HouseType] IN (" + HouseTypeList + ") ";
                 }
                 if (!HouseKind.Equals(""))
                 {
-                    sql += " and z.HouseKind in (" + HouseKind + ") ";
+                    sql += " and z.HouseKind in (" + HouseKindList + ") ";
                 }
                 if (!Status.Equals(""))
                 {
@@ -91,7 +94,7 @@ namespace WyglClass.Tenement
                 }
                 if (!CustomerID.Equals("") && !CustomerID.Equals("0"))
                 {
-                    sql += "  and a.ID in (" + CustomerID + ") ";
+                    sql += "  and a.ID in (" + CustomerIDList + ") ";
                 }
                 else if (CustomerName.Length > 0)
                 {
@@ -105,11 +108,11 @@ namespace WyglClass.Tenement
                 }
                 if (!HouseType.Equals(""))
                 {
-                    sql += " and z.[HouseType] IN (" + HouseType + ") ";
+                    sql += " and z.[HouseType] IN (" + HouseTypeList + ") ";
                 }
                 if (!HouseKind.Equals(""))
                 {
-                    sql += " and z.HouseKind in (" + HouseKind + ") ";
+                    sql += " and z.HouseKind in (" + HouseKindList + ") ";
                 }
                 if (!Status.Equals(""))
                 {
@@ -118,7 +121,7 @@ namespace WyglClass.Tenement
                 }
                 if (!CustomerID.Equals("") && !CustomerID.Equals("0"))
                 {
-                    sql += " and s.RentCustomerID in (" + CustomerID + ") ";
+                    sql += " and s.RentCustomerID in (" + CustomerIDList + ") ";
                 }
                 else if (CustomerName.Length > 0)
                 {
@@ -470,7 +473,7 @@ namespace WyglClass.Tenement
             , string BelongHouseID, int IsChangeHouseChargeStandardCustomer, string BookDate, int PayKind, string SalesTeam, string OldContractDate,int IsOutStore)
         {
             AddOwner(CustomerID, HouseID, IsMainHouse, ContractID, ContractName, ContractDate, LicenseID, FromDate, ToDate, ReceiveDate, MoveInDate, MortgageFundDate,
-                UnitPrice, Amount, CurrencyID, Remark, ContractText, FileID, DealUserID, BelongHouseID, IsChangeHouseChargeStandardCustomer, "", PayKind, "", 0, OldContractDate, IsOutStore);
+                UnitPrice, Amount, CurrencyID, Remark, ContractText, FileID, DealUserID, BelongHouseID, IsChangeHouseChargeStandardCustomer, BookDate, PayKind, SalesTeam, 0, OldContractDate, IsOutStore);
         }
 
         public void AddOwner(string CustomerID, string HouseID, string IsMainHouse, string ContractID, string ContractName, string ContractDate,
@@ -819,6 +822,19 @@ namespace WyglClass.Tenement
             {
                 throw new Exception(e.Message);
             }
+        }
+
+        private string InList(ParameterList pl, string Name, string Values)
+        {
+            string[] items = Values.Split(',');
+            string list = "";
+            for (int i = 0; i < items.Length; i++)
+            {
+                string p = "@" + Name + i;
+                pl.addParameter(p, SqlDbType.VarChar, 0, items[i].Trim().Trim('\''));
+                list += (i > 0 ? "," : "") + p;
+            }
+            return list;
         }
 
         private void AddParameter(ParameterList pl, string Parameter, string ParameterValue)
