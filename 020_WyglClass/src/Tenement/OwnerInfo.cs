@@ -610,9 +610,9 @@ namespace WyglClass.Tenement
             string sql = "begin transaction\r\n" +
                    " declare @CustomerChargeDetailID bigint \r\n"+
                    "select  @CustomerChargeDetailID =  CustomerChargeDetailID from Wygl_Charge_HouseMeterDegrees with(nolock) \r\n"+
-                   " where  SalesRecordID =@SalesID\r\n"+
+                   " where  SalesRecordID =@SalesID and IsClosing=0\r\n"+
+                    "delete from [Wygl_Charge_CustomerChargeDetail] where ID in (select CustomerChargeDetailID from Wygl_Charge_HouseMeterDegrees where SalesRecordID = @SalesID and IsClosing=0)\r\n"+
                     "delete from Wygl_Charge_HouseMeterDegrees  where SalesRecordID = @SalesID and IsClosing=0\r\n"+
-                    "delete from [Wygl_Charge_CustomerChargeDetail] where ID =@CustomerChargeDetailID\r\n"+
                     " if @@Error<>0 \n" +
                     " begin \n" +
                     "  rollback transaction \n" +

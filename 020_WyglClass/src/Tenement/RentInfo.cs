@@ -422,7 +422,7 @@ left join CRM_HouseInfo y with(nolock) on y.ID = a.HouseID
         public void AddRent(long CustomerID, long HouseID, string IsMainHouse, string ContractID, long RentCustomerID,
             string BeginDate, string Cause, string CeaseDate, string Remark, long FileID, string SecurityRemark, int DealUserID)
         {
-            AddRent(CustomerID, HouseID, IsMainHouse, ContractID, RentCustomerID, BeginDate, Cause, CeaseDate, Remark, SecurityRemark, FileID, 1, "", "", DealUserID, 1);
+            AddRent(CustomerID, HouseID, IsMainHouse, ContractID, RentCustomerID, BeginDate, Cause, CeaseDate, SecurityRemark, Remark, FileID, 1, "", "", DealUserID, 1);
         }
 
         /// <summary>
@@ -697,9 +697,9 @@ where y.ID in(Select ID from #TempHouseID)";
         {
             string strSql = "begin transaction\r\n declare @CustomerChargeDetailID bigint \r\n" +
                 "select  @CustomerChargeDetailID =  CustomerChargeDetailID from Wygl_Charge_HouseMeterDegrees with(nolock)\r\n ";
-            strSql += "where  RentRecordID =@RentID\r\n";
+            strSql += "where  RentRecordID =@RentID and IsClosing=0\r\n";
+            strSql += "delete from [Wygl_Charge_CustomerChargeDetail] where ID in (select CustomerChargeDetailID from Wygl_Charge_HouseMeterDegrees where RentRecordID = @RentID and IsClosing=0)\r\n";
             strSql += "delete from Wygl_Charge_HouseMeterDegrees  where RentRecordID = @RentID and IsClosing=0\r\n";
-            strSql += "delete from [Wygl_Charge_CustomerChargeDetail] where ID =@CustomerChargeDetailID\r\n";
             strSql += " if @@Error<>0 "
                     + " begin "
                     + "  rollback transaction "
