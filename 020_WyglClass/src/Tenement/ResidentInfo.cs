@@ -182,7 +182,8 @@ namespace WyglClass.Tenement
                 MoveInDate = (MoveInDate ?? "").Replace("'", "''");
                 MoveOutDate = (MoveOutDate ?? "").Replace("'", "''");
                 Remark = (Remark ?? "").Replace("'", "''");
-                string strSql = " begin transaction " + "\n";
+                string strSql = " set xact_abort on " + "\n";
+                strSql += " begin transaction " + "\n";
                 strSql += " if not exists (select * from Wygl_Tenement_ResidentMaster with(nolock) where CustomerID=" + CustomerID + " and HouseID=" + HouseID + " and IsMoveOut='0') " + "\n";
                 strSql += " begin " + "\n";
                 strSql += " update Wygl_Tenement_ResidentMaster set IsMoveOut='1' where HouseID=" + HouseID + " and IsMoveOut='0' " + "\n";
@@ -265,7 +266,8 @@ namespace WyglClass.Tenement
                 MoveInDate = (MoveInDate ?? "").Replace("'", "''");
                 MoveOutDate = (MoveOutDate ?? "").Replace("'", "''");
                 Remark = (Remark ?? "").Replace("'", "''");
-                string strSql = " begin transaction " + "\n";
+                string strSql = " set xact_abort on " + "\n";
+                strSql += " begin transaction " + "\n";
                 strSql += " update Wygl_Tenement_ResidentMaster set MoveInDate='" + MoveInDate + "',MoveOutDate='" + MoveOutDate + "',Remark='" + Remark + "',FileID=" + FileID + " " + "\n";
                 strSql += " where ID=" + ResidentID + " " + "\n";
                 strSql += " if @@Error<>0 " + "\n";
@@ -273,7 +275,7 @@ namespace WyglClass.Tenement
                 strSql += "  rollback transaction " + "\n";
                 strSql += " end " + "\n";
                 strSql += " insert into CRM_RoomStatusDetail(HouseID,SubjectCode,OrgRoomStatus,NowRoomStatus,OpDate,DealUserID,SubjectDate) " + "\n";
-                strSql += " select a.HouseID,'入住更新',a.RoomStatus,a.RoomStatus,getdate()," + HttpContext.Current.Session["UserID"].ToString() + ",'" + MoveInDate + "' from CRM_RoomInfo a with(nolock) left join Wygl_Tenement_ResidentMaster b with(nolock) on a.HouseID=b.HouseID where A.ID=" + ResidentID + " " + "\n";
+                strSql += " select a.HouseID,'入住更新',a.RoomStatus,a.RoomStatus,getdate()," + HttpContext.Current.Session["UserID"].ToString() + ",'" + MoveInDate + "' from CRM_RoomInfo a with(nolock) left join Wygl_Tenement_ResidentMaster b with(nolock) on a.HouseID=b.HouseID where b.ID=" + ResidentID + " " + "\n";
                 strSql += " if @@Error<>0 " + "\n";
                 strSql += " begin " + "\n";
                 strSql += "  rollback transaction " + "\n";
@@ -307,7 +309,8 @@ namespace WyglClass.Tenement
             {
                 MoveOutDate = (MoveOutDate ?? "").Replace("'", "''");
                 Remark = (Remark ?? "").Replace("'", "''");
-                string strSql = " begin transaction " + "\n";
+                string strSql = " set xact_abort on " + "\n";
+                strSql += " begin transaction " + "\n";
                 strSql += " update Wygl_Tenement_ResidentMaster set Remark='" + Remark + "',FileID=" + FileID + ",IsMoveOut='1',MoveOutDate='" + MoveOutDate + "' " + "\n";
                 strSql += " where CustomerID=" + CustomerID + " and HouseID=" + HouseID + " and IsMoveOut='0' " + "\n";
                 strSql += " if @@Error<>0 " + "\n";
@@ -364,7 +367,8 @@ namespace WyglClass.Tenement
             {
                 MoveOutDate = (MoveOutDate ?? "").Replace("'", "''");
                 Remark = (Remark ?? "").Replace("'", "''");
-                string strSql = " begin transaction " + "\n";
+                string strSql = " set xact_abort on " + "\n";
+                strSql += " begin transaction " + "\n";
                 strSql += " update Wygl_Tenement_ResidentMaster set Remark='" + Remark + "',FileID=" + FileID + ",IsMoveOut='2',MoveOutDate='" + MoveOutDate + "' " + "\n";
                 strSql += " where CustomerID=" + CustomerID + " and HouseID=" + HouseID + " and IsMoveOut='0' " + "\n";
                 strSql += " if @@Error<>0 " + "\n";
