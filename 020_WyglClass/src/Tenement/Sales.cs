@@ -20,7 +20,7 @@ namespace WyglClass.Tenement
             StringBuilder fldValue = new StringBuilder();
             StringBuilder strSql = new StringBuilder();
 
-            strSql.Append("Begin Transaction \nDeclare @HouseID bigint,@CustomerID bigint \nSelect @HouseID='" + ht["HouseID"].ToString().Replace("'", "''") + "',@CustomerID='" + ht["CustomerID"].ToString().Replace("'", "''") + "' \n");
+            strSql.Append("Set XACT_ABORT On \nBegin Transaction \nDeclare @HouseID bigint,@CustomerID bigint \nSelect @HouseID='" + ht["HouseID"].ToString().Replace("'", "''") + "',@CustomerID='" + ht["CustomerID"].ToString().Replace("'", "''") + "' \n");
             strSql.Append("IF Not Exists(Select ID From Wygl_Tenement_Sales Where HouseID=@HouseID And CustomerID=@CustomerID And TenementStatus=1) \nBegin \nUpdate Wygl_Tenement_Sales Set TenementStatus=0,CancelDate=GetDate() Where HouseID=@HouseID And  TenementStatus=1 \nInsert Into Wygl_Tenement_Sales\n(");
 
             IDictionaryEnumerator enumerator = ht.GetEnumerator();
