@@ -260,8 +260,8 @@ namespace WyglClass
                     {
                         para.addParameter("@WorkUnit", SqlDbType.VarChar, 4000, WorkUint);
                     }
-                    // Unlike the full edit, no main-house flag is set again after the flags are
-                    // cleared, so both tables are left with none for this customer.
+                    // Unlike the full edit, the main-house flags are left untouched, so both
+                    // tables keep the customer's current main house.
                     string sql =
                           "begin transaction \n"
                          + " update Wygl_Tenement_CustomerInfo set CustomerName=@CustomerName"
@@ -271,8 +271,6 @@ namespace WyglClass
                          + " begin \n"
                          + "  rollback transaction \n"
                          + " end \n"
-                         + ";update Wygl_Tenement_RentMaster set IsMainHouse='0' where RentCustomerID=@CustomerID and IsMainHouse='1' \n"
-                         + ";update Wygl_Tenement_Sales set IsMainHouse='0' where CustomerID=@CustomerID and IsMainHouse='1' \n"
                          + ";update Wygl_Tenement_IndividualInfo set MobilePhone=@MobilePhone,CustomerSurName=@CustomerSurName"
                          + ",CustomerFirstName=@CustomerFirstName" + (MobilePhone2 == null ? "" : ",WorkPhone=@WorkPhone") + (HomePhone == null ? "" : ",HomePhone=@HomePhone") + (WorkUint == null ? "" : ",WorkUnit=@WorkUnit") + " "
                          + " where CustomerID=@CustomerID \n"
@@ -365,7 +363,7 @@ namespace WyglClass
                     // survey row is inserted first, so a later update has a target.
                     sql += " if not exists( select 1 from CRM_CustomerInvestigate WITH(NOLOCK) where CustomerID =(select CustomerID from Wygl_Tenement_CustomerInfo WITH(NOLOCK) where ID=@EditCustomerID)   ) \n"
                         + "	    begin \n"
-                        + "         insert into CRM_CustomerInvestigate (CustomerID) select CustomerID from Wygl_Tenement_CustomerInfo WITH(NOLOCK) where ID=@EditCustomerID--如原先没有，则先Insert  " +
+                        + "         insert into CRM_CustomerInvestigate (CustomerID) select CustomerID from Wygl_Tenement_CustomerInfo WITH(NOLOCK) where ID=@EditCustomerID--如原先没有，则先Insert  \n" +
                         @"		        if @@Error<>0 
 			        begin 
 				        rollback transaction 
