@@ -513,8 +513,8 @@ namespace Obtelix.Web.Control
             {
                 font.Underline = true;
             }
-            // Strikeout is read from the same field as underline.
-            if (fontArr[4] == "1")
+            // Strikeout is read from a sixth field, when one is stored.
+            if (fontArr.Length > 5 && fontArr[5] == "1")
             {
                 // The font flags are only ever switched on here, never cleared.
                 font.Strikeout = true;
