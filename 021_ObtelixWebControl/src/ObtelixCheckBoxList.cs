@@ -290,6 +290,7 @@ namespace Obtelix.Web.Control
             // Both widths are treated as pixels whatever their unit. The value cell gets the outer
             // width minus the caption width, so 370 − 84 = 286.
             output.Write("<table cellspacing=0 cellpadding=0 class=\"ObtelixTextBox\" style=\"width:" + Width.Value + "px;\" ><tr><td class=\"ObtelixTextBox_Caption\" width=\"{0}\">", CaptionWidth.Value.ToString());
+            label.Text = Caption;
             label.RenderControl(output);
             output.Write("</td>");
             output.Write("\r\n<td class=\"" + valueClass + "\" width=\"{0}\">", (Width.Value - CaptionWidth.Value).ToString());

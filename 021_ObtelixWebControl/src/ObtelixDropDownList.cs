@@ -70,6 +70,7 @@ namespace Obtelix.Web.Control
             // CaptionWidth, so a Width of 370 with the default caption of 84 leaves a 286 px value
             // cell.
             output.Write("<table cellspacing=0 cellpadding=0 class=\"ObtelixTextBox\" style=\"width:" + this.Width.Value + "px;\" ><tr><td class=\"ObtelixTextBox_Caption\" width=\"{0}\">", this.CaptionWidth.Value.ToString());
+            this.label.Text = this.Caption;
             this.label.RenderControl(output);
             output.Write("</td>");
             output.Write("\r\n<td class=\"" + SpanClass + "\" width=\"{0}\">", (this.Width.Value - this.CaptionWidth.Value).ToString());

@@ -230,6 +230,7 @@ namespace Obtelix.Web.Control
             output.Write("\r\n");
             output.Write("<table cellspacing=0 cellpadding=0 style=\"Width:100%;\" ><tr><td class=\"ObtelixTextBox_Caption\" width=\"{0}\">", CaptionWidth.Value.ToString());
 
+            label.Text = Caption;
             label.RenderControl(output);
             output.Write("</td>");
 
