@@ -131,6 +131,7 @@ namespace Obtelix.Web.Control
             output.Write("\r\n");
             output.Write("<table cellspacing=0 cellpadding=0 class=\"ObtelixTextBox\" style=\"width:" + this.Width.Value + "px;\" ><tr>");
             output.Write("<td class=\"ObtelixTextBox_Caption\" width=\"{0}\">", this.CaptionWidth.Value.ToString());
+            label.Text = this.Caption;
             label.RenderControl(output);
             output.Write("</td>");
             // The value cell takes what remains after the caption, e.g. a Width of 370 and a
