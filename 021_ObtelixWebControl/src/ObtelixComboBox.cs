@@ -43,10 +43,10 @@ namespace Obtelix.Web.Control
         private string _truncateString = "...";
         /// <summary>
         /// This is static, so it is set when the type is first used, before the instance fields
-        /// above that read it. HttpContext.Current must exist at that moment. ApplicationPath "/"
+        /// above that read it. With no HttpContext.Current at that moment it is "". ApplicationPath "/"
         /// becomes "", and "/app" stays, which gives "/app/script/ObtelixCommonControl.js".
         /// </summary>
-        private static string iPath = System.Web.HttpContext.Current.Request.ApplicationPath == "/" ? "" : System.Web.HttpContext.Current.Request.ApplicationPath;
+        private static string iPath = System.Web.HttpContext.Current == null || System.Web.HttpContext.Current.Request.ApplicationPath == "/" ? "" : System.Web.HttpContext.Current.Request.ApplicationPath;
         private System.Web.UI.WebControls.Label label = new Label();
         protected Label lblarrow = new Label();
 
@@ -383,7 +383,7 @@ namespace Obtelix.Web.Control
                     // index outside Items, is swallowed, and that checkbox gets no value
                     // attribute.
                     sHtml = Regex.Replace(sHtml, m.Value, m.Value +
-                         " value=\"" + this.Items[iIndex].Value + "\" ");
+                         " value=\"" + System.Web.HttpUtility.HtmlAttributeEncode(this.Items[iIndex].Value).Replace("$", "$$") + "\" ");
 
                 }
                 catch { }
@@ -410,6 +410,7 @@ namespace Obtelix.Web.Control
             // Width and CaptionWidth are written as bare numbers followed by px, so a Unit of
             // another type is read as pixels. For example, 50% is written as 50px.
             output.Write(@"<table cellspacing=0 cellpadding=0 class=""ObtelixTextBox"" style=""width:" + Width.Value + "px;\" ><tr><td class=\"ObtelixTextBox_Caption\" width=\"{0}\">" , this.CaptionWidth.Value.ToString());
+            this.label.Text = this.Caption;
             this.label.RenderControl(output);
             output.Write("</td>");
             // The value cell takes what the caption leaves: 370 - 84 = 286 with the defaults.
