@@ -17,6 +17,7 @@ namespace Obtelix.Web.Control
     {
         private int VisibleIndex = 0;
         private bool IsOperatorColumn = false;
+        private bool IsOperatorLoaded = false;
         private string PageUrl = "";
         private System.Collections.ArrayList OperatorCommand = new System.Collections.ArrayList(20);
         private System.Collections.Generic.Dictionary<string, LinkTemplate> LinkColumn = new System.Collections.Generic.Dictionary<string, LinkTemplate>(20);
@@ -344,7 +345,7 @@ namespace Obtelix.Web.Control
                         {
                             if (LinkColumn.ContainsKey(dt.Rows[i]["FieldName"].ToString()))
                             {
-                                ((GridViewDataTextColumn)this.Columns[dt.Rows[i]["FieldName"].ToString()]).DataItemTemplate = new LinkTemplate(LinkColumn[dt.Rows[i]["FieldName"].ToString()].FieldID, LinkColumn[dt.Rows[i]["FieldName"].ToString()].JSFunction);
+                                ((GridViewDataTextColumn)this.Columns[dt.Rows[i]["EntityColName"].ToString()]).DataItemTemplate = new LinkTemplate(LinkColumn[dt.Rows[i]["FieldName"].ToString()].FieldID, LinkColumn[dt.Rows[i]["FieldName"].ToString()].JSFunction);
                             }
                         }
                     }
@@ -357,7 +358,11 @@ namespace Obtelix.Web.Control
         /// </summary>
         private void BindOperatorColumn()
         {
-            BindOperator();
+            if (!IsOperatorLoaded)
+            {
+                BindOperator();
+                IsOperatorLoaded = true;
+            }
             if (IsOperatorColumn)
             {
                 // The jump of 10 puts the operator column after all field columns, even when a few
@@ -379,6 +384,7 @@ namespace Obtelix.Web.Control
                 }
                 else
                 {
+                    ((GridViewCommandColumn)this.Columns["Operator"]).CustomButtons.Clear();
                     for (int i = 0; i < OperatorCommand.Count; i++)
                     {
                         ((GridViewCommandColumn)this.Columns["Operator"]).CustomButtons.Add((GridViewCommandColumnCustomButton)OperatorCommand[i]);
@@ -464,7 +470,8 @@ namespace Obtelix.Web.Control
             {
                 if (e.CommandColumn.Grid.GetRowValues(e.VisibleIndex, new string[] { "ID" }) != null)
                 {
-                    if (int.Parse(e.CommandColumn.Grid.GetRowValues(e.VisibleIndex, new string[] { "ID" }).ToString()) % 2 == 0)
+                    int RowID;
+                    if (int.TryParse(e.CommandColumn.Grid.GetRowValues(e.VisibleIndex, new string[] { "ID" }).ToString(), out RowID) && RowID % 2 == 0)
                     {
                     }
                 }

@@ -262,6 +262,11 @@ namespace DevExpress.Web.ASPxGridView
             buttons.Add(button);
         }
 
+        public void Clear()
+        {
+            buttons.Clear();
+        }
+
         public IEnumerator GetEnumerator()
         {
             return buttons.GetEnumerator();
