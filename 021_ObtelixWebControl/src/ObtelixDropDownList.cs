@@ -162,11 +162,11 @@ namespace Obtelix.Web.Control
             get
             {
                 object Value = this.ViewState["Value"];
-                if (Value != null)
+                if (Value != null && this.Items.Count == 0)
                 {
                     return (Value.ToString());
                 }
-                // Until Value is assigned, this reads the list's current Text instead.
+                // Once the list has items, or until Value is assigned, this reads the list's current Text instead.
                 return this.Text.ToString();
             }
             set
