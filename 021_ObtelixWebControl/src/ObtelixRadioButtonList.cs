@@ -68,6 +68,7 @@ namespace Obtelix.Web.Control
             // The value cell gets the total width minus the caption width. For example, the
             // defaults 370 and 84 give 286.
             output.Write("<table cellspacing=0 cellpadding=0 class=\"ObtelixTextBox\" style=\"width:" + Width.Value + "px;\" ><tr><td class=\"ObtelixTextBox_Caption\" width=\"{0}\">", CaptionWidth.Value.ToString());
+            label.Text = Caption;
             label.RenderControl(output);
             output.Write("</td>");
             output.Write("\r\n<td class=\"" + readonlystr + "\" width=\"{0}\">", (Width.Value - CaptionWidth.Value).ToString());
@@ -169,6 +170,8 @@ namespace Obtelix.Web.Control
          {
              get
              {
+                 if (this.SelectedIndex >= 0)
+                     return base.Text;
                  Object obj = this.ViewState["Value"];
                  if (obj != null)
                  {

@@ -105,6 +105,24 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DropDownAndRadioLists_Value_FollowsTheUsersPick()
+        {
+            ObtelixDropDownList list = new ObtelixDropDownList();
+            list.Items.Add(new ListItem("住宅", "1"));
+            list.Items.Add(new ListItem("商铺", "2"));
+            list.Value = "1";
+            list.SelectedIndex = 1;
+            ObtelixRadioButtonList radios = new ObtelixRadioButtonList();
+            radios.Items.Add(new ListItem("男", "1"));
+            radios.Items.Add(new ListItem("女", "2"));
+            radios.Value = "1";
+            radios.SelectedIndex = 1;
+
+            Assert.Equal("2", list.Value);
+            Assert.Equal("2", radios.Value);
+        }
+
+        [Fact]
         public void ToolBar_RendersAddedButtonsWithTheirClientClick()
         {
             ObtelixToolBar bar = new ObtelixToolBar();
