@@ -186,13 +186,13 @@ namespace Obtelix.Web.Control
         {
             get
             {
-                Object obj = this.ViewState["Value"];
+                Object obj = _inputControl.Value ?? this.ViewState["Value"];
                 if (obj != null)
                 {
                     return obj.ToString();
                 }
-                // Throws when the input's Value is null and no value was stored in ViewState.
-                return _inputControl.Value.ToString();
+                // Returns an empty string when neither the input nor ViewState holds a value.
+                return Convert.ToString(_inputControl.Value);
             }
             set
             {

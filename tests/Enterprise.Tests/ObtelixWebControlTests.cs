@@ -105,6 +105,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TextBox_Value_IsEmptyUntilSetAndThenFollowsTheEditedInput()
+        {
+            ObtelixTextBox box = new ObtelixTextBox();
+            Assert.Equal("", box.Value);
+
+            box.Value = "12.50";
+            // What the user types back lands in the input of the box.
+            ((DevExpress.Web.ASPxEditors.ASPxTextBox)box.Controls[0]).Value = "30.00";
+
+            Assert.Equal("30.00", box.Value);
+        }
+
+        [Fact]
         public void DropDownAndRadioLists_Value_FollowsTheUsersPick()
         {
             ObtelixDropDownList list = new ObtelixDropDownList();
