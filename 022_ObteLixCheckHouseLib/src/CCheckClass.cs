@@ -144,6 +144,8 @@ SELECT @id
             pl.addParameter("AncestorName", SqlDbType.NVarChar, 0, x.AncestorName);
             string orderStr = x.OrderID.ToString().PadLeft(5, '0') + "|";
             pl.addParameter("orderStr", SqlDbType.VarChar, 0, orderStr);
+            pl.addParameter("oldOrderStr", SqlDbType.VarChar, 0, model.OrderStr);
+            pl.addParameter("oldAncestorName", SqlDbType.NVarChar, 0, model.AncestorName);
  
             string sql = @"
             UPDATE  CheckHouse_CheckClass
@@ -159,7 +161,15 @@ SELECT @id
                     [OrderID] = @OrderID,
                     [OrderStr] = SUBSTRING(OrderStr, 0, LEN(OrderStr) - 5) + @orderStr,
                     [AncestorName]=@AncestorName
-            WHERE   ID = @ID";
+            WHERE   ID = @ID
+
+            UPDATE  c
+            SET     c.[OrderStr] = p.OrderStr + SUBSTRING(c.OrderStr, LEN(@oldOrderStr) + 1, LEN(c.OrderStr)),
+                    c.[AncestorName] = @AncestorName + SUBSTRING(c.AncestorName, LEN(@oldAncestorName) + 1, LEN(c.AncestorName))
+            FROM    CheckHouse_CheckClass c
+                    JOIN CheckHouse_CheckClass p ON p.ID = @ID
+            WHERE   c.AncestorID LIKE p.AncestorID + '%'
+                    AND c.ID <> @ID";
             ReturnCode rc = DataSource.Execute(sql, pl);
             return (rc.Code == 100);
 
