@@ -71,7 +71,7 @@ namespace ObteLix.CheckHouseLib
 
             if (HouseID > 0)
             {
-                where = where + " and a.[HouseID]=" + HouseID.ToString()+" or b.[AncestorID] like '%|" + HouseID.ToString() + "|%' ";
+                where = where + " and (a.[HouseID]=" + HouseID.ToString()+" or b.[AncestorID] like '%|" + HouseID.ToString() + "|%') ";
             }
             if (CheckPlanID > 0)
             {
@@ -86,11 +86,16 @@ namespace ObteLix.CheckHouseLib
             sql += " ,a.[CreateDate],b.HouseName,isnull(d.UserName,'') as UserName,isnull(e.DepartmentName,'') as DepartmentName ";
             sql += "from CheckHouse_CheckResult a ";
             sql += "inner join CRM_HouseInfo b on a.HouseID =b.ID  ";
+            sql += "inner join CheckHouse_CheckResultLog c on c.CheckResultID = a.ID ";
             sql += "left  join System_Users  d on a.DoUserID = d.UserID ";
             sql += "left  join System_Department e on d.DepartmentID = e.DepartmentID ";
             sql += where + " order by ID desc";
             DataSet ds = new DataSet();
-            DataSource.Query(sql, ds);
+            ReturnCode rc = DataSource.Query(sql, ds);
+            if (rc.Code <= 0 || ds.Tables.Count == 0)
+            {
+                return ListCheck;
+            }
 
             DataTable dt = ds.Tables[0];
             if (dt.Rows.Count > 0)

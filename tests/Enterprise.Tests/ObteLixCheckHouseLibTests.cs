@@ -82,6 +82,20 @@ namespace Enterprise.Tests
             Assert.Equal(0, id);
         }
 
+        /// <summary>
+        /// The log list joins the log table it selects from, and a house's own-or-below match stays
+        /// inside the plan filter; a failed query gives an empty list.
+        /// </summary>
+        [Fact]
+        public void ResultLogListJoinsTheLogAndKeepsThePlanFilterForAHouse()
+        {
+            List<CCheckHouse_CheckResultLogBase> logs = null;
+            string sql = FailedSql(() => logs = new CCheckHouse_CheckResultLog().ListCheckResultLog(3, 4, 0));
+            Assert.Contains("inner join CheckHouse_CheckResultLog c on c.CheckResultID = a.ID ", sql);
+            Assert.Contains(" where 1=1  and (a.[HouseID]=3 or b.[AncestorID] like '%|3|%')  and a.[CheckPlanDetailID]=4 order by ID desc", sql);
+            Assert.Empty(logs);
+        }
+
         [Fact]
         public void SummaryOnFailedDatabaseHoldsOnlyTheTotalRow()
         {
