@@ -17,7 +17,7 @@ namespace ObteLix.CheckHouseLib
         {
             string sql = "select a.ID from CheckHouse_CheckResult a  join CRM_HouseInfo b on a.HouseID = b.ID ";
             sql += "join CheckHouse_CheckPlan c on a.CheckPlanDetailID = c.ID ";
-            sql += " where (b.AncestorID like '|%" + houseID.ToString()  + "%|' or a.HouseID= " + houseID.ToString() + " ) and c.CheckClassID = " + classID.ToString();
+            sql += " where (b.AncestorID like '%|" + houseID.ToString()  + "|%' or a.HouseID= " + houseID.ToString() + " ) and c.CheckClassID = " + classID.ToString();
             DataSet ds = new DataSet();
             DataSource.Query(sql, ds);
             DataTable dt = ds.Tables[0];
@@ -44,7 +44,7 @@ namespace ObteLix.CheckHouseLib
             }
             else
             {
-                return true;
+                return false;
             }
 
         }

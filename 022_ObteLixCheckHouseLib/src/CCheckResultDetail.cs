@@ -290,7 +290,7 @@ join CheckHouse_CheckResultDetail b on a.ID = b.CheckClassID";
             }
             else
             {
-                List<CCheckResultDetailBase> items = GetListByResultID(" AND a.ID<>'" + SqlText(classid) + "' AND a.AncestorID like '%" + SqlText(classid) + "%'",entity.CheckResultID);
+                List<CCheckResultDetailBase> items = GetListByResultID(" AND a.ID<>'" + SqlText(classid) + "' AND a.AncestorID like '%|" + SqlText(classid) + "|%'",entity.CheckResultID);
 
                 foreach (CCheckResultDetailBase x in items)
                 {
