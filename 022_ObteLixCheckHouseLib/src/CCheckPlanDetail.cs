@@ -289,9 +289,9 @@ namespace ObteLix.CheckHouseLib
         public ReturnCode SaveByParentHouse(Int64 parentHouseID, Int64 checkPlanID, Dictionary<string, string> dic, string[] unCheckList, Int64 checkTemplateID, Int64 opUserID,ECheckPlanDetailTemplateType parentType)
         {
             ReturnCode rc = new ReturnCode();
-            // The delete reaches only descendants whose ResKind is 5 through 9. The insert below
+            // The delete reaches every descendant, whatever its kind. The insert below
             // adds every descendant whatever its kind.
-            bool isDelete = Delete(" where CheckPlanID=" + checkPlanID + " and HouseID IN(SELECT ID FROM dbo.CRM_HouseInfo WHERE ResKind in ('5','6','7','8','9') and  AncestorID LIKE '%|" + parentHouseID + "|%')");
+            bool isDelete = Delete(" where CheckPlanID=" + checkPlanID + " and HouseID IN(SELECT ID FROM dbo.CRM_HouseInfo WHERE AncestorID LIKE '%|" + parentHouseID + "|%')");
             if (!isDelete)
             {
                 rc.Code = -1;
