@@ -108,6 +108,7 @@ namespace ObteLix.CheckHouseLib
 
             string desc = "";
             int count = 1;
+            int shown = 0;
 
 
             for (int i = 0; i < itemList.Count; i++)
@@ -216,10 +217,9 @@ namespace ObteLix.CheckHouseLib
                 // Deeper items only feed the annex.
                 if (item.ParentID.ToString() == checkClassid)
                 {
-                    // Pairing uses the index in the full item list, not among the shown items. An
-                    // odd index always writes into the last row added, so a row must already exist
-                    // when it is reached.
-                    if (i % 2 == 0)
+                    // Pairing uses the position among the shown items, so an odd position always
+                    // writes into the row added just before it.
+                    if (shown++ % 2 == 0)
                     {
                         resulitem = new CCheckHouseCheckItem();
                         resulitem.Project1 = pname;
