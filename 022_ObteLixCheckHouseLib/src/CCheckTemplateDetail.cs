@@ -77,7 +77,11 @@ namespace ObteLix.CheckHouseLib
                 long num2 = 0L;
                 if (item.CheckClassID > 0L)
                 {
-                    Insert(item, out num2);
+                    code = Insert(item, out num2);
+                    if (code.Code < 0)
+                    {
+                        return code;
+                    }
                 }
             }
             return code;
@@ -111,7 +115,11 @@ namespace ObteLix.CheckHouseLib
             foreach (CCheckTemplateDetailBase base2 in source)
             {
                 CCheckTemplateDetailBase item = base2;
-                Insert(item, out id);
+                code = Insert(item, out id);
+                if (code.Code < 0)
+                {
+                    return code;
+                }
             }
             return code;
         }
