@@ -48,6 +48,7 @@ namespace Obtelix.Interface
             {
                 foreach (DataRow dr in BillDT.Rows)
                 {
+                    if (dr[0] == DBNull.Value || string.IsNullOrEmpty(dr[0].ToString())) continue;
                     
                     string sql = @"SELECT ID,TaskID,BudgetItemCode,BudgetItemName,BudgetPlanID,BudgetPlanName,ApplyPrice,ISNULL(SUM(BuyTotalMoney)- ISNULL(SUM(a.InHouseMoney),0),0) AS FreezeMoney FROM (
                                     SELECT  a.ID,f.TaskID,a.BudgetItemCode,a.BudgetItemName,a.BudgetPlanID,a.BudgetPlanName,a.ApplyPrice,SUM(c.BuyTotalMoney) AS BuyTotalMoney,
