@@ -162,7 +162,8 @@ namespace Obtelix.Interface
             JToken tokenData = jObjectOld.SelectToken("Response.Data.Record");
             try
             {
-                var strRecord = PublicFuction.CObjToStr(tokenData).Replace("\r\n", "").Replace(" ", "").Replace("[[", "[").Replace("]]", "]");
+                var recordToken = tokenData is JArray && tokenData.First is JArray ? tokenData.First : tokenData;
+                var strRecord = PublicFuction.CObjToStr(recordToken).Replace("\r\n", "");
                 var sharereceiveprocess = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<SyncUserBasic>>(strRecord);
 
                 foreach (var item in sharereceiveprocess)
