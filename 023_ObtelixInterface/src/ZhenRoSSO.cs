@@ -78,7 +78,7 @@ namespace Obtelix.Interface
             // Only the redirect address is URL-encoded, because it is itself a URL placed inside
             // the query string.
             string url1 = string.Format("{0}?client_id={1}&response_type=code&redirect_uri={2}&oauth_timestamp={3}",
-                                       urlAuthorize, client_id,  System.Web.HttpUtility.UrlEncode(url), ((DateTime.Now.Ticks - dt1970.Ticks) / 10000).ToString());
+                                       urlAuthorize, client_id,  System.Web.HttpUtility.UrlEncode(url), ((DateTime.UtcNow.Ticks - dt1970.Ticks) / 10000).ToString());
             logger_Err.LogMessage(url1);
             return url1;
         }
@@ -151,7 +151,7 @@ namespace Obtelix.Interface
             String api_key = app_key;
             // Ticks are 100 ns units, so dividing the span by 10000 gives milliseconds since 1970,
             // e.g. 1.5 s after the epoch gives 1500.
-            long oauth_timestamp = (DateTime.Now.Ticks - dt1970.Ticks) / 10000;
+            long oauth_timestamp = (DateTime.UtcNow.Ticks - dt1970.Ticks) / 10000;
             Dictionary<string, string> param = new Dictionary<string, string>();
             param.Add("client_id", client_ID);
             param.Add("client_secret", client_secret);
@@ -195,7 +195,7 @@ namespace Obtelix.Interface
             System.Random rand = new Random();
             String nonce_str = DateTime.Now.ToString("yyyyMMddHHmmss") + rand.Next(1, 10).ToString();
             String api_key = app_key;
-            long oauth_timestamp = (DateTime.Now.Ticks - dt1970.Ticks) / 10000;
+            long oauth_timestamp = (DateTime.UtcNow.Ticks - dt1970.Ticks) / 10000;
             Dictionary<string, string> param = new Dictionary<string, string>();
             param.Add("client_id", client_ID);
             param.Add("client_secret", client_secret);
