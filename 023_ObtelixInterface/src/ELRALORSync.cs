@@ -147,7 +147,7 @@ end";
                             para.addParameter("@FatherDepartmentID", item.fathercorp);
                             para.addParameter("@DepartmentName", item.unitname);
                             para.addParameter("@Status", "1");
-                            para.addParameter("@OrderID", item.unitcode.Substring(item.unitcode.Length - 2));
+                            para.addParameter("@OrderID", item.unitcode == null || item.unitcode.Length < 2 ? item.unitcode : item.unitcode.Substring(item.unitcode.Length - 2));
 
                             DataSource.Execute(sql, para);
                         }
@@ -222,8 +222,8 @@ end";
                         para.addParameter("@DepartmentID", item.pk_deptdoc);
                         para.addParameter("@FatherDepartmentID", string.IsNullOrEmpty(item.pk_fatherdept) ? item.pk_corp : item.pk_fatherdept);
                         para.addParameter("@DepartmentName", item.deptname);
-                        para.addParameter("@Status", item.enablestate.Trim() == "2" ? "1" : "0");
-                        para.addParameter("@OrderID", item.deptcode.Substring(item.deptcode.Length - 2));
+                        para.addParameter("@Status", (item.enablestate ?? "").Trim() == "2" ? "1" : "0");
+                        para.addParameter("@OrderID", item.deptcode == null || item.deptcode.Length < 2 ? item.deptcode : item.deptcode.Substring(item.deptcode.Length - 2));
 
                         DataSource.Execute(sql, para);
                     }
