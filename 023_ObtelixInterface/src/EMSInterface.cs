@@ -46,7 +46,7 @@ namespace Obtelix.Interface
                 List<Output> u = JsonConvert.DeserializeObject<List<Output>>(doc.InnerText);
                 // Accounts starting with a character above 0xFF are treated as non-Latin, and the
                 // whole raw reply is logged once if any are found.
-                if (u.Where(m => regChina.IsMatch(m.ACCOUNT)).Count() > 0)
+                if (u.Where(m => m.ACCOUNT != null && regChina.IsMatch(m.ACCOUNT)).Count() > 0)
                 {
                     AddLog("EMS返回中文账户响应报文：" + resultString);
                 }
