@@ -367,7 +367,7 @@ namespace Obtelix.Interface
                 {
                     // The step id is logged as "0" because this call has no step. The nwCode
                     // written here must match a case label in RePush exactly. The catch below
-                    // writes "deleteRequestInfoByJson", which does not match any label.
+                    // writes the same code.
                     hs.WriteEventBusinessLog("fwoa/service", "DeleteRequestInfoByJson", "泛微OA统一待办", TaskID.ToString(), "0", COSystemLib.Ado.SystemUsers.UserID.ToString(), listReturn.message, requestJson, 1, 5, null);
                     state = 100;
                     dbLog.LogMessage(string.Format("发送删除信息到泛微OA失败,returnState:{0},message:{1}", listReturn.operResult, listReturn.message));
@@ -382,7 +382,7 @@ namespace Obtelix.Interface
             }
             catch (Exception ex)
             {
-                hs.WriteEventBusinessLog("fwoa/service", "deleteRequestInfoByJson", "泛微OA统一待办", TaskID.ToString(), "0", COSystemLib.Ado.SystemUsers.UserID.ToString(), ex.Message, requestJson, 1, 5, null);
+                hs.WriteEventBusinessLog("fwoa/service", "DeleteRequestInfoByJson", "泛微OA统一待办", TaskID.ToString(), "0", COSystemLib.Ado.SystemUsers.UserID.ToString(), ex.Message, requestJson, 1, 5, null);
                 state = -110;
                 dbLog.LogException(title, ex);
                 SystemOperationLog sol = new SystemOperationLog();
