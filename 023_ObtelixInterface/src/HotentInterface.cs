@@ -110,7 +110,7 @@ namespace Obtelix.Interface
                 // logged, and an empty list is returned.
                 if (PublicFuction.CNullToStr(todotaskToken) != "")
                 {
-                    string todotaskString = "{\"pageBean\":{\"page\":1,\"papageSizee\":99999999,\"showTotal\":true},\"querys\":[],\"params\":{\"isMobile\":\"true\"}}";
+                    string todotaskString = "{\"pageBean\":{\"page\":1,\"pageSize\":99999999,\"showTotal\":true},\"querys\":[],\"params\":{\"isMobile\":\"true\"}}";
                     Dictionary<string, string> dictC = new Dictionary<string, string>();
                     // The task API authenticates with this bearer token, not with AppID or
                     // AppSecret.
