@@ -320,6 +320,7 @@ END", item.number.Replace("'", "''"), item.name.Replace("'", "''"), item.level.R
                 {
                     string info = string.Format("请求失败，返回状态为: {0}", webReponse.StatusCode);
                     dbLog.LogMessage(info);
+                    webReponse.Close();
                 }
                 else
                 {

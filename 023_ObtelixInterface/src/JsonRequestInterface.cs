@@ -29,7 +29,8 @@ namespace Obtelix.Interface
                     stream.Write(data, 0, data.Length);
                 }
 
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                {
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
                     string err = string.Format("请求失败，返回状态为: {0}", response.StatusCode);
@@ -46,6 +47,7 @@ namespace Obtelix.Interface
                     result1.Close();
                     response.Close();
                     dbLog.LogMessage("响应内容:" + result);
+                }
                 }
             }
             catch (Exception ex)

@@ -331,6 +331,7 @@ namespace Obtelix.Interface
                 {
                     string errorMessage = string.Format("请求失败，返回状态为: {0}", response.StatusCode);
                     dbLog.LogMessage(errorMessage);
+                    response.Close();
                     return strResult;
                 }
                 Stream stream = response.GetResponseStream();
@@ -383,6 +384,7 @@ namespace Obtelix.Interface
                 {
                     string errorMessage = string.Format("请求失败，返回状态为: {0}", response.StatusCode);
                     dbLog.LogMessage(errorMessage);
+                    response.Close();
                     return strResult;
                 }
                 Stream stream = response.GetResponseStream();

@@ -169,12 +169,13 @@ namespace Obtelix.Interface
                 using (System.IO.Stream reqStream = req.GetRequestStream()) { reqStream.Write(bytes, 0, bytes.Length); }
 
                 // GetResponse throws WebException for 4xx and 5xx, so the non-OK branch only sees
-                // other non-200 codes. The response object is not closed on that branch.
+                // other non-200 codes.
                 var res = (HttpWebResponse)req.GetResponse();
                 if (res.StatusCode != HttpStatusCode.OK)
                 {
                     string ErrMsg = string.Format("请求失败，返回状态为: {0}", res.StatusCode);
                     dbLog.LogMessage(ErrMsg);
+                    res.Close();
                 }
                 else
                 {
