@@ -101,8 +101,8 @@ namespace Obtelix.Interface
         /// <summary>
         /// Runs departments, then positions, then users, then stamps the sync time and runs the
         /// consolidation procedure. Any exception skips every later step, including the time stamp,
-        /// so the next run asks again from the same begin date. A step that only logs a bad
-        /// response does not throw, so the time still advances.
+        /// so the next run asks again from the same begin date. A step that finds no records only
+        /// logs, so the time still advances.
         /// </summary>
         public void Sync()
         {
@@ -167,6 +167,10 @@ namespace Obtelix.Interface
             else
             {
                 string msg = "OA与CRM部门同步(" + url + "):" + jsonStr;
+                if (!deptRoot.errorcode.Equals("0"))
+                {
+                    throw new Exception(msg);
+                }
                 AddLog(msg);
             }
         }
@@ -211,6 +215,10 @@ namespace Obtelix.Interface
             else
             {
                 string msg = "OA与CRM职位同步(" + url + "):" + jsonStr;
+                if (!positionRoot.errorcode.Equals("0"))
+                {
+                    throw new Exception(msg);
+                }
                 AddLog(msg);
             }
         }
@@ -286,6 +294,10 @@ namespace Obtelix.Interface
             else
             {
                 string msg = "OA与CRM人员同步(" + url + "):" + jsonStr;
+                if (!userRoot.errorcode.Equals("0"))
+                {
+                    throw new Exception(msg);
+                }
                 AddLog(msg);
             }
         }
@@ -428,6 +440,7 @@ update {0} set {5} where {1}={2} END
                 {
                     string err = string.Format("请求失败，返回状态为: {0}", webResponse.StatusCode);
                     dbLog.LogMessage(err);
+                    webResponse.Close();
                 }
                 else
                 {
