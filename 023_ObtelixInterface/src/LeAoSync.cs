@@ -32,19 +32,20 @@ namespace Obtelix.Interface
         {          
             //是否为开启推送
             if (OpenSync != "1") return false;
+            bool ok = true;
             // Serializes runs within this process, so two runs never read and overwrite the same
             // stored time at once.
             lock (_lock)
             {
                 try
                 {
-                  // Each step catches and logs its own errors and always returns true, so one
+                  // Each step catches and logs its own errors and returns false on failure, so one
                   // failing step does not stop the later ones. This catch sees only what escapes
                   // them.
-                  syncOrg();
-                    syncPosition();
-                    syncProperty();
-                    syncUserOtherDep();
+                  ok &= syncOrg();
+                    ok &= syncPosition();
+                    ok &= syncProperty();
+                    ok &= syncUserOtherDep();
                 }
                 catch (Exception e)
                 {
@@ -52,7 +53,7 @@ namespace Obtelix.Interface
                     return false;
                 }
             }
-            return true;
+            return ok;
         }
        
         public static bool syncOrg()
@@ -95,21 +96,23 @@ namespace Obtelix.Interface
                 // An empty or non-JSON reply throws here, and the outer catch handles it.
                 JObject jsonResult = JObject.Parse(response);             
                 logger_Err.LogException("乐奥推送部门，发送信息：" + sendRequestString + "返回信息：" + response, new Exception("乐奥推送部门"));
-                // "2000" is treated as success. Any other code is only logged. A reply with no
-                // code throws on ToString and reaches the outer catch.
+                // "2000" is treated as success. Any other code is logged and the stored time is
+                // kept. A reply with no code throws on ToString and reaches the outer catch.
                 var token = jsonResult.SelectToken("code");
                 if (token.ToString() != "2000")
                 {
                     logger_Err.LogException("乐奥推送部门失败，发送信息：" + sendRequestString + "返回信息：" + response, new Exception("乐奥推送部门失败"));
+                    return false;
                 }
             }
             catch (Exception e)
             {
                 logger_Err.LogException("乐奥推送部门出错,发送信息：" + sendRequestString + ",错误信息:" + e.Message, e);
+                return false;
             }
 
-            // The stored time moves forward even when the post failed or threw, because the catch
-            // above only logs. A failed batch is not picked up again until its rows change.
+            // The stored time moves forward only when the post succeeded, so a failed batch is
+            // sent again on the next run.
             new SystemParamValue().SetParamValue(60200062, 3, lastTime);
             return true;
         }
@@ -154,20 +157,23 @@ namespace Obtelix.Interface
                     if (token.ToString() != "2000")
                     {
                         logger_Err.LogException("乐奥推送岗位失败，返回信息" + response, new Exception("乐奥推送岗位失败"));
+                        return false;
                     }
                 }
                 catch
                 {
                     logger_Err.LogException("乐奥推送岗位失败，返回信息" + response, new Exception("乐奥推送岗位失败"));
+                    return false;
                 }
           
             }
             catch (Exception e)
             {
                 logger_Err.LogException("乐奥推送岗位出错,发送信息：" + sendRequestString , e);
+                return false;
             }
 
-            // As in syncOrg, the stored time advances whether or not the partner accepted the
+            // As in syncOrg, the stored time advances only when the partner accepted the
             // batch.
             new SystemParamValue().SetParamValue(60200062, 5, lastTime);
             return true;
@@ -293,11 +299,13 @@ namespace Obtelix.Interface
                     if (token.ToString() != "2000")
                     {
                         logger_Err.LogException("乐奥推送人员失败，返回信息" + response, new Exception("乐奥推送人员失败"));
+                        return false;
                     }
                 }
                 catch
                 {
                     logger_Err.LogException("乐奥推送人员失败，返回信息" + response, new Exception("乐奥推送人员失败"));
+                    return false;
                 }
                 
              
@@ -305,9 +313,10 @@ namespace Obtelix.Interface
             catch (Exception e)
             {
                 logger_Err.LogException("乐奥推送人员出错,发送信息：" + sendRequestString, e);
+                return false;
             }
 
-            // Advances even if the staff post failed, and even when rows were removed by a rename.
+            // Advances only after the staff post succeeded, even when rows were removed by a rename.
             new SystemParamValue().SetParamValue(60200062, 4, lastTime);
             return true;
         }
@@ -351,20 +360,23 @@ namespace Obtelix.Interface
                     if (token.ToString() != "2000")
                     {
                         logger_Err.LogException("乐奥推送人员兼岗信息失败，返回信息" + response, new Exception("乐奥推送人员兼岗信息失败"));
+                        return false;
                     }
                 }
                 catch
                 {
                     logger_Err.LogException("乐奥推送人员兼岗信息失败，返回信息" + response, new Exception("乐奥推送人员兼岗信息失败"));
+                    return false;
                 }
               
             }
             catch (Exception e)
             {
                 logger_Err.LogException("乐奥推送人员兼岗信息出错,发送信息：" + sendRequestString, e);
+                return false;
             }
 
-            // Advances regardless of the partner's reply code.
+            // Advances only when the partner accepted the batch.
             new SystemParamValue().SetParamValue(60200062, 6, lastTime);
             return true;
         }
