@@ -272,10 +272,9 @@ end
                 private string GetXmlNode(string key, string value)
                 {
                     string XmlNode = string.Empty;
-                    // The key and value are concatenated without escaping. A value containing < or
-                    // & would produce XML that the service may reject.
+                    // The value is escaped, so a < or & in it is written as an XML entity.
                     XmlNode = "<" + key + ">";
-                    XmlNode += value;
+                    XmlNode += System.Security.SecurityElement.Escape(value);
                     XmlNode = XmlNode + "</" + key + ">";
                     return XmlNode;
 

@@ -280,10 +280,10 @@ end
         private string GetXmlNode(string key, string value)
         {
             string str = string.Empty;
-            // The value is put between the tags as it is, with no escaping. Characters such as <
-            // or & in user or department data end up in the XML raw.
+            // The value is escaped before it is put between the tags, so characters such as <
+            // or & in user or department data are written as XML entities.
             str = "<" + key + ">";
-            str += value;
+            str += System.Security.SecurityElement.Escape(value);
             str = str + "</" + key + ">";
             return str;
         }
