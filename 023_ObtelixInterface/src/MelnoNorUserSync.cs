@@ -48,6 +48,7 @@ namespace Obtelix.Interface
 
             int i = 1;
             long MainIDx = 0;
+            bool FetchFailed = false;
             while (i <= 100)
             {
                 int Total = 0, SuccessTotal = 0;
@@ -60,13 +61,18 @@ namespace Obtelix.Interface
                 if (DeBugModel) new COSystemLib.Log.Logger().LogException($"进入拉取循环：拉取员工结束；Index：{Index}", new Exception("南都人员拉取"));
 
                 i++;
-                if (userList == null) break;
+                if (userList == null)
+                {
+                    FetchFailed = true;
+                    break;
+                }
 
                 if (userList.code == "500")
                 {
                     AddSyncMainLog(UserID, "0", ErrorType.拉取员工失败, "拉取员工失败");
 
                     new COSystemLib.Log.Logger().LogException("拉取员工失败:" + userList.message, new Exception("南都人员拉取"));
+                    FetchFailed = true;
 
                     break;
                 }
@@ -106,7 +112,7 @@ namespace Obtelix.Interface
 
             }
 
-            if (AllTotal == AllSuccessTotal)
+            if (AllTotal == AllSuccessTotal && !FetchFailed)
             {
                 (new COSystemLib.Ado.SystemParamValue()).SetParamValue(60200080, 9, NowGetTime);
             }
