@@ -1189,15 +1189,15 @@ and HumanStep = 0 order by StepID desc
                   string Description = string.Empty;
                   if (dttask.Rows.Count > 0)
                   {
-                      // Both values come from Description. The IsNullOrEmpty fallback therefore
-                      // never changes anything.
-                      ProcessName = dttask.Rows[0]["Description"].ToString();
+                      // ProcessName comes from the task's ProcessName column and falls back to
+                      // Description when it is empty.
+                      ProcessName = dttask.Rows[0]["ProcessName"].ToString();
                       Description = dttask.Rows[0]["Description"].ToString();
                       ProcessName = (string.IsNullOrEmpty(ProcessName) ? Description : ProcessName);
                   }
                   SolvoZaOAProcess process = new SolvoZaOAProcess();
                   string FromOwnerAccount = "";
-                  process.StepInsert(int.Parse(TaskID), int.Parse(StepID), ProcessName, StepName, Description, UserAccount, ReceiveDate.Value, FromOwnerAccount, procTag);
+                  process.StepInsert(int.Parse(TaskID), int.Parse(StepID), Description, StepName, ProcessName, UserAccount, ReceiveDate.Value, FromOwnerAccount, procTag);
 
               }
           }
