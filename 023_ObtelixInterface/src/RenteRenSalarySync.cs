@@ -12,6 +12,7 @@ using COSystemLib.Ado;
 using COSystemLib;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 
@@ -37,9 +38,10 @@ namespace Obtelix.Interface
                            WHERE ID='" + CAID + @"' ";
             DataSource.Query(SQLStr, null, MainData);
 
-            if (MainData == null || MainData.Rows[0]["SalaryDepartmentID"].ToString().Equals(""))
+            if (MainData == null || MainData.Rows.Count == 0 || MainData.Rows[0]["SalaryDepartmentID"].ToString().Equals(""))
             {
                 Msg = "本次发放，不能推送到地产审核";
+                return Msg;
             }
 
             DataTable SalaryData = new DataTable();
@@ -206,11 +208,14 @@ namespace Obtelix.Interface
                     {
                         RelationID += row["salaryId"].ToString() + ",";
                     }
-                    RelationID = RelationID.Substring(0, RelationID.LastIndexOf(","));
-                    SQLStr = @" Update HR_SalaryPayRelation
+                    if (RelationID.Length > 0)
+                    {
+                        RelationID = RelationID.Substring(0, RelationID.LastIndexOf(","));
+                        SQLStr = @" Update HR_SalaryPayRelation
                              Set VerifyFlag = -1
                              WHERE ID IN (" + RelationID + @") And CAID='" + CAID + @"' And ISNUll(VerifyFlag, -1) != 1  ";
-                    DataSource.Query(SQLStr, null, new DataTable());
+                        DataSource.Query(SQLStr, null, new DataTable());
+                    }
                 }
                 else
                 {
@@ -238,7 +243,7 @@ namespace Obtelix.Interface
             sbRow.Append("\"salaryBatchId\":\"" + MainData.Rows[0]["salaryBatchId"] + (Level3DepartmentID.Equals("") ? "" : "-" + Level3DepartmentID) + "\",");
             // An empty subject falls back to "<PayMonth>月薪酬", for example "2020-05月薪酬". Grouped
             // pushes append " - <department name>".
-            sbRow.Append("\"subject\":\"" + (MainData.Rows[0]["SubjectText"].ToString().Equals("") ? (MainData.Rows[0]["PayMonth"] + "月薪酬") : MainData.Rows[0]["SubjectText"]) + (Level3DepartmentID.Equals("") ? "" : " - " + Level3DepartmentName) + "\",");
+            sbRow.Append("\"subject\":\"" + JsonEscape((MainData.Rows[0]["SubjectText"].ToString().Equals("") ? (MainData.Rows[0]["PayMonth"] + "月薪酬") : MainData.Rows[0]["SubjectText"].ToString()) + (Level3DepartmentID.Equals("") ? "" : " - " + Level3DepartmentName)) + "\",");
             sbRow.Append("\"createTime\":\"" + MainData.Rows[0]["createTime"] + "\",\"salaryList\":[");
             foreach (DataRow row in MainUserData.Rows)
             {
@@ -270,14 +275,23 @@ namespace Obtelix.Interface
                         sbRow.Append("\"" + dr["ParamValueName"].ToString() + "\":\"0\",");
                     }
                 }
-                sbRow.Append("\"remark\":\"").Append(row["Remark"].ToString()).Append("\"");
+                sbRow.Append("\"remark\":\"").Append(JsonEscape(row["Remark"].ToString())).Append("\"");
                 sbRow.Append("},");
             }
 
-            // Drops the comma after the last salary record before the list is closed.
-            sbRow.Length--;
+            // Drops the comma after the last salary record, if any, before the list is closed.
+            if (sbRow[sbRow.Length - 1] == ',')
+            {
+                sbRow.Length--;
+            }
             sbRow.Append("]}");
             return sbRow.ToString();
+        }
+
+        private static string JsonEscape(string value)
+        {
+            string quoted = JsonConvert.ToString(value);
+            return quoted.Substring(1, quoted.Length - 2);
         }
 
         private static string GetUrl(string SyncType)
