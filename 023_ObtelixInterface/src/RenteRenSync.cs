@@ -57,8 +57,8 @@ namespace Obtelix.Interface
         /// <returns></returns>
         public static bool SyncMainData(string SyncMode = "1")
         {
-            // Runs the whole push under one token and returns false when sync is switched off or
-            // an exception reaches this level.
+            // Runs the whole push under one token and returns false when sync is switched off, a
+            // step reports failure, or an exception reaches this level.
             if (OpenSync != "1") return false;
             // Concurrent calls run one at a time. The timer's Login handler runs on a thread-pool
             // thread and does not take this lock.
@@ -80,15 +80,20 @@ namespace Obtelix.Interface
 
                     // Staff records carry department and position keys, so those two lists are
                     // pushed ahead of staff.
-                    SyncOrg(SyncMode); //部门
-                    SyncPosition(SyncMode); //岗位
-                    SyncProperty(SyncMode);//人员
+                    bool ok = SyncOrg(SyncMode); //部门
+                    ok = SyncPosition(SyncMode) && ok; //岗位
+                    ok = SyncProperty(SyncMode) && ok;//人员
+                    if (!ok) return false;
 
                 }
                 catch (Exception ex) { logger_Err.LogException("国贸推送失败,错误信息" + ex.ToString(), ex);
                     return false;
                 }
-                t.Stop();
+                finally
+                {
+                    t.Stop();
+                    t.Dispose();
+                }
             }
             return true;
         }
@@ -145,7 +150,7 @@ namespace Obtelix.Interface
                         if (code.ToString() != "0")
                         {
                             logger_Err.LogException("国贸获取token失败，返回信息" + spkResult, new Exception("国贸获取token失败"));
-                            new Exception("国贸获取系统公钥失败");
+                            throw new Exception("国贸获取系统公钥失败");
                         }
                         token = jobj2.SelectToken("token").ToString();
                         // Entries are added only when absent. A forced refresh updates the static
@@ -159,13 +164,13 @@ namespace Obtelix.Interface
                     catch
                     {
                         logger_Err.LogException("国贸获取token失败，返回信息" + spkResult, new Exception("国贸获取token失败"));
-                        new Exception("国贸获取系统公钥失败");
+                        throw new Exception("国贸获取系统公钥失败");
                     }
                 }
                 catch
                 {
                     logger_Err.LogException("国贸获取token失败，返回信息" + spkResult, new Exception("国贸获取token失败"));
-                    new Exception("国贸获取系统公钥失败");
+                    throw new Exception("国贸获取系统公钥失败");
                 }
             }
             else
@@ -299,9 +304,8 @@ namespace Obtelix.Interface
             string jsonvisit = "";
             do
             {
-                // Every space is removed, including spaces inside values, so a name "A B" is sent
-                // as "AB".
-                jsonvisit = currjson.ToString().Replace("\r\n", "").Replace(" ", "");
+                // The row is written without indentation; spaces inside values are kept.
+                jsonvisit = currjson.ToString(Newtonsoft.Json.Formatting.None);
                 logger_Err.LogException("国贸推送，发送信息：" + json, new Exception("国贸推送"));
                 string str = HttpPost(visitUrl, jsonvisit, headerdic);//发送信息
                 logger_Err.LogException("国贸推送，返回信息：" + str, new Exception("国贸推送"));
@@ -386,6 +390,7 @@ namespace Obtelix.Interface
             }
             string str = string.Empty;
             string json = string.Empty;
+            bool rowFailed = false;
             try
             {
                 DataTable dt = new DataTable();
@@ -401,7 +406,7 @@ namespace Obtelix.Interface
                 }
                 #region  //参数值存进数据表
                 // A row that fails is logged and skipped, and the loop goes on. The watermark
-                // below still moves even if some rows failed.
+                // below moves only when no row failed.
                 foreach (DataRow dr in dt.Rows)
                 {
                     try
@@ -477,6 +482,7 @@ namespace Obtelix.Interface
                     {
 
                         logger_Err.LogException("国贸推送人员出错,发送信息：" + json, e);
+                        rowFailed = true;
                     }
                 }
 
@@ -487,7 +493,7 @@ namespace Obtelix.Interface
             {
                 return false;
             }
-            if (SyncMode == "2")
+            if (SyncMode == "2" && !rowFailed)
                 new SystemParamValue().SetParamValue(60200063, 4, NewTime);
             return true;
         }
