@@ -222,7 +222,7 @@ namespace Obtelix.Interface
             if (DateTime.Now.Day != 1 || isAreaOpen == "0")
                 return;
             #region 上次配置文件同步时间
-            string sqlCommStr = @"select SettingValue from system_configs where SettingName='LastSolvoZaAreaSyncTime'";
+            string sqlCommStr = @"select SettingValue from system_settings where SettingName='LastSolvoZaAreaSyncTime'";
             DataSet ds = new DataSet();
             DataSource.Query(sqlCommStr, ds);
 
@@ -238,7 +238,7 @@ namespace Obtelix.Interface
                 SolvoZaArearSync.SyncArea(isAll: false);
 
             // The timestamp is written even when no sync ran or the sync failed. It is read from
-            // system_configs but written to system_settings.
+            // and written to system_settings.
             sqlCommStr = @"if exists (select 1 from system_settings where SettingName='LastSolvoZaAreaSyncTime')
 
 update system_settings set SettingValue=getdate() where SettingName='LastSolvoZaAreaSyncTime'
