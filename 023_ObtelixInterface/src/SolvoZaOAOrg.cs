@@ -70,9 +70,10 @@ namespace Obtelix.Interface
                         // under 100 rows.
                         if ((i % 100) == 0)
                         {
-                            // rc is overwritten by each batch, so only the last batch's result is
-                            // returned and an earlier failed batch can go unreported.
+                            // Each batch's result is checked, and a failed batch returns at once.
                             rc = DataSource.Execute(sql.ToString(), pl);
+                            if (rc.Code < 0)
+                                return rc;
                             sql.Length = 0;
                             pl = new ParameterList();
                         }
@@ -149,6 +150,8 @@ namespace Obtelix.Interface
                         if ((i % 100) == 0)
                         {
                             rc = DataSource.Execute(sql.ToString(), pl);
+                            if (rc.Code < 0)
+                                return rc;
                             sql.Length = 0;
                             pl = new ParameterList();
                         }
@@ -214,6 +217,8 @@ namespace Obtelix.Interface
                         if ((i % 100) == 0)
                         {
                             rc = DataSource.Execute(sql.ToString(), pl);
+                            if (rc.Code < 0)
+                                return rc;
                             sql.Length = 0;
                             pl = new ParameterList();
                         }
