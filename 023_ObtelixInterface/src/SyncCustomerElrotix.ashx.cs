@@ -136,25 +136,32 @@ namespace Obtelix.Interface
             // Every company × system flag × account group combination gets its own web service
             // call, so the call count is the product of the three table sizes. If any table is
             // empty, no calls are made, yet the date below is still advanced.
+            bool allOk = true;
             foreach (DataRow row in parkTable.Rows)
             {
                 foreach (DataRow ytdRow2 in pricingTable.Rows)
                 {
                     foreach (DataRow ytdRow3 in housingTable.Rows)
                     {
-                        // The success flag is ignored; a failed combination does not stop the
-                        // others or block the date update below.
-                        SyncCustomerData(row["ParamValue"].ToString(), dateConfig, dateto, ytdRow2["ParamValue"].ToString(), ytdRow3["ParamValue"].ToString());
+                        // A failed combination does not stop the others, but it blocks the date
+                        // update below.
+                        if (!SyncCustomerData(row["ParamValue"].ToString(), dateConfig, dateto, ytdRow2["ParamValue"].ToString(), ytdRow3["ParamValue"].ToString()))
+                        {
+                            allOk = false;
+                        }
                     }
                 }
             }
 
             //保存同步配置时间
             StringBuilder strSqlDescUpd4 = new StringBuilder();
-            // The next run starts from today, so records that failed today are re-requested only
-            // when their change date is still within the new window.
+            // The next run starts from today only when every combination succeeded; otherwise
+            // the old start date is kept so the window is fetched again.
             strSqlDescUpd4.AppendFormat(@" Update System_ParamValue Set ParamValue = '{0}' WHERE ParamTypeID = '{1}' AND ParamValueID = '{2}' ", dateto, "3035151070", "36");
-            DataSource.Execute(strSqlDescUpd4.ToString(), null);
+            if (allOk)
+            {
+                DataSource.Execute(strSqlDescUpd4.ToString(), null);
+            }
 
 
             #region 记录执行时间
