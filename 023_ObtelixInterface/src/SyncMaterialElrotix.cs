@@ -180,6 +180,7 @@ namespace Obtelix.Interface
                     List<RET_INFO> ret = JsonConvert.DeserializeObject<List<RET_INFO>>(RET_INFO);
 
                     ParameterList Params = null;
+                    bool allSynced = true;
                     for (int i = 0; i < ret.Count; i++)
                     {
                         string ssql = "";
@@ -208,7 +209,8 @@ namespace Obtelix.Interface
                         {
                             dbLog.LogMessage(string.Format("{0},示例客户物料主数据同步接口出错，错误原因：物资分类不存在", DateTime.Now));
                             dbOperationLog.add(string.Format("{0},示例客户物料主数据同步接口出错，错误原因：物资分类不存在", DateTime.Now));
-                            return false;
+                            allSynced = false;
+                            continue;
                         }
                         if (string.IsNullOrEmpty(ret[i].EAN11))
                         {
@@ -230,7 +232,7 @@ namespace Obtelix.Interface
                             }
                             #region 物资存在时修改
                             ssql = @"Update SH_Material set MaterialCategory=(select top(1) ParamValueID from System_ParamValue WHERE ParamTypeID = '3050200525' and ParamValue='" + SqlText(MaterialType) + "' ), MaterialCode='" + SqlText(code) + @"',MaterialName='" + SqlText(ret[i].MAKTX) + "',MaterialClassID='" + m_CategoryID + "',Spec='" + SqlText(Specifications) + "',Unit='" + Unit
-                                  + "',UpdateUserID='" + UpdateUser + "',UpdateDate='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',Remark='" + SqlText(Remark) + "',AmountLow=" + (string.IsNullOrEmpty(Mi) ? "0" : Mi) + ",MaterialBarCode='" + SqlText(MaterialCode) + "',Brand='" + SqlText(brand)
+                                  + "',UpdateUserID='" + UpdateUser + "',UpdateDate='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',Remark='" + SqlText(Remark) + "',AmountLow=" + (string.IsNullOrEmpty(Mi) ? "0" : Mi) + ",MaterialBarCode='" + SqlText(ret[i].EAN11) + "',Brand='" + SqlText(brand)
                                   + "',Package='" + Package + "'" + isCheck + " WHERE MaterialCode ='" + SqlText(code) + "'";
                             #endregion
                         }
@@ -241,7 +243,7 @@ namespace Obtelix.Interface
                                       CreateUserID ,UpdateUserID ,Remark ,AmountLow  ,
                                       MaterialBarCode ,Brand ,Package ,MinOrder,AmountHigh,IsDisable,ischeck,ApplyRange) 
                                     VALUES('" + SqlText(code) + @"',(select top(1) ParamValueID from  System_ParamValue WHERE ParamTypeID = '3050200525' and ParamValue='" + SqlText(MaterialType) + "' )" +
-                                    ",'" + SqlText(ret[i].MAKTX) + "','" + m_CategoryID + "','" + SqlText(Specifications) + "','" + Unit + "','" + Price + "','" + TaxPrice + "','" + AddUser + "','" + UpdateUser + "','" + SqlText(Remark) + "'," + (string.IsNullOrEmpty(Mi) ? "0" : Mi) + ",'" + SqlText(MaterialCode) + @"','" + SqlText(brand) + "','" + Package + "','" + MinOrder + "'," + (string.IsNullOrEmpty(Memo) ? "0" : Memo) + "," + SafeAmount + "," + IsApprove + ",";
+                                    ",'" + SqlText(ret[i].MAKTX) + "','" + m_CategoryID + "','" + SqlText(Specifications) + "','" + Unit + "','" + Price + "','" + TaxPrice + "','" + AddUser + "','" + UpdateUser + "','" + SqlText(Remark) + "'," + (string.IsNullOrEmpty(Mi) ? "0" : Mi) + ",'" + SqlText(ret[i].EAN11) + @"','" + SqlText(brand) + "','" + Package + "','" + MinOrder + "'," + (string.IsNullOrEmpty(Memo) ? "0" : Memo) + "," + SafeAmount + "," + IsApprove + ",";
                             if (string.IsNullOrEmpty(ApplyRange))
                             {
                                 ssql += "NULL)";
@@ -259,7 +261,7 @@ namespace Obtelix.Interface
 COMMIT TRANSACTION";
                         Ret = DataSource.Execute(ssql, Params).Code;
                     }
-                    return true;
+                    return allSynced;
                 }
             }
             catch (Exception ex)
