@@ -426,10 +426,10 @@ namespace Obtelix.Interface
         private string GetXmlNode(string key, string value)
         {
             string xmlNode = string.Empty;
-            // Neither key nor value is escaped, so any &, < or > in the data ends up raw inside
-            // the XML.
+            // The key is not escaped; the value is escaped so that any &, < or > in the data is
+            // kept as text inside the XML.
             xmlNode = "<" + key + ">";
-            xmlNode = xmlNode + value;
+            xmlNode = xmlNode + System.Security.SecurityElement.Escape(value);
             xmlNode = xmlNode + "</" + key + ">";
             return xmlNode;
         }

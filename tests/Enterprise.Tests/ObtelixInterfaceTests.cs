@@ -182,5 +182,69 @@ namespace Enterprise.Tests
             Assert.Equal("account=zhang", YunManDes.Decode(cipher, "12345678abc"));
             Assert.Equal("xxxx", YunManDes.Encode("account=zhang", "short"));
         }
+
+        // Job: the warranty-contract process: a contract name with an ampersand still gives a form the BPM server reads.
+        [Fact]
+        public void AContractNameWithAnAmpersandKeepsTheProcessFormWellFormed()
+        {
+            DataTable contracts = new DataTable();
+            foreach (string c in new[] { "HtTypeName", "ProjName", "ztName", "ContractName", "ContractCode", "TotalAmount", "BxAmount", "SjEndDate", "BxJzDate", "YfProviderName", "BelongAreaName", "Corporation", "SpType", "ParentPrincipaler", "ParentPrincipalerEmail", "GcbFzr", "GcbFzrEmail", "WyFzr", "WyFzrEmail" })
+            {
+                contracts.Columns.Add(c);
+            }
+            DataRow row = contracts.Rows.Add();
+            row["ContractName"] = "Pipes & Pumps";
+
+            string xml = new ThirdContractAutoProcess().GetXMLString(row, new Dictionary<string, string>());
+
+            System.Xml.XmlDocument form = new System.Xml.XmlDocument();
+            form.LoadXml(xml);
+            Assert.Contains("Pipes & Pumps", form.InnerText);
+        }
+
+        // Job: the master-data web service: an organisation row the database does not take answers failure.
+        [Fact]
+        public void AnOrganisationRowNotSavedFailsTheMasterDataSync()
+        {
+            string msg;
+            bool ok = new TorvomexSync2().OrgSync(new List<TorvomexSync2.OrgEntity> { new TorvomexSync2.OrgEntity { DWDM = "D1", DWQC = "Finance", RSZZZT = "A" } }, out msg);
+
+            Assert.False(ok);
+            Assert.NotEqual("", msg);
+        }
+
+        // Job: HR department sync: a department the database does not take fails the step, so the sync time stays.
+        [Fact]
+        public void ADepartmentNotSavedFailsTheDepartmentSync()
+        {
+            string prefix = "http://127.0.0.1:" + FreePort() + "/";
+            System.Reflection.FieldInfo baseUrl = typeof(TorvomexSync).GetField("_baseUrl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            baseUrl.SetValue(null, prefix.TrimEnd('/'));
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            // One answer serves both calls: the department list and the department tree.
+            Task server = Task.Run(() =>
+            {
+                byte[] data = Encoding.UTF8.GetBytes("{\"dptListRsp\":{\"RESULTCODE\":\"1\",\"DATA\":[{\"DCODE\":\"D1\",\"DNAME\":\"Finance\",\"STATE\":\"A\",\"CCODE\":\"C1\"}]},\"treeListRsp\":{\"RESULTCODE\":\"0\"}}");
+                for (int i = 0; i < 2; i++)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    context.Response.ContentLength64 = data.Length;
+                    context.Response.OutputStream.Write(data, 0, data.Length);
+                    context.Response.Close();
+                }
+            });
+            try
+            {
+                Assert.False(new TorvomexSync().OrgSync("20000101"));
+                server.Wait();
+            }
+            finally
+            {
+                listener.Stop();
+                baseUrl.SetValue(null, null);
+            }
+        }
     }
 }
