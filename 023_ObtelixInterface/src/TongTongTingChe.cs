@@ -57,7 +57,7 @@ namespace Obtelix.Interface
         {
             Random ran = new Random();
 
-            long timestamp = (DateTime.Now.Ticks - dt1970.Ticks) / 10000;
+            long timestamp = (DateTime.UtcNow.Ticks - dt1970.Ticks) / 10000;
             Dictionary<string, string> param = new Dictionary<string, string>();
             param.Add("userName", SystemUsers.Account.ToString());
             param.Add("userGroupID", userGroupID);
