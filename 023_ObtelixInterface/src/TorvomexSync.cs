@@ -722,8 +722,8 @@ namespace Obtelix.Interface
                     DataSource.Query(sSql, null, dtReader);
                     if (dtReader.Rows.Count > 0)
                         last_sync_time = dtReader.Rows[0][0].CNullToDate().ToString("yyyyMMdd");
-                    // Each step either returns true or throws. Reaching the counter check
-                    // therefore means all three steps finished.
+                    // Each step returns true when it succeeded, and otherwise returns false or
+                    // throws. The counter therefore reaches three only when all three steps succeeded.
                     if (OrgSync(last_sync_time))
                     {
                         i++;
@@ -766,6 +766,7 @@ namespace Obtelix.Interface
             // their parents can be set.
             string json = PostWebRequest(BaseUrl + "/PSIGW/RESTListeningConnector/PSFT_HR/DPTINFOLIST.v1/", postData, Encoding.UTF8);
             DptListRsp dptList;
+            bool rowsOk = true;
 
             try
             {
@@ -774,8 +775,8 @@ namespace Obtelix.Interface
                 {
                     foreach (var item in dptList.dptListRsp.DATA)
                     {
-                        // Failures are swallowed per row, so one bad department does not block the
-                        // rest. Rows that fail are silently left out.
+                        // Failures are caught per row, so one bad department does not block the
+                        // rest. A failed row makes the step report failure, so the window is retried.
                         try
                         {
                             //修改更新 已有部门更新 新增使用insert by 201901
@@ -809,10 +810,14 @@ end";
                             pms.addParameter(new SqlParameter("@Status", item.STATE == "A" ? "1" : "0"));
                             pms.addParameter(new SqlParameter("@OrderID", item.DCODE));
                             pms.addParameter(new SqlParameter("@CompanyID", item.CCODE));
-                            DataSource.Execute(sql, pms);
+                            ReturnCode rc = DataSource.Execute(sql, pms);
+                            if (rc.Code < 0)
+                                throw new Exception(rc.Message);
                         }
-                        catch
+                        catch (Exception rowEx)
                         {
+                            rowsOk = false;
+                            new SystemOperationLog().add("国信部门同步出现错误,部门:" + item.DCODE + ",错误信息:" + rowEx.Message);
                         }
 
                     }
@@ -848,10 +853,12 @@ end
                             ParameterList pms = new ParameterList();
                             pms.addParameter(new SqlParameter("@DepartmentID", item.DCODE));
                             pms.addParameter(new SqlParameter("@FatherDepartmentID", item.PNODENM));
-                            DataSource.Execute(sql, pms);
+                            if (DataSource.Execute(sql, pms).Code < 0)
+                                rowsOk = false;
                         }
                         catch
                         {
+                            rowsOk = false;
                         }
                         
                     }
@@ -862,7 +869,7 @@ end
                 throw ex;
             }
 
-            return true;
+            return rowsOk;
 
         }
 
@@ -877,6 +884,7 @@ end
             string postData = "{\"JobListReq\":{\"GROUPID\":\"GXJT\",\"CCODE\":\"\",\"UPDDT\":\"" + LastUpdateDatetime + "\"}}";
             string json = PostWebRequest(BaseUrl + "/PSIGW/RESTListeningConnector/PSFT_HR/JOBINFOLIST.v1/", postData, Encoding.UTF8);
             JobRoot jobList;
+            bool rowsOk = true;
             try
             {
                 jobList = JsonConvert.DeserializeObject<JobRoot>(json);
@@ -929,11 +937,15 @@ end
                             // is not reset on the next run.
                             pms1.addParameter("@Sex", "1");
                             pms1.addParameter("@BusinessName", item.PSNAME);
-                            DataSource.Execute(sql, pms1);
+                            ReturnCode rc = DataSource.Execute(sql, pms1);
+                            if (rc.Code < 0)
+                                throw new Exception(rc.Message);
 
                         }
-                        catch
+                        catch (Exception rowEx)
                         {
+                            rowsOk = false;
+                            new SystemOperationLog().add("国信人员同步出现错误,员工:" + item.PERID + ",错误信息:" + rowEx.Message);
                         }
                     }
                 }
@@ -969,10 +981,12 @@ end
                             // Only "F" is stored as 2. Every other value, including null or an
                             // empty string, is stored as 1.
                             pms.addParameter(new SqlParameter("@SEX", item.SEX == "F" ? "2" : "1"));
-                            DataSource.Execute(sql, pms);
+                            if (DataSource.Execute(sql, pms).Code < 0)
+                                rowsOk = false;
                         }
                         catch
                         {
+                            rowsOk = false;
                         }
 
                     }
@@ -982,7 +996,7 @@ end
             {
                 throw ex;
             }
-            return true;
+            return rowsOk;
 
         }
 
