@@ -130,6 +130,7 @@ end";
                 dbLog.LogException("远航从主数据同步人员报错", ex);
                 msg = msg + ex.Message + ";";
             }
+            if (msg.Length > 0) return false;
             return true;
         }
 
@@ -564,7 +565,7 @@ end";
         public string GetMaxOrderID(string ParentID)
         {
             string str_sql = @" declare @MaxOrderID int 
- select @MaxOrderID = OrderID from SH_MaterialClass   with (nolock) where ParentID=@ParentID 
+ select @MaxOrderID = max(OrderID) from SH_MaterialClass   with (nolock) where ParentID=@ParentID 
  select @MaxOrderID = isnull(@MaxOrderID,0)+1 
  select @MaxOrderID as MaxOrderID 
 ";
