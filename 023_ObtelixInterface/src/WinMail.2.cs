@@ -85,7 +85,7 @@ namespace Obtelix.Interface
                 //请求登录
                 string reqstr = secret + "apikey" + apikey + "method" + method + "pass" + password + "timestamp" + timestamp + "user" + username + secret;
                 string sign1 = COSystemLib.Util.MD5_32(reqstr).ToLower();
-                hostapp = hostapp + "?apikey=" + apikey + "&method=" + method + "&pass=" + password + "&timestamp=" + timestamp + "&user=" + username + "&sign=" + sign1;
+                hostapp = hostapp + "?apikey=" + apikey + "&method=" + method + "&pass=" + Uri.EscapeDataString(password) + "&timestamp=" + timestamp + "&user=" + username + "&sign=" + sign1;
 
                 string hhtml = COSystemLib.Base.PublicFunction.GetWebRequest(hostapp, null, "GET");
                 string reszs = string.Empty;
@@ -131,7 +131,7 @@ namespace Obtelix.Interface
                     string reqstradmin = secret + "apikey" + apikey + "method" + method + "pass" + adminpass + "timestamp" + timestamp + "user" + adminuser + secret;
                     string sign1admin = COSystemLib.Util.MD5_32(reqstradmin).ToLower();
 
-                    hostappadmin = hostappadmin + "?apikey=" + apikey + "&method=" + method + "&pass=" + adminpass + "&timestamp=" + timestamp + "&user=" + adminuser + "&sign=" + sign1admin;
+                    hostappadmin = hostappadmin + "?apikey=" + apikey + "&method=" + method + "&pass=" + Uri.EscapeDataString(adminpass) + "&timestamp=" + timestamp + "&user=" + adminuser + "&sign=" + sign1admin;
 
                     string hhtmladmin = COSystemLib.Base.PublicFunction.GetWebRequest(hostappadmin, null, "GET");
                     string reszsadmin = string.Empty;
@@ -160,7 +160,7 @@ namespace Obtelix.Interface
                     // putting it in that order here and in the query below.
                     string reqstrn = secret + "apikey" + apikey + "domain" + admindomain + "method" + method + "name" + username + "password" + password + "sessid" + reszsadmin + "timestamp" + timestamp + secret;
                     string sign1n = COSystemLib.Util.MD5_32(reqstrn).ToLower();
-                    string hostappn = hostappadmin + "?apikey=" + apikey + "&domain=" + admindomain + "&method=" + method + "&name=" + username + "&password=" + password + "&sessid=" + reszsadmin + "&timestamp=" + timestamp + "&sign=" + sign1n;
+                    string hostappn = hostappadmin + "?apikey=" + apikey + "&domain=" + admindomain + "&method=" + method + "&name=" + username + "&password=" + Uri.EscapeDataString(password) + "&sessid=" + reszsadmin + "&timestamp=" + timestamp + "&sign=" + sign1n;
 
                     string hhtmln = COSystemLib.Base.PublicFunction.GetWebRequest(hostappn, null, "GET");
 
