@@ -61,8 +61,8 @@ namespace Obtelix.Interface
                 string plaintext = adminsecret + "apikey" + adminkey + "method" + method + "pass" + userpass
                             + "timestamp" + now + "user" + usermail + adminsecret;
                 string FirstSign = Util.MD5_32(plaintext).ToLower();
-                string FirstUrl = adminurl + "?apikey=" + adminkey + "&method=" + method + "&pass=" + userpass
-                            + "&timestamp=" + now + "&user=" + usermail + "&sign=" + FirstSign;
+                string FirstUrl = adminurl + "?apikey=" + adminkey + "&method=" + method + "&pass=" + Uri.EscapeDataString(userpass)
+                            + "&timestamp=" + now + "&user=" + Uri.EscapeDataString(usermail) + "&sign=" + FirstSign;
                 string FirstPostData = PublicFunction.GetWebRequest(FirstUrl, null, "GET");
                 string sessid = string.Empty;
                 if (FirstPostData != "")
@@ -98,7 +98,7 @@ namespace Obtelix.Interface
                     plaintext = adminsecret + "apikey" + adminkey + "method" + method + "pass" + adminnewpass
                        + "timestamp" + now + "user" + adminautouser + adminsecret;
                     string SecondSign = Util.MD5_32(plaintext).ToLower();
-                    string SecondUrl = secondurl + "?apikey=" + adminkey + "&method=" + method + "&pass=" + adminnewpass
+                    string SecondUrl = secondurl + "?apikey=" + adminkey + "&method=" + method + "&pass=" + Uri.EscapeDataString(adminnewpass)
                             + "&timestamp=" + now + "&user=" + adminautouser + "&sign=" + SecondSign;
                     string SecondPostData = PublicFunction.GetWebRequest(SecondUrl, null, "GET");
                     string adminsessid = string.Empty;
@@ -121,8 +121,8 @@ namespace Obtelix.Interface
                         plaintext = adminsecret + "apikey" + adminkey + "domain" + admindomain + "method" + method + "name" + usermail
                             + "password" + userpass + "sessid" + adminsessid + "timestamp" + now + adminsecret;
                         string ThirdSign = Util.MD5_32(plaintext).ToLower();
-                        string ThirdUrl = secondurl + "?apikey=" + adminkey + "&domain=" + admindomain + "&method=" + method + "&name=" + usermail
-                            + "&password=" + userpass + "&sessid=" + adminsessid + "&timestamp=" + now + "&sign=" + ThirdSign;
+                        string ThirdUrl = secondurl + "?apikey=" + adminkey + "&domain=" + admindomain + "&method=" + method + "&name=" + Uri.EscapeDataString(usermail)
+                            + "&password=" + Uri.EscapeDataString(userpass) + "&sessid=" + adminsessid + "&timestamp=" + now + "&sign=" + ThirdSign;
                         string ThirdPostData = PublicFunction.GetWebRequest(ThirdUrl, null, "GET");
                         if (ThirdPostData != "")
                         {
