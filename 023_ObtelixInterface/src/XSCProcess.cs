@@ -177,7 +177,7 @@ DateTime ReceiveDate, string FromUserAccount, int ProcessTag)
                             { "serviceStatus", "1" },
                             { "taskStatus", "1" },
                             { "executorAccount", UserAccount },
-                            { "initiationTime", ReceiveDate.ToString("yyyy-MM-dd HH:MM:ss") },
+                            { "initiationTime", ReceiveDate.ToString("yyyy-MM-dd HH:mm:ss") },
                             { "initiatorAccount", FromUserAccount },
                             { "initiatorName", FromUserName },
                             { "jumpLink", jumpLink },
@@ -228,7 +228,7 @@ DateTime ReceiveDate, string FromUserAccount, int ProcessTag)
                     catch (Exception ex)
                     {
 
-                        handOa.WriteEventBusinessLog("xscoa/service", "ReceiveRequestInfoByJson", "云帆待办中心统一待办", TaskID.ToString(), StepID.ToString(),
+                        handOa.WriteEventBusinessLog("xscoa/service", "receiveTask", "云帆待办中心统一待办", TaskID.ToString(), StepID.ToString(),
                                                 SystemUsers.UserID.ToString(), ex.Message, requestJson, 1,
                                                 6, null);
                         result = -110;
@@ -241,7 +241,7 @@ DateTime ReceiveDate, string FromUserAccount, int ProcessTag)
             }
             catch (Exception ex)
             {
-                handOa.WriteEventBusinessLog("xscoa/service", "ReceiveRequestInfoByJson", "云帆待办中心统一待办", TaskID.ToString(), StepID.ToString(),
+                handOa.WriteEventBusinessLog("xscoa/service", "receiveTask", "云帆待办中心统一待办", TaskID.ToString(), StepID.ToString(),
                        SystemUsers.UserID.ToString(), ex.Message, requestJson, 1,
                        5, null);
                 result = -110;
