@@ -425,10 +425,9 @@ namespace Obtelix.Interface
                 nodeDic.Add("type", ntsc.todotype);
                 nodeDic.Add("appName", ntsc.appName);
                 nodeDic.Add("createTime", ntsc.createTime);
-                // The link holds raw '&' between query parameters, which is invalid inside the XML
-                // body. No other field is escaped, so '<' or '&' in a subject or account still
-                // breaks the stored request.
-                nodeDic.Add("link", ntsc.link.Replace("&", "&amp;")); //链接地址这一块报XML ID should be unique within the document. 
+                // The link holds raw '&' between query parameters; ConvertToReqData escapes it
+                // together with every other field.
+                nodeDic.Add("link", ntsc.link); //链接地址这一块报XML ID should be unique within the document. 
                 nodeDic.Add("modelId", ntsc.modelId);
                 nodeDic.Add("modelName", ntsc.modelName);
                 nodeDic.Add("key", ntsc.key);
@@ -606,7 +605,7 @@ namespace Obtelix.Interface
 
         /// <summary>
         /// Rebuilds the SOAP body for a failed call so RePush can post it unchanged. Values are
-        /// inserted as plain text, with no XML escaping.
+        /// inserted as XML-escaped text.
         /// </summary>
         public string ConvertToReqData(Dictionary<string, object> dc, string methodName)
         {
@@ -623,7 +622,7 @@ namespace Obtelix.Interface
             {
                 // A null value would throw here unless CNullToStr accepts null receivers. Any
                 // exception makes the method return "", and RePush cannot replay an empty body.
-                res += "<" + ele.Key + ">" + ele.Value.CNullToStr() + "</" + ele.Key + ">";
+                res += "<" + ele.Key + ">" + System.Security.SecurityElement.Escape(ele.Value.CNullToStr()) + "</" + ele.Key + ">";
             }
             res += " </arg0>";
             res = res + "</web:" + methodName + ">";

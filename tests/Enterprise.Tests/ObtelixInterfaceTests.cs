@@ -105,6 +105,18 @@ namespace Enterprise.Tests
             Assert.Contains("{\"LoginName\":\"zhang\"}", request);
         }
 
+        // Job: OA to-do (XS): a to-do that cannot be sent is kept for the retry as well-formed XML.
+        [Fact]
+        public void AToDoThatCannotBeSentIsKeptForTheRetryAsWellFormedXml()
+        {
+            XSProcess oa = new XSProcess();
+
+            Assert.Equal(-110, oa.StepInsert(5, 6, "Fees", "Approve", "Purchase", "zhang", new DateTime(2026, 12, 1), "li", 0));
+            string body = oa.ConvertToReqData(new Dictionary<string, object> { { "subject", "A & B <c>" }, { "link", null } }, "sendTodo");
+            new System.Xml.XmlDocument().LoadXml(body);
+            Assert.Contains("<subject>A &amp; B &lt;c&gt;</subject>", body);
+        }
+
         // Job: single sign-on: the request signature is the upper-case MD5 of the parameters in key order plus "appkey" and the secret.
         [Fact]
         public void TheSingleSignOnSignatureCoversTheParametersInKeyOrder()
