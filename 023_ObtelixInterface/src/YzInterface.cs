@@ -426,6 +426,7 @@ namespace Obtelix.Interface
                 {
                     string diaerAwardsMsg = string.Format("请求失败，返回状态为: {0}", response.StatusCode);
                     dbLog.LogMessage(diaerAwardsMsg);
+                    response.Close();
                 }
                 else
                 { 
@@ -442,7 +443,7 @@ namespace Obtelix.Interface
             }
             catch (Exception ex)
             {
-                result = ex.Message;
+                result = string.Empty;
                 dbLog.LogException("请求过程发生异常,请求内容:" + param, ex);               
             }
 
