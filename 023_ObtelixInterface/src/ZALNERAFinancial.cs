@@ -63,8 +63,15 @@ namespace Obtelix.Interface
                     //开始往财务接口表中插入数据
                      m1 = OracleHelper.ExecuteTextNonQuery(connStr, fieldValue.ToString());
                 }
-                // Runs even when no Oracle insert happened, in which case it stamps an empty BID.
-                result = UpdateVoucher(voucherMasterID, BID);                
+                // Runs only when the Oracle insert happened; otherwise a failure is reported.
+                if (string.IsNullOrEmpty(BID))
+                {
+                    result = (m.Code < 0 ? m.Code : -100) + "|" + PublicFuction.CNullToStr(m.Summary);
+                }
+                else
+                {
+                    result = UpdateVoucher(voucherMasterID, BID);
+                }
             }
             catch (Exception ex)
             {

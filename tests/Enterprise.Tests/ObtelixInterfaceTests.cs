@@ -161,6 +161,16 @@ namespace Enterprise.Tests
             Assert.True(result.Length > "-999|".Length);
         }
 
+        // Job: finance send: a voucher the procedure gave nothing for is not marked sent.
+        [Fact]
+        public void AVoucherThatNeverReachedFinanceIsNotMarkedSent()
+        {
+            string sql = DbLog.FailedSql(() => new ZALNERAFinancial().DoSendFinancial("7", NoDatabase));
+
+            Assert.Contains("Charge_UFIDA_ChargePaidDetail_HX", sql);
+            Assert.DoesNotContain("Wygl_Charge_PaidVoucherMaster_HX", sql);
+        }
+
         // Rules the jobs rest on.
         [Fact]
         public void OAReportingIsOffWhereTheSettingCannotBeRead()
