@@ -4,6 +4,7 @@ using System.Text;
 using System.IO;
 using System.Data;
 
+using System.Web;
 using System.Web.Security;
 using System.Net;
 using System.Windows.Forms;
@@ -149,11 +150,11 @@ namespace Obtelix.Interface
             {
                 if (i > 0)
                 {
-                    sb.AppendFormat("&{0}={1}", key, dic[key]);
+                    sb.AppendFormat("&{0}={1}", key, HttpUtility.UrlEncode(dic[key], Encoding.GetEncoding("gb2312")));
                 }
                 else
                 {
-                    sb.AppendFormat("{0}={1}", key, dic[key]);
+                    sb.AppendFormat("{0}={1}", key, HttpUtility.UrlEncode(dic[key], Encoding.GetEncoding("gb2312")));
                 }
 
                 i++;
