@@ -83,6 +83,10 @@ namespace Obtelix.Interface
 
             #region 请求
             var result = DoHttp(url, "", null, "GET");
+            if (string.IsNullOrEmpty(result))
+            {
+                return string.Empty;
+            }
 
             //返回消息
             Newtonsoft.Json.Linq.JObject jsons = Newtonsoft.Json.Linq.JObject.Parse(result);
