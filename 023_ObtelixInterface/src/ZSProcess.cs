@@ -289,11 +289,12 @@ namespace Obtelix.Interface
                 tables.Add("ClientId", clientId);
                 tables.Add("OperationCode", "com.cncico.esb.bpm.portal.ReceiveRequestInfoByJson.get");
                 string response = DoHttpPost.DoPost(bodyJson, url + "/bpm-http/portal/ofs/ReceiveRequestInfoByJson",tables);
-                // An empty response is logged and returns -100 without an event-log row, so
-                // RePushAll will not retry it.
+                // An empty response is logged with an event-log row, so RePushAll will retry it,
+                // and returns -100.
                 if (string.IsNullOrEmpty(response))
                 {
                     Exception err = new Exception("返回json为空");
+                    dealWelleVelOA.WriteEventBusinessLog("fwoa/service", "ReceiveRequestInfoByJson", "泛微OA统一待办", TaskID.ToString(), StepID.ToString(), SystemUsers.UserID.ToString(), err.Message, bodyJson, 1, 5, null);
                     returnInt = -100;
                     dbLog.LogException(logTitle, err);
                     new SystemOperationLog().add("发送代办信息到泛微OA失败,返回json为空");
@@ -481,7 +482,7 @@ namespace Obtelix.Interface
                 {
                     // The event-log row uses "DeleteRequestInfoByJson" with a capital D, because
                     // RePush switches on that exact text. The catch below writes a lowercase d,
-                    // which RePush matches with no case.
+                    // which RePush also matches.
                     dealWelleVelOA.WriteEventBusinessLog("fwoa/service", "DeleteRequestInfoByJson", "泛微OA统一待办",
                         TaskID.ToString(), "0", SystemUsers.UserID.ToString(), result.message, requestJson1, 1, 5, null);
                     returnInt = 100;
@@ -654,6 +655,7 @@ namespace Obtelix.Interface
                         targets += "/bpm-http/portal/ofs/ReceiveRequestInfoByJson";
                         break;
                     case "DeleteRequestInfoByJson":
+                    case "deleteRequestInfoByJson":
                         //删除
                         operationCode = "com.cncico.esb.bpm.portal.deleteRequestInfoByJson.delete";
                         targets += "/bpm-http/portal/ofs/deleteRequestInfoByJson";
