@@ -239,7 +239,16 @@ namespace Obtelix.Interface
                         {
                             newStream.Write(encoded, 0, encoded.Length);
                         }
-                        HttpWebResponse response = (HttpWebResponse)myHttpWebRequest.GetResponse();
+                        HttpWebResponse response;
+                        try
+                        {
+                            response = (HttpWebResponse)myHttpWebRequest.GetResponse();
+                        }
+                        catch (WebException)
+                        {
+                            err_num++;
+                            continue;
+                        }
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
                             myResponseStream = response.GetResponseStream();
@@ -275,7 +284,7 @@ namespace Obtelix.Interface
             // The watermark moves forward only when no role failed. After any failure, the next
             // run resends every role created since the last clean run, including those that
             // already went through.
-            if (err_num == 0)
+            if (err_num == 0 && res.Code == 100)
             {
                 new COSystemLib.Ado.SystemParamValue().SetParamValue(90100928, 10, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             }
