@@ -58,38 +58,42 @@ namespace Obtelix.Interface
                     stream.Write(mybyte, 0, mybyte.Length);
                 }
 
-                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-                string tokenData = string.Empty;
-                //读取数据 
-                if (resp.StatusCode == HttpStatusCode.OK)
+                using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
                 {
-                    stream1 = resp.GetResponseStream();
-                    sr = new StreamReader(stream1);
-                    string s = sr.ReadToEnd();
+                    string tokenData = string.Empty;
+                    //读取数据 
+                    if (resp.StatusCode == HttpStatusCode.OK)
+                    {
+                        using (stream1 = resp.GetResponseStream())
+                        using (sr = new StreamReader(stream1))
+                        {
+                            string s = sr.ReadToEnd();
 
-                    //解析数据
-                    try
-                    {
-                        JObject jsonres = JObject.Parse(s);
-                        if (jsonres.SelectToken("code").ToString()=="0")
-                        {
-                            JToken json_data = jsonres.SelectToken("data");
-                            tokenData = json_data.ToString();
-                        }
-                        else
-                        {
-                            SystemOperationLog log = new SystemOperationLog();
-                            log.add("远帆云学堂登录失败,返回报文：" + s);
+                            //解析数据
+                            try
+                            {
+                                JObject jsonres = JObject.Parse(s);
+                                if (jsonres.SelectToken("code").ToString()=="0")
+                                {
+                                    JToken json_data = jsonres.SelectToken("data");
+                                    tokenData = json_data.ToString();
+                                }
+                                else
+                                {
+                                    SystemOperationLog log = new SystemOperationLog();
+                                    log.add("远帆云学堂登录失败,返回报文：" + s);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                SystemOperationLog log = new SystemOperationLog();
+                                log.add("远帆云学堂登录失败,返回报文：" + s+" "+ex.Message);
+                            }
                         }
                     }
-                    catch (Exception ex)
-                    {
-                        SystemOperationLog log = new SystemOperationLog();
-                        log.add("远帆云学堂登录失败,返回报文：" + s+" "+ex.Message);
-                    }
+                                    
+                    return tokenData;
                 }
-                                
-                return tokenData;
             }
             catch (Exception ex)
             {
