@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Data;
+using System.Globalization;
 
 
 namespace Obtelix.CallCenter.Synway
@@ -60,9 +61,9 @@ namespace Obtelix.CallCenter.Synway
         /// </summary>
         public DataTable BI_ExtractSatisfySummary(DateTime st, DateTime et)
         {
-            // The DateTime values are formatted with the current culture, so the literal the
-            // database gets depends on the server's regional settings. The end bound is exclusive.
-            string sql = string.Format("SELECT * FROM AgentSatisfySummary WHERE StartTime >= '{0}' and StartTime < '{1}'", st, et);
+            // The DateTime values are formatted as ISO 8601 with the invariant culture, so the
+            // literal does not depend on the server's regional settings. The end bound is exclusive.
+            string sql = string.Format("SELECT * FROM AgentSatisfySummary WHERE StartTime >= '{0}' and StartTime < '{1}'", st.ToString("yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture), et.ToString("yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture));
             DataTable dt = new DataTable();
             COSystemLib.DataSource.Query(sql, null, dt);
             return dt;
@@ -77,7 +78,7 @@ namespace Obtelix.CallCenter.Synway
         /// </summary>
         public DataTable BI_ExtractCallSummary (DateTime st, DateTime et)
         {
-            string sql = string.Format("SELECT * FROM WgCallSummary WHERE StartTime >= '{0}' and StartTime < '{1}'", st, et);
+            string sql = string.Format("SELECT * FROM WgCallSummary WHERE StartTime >= '{0}' and StartTime < '{1}'", st.ToString("yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture), et.ToString("yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture));
             DataTable dt = new DataTable();
             COSystemLib.DataSource.Query(sql, null, dt);
             return dt;
@@ -107,7 +108,7 @@ namespace Obtelix.CallCenter.Synway
                 // included.
                 strsql = "select  Sum(TotalNum) -Sum(Satisfy0Num) as TotalBackNum,\r\n" +
                           " Sum(Satisfy1Num) +Sum(Satisfy2Num) as TotalSatisfyNum \r\n" +
-                           " from AgentSatisfySummary where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd") + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd") + " 23:59:59'";
+                           " from AgentSatisfySummary where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 23:59:59'";
                 // An empty strWGId means all work groups. A null strWGId is not equal to "", so it
                 // still adds a filter, matching WGId = ''.
                 if (strWGId != "")
@@ -161,7 +162,7 @@ namespace Obtelix.CallCenter.Synway
                 // its denominator is 0 and rounded to 2 places.
                 strsql = "select agentid, round(case when Sum(TotalNum) > 0  then (Sum(TotalNum) -Sum(Satisfy0Num)) / (Sum(TotalNum)*1.00) else 0 end ,2) TotalBackRate, \r\n" +
                          " round(case when Sum(Satisfy1Num) +Sum(Satisfy2Num)+Sum(Satisfy3Num) > 0  then (Sum(Satisfy1Num) +Sum(Satisfy2Num)) / ( (Sum(Satisfy1Num) +Sum(Satisfy2Num)+Sum(Satisfy3Num))*1.00 ) else 0  end ,2) TotalSatisfyRate \r\n" +
-                         "  from AgentSatisfySummary where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd") + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd") + " 23:59:59'";
+                         "  from AgentSatisfySummary where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 23:59:59'";
                 // An empty AgentID returns every agent, one row per agent ordered by agent ID.
                 if (AgentID != "")
                     strsql = strsql + " and AgentID =" + QuoteSql(AgentID);
@@ -196,7 +197,7 @@ namespace Obtelix.CallCenter.Synway
 
 
                 strsql = "select Sum(TotalNum) as TotalNum,Sum(TotalDuration) as TotalDuration \r\n" +
-                         "  from WgCallSummary where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd") + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd") + " 23:59:59'";
+                         "  from WgCallSummary where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 23:59:59'";
                 if (strWGId != "")
                 {
                     strsql = strsql + "and WGId in (" + ToSqlInList(strWGId) + ") \r\n";
@@ -246,7 +247,7 @@ namespace Obtelix.CallCenter.Synway
                 // TotalNum column.
                 strsql = "select period,sum(callinnum) CallInNum ,sum( CallOutNum ) CallOutNum,sum(callinnum + calloutnum ) TotalNum \r\n" +
                          "from WgCallSummary \r\n" +
-                         "where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd") + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd") + " 23:59:59' \r\n";
+                         "where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 23:59:59' \r\n";
                 if (strWGId != "")
                 {
                     strsql = strsql + " and WGId in (" + ToSqlInList(strWGId) + ") \r\n";
@@ -288,7 +289,7 @@ namespace Obtelix.CallCenter.Synway
                 // summed as it is.
                 strsql = "select AgentID,sum(callinnum) CallInNum ,sum( CallOutNum ) CallOutNum,sum(callinnum + calloutnum ) TotalNum,sum(CallinDuration) as CallinDuration,sum(CallOutDuration) as CallOutDuration,sum(TotalDuration) as  TotalDuration \r\n" +
                          "from AgentCallSummary \r\n" +
-                         "where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd") + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd") + " 23:59:59' \r\n";
+                         "where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 23:59:59' \r\n";
                 if (AgentID != "")
                     strsql = strsql + " and AgentID =" + QuoteSql(AgentID);
 
@@ -324,7 +325,7 @@ namespace Obtelix.CallCenter.Synway
                 strsql = "select agentid,sum(idleduration)idleduration,sum(busyduration)busyduration,sum(talkduration)talkduration, \r\n" +
                          " sum(leaveduration) leaveduration ,sum(callworkduration) callworkduration ,sum(otherduration) otherduration \r\n" +
                          " from agentstatussummary  \r\n" +
-                          "where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd") + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd") + " 23:59:59' \r\n";
+                          "where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 23:59:59' \r\n";
                 if (AgentID != "")
                     strsql = strsql + " and AgentID =" + QuoteSql(AgentID);
 
@@ -374,7 +375,7 @@ namespace Obtelix.CallCenter.Synway
 
                 strsql = "select ID_Day,sum(callinnum) CallInNum ,sum( CallOutNum ) CallOutNum,sum(callinnum + calloutnum ) TotalNum \r\n" +
                          "from WgCallSummary \r\n" +
-                         "where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd") + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd") + " 23:59:59' \r\n";
+                         "where StartTime >= '" + BeginDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' and StartTime <= '" + EndDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 23:59:59' \r\n";
                 if (strWGId != "")
                 {
                     strsql = strsql + " and WGId in (" + ToSqlInList(strWGId) + ") \r\n";
@@ -408,7 +409,7 @@ namespace Obtelix.CallCenter.Synway
             // Compares only the date part, yyyy-MM-dd via style 120, so both bounds are whole days
             // and inclusive. Converting StartTime this way per row stops an index on StartTime
             // from being used.
-            string sql = string.Format("SELECT CallerNum,StartTime,EndTime FROM AgentCallinDetailView where convert(varchar(10),StartTime,120) >= '{0}' and convert(varchar(10),StartTime,120) <= '{1}'", st.ToString("yyyy-MM-dd"), et.ToString("yyyy-MM-dd"));
+            string sql = string.Format("SELECT CallerNum,StartTime,EndTime FROM AgentCallinDetailView where convert(varchar(10),StartTime,120) >= '{0}' and convert(varchar(10),StartTime,120) <= '{1}'", st.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), et.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             COSystemLib.DataSource.Query(sql, null, dt);
 
             return dt;

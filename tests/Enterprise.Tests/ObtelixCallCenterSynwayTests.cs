@@ -25,5 +25,22 @@ namespace Enterprise.Tests
             Assert.Equal(0, data.CallDuration(day, day, ""));
             Assert.Equal(0, data.TotalSatisfyRateByAgentID("8001", day, day).Rows.Count);
         }
+
+        [Fact]
+        public void TheBIExtractDatesDoNotFollowTheServerCulture()
+        {
+            SysConfig.ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1";
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+            try
+            {
+                string sql = DbLog.FailedSql(() => new CallTotalData().BI_ExtractCallSummary(new DateTime(2026, 12, 1), new DateTime(2026, 12, 2)));
+                Assert.Contains("StartTime >= '2026-12-01T00:00:00.000' and StartTime < '2026-12-02T00:00:00.000'", sql);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
