@@ -205,7 +205,7 @@ namespace Zalbevo.Common
         public static void RemoveCacheByParentKey(string parentKey)
         {
             parentKey = Utils.MD5(parentKey);
-            List<string> keys = GetKeys(parentKey);
+            List<string> keys = new List<string>(GetKeys(parentKey));
             for (int i = 0; i < keys.Count; i++)
             {
                 RemoveCache(keys[i]);
