@@ -68,6 +68,7 @@ namespace Zalbevo.Excel
 				context.Response.ContentType = "application/vnd.ms-excel";
 				context.Response.ContentEncoding = Encoding.UTF8;
 				context.Response.Charset = "utf-8";
+				context.Response.AppendHeader("Content-Disposition","attachment;filename="+HttpUtility.UrlEncode(fileName,Encoding.UTF8));
 				context.Response.Write(GetExcelString(dt));
 				// Response.End stops the rest of the page so only the table is sent. It raises
 				// ThreadAbortException, so code after this call does not run.
@@ -77,7 +78,7 @@ namespace Zalbevo.Excel
 
 		public void OutToExcel(DataTable dt)
 		{
-			OutToExcel(dt,DateTime.Now.ToString("yyyyMMddhhmmss")+".cls");
+			OutToExcel(dt,DateTime.Now.ToString("yyyyMMddhhmmss")+".xls");
 		}
 
 		/// <summary>
