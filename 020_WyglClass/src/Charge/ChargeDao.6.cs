@@ -574,17 +574,7 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
                 paramList.addParameter("@PrecinctShortName", SqlDbType.VarChar, 0, PrecinctShortName);
                 // Only the first matching house row is read. A null flag counts as 0.
                 sql = " select top 1 isnull(b.IsInputBill,0) from CRM_HouseInfo b with (nolock)  where b.HouseShortName=@PrecinctShortName ";
-                if (DBID > 1)
-                {
-                    string conenctionString = SubConnStringRouteByDBID(DBID.ToString());
-                    if (conenctionString == "") throw new Exception("参数[分区数据库编号]未找到对应的分区数据库链接");
-                    System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
-                    DataSource.Query(subConn, sql, paramList, dt);
-                }
-                else
-                {
-                    DataSource.Query(sql, paramList, dt);
-                }
+                QueryByDBID(DBID, sql, paramList, dt);
 
                 if (dt.Rows.Count > 0)
                 {
@@ -631,17 +621,7 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
             paramList.addParameter("@BillCode", SqlDbType.VarChar, 100, BillCode);
             paramList.addParameter("@BillType", SqlDbType.VarChar, 10, BillType);
             string sql = " select BillTitle,Remark,NewBillTitle,CustomerTaxCode,CustomerAddressPhone,CustomerBankAccount from Bill_BillUsed  with (nolock)  where BillNum=@BillNum and  BillCode=@BillCode and BillType=@BillType  ";
-            if (DBID > 1)
-            {
-                string conenctionString = SubConnStringRouteByDBID(DBID.ToString());
-                if (conenctionString == "") throw new Exception("参数[分区数据库编号]未找到对应的分区数据库链接");
-                System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
-                DataSource.Query(subConn, sql, paramList, dtInvoice);
-            }
-            else
-            {
-                DataSource.Query(sql, paramList, dtInvoice);
-            }
+            QueryByDBID(DBID, sql, paramList, dtInvoice);
 
             if (dtInvoice.Rows.Count > 0)
             {
@@ -659,6 +639,22 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
         }
 
 
+        // Runs a query on the partition database of DBID, or on the default database when DBID is 0 or 1.
+        private void QueryByDBID(int DBID, string sql, ParameterList paramList, DataTable dt)
+        {
+            if (DBID > 1)
+            {
+                string conenctionString = SubConnStringRouteByDBID(DBID.ToString());
+                if (conenctionString == "") throw new Exception("参数[分区数据库编号]未找到对应的分区数据库链接");
+                System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
+                DataSource.Query(subConn, sql, paramList, dt);
+            }
+            else
+            {
+                DataSource.Query(sql, paramList, dt);
+            }
+        }
+
         public string GetChargePaymentID(string BillNum, string BillCode, string BillType)
         {
             return GetChargePaymentID(BillNum, BillCode, BillType, 0);
@@ -675,17 +671,7 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
             // Ids of uncancelled payments on this bill are joined with commas, for example "3,7".
             // A null IsCanceled counts as not cancelled.
             string sql = " select stuff((select ','+cast(ID as varchar(100)) from Wygl_Charge_ChargePayment  with (nolock)  where BillNo=@BillNum and  BillCode=@BillCode and BillType=@BillType and isnull(IsCanceled,0)=0 FOR xml PATH('')), 1, 1, '')  as ChargePaymentID ";
-            if (DBID > 1)
-            {
-                string conenctionString = SubConnStringRouteByDBID(DBID.ToString());
-                if (conenctionString == "") throw new Exception("参数[分区数据库编号]未找到对应的分区数据库链接");
-                System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
-                DataSource.Query(subConn, sql, paramList, dt);
-            }
-            else
-            {
-                DataSource.Query(sql, paramList, dt);
-            }
+            QueryByDBID(DBID, sql, paramList, dt);
 
             if (dt.Rows.Count > 0)
             {
@@ -710,17 +696,7 @@ LEFT JOIN [CRM_HouseInfo] c  with (nolock) ON c.[ID] = a.[HouseID]
             // The prepayment equivalent of GetChargePaymentID, matching on BillNum instead of
             // BillNo.
             string sql = " select stuff((select ','+cast(ID as varchar(100)) from Wygl_Charge_PrePaymentDetail  with (nolock)  where BillNum=@BillNum and  BillCode=@BillCode and BillType=@BillType and isnull(IsCanceled,0)=0 FOR xml PATH('')), 1, 1, '')  as ChargePaymentID ";
-            if (DBID > 1)
-            {
-                string conenctionString = SubConnStringRouteByDBID(DBID.ToString());
-                if (conenctionString == "") throw new Exception("参数[分区数据库编号]未找到对应的分区数据库链接");
-                System.Data.SqlClient.SqlConnection subConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(conenctionString));
-                DataSource.Query(subConn, sql, paramList, dt);
-            }
-            else
-            {
-                DataSource.Query(sql, paramList, dt);
-            }
+            QueryByDBID(DBID, sql, paramList, dt);
 
             if (dt.Rows.Count > 0)
             {
