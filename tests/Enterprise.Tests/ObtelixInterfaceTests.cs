@@ -53,6 +53,7 @@ namespace Enterprise.Tests
                     }
                     byte[] data = Encoding.UTF8.GetBytes(answer);
                     context.Response.ContentType = "text/xml; charset=utf-8";
+                    context.Response.KeepAlive = false;
                     context.Response.ContentLength64 = data.Length;
                     context.Response.OutputStream.Write(data, 0, data.Length);
                     context.Response.Close();
