@@ -103,5 +103,14 @@ namespace Enterprise.Tests
             // Nine digits at most: ten characters fall back although the value fits an int.
             Assert.Equal(-1, Utility.GetValue((object)"2147483647", -1));
         }
+
+        [Fact]
+        public void AFractionalNewsOrderIsReadAsIs()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("OrderID", typeof(double));
+            table.Rows.Add(1.5);
+            Assert.Equal(1.5, MProjectNews.Init(table.CreateDataReader())[0].OrderID);
+        }
     }
 }

@@ -218,10 +218,9 @@ namespace Zalbevo.Model
                             }
                         case "orderid":
                             {
-                                // The fallback here is the int literal 0, while the property is
-                                // double?. The value is stored through implicit conversion to
-                                // double?.
-                                mInfo.OrderID = Utility.GetValue(reader[Idx], 0);
+                                // The fallback here is the double literal 0d, matching the double?
+                                // property, so fractional values are kept.
+                                mInfo.OrderID = Utility.GetValue(reader[Idx], 0d);
                                 break;
                             }
                         case "status":
