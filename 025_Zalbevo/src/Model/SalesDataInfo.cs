@@ -5,7 +5,7 @@ namespace Zalbevo.Model
 	/// <summary>
 	/// 开盘当天个楼盘的获取的数据统计
 	/// </summary>
-	public class SalesDataInfo
+	public partial class SalesDataInfo
 	{
 		#region Model
 		/// <summary>
