@@ -61,7 +61,7 @@ namespace Zalbevo.SqlServer {
             if (spList != null) tbl = dblib.DoExecuteSqlString(strSql.ToString(), spList);
             else tbl = dblib.DoExecuteSqlString(strSql.ToString());
             for (int i = 0; i < tbl.Rows.Count; i++) {
-                llist.Add(SqlLib.GetString(tbl.Rows[i][colIndex]));
+                llist.Add(SqlLib.GetString(tbl.Rows[i][0]));
             }
             return llist;
         }
@@ -195,8 +195,9 @@ namespace Zalbevo.SqlServer {
                               + " as dataCount,"
                               + PageCount + " as pageCount ");
             strSqlRecord.Append(" from " + tbName + " as t");
-            strSqlRecord.Append(" where exists(select 1 from f_splitstr(@indexlist,',') where [f1]=convert(nvarchar(36),t." + colIndex + "))");
-            strSqlRecord.Append(" order by charindex(',' + convert(nvarchar(36)," + colIndex + ") + ',' , ',' + @indexlist + ',') asc");
+            string colName = colIndex.Substring(colIndex.LastIndexOf('.') + 1);
+            strSqlRecord.Append(" where exists(select 1 from f_splitstr(@indexlist,',') where [f1]=convert(nvarchar(36),t." + colName + "))");
+            strSqlRecord.Append(" order by charindex(',' + convert(nvarchar(36)," + colName + ") + ',' , ',' + @indexlist + ',') asc");
 
             DataTable dt = recordlib.DoExecuteSqlString(strSqlRecord.ToString(), recordParams);
             return dt;
