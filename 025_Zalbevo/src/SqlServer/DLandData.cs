@@ -514,9 +514,9 @@ namespace Zalbevo.SqlServer
             strSQL.Append("     WHERE	A.[CityID] =    [CityID] ");
             // Rows holding this exact latlng text, or an empty one, are left off the map. A NULL
             // latlng also fails both tests and is left out.
-            strSQL.Append("     AND		A.[latlng] <>	'34.5970420837402, 103.7109375|4' ");
-            strSQL.Append("     AND     A.[latlng] <>   '' ");
-            strSQL.Append("     AND     A.[isGarvaNor] = @isGarvaNor ");
+            strSQL.Append("     AND		[latlng] <>	'34.5970420837402, 103.7109375|4' ");
+            strSQL.Append("     AND     [latlng] <>   '' ");
+            strSQL.Append("     AND     [isGarvaNor] = @isGarvaNor ");
             strSQL.Append("     ORDER BY [LandID] DESC ");
             strSQL.Append(") ");
             //-----------------执行 SQL 语句--------------------

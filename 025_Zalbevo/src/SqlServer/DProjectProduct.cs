@@ -265,16 +265,14 @@ namespace Zalbevo.SqlServer
 			// subquery for that same row.
 			sqlStr.Append("SELECT ProjectName ,latlng ,isSolvoZa FROM Knowledge_ProjectProduct A WHERE ID IN  ");
 			sqlStr.Append("( ");
-			// The subquery scans the table for the newest ID whose CityName equals the outer row's
-			// city. The other conditions test only the outer row's own columns. The result is at
-			// most one row per city, and only when that city's newest row itself passes the
-			// coordinate and flag checks.
+			// The subquery picks, per city, the newest ID among the rows that pass the coordinate
+			// and flag checks, so the result is at most one row per city.
 			sqlStr.Append("     SELECT TOP 1 [ID] FROM Knowledge_ProjectProduct ");
 			sqlStr.Append("     WHERE\tA.[CityName]\t    =       [CityName] ");
 			// Rows holding exactly this coordinate string, or an empty one, are left off the map.
-			sqlStr.Append("     AND\t\tA.[latlng]\t\t    <>      '34.5970420837402, 103.7109375|4' ");
-			sqlStr.Append("     AND     A.[latlng]\t\t    <>      '' ");
-			sqlStr.Append("     AND     A.isSolvoZa    =       @isGreentTown ");
+			sqlStr.Append("     AND\t\t[latlng]\t\t    <>      '34.5970420837402, 103.7109375|4' ");
+			sqlStr.Append("     AND     [latlng]\t\t    <>      '' ");
+			sqlStr.Append("     AND     isSolvoZa    =       @isGreentTown ");
 			sqlStr.Append("     ORDER BY [ID] DESC  ");
 			sqlStr.Append(") ");
 
