@@ -112,5 +112,12 @@ namespace Enterprise.Tests
             table.Rows.Add(1.5);
             Assert.Equal(1.5, MProjectNews.Init(table.CreateDataReader())[0].OrderID);
         }
+
+        [Fact]
+        public void DeletingNoNewsRunsNothing()
+        {
+            string answer = FreshDomain.Run(() => { new DProjectNews().DeleteProjectNews(","); return "done"; });
+            Assert.Equal("done", answer);
+        }
     }
 }

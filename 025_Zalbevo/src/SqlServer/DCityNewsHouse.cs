@@ -223,7 +223,8 @@ namespace Zalbevo.SqlServer
                             index++;
                         }
                     }
-                    SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, sql.ToString(), parameter.ToArray());
+                    if (sql.Length > 0)
+                        SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, sql.ToString(), parameter.ToArray());
                 }
             }
         }

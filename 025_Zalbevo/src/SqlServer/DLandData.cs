@@ -427,9 +427,9 @@ namespace Zalbevo.SqlServer
                         strSQL.Append("DELETE FROM [ProjectExpand_LandData] WHERE LandID = " + parameterName + " ");
                     }
                 }
-                // When ids holds only commas, the batch text is empty and the call is still made
-                // with no parameters.
-                SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text,  strSQL.ToString(), parameters.ToArray() );
+                // When ids holds only commas, the batch text is empty and nothing is run.
+                if (strSQL.Length > 0)
+                    SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text,  strSQL.ToString(), parameters.ToArray() );
             }
         }
 

@@ -405,7 +405,8 @@ namespace Zalbevo.SqlServer
                     }
                 }
                 parameters = paramList.ToArray();
-                SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, strSql.ToString(), parameters);
+                if (paramList.Count > 0)
+                    SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, strSql.ToString(), parameters);
             }
         }
         #endregion

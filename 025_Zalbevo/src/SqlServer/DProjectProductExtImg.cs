@@ -171,7 +171,8 @@ namespace Zalbevo.SqlServer
             }
 
             // The batch runs as one command, and the result is true when the affected-row count is
-            // greater than zero.
+            // greater than zero. When no id parsed, nothing is run and the result is false.
+            if (strSQL.Length == 0) return false;
             return SqlHelper.ExecuteNonQuery(PubConnStr, System.Data.CommandType.Text, strSQL.ToString(), prs) > 0 ? true : false;
         }
 

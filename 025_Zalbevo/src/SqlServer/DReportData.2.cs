@@ -206,6 +206,7 @@ namespace Zalbevo.SqlServer
                 }
                 #endregion
             }
+            if (sqlString.Length == 0) return false;
             return SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, sqlString.ToString(), parameters) > 0 ? true : false;
         }
 

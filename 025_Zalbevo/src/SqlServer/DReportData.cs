@@ -368,7 +368,8 @@ namespace Zalbevo.SqlServer
                 }
                 #endregion
             }
-            // If no entry parsed, the command text is empty.
+            // If no entry parsed, nothing is run and the result is false.
+            if (sqlString.Length == 0) return false;
             return SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, sqlString.ToString(), parameters) > 0 ? true : false;
         }
 

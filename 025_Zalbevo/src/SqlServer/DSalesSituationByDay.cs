@@ -304,7 +304,8 @@ namespace Zalbevo.SqlServer
                         param.Add(new SqlParameter(paramName, _id.Trim()));
                     }
                 }
-                SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, sb.ToString(), param.ToArray());
+                if (sb.Length > 0)
+                    SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, sb.ToString(), param.ToArray());
             }
 
         }
