@@ -206,12 +206,12 @@ namespace Zalbevo.SqlServer
             prams[0].Value = coordinate;
             prams[1].Value = isSolvoZa;            
 
-            // No ID is passed in. The target row is whichever one has ID equal to @@IDENTITY in
-            // the session running this statement.
+            // No ID is passed in. The target row is whichever one has ID equal to the last identity
+            // value generated for this table in any session.
             strSQL = "UPDATE Knowledge_ProjectProduct "
                 +" SET coordinate = @coordinate "
                 +" ,isSolvoZa = @isSolvoZa "
-                +" WHERE\tID = @@IDENTITY ";
+                +" WHERE\tID = IDENT_CURRENT('Knowledge_ProjectProduct') ";
 
             // Returns true only when at least one row was updated, so a false result means nothing
             // matched.
