@@ -114,9 +114,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void DeletingNoNewsRunsNothing()
+        public void DeletingAnEmptySelectionRunsNothing()
         {
-            string answer = FreshDomain.Run(() => { new DProjectNews().DeleteProjectNews(","); return "done"; });
+            string answer = FreshDomain.Run(() =>
+            {
+                new DProjectNews().DeleteProjectNews(",");
+                new DStatisticalBulletin().DeleteStatisticalBulletinByBulleinIDs(",");
+                return "done";
+            });
             Assert.Equal("done", answer);
         }
     }

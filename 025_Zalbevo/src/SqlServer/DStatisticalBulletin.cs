@@ -307,7 +307,8 @@ namespace Zalbevo.SqlServer
                     para.Add(new SqlParameter { ParameterName = name, SqlDbType = SqlDbType.VarChar, Value = id });
                 }
             }
-            SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, sql.ToString(), para.ToArray());
+            if (sql.Length > 0)
+                SqlHelper.ExecuteNonQuery(PubConnStr, CommandType.Text, sql.ToString(), para.ToArray());
         }
 
         #endregion
