@@ -448,7 +448,7 @@ namespace Zalbevo.SqlServer
             if (pagesize < 1) pagesize = 1;
             strSql.AppendLine("SELECT top " + pagesize + " *,");
             strSql.AppendLine("(SELECT COUNT([DocID]) as Hits ");
-            strSql.AppendLine(" FROM [ProjectExpand_MarketAnalysisReadLog]");
+            strSql.AppendLine(" FROM [ProjectExpand_DocumentReadLog]");
             // The unqualified [DocID] resolves to the read-log table inside this subquery, so this
             // counts reads per outer document y.
             strSql.AppendLine(" where y.DocID=[DocID]");
@@ -461,7 +461,7 @@ namespace Zalbevo.SqlServer
                 arrParams.Add(data.CreateParameter("@endDate", SqlDbType.DateTime, endDate));
             }
             strSql.AppendLine(") as Hits");
-            strSql.AppendLine("FROM [ProjectExpand_MarketAnalysis] as y");
+            strSql.AppendLine("FROM " + tableName + " as y");
             strSql.AppendLine(" where 1=1");
             if (chgStatus != ChangeStatusType.NULL)
             {
@@ -504,7 +504,7 @@ namespace Zalbevo.SqlServer
         public static DataTable GetThisWeekHits(int pagesize,string typeid)
         {
             // Monday following GetSunday's result is used as the start of the week.
-            DateTime d = GetSunday(DateTime.Now).AddDays(1); //返回的日期是每周的星期天，加一天返回周一
+            DateTime d = GetSunday(DateTime.Now.AddDays(-1)).AddDays(1); //返回的日期是每周的星期天，加一天返回周一
             // Formatting to a date and parsing back drops the time, so the range starts at
             // midnight.
             DateTime time = DateTime.Parse(d.ToString("yyyy-MM-dd"));
@@ -567,10 +567,10 @@ namespace Zalbevo.SqlServer
             SqlLib data = new SqlLib();
             System.Text.StringBuilder strSql = new System.Text.StringBuilder();
             if (pagesize < 1) pagesize = 1;
-            strSql.AppendLine("SELECT top " + pagesize + " *  FROM [ProjectExpand_MarketAnalysis] ");
+            strSql.AppendLine("SELECT top " + pagesize + " *  FROM " + tableName + " ");
             // Grouping by DocID lists a document once however many times the user read it.
             strSql.AppendLine("  where [DocID] in(");
-            strSql.AppendLine("  SELECT [DocID] from [ProjectExpand_MarketAnalysisReadLog]");
+            strSql.AppendLine("  SELECT [DocID] from [ProjectExpand_DocumentReadLog]");
             strSql.AppendLine("  where [UserID]=@UserID group by [DocID]");
             arrParams.Add(data.CreateParameter("@UserID", SqlDbType.Int, userid));
             strSql.AppendLine(") ");
