@@ -356,12 +356,12 @@ namespace Zalbevo.SqlServer {
             strSql.Append(",(sum([Salesaverage])/count(CompanyName)) as [Salesaverage]");
             strSql.Append(",sum([SalesArea]) as [SalesArea]");
             strSql.Append(" from " + tableName);
+            strSql.Append(" where status!='" + StatusType.DELETE + "'");
 
             ArrayList oParm = new ArrayList();
-            // Unlike the paged list, there is no status filter here, so rows marked DELETE are
-            // still counted in the totals.
+            // As in the paged list, rows marked DELETE are left out of the totals.
             if (isBetween) {
-                strSql.Append(" where CountTime>=@startDate and CountTime<=@endDate");
+                strSql.Append(" and CountTime>=@startDate and CountTime<=@endDate");
                 oParm.Add(myData.CreateParameter("@startDate", SqlDbType.DateTime, startDate));
                 oParm.Add(myData.CreateParameter("@endDate", SqlDbType.DateTime, endDate));
             }
