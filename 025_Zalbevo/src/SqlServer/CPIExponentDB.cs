@@ -284,7 +284,8 @@ namespace Zalbevo.SqlServer
 					safeIds.Add(value.ToString());
 			}
 
-			// When no part parses, the list is empty and the statement ends in "in()".
+			// When no part parses, nothing runs and 0 is returned.
+			if (safeIds.Count == 0) return 0;
 			string sql = "delete " + tableName + " where id in(" + string.Join(",", safeIds.ToArray()) + ")";
 
             SqlLib objSql = new SqlLib();

@@ -291,7 +291,8 @@ namespace Zalbevo.SqlServer
         /// <returns></returns>
         public static int DeleteForever(string ids)
         {
-            // Only the integers kept by SafeIdList reach the IN list.
+            // Only the integers kept by SafeIdList reach the IN list; with none, nothing runs.
+            if (SafeIdList(ids).Length == 0) return 0;
             string strSql = "delete " + tableName + " where id in(" + SafeIdList(ids) + ")";
             SqlLib sqlLib = new SqlLib();
             RemoveAllCache();

@@ -335,6 +335,7 @@ namespace Zalbevo.SqlServer
         /// <returns></returns>
         public static int Delete(string idlist)
         {
+            if (SafeIdList(idlist).Length == 0) return 0;
             string strSql = "update [" + tableName + "] set [status]='" + StatusType.DELETE + "' where classid in(" + SafeIdList(idlist) + ")";
             SqlLib sqlLib = new SqlLib();
             // The cache is cleared before the update runs.
@@ -362,6 +363,7 @@ namespace Zalbevo.SqlServer
         /// <returns></returns>
         public static int DeleteForever(string idlist)
         {
+            if (SafeIdList(idlist).Length == 0) return 0;
             string strSql = "delete " + tableName + " where classid in(" + SafeIdList(idlist) + ")";
             SqlLib sqlLib = new SqlLib();
             RemoveAllCache();

@@ -436,8 +436,9 @@ namespace Zalbevo.SqlServer {
                     idList.Append(value);
                 }
             }
-            // When no part parses, this becomes "in()", which SQL Server rejects, so a null, empty
-            // or fully invalid ids string ends in an error from the database.
+            // When no part parses (a null, empty or fully invalid ids string), nothing runs and 0
+            // is returned.
+            if (idList.Length == 0) return 0;
             string strSql = "delete " + tableName + " where id in(" + idList.ToString() + ")";
             SqlLib myData = new SqlLib();
             RemoveAllCache();

@@ -222,6 +222,7 @@ namespace Zalbevo.SqlServer
                 // Re-serialising the parsed int means only digits and a sign reach the SQL text.
                 if (int.TryParse(part.Trim(), out n)) idList.Add(n.ToString());
             }
+            if (idList.Count == 0) return 0;
             string strsql = "delete " + tableName + " where id in(" + string.Join(",", idList) + ")";
             SqlLib sl = new SqlLib();
             RemoveAllCache();

@@ -468,7 +468,8 @@ namespace Zalbevo.SqlServer
                 int n;
                 if (int.TryParse(s.Trim(), out n)) idList.Add(n.ToString());
             }
-            // If no entry parses, this becomes "in()", which SQL Server rejects.
+            // If no entry parses, nothing runs and 0 is returned.
+            if (idList.Count == 0) return 0;
             string strSql = "delete " + tableName + " where id in(" + string.Join(",", idList) + ")";
             SqlLib Sql = new SqlLib();
             // 清除缓存

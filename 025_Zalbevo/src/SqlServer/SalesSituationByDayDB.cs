@@ -648,8 +648,8 @@ namespace Zalbevo.SqlServer
         /// Deletes every id in a comma-separated list. Each item is trimmed and kept only if
         /// int.TryParse accepts it, then written back through ToString, so only plain integers
         /// reach the IN list and stray text or blank items are dropped. For example " 4, x,7,"
-        /// becomes "in(4,7)". A null argument is treated as an empty string. If no item parses, the
-        /// statement ends in "in()", which SQL Server rejects.
+        /// becomes "in(4,7)". A null argument is treated as an empty string. If no item parses, nothing
+        /// runs and 0 is returned.
         /// </summary>
         public static int DeleteForever(string ids)
         {
@@ -660,6 +660,7 @@ namespace Zalbevo.SqlServer
                 if (int.TryParse(item.Trim(), out idVal))
                     idList.Add(idVal.ToString());
             }
+            if (idList.Count == 0) return 0;
             // The ids are concatenated rather than passed as parameters. This is only acceptable
             // because every entry came out of int.ToString above, so keep the parse step if this
             // line changes.
