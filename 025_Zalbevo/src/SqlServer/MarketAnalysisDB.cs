@@ -385,7 +385,7 @@ namespace Zalbevo.SqlServer
         /// <returns></returns>
         public static DataTable GetThisWeekHits(int pagesize, string typeid) {
 
-            DateTime dt = GetSunday(DateTime.Now);
+            DateTime dt = GetSunday(DateTime.Now.AddDays(-1));
             // The day after that Sunday is the Monday this week's window starts from.
             dt = dt.AddDays(1);
             // The format-and-parse round trip drops the time of day, so the window starts at
