@@ -506,6 +506,8 @@ namespace Zalbevo.SqlServer
             DateTime StartWeek;
 
             DateTime curSunday = GetSunday(DateTime.Now);
+            // On a Sunday the current week began on the Monday six days earlier.
+            if (DateTime.Now.DayOfWeek == DayOfWeek.Sunday) curSunday = curSunday.AddDays(-7);
             // The day after the Sunday returned is the Monday the week count starts from.
             curSunday = curSunday.AddDays(1);
             // Formatting as a date and parsing it back drops the time, so the range starts at
