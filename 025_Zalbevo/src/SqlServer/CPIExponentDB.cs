@@ -200,7 +200,7 @@ namespace Zalbevo.SqlServer
 			SqlLib objSql=new SqlLib();
 			StringBuilder strSql=new StringBuilder();
 			strSql.Append("UPDATE " + tableName + " SET ");
-			strSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[Accumulative] = @Accumulative,[ThisMonth] = @ThisMonth" );
+			strSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[Accumulative] = @Accumulative,[ThisMonth] = @ThisMonth,[UpdateUserID] = @UpdateUserID,[UpdateDate] = @UpdateDate" );
 			strSql.Append(" WHERE ID=@ID" );
 			sql = strSql.ToString();
 
@@ -209,6 +209,8 @@ namespace Zalbevo.SqlServer
 			arrParas.Add(objSql.CreateParameter("@Season",SqlDbType.Int,Info.Season));
 			arrParas.Add(objSql.CreateParameter("@Accumulative",SqlDbType.Decimal,Info.Accumulative));
 			arrParas.Add(objSql.CreateParameter("@ThisMonth",SqlDbType.Decimal,Info.ThisMonth));
+			arrParas.Add(objSql.CreateParameter("@UpdateUserID",SqlDbType.Int,Info.UpdateUserID));
+			arrParas.Add(objSql.CreateParameter("@UpdateDate",SqlDbType.DateTime,Info.UpdateDate));
 			arrParas.Add(objSql.CreateParameter("@ID",SqlDbType.Int,Info.ID));
 			
 

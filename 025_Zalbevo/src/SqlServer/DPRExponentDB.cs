@@ -157,7 +157,7 @@ namespace Zalbevo.SqlServer
 				SqlLib sqlLib = new SqlLib();
 				StringBuilder strSql = new StringBuilder();
 				strSql.Append("UPDATE " + tableName + " SET ");
-					strSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[BeforeAdjustment] = @BeforeAdjustment,[AfterAdjustment] = @AfterAdjustment,[Margin] = @Margin,[BeforeAdjustment2] = @BeforeAdjustment2,[AfterAdjustment2] = @AfterAdjustment2,[Margin2] = @Margin2");
+					strSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[BeforeAdjustment] = @BeforeAdjustment,[AfterAdjustment] = @AfterAdjustment,[Margin] = @Margin,[BeforeAdjustment2] = @BeforeAdjustment2,[AfterAdjustment2] = @AfterAdjustment2,[Margin2] = @Margin2,[UpdateUserID] = @UpdateUserID,[UpdateDate] = @UpdateDate");
 				strSql.Append(" WHERE ID=@ID");
 				ArrayList parameterList = new ArrayList();
 				parameterList.Add(sqlLib.CreateParameter("@CountTime", SqlDbType.DateTime, Info.CountTime));
@@ -168,6 +168,8 @@ namespace Zalbevo.SqlServer
 				parameterList.Add(sqlLib.CreateParameter("@BeforeAdjustment2", SqlDbType.Decimal, Info.BeforeAdjustment2));
 				parameterList.Add(sqlLib.CreateParameter("@AfterAdjustment2", SqlDbType.Decimal, Info.AfterAdjustment2));
 				parameterList.Add(sqlLib.CreateParameter("@Margin2", SqlDbType.Decimal, Info.Margin2));
+				parameterList.Add(sqlLib.CreateParameter("@UpdateUserID", SqlDbType.Int, Info.UpdateUserID));
+				parameterList.Add(sqlLib.CreateParameter("@UpdateDate", SqlDbType.DateTime, Info.UpdateDate));
 				parameterList.Add(sqlLib.CreateParameter("@ID", SqlDbType.Int, Info.ID));
 				Result = sqlLib.DoExecuteSqlStringNonQuery(strSql.ToString(), parameterList);
 				RemoveAllCache();

@@ -157,7 +157,7 @@ namespace Zalbevo.SqlServer
 
             StringBuilder sql = new StringBuilder();
             sql.Append("UPDATE " + tableName + " SET ");
-            sql.Append(" [CountTime] = @CountTime,[Season] = @Season,[Accumulative] = @Accumulative,[Growth] = @Growth");
+            sql.Append(" [CountTime] = @CountTime,[Season] = @Season,[Accumulative] = @Accumulative,[Growth] = @Growth,[UpdateUserID] = @UpdateUserID,[UpdateDate] = @UpdateDate");
 
             sql.Append(" WHERE ID=@ID");
 
@@ -166,6 +166,8 @@ namespace Zalbevo.SqlServer
             arr.Add(sl.CreateParameter("@Season", SqlDbType.Int, Info.Season));
             arr.Add(sl.CreateParameter("@Accumulative", SqlDbType.Decimal, Info.Accumulative));
             arr.Add(sl.CreateParameter("@Growth", SqlDbType.Decimal, Info.Growth));
+            arr.Add(sl.CreateParameter("@UpdateUserID", SqlDbType.Int, Info.UpdateUserID));
+            arr.Add(sl.CreateParameter("@UpdateDate", SqlDbType.DateTime, Info.UpdateDate));
             arr.Add(sl.CreateParameter("@ID", SqlDbType.Int, Info.ID));
 
             // Returns the affected row count from DoExecuteSqlStringNonQuery, not an id.

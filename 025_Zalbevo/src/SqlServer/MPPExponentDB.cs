@@ -181,9 +181,9 @@ namespace Zalbevo.SqlServer
             SqlLib dbhelper = new SqlLib();
             System.Text.StringBuilder strSql = new System.Text.StringBuilder();
 			strSql.Append("UPDATE " + tableName + " SET ");
-			// CreateUserID, CreateDate, UpdateUserID and UpdateDate are not set here. The stored
-			// values stay as they are, and those fields on Info are ignored.
-			strSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[SupplyM0] = @SupplyM0,[GrowthM0] = @GrowthM0,[SupplyM1] = @SupplyM1,[GrowthM1] = @GrowthM1,[SupplyM2] = @SupplyM2,[GrowthM2] = @GrowthM2");
+			// CreateUserID and CreateDate are not set here. The stored values stay as they are, and
+			// those fields on Info are ignored.
+			strSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[SupplyM0] = @SupplyM0,[GrowthM0] = @GrowthM0,[SupplyM1] = @SupplyM1,[GrowthM1] = @GrowthM1,[SupplyM2] = @SupplyM2,[GrowthM2] = @GrowthM2,[UpdateUserID] = @UpdateUserID,[UpdateDate] = @UpdateDate");
 			strSql.Append(" WHERE ID=@ID");
 			ArrayList parlist = new ArrayList();
 			parlist.Add(dbhelper.CreateParameter("@CountTime",SqlDbType.DateTime,Info.CountTime));
@@ -194,6 +194,8 @@ namespace Zalbevo.SqlServer
 			parlist.Add(dbhelper.CreateParameter("@GrowthM1",SqlDbType.Decimal,Info.GrowthM1));
 			parlist.Add(dbhelper.CreateParameter("@SupplyM2",SqlDbType.Decimal,Info.SupplyM2));
 			parlist.Add(dbhelper.CreateParameter("@GrowthM2",SqlDbType.Decimal,Info.GrowthM2));
+			parlist.Add(dbhelper.CreateParameter("@UpdateUserID",SqlDbType.Int,Info.UpdateUserID));
+			parlist.Add(dbhelper.CreateParameter("@UpdateDate",SqlDbType.DateTime,Info.UpdateDate));
 			parlist.Add(dbhelper.CreateParameter("@ID", SqlDbType.Int, Info.ID));
             result = dbhelper.DoExecuteSqlStringNonQuery(strSql.ToString(), parlist);
             // The cache is cleared even when no row matched the ID.

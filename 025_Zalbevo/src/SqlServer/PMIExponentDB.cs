@@ -176,15 +176,17 @@ namespace Zalbevo.SqlServer
             SqlLib lib = new SqlLib();
             StringBuilder sbSql = new StringBuilder();
             sbSql.Append("UPDATE " + tableName + " SET ");
-      // Only the date, season and two values change; the create and update user and date columns
-      // keep their stored values.
-      sbSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[Manufacturing] = @Manufacturing,[Chain] = @Chain");
+      // The date, season, two values and the update user and date change; the create user and
+      // date columns keep their stored values.
+      sbSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[Manufacturing] = @Manufacturing,[Chain] = @Chain,[UpdateUserID] = @UpdateUserID,[UpdateDate] = @UpdateDate");
             sbSql.Append(" WHERE ID=@ID");
             ArrayList sqlParam = new ArrayList();
             sqlParam.Add(lib.CreateParameter("@CountTime", SqlDbType.DateTime, Info.CountTime));
             sqlParam.Add(lib.CreateParameter("@Season", SqlDbType.Int, Info.Season));
             sqlParam.Add(lib.CreateParameter("@Manufacturing", SqlDbType.Decimal, Info.Manufacturing));
             sqlParam.Add(lib.CreateParameter("@Chain", SqlDbType.Decimal, Info.Chain));
+            sqlParam.Add(lib.CreateParameter("@UpdateUserID", SqlDbType.Int, Info.UpdateUserID));
+            sqlParam.Add(lib.CreateParameter("@UpdateDate", SqlDbType.DateTime, Info.UpdateDate));
             sqlParam.Add(lib.CreateParameter("@ID", SqlDbType.Int, Info.ID));
             // Returns the affected row count, so 0 means no row had this ID; the cache is cleared
             // even then.

@@ -173,15 +173,17 @@ namespace Zalbevo.SqlServer
             SqlLib lib = new SqlLib();
             StringBuilder sbSql = new StringBuilder();
             sbSql.Append("UPDATE " + tableName + " SET ");
-      // Only the date, season and two values change; the create and update user and date columns
-      // keep their stored values.
-      sbSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[Accumulative] = @Accumulative,[ThisMonth] = @ThisMonth");
+      // The date, season, two values and the update user and date change; the create user and
+      // date columns keep their stored values.
+      sbSql.Append(" [CountTime] = @CountTime,[Season] = @Season,[Accumulative] = @Accumulative,[ThisMonth] = @ThisMonth,[UpdateUserID] = @UpdateUserID,[UpdateDate] = @UpdateDate");
             sbSql.Append(" WHERE ID=@ID");
             ArrayList sqlParam = new ArrayList();
             sqlParam.Add(lib.CreateParameter("@CountTime", SqlDbType.DateTime, Info.CountTime));
             sqlParam.Add(lib.CreateParameter("@Season", SqlDbType.Int, Info.Season));
             sqlParam.Add(lib.CreateParameter("@Accumulative", SqlDbType.Decimal, Info.Accumulative));
             sqlParam.Add(lib.CreateParameter("@ThisMonth", SqlDbType.Decimal, Info.ThisMonth));
+            sqlParam.Add(lib.CreateParameter("@UpdateUserID", SqlDbType.Int, Info.UpdateUserID));
+            sqlParam.Add(lib.CreateParameter("@UpdateDate", SqlDbType.DateTime, Info.UpdateDate));
             sqlParam.Add(lib.CreateParameter("@ID", SqlDbType.Int, Info.ID));
             ret = lib.DoExecuteSqlStringNonQuery(sbSql.ToString(), sqlParam);
             RemoveAllCache();
