@@ -51,7 +51,8 @@ namespace Zalbevo.SqlServer
                 info.CreateUserID = SqlLib.GetInt(dt.Rows[0]["CreateUserID"]);
                 info.CreateDate = SqlLib.GetDateTime(dt.Rows[0]["CreateDate"]);
                 info.UpdateUserID = SqlLib.GetInt(dt.Rows[0]["UpdateUserID"]);
-                // Title is written by Add and Update but not read back here.
+                // Title is written by Add and Update and read back here.
+                info.Title = SqlLib.GetString(dt.Rows[0]["Title"]);
                 info.UpdateDate = SqlLib.GetDateTime(dt.Rows[0]["UpdateDate"]);
             }
             return info;
