@@ -120,9 +120,9 @@ namespace Enterprise.Tests
             {
                 new DProjectNews().DeleteProjectNews(",");
                 new DStatisticalBulletin().DeleteStatisticalBulletinByBulleinIDs(",");
-                return "done";
+                return ProductFilesDB.DeleteForever("").ToString();
             });
-            Assert.Equal("done", answer);
+            Assert.Equal("0", answer);
         }
     }
 }

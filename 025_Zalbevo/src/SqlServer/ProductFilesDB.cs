@@ -257,6 +257,7 @@ namespace Zalbevo.SqlServer
                     idList.Append(id);
                 }
             }
+            if (idList.Length == 0) return 0;
             string sql = "delete " + tableName + " where id in ("+idList.ToString()+")";
             SqlLib s = new SqlLib();
             RemoveAllCache();
