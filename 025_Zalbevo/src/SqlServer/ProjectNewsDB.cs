@@ -398,10 +398,10 @@ namespace Zalbevo.SqlServer
             if (Zalbevo.Common.Utils.IsMatch(recommend, @"^[a-zA-Z\d-]{1,50}$"))
             {
                 // Wraps the value in commas. Because the value itself holds no comma, the
-                // charindex test below matches only rows whose whole Recommend field equals the
-                // value.
+                // charindex test below matches rows whose comma-separated Recommend field holds
+                // the value as one whole item.
                 recommend = "," + recommend + ",";
-                iStrWhere.Append(" and charindex(',' + recommend + ',' , '" + recommend + "')>0");
+                iStrWhere.Append(" and charindex('" + recommend + "', ',' + recommend + ',')>0");
             }
 
             string iOrderColumn = "orderid";
@@ -786,8 +786,9 @@ namespace Zalbevo.SqlServer
             DateTime startDate;
             DateTime nowDate = GetSunday(DateTime.Now);
             // Moves from that Sunday to the following day. For a Wednesday this is the Monday two
-            // days before it, which is used as the start of the week.
-            nowDate = nowDate.AddDays(1); //再添加1天就变成一周的开始了
+            // days before it, which is used as the start of the week. On a Sunday it steps back to
+            // the Monday six days earlier.
+            nowDate = nowDate.AddDays(nowDate.Date == DateTime.Now.Date ? -6 : 1); //再添加1天就变成一周的开始了
             // Formatting to "yyyy-MM-dd" and parsing back drops the time part, so the range starts
             // at midnight of that day.
             startDate = DateTime.Parse(nowDate.ToString(@"yyyy-MM-dd"));
