@@ -133,7 +133,7 @@ namespace Zalbevo.SqlServer
         {
             // A lookup that finds no row still caches the empty object, so later calls for that id
             // return it from cache until the cache is cleared.
-            string cachekey = "RecommendFilesGetInfo@" + id;
+            string cachekey = "ProductFilesGetInfo@" + id;
             if (GetCache(cachekey) != null)
             {
                 return (ProductFilesInfo)GetCache(cachekey);
@@ -158,7 +158,7 @@ namespace Zalbevo.SqlServer
         {
             // Uses a different key prefix from GetInfo so results by file id and by row id never
             // overwrite each other.
-            string cachekey = "RecommendFilesGetInfoByFileid@" + fileid;
+            string cachekey = "ProductFilesGetInfoByFileid@" + fileid;
             if (GetCache(cachekey) != null)
             {
                 return (ProductFilesInfo)GetCache(cachekey);

@@ -149,9 +149,9 @@ namespace Zalbevo.SqlServer
         /// </summary>
         public static RecommendInfo GetInfo(string projectNo)
         {
-            // The lookup by project number uses the same cache prefix and the same not-found
+            // The lookup by project number uses its own cache prefix and the same not-found
             // caching as the lookup by record id.
-            string cacheKey = "RecommendProjectGetInfo@" + projectNo;
+            string cacheKey = "RecommendProjectGetInfoByNo@" + projectNo;
             if (GetCache(cacheKey) != null)
             {
                 return (RecommendInfo)GetCache(cacheKey);
@@ -410,7 +410,7 @@ namespace Zalbevo.SqlServer
             // The key joins the parameters with '$' so each distinct filter set and page gets its
             // own cached table. Dates are formatted to the second, so two calls that differ only
             // by milliseconds share a page.
-            _change.SetCacheKey = tableName + "$" + pagesize + "$" + pageindex + "$" + createuserid + "$" + cityid + "$" + area1 + "$" + area2 + "$" + sprice1 + "$" + sprice2 + "$" + price1 + "$" + price2 + "$" + recStatus.ToString() + "$" + startDate.ToString("yyyy-MM-dd HH:mm:ss") + "$" + endDate.ToString("yyyy-MM-dd HH:mm:ss") + "$" + isBetween.ToString() + "$" + landType + "$" + projectType + "$" + q + "$" + ordercolumn + "$" + ordertype.ToString();
+            _change.SetCacheKey = tableName + "$" + pagesize + "$" + pageindex + "$" + createuserid + "$" + cityid + "$" + area1 + "$" + area2 + "$" + sprice1 + "$" + sprice2 + "$" + price1 + "$" + price2 + "$" + recStatus.ToString() + "$" + Status.ToString() + "$" + startDate.ToString("yyyy-MM-dd HH:mm:ss") + "$" + endDate.ToString("yyyy-MM-dd HH:mm:ss") + "$" + isBetween.ToString() + "$" + landType + "$" + projectType + "$" + q + "$" + ordercolumn + "$" + ordertype.ToString();
 
             SqlLib _dosql = new SqlLib();
 
