@@ -22,7 +22,7 @@ namespace Enterprise.Tests
         public void AddingSalesDataReachesTheDatabaseAndGivesNoIdWhenItFails()
         {
             string id = FreshDomain.Run(() => SalesDataDB.Add(new SalesDataInfo { CityName = "Test city", ProType = "House", PriceCount = 100m, AreaCount = 10m }).ToString());
-            Assert.Equal("0", id);
+            Assert.StartsWith("SqlException: ", id);
         }
 
         [Fact]
@@ -33,7 +33,7 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void PagingAQueryWithoutADatabaseGivesAnEmptyPage()
+        public void PagingAQueryWithoutADatabaseSurfacesTheFailedConnection()
         {
             string answer = FreshDomain.Run(() =>
             {
@@ -41,7 +41,7 @@ namespace Enterprise.Tests
                 DataTable table = page.GetDataTable("ProjectExpand_News", "", "NewsID", "", "order by NewsID desc", null);
                 return table.Rows.Count + "/" + page.DataCount;
             });
-            Assert.Equal("0/0", answer);
+            Assert.StartsWith("SqlException: ", answer);
         }
 
         [Fact]

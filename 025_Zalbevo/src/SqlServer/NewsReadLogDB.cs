@@ -87,8 +87,8 @@ namespace Zalbevo.SqlServer
             parameters.Add(DB.CreateParameter("@ClientIP", SqlDbType.VarChar, Info.ClientIP));
             parameters.Add(DB.CreateParameter("@CreateDate", SqlDbType.DateTime, Info.CreateDate));
             DataTable dt = DB.DoExecuteSqlString(sql.ToString(), parameters);
-            // Caches are cleared only when the insert returned a row; a failed insert leaves them
-            // and returns 0.
+            // Caches are cleared only when the insert returned a row; a failed insert throws and
+            // leaves them.
             if (dt != null && dt.Rows.Count > 0)
             {
                 RemoveAllCache();

@@ -187,7 +187,7 @@ namespace Zalbevo.SqlServer
             // The id comes from the "select @@IDENTITY" appended to the INSERT. @@IDENTITY reports
             // the last identity produced in the session, which can belong to a table filled by a
             // trigger rather than this one. The cache is cleared only when a row comes back, so a
-            // failed insert returns 0 and leaves the cache alone.
+            // failed insert throws and leaves the cache alone.
             if (dt != null && dt.Rows.Count > 0)
             {
                 RemoveAllCache();//清除缓存

@@ -177,6 +177,7 @@ namespace Zalbevo.SqlServer
             }
             catch (Exception ex)
             {
+                throw;
             }
             finally
             {
@@ -204,6 +205,7 @@ namespace Zalbevo.SqlServer
             }
             catch (Exception ex)
             {
+                throw;
             }
             finally
             {
@@ -227,6 +229,7 @@ namespace Zalbevo.SqlServer
             }
             catch (Exception ex)
             {
+                throw;
             }
             finally
             {
@@ -255,6 +258,7 @@ namespace Zalbevo.SqlServer
             }
             catch (Exception ex)
             {
+                throw;
             }
             finally
             {
@@ -274,6 +278,7 @@ namespace Zalbevo.SqlServer
             }
             catch (Exception ex)
             {
+                throw;
             }
             finally
             {
@@ -301,6 +306,7 @@ namespace Zalbevo.SqlServer
             }
             catch (Exception ex)
             {
+                throw;
             }
             finally
             {
