@@ -156,7 +156,7 @@ namespace HumanResourceLib.HumanInfo.BPM.DAL
                                 {
                                     if (Day > 0)
                                     {
-                                        LeaveTime = DayC;
+                                        LeaveTime = Day > DayC ? DayC : Day;
                                     }
                                     else
                                     {
