@@ -266,6 +266,7 @@ namespace Obtelix.ElecInvoice
             string projectId = new COSystemLib.Ado.SystemParamValue().getParamValue("3035200610", "1");
             string url = new COSystemLib.Ado.SystemParamValue().getParamValue("3035200610", "3");
             string otherWhere = " and b.LastUpdateDateTime>=convert(varchar(10),getdate(),120)";
+            ParameterList lastDate = new ParameterList();
             // Any missing setting ends the run before the date stamp is written, so the sync is
             // attempted again on the next call.
             if (string.IsNullOrEmpty(secret) || string.IsNullOrEmpty(url) || string.IsNullOrEmpty(projectId))
@@ -281,13 +282,15 @@ namespace Obtelix.ElecInvoice
                 {
                     return;
                 }
+                otherWhere = " and b.LastUpdateDateTime>=@LastDate";
+                lastDate.addParameter("@LastDate", SqlDbType.Date, 0, DateTime.Parse(dleqbDate).Date);
             }
             else
             {
                 // With no stored date, the filter is dropped and every active sale and rent
                 // customer is sent. Otherwise only customers whose LastUpdateDateTime falls on or
-                // after today's midnight are sent. Style 120 truncated to varchar(10) gives a
-                // yyyy-MM-dd string.
+                // after the midnight of the stored last-run date are sent. Style 120 truncated to
+                // varchar(10) gives a yyyy-MM-dd string.
                 otherWhere = "";
             }
             // The stamp is written before any customer is sent, so a run that fails partway is not
@@ -315,7 +318,7 @@ where a.IsCeased=1 {0}
             // alike.
             sql = string.Format(sql, otherWhere);
             DataTable dt = new DataTable();
-            COSystemLib.DataSource.Query(sql, null, dt);
+            COSystemLib.DataSource.Query(sql, lastDate, dt);
             var Logger = new COSystemLib.Log.DBLogger();
             PublicTools pt = new PublicTools();
             // Each customer is its own request chain. An exception for one row is logged by the
@@ -398,7 +401,7 @@ where a.IsCeased=1 {0}
                         // the code can be checked without depending on the shape of data. It is
                         // parsed as OuterMsg only after a 200.
                         OuterMsg2 msg1 = JsonConvert.DeserializeObject<OuterMsg2>(res1);
-                        if (msg1.code == 200)
+                        if (msg1.code == 200 && JsonConvert.DeserializeObject<OuterMsg>(res1).data?.Count > 0)
                         {
                             //修改客户
                             OuterMsg msg = JsonConvert.DeserializeObject<OuterMsg>(res1);
