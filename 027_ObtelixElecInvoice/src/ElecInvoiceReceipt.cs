@@ -22,7 +22,7 @@ namespace Obtelix.ElecInvoice
         /// use of the class.
         /// </summary>
         private static string ConnectionString = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
-        private static SqlConnection conn = new SqlConnection(ConnectionString);
+        private const string DefaultUrl = "http://203.0.113.10:8199";
 
         /// <summary>
         /// Property names are the JSON field names Json.NET sends, so renaming one changes the
@@ -113,6 +113,7 @@ namespace Obtelix.ElecInvoice
             string strResult = "";
             try
             {
+                SqlConnection conn = new SqlConnection(ConnectionString);
                 SystemParamValue pv = new SystemParamValue();
                 // Authorization, access key and base URL come from system parameters. An empty URL
                 // or code falls back to the built-in defaults below.
@@ -123,7 +124,7 @@ namespace Obtelix.ElecInvoice
 
                 if (PublicFuction.CNullToStr(Url) == "")
                 {
-                    Url = "http://203.0.113.10:8199";
+                    Url = DefaultUrl;
                 }
 
                 string OrganizationCode = pv.getParamValue(conn, "3035200610", "5");
@@ -492,10 +493,15 @@ namespace Obtelix.ElecInvoice
                     Reason = "作废";
                 }
 
+                SqlConnection conn = new SqlConnection(ConnectionString);
                 SystemParamValue pv = new SystemParamValue();
                 var Authorization = pv.getParamValue(conn, "3035200610", "1");
                 var AccessKey = pv.getParamValue(conn, "3035200610", "2");
                 var Url = pv.getParamValue(conn, "3035200610", "3");
+                if (PublicFuction.CNullToStr(Url) == "")
+                {
+                    Url = DefaultUrl;
+                }
                 var opc = pv.getParamValue(conn, "3035200610", "5");
 
 
