@@ -1093,42 +1093,42 @@ namespace Obtelix.ElecInvoice
                     // mixed case of BillFund, BillFundToUpper and UserName.
                     string templateData = "{"
                        + "\"root\":{"
-                       + "\"companyName\":\"" + rt.companyName + "\","
-                       + "\"customerName\":\"" + rt.customerName + "\","
-                       + "\"billNum\":\"" + rt.billNum + "\","
-                       + "\"billCode\":\"" + rt.billCode + "\","
-                       + "\"houseName\":\"" + rt.houseName + "\","
-                       + "\"usedDate\":\"" + rt.usedDate + "\","
-                       + "\"chargeItemName1\":\"" + rt.chargeItemName1 + "\","
-                       + "\"calcDate1\":\"" + rt.calcDate1 + "\","
-                       + "\"amount1\":\"" + rt.amount1 + "\","
-                       + "\"price1\":\"" + rt.price1 + "\","
-                       + "\"chargePaid1\":\"" + rt.chargePaid1 + "\","
-                       + "\"chargeItemName2\":\"" + rt.chargeItemName2 + "\","
-                       + "\"calcDate2\":\"" + rt.calcDate2 + "\","
-                       + "\"amount2\":\"" + rt.amount2 + "\","
-                       + "\"price2\":\"" + rt.price2 + "\","
-                       + "\"chargePaid2\":\"" + rt.chargePaid2 + "\","
-                       + "\"chargeItemName3\":\"" + rt.chargeItemName3 + "\","
-                       + "\"calcDate3\":\"" + rt.calcDate3 + "\","
-                       + "\"amount3\":\"" + rt.amount3 + "\","
-                       + "\"price3\":\"" + rt.price3 + "\","
-                       + "\"chargePaid3\":\"" + rt.chargePaid3 + "\","
-                       + "\"chargeItemName4\":\"" + rt.chargeItemName4 + "\","
-                       + "\"calcDate4\":\"" + rt.calcDate4 + "\","
-                       + "\"amount4\":\"" + rt.amount4 + "\","
-                       + "\"price4\":\"" + rt.price4 + "\","
-                       + "\"chargePaid4\":\"" + rt.chargePaid4 + "\","
-                       + "\"chargeItemName5\":\"" + rt.chargeItemName5 + "\","
-                       + "\"calcDate5\":\"" + rt.calcDate5 + "\","
-                       + "\"amount5\":\"" + rt.amount5 + "\","
-                       + "\"price5\":\"" + rt.price5 + "\","
-                       + "\"chargePaid5\":\"" + rt.chargePaid5 + "\","
-                       + "\"BillFundToUpper\":\"" + rt.BillFundToUpper + "\","
-                       + "\"BillFund\":\"" + rt.BillFund + "\","
-                       + "\"squareTypeName\":\"" + rt.squareTypeName + "\","
-                       + "\"remark\":\"" + rt.remark + "\","
-                       + "\"UserName\":\"" + rt.UserName + "\""
+                       + "\"companyName\":\"" + JsonText(rt.companyName) + "\","
+                       + "\"customerName\":\"" + JsonText(rt.customerName) + "\","
+                       + "\"billNum\":\"" + JsonText(rt.billNum) + "\","
+                       + "\"billCode\":\"" + JsonText(rt.billCode) + "\","
+                       + "\"houseName\":\"" + JsonText(rt.houseName) + "\","
+                       + "\"usedDate\":\"" + JsonText(rt.usedDate) + "\","
+                       + "\"chargeItemName1\":\"" + JsonText(rt.chargeItemName1) + "\","
+                       + "\"calcDate1\":\"" + JsonText(rt.calcDate1) + "\","
+                       + "\"amount1\":\"" + JsonText(rt.amount1) + "\","
+                       + "\"price1\":\"" + JsonText(rt.price1) + "\","
+                       + "\"chargePaid1\":\"" + JsonText(rt.chargePaid1) + "\","
+                       + "\"chargeItemName2\":\"" + JsonText(rt.chargeItemName2) + "\","
+                       + "\"calcDate2\":\"" + JsonText(rt.calcDate2) + "\","
+                       + "\"amount2\":\"" + JsonText(rt.amount2) + "\","
+                       + "\"price2\":\"" + JsonText(rt.price2) + "\","
+                       + "\"chargePaid2\":\"" + JsonText(rt.chargePaid2) + "\","
+                       + "\"chargeItemName3\":\"" + JsonText(rt.chargeItemName3) + "\","
+                       + "\"calcDate3\":\"" + JsonText(rt.calcDate3) + "\","
+                       + "\"amount3\":\"" + JsonText(rt.amount3) + "\","
+                       + "\"price3\":\"" + JsonText(rt.price3) + "\","
+                       + "\"chargePaid3\":\"" + JsonText(rt.chargePaid3) + "\","
+                       + "\"chargeItemName4\":\"" + JsonText(rt.chargeItemName4) + "\","
+                       + "\"calcDate4\":\"" + JsonText(rt.calcDate4) + "\","
+                       + "\"amount4\":\"" + JsonText(rt.amount4) + "\","
+                       + "\"price4\":\"" + JsonText(rt.price4) + "\","
+                       + "\"chargePaid4\":\"" + JsonText(rt.chargePaid4) + "\","
+                       + "\"chargeItemName5\":\"" + JsonText(rt.chargeItemName5) + "\","
+                       + "\"calcDate5\":\"" + JsonText(rt.calcDate5) + "\","
+                       + "\"amount5\":\"" + JsonText(rt.amount5) + "\","
+                       + "\"price5\":\"" + JsonText(rt.price5) + "\","
+                       + "\"chargePaid5\":\"" + JsonText(rt.chargePaid5) + "\","
+                       + "\"BillFundToUpper\":\"" + JsonText(rt.BillFundToUpper) + "\","
+                       + "\"BillFund\":\"" + JsonText(rt.BillFund) + "\","
+                       + "\"squareTypeName\":\"" + JsonText(rt.squareTypeName) + "\","
+                       + "\"remark\":\"" + JsonText(rt.remark) + "\","
+                       + "\"UserName\":\"" + JsonText(rt.UserName) + "\""
                        + "}" + "}";
 
 
@@ -1258,6 +1258,13 @@ namespace Obtelix.ElecInvoice
                 taxNo = PublicFuction.CNullToStr(dt.Rows[0][0]);
             }
             return taxNo;
+        }
+
+        private static string JsonText(string value)
+        {
+            // Escapes the value for use inside a JSON string literal, without the surrounding quotes.
+            string quoted = JsonConvert.ToString(value ?? "");
+            return quoted.Substring(1, quoted.Length - 2);
         }
 
         private static string MaskSecret(string text, string secret)
