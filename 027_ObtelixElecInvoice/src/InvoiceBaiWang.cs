@@ -1593,7 +1593,7 @@ namespace Obtelix.ElecInvoice
                 data.message = e.getSubMessage();
                 if (ErrReturn == 0)
                 {
-                   DoFailDzBill(billusedid, 0, e.getSubMessage());
+                   DoFailDzBill(billusedid, DBID, e.getSubMessage());
                 }
             }
             return data;
@@ -1982,7 +1982,7 @@ namespace Obtelix.ElecInvoice
                 t.InsertSystemLog("发票开票返回异常" + e.getSubMessage());
                 t.InsertSystemLog("发票开票返回异常" + e.getSubCode());
                 data.message = e.getSubMessage();
-                DoFailDzBill(billusedid, 0, e.getSubMessage());
+                DoFailDzBill(billusedid, DBID, e.getSubMessage());
             }
             return data;
         }
@@ -2458,6 +2458,7 @@ namespace Obtelix.ElecInvoice
                 string strAddress = "";
                 string strAddressBm = "";
                 int bankKj = 0;
+                bool parkSuffix = false;
                 #region 获取发票日期
                 string yfpqy = "";
                 string fpdate = "";
@@ -2534,12 +2535,16 @@ namespace Obtelix.ElecInvoice
                         }
                         // This goods code turns the item into a parking-service line: it renames
                         // the item, appends " 00:00" to the first-row period dates and sets the
-                        // unit. The suffix is added once per matching row.
+                        // unit. The suffix is added only once.
                         if (PublicFuction.CNullToStr(dr["GoodsTaxNo"]) == "3040502020200000000")
                         {
                             strsum = "*经营租赁*车辆停放服务";
-                            strsday += " 00:00";
-                            sEday += " 00:00";
+                            if (!parkSuffix)
+                            {
+                                strsday += " 00:00";
+                                sEday += " 00:00";
+                                parkSuffix = true;
+                            }
                             strsumx = "平方米";
                         }
                         string strYHZCBS = "0";
@@ -2953,7 +2958,7 @@ namespace Obtelix.ElecInvoice
                 data.message = e.getSubMessage();
                 if (ErrReturn == 0)
                 {
-                    DoFailDzBill(billusedid, 0, e.getSubMessage());
+                    DoFailDzBill(billusedid, DBID, e.getSubMessage());
                 }
                 else
                 {
