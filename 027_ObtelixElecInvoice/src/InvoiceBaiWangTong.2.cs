@@ -486,10 +486,16 @@ namespace Obtelix.ElecInvoice
         public DataTable GetIsUploadDataTable(string YFPHM)
         {
             DataTable dt = new DataTable();
-            // This matches on invoice number alone with no invoice code, so it returns one row for
-            // each stored invoice that has this number.
+            // This matches on invoice number, limited to the original invoice code when one is
+            // known.
             string sql = "select IsRedUpload,XXBBH from Bill_BillUsed where BillNum='" + EscapeSqlValue(YFPHM) + "'";
-            DataSource.Query(sql, null, dt);
+            ParameterList pl = new ParameterList();
+            if (!string.IsNullOrEmpty(this.YFPDM))
+            {
+                sql += " and BillCode=@BillCode";
+                pl.addParameter("@BillCode", SqlDbType.VarChar, 100, this.YFPDM);
+            }
+            DataSource.Query(sql, pl, dt);
             return dt;
         }
 
@@ -500,10 +506,16 @@ namespace Obtelix.ElecInvoice
         /// <param name="typeBz"></param>
         public void UpDateIsUpload(string YFPHM, string FPQQLSH, string typeBz)
         {
-            // Sets the red-letter upload flag and XXBBH on every row with this invoice number,
-            // whatever its invoice code.
+            // Sets the red-letter upload flag and XXBBH on the rows with this invoice number,
+            // limited to the original invoice code when one is known.
             string sql = "update Bill_BillUsed set IsRedUpload='" + EscapeSqlValue(typeBz) + "',XXBBH='" + EscapeSqlValue(FPQQLSH) + "' where BillNum='" + EscapeSqlValue(YFPHM) + "'";
-            DataSource.Execute(sql, null);
+            ParameterList pl = new ParameterList();
+            if (!string.IsNullOrEmpty(this.YFPDM))
+            {
+                sql += " and BillCode=@BillCode";
+                pl.addParameter("@BillCode", SqlDbType.VarChar, 100, this.YFPDM);
+            }
+            DataSource.Execute(sql, pl);
         }
 
         private static string EscapeSqlValue(string value)

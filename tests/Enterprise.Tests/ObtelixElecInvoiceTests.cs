@@ -77,6 +77,13 @@ namespace Enterprise.Tests
         {
             Assert.Equal(expected, SendByCategory.ConvertDX(decimal.Parse(amount, System.Globalization.CultureInfo.InvariantCulture)));
         }
+
+        [Fact]
+        public void TheRedUploadFlagIsSetOnTheOriginalInvoiceCodeOnly()
+        {
+            string sql = FreshDomain.Run(() => DbLog.FailedSql(() => new InvoiceBaiWangTong("00000001", "A001", "", "", "").UpDateIsUpload("00000001", "T1", "2")));
+            Assert.Contains("where BillNum='00000001' and BillCode=@BillCode", sql);
+        }
     }
 
     /// <summary>
