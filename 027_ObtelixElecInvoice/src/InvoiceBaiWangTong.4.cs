@@ -274,7 +274,7 @@ namespace Obtelix.ElecInvoice
                         if (spsmjhwcBz != "") {
                             spsmjhwcBz = spsmjhwcBz.Substring(0, spsmjhwcBz.Length - 1);
                         }
-                        remarkBz = remarkBz.Replace("[房产全称],", t.GetHouseResNameList(paymentIDs, DBID) + ";");
+                        remarkBz = spsmjhwcBz.Replace("[房产全称],", t.GetHouseResNameList(paymentIDs, DBID) + ";");
                     }
                     else {
                         remarkBz = COSystemLib.Base.PublicFuction.CNullToStr(BillRemark);
@@ -423,10 +423,10 @@ namespace Obtelix.ElecInvoice
                         }
                         if(PublicFuction.CNullToStr(joKpA["message"]["code"]) != "0"
                         && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "060000"
-                        && PublicFuction.CNullToStr(joKp["message"]["code"]) != "T300"
-                        && PublicFuction.CNullToStr(joKp["message"]["code"]) != "T3000"
-                        && PublicFuction.CNullToStr(joKp["message"]["code"]) != "302"
-                        && PublicFuction.CNullToStr(joKp["message"]["code"]) != "DK1001"
+                        && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "T300"
+                        && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "T3000"
+                        && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "302"
+                        && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "DK1001"
                         )	
                         {
                             throw new Exception(PublicFuction.CNullToStr(joKpA["message"]["messages"]));
@@ -551,10 +551,10 @@ namespace Obtelix.ElecInvoice
                             }
                             if(PublicFuction.CNullToStr(joKpA["message"]["code"]) != "0"
                             && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "060000"
-                            && PublicFuction.CNullToStr(joKp["message"]["code"]) != "T300"
-                            && PublicFuction.CNullToStr(joKp["message"]["code"]) != "T3000"
-                            && PublicFuction.CNullToStr(joKp["message"]["code"]) != "302"
-                            && PublicFuction.CNullToStr(joKp["message"]["code"]) != "DK1001"
+                            && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "T300"
+                            && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "T3000"
+                            && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "302"
+                            && PublicFuction.CNullToStr(joKpA["message"]["code"]) != "DK1001"
                             )	
                             {
                                 throw new Exception(PublicFuction.CNullToStr(joKpA["message"]["messages"]));
