@@ -311,8 +311,8 @@ namespace Obtelix.ElecInvoice
                     {
                         //客户端传入有备注，优先取传入值
                         XH = PublicFuction.CNullToStr(BillRemark);
+                        XH = XH.Replace(@"\n", "\n");
                         XH = XH.Replace(@"\", "");
-                        XH = XH.Replace("n", "\n");
                     }
                     // A red invoice's remark is always replaced by a reference to the original
                     // invoice code and number, whatever remark was built or passed in.
