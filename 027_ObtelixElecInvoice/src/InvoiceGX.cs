@@ -51,7 +51,7 @@ namespace Obtelix.ElecInvoice
         static string ConnectionString = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
         private static SystemParamValue paramValue = new SystemParamValue();
         //连接对象
-        private static SqlConnection conn = new SqlConnection(ConnectionString);
+        private SqlConnection conn = new SqlConnection(ConnectionString);
 
         private static PublicTools t = new PublicTools();
 
@@ -397,7 +397,7 @@ namespace Obtelix.ElecInvoice
 
                 }
                 // Rows are turned into invoice lines only when the procedure reports a positive
-                // code. Otherwise the invoice is built with no lines and zero totals.
+                // code. Otherwise the issue stops with an exception.
                 if (rt.Code > 0)
                 {
                     #region 判断是否按自然月生成账单
@@ -586,6 +586,10 @@ namespace Obtelix.ElecInvoice
                     }
 
                     #endregion
+                }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + rt.Code);
                 }
 
                 //单笔不能超过开票最大值
@@ -832,7 +836,7 @@ namespace Obtelix.ElecInvoice
                         }
                         #endregion
                         //解析返回值
-                        result = JsonConvert.DeserializeObject<GXQueryElectricKpResult>(resultStr);
+                        result = JsonConvert.DeserializeObject<GXQueryElectricKpResult>(resultStr) ?? new GXQueryElectricKpResult();
 
                         // Success needs both code "0000" and a non-empty invoice number (FP_HM).
                         // Setting i to 11 ends the loop after this pass.
