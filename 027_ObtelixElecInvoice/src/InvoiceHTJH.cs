@@ -1584,7 +1584,7 @@ namespace Obtelix.ElecInvoice
 
                     request.hsbz = 1;
                     // The service user and password come from the tax settings and go in the inner
-                    // content. That content is logged in full below.
+                    // content. The logged copies below carry a masked password.
                     request.gsdm = pPhti.UserName;
                     request.yhdm = pPhti.Password;   
 
@@ -1640,8 +1640,11 @@ namespace Obtelix.ElecInvoice
                         }
                     }
                     string requestJson = JsonConvert.SerializeObject(request);
-                    dbLog.LogMessage("全电发票开票请求内层报文:" + url + "?content=" + requestJson);
-                    t.InsertSystemLog("全电发票开票请求内层报文:" + url + "?content=" + requestJson);
+                    request.yhdm = "***";
+                    string requestLog = JsonConvert.SerializeObject(request);
+                    request.yhdm = pPhti.Password;
+                    dbLog.LogMessage("全电发票开票请求内层报文:" + url + "?content=" + requestLog);
+                    t.InsertSystemLog("全电发票开票请求内层报文:" + url + "?content=" + requestLog);
                     string content = t.ToBase64String(requestJson);
                     QOutRequest outRequest = new QOutRequest();
                     outRequest.appid = pPhti.AppID;
@@ -1650,10 +1653,13 @@ namespace Obtelix.ElecInvoice
                     outRequest.signature = "";
                     outRequest.content = content;
                     string order = JsonConvert.SerializeObject(outRequest);
-                    dbLog.LogMessage("全电发票开票请求:" + url + "?order=" + order);
-                    t.InsertSystemLog("全电发票开票请求:" + url + "?order=" + order);
-                    dbLog.LogMessage("全电发票开票请求:" + url + "?order=" + EncodeBase64(order));
-                    t.InsertSystemLog("全电发票开票请求:" + url + "?order=" + EncodeBase64(order));
+                    outRequest.content = t.ToBase64String(requestLog);
+                    string orderLog = JsonConvert.SerializeObject(outRequest);
+                    outRequest.content = content;
+                    dbLog.LogMessage("全电发票开票请求:" + url + "?order=" + orderLog);
+                    t.InsertSystemLog("全电发票开票请求:" + url + "?order=" + orderLog);
+                    dbLog.LogMessage("全电发票开票请求:" + url + "?order=" + EncodeBase64(orderLog));
+                    t.InsertSystemLog("全电发票开票请求:" + url + "?order=" + EncodeBase64(orderLog));
                     string base64 = order;
                     // The invoice and its lines are saved as pending (flag 0, no date) before the
                     // service is called. A failed save throws and nothing is posted. A failed post
@@ -1744,6 +1750,10 @@ namespace Obtelix.ElecInvoice
                     }
                     catch
                     {
+                        if (code == "0")
+                        {
+                            throw;
+                        }
                         // A null or unparseable response lands here. If response itself is null,
                         // this line throws again and the outer catch rethrows it.
                         DZFPResponse.ReturnCode = 100;
@@ -2289,6 +2299,10 @@ namespace Obtelix.ElecInvoice
                     }
                     catch
                     {
+                        if (code == "0000")
+                        {
+                            throw;
+                        }
                         DZFPResponse.ReturnCode = 100;
                         DZFPResponse.ReturnMsg = _XmlDocument.DocumentElement.SelectSingleNode("body").SelectSingleNode("returnmsg").InnerText;
                         t.DoFailDzBill(rtnBillUsedID, DBID, DZFPResponse.ReturnMsg);
@@ -2522,7 +2536,7 @@ where a.ID={0} and a.IsUsed=1 and a.BillFund<0";
         //数据库连接字符串
         private static string ConnectionString = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
         //实例化数据库链接
-        private static SqlConnection conn = new SqlConnection(ConnectionString);
+        private SqlConnection conn = new SqlConnection(ConnectionString);
 
         //实例化公共类
         private static PublicTools t = new PublicTools();
