@@ -666,7 +666,7 @@ namespace Obtelix.ElecInvoice
         public string SKRUserName;
         private static ILogger dbLog = new DBLogger();//2016-06-30 日志收集
         private static string ConnectionString = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
-        private static SqlConnection conn = new SqlConnection(ConnectionString);
+        private SqlConnection conn = new SqlConnection(ConnectionString);
         public string Email = "";
         public string skMessage = "";
         private string APPKey = string.Empty;
@@ -736,6 +736,7 @@ namespace Obtelix.ElecInvoice
             CustomerBankAccount = BankAccount;
 
             BillRemark = "";
+            MobilePhone = "";
         }
 
 
@@ -1228,6 +1229,7 @@ namespace Obtelix.ElecInvoice
                         if (showReadFlag == 1)
                         {
                             goodsNum = PublicFuction.CNullToDec(row["PeriodCnt"]);
+                            if (goodsNum == 0) goodsNum = 1;
                             goodsUnit = PublicFuction.CNullToStr(row["PriceUnit"]);
                         }
                         if (PublicFuction.CNullToInt(row["ChargeItemTypeID"]) == 3)
@@ -1364,6 +1366,10 @@ namespace Obtelix.ElecInvoice
                         bds.Add(bd);
                     }
                 }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + retCode.Code);
+                }
                 if (housetax.Quota > 0 && housetax.Quota < Math.Abs(skHj))
                 {
                     throw new Exception("开具单笔电子发票金额最大不能超过" + housetax.Quota);
@@ -1432,7 +1438,7 @@ namespace Obtelix.ElecInvoice
                 {
                     hxKpReq.specificFactor = "03";
                 }
-                else if (TDYSNAME == "不动产销售发票")
+                else if (TDYSNAME == "不动产销售发票" || TDYSNAME == "不动产销售")
                 {
                     hxKpReq.specificFactor = "05";
                 }
@@ -1557,6 +1563,10 @@ namespace Obtelix.ElecInvoice
                 if (BillMasterID > 0)
                 {
                     t.SaveBillDetail(bds, BillMasterID, DBID);
+                }
+                else
+                {
+                    throw new Exception("航信全电开票异常，请重新开票");
                 }
 
                 index = JsonConvert.SerializeObject(hxKpReq);//源格式
@@ -1836,10 +1846,18 @@ namespace Obtelix.ElecInvoice
                 dbLog.LogMessage("航信全电-红字信息表申请返回:" + strReturn);
                 t.InsertSystemLog("航信全电-红字信息表申请返回:" + strReturn);
 
-                if (strReturn.ToString().Contains("200"))
+                if (strReturn.ToString().Contains("200") && PublicFuction.CNullToStr(JObject.Parse(strReturn)["code"]) == "200")
                 {
                     JObject carkKp = JObject.Parse(strReturn);
                     String BillUuid = PublicFuction.CNullToStr(carkKp["data"]);
+                    if (AesKey != "" && BillUuid != "")
+                    {
+                        BillUuid = AESDecrypt(BillUuid, APPSecret);
+                        if (BillUuid.Length > 1 && BillUuid.StartsWith("\"") && BillUuid.EndsWith("\""))
+                        {
+                            BillUuid = BillUuid.Substring(1, BillUuid.Length - 2); //取出头和尾
+                        }
+                    }
                     SaveBillNo(YFPHM, BillNo,BillUuid);
                     return BillNo;
                 }
