@@ -1363,6 +1363,10 @@ namespace Obtelix.ElecInvoice
                         Andetails.Add(billDetail);
                     }
                 }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + code.Code);
+                }
                 #endregion
                 // The remark is built from the per-line templates only for payment-based issues
                 // with no caller remark. The trailing ';' is trimmed and the placeholder is
@@ -1871,6 +1875,10 @@ namespace Obtelix.ElecInvoice
                         billDetail.TaxRate = PublicFuction.CNullToDec(dr["TaxRate"]);
                         Andetails.Add(billDetail);
                     }
+                }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + code.Code);
                 }
                 #endregion
                 InvoiceOpenRequest1 request = new InvoiceOpenRequest1();//创建开票实例
@@ -2623,6 +2631,10 @@ namespace Obtelix.ElecInvoice
                         billDetail.TaxRate = PublicFuction.CNullToDec(dr["TaxRate"]);
                         Andetails.Add(billDetail);
                     }
+                }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + code.Code);
                 }
                 #endregion
                 #region  开票总额限制

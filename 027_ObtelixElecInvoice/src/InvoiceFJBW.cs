@@ -189,8 +189,7 @@ namespace Obtelix.ElecInvoice
             {
                 @return = DataSource.RunProc("Charge_Bill_DisplayForDZFP", parameters, dt);
             }
-            // A non-positive code from the procedure leaves no lines, but the request is still
-            // sent with zero totals.
+            // A non-positive code from the procedure stops the issue with an exception.
             if (@return.Code > 0)
             {
                 int isshowcalc = t.IsShowCalc2();
@@ -320,6 +319,10 @@ namespace Obtelix.ElecInvoice
                     model.TaxRate = PublicFuction.CNullToDec(dr["TaxRate"]);
                     billDs.Add(model);
                 }
+            }
+            else
+            {
+                throw new Exception("获取电子发票开票数据失败:" + @return.Code);
             }
             /*单笔发票金额最大*/
             if (info.Quota > 0 && info.Quota < Math.Abs(PublicFuction.CNullToDec(totalAmountB.ToString())))

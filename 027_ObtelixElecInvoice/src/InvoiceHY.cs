@@ -183,10 +183,18 @@ namespace Obtelix.ElecInvoice
             {
                 ck = COSystemLib.DataSource.RunProc("Charge_Bill_DisplayForDZFP", list, Dt);
             }
-            // When the procedure reports no success, no lines are added and all totals stay at 0.
+            // When the procedure reports no success, the issue stops with an exception.
             if (ck.Code > 0)
             {
                 int Jsxm = t.IsShowCalc2();
+                for (int i = 0; i < Dt.Rows.Count; i++)
+                {
+                    decimal a = PublicFuction.CNullToDec(Dt.Rows[i]["BillFund"]);
+                    if (a > 0 && PublicFuction.CNullToStr(YFPHM) != "")
+                        a = 0 - a;
+                    if (a < 0)
+                        HongChong = -1;
+                }
                 for (int i = 0; i < Dt.Rows.Count; i++)
                 {
                     DataRow row = Dt.Rows[i];
@@ -200,8 +208,8 @@ namespace Obtelix.ElecInvoice
                         Amount = 0 - Amount;
 
                     // A single negative line is enough to turn the whole invoice into a red
-                    // (reversing) invoice. HongChong keeps the value -1 for all later rows and
-                    // decides which request is sent further down.
+                    // (reversing) invoice. The pass above has already set HongChong for every
+                    // row, and it decides which request is sent further down.
                     if (Amount < 0)
                         HongChong = -1;
                     decimal xmsl = 1; //数量
@@ -288,6 +296,10 @@ namespace Obtelix.ElecInvoice
                     bd.TaxRate = PublicFuction.CNullToDec(row["TaxRate"]);
                     billDetails.Add(bd);
                 }
+            }
+            else
+            {
+                throw new Exception("获取电子发票开票数据失败:" + ck.Code);
             }
             // The limit is checked against the absolute total, so red invoices are limited too. A
             // Quota of zero or less means no limit. For example, with Quota 10000, a total of

@@ -219,8 +219,7 @@ namespace Obtelix.ElecInvoice
                 ret1 = DataSource.RunProc("Charge_Bill_DisplayForDZFP", list1, dt);
             }
 
-            // If the procedure reports failure, no lines are added and the totals stay zero, yet
-            // the request is still built and sent.
+            // If the procedure reports failure, the issue stops with an exception.
             if (ret1.Code > 0)
             {
                 int showCalc = t.IsShowCalc2();
@@ -332,6 +331,10 @@ namespace Obtelix.ElecInvoice
                     bills.Add(detail);
                 }
 
+            }
+            else
+            {
+                throw new Exception("获取电子发票开票数据失败:" + ret1.Code);
             }
 
             // The quota is compared with the absolute total, so credit notes are limited as well.

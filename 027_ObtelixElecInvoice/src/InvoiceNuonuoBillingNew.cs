@@ -883,6 +883,10 @@ namespace Obtelix.ElecInvoice
 
                     }
                 }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + rc.Code);
+                }
                 // A Quota of 0 or less means there is no limit. Otherwise the absolute total is
                 // checked, so a red invoice of -5000 is tested against the same quota as a blue
                 // invoice of 5000.

@@ -971,6 +971,10 @@ namespace Obtelix.ElecInvoice
                         listBillDetail.Add(bd);
                     }
                 }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + result.Code);
+                }
                 // A quota of 0 or less means no limit. Otherwise an invoice whose total (ignoring
                 // sign) is above the quota is refused before anything is saved or sent.
                 if (hti.Quota > 0 && hti.Quota < Math.Abs(hjje))

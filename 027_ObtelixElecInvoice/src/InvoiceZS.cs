@@ -1817,6 +1817,10 @@ namespace Obtelix.ElecInvoice
                     }
                     #endregion
                 }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + ret.Code);
+                }
                 #region 组装订单报文
                 //第二步：开票参数组织体
                 if (houseTaxInfo.Quota > 0 && houseTaxInfo.Quota < Math.Abs(AmountIncludeTax))

@@ -302,8 +302,8 @@ and a.OrderNo<>'' and a.YKPRQ<>''";
             {
                 rc = COSystemLib.DataSource.RunProc("Charge_Bill_DisplayForDZFP", pl, dtBillPayment);
             }
-            // No detail lines are built unless the procedure returns a positive code; the request
-            // is still sent, with an empty detail list.
+            // No detail lines are built unless the procedure returns a positive code; otherwise
+            // the issue stops with an exception.
             if (rc.Code > 0)
             {
                 int IsShowCalc = IsShowCalc2();
@@ -412,6 +412,10 @@ and a.OrderNo<>'' and a.YKPRQ<>''";
                     bdlist.Add(billDetail);
                 }
 
+            }
+            else
+            {
+                throw new Exception("获取电子发票开票数据失败:" + rc.Code);
             }
 
             // A quota of 0 or less means no limit. Otherwise the absolute gross total is checked,

@@ -110,8 +110,7 @@ namespace WyglClass.Charge
                 rc1 = COSystemLib.DataSource.RunProc("Charge_Bill_DisplayForDZFP", parameters, dtFeeresult1);
             }
 
-            // When the procedure returns no success code there are no lines, and an invoice with
-            // zero totals is still built.
+            // When the procedure returns no success code, the issue stops with an exception.
             if (rc1.Code > 0)
             {
                 int isShowCalc = IsShowCalc2();
@@ -262,6 +261,10 @@ namespace WyglClass.Charge
                     lstBillDetail.Add(detail1);
                 } //for (int i = 0; i < dtFeeresult1.Rows.Count; i++)
             } //if (rc1.Code > 0) 
+            else
+            {
+                throw new Exception("获取电子发票开票数据失败:" + rc1.Code);
+            }
             //开票限额检查
             if (houseTaxInfo.Quota > 0 && houseTaxInfo.Quota < Math.Abs(PublicFuction.CNullToDec(totalAmountAndTax.ToString())))//excel请求限额
             {

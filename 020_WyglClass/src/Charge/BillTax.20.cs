@@ -172,6 +172,10 @@ namespace WyglClass.Charge
 					billDetails.Add(billDetail);
 				}
 			}
+			else
+			{
+				throw new System.Exception("获取电子发票开票数据失败:" + returnCode.Code);
+			}
 			// Row remarks are used only for payment-based bills that have no explicit BillRemark.
 			// Otherwise BillRemark is used as given, including on the prepayment path.
 			if (COSystemLib.Base.PublicFuction.CNullToStr(paymentIDs) != "" && COSystemLib.Base.PublicFuction.CNullToStr(this.BillRemark) == "")

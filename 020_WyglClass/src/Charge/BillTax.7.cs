@@ -585,7 +585,10 @@ namespace WyglClass.Charge
                 InsertSystemLog("发票抬头:" + billTitle + ",缴款明细ID:" + paymentIDs + ",预收款明细ID:" + preIDs + ",电子发票[开具电子发票]请求报文发票明细:" + TCISRestrict);
               
             }
-            // If the stored procedure reports no success, an empty dictionary is returned.
+            else
+            {
+                throw new Exception("获取电子发票开票数据失败:" + rc.Code);
+            }
             return Parameters;
         }
         private Dictionary<string, string> GetRequeset(HouseTaxInfo houseTaxInfo, ObjectResponse objectResponse)

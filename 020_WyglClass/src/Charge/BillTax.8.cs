@@ -349,6 +349,10 @@ namespace WyglClass.Charge
                     }
                 }
             }
+            else
+            {
+                throw new Exception("获取电子发票开票数据失败:" + ret.Code);
+            }
 
             // The quota check runs on the absolute gross total, so a red-letter reversal is
             // limited the same way as a normal invoice. A quota of zero or less turns the limit

@@ -370,6 +370,10 @@ namespace WyglClass.Charge
                         }
                     }
                 }
+                else
+                {
+                    throw new Exception("获取电子发票开票数据失败:" + returnCode.Code);
+                }
                 // The absolute value is compared so the limit also applies to reversals. A Quota
                 // of 0 or less turns the check off.
                 if (houseTaxInfo.Quota > 0 && houseTaxInfo.Quota < Math.Abs(totalAmount))

@@ -453,8 +453,7 @@ namespace WyglClass.Charge
             }
 
 
-            // When the procedure fails, no lines are built, and an invoice with empty details and
-            // zero totals is still sent.
+            // When the procedure fails, nothing is sent; its code comes back as the return code.
             if (rc.Code > 0)
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
@@ -532,6 +531,12 @@ namespace WyglClass.Charge
                     bd.TaxRate = PublicFuction.CNullToDec(row["TaxRate"]);
                     dtl.Add(bd);
                 }
+            }
+            else
+            {
+                rtn.returnCode = rc.Code.ToString();
+                rtn.returnMsg = "获取电子发票开票数据失败";
+                return rtn;
             }
             // An automatic remark is built only for payment items without a remark of their own.
             // Otherwise BillRemark is used, even when it is empty.
