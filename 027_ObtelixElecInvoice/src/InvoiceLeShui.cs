@@ -300,6 +300,10 @@ namespace Obtelix.ElecInvoice
                             bdList.Add(bd);
                         }
                     }
+                    else
+                    {
+                        throw new Exception("获取电子发票开票数据失败:" + code.Code);
+                    }
 
                     // The quota is checked against the absolute total, so reversals are limited
                     // too. A quota of 0 or less means no limit. The exception is caught below and
@@ -706,7 +710,7 @@ namespace Obtelix.ElecInvoice
                             // On paper invoices the sign travels on the quantity: number is a ×
                             // PeriodCnt, and the unit prices stay positive. With PeriodCnt 2 on a
                             // reversal, number is -2, taxPrice is 53 and amountWithTax is -106.
-                            eid.number = (decimal)PublicFuction.CNullToInt(a * lUnitPrice);
+                            eid.number = a * lUnitPrice;
                             eid.taxPrice = Math.Round((PublicFuction.CNullToDec(bdrin["NotTaxAmount"]) + PublicFuction.CNullToDec(bdrin["TaxAmount"])) / lUnitPrice, 8);
                             eid.withoutTaxPrice = Math.Round(PublicFuction.CNullToDec(bdrin["NotTaxAmount"]) / lUnitPrice, 8);
                             eid.amountWithTax = Math.Round((PublicFuction.CNullToDec(bdrin["NotTaxAmount"]) + PublicFuction.CNullToDec(bdrin["TaxAmount"])) * a, 2);
@@ -744,6 +748,10 @@ namespace Obtelix.ElecInvoice
                             bd.TaxRate = PublicFuction.CNullToDec(bdrin["TaxRate"]);
                             bdList.Add(bd);
                         }
+                    }
+                    else
+                    {
+                        throw new Exception("获取电子发票开票数据失败:" + code.Code);
                     }
 
                     // Same quota rule as the electronic path: absolute total, and 0 means

@@ -84,6 +84,13 @@ namespace Enterprise.Tests
             string sql = FreshDomain.Run(() => DbLog.FailedSql(() => new InvoiceBaiWangTong("00000001", "A001", "", "", "").UpDateIsUpload("00000001", "T1", "2")));
             Assert.Contains("where BillNum='00000001' and BillCode=@BillCode", sql);
         }
+
+        [Fact]
+        public void LeshuiIssuingStopsWhenTheBillLinesCannotBeRead()
+        {
+            string answer = FreshDomain.Run(() => new InvoiceLeShui().PostDZFPBillInfoSL("T20260101001", "Test buyer", "1", "", "S1", "", 0).msg);
+            Assert.Equal("获取电子发票开票数据失败:-999", answer);
+        }
     }
 
     /// <summary>
