@@ -29,7 +29,7 @@ namespace Obtelix.ElecInvoice
         /// with TypeInitializationException.
         /// </summary>
         private static string ConnectionString = COSystemLib.Base.PublicFuction.Decrypt(System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString());
-        private static SqlConnection conn = new SqlConnection(ConnectionString);
+        private SqlConnection conn = new SqlConnection(ConnectionString);
         private static PublicTools t = new PublicTools();
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace Obtelix.ElecInvoice
 
         static string ConnectionString = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
 
-        static SqlConnection conn = new SqlConnection(ConnectionString);
+        SqlConnection conn = new SqlConnection(ConnectionString);
 
         static PublicTools t = new PublicTools();
 
@@ -291,6 +291,10 @@ namespace Obtelix.ElecInvoice
                     code = DataSource.RunProc("Charge_Bill_DisplayForDZFP", pl, dt);
                 }
 
+                if (code.Code <= 0)
+                {
+                    throw new Exception("获取电子发票开票明细失败");
+                }
                 if (code.Code > 0)
                 {
                     int iscalcauto = t.IsShowCalc2();
@@ -753,7 +757,10 @@ namespace Obtelix.ElecInvoice
                 }
             }
 
-            queryResponse.result = "success";
+            if (response.status == "0000")
+            {
+                queryResponse.result = "success";
+            }
 
             return queryResponse;
         }

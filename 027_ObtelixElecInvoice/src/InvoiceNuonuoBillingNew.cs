@@ -18,7 +18,7 @@ namespace Obtelix.ElecInvoice
         //服务器连接字符串
         private static string ConnectionString = COSystemLib.Base.PublicFuction.Decrypt(System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString());
         //服务器连接
-        private static SqlConnection conn = new SqlConnection(ConnectionString);
+        private SqlConnection conn = new SqlConnection(ConnectionString);
         //公用方法
         private static PublicTools t = new PublicTools();
         //诺诺平台上传方式

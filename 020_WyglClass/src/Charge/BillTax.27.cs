@@ -34,10 +34,10 @@ namespace WyglClass.Charge
         /// </summary>
         static string ConnectionString = COSystemLib.Base.PublicFuction.Decrypt(System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString());
         /// <summary>
-        /// A single static connection that all callers of this class share. The overloads that take
+        /// The connection of this instance, not shared with other callers. The overloads that take
         /// their own connection do not use it.
         /// </summary>
-        static SqlConnection conn = new SqlConnection(ConnectionString);
+        SqlConnection conn = new SqlConnection(ConnectionString);
 
         #region 入职系统开具电子/纸质发票
         /// <summary>
