@@ -15,7 +15,7 @@ namespace Obtelix.ElecInvoice
     {
         private static COSystemLib.Log.ILogger dbLog = new COSystemLib.Log.DBLogger();
         private static string ConnectionString = COSystemLib.Base.PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
-        private static SqlConnection conn = new SqlConnection(ConnectionString);
+        private SqlConnection conn = new SqlConnection(ConnectionString);
         private static PublicTools t = new PublicTools();
 
         public string CustomerTaxCode; //购方税号
@@ -1092,6 +1092,7 @@ namespace Obtelix.ElecInvoice
                     //发票余量不足抛出异常
                     if (!string.IsNullOrEmpty(invKC.result[0].remainNum) && int.Parse(invKC.result[0].remainNum) < 1)
                     {
+                        DoFailDzBill(billuid, DBID, "企业开票余量不足!分机号" + extensionNums + "发票余量:" + invKC.result[0].remainNum);
                         throw new Exception("企业开票余量不足!分机号" + extensionNums + "发票余量:" + invKC.result[0].remainNum);
                     }
                 }
