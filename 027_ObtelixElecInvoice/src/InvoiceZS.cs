@@ -22,7 +22,7 @@ namespace Obtelix.ElecInvoice
     {
         private static COSystemLib.Log.ILogger dbLog = new COSystemLib.Log.DBLogger();
         private static string ConnectionString = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
-        private static SqlConnection conn = new SqlConnection(ConnectionString);
+        private SqlConnection conn = new SqlConnection(ConnectionString);
         private static PublicTools t = new PublicTools();
 
 
@@ -1433,7 +1433,7 @@ namespace Obtelix.ElecInvoice
             t.InsertSystemLog("中税电子发票查询pdf返回:" + lfResult);
 
             string downloadQrCodeBase64 = "";
-            if (lfResult.Contains("downloadQrCodeBase64"))
+            if (lfResult.Contains("downloadUrl"))
             {
                 JObject jo = JObject.Parse(lfResult);
                 if (jo["data"] != null)
