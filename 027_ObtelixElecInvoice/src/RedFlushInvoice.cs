@@ -31,10 +31,9 @@ namespace Obtelix.ElecInvoice
         /// </summary>
         private static String ConnectionString = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
         /// <summary>
-        /// One static connection shared by every instance and thread, used below for every
-        /// parameter lookup.
+        /// One connection per instance, used below for every parameter lookup.
         /// </summary>
-        private static System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(ConnectionString); //数据库连接实例
+        private System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(ConnectionString); //数据库连接实例
         private static PublicTools t = new PublicTools();
 
         public RedFlushInvoice()
