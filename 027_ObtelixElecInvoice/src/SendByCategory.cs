@@ -369,7 +369,7 @@ namespace Obtelix.ElecInvoice
                 dbOperationLog.add(string.Format("合同作废失败，失败原因：{0}", e.Message));
 
                 // Unlike the other calls, a transport failure here reaches the caller, carrying
-                // only the original message. A non-zero service code below is still only logged.
+                // only the original message. A non-zero service code below is also thrown.
                 throw new Exception(e.Message);
             }
 
@@ -380,6 +380,8 @@ namespace Obtelix.ElecInvoice
                 dbLog.LogMessage(string.Format("合同作废失败，失败原因：{0}", ServiceResoponse.Message));
 
                 dbOperationLog.add(string.Format("合同作废失败，失败原因：{0}", ServiceResoponse.Message));
+
+                throw new Exception("合同作废失败，失败原因：" + ServiceResoponse.Message);
             }
         }
 
