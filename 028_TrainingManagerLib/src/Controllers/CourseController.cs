@@ -42,7 +42,7 @@ namespace TrainingManagerLib.Controllers
                 {
                     IsWork = VertifyPreViewUrl(PreUrl);
                 }
-                if (IsWork == 0)
+                if (IsWork != 1)
                 {
                     //如果预览地址无效或访问失败,生成一个新的路径
                     String HtmlUrl = Row["HtmlUrl"].ToString();
