@@ -52,5 +52,12 @@ namespace Enterprise.Tests
             Assert.Equal("[]", new Invest().GetQuestionJosn(1));
             Assert.Equal("[]", new Invest().GetAnswer(1, 7));
         }
+
+        [Fact]
+        public void UserResultsAreOrderedAfterTheGivenCondition()
+        {
+            string sql = DbLog.FailedSql(() => new Invest().QueryUserResult(" And A.SurveyID=5"));
+            Assert.Contains("A.SurveyID=5 Order By A.CreateTime Desc", sql);
+        }
     }
 }

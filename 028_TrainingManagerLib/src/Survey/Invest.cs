@@ -151,7 +151,7 @@ Where 1=1 ";
             {
                 Sql = Sql + Condition;
             }
-            Sql += "Order By A.CreateTime Desc";
+            Sql += " Order By A.CreateTime Desc";
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
             DataTable Table = new DataTable();
