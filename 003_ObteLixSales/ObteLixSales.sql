@@ -1,7 +1,7 @@
 -- Objects of 003_ObteLixSales that no file of the first commit shows, written from their callers'
--- words (to be checked against the real database). Each issue appends its objects at the end.
+-- words (to be checked against the real database).
 
--- ===== issue 39 (item 2): the Sales_SalesMap_* procedures of SalesMap/SalesMapDao.cs =====
+-- ===== The Sales_SalesMap_* procedures of SalesMap/SalesMapDao.cs =====
 
 -- 销售地图特殊角色：0 物管，1 内勤(HouseTree 另读 2)
 CREATE TABLE Sales_SalesMap_SpecialPermission (
@@ -405,7 +405,7 @@ AS
     ORDER BY a.OpDate DESC, a.ID DESC
 GO
 
--- ===== issue 31: Sales.Contract's search, add and modify =====
+-- ===== Sales.Contract's search, add and modify =====
 
 -- 签约查询：结果列 ID, ContractDate, CustomerID, CustomerName, HouseName, SalesArea, HouseSignPrice, ActualChargeSum, PaidSum,
 -- Commission(外部经纪人 @OutBrokerID 在该签约上的佣金)、ContractUserName, IsSubmitCheckName；只含用户可操作项目(CRM_OperatorHouse)的签约。

@@ -1,7 +1,7 @@
 -- Objects made for 018_SydeBex (SQL Server). Each was made where no file of the first commit names the
 -- table, column or procedure the code needs; to be checked against the real database.
 
--- Issue 35: charging in the mobile API (ChargeBllMobile.cs, ChargeBllPay.cs)
+-- Charging in the mobile API (ChargeBllMobile.cs, ChargeBllPay.cs)
 
 -- 账户管理中的账单通知（ChargeBll.SaveChargeNotice / GetChargeNoticeList）
 CREATE TABLE Wygl_Charge_ChargeNotice (

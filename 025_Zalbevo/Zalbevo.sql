@@ -1,6 +1,6 @@
 -- Objects made for 025_Zalbevo where no first-commit file shows them; to be checked against the real database.
 
--- issue 58: DocumentDB's hit ranking and read history count the reads of a document (the columns of
+-- DocumentDB's hit ranking and read history count the reads of a document (the columns of
 -- DocumentReadLogInfo, named like ProjectExpand_MarketAnalysisReadLog and the other read logs).
 CREATE TABLE ProjectExpand_DocumentReadLog (
     ID INT IDENTITY(1,1) PRIMARY KEY,

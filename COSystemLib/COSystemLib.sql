@@ -1,7 +1,7 @@
 -- Objects made for COSystemLib where no file of the first commit names the table that keeps the data.
 -- To be checked against the real database.
 
--- issue 32: the per-user setting (SystemUserSetting, e.g. "Default_Precinct") and the persons fixed for a
+-- The per-user setting (SystemUserSetting, e.g. "Default_Precinct") and the persons fixed for a
 -- department (SystemDepartment.SaveFixedPersons, SystemUsers.GetDeptFixed)
 CREATE TABLE System_UserSetting (
     UserID bigint NOT NULL,
@@ -15,7 +15,7 @@ CREATE TABLE System_Department_FixedPersons (
     FixedPersons bigint NOT NULL
 );
 
--- issue 34: the posts, businesses and groups the HR interface syncs (SystemPostBusiness, SystemGroupsType)
+-- The posts, businesses and groups the HR interface syncs (SystemPostBusiness, SystemGroupsType)
 CREATE TABLE System_GroupsType (
     ID bigint IDENTITY(1,1) PRIMARY KEY, GroupsTypeID varchar(50), GroupsTypeName nvarchar(100), State int, Remark nvarchar(500),
     EHRID varchar(100), ThirdUpdateDate datetime, OrderID bigint

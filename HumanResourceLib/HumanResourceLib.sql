@@ -1,7 +1,7 @@
 -- Objects of the database made for HumanResourceLib where no file of the first commit names them.
 -- Each holds just what its callers write and read; to be checked against the real database.
 
--- issue 34: the HR interface of 018 (HR/*)
+-- The HR interface of 018 (HR/*)
 CREATE TABLE HR_ChangeDetail (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     TypeID int,                -- 1 join, 2 confirmation, 3 change, 4 leave, 5 join by transfer
@@ -62,5 +62,5 @@ CREATE TABLE HR_PhoneWorkCheckUserFile (
     AuditStatus varchar(10), MonthSwitchNum int, Approximation decimal(18,4)
 )
 
--- issue 33: the labour contracts the BPM's contract process (form Ldht) signs (HumanInfo.Contract.Add)
+-- The labour contracts the BPM's contract process (form Ldht) signs (HumanInfo.Contract.Add)
 ALTER TABLE HR_Contract ADD ContractCode varchar(50), ContractType varchar(50), SignDate datetime, BeginDate datetime, EndDate datetime, Remark nvarchar(800)

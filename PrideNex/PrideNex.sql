@@ -1,6 +1,6 @@
 -- Objects made for PrideNex where no file shows them; to be checked against the real database.
 
--- issue 33: the steps shared with accounts, which NSTask.QueryMyShareTask lists and 018's Task.PickupShareStep
+-- The steps shared with accounts, which NSTask.QueryMyShareTask lists and 018's Task.PickupShareStep
 -- takes over (in the BPM database, beside BPMInstProcSteps).
 CREATE TABLE BPMInstShareSteps (
     StepID int NOT NULL,

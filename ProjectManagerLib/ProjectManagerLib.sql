@@ -1,6 +1,6 @@
 -- Objects made for ProjectManagerLib where no file shows them; to be checked against the real database.
 
--- issue 33: the week plans of 018's WeekPlanServer (PerPlanning, PerConclude, Calendar/CalendarDaily) and the
+-- The week plans of 018's WeekPlanServer (PerPlanning, PerConclude, Calendar/CalendarDaily) and the
 -- plans to read of 007's MatterWeekPlanRecord (PerPlanning.QueryUnRead, 013's PlanService).
 
 CREATE TABLE Project_Calendar (
