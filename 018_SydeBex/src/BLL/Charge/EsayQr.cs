@@ -3,7 +3,7 @@ namespace SydeBex.BLL.Charge
     public partial class ChargeBll
     {
         /// <summary>
-        /// 易生二维码下单请求(签名类型signType见ChargeBll.4.cs)
+        /// 易生二维码下单请求(签名类型signType见ChargeBll.EsayQrModels.cs)
         /// </summary>
         public partial class EsayQr
         {
