@@ -1,4 +1,4 @@
-// InvoiceBaiWangTong.6.cs imports these namespaces of the maker's components library and calls nothing of them.
+// InvoiceBaiWangTong.IssueModels.cs imports these namespaces of the maker's components library and calls nothing of them.
 namespace WygL.Components
 {
     internal class NamespaceMarker
