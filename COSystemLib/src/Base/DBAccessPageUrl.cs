@@ -134,7 +134,7 @@ namespace COSystemLib.Base
         private static DBAccess[] ReadDBAccess()
         {
             DataTable dt = new DataTable();
-            DataSource.Query("SELECT ParamValueID,ParamValueName,ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=90100585 ORDER BY ParamValueID", null, dt);
+            DataSource.Query("SELECT ParamValueID,ParamValueName,ParamValue FROM System_ParamValue WITH(NOLOCK) WHERE ParamTypeID=" + DBAccessParamType + " ORDER BY ParamValueID", null, dt);
             DBAccess[] list = new DBAccess[dt.Rows.Count];
             for (int i = 0; i < dt.Rows.Count; i++)
             {
