@@ -44,7 +44,7 @@ namespace HumanResourceLib.Assess.WorkCheck
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(ht["UserID"]));
-            pl.addParameter("@CheckDate", SqlDbType.DateTime, 0, ht.ContainsKey("CheckDate") ? (object)PublicFuction.CNullToDate(ht["CheckDate"]).Date : System.DateTime.Today);
+            pl.addParameter("@CheckDate", SqlDbType.DateTime, 0, ht.ContainsKey("CheckDate") ? PublicFuction.CNullToDate(ht["CheckDate"]).Date : System.DateTime.Today);
             return Select(FileColumns + @", D.DepartmentName, D.AncestorName,
 stuff((select ',' + T.WorkCheckName from HR_WorkCheck W with(nolock) inner join HR_WorkCheckType T with(nolock) on T.ID = W.TypeID
  where W.UserID = U.UserID and W.CheckDate = @CheckDate for xml path('')), 1, 1, '') WorkRecord,
