@@ -11,7 +11,7 @@ namespace AdministrationLib.Stamp
     /// </summary>
     public class Stamp_LendTask
     {
-        private static ParameterList Task(string TaskID)
+        private static ParameterList TaskParameters(string TaskID)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@TaskID", SqlDbType.Int, 0, PublicFuction.CNullToInt(TaskID));
@@ -44,7 +44,7 @@ namespace AdministrationLib.Stamp
         /// <summary>Records that the task (its serial number, in the name of the user) applies to lend the stamps of the list.</summary>
         public ReturnCode Apply(int TaskID, string SerialNum, long UserID, string stampIDs)
         {
-            ParameterList pl = Task(TaskID.ToString());
+            ParameterList pl = TaskParameters(TaskID.ToString());
             List<string> names = StampManage.StampParameters(stampIDs, pl);
             if (names.Count == 0)
             {
@@ -62,7 +62,7 @@ namespace AdministrationLib.Stamp
             DataTable dt = new DataTable();
             ReturnCode rc = DataSource.Query(@"update M set Status = 3 from Stamp_Manage M inner join Stamp_LendTask L on L.StampID = M.ID where L.TaskID = @TaskID and L.Status = 0
 update Stamp_LendTask set Status = 1 where TaskID = @TaskID and Status = 0
-select @@rowcount", Task(TaskID), dt);
+select @@rowcount", TaskParameters(TaskID), dt);
             if (rc.Code < 0)
             {
                 return rc;
@@ -78,20 +78,20 @@ select @@rowcount", Task(TaskID), dt);
         public ReturnCode Return(string TaskID)
         {
             return DataSource.Execute(@"update M set Status = 1 from Stamp_Manage M inner join Stamp_LendTask L on L.StampID = M.ID where L.TaskID = @TaskID and L.Status = 1
-update Stamp_LendTask set Status = 2 where TaskID = @TaskID and Status = 1", Task(TaskID));
+update Stamp_LendTask set Status = 2 where TaskID = @TaskID and Status = 1", TaskParameters(TaskID));
         }
 
         /// <summary>The task is withdrawn (sent back, deleted, aborted): its stamps not yet returned are available again.</summary>
         public ReturnCode Reject(string TaskID)
         {
             return DataSource.Execute(@"update M set Status = 1 from Stamp_Manage M inner join Stamp_LendTask L on L.StampID = M.ID where L.TaskID = @TaskID and L.Status in (0, 1)
-update Stamp_LendTask set Status = -1 where TaskID = @TaskID and Status in (0, 1)", Task(TaskID));
+update Stamp_LendTask set Status = -1 where TaskID = @TaskID and Status in (0, 1)", TaskParameters(TaskID));
         }
 
         /// <summary>The task goes back to its drafter to be filled again: the stamps it waits for are available until it is sent again.</summary>
         public ReturnCode RecedeRestart(string TaskID)
         {
-            return DataSource.Execute("update M set Status = 1 from Stamp_Manage M inner join Stamp_LendTask L on L.StampID = M.ID where L.TaskID = @TaskID and L.Status = 0", Task(TaskID));
+            return DataSource.Execute("update M set Status = 1 from Stamp_Manage M inner join Stamp_LendTask L on L.StampID = M.ID where L.TaskID = @TaskID and L.Status = 0", TaskParameters(TaskID));
         }
     }
 }
