@@ -12,7 +12,7 @@ using static Enterprise.Tests.DbLog;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// 018: charging in the mobile API (Package.14, .16 and the ChargeBll members of .15 and _Charge), the meter,
+    /// 018: charging in the mobile API (Package.ChargeBills, .ChargeSync and the ChargeBll members of .QingdaoCharges and _Charge), the meter,
     /// house and car-park work of 020 and the pushes to outside platforms. No SQL Server and no platform runs here.
     /// </summary>
     public class SydeBexChargeMobileTests : IDisposable

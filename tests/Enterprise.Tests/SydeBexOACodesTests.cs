@@ -6,7 +6,7 @@ namespace Enterprise.Tests
 {
     /// <summary>
     /// 018: the OA NWCodes of OADicInit sent through Package.DealRequest with a seeded token, and the public calls of
-    /// Package.17 and Package.10 that no *DicInit registers (the BPM's HR and salary callbacks, the purchase-apply callback
+    /// Package.HotentHr and Package.IcbcCustomers that no *DicInit registers (the BPM's HR and salary callbacks, the purchase-apply callback
     /// 30502010 sent the same way; the work-order request), called the way DealRequest invokes a method. No SQL Server runs here.
     /// </summary>
     public class SydeBexOACodesTests

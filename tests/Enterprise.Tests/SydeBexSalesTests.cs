@@ -9,7 +9,7 @@ using static Enterprise.Tests.DbLog;
 
 namespace Enterprise.Tests
 {
-    /// <summary>018 sales app of the mobile API (SalesDicInit of Package.12/13): each job group sent as its NWCode through DealRequest with a seeded token, up to its database call.</summary>
+    /// <summary>018 sales app of the mobile API (SalesDicInit of Package.Sales/.SalesReports): each job group sent as its NWCode through DealRequest with a seeded token, up to its database call.</summary>
     public class SydeBexSalesTests
     {
         private const string Customer = "{\"CustomerID\":4,\"CustomerName\":\"张三\",\"IDType\":\"1\",\"IDNumber\":\"110101199001011234\",\"Gender\":\"1\",\"Birthday\":\"1990-01-01\",\"MobilePhone\":\"13800000000\",\"HomePhone\":\"\",\"MailAddress\":\"\",\"PostCode\":\"\"}";

@@ -14,7 +14,7 @@ namespace Enterprise.Tests
 {
     /// <summary>
     /// 018's service repairs (ServiceRepair over ServiceLib, WorkFlowLib and COSystemLib's workflow) and the
-    /// customer-service calls of Package.2.2 and .3.2, each up to its database call. No SQL Server runs here.
+    /// customer-service calls of Package.ServiceCreation and .WorkOrders, each up to its database call. No SQL Server runs here.
     /// </summary>
     public class SydeBexServiceRepairTests : IDisposable
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// 018: the mobile store-house NWCodes of Package.4.2 (material in/out bills, apply bills, stock) over
+    /// 018: the mobile store-house NWCodes of Package.StoreHouse (material in/out bills, apply bills, stock) over
     /// StoreHouseBillBll, StoreHouseBillDetailBll and MaterialBalanceBll, sent through Package.DealRequest with a
     /// seeded token; InventoryBll and the mall's stock-in message. No SQL Server runs here.
     /// </summary>

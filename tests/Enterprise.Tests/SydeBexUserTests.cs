@@ -14,7 +14,7 @@ namespace Enterprise.Tests
 {
     /// <summary>
     /// 018: a mobile user's default project and own account, a customer's houses and verify code, the department tree
-    /// and the projects and staffing of a department (Package.6/.8, Customer, SelfAccount, SystemBase), each up to its
+    /// and the projects and staffing of a department (Package.CheckHouse/.SystemBase, Customer, SelfAccount, SystemBase), each up to its
     /// database call. No SQL Server runs here.
     /// </summary>
     public class SydeBexUserTests : IDisposable

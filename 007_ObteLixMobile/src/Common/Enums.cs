@@ -31,7 +31,7 @@ namespace ObteLix.Mobile.Common
             /// </summary>
             品质管理=20,//品质管理
 
-            // 调用方(018 IndexMatter、Package.7)所用的英文名
+            // 调用方(018 IndexMatter、Package.OwnersAndHouses)所用的英文名
             MyWorkRecord = 待办流程,
             MyTask = 待办流程,
             Email = 内部邮件,
