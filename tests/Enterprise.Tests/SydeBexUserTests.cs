@@ -84,7 +84,7 @@ namespace Enterprise.Tests
         [Fact]
         public void DepartmentProjectsAreTheUsersProjectsUnderTheDepartments()
         {
-            // Department (first commit) reads the query's two tables unchecked, so without a database it throws after the query.
+            // Department reads the query's two tables unchecked, so without a database it throws after the query.
             string sql = FailedSql(() => Record.Exception(() => new Department().HouseForDepartGetList("10")));
             Assert.Contains("where B.OperatorCode=@UserID and H.ResKind=1 and H.DepartmentID in (select ID from System_Department with(nolock) where FatherDepartmentID=@ParentID)", sql);
             Assert.Contains("select dbo.F_GetFengZiDepartmentID(H.ID,1)", FailedSql(() => new Department().HouseForParentDepartGetList()));
