@@ -59,9 +59,9 @@ namespace WyglClass.Charge
             {
                 return null;
             }
-            string postData = PointCalUrl + "?Method=" + method + "&" + query;
-            new SystemOperationLog().add("会员积分接口请求：" + postData);
-            string result = DoHttpPost.DoPostUrlencoded("", postData);
+            string requestUrl = PointCalUrl + "?Method=" + method + "&" + query;
+            new SystemOperationLog().add("会员积分接口请求：" + requestUrl);
+            string result = DoHttpPost.DoPostUrlencoded("", requestUrl);
             new SystemOperationLog().add("会员积分接口返回：" + result);
             try
             {
