@@ -144,7 +144,6 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@ID", SqlDbType.BigInt, 8, id);
             return RunTable("Sales_SalesMap_GetProjectsByID", pl);
         }
-    
 
         /// <summary>
         /// 销售可看区域内的项目(分页)；projectCount 为总数
@@ -208,7 +207,6 @@ namespace ObteLix.Sales.SalesMap
             pl.addParameter("@UserID", SqlDbType.Int, 4, userId);
             return RunTable("Sales_SalesMap_GetRecentViewData", pl);
         }
-    
 
         /// <summary>
         /// 城市导航：各城市(ID, CityName, ParentID)及公司名称(CompanyName)
@@ -223,7 +221,8 @@ namespace ObteLix.Sales.SalesMap
             }
             return dt;
         }
-            /// <summary>
+
+        /// <summary>
         /// 楼盘认筹：Code 大于 0 为成功，否则 Summary 为拒绝原因
         /// </summary>
         public ReturnCode AddReserve(int houseId, string customerName, string idNumber, int reserveUserId, string statusName, int bllId)
