@@ -13,15 +13,15 @@ namespace ObteLix.PayInterface
     {
         public string Refund(string payAmount, string precinctShortName, string orderNo, int isUsingDBAccess)
         {
-            string _AppID = string.Empty, _PartnerId = string.Empty, _MD5Key = string.Empty, _RSAPrivateKey = string.Empty, _RSAPublicKey = string.Empty;
+            string sellerEmail, alipayPublicKey, privateKey, partnerID, appID;
             Common common = new Common();
-            common.GetWappaySetting(precinctShortName, out _AppID, out _MD5Key, out _RSAPrivateKey, out _RSAPublicKey, out _PartnerId);
-            if (String.IsNullOrEmpty(_RSAPrivateKey) || String.IsNullOrEmpty(_PartnerId))
+            common.GetWappaySetting(precinctShortName, out sellerEmail, out alipayPublicKey, out privateKey, out partnerID, out appID);
+            if (String.IsNullOrEmpty(privateKey) || String.IsNullOrEmpty(appID))
             {
                 return precinctShortName + "支付宝支付信息未配置";
             }
 
-            IAlipayTradeService serviceClient = F2FBiz.CreateClientInstance(BarcodePay.serverUrl, _PartnerId, _RSAPrivateKey, BarcodePay.version, BarcodePay.sign_type, _MD5Key, BarcodePay.charset);
+            IAlipayTradeService serviceClient = F2FBiz.CreateClientInstance(BarcodePay.serverUrl, appID, privateKey, BarcodePay.version, BarcodePay.sign_type, alipayPublicKey, BarcodePay.charset);
             AlipayTradeRefundContentBuilder builder = new AlipayTradeRefundContentBuilder();
             builder.out_trade_no = orderNo;
             builder.refund_amount = payAmount;

@@ -14,10 +14,10 @@ namespace ObteLix.PayInterface.Alipay
             prestr = prestr + key;
             using (MD5 md5 = new MD5CryptoServiceProvider())
             {
-                byte[] t = md5.ComputeHash(Encoding.GetEncoding(_input_charset).GetBytes(prestr));
-                for (int i = 0; i < t.Length; i++)
+                byte[] hash = md5.ComputeHash(Encoding.GetEncoding(_input_charset).GetBytes(prestr));
+                for (int i = 0; i < hash.Length; i++)
                 {
-                    sb.Append(t[i].ToString("x").PadLeft(2, '0'));
+                    sb.Append(hash[i].ToString("x").PadLeft(2, '0'));
                 }
             }
             return sb.ToString();
