@@ -11,7 +11,7 @@ namespace SydeBex.BLL.Charge
         /// </summary>
         public DataTable QueryPreCharge(QueryChargeEntity queryEntity)
         {
-            int code = 100;
+            int code;
             return new ChargeDao().QueryCharge(queryEntity.PrecinctId, queryEntity.CustomerID, queryEntity.CustomerName
                 , queryEntity.IdCardNo, queryEntity.MobilePhone, queryEntity.HouseID, queryEntity.HouseName, queryEntity.HouseShortName
                 , queryEntity.PrecinctShortName, queryEntity.StartDate, queryEntity.EndDate, queryEntity.BeginChargeDate, queryEntity.EndChargeDate
