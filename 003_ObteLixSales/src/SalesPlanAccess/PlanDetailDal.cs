@@ -1,5 +1,5 @@
 using System;
-namespace p5wxRGnvdkVWilQ4Pl
+namespace SalesPlanAccess
 {
 internal class PlanDetailDal
 {
