@@ -14,7 +14,6 @@ public Boolean PlanExists(Int32 id)
 System.Text.StringBuilder sql;
 COSystemLib.Base.ParameterList parameters;
 System.Data.DataTable table;
-Boolean exists;
 sql = new System.Text.StringBuilder();
 sql.Append(TextDecoder.x(""));
 sql.Append(TextDecoder.x("IAB3AGgAZQByAGUAIABJAEQAPQBAAEkARAA="));
@@ -22,14 +21,12 @@ parameters = new COSystemLib.Base.ParameterList();
 parameters.addParameter(TextDecoder.x("QABJAEQA"), System.Data.SqlDbType.Int, 4, id);
 table = new System.Data.DataTable();
 COSystemLib.DataSource.Query(sql.ToString(), parameters, table);
-exists = table.Rows[0][0].ToString() == TextDecoder.x("MQA=");
-return exists;
+return table.Rows[0][0].ToString() == TextDecoder.x("MQA=");
 }
 public COSystemLib.Base.ReturnCode InsertPlanDetail(ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail detail)
 {
 System.Text.StringBuilder sql;
 COSystemLib.Base.ParameterList parameters;
-COSystemLib.Base.ReturnCode result;
 sql = new System.Text.StringBuilder();
 sql.Append(TextDecoder.x(""));
 sql.Append(TextDecoder.x(""));
@@ -49,14 +46,12 @@ parameters.addParameter(TextDecoder.x("QABOAGUAeAB0AFAAbABhAG4A"), System.Data.S
 parameters.addParameter(TextDecoder.x(""), System.Data.SqlDbType.VarChar, 200, detail.CompleteWay);
 parameters.addParameter(TextDecoder.x("QABGAGkAbgBpAHMAaABEAGEAdABlADEA"), System.Data.SqlDbType.Date, 3, detail.FinishDate1);
 parameters.addParameter(TextDecoder.x("QABGAGkAbgBpAHMAaABEAGEAdABlADIA"), System.Data.SqlDbType.Date, 3, detail.FinishDate2);
-result = COSystemLib.DataSource.Execute(sql.ToString(), parameters);
-return result;
+return COSystemLib.DataSource.Execute(sql.ToString(), parameters);
 }
 public COSystemLib.Base.ReturnCode UpdatePlanDetail(ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail detail)
 {
 System.Text.StringBuilder sql;
 COSystemLib.Base.ParameterList parameters;
-COSystemLib.Base.ReturnCode result;
 sql = new System.Text.StringBuilder();
 sql.Append(TextDecoder.x("dQBwAGQAYQB0AGUAIABTAGEAbABlAHMAXwBQAGwAYQBuAF8ARABlAHQAYQBpAGwAIABzAGUAdAAgAA=="));
 sql.Append(TextDecoder.x("UABsAGEAbgBJAEQAPQBAAFAAbABhAG4ASQBEACwA"));
@@ -88,8 +83,7 @@ parameters.addParameter(TextDecoder.x(""), System.Data.SqlDbType.VarChar, 200, d
 parameters.addParameter(TextDecoder.x("QABGAGkAbgBpAHMAaABEAGEAdABlADEA"), System.Data.SqlDbType.Date, 3, detail.FinishDate1);
 parameters.addParameter(TextDecoder.x("QABGAGkAbgBpAHMAaABEAGEAdABlADIA"), System.Data.SqlDbType.Date, 3, detail.FinishDate2);
 parameters.addParameter(TextDecoder.x("QABJAEQA"), System.Data.SqlDbType.Int, 4, detail.ID);
-result = COSystemLib.DataSource.Execute(sql.ToString(), parameters);
-return result;
+return COSystemLib.DataSource.Execute(sql.ToString(), parameters);
 }
 public ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail GetPlanDetail(Int32 id)
 {
@@ -117,7 +111,6 @@ return detail;
 public ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail MapPlanDetail(System.Data.DataRow row)
 {
 ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail detail;
-ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail result;
 detail = new ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail();
 if ((row != null))
 {
@@ -157,15 +150,13 @@ if (row[TextDecoder.x("")] != System.DBNull.Value)
 detail.FinishDate2 = System.Convert.ToDateTime((row[TextDecoder.x("")]));
 }
 }
-result = detail;
-return result;
+return detail;
 }
 public System.Collections.Generic.List<ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail> ListPlanDetails(System.String condition)
 {
 System.Text.StringBuilder sql;
 System.Data.DataSet dataSet;
 System.Collections.Generic.List<ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail> details;
-System.Collections.Generic.List<ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanDetail> result;
 sql = new System.Text.StringBuilder();
 sql.Append(TextDecoder.x("cwBlAGwAZQBjAHQAIABJAEQALABQAGwAYQBuAEkARAAsAE8AcgBkAGUAcgBJAEQALABNAG8AbgB0AGgAUABsAGEAbgAsAFcAZQBlAGsAUABsAGEAbgAsAFIAZQBzAHUAbAB0ACwATQBvAG4AdABoAFQAbwB0AGEAbAAsAEYAaQBsAGwAUgBhAHQAZQAsAFIAZQBhAHMAbwBuACwARgBvAGwAbABvAHcAQQBjAHQAaQBvAG4ALABOAGUAeAB0AFAAbABhAG4ALABDAG8AbQBwAGwAZQB0AGUAVwBhAHkALABGAGkAbgBpAHMAaABEAGEAdABlADEALABGAGkAbgBpAHMAaABEAGEAdABlADIAIAA="));
 sql.Append(TextDecoder.x("IABGAFIATwBNACAAUwBhAGwAZQBzAF8AUABsAGEAbgBfAEQAZQB0AGEAaQBsACAA"));
@@ -180,15 +171,13 @@ foreach (System.Data.DataRow row in dataSet.Tables[0].Rows)
 {
 details.Add(MapPlanDetail(row));
 }
-result = details;
-return result;
+return details;
 }
 public System.Data.DataTable QueryPlansByDateRange(System.String userId, System.String unitId, System.DateTime beginDate, System.DateTime endDate, ObteLix.Sales.SalesProcess.SalesPlan.Model.PlanType planType, System.Boolean includeAll)
 {
 System.String sql;
 COSystemLib.Base.ParameterList parameters;
 System.Data.DataSet dataSet;
-System.Data.DataTable table;
 sql = TextDecoder.x("UwBFAEwARQBDAFQAIABiAC4AKgAgAEYAUgBPAE0AIABTAGEAbABlAHMAXwBQAGwAYQBuACAAYQAgAEoATwBJAE4AIABTAGEAbABlAHMAXwBQAGwAYQBuAF8ARABlAHQAYQBpAGwAIABiACAATwBOACAAYQAuAEkARAA9AGIALgBQAGwAYQBuAEkARAAgAA0ACgAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIABXAEgARQBSAEUAIABVAHMAZQByAEkARAA9AHsAMAB9ACAAYQBuAGQAIABQAHIAZQBjAGkAbgBjAHQASQBEAD0AewAxAH0AIABhAG4AZAAgAFAAbABhAG4AVAB5AHAAZQA9AHsAMgB9ACAAYQBuAGQAIABQAGwAYQBuAEQAYQB0AGUAPgA9ACcAewAzAH0AJwAgAGEAbgBkACAAUABsAGEAbgBEAGEAdABlADwAPQAnAHsANAB9ACcA");
 if (!includeAll)
 {
@@ -201,8 +190,7 @@ parameters.addParameter("@UserID", System.Data.SqlDbType.VarChar, 50, userId);
 parameters.addParameter("@UnitID", System.Data.SqlDbType.VarChar, 50, unitId);
 dataSet = new System.Data.DataSet();
 COSystemLib.DataSource.Query(sql, parameters, dataSet);
-table = dataSet.Tables[0];
-return table;
+return dataSet.Tables[0];
 }
 public System.Data.DataTable GetPreviousMonthPlans(System.String userId, System.String unitId, System.DateTime date)
 {
@@ -210,7 +198,6 @@ COSystemLib.Tools.Date.DateRang monthRange;
 System.String sql;
 COSystemLib.Base.ParameterList parameters;
 System.Data.DataSet dataSet;
-System.Data.DataTable table;
 monthRange = COSystemLib.Tools.Date.DateHelper.GetMonthRang(date);
 sql = TextDecoder.x("UwBFAEwARQBDAFQAIABiAC4ATgBlAHgAdABQAGwAYQBuACAAYQBzACAATQBvAG4AdABoAFAAbABhAG4ALABiAC4ATwByAGQAZQByAEkARAAgAEYAUgBPAE0AIABTAGEAbABlAHMAXwBQAGwAYQBuACAAYQAgAEoATwBJAE4AIABTAGEAbABlAHMAXwBQAGwAYQBuAF8ARABlAHQAYQBpAGwAIABiACAATwBOACAAYQAuAEkARAA9AGIALgBQAGwAYQBuAEkARAAgAA0ACgAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIAAgACAAIABXAEgARQBSAEUAIABVAHMAZQByAEkARAA9AHsAMAB9ACAAYQBuAGQAIABQAHIAZQBjAGkAbgBjAHQASQBEAD0AewAxAH0AIABhAG4AZAAgAFAAbABhAG4AVAB5AHAAZQA9AHsAMgB9ACAAYQBuAGQAIABQAGwAYQBuAEQAYQB0AGUAPgA9ACcAewAzAH0AJwAgAGEAbgBkACAAUABsAGEAbgBEAGEAdABlADwAPQAnAHsANAB9ACcAIABPAFIARABFAFIAIABCAFkAIABPAHIAZABlAHIAaQBkAA==");
 sql = System.String.Format(sql, "@UserID", "@UnitID", 2, monthRange.Begin.AddMonths(-1), monthRange.Begin.AddDays(-1));
@@ -219,8 +206,7 @@ parameters.addParameter("@UserID", System.Data.SqlDbType.VarChar, 50, userId);
 parameters.addParameter("@UnitID", System.Data.SqlDbType.VarChar, 50, unitId);
 dataSet = new System.Data.DataSet();
 COSystemLib.DataSource.Query(sql, parameters, dataSet);
-table = dataSet.Tables[0];
-return table;
+return dataSet.Tables[0];
 }
 public System.Data.DataTable GetPreviousWeekPlans(System.String userId, System.String unitId, System.DateTime date)
 {
@@ -231,7 +217,6 @@ System.DateTime lastWeekBegin, lastWeekEnd;
 System.String sql;
 COSystemLib.Base.ParameterList parameters;
 System.Data.DataSet dataSet;
-System.Data.DataTable table;
 monthRange = COSystemLib.Tools.Date.DateHelper.GetMonthRang(date);
 lastMonthBegin = monthRange.Begin.AddMonths(-1);
 lastMonthEnd = monthRange.Begin.AddDays(-1);
@@ -245,8 +230,7 @@ parameters.addParameter("@UserID", System.Data.SqlDbType.VarChar, 50, userId);
 parameters.addParameter("@UnitID", System.Data.SqlDbType.VarChar, 50, unitId);
 dataSet = new System.Data.DataSet();
 COSystemLib.DataSource.Query(sql, parameters, dataSet);
-table = dataSet.Tables[0];
-return table;
+return dataSet.Tables[0];
 }
 }
 }

@@ -186,7 +186,6 @@ namespace SalesPlanAccess
         public ObteLix.Sales.SalesProcess.SalesPlan.Model.Plan MapPlan(System.Data.DataRow dr)
         {
             ObteLix.Sales.SalesProcess.SalesPlan.Model.Plan model = new ObteLix.Sales.SalesProcess.SalesPlan.Model.Plan();
-            ObteLix.Sales.SalesProcess.SalesPlan.Model.Plan result ;
             if ((dr != null)) 
             {
                 model.ID = System.Convert.ToInt32(dr[TextDecoder.x("SQBEAA==")]);
@@ -214,8 +213,7 @@ namespace SalesPlanAccess
                 model.AddTime = System.Convert.ToDateTime(dr[TextDecoder.x("QQBkAGQAVABpAG0AZQA=")]);
                 model.Sta = System.Convert.ToInt32(dr[TextDecoder.x("UwB0AGEA")]);
             }
-            result = model;
-            return result;
+            return model;
         }
 
         /// <summary>
