@@ -128,6 +128,8 @@ namespace Enterprise.Tests
         {
             string answer = SiteFixture.Request("ServerDemo/WebService_GX/WebService1.asmx/SchemaService", "{\"bimRequestId\":\"r1\"}");
             Assert.Contains("\"bimRequestId\":\"r1\",\"resultCode\":\"400\"", answer);
+            string wrong = SiteFixture.Request("ServerDemo/WebService_GX/WebService1.asmx/SchemaService", "{\"bimRequestId\":\"r2\",\"bimRemoteUser\":\"u\",\"bimRemotePwd\":\"p\"}");
+            Assert.Contains("\"bimRequestId\":\"r2\",\"resultCode\":\"400\"", wrong);
         }
 
         [Fact]

@@ -374,7 +374,8 @@ namespace ServerDemo.WebService_GX
                 ResponseData(dataerr);
                 return false;
             }
-            if (string.IsNullOrEmpty(usercode) || string.IsNullOrEmpty(userpsw))
+            if (string.IsNullOrEmpty(usercode) || string.IsNullOrEmpty(userpsw)
+                || usercode != System.Configuration.ConfigurationManager.AppSettings["bimRemoteUser"] || userpsw != System.Configuration.ConfigurationManager.AppSettings["bimRemotePwd"])
             {
                 var retinfono = new ResBaseEntity { bimRequestId = bimRequestId, resultCode = "400", message = "授权账号和密码效验失败!" };
                 string dataerr = JsonConvert.SerializeObject(retinfono);
