@@ -110,6 +110,21 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ThePreviousQuestionIsTheNearestNewerOneAndTheNextTheNearestOlder()
+        {
+            using (new MobileApi())
+            {
+                System.Web.HttpContext.Current.Session["SpecialFunction"] = "";
+                string prev = DbLog.FailedSql(() => Assert.Null(new ServiceQuestion().QueryPrevOrNext(true, 5, DateTime.Now, QuestState.All)));
+                Assert.Contains("q.id>@QuestID", prev);
+                Assert.DoesNotContain("desc", prev);
+                string next = DbLog.FailedSql(() => Assert.Null(new ServiceQuestion().QueryPrevOrNext(false, 5, DateTime.Now, QuestState.All)));
+                Assert.Contains("q.id<@QuestID", next);
+                Assert.Contains("order by CreateTime desc", next);
+            }
+        }
+
+        [Fact]
         public void ReminderMailHasNoSettingsWithoutTheDatabase()
         {
             Assert.False(new OnlineServiceEmail().ConfigMailSettings());

@@ -100,7 +100,7 @@ namespace OnlineServiceLib.Ado
             // The row is chosen by id but sorted by CreateTime, so "top 1" is the nearest question
             // only while ids and creation times rise together. @CreateTime is bound but not used
             // in the SQL.
-            if (!queryPrev)
+            if (queryPrev)
             {
                 fs += " order by CreateTime ";
             }
