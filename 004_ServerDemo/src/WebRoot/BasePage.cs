@@ -86,7 +86,7 @@ namespace WebRoot
 
                 //防跨站提权SQL注入攻击
                 string chkUL = HttpContext.Current.Request.QueryString["CHKUL"] != null ? HttpContext.Current.Request.QueryString["CHKUL"].ToString() : string.Empty;
-                if (chkUL == PublicFuction.Decrypt(chkUL))
+                if (chkUL == PublicFuction.Decrypt(chkUL) || PublicFuction.Decrypt(chkUL) != username)
                 {
                 return false;
                 }
