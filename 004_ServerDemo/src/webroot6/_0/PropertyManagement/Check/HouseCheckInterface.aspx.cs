@@ -617,7 +617,7 @@ namespace webroot6._0.PropertyManagement.Check
                     {
                         sql = "insert into CheckHouse_CheckResult(CheckPlanDetailID,HouseID,CustomerName,CustomerPhone,Agent,AgentPhone,BeginDate,EndDate,DoUserID,Result,ResultContent,Remark,CreateUserID,CreateDate,UpdateUserID,UpdateDate)";
                         sql += "values({0},{1},'{2}','{3}','{4}','{5}',cast('{6}' as datetime),cast('{7}' as datetime),{8},{9},'{10}','{11}',{12},cast('{13}' as datetime),{14},cast('{15}' as datetime))";
-                        sql = string.Format(sql, 1, SqlNumber(result.HouseID), SqlText(result.CustomerName), SqlText(result.CustomerPhone), SqlText(result.Agent), SqlText(result.AgentPhone), SqlText(result.BeginDate), SqlText(result.EndDate), SqlNumber(result.DoUserID), SqlNumber(result.Result), SqlText(result.ResultContent), SqlText(result.Remark), SqlNumber(result.CreateUserID), SqlText(result.CreateDate), SqlNumber(result.UpdateUserID), SqlText(result.UpdateDate));
+                        sql = string.Format(sql, SqlNumber(result.CheckPlanDetailID), SqlNumber(result.HouseID), SqlText(result.CustomerName), SqlText(result.CustomerPhone), SqlText(result.Agent), SqlText(result.AgentPhone), SqlText(result.BeginDate), SqlText(result.EndDate), SqlNumber(result.DoUserID), SqlNumber(result.Result), SqlText(result.ResultContent), SqlText(result.Remark), SqlNumber(result.CreateUserID), SqlText(result.CreateDate), SqlNumber(result.UpdateUserID), SqlText(result.UpdateDate));
                         builder.RunInsertSql(sql, out id);
                     }
                     else
@@ -626,7 +626,7 @@ namespace webroot6._0.PropertyManagement.Check
                         int rowCount = 0;
                         sql = "Update CheckHouse_CheckResult set ";
                         sql += "CheckPlanDetailID={0},HouseID={1},CustomerName='{2}',CustomerPhone='{3}',Agent='{4}',AgentPhone='{5}',BeginDate=cast('{6}' as datetime),EndDate=cast('{7}' as datetime),DoUserID={8},Result={9},ResultContent='{10}',Remark='{11}',CreateUserID='{12}',CreateDate=cast('{13}' as datetime),UpdateUserID='{14}',UpdateDate=cast('{15}' as datetime) ";
-                        sql = string.Format(sql, 1, SqlNumber(result.HouseID), SqlText(result.CustomerName), SqlText(result.CustomerPhone), SqlText(result.Agent), SqlText(result.AgentPhone), SqlText(result.BeginDate), SqlText(result.EndDate), SqlNumber(result.DoUserID), SqlNumber(result.Result), SqlText(result.ResultContent), SqlText(result.Remark), SqlText(result.CreateUserID), SqlText(result.CreateDate), SqlText(result.UpdateUserID), SqlText(result.UpdateDate));
+                        sql = string.Format(sql, SqlNumber(result.CheckPlanDetailID), SqlNumber(result.HouseID), SqlText(result.CustomerName), SqlText(result.CustomerPhone), SqlText(result.Agent), SqlText(result.AgentPhone), SqlText(result.BeginDate), SqlText(result.EndDate), SqlNumber(result.DoUserID), SqlNumber(result.Result), SqlText(result.ResultContent), SqlText(result.Remark), SqlText(result.CreateUserID), SqlText(result.CreateDate), SqlText(result.UpdateUserID), SqlText(result.UpdateDate));
                         sql += " where ID=" + id.ToString();
                         builder.RunSql(sql, out rowCount);
 
