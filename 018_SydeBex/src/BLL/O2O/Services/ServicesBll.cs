@@ -85,7 +85,8 @@ namespace SydeBex.BLL.O2O.Services
                         .Replace("{StyleID}", JsonStringContent(queryEntity.StyleCatalog));
 
 
-                    string responsedata = new Common().DoHttpPost(common.Encrypt(jsonData, "01234567890123456789012345678901"), wyServerAddress + "sydebex.aspx");
+                    string key = String.IsNullOrEmpty(Package.EncryptKey) ? "01234567890123456789012345678901" : Package.EncryptKey;//与物业端 DealRequest 同一暗号
+                    string responsedata = new Common().DoHttpPost(common.Encrypt(jsonData, key), wyServerAddress + "sydebex.aspx");
 
                     if (responsedata == "-10001")
                     {
@@ -96,7 +97,7 @@ namespace SydeBex.BLL.O2O.Services
                         throw new Exception("上传维修信息错误了");
                     }
                     common.AddLog(0, "O2O到物业[提交事务]：JSON[" + jsonData + "] ResponseString[" + responsedata + "]", "", "", (int)Common.LogType.Request);
-                    string result2 = new Common().Decrypt(responsedata, "01234567890123456789012345678901");
+                    string result2 = new Common().Decrypt(responsedata, key);
                     JObject jobject = JObject.Parse(result2.Replace("\r\n", ""));
                     string wyRespCode = jobject.SelectToken("Response.Data.NWRespCode").ToString();
                     string Record = "";
@@ -377,7 +378,8 @@ namespace SydeBex.BLL.O2O.Services
                             .Replace("{CustomerIdea}", JsonStringContent(queryEntity.Remark));
 
 
-                        string responsedata = new Common().DoHttpPost(common.Encrypt(jsonData, "01234567890123456789012345678901"), wyServerAddress + "sydebex.aspx");
+                        string key = String.IsNullOrEmpty(Package.EncryptKey) ? "01234567890123456789012345678901" : Package.EncryptKey;//与物业端 DealRequest 同一暗号
+                        string responsedata = new Common().DoHttpPost(common.Encrypt(jsonData, key), wyServerAddress + "sydebex.aspx");
 
                         if (responsedata == "-10001")
                         {
@@ -388,7 +390,7 @@ namespace SydeBex.BLL.O2O.Services
                             throw new Exception("上传维修信息错误了");
                         }
                         common.AddLog(0, "O2O到物业[报事评价]：JSON[" + jsonData + "] ResponseString[" + responsedata + "]", "", "", (int)Common.LogType.Request);
-                        string result2 = new Common().Decrypt(responsedata, "01234567890123456789012345678901");
+                        string result2 = new Common().Decrypt(responsedata, key);
                         JObject jobject = JObject.Parse(result2.Replace("\r\n", ""));
                         string wyRespCode = jobject.SelectToken("Response.Data.NWRespCode").ToString();
                         string Record = "";
