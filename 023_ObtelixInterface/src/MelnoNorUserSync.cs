@@ -383,7 +383,7 @@ namespace Obtelix.Interface
                 //以下代码设置安全协议，解决The request was aborted: Could not create SSL/TLS secure channel.错误
                 hr = WebRequest.Create(uri) as HttpWebRequest;
                 hr.ProtocolVersion = HttpVersion.Version10;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 hr.KeepAlive = false;
             }
             else

@@ -446,7 +446,7 @@ where OrderNo='{0}'";
                 log.LogMessage("易生支付请求：" + jsonStr);
 
                 ServicePointManager.ServerCertificateValidationCallback += new System.Net.Security.RemoteCertificateValidationCallback(RemoteCertificateValidate);
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
                 HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(httpUrl + "/standard/scanPay");
                 webRequest.Method = "POST";
@@ -601,7 +601,7 @@ where OrderNo='{0}'";
             log.LogMessage("易生查询支付请求：" + jsonStr);
 
             ServicePointManager.ServerCertificateValidationCallback += new System.Net.Security.RemoteCertificateValidationCallback(RemoteCertificateValidate);
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(esayURL + "/standard/tradeQuery");
             webRequest.Method = "POST";
