@@ -48,6 +48,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PlanSummaryDetailSelectsCompletedProjectsByTheirOwnState()
+        {
+            string sql = DbLog.FailedSql(() => new ProjectPlan().GetProjectPlanSummaryDetailList("0", "", 4));
+            Assert.Contains("(@State=3 and wi.StartDate is not null and wi.PercentageComplete<100", sql);
+            Assert.Contains("(@State=4 and wi.StartDate is not null and wi.PercentageComplete=100", sql);
+        }
+
+        [Fact]
         public void WorkItemVersionCompareOnFailedDatabaseIsEmpty()
         {
             Assert.Empty(new ProjectPlanWorkItem().GetWorkItemVersionCompare(1, 2));

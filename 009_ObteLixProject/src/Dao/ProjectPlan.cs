@@ -299,14 +299,14 @@ namespace ObteLix.Project.Dao
 		                        or
 		                        (@State=3 and wi.StartDate is not null and wi.PercentageComplete<100 and wi.PreStartDate is not null)
 		                        or
-		                        (@State=3 and wi.StartDate is not null and wi.PercentageComplete=100 and wi.PreStartDate is not null)
+		                        (@State=4 and wi.StartDate is not null and wi.PercentageComplete=100 and wi.PreStartDate is not null)
 	                        )";
 
             ParameterList ps = new ParameterList();
 
             ps.addParameter("@DepartmentID", SqlDbType.VarChar, 16, departmentID);
             ps.addParameter("@BeginDate", SqlDbType.VarChar, 20, year);
-            // @State is compared with 2 and 3 inside the SQL, so only those values can return
+            // @State is compared with 2, 3 and 4 inside the SQL, so only those values can return
             // rows.
             ps.addParameter("@State", SqlDbType.VarChar, 20, state);
 
