@@ -97,7 +97,7 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void VersionCompareMarksAddedRemovedAndChangedItems()
+        public void VersionCompareMarksAddedRemovedChangedAndUnchangedItems()
         {
             DataTable dt = new DataTable();
             foreach (string c in new[] { "ProjectPlanID1", "ProjectPlanID2", "Guid1", "Guid2", "ParentGuid1", "ParentGuid2", "Name1", "Name2", "LayerID1", "LayerID2", "PreStartDate1", "PreStartDate2", "PreFinishDate1", "PreFinishDate2", "PreDuration1", "PreDuration2" })
@@ -107,12 +107,14 @@ namespace Enterprise.Tests
             dt.Rows.Add(DBNull.Value, 2, DBNull.Value, "n", DBNull.Value, "-1", DBNull.Value, "新", DBNull.Value, 1, DBNull.Value, new DateTime(2026, 1, 1), DBNull.Value, new DateTime(2026, 1, 5), DBNull.Value, 5);
             dt.Rows.Add(1, DBNull.Value, "o", DBNull.Value, "-1", DBNull.Value, "旧", DBNull.Value, 1, DBNull.Value, new DateTime(2026, 1, 1), DBNull.Value, new DateTime(2026, 1, 3), DBNull.Value, 3, DBNull.Value);
             dt.Rows.Add(1, 2, "m", "m", "-1", "-1", "基础", "基础", 1, 1, new DateTime(2026, 1, 1), new DateTime(2026, 1, 2), new DateTime(2026, 1, 9), new DateTime(2026, 1, 9), 9, 8);
+            dt.Rows.Add(1, 2, "s", "s", "-1", "-1", "主体", "主体改名", 1, 1, new DateTime(2026, 2, 1), new DateTime(2026, 2, 1), new DateTime(2026, 2, 9), new DateTime(2026, 2, 9), 9, 9);
             List<TreeNode> nodes = WorkItemVersionEntity.Parse(dt);
             Assert.Equal(Enums.VersionChangeType.Add, ((WorkItemVersionEntity)nodes[0]).ChangeType);
             Assert.Equal("n", nodes[0].ID);
             Assert.Equal(Enums.VersionChangeType.Remove, ((WorkItemVersionEntity)nodes[1]).ChangeType);
             Assert.Equal(Enums.VersionChangeType.Modify, ((WorkItemVersionEntity)nodes[2]).ChangeType);
             Assert.Equal(new DateTime(2026, 1, 2), ((WorkItemVersionEntity)nodes[2]).StartDate2);
+            Assert.Equal(Enums.VersionChangeType.NoChange, ((WorkItemVersionEntity)nodes[3]).ChangeType);
         }
 
         [Fact]

@@ -135,7 +135,7 @@ namespace ObteLix.Project.Model
                 {
                     // A row present in both versions is keyed by the version 1 ID and parent, so
                     // the tree follows the earlier structure.
-                    entity.ChangeType = VersionChangeType.Modify;
+                    entity.ChangeType = VersionChangeType.NoChange;
 
                     entity.ID = dr["Guid1"].ToString();
                     entity.PID = dr["ParentGuid1"].ToString();
