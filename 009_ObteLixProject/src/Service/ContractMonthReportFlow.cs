@@ -199,8 +199,9 @@ namespace ObteLix.Project.Service
                         {
                             return "计划明细数据有误！";
                         }
-                        // Field 14 is the project state. When it is above 1 it is also stored as
-                        // the business state; otherwise field 13 is used.
+                        // Field 14 is the project state. When it is above 1 it is stored as the
+                        // finish rate in place of field 13; the business state is always 2
+                        // (approved), since these rows are written only on approval or flow end.
                         stateID = items[14].CNullToInt();
                         // Each record gets its own parameter name by index, e.g. @ProjectID0 and
                         // @ProjectID2, so names stay unique even when records are skipped.
