@@ -76,6 +76,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ABillPurchaseTakesItsTaxFlagAndThenEachDetail()
+        {
+            string sql = DbLog.FailedSql(() => Assert.ThrowsAny<System.Exception>(() => new BillBuy().InsertData("B1§2024-01-01§Co§FP01§1§D1￡T1￡0001￡0050￡50", "7")));
+            Assert.Contains("'Co', 7,1)", sql);
+            Assert.Contains("(@MaxID, 'D1', 'T1', '0001', '0050', 50)", sql);
+        }
+
+        [Fact]
         public void BillTaxFindsNoUncancelledPaymentsWithoutTheDatabase()
         {
             Assert.Equal("", new BillTax().GetChargePaymentID("12,15"));

@@ -97,10 +97,10 @@ namespace WyglClass.Charge
             // detail insert below uses it as BillID.
             sql += "select @MaxID = SCOPE_IDENTITY()\r\n";
 
-            // Detail segments start at index 3, while index 4 is also read above as the IsCalcTax
-            // flag. Each segment is split on '￡' and needs at least five parts, or the array index
-            // throws.
-            for (int i = 3; i < arParamValue.Length; i++)
+            // Segments 3 and 4 are the bill code and the IsCalcTax flag, as UpdateData reads them,
+            // so the details start at index 5. Each segment is split on '￡' and needs at least five
+            // parts, or the array index throws.
+            for (int i = 5; i < arParamValue.Length; i++)
             {
                 string str = arParamValue[i];
                 string[] arStr = str.Split('￡');
