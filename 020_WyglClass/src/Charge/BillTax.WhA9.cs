@@ -287,15 +287,15 @@ namespace WyglClass.Charge
                         getDetailXml = getDetailXml + getXmlNode("JLDW", sJLDW);
                         getDetailXml = getDetailXml + getXmlNode("SPSL", "");
                         getDetailXml = getDetailXml + getXmlNode("SPDJ", "");
-                        // Discount lines leave quantity and unit price empty and send negative
-                        // amount and tax. The amount and tax are negated but not multiplied by
-                        // qno. The totals below do multiply by qno.
-                        getDetailXml = getDetailXml + getXmlNode("SPJE", (-1 * TempdiscntNonTaxAmt).ToString());
+                        // Discount lines leave quantity and unit price empty and send the amount
+                        // and tax negated and multiplied by qno, as the totals below are, so a
+                        // reversal's discount line is positive against its negative lines.
+                        getDetailXml = getDetailXml + getXmlNode("SPJE", (-1 * TempdiscntNonTaxAmt * qno).ToString());
 
 
                         getDetailXml = getDetailXml + getXmlNode("FPHXZ", "1");
                         getDetailXml = getDetailXml + getXmlNode("HSJBZ", sHSJBZ.ToString());
-                        getDetailXml = getDetailXml + getXmlNode("SE", (-1 * TempdiscntTaxAmt).ToString());
+                        getDetailXml = getDetailXml + getXmlNode("SE", (-1 * TempdiscntTaxAmt * qno).ToString());
                         getDetailXml = getDetailXml + getXmlNode("SPBM", sSPBM);
                         getDetailXml = getDetailXml + getXmlNode("ZXBM", sZXBM);
                         getDetailXml = getDetailXml + getXmlNode("YHZCBS", sYHZCBS);
@@ -312,9 +312,9 @@ namespace WyglClass.Charge
                         getDetailXml2 = getDetailXml2 + getXmlNode("DW", sJLDW);
                         getDetailXml2 = getDetailXml2 + getXmlNode("XMSL", "");
                         getDetailXml2 = getDetailXml2 + getXmlNode("XMDJ", "");
-                        getDetailXml2 = getDetailXml2 + getXmlNode("XMJE", (-1 * TempdiscntNonTaxAmt).ToString());
+                        getDetailXml2 = getDetailXml2 + getXmlNode("XMJE", (-1 * TempdiscntNonTaxAmt * qno).ToString());
                         getDetailXml2 = getDetailXml2 + getXmlNode("SL", sSL);
-                        getDetailXml2 = getDetailXml2 + getXmlNode("SE", (-1 * TempdiscntTaxAmt).ToString());
+                        getDetailXml2 = getDetailXml2 + getXmlNode("SE", (-1 * TempdiscntTaxAmt * qno).ToString());
                         getDetailXml2 = getDetailXml2 + getXmlNode("HSBZ", sHSJBZ);
                         getDetailXml2 = getDetailXml2 + getXmlNode("FPHXZ", "1");
                         getDetailXml2 = getDetailXml2 + getXmlNode("SPBM", sSPBM);
