@@ -193,7 +193,7 @@ namespace WyglClass.Charge
                 if (((long)rc.Code == -2004 || (long)rc.Code == -2005) && Remark != "TRADE_FINISHED")
                 {
                     Thread.Sleep(2000);
-                    return AlipayFrozen(OutTradeNo, PrecinctId, ContractNo, PayAmount, BillNo, PayDate, Remark, PreAmount, SquareTypeID, IsUsingDBAccess, PrecinctShortName, ChargeDetailIDList, DBID, 2, PayChannel, Discount, DiscountType, out BankBillNo);
+                    return AlipayFrozen(OutTradeNo, PrecinctId, ContractNo, dContractNo, PayAmount, BillNo, PayDate, Remark, PreAmount, SquareTypeID, IsUsingDBAccess, PrecinctShortName, ChargeDetailIDList, DBID, 2, PayChannel, RealDoUserID, Discount, DiscountType, out BankBillNo);
                 }
                 // The error text from the procedure is appended after "#" only when one came back.
                 // Otherwise just the code is returned.
@@ -386,7 +386,7 @@ namespace WyglClass.Charge
         /// 支付宝
         /// </summary>
         /// <returns>返回业务数据</returns>
-        public string AlipayFrozen(string OutTradeNo, long PrecinctId, string ContractNo, decimal PayAmount, string BillNo, string PayDate, string Remark, decimal PreAmount, string SquareTypeID, int IsUsingDBAccess, string PrecinctShortName, string ChargeDetailIDList, string DBID, int Cnum, int PayChannel, decimal Discount, int DiscountType, out string BankBillNo)
+        public string AlipayFrozen(string OutTradeNo, long PrecinctId, string ContractNo, string dContractNo, decimal PayAmount, string BillNo, string PayDate, string Remark, decimal PreAmount, string SquareTypeID, int IsUsingDBAccess, string PrecinctShortName, string ChargeDetailIDList, string DBID, int Cnum, int PayChannel, long RealDoUserID, decimal Discount, int DiscountType, out string BankBillNo)
         {
             ReturnCode rc = new ReturnCode();
             BankBillNo = GuidTo16String();
@@ -405,6 +405,7 @@ namespace WyglClass.Charge
             pl.addParameter("@OutTradeNo", SqlDbType.VarChar, 100, OutTradeNo);
             pl.addParameter("@PrecinctId", SqlDbType.BigInt, 8, PrecinctId);
             pl.addParameter("@ContractNo", SqlDbType.VarChar, 8000, ContractNo);
+            pl.addParameter("@dContractNo", SqlDbType.VarChar, 8000, PublicFuction.CNullToStr(dContractNo));
             pl.addParameter("@PayAmount", SqlDbType.VarChar, 20, PayAmount);
             pl.addParameter("@BillNo", SqlDbType.VarChar, 255, BillNo);
             pl.addParameter("@PayDate", SqlDbType.VarChar, 20, PayDate);
@@ -416,7 +417,7 @@ namespace WyglClass.Charge
             pl.addParameter("@ChargeDetailIDList", SqlDbType.VarChar, 8000, PublicFuction.CNullToStr(ChargeDetailIDList));
             pl.addParameter("@PayChannel", SqlDbType.Int, 8, PayChannel);
             pl.addParameter("@IsEnterAccount", SqlDbType.Int, 8, 0);
-            pl.addParameter("@UserID", SqlDbType.BigInt, 0, ((PublicFuction.CNullToInt64(SystemUsers.UserID)) == 0 ? 1 : (PublicFuction.CNullToInt64(SystemUsers.UserID))));
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, RealDoUserID > 0 ? RealDoUserID : ((PublicFuction.CNullToInt64(SystemUsers.UserID)) == 0 ? 1 : (PublicFuction.CNullToInt64(SystemUsers.UserID))));
 
             DataTable dt = new DataTable();//获取支付宝销账明细表中的发票提取码，用于处理销账被掉单的线上问题
             string ProcName = string.Empty;
@@ -483,7 +484,7 @@ namespace WyglClass.Charge
                 {
                     Cnum++;
                     Thread.Sleep(2000);
-                    return AlipayFrozen(OutTradeNo, PrecinctId, ContractNo, PayAmount, BillNo, PayDate, Remark, PreAmount, SquareTypeID, IsUsingDBAccess, PrecinctShortName, ChargeDetailIDList, DBID, Cnum, PayChannel, Discount, DiscountType, out BankBillNo);
+                    return AlipayFrozen(OutTradeNo, PrecinctId, ContractNo, dContractNo, PayAmount, BillNo, PayDate, Remark, PreAmount, SquareTypeID, IsUsingDBAccess, PrecinctShortName, ChargeDetailIDList, DBID, Cnum, PayChannel, RealDoUserID, Discount, DiscountType, out BankBillNo);
                 }
             }
 
