@@ -158,9 +158,9 @@ namespace WyglClass.Charge
                         // decrypted before the connection is built.
                         string dbStr = PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString"].ToString());
                         SqlConnection conn = new SqlConnection(dbStr);
-                        // When parameter 3035200615 is non-empty, the invoice just issued is
-                        // red-flushed straight away. This happens after the write-back, so the
-                        // payments already carry the invoice number.
+                        // When item 1 of parameter 3035200615 (the red-flush sync address) is set,
+                        // the red-flush record of this invoice is posted to it. This happens after
+                        // the write-back, so the payments already carry the invoice number.
                         string open = spv.getParamValue(conn, "3035200615", "1");       // 开票后自动冲红
                         if (PublicFuction.CNullToStr(open) != "")
                         {
