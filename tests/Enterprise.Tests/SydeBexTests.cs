@@ -121,6 +121,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CustomerNameTopUpTakesNoHouseFromThePrecinctID()
+        {
+            string sql = DbLog.FailedSql(() => Assert.Empty(new CustomerHouseSearch { KeywordType = 1, PrecinctID = 12, Keyword = "Li" }.Search()));
+            Assert.Contains("ci.CustomerName,0 AS HouseID,'' AS HouseName", sql);
+            Assert.DoesNotContain("hi.ID=ci.PrecinctID", sql);
+        }
+
+        [Fact]
         public void BuildListIsEmptyWithoutTheDatabase()
         {
             int total;

@@ -214,12 +214,12 @@ WHERE  hi.ID=ts.HouseID and hi.AncestorID LIKE '|0|" + PrecinctID + @"%' AND ts.
 
             if (res == null || res.Count < 5)
             {
-                // The top-up joins on hi.ID = ci.PrecinctID, so HouseID and HouseName come from
-                // the house row whose ID equals the precinct.
-                sql = "SELECT top " + (5 - (res == null ? 0 : res.Count)) + @"  ii.MobilePhone,ci.CustomerName,hi.ID AS HouseID,hi.HouseName 
-FROM  CRM_HouseInfo hi ,dbo.Wygl_Tenement_CustomerInfo ci 
+                // The top-up returns customers in the precinct whose name matches, with HouseID 0
+                // and an empty HouseName to mark rows with no house.
+                sql = "SELECT top " + (5 - (res == null ? 0 : res.Count)) + @"  ii.MobilePhone,ci.CustomerName,0 AS HouseID,'' AS HouseName 
+FROM  dbo.Wygl_Tenement_CustomerInfo ci 
 LEFT JOIN dbo.Wygl_Tenement_IndividualInfo ii ON ii.CustomerID = ci.ID 
-where hi.ID=ci.PrecinctID and ci.PrecinctID="
+where ci.PrecinctID="
             + PrecinctID + " and  CustomerName LIKE '%' + @Keyword + '%'";
 
                 System.Data.DataTable dt1 = new System.Data.DataTable();
