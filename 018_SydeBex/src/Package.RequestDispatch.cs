@@ -774,11 +774,11 @@ namespace SydeBex
 
             COSystemLib.Base.ReturnCode rc;
 
-            if (queryE.BusinessID > 0 && queryE.BusinessSubID > 0)
+            if (queryE.BusinessID > 0 && queryE.BusinessSubID <= 0)
             {
                 rc = new COSystemLib.Ado.SystemMobileMsgPush().SetPushMsgRead(queryE.BusinessKind, queryE.BusinessID, UserID);
             }
-            else if (queryE.BusinessID > 0 && queryE.BusinessSubID <= 0)
+            else if (queryE.BusinessID > 0 && queryE.BusinessSubID > 0)
             {
                 rc = new COSystemLib.Ado.SystemMobileMsgPush().SetPushMsgRead(queryE.BusinessKind, queryE.BusinessID, (long)queryE.BusinessSubID, UserID);
             }

@@ -90,6 +90,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PushReadMarkByBusinessUsesTheSubIDOnlyWhenOneIsGiven()
+        {
+            string sql = DbLog.FailedSql(() => Call("SetPushMsgRead_ByBusinessID", "{\"BusinessKind\":3,\"BusinessID\":12,\"BusinessSubID\":5}"));
+            Assert.Contains("BusinessSubID = @BusinessSubID", sql);
+            sql = DbLog.FailedSql(() => Call("SetPushMsgRead_ByBusinessID", "{\"BusinessKind\":3,\"BusinessID\":12,\"BusinessSubID\":0}"));
+            Assert.Contains("BusinessID = @BusinessID and UserID = @UserID", sql);
+        }
+
+        [Fact]
         public void HRAppJoinThroughPackage11IsRefusedWithoutItsDate()
         {
             JObject response = Call("SyncUserJoin", "{\"UserID\":5,\"UserCode\":\"E005\",\"UserName\":\"张三\"}");
