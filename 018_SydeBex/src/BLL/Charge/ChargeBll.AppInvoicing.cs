@@ -447,7 +447,7 @@ group by isnull(c.TDYS,''))a";
                             {
                                 long UserID = PublicFuction.CNullToInt64(returnTable.Rows[0]["AutoUserID"]);
                                 string ChargePaymentID = PublicFuction.CNullToStr(returnTable.Rows[0]["ChargePaymentID"]);
-                                SqlConnection conn = new SqlConnection(PublicFuction.Decrypt(connString));
+                                SqlConnection conn = connString != "" ? new SqlConnection(PublicFuction.Decrypt(connString)) : null;
 
                                 Action handle = delegate()
                                 {
