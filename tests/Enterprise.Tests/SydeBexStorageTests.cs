@@ -94,6 +94,20 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AReadArrivalBillKeepsItsUpdateTimeAndUser()
+        {
+            WyglClass.StoreHouse.Model.ArrivalBillEntity stored = new WyglClass.StoreHouse.Model.ArrivalBillEntity();
+            stored.ID = 5;
+            stored.UpdateDateTime = new DateTime(2026, 12, 1, 9, 30, 0);
+            stored.UpdateUserID = 7;
+            stored.DetailList = new System.Collections.Generic.List<WyglClass.StoreHouse.Model.ArrivalBillDetailEntity>();
+            SydeBex.Entity.StoreHouse.ArrivalBillE bill = new SydeBex.Entity.StoreHouse.ArrivalBillE();
+            bill.Read(stored);
+            Assert.Equal(new DateTime(2026, 12, 1, 9, 30, 0), bill.UpdateDateTime);
+            Assert.Equal(7, bill.UpdateUserID);
+        }
+
+        [Fact]
         public void TheStockCountPlansOfAnUnreadableDatabaseAreEmpty()
         {
             SydeBex.Entity.StoreHouseE.MobileQueryPlanE query = new SydeBex.Entity.StoreHouseE.MobileQueryPlanE();

@@ -216,8 +216,8 @@ namespace SydeBex.Entity.StoreHouse
             ArrivalBillID = from.ID;
             ArrivalBillNo = from.BillNo;
             // CheckState and ReceiveState are plain integers; their meanings are not defined in
-            // this record. Read copies CheckState, but ReceiveState, UpdateDateTime and
-            // UpdateUserID are left unchanged by it.
+            // this record. Read copies CheckState, but ReceiveState is left unchanged by it, as
+            // the stored bill has no such field.
             CheckState = from.CheckState;
             CreateDateTime = from.CreateDateTime;
             CreateUserID = from.CreateUserID;
@@ -231,6 +231,8 @@ namespace SydeBex.Entity.StoreHouse
             Remark = from.Remark;
             StoreHouseID = from.StoreHouseID;
             StoreHouseName = from.StoreHouseName;
+            UpdateDateTime = from.UpdateDateTime;
+            UpdateUserID = from.UpdateUserID;
             // A new list is made on every call, so reading the same object twice replaces the
             // lines instead of adding them again.
             DetailList = new List<ArrivalBillDetailE>();
