@@ -690,7 +690,7 @@ namespace SydeBex
         {
             Common common = new Common();
             JsonLogEntity entity = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonLogEntity>(DataJson);
-            packresponse.Data = common.getCheckResults(entity.HouseID, entity.CheckPlanID ,entity.CheckResultID);
+            packresponse.Data = common.getCheckResultsLog(entity.HouseID, entity.CheckPlanID ,entity.CheckResultID);
             Response = Newtonsoft.Json.JsonConvert.SerializeObject(packresponse);
         }
 

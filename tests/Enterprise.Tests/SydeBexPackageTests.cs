@@ -99,6 +99,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CheckResultLogReadsTheLogOfTheHouseAndPlan()
+        {
+            string sql = DbLog.FailedSql(() => Call("getCheckResultsLog", "{\"HouseID\":3,\"CheckPlanID\":4,\"CheckResultID\":0}"));
+            Assert.Contains("inner join CheckHouse_CheckResultLog", sql);
+            Assert.Contains("(a.[HouseID]=3 or b.[AncestorID] like '%|3|%')  and a.[CheckPlanDetailID]=4", sql);
+        }
+
+        [Fact]
         public void HRAppJoinThroughPackage11IsRefusedWithoutItsDate()
         {
             JObject response = Call("SyncUserJoin", "{\"UserID\":5,\"UserCode\":\"E005\",\"UserName\":\"张三\"}");
