@@ -129,6 +129,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CustomerSearchOfPrecinctOneTakesNoHousesOfPrecinctTwelve()
+        {
+            string byName = DbLog.FailedSql(() => new CustomerHouseSearch { KeywordType = 1, PrecinctID = 1, Keyword = "Li" }.Search());
+            string byPhone = DbLog.FailedSql(() => new CustomerHouseSearch { KeywordType = 2, PrecinctID = 1, Keyword = "138" }.Search());
+            Assert.Contains("hi.AncestorID LIKE '|0|1|%'", byName);
+            Assert.Contains("hi.AncestorID LIKE '|0|1|%'", byPhone);
+        }
+
+        [Fact]
         public void BuildListIsEmptyWithoutTheDatabase()
         {
             int total;

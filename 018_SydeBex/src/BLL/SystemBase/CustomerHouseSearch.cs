@@ -159,7 +159,7 @@ WHERE ri.HouseID=hi.ID AND ri.PrecinctID=" + PrecinctID + " AND (hi.HouseName LI
             string sql = @" SELECT  top 5  ii.MobilePhone,ci.CustomerName,hi.ID AS HouseID,hi.HouseName  
 FROM CRM_HouseInfo hi,dbo.Wygl_Tenement_Sales ts,dbo.Wygl_Tenement_CustomerInfo ci 
 LEFT JOIN dbo.Wygl_Tenement_IndividualInfo ii ON ii.CustomerID = ci.ID
-WHERE  hi.ID=ts.HouseID and hi.AncestorID LIKE '|0|" + PrecinctID + @"%' AND ts.CustomerID = ci.ID AND ii.MobilePhone LIKE @Keyword + '%'";
+WHERE  hi.ID=ts.HouseID and hi.AncestorID LIKE '|0|" + PrecinctID + @"|%' AND ts.CustomerID = ci.ID AND ii.MobilePhone LIKE @Keyword + '%'";
             System.Data.DataTable dt = new System.Data.DataTable();
             DataSource.Query(sql, KeywordParameter(), dt);
             NSList<CustomerHouseE> res = null;
@@ -203,7 +203,7 @@ WHERE ii.MobilePhone LIKE @Keyword + '%' AND ci.PrecinctID =" + PrecinctID;
             string sql = @" SELECT  top 5  ii.MobilePhone,ci.CustomerName,hi.ID AS HouseID,hi.HouseName  
 FROM CRM_HouseInfo hi,dbo.Wygl_Tenement_Sales ts,dbo.Wygl_Tenement_CustomerInfo ci 
 LEFT JOIN dbo.Wygl_Tenement_IndividualInfo ii ON ii.CustomerID = ci.ID
-WHERE  hi.ID=ts.HouseID and hi.AncestorID LIKE '|0|" + PrecinctID + @"%' AND ts.CustomerID = ci.ID AND CustomerName LIKE '%' + @Keyword + '%'";
+WHERE  hi.ID=ts.HouseID and hi.AncestorID LIKE '|0|" + PrecinctID + @"|%' AND ts.CustomerID = ci.ID AND CustomerName LIKE '%' + @Keyword + '%'";
             System.Data.DataTable dt = new System.Data.DataTable();
             DataSource.Query(sql, KeywordParameter(), dt);
             NSList<CustomerHouseE> res = null;
