@@ -173,6 +173,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DashboardQuarterlyExportIsFilteredByTheQuarter()
+        {
+            string sql = DbLog.FailedSql(() => new WyglClass.DashBorad.TargetDataFill().GetTargetDataListToExcel("", "2024-2", 2, ""));
+            Assert.Contains("AND Isnull(a.FillQuarter,0)=@FillQuarter", sql);
+        }
+
+        [Fact]
         public void StoreHouseReturnDeleteGivesTheFailedConnection()
         {
             ReturnCode rc = new WyglClass.StoreHouse.MaterialReturned().DeleteReturnInfo("4,5");

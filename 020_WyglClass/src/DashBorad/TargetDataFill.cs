@@ -342,7 +342,7 @@ namespace WyglClass.DashBorad
             }
             if (!string.IsNullOrEmpty(fillDate))
             {
-                int fillYear = 0, fillMonth = 0;
+                int fillYear = 0, fillMonth = 0, fillQuarter = 0;
                 if (reportType == 0)
                 {
                     fillYear = PublicFuction.CNullToInt(fillDate.Substring(0, 4));
@@ -352,9 +352,19 @@ namespace WyglClass.DashBorad
                 {
                     fillYear = PublicFuction.CNullToInt(fillDate);
                 }
+                else if (reportType == 2)
+                {
+                    fillYear = PublicFuction.CNullToInt(fillDate.Substring(0, 4));
+                    fillQuarter = PublicFuction.CNullToInt(fillDate.Substring(5, 1));
+                }
                 pList.addParameter("@FillYear", SqlDbType.Int, 0, fillYear);
                 pList.addParameter("@FillMonth", SqlDbType.Int, 0, fillMonth);
                 strSql.AppendLine("AND a.FillYear=@FillYear AND a.FillMonth=@FillMonth ");
+                if (reportType == 2) //填报类型为季报
+                {
+                    pList.addParameter("@FillQuarter", SqlDbType.Int, 0, fillQuarter);
+                    strSql.AppendLine("AND Isnull(a.FillQuarter,0)=@FillQuarter ");
+                }
             }
             strSql.AppendLine("ORDER BY a.ID,c.ID");
             DataTable dt = new DataTable();
