@@ -222,7 +222,7 @@ INNER JOIN @tempTable B ON A.ID = B.FromDetailID";
                     }
                     e.BillNo = BillCode;
                     //保存入库单头
-                    strSql += @"IF NOT EXISTS(SELECT 1 FROM SH_AssetInOutStockBill WHERE BillNo=@BillNo)
+                    strSql += @"IF NOT EXISTS(SELECT 1 FROM SH_AssetInOutStockBill WITH (UPDLOCK, HOLDLOCK) WHERE BillNo=@BillNo)
 BEGIN
   INSERT INTO SH_AssetInOutStockBill(
                   Title,
@@ -267,7 +267,7 @@ BEGIN
                     // @BillID is read back by BillNo, so BillNo has to be unique for the detail
                     // lines to attach to the right header.
                     strSql += "declare @BillID varchar(50) \n";
-                    strSql += " select @BillID=ID from SH_AssetInOutStockBill WITH (NOLOCK) where BillNo=@BillNo \n";
+                    strSql += " select @BillID=ID from SH_AssetInOutStockBill where BillNo=@BillNo \n";
                     strSql += BuyBillInStockListSql("@BillID", lst);
                     strSql += @"END
                     ELSE
