@@ -162,6 +162,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void NewContractLinesTakeTheIdOfTheContractJustInserted()
+        {
+            WyglClass.StoreHouseNew.Entity.ContractInfo contract = new WyglClass.StoreHouseNew.Entity.ContractInfo { ContractCode = "HT-1" };
+            string sql = DbLog.FailedSql(() => new WyglClass.StoreHouseNew.Material().Save(contract, new List<WyglClass.StoreHouseNew.Entity.ContractMaterialE>()));
+            Assert.Contains("SELECT @ContractID=SCOPE_IDENTITY()", sql);
+        }
+
+        [Fact]
         public void DrawBillDeleteOfSeveralBillsTakesThemAll()
         {
             string sql = DbLog.FailedSql(() => new StoreHouseBill().DelDrawBill("5,6", 4));

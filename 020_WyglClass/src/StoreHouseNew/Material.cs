@@ -850,7 +850,7 @@ where PM.MaterialCode=@MaterialCode and PM.SAPCode=@SAPCode and PM.SupplierCode=
                   WHERE ID=@ID ";
                 // For an existing contract the numeric ID goes straight into the line SQL. For a
                 // new one, the SQL variable name @ContractID is passed as text, so the lines use
-                // the ID that the batch looks up after its insert.
+                // the ID that the batch's insert gives (SCOPE_IDENTITY).
                 sql += ContractMaterialDetailSql(e.ID.ToString(), list, e.DepartmentID);
             }
             else
@@ -892,7 +892,7 @@ BEGIN
                     GETDATE()
                     )
     DECLARE @ContractID varchar(200)
-    SELECT @ContractID=ID FROM SH_ContractInfo WITH (NOLOCK) WHERE ContractCode=@ContractCode
+    SELECT @ContractID=SCOPE_IDENTITY()
 ";
                 sql += ContractMaterialDetailSql("@ContractID", list, e.DepartmentID);
                 // Closes the BEGIN block that was opened before the line SQL. Because of this, the
