@@ -134,6 +134,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TenementFamilyPageIsOrderedByTheGivenField()
+        {
+            int total;
+            string sql = DbLog.FailedSql(() => Assert.ThrowsAny<System.Exception>(() => new WyglClass.Tenement.CustomerFamily().GetByQuery(10, 0, "", "A.CustomerName", out total)));
+            Assert.Contains("row_number()over (order by A.CustomerName)", sql);
+        }
+
+        [Fact]
         public void CustomerLinkManCountWithNoPhoneIsZero()
         {
             Assert.Equal(0, new WyglClass.Tenement.CustomerInfo().count2("1", "李四", "", "张三"));

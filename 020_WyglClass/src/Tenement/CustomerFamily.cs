@@ -185,7 +185,7 @@ namespace WyglClass.Tenement
             StringBuilder sbQuery = new StringBuilder();
             sbQuery.AppendLine("select * from ");
             sbQuery.AppendLine("(");
-            sbQuery.AppendLine("	    select row_number()over (order by A.ID desc) rowIndex,");
+            sbQuery.AppendLine("	    select row_number()over (order by " + orderby + ") rowIndex,");
             sbQuery.AppendLine("         a.*");
             sbQuery.AppendLine("     from Wygl_Tenement_CustomerFamily a with(nolock)");
             sbQuery.AppendLine("     where 1=1 " + condition);
