@@ -104,15 +104,15 @@ namespace WyglClass.Tenement
                     // Individuals (CustomerKind '1') take their ID number and phones from the
                     // individual table. Every other kind takes its licence, link phone and fax
                     // from the group table. Empty and NULL values skip masking and are returned
-                    // unchanged.
+                    // unchanged, except that a NULL part of the joined LinkPhone becomes ''.
                     PostStr += @" Case 
 		When A.CustomerKind='1' Then (case when len(D.IDNumber)>0 then dbo.f_convertstr(D.IDNumber,3,3,'********') else D.IDNumber end) 
  Else (case when len(C.Licence)>0 then dbo.f_convertstr(C.Licence,3,3,'********') else C.Licence end) End As IDNumber ,
  case a.CustomerKind when '1' then (case when len(d.MobilePhone)>0 then dbo.f_convertstr(d.MobilePhone,5,2,'****') else d.MobilePhone end) 
 		else '' 
  end  As MobilePhone,
- case a.CustomerKind when '1' then ((case when len(d.MobilePhone)>0 then dbo.f_convertstr(d.MobilePhone,5,2,'****')else d.MobilePhone end)+' '+(case when len(d.WorkPhone)>0 then dbo.f_convertstr(d.WorkPhone,3,2,'****')else d.WorkPhone end)+' '+(case when len(d.HomePhone)>0 then dbo.f_convertstr(d.HomePhone,3,2,'****')else d.HomePhone end)) 
-		else ((case when len(c.LinkPhone)>0 then dbo.f_convertstr(c.LinkPhone,5,2,'****')else c.LinkPhone end)+''+(case when len(C.linkFax)>0 then dbo.f_convertstr(C.linkFax,3,2,'****')else C.linkFax end)) 
+ case a.CustomerKind when '1' then ((case when len(d.MobilePhone)>0 then dbo.f_convertstr(d.MobilePhone,5,2,'****')else IsNull(d.MobilePhone,'') end)+' '+(case when len(d.WorkPhone)>0 then dbo.f_convertstr(d.WorkPhone,3,2,'****')else IsNull(d.WorkPhone,'') end)+' '+(case when len(d.HomePhone)>0 then dbo.f_convertstr(d.HomePhone,3,2,'****')else IsNull(d.HomePhone,'') end)) 
+		else ((case when len(c.LinkPhone)>0 then dbo.f_convertstr(c.LinkPhone,5,2,'****')else IsNull(c.LinkPhone,'') end)+''+(case when len(C.linkFax)>0 then dbo.f_convertstr(C.linkFax,3,2,'****')else IsNull(C.linkFax,'') end)) 
  end  As LinkPhone,
 ";
                 }
