@@ -75,7 +75,7 @@ namespace Obtelix.Web.Control
                 objlist.Items.Add(new ListEditItem("all", "-1"));
                 foreach (DataRow dr in dtresult.Rows)
                 {
-                    objlist.Items.Add(new ListEditItem(dr["ParamValueID"].ToString(), dr["ParamValueID"].ToString()));
+                    objlist.Items.Add(new ListEditItem(dr["ParamValueName"].ToString(), dr["ParamValueID"].ToString()));
                 }
             }
             // An empty SelectedValue skips the lookup; a value with no matching item selects

@@ -84,6 +84,31 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CheckComboBox_BindsTheParamValuesOfItsTypeShownByName()
+        {
+            DataTable values = new DataTable();
+            values.Columns.Add("ParamValueID");
+            values.Columns.Add("ParamValueName");
+            values.Columns.Add("ParamFlag");
+            values.Columns.Add("ParamTypeID");
+            values.Rows.Add("1", "住宅", "", "1001");
+            values.Rows.Add("2", "商铺", "", "1001");
+            values.Rows.Add("3", "车位", "", "1002");
+            HttpRuntime.Cache.Insert("system_paramvalue", values);
+            ObtelixCheckComboBox combo = new ObtelixCheckComboBox();
+            combo.ID = "Kinds";
+
+            combo.BindDataToControl("1001", "2");
+            DevExpress.Web.ASPxEditors.ASPxListBox list = (DevExpress.Web.ASPxEditors.ASPxListBox)combo.FindControl("Kinds_ListBox");
+
+            Assert.Equal(3, list.Items.Count);
+            Assert.Equal("住宅", list.Items[1].Text);
+            Assert.Equal("1", list.Items[1].Value);
+            Assert.Equal("商铺", list.Items.FindByValue("2").Text);
+            Assert.True(list.Items.FindByValue("2").Selected);
+        }
+
+        [Fact]
         public void TextBox_RendersCaptionAndMaskedInput_AndPlainTextWhenReadOnly()
         {
             ObtelixTextBox box = new ObtelixTextBox();
