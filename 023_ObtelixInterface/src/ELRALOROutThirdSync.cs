@@ -82,7 +82,7 @@ namespace Obtelix.Interface
             param.Add("ver", "1.0");
             param.Add("timestamp", timestamp.ToString());
             param.Add("method", "property.datasync.cooperation.notice");
-            param.Add("params", "{\"dataType \":\"" + dataType + "\"}");
+            param.Add("params", "{\"dataType\":\"" + dataType + "\"}");
 
             //生成sign
             string sign = getSign(param, app_secret);

@@ -135,6 +135,16 @@ namespace Enterprise.Tests
             Assert.Equal(expected, ZhenRoSSO.getSign(param, "SECRET"));
         }
 
+        // Job: the data-sync notice names the data type under the key "dataType".
+        [Fact]
+        public void TheSyncNoticeCarriesItsDataType()
+        {
+            string query = ELRALOROutThirdSync.GetParam("house");
+
+            string json = System.Web.HttpUtility.ParseQueryString(query)["params"];
+            Assert.Equal("house", (string)Newtonsoft.Json.Linq.JObject.Parse(json)["dataType"]);
+        }
+
         // Job: finance: the voucher goes to the finance staging table as an Oracle insert, values quoted.
         [Fact]
         public void TheFinanceVoucherIsBuiltAsAnOracleInsert()
