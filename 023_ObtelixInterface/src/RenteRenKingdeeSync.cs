@@ -2315,14 +2315,9 @@ namespace Obtelix.Interface
                 string key = myEnumerator1.Key.ToString();
                 paramsJson = paramsJson + "\"" + key + "\":\"" + val + "\",";
             }
-            // Unlike the one-argument overload, this guards the comma strip. Here the "{" before
-            // the keys has to survive an empty Hashtable.
-            if (Params.Count > 0)
-                paramsJson = paramsJson.Substring(0, paramsJson.Length - 1);
             #region "scmpcalData"
-            // No comma is put between the last person key and "scmpcalData", because the strip
-            // above removed it. For example,
-            // {"personNum":"A1","periodMonth":"3""scmpcalData":{...}} is what this yields.
+            // The comma after the last person key is kept to separate it from "scmpcalData". For
+            // example, {"personNum":"A1","periodMonth":"3","scmpcalData":{...}} is what this yields.
             paramsJson += "\"scmpcalData\":{";
             foreach (DataRow dr in dataTable.Rows)
             {

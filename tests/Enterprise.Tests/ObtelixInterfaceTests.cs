@@ -145,6 +145,26 @@ namespace Enterprise.Tests
             Assert.Equal("house", (string)Newtonsoft.Json.Linq.JObject.Parse(json)["dataType"]);
         }
 
+        // Job: HR payroll push: the person keys and the salary items make one well-formed JSON body.
+        [Fact]
+        public void ThePayrollRequestIsWellFormedJson()
+        {
+            System.Collections.Hashtable person = new System.Collections.Hashtable();
+            person["personNum"] = "A1";
+            person["periodMonth"] = "3";
+            DataTable items = new DataTable();
+            items.Columns.Add("cmpItemNum");
+            items.Columns.Add("PersonMoney");
+            items.Rows.Add("S01", "1200.00");
+            System.Reflection.MethodInfo build = typeof(RenteRenKingdeeSync).GetMethod("GetParamJson", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null, new[] { typeof(System.Collections.Hashtable), typeof(DataTable) }, null);
+
+            Newtonsoft.Json.Linq.JToken row = Newtonsoft.Json.Linq.JObject.Parse((string)build.Invoke(null, new object[] { person, items })).SelectToken("data.dataList[0]");
+
+            Assert.Equal("A1", (string)row["personNum"]);
+            Assert.Equal("3", (string)row["periodMonth"]);
+            Assert.Equal("1200.00", (string)row.SelectToken("scmpcalData.S01"));
+        }
+
         // Job: finance: the voucher goes to the finance staging table as an Oracle insert, values quoted.
         [Fact]
         public void TheFinanceVoucherIsBuiltAsAnOracleInsert()
