@@ -93,9 +93,9 @@ namespace Zalbevo.SqlServer
                     order = "ProjectHouseID";
                     break;
             }
-            // The result is always ordered by ID descending, whatever ordercolumn and ordertype
-            // hold, though both still vary the cache key.
-            DataTable dt = cp.GetDataTable(tableName, "*", "ID", sbWhere.ToString(), " order by ID desc", arr);
+            // The trailing "ID desc" breaks ties, so rows with equal sort values keep a stable
+            // order across pages.
+            DataTable dt = cp.GetDataTable(tableName, "*", "ID", sbWhere.ToString(), " order by " + order + " " + ordertype.ToString() + ", ID desc", arr);
             #endregion
             return dt;
         }
