@@ -146,6 +146,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AChangeWithNoCheckDateReadsItsChangeDateAsEmpty()
+        {
+            // isnull on the datetime itself would turn '' into 1900-01-01; the text is made first.
+            string sql = DbLog.FailedSql(() => new ObteLix.Sales.Sales.Change().GetChangeInfo("5"));
+            Assert.Contains("isnull(convert(varchar(10),b1.ChangeCheckDate,120),'')", sql);
+            Assert.Contains("isnull(convert(varchar(10),b2.ChangeCheckDate,120),'')", sql);
+        }
+
+        [Fact]
         public void AReservationTheDatabaseCannotTakeIsReportedAsACode()
         {
             ReturnCode rc = new Reserve().ReserveAdd("HouseID=1§SalesArea=90.5§HousePrice=1000");

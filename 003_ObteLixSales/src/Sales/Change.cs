@@ -138,7 +138,7 @@ declare @HouseID bigint
 declare @ContractID bigint  
 declare @BusinessType tinyint  
 select @ChangeNumber = a.ChangeNumber,@HouseID = a.OldHouseID,@HouseName = c.HouseName,@ContractID = a.ContractID   
-,@ChangeDate = case when a.BusinessType = 1 then convert(varchar(10),isnull(b2.ChangeCheckDate,''),120) else convert(varchar(10),isnull(b1.ChangeCheckDate,''),120) end,@BusinessType = a.BusinessType 
+,@ChangeDate = case when a.BusinessType = 1 then isnull(convert(varchar(10),b2.ChangeCheckDate,120),'') else isnull(convert(varchar(10),b1.ChangeCheckDate,120),'') end,@BusinessType = a.BusinessType 
 from Sales_Change a with(nolock) 
 left join Sales_Contract b1 with(nolock) on b1.ID = a.ContractID and a.BusinessType = 0
 left join Sales_Reserve b2 with(nolock) on b2.ID = a.ContractID and a.BusinessType = 1
