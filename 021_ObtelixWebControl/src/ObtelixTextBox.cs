@@ -36,9 +36,15 @@ namespace Obtelix.Web.Control
             // Added to Controls so it takes part in the control tree and its state.
             _inputControl = new ASPxTextBox();
             this.Controls.Add(_inputControl);
+            // A multi line box is edited in this memo, which is in the tree from the start so the
+            // text posted back from it is loaded.
+            _memoControl = new ASPxMemo();
+            this.Controls.Add(_memoControl);
         }
 
         private ASPxTextBox _inputControl { get { return (ASPxTextBox)InputControl; } set { InputControl = value; } }
+
+        private ASPxMemo _memoControl;
 
         #endregion
 
@@ -186,7 +192,7 @@ namespace Obtelix.Web.Control
         {
             get
             {
-                Object obj = _inputControl.Value ?? this.ViewState["Value"];
+                Object obj = (TextBoxType == BaseControl.EnumTextBoxType.MultiLine ? _memoControl.Value : _inputControl.Value) ?? this.ViewState["Value"];
                 if (obj != null)
                 {
                     return obj.ToString();
@@ -197,6 +203,7 @@ namespace Obtelix.Web.Control
             set
             {
                 _inputControl.Value =  value;
+                _memoControl.Value = value;
                 this.ViewState["Value"] = value;
             }
         }
@@ -236,16 +243,14 @@ namespace Obtelix.Web.Control
 
             output.Write("\r\n<td class=\"" + readonlystr + "\" width=\"{0}\">", (Width.Value - CaptionWidth.Value).ToString());
 
-            // A multi line box renders a new memo on each request, copying the input's value, size
-            // and enabled state. It does not apply the read only span.
+            // A multi line box renders its memo, which holds the value, with the box's size and
+            // enabled state. It does not apply the read only span.
             if (TextBoxType == BaseControl.EnumTextBoxType.MultiLine)
             {
-                ASPxMemo tbMemo = new ASPxMemo();
+                ASPxMemo tbMemo = _memoControl;
                 tbMemo.Width = TextBoxWidth;
                 tbMemo.Height = Height;
-                tbMemo.Value = _inputControl.Value;
                 tbMemo.Enabled = Enabled;
-                this.Controls.Add(tbMemo);
                 tbMemo.RenderControl(output);
             }
             else

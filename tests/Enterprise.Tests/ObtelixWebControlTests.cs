@@ -143,6 +143,23 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TextBox_MultiLine_ValueFollowsTheTextEditedInItsMemo()
+        {
+            ObtelixTextBox box = new ObtelixTextBox();
+            box.ID = "Note";
+            box.TextBoxType = BaseControl.EnumTextBoxType.MultiLine;
+            box.Value = "旧备注";
+            Assert.Contains(">旧备注</textarea>", Render(box));
+
+            // What the user types back lands in the memo the box showed.
+            DevExpress.Web.ASPxEditors.ASPxMemo memo = (DevExpress.Web.ASPxEditors.ASPxMemo)box.Controls[1];
+            memo.Value = "新备注";
+
+            Assert.Equal("新备注", box.Value);
+            Assert.Contains(">新备注</textarea>", Render(box));
+        }
+
+        [Fact]
         public void DropDownAndRadioLists_Value_FollowsTheUsersPick()
         {
             ObtelixDropDownList list = new ObtelixDropDownList();
