@@ -109,7 +109,12 @@ namespace ObteLix.CheckHouseLib
                 }
             }
             long currentTemplateID = templateID;
-            List<CheckTemplate> list = GetList(unCheckList, checkTemplateID, dic);
+            ReturnCode listCode;
+            List<CheckTemplate> list = GetList(unCheckList, checkTemplateID, dic, out listCode);
+            if (listCode.Code < 0)
+            {
+                return listCode;
+            }
             IEnumerable<CCheckTemplateDetailBase> source = from a in list select new CCheckTemplateDetailBase { TemplateID = currentTemplateID, CheckTemplateID = checkTemplateID, CheckClassID = long.Parse(a.ID), Positions = a.Positions };
             long id = 0L;
             foreach (CCheckTemplateDetailBase base2 in source)
@@ -124,7 +129,7 @@ namespace ObteLix.CheckHouseLib
             return code;
         }
 
-        private List<CheckTemplate> GetList(string[] unCheckList, long checkTemplateID, Dictionary<string, string> dic)
+        private List<CheckTemplate> GetList(string[] unCheckList, long checkTemplateID, Dictionary<string, string> dic, out ReturnCode code)
         {
             string commandText = "SELECT ID,ParentID,'' Positions FROM dbo.CheckHouse_CheckClass WHERE AncestorID LIKE '%|" + checkTemplateID + "|%' AND ID <> " + checkTemplateID;
             ParameterList parameterList = new ParameterList();
@@ -138,7 +143,7 @@ namespace ObteLix.CheckHouseLib
                 index++;
             }
             DataTable table = new DataTable();
-            DataSource.Query(commandText, parameterList, table);
+            code = DataSource.Query(commandText, parameterList, table);
             List<CheckTemplate> list = new List<CheckTemplate>();
             foreach (DataRow row in table.Rows)
             {
