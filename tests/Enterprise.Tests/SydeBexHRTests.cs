@@ -79,5 +79,16 @@ namespace Enterprise.Tests
             Assert.Equal("职级名称不能为空", grade.GetGradeLevel(new GradeLevelE { EHRID = "g1", GradeLevelID = "1" }).NWErrMsg);
             Assert.Equal("职级信息同步成功！", grade.GetGradeLevel(new GradeLevelE { EHRID = "g1", GradeLevelID = "1", GradeLevelName = "P1", Status = 1 }).NWErrMsg);
         }
+
+        [Fact]
+        public void AttendanceClientThatCannotBeSavedIsAnsweredAsAFailure()
+        {
+            SydeBex.HR.WorkCheck.App app = new SydeBex.HR.WorkCheck.App();
+            ResponseData added = app.Add(new SydeBex.Entity.HR.WorkCheck.AppE { AppName = "gate", Brands = "1" });
+            Assert.Equal(COSystemLib.DataSource.FailureCode.ToString(), added.NWRespCode);
+            Assert.Empty(added.Record);
+            ResponseData edited = app.Add(new SydeBex.Entity.HR.WorkCheck.AppE { ID = 3, AppName = "gate", Brands = "1" });
+            Assert.Equal("考勤客户端保存失败！", edited.NWErrMsg);
+        }
     }
 }

@@ -52,7 +52,7 @@ namespace SydeBex.HR.WorkCheck
                     App.ID = ID;
                 }
                 au.Add(App);
-                return Package.GetResponseData<AppE>(au);
+                return Package.GetResponseData<AppE>(au, ReCode);
             }
             catch (Exception e)
             {
