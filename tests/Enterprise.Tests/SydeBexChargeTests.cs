@@ -105,6 +105,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DepositResultOnThePartitionedSetupWithoutADatabaseIdReadsTheMainDatabase()
+        {
+            QueryChargeDepositResult query = new QueryChargeDepositResult { HouseID = 42, UsingDBAccess = 1, DBID = "0" };
+            string sql = DbLog.FailedSql(() => Assert.DoesNotContain("项目简称", new ChargeBll().ChargeResultDeposit(query).NWErrMsg));
+            Assert.Contains("Charge_API_ChargeDepositResult", sql);
+        }
+
+        [Fact]
         public void DepositSettingOfAHouseEndsInTheFailedQuery()
         {
             SydeBex.ResponseData result = new DepositSettingServer().GetDepositSetting(new WyglClass.Charge.Entity.DepositSettingModel { HouseID = 42, DepositType = "1" });

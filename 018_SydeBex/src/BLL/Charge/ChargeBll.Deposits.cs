@@ -422,14 +422,13 @@ namespace SydeBex.BLL.Charge
                         connStr = SubConnStringRouteByDBID(queryEntity.DBID);
                         if (connStr == "")
                             throw new Exception("参数[分区数据库编号]未找到对应的分区数据库链接");
+                        SqlConnection sqlConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(connStr));
+                        rc = COSystemLib.DataSource.RunProc(sqlConn, "Charge_API_ChargeDepositResult", queryParameter, dt);
                     }
                     else
                     {
-                        if (connStr == "")
-                            throw new Exception("参数[项目简称]未找到对应的分区数据库链接");
+                        rc = COSystemLib.DataSource.RunProc("Charge_API_ChargeDepositResult", queryParameter, dt);
                     }
-                    SqlConnection sqlConn = new System.Data.SqlClient.SqlConnection(COSystemLib.Base.PublicFuction.Decrypt(connStr));
-                    rc = COSystemLib.DataSource.RunProc(sqlConn, "Charge_API_ChargeDepositResult", queryParameter, dt);
                 }
 
 
