@@ -1085,8 +1085,14 @@ namespace SydeBex.HR.HumanInfo
                         }
                     }
                 }
-            // userHT stays empty when there is no history. In that case nothing is written to the
-            // history or to the employee record, yet the method still reports success.
+                else
+                {
+                    string Summary = "同步员工变动信息失败，员工没有入职信息！" + PublicFunction.Entity2Json(UserChange);
+                    rd = Addlog("-100", Summary, "变动失败，员工没有入职信息！", UserChange.UserID.ToString(), "UserID", Account);
+                    return rd;
+                }
+            // userHT stays empty when a date correction moves no field of the employee; then only
+            // the history record's date was written.
             if (userHT.Count > 0)
             {
                 // The date is cut to midnight, so a change dated today is applied now. A future
