@@ -204,6 +204,18 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void EachBulkAddedMeterKeepsItsOwnSecondCharge()
+        {
+            string xml = "<Root><Item><MeterID>W{0}</MeterID><MeterTypeID CID=\"1\"/><ChargeID CID=\"3\"/><ChargeID2>7</ChargeID2></Item>"
+                + "<Item><MeterID>E{0}</MeterID><MeterTypeID CID=\"2\"/><ChargeID CID=\"4\"/><ChargeID2>8</ChargeID2></Item></Root>";
+
+            string sql = DbLog.FailedSql(() => new HouseMeter().add("5", xml, 0));
+
+            Assert.Contains("values(0,'W{0}','1',3,7,0,", sql);
+            Assert.Contains("values(1,'E{0}','2',4,8,0,", sql);
+        }
+
+        [Fact]
         public void KftBatchCollectionMakesNoBatchWhenTheBillsCannotBeRead()
         {
             string msg = new ChargeRemittingBank().Batchacp("HouseName￡A1§RemittingBankBeginDate￡2024-01-01");

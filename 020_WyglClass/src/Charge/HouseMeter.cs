@@ -409,6 +409,7 @@ namespace WyglClass.Charge
                 "	MeterID		varchar(100)	,	--表号 \n" +
                 "	MeterTypeID	varchar(20)	,	--表类型，数据字典中匹配，水表、电表、气表、油表等 \n" +
                 "	ChargeID	bigint		,	--费用编号，对应Wygl_Charge_ChargeStandard表中的ID\n" +
+                "	ChargeID2	bigint		,	ChargeID3	bigint		,	--第二、第三费用编号，用于生成子表\n" +
                 "	InstallDate	datetime	,	--安装日期\n" +
                 "	Specification	varchar(100)	,	--规格\n" +
                 "	Position	varchar(100)	,	--位置\n" +
@@ -424,6 +425,7 @@ namespace WyglClass.Charge
                 "	HouseID		bigint		,	--房间编号\n" +
                 "	MeterTypeID	varchar(20)	,	--表类型，数据字典中匹配，水表、电表、气表、油表等 \n" +
                 "	ChargeID	bigint		,	--费用编号，对应Wygl_Charge_ChargeStandard表中的ID\n" +
+                "	ChargeID2	bigint		,	ChargeID3	bigint		,	--第二、第三费用编号，用于生成子表\n" +
                 "	InstallDate	datetime	,	--安装日期\n" +
                 "	Specification	varchar(100)	,	--规格\n" +
                 "	Position	varchar(100)	,	--位置\n" +
@@ -475,6 +477,7 @@ namespace WyglClass.Charge
             string TmpMeterTypeID = "";
             int TmpChargeID2 = 0;
             int TmpChargeID3 = 0;
+            bool HasChargeID2 = false, HasChargeID3 = false;
             try
             {
                 XmlDocument xmlDoc = new XmlDocument();
@@ -485,7 +488,7 @@ namespace WyglClass.Charge
                 for (int i = 0; i < xmlNode.Count; i++)
                 {
                     bool IsSave = true;
-                    string TmpStr = "Insert Into #HouseMeterTemp(CID,MeterID,MeterTypeID,ChargeID,InstallDate,Specification,Position,Dynameter,BaseDegree,MaxDegree,MeterKindID,IsUsing,Remark)" +
+                    string TmpStr = "Insert Into #HouseMeterTemp(CID,MeterID,MeterTypeID,ChargeID,ChargeID2,ChargeID3,InstallDate,Specification,Position,Dynameter,BaseDegree,MaxDegree,MeterKindID,IsUsing,Remark)" +
                         "values(" + i.ToString() + ",";
 
                     string tmpMeterID = xmlNode[i].SelectSingleNode("MeterID").InnerText;
@@ -530,7 +533,7 @@ namespace WyglClass.Charge
                     
                     if (IsSave && PublicFuction.CStrToInt(tmpChargeID) >= 0 && IsNumberList(tmpChargeID))
                     {
-                        TmpStr = TmpStr + tmpChargeID + ",";
+                        TmpStr = TmpStr + tmpChargeID + "," + TmpChargeID2 + "," + TmpChargeID3 + ",";
                     }
                     else
                     {
@@ -658,6 +661,8 @@ namespace WyglClass.Charge
                     if (IsSave)
                     {
                         TmpSql += TmpStr;
+                        HasChargeID2 |= TmpChargeID2 > 0;
+                        HasChargeID3 |= TmpChargeID3 > 0;
                     }
                 }
                 TmpStrWhere += TmpSql;
@@ -671,7 +676,7 @@ namespace WyglClass.Charge
 
             #region 添加子表
             string tmpSubMater = "";
-            if (TmpChargeID2 > 0)//存在子表
+            if (HasChargeID2)//存在子表
             {
                 tmpSubMater = @"
         set @Index1=@MaxID
@@ -679,6 +684,9 @@ namespace WyglClass.Charge
         while(@Index1<@Count1)
         begin
             set @Index1=@Index1+1
+            set @SubChargeID=(select ChargeID2 from Wygl_Charge_HouseMeter where ID=@Index1)
+            if @SubChargeID>0
+            begin
             INSERT INTO dbo.Wygl_Charge_HouseMeter(MeterID,HouseID,MeterTypeID,ChargeID,InstallDate,Specification,Position,Dynameter,BaseDegree,MaxDegree,MeterKindID,IsUsing,
 		    Remark,OrderID,MeterName,LineName,HouseholdsNumber,LicenseNumber,MenuType,RefMeterID)
 		    SELECT MeterID+'_2',HouseID,MeterTypeID,{0},InstallDate,Specification,Position,Dynameter,BaseDegree,MaxDegree,MeterKindID,IsUsing,
@@ -691,20 +699,23 @@ namespace WyglClass.Charge
 		    EXEC Charge_Calc_UpdateHouseChargeStandardDetail @MeterID=@NewMeterID,@ChargeID={0}	
 		
 		    UPDATE Wygl_Charge_HouseMeter SET SubMeterID1=@NewMeterID,ChargeID2={0} WHERE ID=@Index1
-            
+            end
         end
         ";
-                tmpSubMater =string.Format( tmpSubMater, TmpChargeID2);
+                tmpSubMater =string.Format( tmpSubMater, "@SubChargeID");
             }
 
             string tmpSubMater2 = "";
-            if (TmpChargeID3 > 0)//存在子表
+            if (HasChargeID3)//存在子表
             {
                 tmpSubMater2 = @"
         set @Index1=@MaxID
         while(@Index1<@Count1)
         begin
             set @Index1=@Index1+1
+            set @SubChargeID=(select ChargeID3 from Wygl_Charge_HouseMeter where ID=@Index1)
+            if @SubChargeID>0
+            begin
             INSERT INTO dbo.Wygl_Charge_HouseMeter(MeterID,HouseID,MeterTypeID,ChargeID,InstallDate,Specification,Position,Dynameter,BaseDegree,MaxDegree,MeterKindID,IsUsing,
 		    Remark,OrderID,MeterName,LineName,HouseholdsNumber,LicenseNumber,MenuType,RefMeterID)
 		    SELECT MeterID+'_3',HouseID,MeterTypeID,{0},InstallDate,Specification,Position,Dynameter,BaseDegree,MaxDegree,MeterKindID,IsUsing,
@@ -717,8 +728,9 @@ namespace WyglClass.Charge
 		    EXEC Charge_Calc_UpdateHouseChargeStandardDetail @MeterID=@NewMeterID,@ChargeID={0}	
 		
 		    UPDATE Wygl_Charge_HouseMeter SET SubMeterID2=@NewMeterID,ChargeID3={0} WHERE ID=@Index1
+            end
         end";
-                tmpSubMater2 =string.Format( tmpSubMater2, TmpChargeID3);
+                tmpSubMater2 =string.Format( tmpSubMater2, "@SubChargeID");
             }
             #endregion
 
@@ -730,7 +742,7 @@ namespace WyglClass.Charge
                 "Select C.CID, \n" +
                 "convert(varchar(20),a.HouseID)+'-'+Replace(Replace(C.MeterID,'{房间编号}',B.ResID),'{仪表类型}',C.MeterTypeID) \n" +
                 "As MeterID, \n" +
-                "A.HouseID,C.MeterTypeID,C.ChargeID,C.InstallDate, \n" +
+                "A.HouseID,C.MeterTypeID,C.ChargeID,C.ChargeID2,C.ChargeID3,C.InstallDate, \n" +
                 "C.Specification,C.Position,C.Dynameter,C.BaseDegree,C.MaxDegree, \n" +
                 "	C.MeterKindID,C.IsUsing,C.Remark ,Convert(varchar(20),'') As MeterCount \n" +
                 "Into #HouseMeter \n" +
@@ -760,18 +772,18 @@ namespace WyglClass.Charge
                 " On A.MeterID=B.MeterID \n" +
                 "--Where A.MeterID<>'{0}' \n" +
                 "Insert Into #HouseMeterTemp2(  \n" +
-                "	MeterID,HouseID,MeterTypeID,ChargeID,InstallDate, \n" +
+                "	MeterID,HouseID,MeterTypeID,ChargeID,ChargeID2,ChargeID3,InstallDate, \n" +
                 "	Specification,Position,Dynameter,BaseDegree,MaxDegree, \n" +
                 "	MeterKindID,IsUsing,Remark )  \n" +
-                "Select MeterID,HouseID,MeterTypeID,ChargeID,InstallDate, \n" +
+                "Select MeterID,HouseID,MeterTypeID,ChargeID,ChargeID2,ChargeID3,InstallDate, \n" +
                 "Specification,Position,Dynameter,BaseDegree,MaxDegree, \n" +
                 "MeterKindID,IsUsing,Remark From #HouseMeter \n" +
 
                 "Insert Into Wygl_Charge_HouseMeter(  \n" +
-                "	MeterID,HouseID,MeterTypeID,ChargeID,InstallDate, \n" +
+                "	MeterID,HouseID,MeterTypeID,ChargeID,ChargeID2,ChargeID3,InstallDate, \n" +
                 "	Specification,Position,Dynameter,BaseDegree,MaxDegree, \n" +
                 "	MeterKindID,IsUsing,Remark,OrderID,MenuType )  \n" +
-                "Select MeterID,HouseID,MeterTypeID,ChargeID,InstallDate, \n" +
+                "Select MeterID,HouseID,MeterTypeID,ChargeID,NullIf(ChargeID2,0),NullIf(ChargeID3,0),InstallDate, \n" +
                 "Specification,Position,Dynameter,BaseDegree,MaxDegree, \n" +
                 "MeterKindID,IsUsing,Remark ,OrderID,"+MenuType+" From #HouseMeterTemp2 \n" +
                 "update Wygl_Charge_HouseMeter set "+
@@ -802,6 +814,7 @@ namespace WyglClass.Charge
                 "DECLARE @NewMeterID BIGINT \n" +
                 "declare @Count1 bigint \n" +
                 "declare @Index1 bigint \n" +
+                "declare @SubChargeID bigint \n" +
                 "select @Count1=Max(ID) from Wygl_Charge_HouseMeter where ID>@MaxID \n" +
                 tmpSubMater + " \n" +
                 tmpSubMater2 + " \n" +
