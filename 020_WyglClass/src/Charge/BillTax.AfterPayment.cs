@@ -817,10 +817,10 @@ namespace WyglClass.Charge
                             string fphmSendTZ = sys.getParamValue("30352009", "1");
                             if (fphmSendTZ == "1")
                             {
-                                // Runs after the session has been deleted, so an SMS failure
-                                // throws into the outer catch and DoFailDzBillInfo runs for an
-                                // invoice that is already saved.
-                                BillUseInfoMuitiple billMuitiple = new BillUseInfoMuitiple("");
+                                // Runs after the invoice is saved. The constructor without the
+                                // list query reads no web session, and SendSmsSydelin only logs
+                                // its own failures, so sending never fails the saved invoice.
+                                BillUseInfoMuitiple billMuitiple = new BillUseInfoMuitiple("", "");
                                 billMuitiple.SendSmsSydelin(PublicFuction.CNullToStr(robj.invoiceNo), PublicFuction.CNullToStr(robj.invoiceCode), GetDZBillType());
                             }
                         }
