@@ -452,11 +452,11 @@ LEFT JOIN  (
                  pars.addParameter("@ReceptionUserID", SqlDbType.VarChar, 2000, ReceptionUserID);
                  pars.addParameter("@SubUserID", SqlDbType.VarChar, 2000, SubUserID);
                  pars.addParameter("@UserID", SqlDbType.BigInt, 0, UserID);
-                 DataSource.RunProc("Services_InsertMonth", pars, dtNum);
+                 ReturnCode rc = DataSource.RunProc("Services_InsertMonth", pars, dtNum);
                  pars.clareParameters();
-                 if (dtNum == null)
+                 if (dtNum == null || rc.Code == DataSource.FailureCode)
                  {
-                     throw new Exception();
+                     throw new Exception(rc.Summary);
                  }
                  return dtNum;
              }

@@ -198,15 +198,17 @@ namespace ServiceLib
                 foreach (DictionaryEntry de in ht)
                     param.addParameter(de.Key.ToString(), SqlDbType.VarChar, 2000, de.Value.ToString());
 
-                DataSource.RunProc("Services_InsertMonth", param, dt);
+                ReturnCode rc = DataSource.RunProc("Services_InsertMonth", param, dt);
 
                 param.clareParameters();
+                if (rc.Code == DataSource.FailureCode)
+                    throw new Exception(rc.Summary);
 
                 return dt;
             }
             catch
             {
-                return dt;
+                throw;
             }
         }
 

@@ -141,6 +141,16 @@ namespace Enterprise.Tests
             Assert.Contains("where b.FatherID=a.ServiceTypeID", sql);
         }
 
+        [Fact]
+        public void InsertMonth_FailedConnection_Throws()
+        {
+            System.Collections.Hashtable ht = new System.Collections.Hashtable();
+            ht.Add("@BeginDate", "2026-01-01");
+
+            Assert.Throws<Exception>(() => new Service().InsertMonth(ht));
+            Assert.Throws<Exception>(() => new Service().InsertMonth("2026-01-01", "2026-01-31", "1", "1", "W", 1, "", "", "", ""));
+        }
+
         [Theory]
         [InlineData("w", "维修")]
         [InlineData("8", "投诉")]
