@@ -155,7 +155,7 @@ namespace ServiceLib.MessageGroupSend
                         #region 添加数据
                         sbSql.Append(string.Format(" if not exists(select 1 from CRM_MessageGroup a with(nolock) inner join CRM_MessageGroupMaster b with(nolock) on a.ID=b.MessageGroupID where a.MasterDBMessageGroupID={0}) \n", MessageGroupID));
                         sbSql.Append(" begin \n");
-                        sbSql.Append(string.Format(" insert into CRM_MessageGroup(DBID,MessageGroupCode,MessageGroupKind,MessageGroupStatus,MessageGroupSendKind,MessageGroupSendTime,IsRepeatControl,TemplateID,MessageContent,DepartmentID,Remark,FlowLayerID,CustomerType,PreStatus,MasterDBMessageGroupID,CreateUserID,UpdateUserID)values('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}','{13}','{14}','{15}','{16}') \n", ToSqlText(dr["ParamValueID"]), ToSqlText(drTask["MessageGroupCode"]), ToSqlText(drTask["MessageGroupKind"]), ToSqlText(drTask["MessageGroupStatus"]), ToSqlText(drTask["MessageGroupSendKind"]), ToSqlText(drTask["MessageGroupSendTime"]), ToSqlText(drTask["IsRepeatControl"]), ToSqlText(drTask["TemplateID"]), ToSqlText(drTask["MessageContent"]), 1, ToSqlText(drTask["Remark"]), ToSqlText(drTask["FlowLayerID"]), ToSqlText(drTask["CustomerType"]), ToSqlText(drTask["PreStatus"]), MessageGroupID, ToSqlText(drTask["CreateUserID"]), ToSqlText(drTask["UpdateUserID"])));
+                        sbSql.Append(string.Format(" insert into CRM_MessageGroup(DBID,MessageGroupCode,MessageGroupKind,MessageGroupStatus,MessageGroupSendKind,MessageGroupSendTime,IsRepeatControl,TemplateID,MessageContent,DepartmentID,Remark,FlowLayerID,CustomerType,PreStatus,MasterDBMessageGroupID,CreateUserID,UpdateUserID)values('{0}',{1},{2},{3},{4},{5},{6},{7},{8},'{9}',{10},{11},{12},{13},'{14}',{15},{16}) \n", ToSqlText(dr["ParamValueID"]), ToSqlValue(drTask["MessageGroupCode"]), ToSqlValue(drTask["MessageGroupKind"]), ToSqlValue(drTask["MessageGroupStatus"]), ToSqlValue(drTask["MessageGroupSendKind"]), ToSqlValue(drTask["MessageGroupSendTime"]), ToSqlValue(drTask["IsRepeatControl"]), ToSqlValue(drTask["TemplateID"]), ToSqlValue(drTask["MessageContent"]), 1, ToSqlValue(drTask["Remark"]), ToSqlValue(drTask["FlowLayerID"]), ToSqlValue(drTask["CustomerType"]), ToSqlValue(drTask["PreStatus"]), MessageGroupID, ToSqlValue(drTask["CreateUserID"]), ToSqlValue(drTask["UpdateUserID"])));
                         sbSql.Append(" set @tempMessageGroupID=SCOPE_IDENTITY() \n");
                         sbSql.Append(string.Format(" insert into CRM_MessageGroupMaster(MessageGroupID,MasterDBMessageGroupID,TemplateTypeName,TemplateName,DepartmentName,AncestorName,UpdateUserName,CreateUserID,UpdateUserID)values(@tempMessageGroupID,'{0}','{1}','{2}','{3}','{4}','{5}',1,1) \n", MessageGroupID, ToSqlText(drTask["TemplateTypeName"]), ToSqlText(drTask["TemplateName"]), ToSqlText(drTask["DepartmentName"]), ToSqlText(drTask["AncestorName"]), ToSqlText(drTask["UpdateUserName"])));
                         sbSql.Append(" end \n");
@@ -163,7 +163,7 @@ namespace ServiceLib.MessageGroupSend
                         #region 更新数据
                         sbSql.Append(" else \n");
                         sbSql.Append(" begin \n");
-                        sbSql.Append(string.Format(" update CRM_MessageGroup set FlowLayerID='{1}',TemplateID='{2}',MessageContent='{3}',MessageGroupSendTime='{4}',Remark='{5}',UpdateDate=getdate() where MasterDBMessageGroupID='{0}' \n", MessageGroupID, ToSqlText(drTask["FlowLayerID"]), ToSqlText(drTask["TemplateID"]), ToSqlText(drTask["MessageContent"]), ToSqlText(drTask["MessageGroupSendTime"]), ToSqlText(drTask["Remark"])));
+                        sbSql.Append(string.Format(" update CRM_MessageGroup set FlowLayerID={1},TemplateID={2},MessageContent={3},MessageGroupSendTime={4},Remark={5},UpdateDate=getdate() where MasterDBMessageGroupID='{0}' \n", MessageGroupID, ToSqlValue(drTask["FlowLayerID"]), ToSqlValue(drTask["TemplateID"]), ToSqlValue(drTask["MessageContent"]), ToSqlValue(drTask["MessageGroupSendTime"]), ToSqlValue(drTask["Remark"])));
                         sbSql.Append(string.Format(" update CRM_MessageGroupMaster set UpdateUserName='{1}' where MasterDBMessageGroupID='{0}' \n", MessageGroupID, ToSqlText(drTask["UpdateUserName"])));
                         sbSql.Append(" end \n");
                         #endregion
@@ -204,6 +204,11 @@ namespace ServiceLib.MessageGroupSend
         private static string ToSqlText(object value)
         {
             return Convert.ToString(value).Replace("'", "''");
+        }
+
+        private static string ToSqlValue(object value)
+        {
+            return value == DBNull.Value ? "NULL" : "'" + ToSqlText(value) + "'";
         }
 
         public DataTable GetTemplateByType(int type)
