@@ -196,9 +196,16 @@ namespace ObteLix.PayInterface
         public PayConfig GetAlipayConfig(string precinctShortName, int payType)
         {
             string sql = string.Empty;
-            // This query filters on pay type only and takes the first row, so precinctShortName is
-            // bound as a parameter but does not affect which row is chosen.
-            sql = @"SELECT top 1 * FROM Wygl_System_PayConfig WHERE PayType = @PayType";
+            // Same selection rule as GetUnionpayConfig: the first row for the pay type when no
+            // short name is given, otherwise the row for that project and pay type.
+            if (string.IsNullOrEmpty(precinctShortName))
+            {
+                sql = @"SELECT top 1 * FROM Wygl_System_PayConfig WHERE PayType = @PayType";
+            }
+            else
+            {
+                sql = @"SELECT * FROM Wygl_System_PayConfig WHERE PrecinctShortName = @PrecinctShortName AND PayType = @PayType";
+            }
             DataTable dataTable = new DataTable();
             ParameterList list = new ParameterList();
             list.addParameter("@PrecinctShortName", SqlDbType.VarChar, 200, precinctShortName);

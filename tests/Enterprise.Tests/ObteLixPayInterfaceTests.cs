@@ -233,6 +233,14 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Common_AlipayConfigOfAProject_IsReadForThatProject()
+        {
+            string sql = DbLog.FailedSql(() => new Common().GetAlipayConfig("P1", 2));
+
+            Assert.Contains("PrecinctShortName = @PrecinctShortName AND PayType = @PayType", sql);
+        }
+
+        [Fact]
         public void Allinpay_ReturnCode_MapsTheAnswerToCodes()
         {
             Allinpay pay = new Allinpay();
