@@ -92,10 +92,15 @@ namespace ObteLix.PayInterface
             String notify_url = ObteLix.PayInterface.Alipay.Config.Notify_url + "?PrecinctShortName=" + precinctShortName;
             // A blank or missing OrderNo means a new order: it is stored under the generated
             // out_trade_no. A supplied OrderNo skips AddOrder and is sent to the gateway as
-            // out_trade_no in place of the generated one.
+            // out_trade_no in place of the generated one. A failed insert returns before the
+            // gateway is called.
             string orderNo = COSystemLib.Base.PublicFuction.CNullToStr(OrderNo);
             if (orderNo == "")
-                new Common().AddOrder(_AppID, out_trade_no, precinctShortName, contractNo, dcontractNo, subject, orderAddress, chargePredetail, Decimal.Parse(payAmount), payType, isUsingDBAccess, ScoreBankPaid, ThirdTransData, IsNotRound, ChargeCustomerID, ChargeCustomerPhone, PayChannel);
+            {
+                ReturnCode rc = new Common().AddOrder(_AppID, out_trade_no, precinctShortName, contractNo, dcontractNo, subject, orderAddress, chargePredetail, Decimal.Parse(payAmount), payType, isUsingDBAccess, ScoreBankPaid, ThirdTransData, IsNotRound, ChargeCustomerID, ChargeCustomerPhone, PayChannel);
+                if (rc.Code < 0)
+                    return new OrderEntity { Return_code = "插入订单[" + out_trade_no + "]失败：" + rc.Message };
+            }
             else
                 out_trade_no = OrderNo;
 

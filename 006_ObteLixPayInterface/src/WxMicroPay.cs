@@ -55,11 +55,18 @@ namespace ObteLix.PayInterface
             string notifyUrl = Alipay.Config.Notify_url + "?PrecinctShortName=" + precinctShortName;
 
             // An empty OrderNo creates a new order. A supplied OrderNo reuses that order, for
-            // example a retry, without adding a second record.
+            // example a retry, without adding a second record. A failed insert returns without
+            // posting, so no buyer is charged for an order that was never recorded.
             if (PublicFuction.CNullToStr(OrderNo) == "")
             {
-                common.AddOrder(wx_mchid, out_trade_no,
+                ReturnCode rc = common.AddOrder(wx_mchid, out_trade_no,
                     precinctShortName, contractNo,dcontractNo,body, orderAddress, chargePredetail, decimal.Parse(payAmount), payType,isUsingDBAccess,ScoreBankPaid ,ThirdTransData,IsNotRound, ChargeCustomerID, ChargeCustomerPhone, PayChannel);
+                if (rc.Code < 0)
+                {
+                    OrderEntity addOe = new OrderEntity();
+                    addOe.Return_code = "插入订单[" + out_trade_no + "]失败：" + rc.Message;
+                    return addOe;
+                }
             }
             else {
                 out_trade_no = OrderNo;
