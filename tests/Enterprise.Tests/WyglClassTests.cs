@@ -178,6 +178,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void MaterialSavesRollBackWhollyOnAFailedSupplierInsert()
+        {
+            List<WyglClass.StoreHouseNew.Entity.MaterialPurveyCompany> suppliers = new List<WyglClass.StoreHouseNew.Entity.MaterialPurveyCompany> { new WyglClass.StoreHouseNew.Entity.MaterialPurveyCompany { PurveyID = 3 } };
+            WyglClass.StoreHouseNew.Material material = new WyglClass.StoreHouseNew.Material();
+            Assert.Contains("SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\nUpdate SH_Material", DbLog.FailedSql(() => material.Update(new WyglClass.StoreHouseNew.Entity.MaterialE { ID = 5, MaterialCode = "M1" }, suppliers)));
+            Assert.Contains("SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\nINSERT INTO dbo.SH_Material", DbLog.FailedSql(() => material.add(new WyglClass.StoreHouseNew.Entity.MaterialE { MaterialCode = "M1" }, suppliers)));
+        }
+
+        [Fact]
         public void DrawBillDeleteOfSeveralBillsTakesThemAll()
         {
             string sql = DbLog.FailedSql(() => new StoreHouseBill().DelDrawBill("5,6", 4));

@@ -70,9 +70,9 @@ namespace WyglClass.StoreHouseNew
                 }
             }
             sql += sql2;
-            // The whole batch runs as one transaction, so the material row and its supplier rows
-            // are written together in one call.
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            // The whole batch runs as one transaction under XACT_ABORT, so a failed supplier insert
+            // rolls back the material row as well.
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
             retcode = DataSource.Execute(sql).Code;//写入物料基本信息
 
             return retcode;
@@ -121,9 +121,9 @@ namespace WyglClass.StoreHouseNew
                 }
             }
             sql += sql2;
-            // The update, the delete and the re-inserts share one transaction, so they are applied
-            // as a single batch.
-            sql = "BEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
+            // The update, the delete and the re-inserts share one transaction under XACT_ABORT, so a
+            // failed re-insert rolls back the delete and the old supplier links stay.
+            sql = "SET XACT_ABORT ON \r\nBEGIN TRANSACTION \r\n" + sql + " \r\nCOMMIT TRANSACTION";
 
             retcode = DataSource.Execute(sql).Code;//修改物料基本信息
             return retcode;
