@@ -187,6 +187,17 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TransferBillEditReplacesItsLinesUnderTheBill()
+        {
+            List<WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE> lines = new List<WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE>();
+            lines.Add(new WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE { ID = 11, MaterialID = "3", Amount = "2", Price = "1.5", Balance = "3", FromDetialID = "9" });
+            WyglClass.StoreHouseNew.Entity.StoreHouseBillE bill = new WyglClass.StoreHouseNew.Entity.StoreHouseBillE { ID = 5, StoreHouseID = 1, InStoreHouseID = 2, BusinessFlag = "9008" };
+            string sql = DbLog.FailedSql(() => new WyglClass.StoreHouseNew.StoreHouseBill().MoveUpdate(bill, lines));
+            Assert.Contains("Delete SH_StoreHouseBillDetail where StoreHouseBillID=5", sql);
+            Assert.Contains("(5,1,3,''", sql);
+        }
+
+        [Fact]
         public void DrawBillDeleteOfSeveralBillsTakesThemAll()
         {
             string sql = DbLog.FailedSql(() => new StoreHouseBill().DelDrawBill("5,6", 4));

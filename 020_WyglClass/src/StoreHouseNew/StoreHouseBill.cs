@@ -683,6 +683,7 @@ namespace WyglClass.StoreHouseNew
             {
             sb.AppendLine(DelFreezeAmountSql(PublicFuction.CNullToStr(e.ID)));
             }
+            sb.AppendLine("Delete SH_StoreHouseBillDetail where StoreHouseBillID=" + e.ID);
             //子表
             sb.AppendLine("insert into SH_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Amount,Price,Balance,UpdateDate,UpdateUserID,Remark,MaterialRemark,BuyDate,AssetCode,FromDetialID)");
             sb.AppendLine("values");
@@ -690,7 +691,7 @@ namespace WyglClass.StoreHouseNew
             foreach (StoreHouseBillDetailE d in list)
             {
                 i += 1;
-                sql += "(" + d.ID + "," + i + "," + d.MaterialID + ",'" + SqlText(d.BatchNo) + "'," + d.Amount + "," + d.Price + "," +
+                sql += "(" + e.ID + "," + i + "," + d.MaterialID + ",'" + SqlText(d.BatchNo) + "'," + d.Amount + "," + d.Price + "," +
                     d.Balance + ",GETDATE()," + SystemUsers.UserID + ",'" + SqlText(d.Remark) + "','" + SqlText(d.MaterialRemark) + "','" + SqlText(d.BuyDate) + "','" + SqlText(d.AssetCode) + "'," + d.FromDetialID + "),";
             }
             sb.AppendLine(sql.TrimEnd(','));
