@@ -517,8 +517,9 @@ namespace WyglClass.Tenement
             string LicenseID, string FromDate, string ToDate, string ReceiveDate, string MoveInDate, 
             decimal UnitPrice, decimal Amount, string CurrencyID, string Remark, string ContractText, int FileID)
         {
+            // The fields this overload does not take go as null, so the update keeps their stored values.
             EditOwner(ID, PayKind, IsMainHouse, ContractID, ContractName, ContractDate, LicenseID, FromDate, ToDate, ReceiveDate, MoveInDate,
-                UnitPrice, Amount, CurrencyID, Remark, ContractText, FileID, "", "", "", "", "", "", "", null, 2);        
+                UnitPrice, Amount, CurrencyID, Remark, ContractText, FileID, null, null, null, null, null, null, null, null, 2);        
         }
 
         public void EditOwner(string ID, int PayKind, string IsMainHouse, string ContractID, string ContractName, string ContractDate, 
@@ -531,14 +532,14 @@ namespace WyglClass.Tenement
                 ParameterList pl = new ParameterList();
                 string sql = " begin transaction \n update Wygl_Tenement_Sales set ContractID=@ContractID,PayKind='" + PayKind + "',ContractName=@ContractName, \n "
                     + " NewContractDate=@ContractDate,LicenseID=@LicenseID,FromDate=@FromDate"
-                    + ",ToDate=@ToDate,MortgageFundDate=@MortgageFundDate,\n "
+                    + ",ToDate=@ToDate,MortgageFundDate=COALESCE(@MortgageFundDate,MortgageFundDate),\n "
                     + " ReceiveDate=@ReceiveDate,MoveInDate=@MoveInDate"
                     + ",UnitPrice=" + UnitPrice + ",Amount=" + Amount
                     + ",CurrencyID=@CurrencyID, \n "
-                    + " NewAddress=@NewAddress,NewContactInfo=@NewContactInfo"
-                    +",MoveHouseCard=@MoveHouseCard,MoveHouseDate=@MoveHouseDate,TransferDate=@TransferDate, \n "
+                    + " NewAddress=COALESCE(@NewAddress,NewAddress),NewContactInfo=COALESCE(@NewContactInfo,NewContactInfo)"
+                    +",MoveHouseCard=COALESCE(@MoveHouseCard,MoveHouseCard),MoveHouseDate=COALESCE(@MoveHouseDate,MoveHouseDate),TransferDate=COALESCE(@TransferDate,TransferDate), \n "
                     + " Remark=@Remark,ContractText=@ContractText"
-                    + ",FileID=" + FileID + ", BelongHouseID=@BelongHouseID"
+                    + ",FileID=" + FileID + ", BelongHouseID=COALESCE(@BelongHouseID,BelongHouseID)"
                     + ",UpdateDate=getdate(),OpUserID='" + SystemUsers.UserID + "'";
                 pl.addParameter("@ContractID", SqlDbType.VarChar, 0, ContractID ?? "");
                 pl.addParameter("@ContractName", SqlDbType.VarChar, 0, ContractName ?? "");
@@ -546,18 +547,18 @@ namespace WyglClass.Tenement
                 pl.addParameter("@LicenseID", SqlDbType.VarChar, 0, LicenseID ?? "");
                 pl.addParameter("@FromDate", SqlDbType.VarChar, 0, FromDate ?? "");
                 pl.addParameter("@ToDate", SqlDbType.VarChar, 0, ToDate ?? "");
-                pl.addParameter("@MortgageFundDate", SqlDbType.VarChar, 0, MortgageFundDate ?? "");
+                pl.addParameter("@MortgageFundDate", SqlDbType.VarChar, 0, MortgageFundDate);
                 pl.addParameter("@ReceiveDate", SqlDbType.VarChar, 0, ReceiveDate ?? "");
                 pl.addParameter("@MoveInDate", SqlDbType.VarChar, 0, MoveInDate ?? "");
                 pl.addParameter("@CurrencyID", SqlDbType.VarChar, 0, CurrencyID ?? "");
-                pl.addParameter("@NewAddress", SqlDbType.VarChar, 0, NewAddress ?? "");
-                pl.addParameter("@NewContactInfo", SqlDbType.VarChar, 0, NewContactInfo ?? "");
-                pl.addParameter("@MoveHouseCard", SqlDbType.VarChar, 0, MoveHouseCard ?? "");
-                pl.addParameter("@MoveHouseDate", SqlDbType.VarChar, 0, MoveHouseDate ?? "");
-                pl.addParameter("@TransferDate", SqlDbType.VarChar, 0, TransferDate ?? "");
+                pl.addParameter("@NewAddress", SqlDbType.VarChar, 0, NewAddress);
+                pl.addParameter("@NewContactInfo", SqlDbType.VarChar, 0, NewContactInfo);
+                pl.addParameter("@MoveHouseCard", SqlDbType.VarChar, 0, MoveHouseCard);
+                pl.addParameter("@MoveHouseDate", SqlDbType.VarChar, 0, MoveHouseDate);
+                pl.addParameter("@TransferDate", SqlDbType.VarChar, 0, TransferDate);
                 pl.addParameter("@Remark", SqlDbType.VarChar, 0, Remark ?? "");
                 pl.addParameter("@ContractText", SqlDbType.Text, 0, ContractText ?? "");
-                pl.addParameter("@BelongHouseID", SqlDbType.VarChar, 0, BelongHouseID ?? "");
+                pl.addParameter("@BelongHouseID", SqlDbType.VarChar, 0, BelongHouseID);
                 pl.addParameter("@ID", SqlDbType.VarChar, 0, ID);
                 if (!string.IsNullOrEmpty(OldContractDate))
                 {
