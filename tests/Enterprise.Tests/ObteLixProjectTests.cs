@@ -150,5 +150,24 @@ namespace Enterprise.Tests
         {
             Assert.Equal("", new MaterialPlanFlow().DoCustomBusiness("5", "1", "Post", "0", null, "0"));
         }
+
+        [Fact]
+        public void ContractReviewUndoReportsTheFailedProcedure()
+        {
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://127.0.0.1/", ""), new System.Web.HttpResponse(new System.IO.StringWriter()));
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(System.Web.HttpContext.Current,
+                new System.Web.SessionState.HttpSessionStateContainer("t", new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true,
+                    System.Web.HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
+            try
+            {
+                Assert.NotEqual("", new ProjectContractReviewFlow(5).TaskDelete(true));
+                Assert.NotEqual("", new ProjectContractReviewFlow(5).Reject(true));
+                Assert.NotEqual("", new ProjectContractReviewFlow(5).RecedeRestart(true));
+            }
+            finally
+            {
+                System.Web.HttpContext.Current = null;
+            }
+        }
     }
 }

@@ -185,7 +185,7 @@ namespace ObteLix.Project.Service
                 ret.Summary = new PublicFrame().GetReplacedMessage(err.Message);
                 ret.Code = -999;
             }
-            return "";
+            return ret.Code < 0 ? ret.Summary.ToString() : "";
         }
 
         /// <summary>
@@ -260,7 +260,7 @@ namespace ObteLix.Project.Service
                 ret.Summary = new PublicFrame().GetReplacedMessage(err.Message);
                 ret.Code = -999;
             }
-            return "";
+            return ret.Code < 0 ? ret.Summary.ToString() : "";
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace ObteLix.Project.Service
                 ret.Summary = new PublicFrame().GetReplacedMessage(err.Message);
                 ret.Code = -999;
             }
-            return "";
+            return ret.Code < 0 ? ret.Summary.ToString() : "";
         }
 
         /// <summary>
