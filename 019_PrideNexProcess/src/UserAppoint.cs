@@ -82,9 +82,17 @@ namespace PrideNex.Process
             else
             {
                 // The business procedure is run only after every check has passed, with business
-                // code 1004 and status 1.
-                Business2BPM(TaskID.ToString(), StepID, "1004", "1");
-                RCode = "0000";
+                // code 1004 and status 1; its failure is answered like a failed check.
+                rCode = Business2BPM(TaskID.ToString(), StepID, "1004", "1");
+                if (rCode.Code < 0)
+                {
+                    RCode = rCode.Code.ToString();
+                    RMsg = rCode.Summary;
+                }
+                else
+                {
+                    RCode = "0000";
+                }
             }
         }
 
@@ -517,7 +525,8 @@ namespace PrideNex.Process
         /// <param name="StepID">步骤ID</param>
         /// <param name="BusinessCode">业务类型</param>
         /// <param name="Status">状态</param>
-        public void Business2BPM(string TaskID, string StepID, string BusinessCode, string Status)
+        /// <returns>The procedure's result: its "code|summary" answer, else the result of the run.</returns>
+        public ReturnCode Business2BPM(string TaskID, string StepID, string BusinessCode, string Status)
         {
             string OpName = "人事流程业务执行,TaskID：" + TaskID + ",StepID:" + StepID + ",BusinessCode:" + BusinessCode + ",Status:" + Status;
             ReturnCode rCode = new SystemOperationLog().add(OpName, "10400510");
@@ -530,7 +539,14 @@ namespace PrideNex.Process
             pl.addParameter("@Status", System.Data.SqlDbType.BigInt, 0, Status);
             //操作人账号
             pl.addParameter("@UserID", System.Data.SqlDbType.BigInt, 0, SystemUsers.UserID);
-            DataSource.RunProc("HR_BMP_Business2BPM", pl);
+            DataTable dtOut = new DataTable();
+            rCode = DataSource.RunProc("HR_BMP_Business2BPM", pl, dtOut);
+            if (dtOut.Rows.Count > 0 && dtOut.Rows[0][0].ToString().IndexOf("|") > 0)
+            {
+                rCode.Code = PublicFuction.CNullToInt(dtOut.Rows[0][0].ToString().Split('|')[0]);
+                rCode.Summary = dtOut.Rows[0][0].ToString().Split('|')[1];
+            }
+            return rCode;
         }
 
         /// <summary>

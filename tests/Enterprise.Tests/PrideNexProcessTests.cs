@@ -87,6 +87,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AppointmentApprovalReportsTheFailedBusinessProcedure()
+        {
+            string code = "", message = "";
+            new UserAppoint().Approved("{\"taskid\":5,\"stepid\":\"2\"}", ref code, ref message);
+            Assert.Equal("-999", code);
+            Assert.NotEqual("", message);
+        }
+
+        [Fact]
         public void AchievementOfAnUserThatCannotBeReadIsRefused()
         {
             Exception ex = Assert.ThrowsAny<Exception>(() => new UserAchievements(5).CheckUserIsExists("12"));
