@@ -217,6 +217,7 @@ namespace Obtelix.ElecInvoice
                     if (ShowQty == 1)
                     {
                         xmsl = PublicFuction.CNullToDec(row["PeriodCnt"]);
+                        if (xmsl == 0) xmsl = 1;
                         xmdw = PublicFuction.CNullToStr(row["PriceUnit"]);
                     }
                     // TaxRate is stored as a percentage and is sent as a fraction with two
@@ -227,8 +228,8 @@ namespace Obtelix.ElecInvoice
 
                     string xmje = (PublicFuction.CNullToDec(row["NotTaxAmount"]) + PublicFuction.CNullToDec(row["TaxAmount"])).ToString("0.00");
                     // The unit price is the tax-inclusive line total divided by the quantity,
-                    // rounded to 8 decimals. For example, 300.00 over 3 periods gives 100. When
-                    // ShowQty is 1 and PeriodCnt is 0, this division throws DivideByZeroException.
+                    // rounded to 8 decimals. For example, 300.00 over 3 periods gives 100. A PeriodCnt
+                    // of 0 counts as a quantity of 1.
                     string xmdj = Math.Round((PublicFuction.CNullToDec(row["NotTaxAmount"]) + PublicFuction.CNullToDec(row["TaxAmount"])) / xmsl, 8).ToString();
                     string ggxh = PublicFuction.CNullToStr(row["GGXH"]);
                     string ChargeItemName = PublicFuction.CNullToStr(row["ChargeItemName"]) + PublicFuction.CNullToStr(row["CalcDate"]);
