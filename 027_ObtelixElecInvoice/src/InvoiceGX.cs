@@ -421,10 +421,11 @@ namespace Obtelix.ElecInvoice
                         }
 
                         //判断是否存在负数红冲
+                        fs = 1;
                         if (BillFund < 0)
                         {
-                            // fs is never reset. Once any row is negative, every later row, and
-                            // the totals from that point on, are multiplied by -1.
+                            // fs is this row's sign, for its line and its share of the totals.
+                            // kplx stays "2" once any row is negative.
                             fs = -1;
                             kplx = "2";
                         }
@@ -603,7 +604,7 @@ namespace Obtelix.ElecInvoice
                 // The remark sent is the caller's BillRemark. A reversal replaces it with the
                 // original invoice code and number.
                 bz = PublicFuction.CNullToStr(BillRemark);
-                if (fs == -1)
+                if (kplx == "2")
                 {
                     // The code is padded to 12 digits and the number to 8. For example, "123"
                     // becomes "000000000123" and "45" becomes "00000045".
