@@ -311,7 +311,7 @@ namespace Obtelix.Interface
                         // responseStr is still empty at this point.
                         logger_Err.LogException("国贸金蝶推送职位失败，发送信息：" + requestJson + "返回信息" + responseStr, new Exception("国贸金蝶推送职位失败"));
                         _handleMinoFenOA.WriteEventBusinessLog(
-                            "WSOSF/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), Convert.ToString(Params["positionNumber"]),
+                            "WSOSF/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), iDataRow["ID"].ToString(),
                              SystemUsers.UserID.ToString(), responseStr, requestJson, 1, 8, "推送职位,职位名称：" + Params["positionName"].ToString()
                          );
                         continue;
@@ -323,7 +323,7 @@ namespace Obtelix.Interface
                     {
                         logger_Err.LogException("国贸金蝶推送返回为空!", new Exception("国贸金蝶推送返回为空"));
                         _handleMinoFenOA.WriteEventBusinessLog(
-                            "WSOSF/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), Convert.ToString(Params["positionNumber"]),
+                            "WSOSF/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), iDataRow["ID"].ToString(),
                              SystemUsers.UserID.ToString(), "国贸金蝶推送返回为空", requestJson, 1, 8, "推送职位,职位名称：" + Params["positionName"].ToString());
                         continue;
                     }
@@ -335,14 +335,14 @@ namespace Obtelix.Interface
                         // returned positionNumber.
                         callback(intefaceName, obj, iDataRow["ID"]);
                         _handleMinoFenOA.WriteEventBusinessLog(
-                            "WSOSF/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), Convert.ToString(Params["positionNumber"]),
+                            "WSOSF/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), iDataRow["ID"].ToString(),
                             SystemUsers.UserID.ToString(), "国贸金蝶推送成功", requestJson, 0, 8, "推送职位,职位名称：" + Params["positionName"].ToString());
                     }
                     else
                     {
                         logger_Err.LogException("国贸金蝶推送职位失败!", new Exception("国贸金蝶推送职位失败"));
                         _handleMinoFenOA.WriteEventBusinessLog(
-                            "WSOSF/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), Convert.ToString(Params["positionNumber"]),
+                            "WSOSF/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), iDataRow["ID"].ToString(),
                              SystemUsers.UserID.ToString(), "国贸金蝶推送职位失败", requestJson, 1, 8, "推送职位,职位名称：" + Params["positionName"].ToString());
                     }
                 }
@@ -1362,7 +1362,7 @@ namespace Obtelix.Interface
                     {
                         logger_Err.LogException("国贸金蝶推送职位失败，发送信息：" + requestJson + "返回信息" + responseStr, new Exception("国贸金蝶推送职位失败"));
                         _handleMinoFenOA.WriteEventBusinessLog(
-                            "WSOSFTest/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), Convert.ToString(Params["positionNumber"]),
+                            "WSOSFTest/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), iDataRow["ID"].ToString(),
                              SystemUsers.UserID.ToString(), responseStr, requestJson, 1, 8, "推送职位,职位名称：" + Params["positionName"].ToString()
                          );
                         continue;
@@ -1374,7 +1374,7 @@ namespace Obtelix.Interface
                     {
                         logger_Err.LogException("国贸金蝶推送返回为空!", new Exception("国贸金蝶推送返回为空"));
                         _handleMinoFenOA.WriteEventBusinessLog(
-                            "WSOSFTest/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), Convert.ToString(Params["positionNumber"]),
+                            "WSOSFTest/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), iDataRow["ID"].ToString(),
                              SystemUsers.UserID.ToString(), "国贸金蝶推送返回为空", requestJson, 1, 8, "推送职位,职位名称：" + Params["positionName"].ToString());
                         continue;
                     }
@@ -1384,14 +1384,14 @@ namespace Obtelix.Interface
                     {
                         callback(intefaceName, obj, iDataRow["ID"]);
                         _handleMinoFenOA.WriteEventBusinessLog(
-                            "WSOSFTest/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), Convert.ToString(Params["positionNumber"]),
+                            "WSOSFTest/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), iDataRow["ID"].ToString(),
                             SystemUsers.UserID.ToString(), "国贸金蝶推送成功", requestJson, 0, 8, "推送职位,职位名称：" + Params["positionName"].ToString());
                     }
                     else
                     {
                         logger_Err.LogException("国贸金蝶推送职位失败!", new Exception("国贸金蝶推送职位失败"));
                         _handleMinoFenOA.WriteEventBusinessLog(
-                            "WSOSFTest/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), Convert.ToString(Params["positionNumber"]),
+                            "WSOSFTest/service", intefaceName, "金蝶推送职位", Convert.ToString(Params["positionNumber"]), iDataRow["ID"].ToString(),
                              SystemUsers.UserID.ToString(), "国贸金蝶推送职位失败", requestJson, 1, 8, "推送职位,职位名称：" + Params["positionName"].ToString());
                     }
                 }
@@ -2515,9 +2515,8 @@ namespace Obtelix.Interface
                 var success = obj.SelectToken("success");
                 if (success.ToString().ToLower() == "true")
                 {
-                    // stepId is the key for the write-back. For position rows it was logged as
-                    // positionNumber, and CNullToInt64 turns a non-numeric value into a number
-                    // before the update.
+                    // stepId is the key for the write-back: the local row id logged with the
+                    // original push.
                     callback(nwCode, obj, stepId);
                     // Status 2 marks the row repaired, so the next RePushAll will not pick it
                     // again.
