@@ -916,7 +916,7 @@ namespace Obtelix.Interface
             {
                 //筛选方式：0-启用项目，1-计税项目
                 Hashtable Params = new Hashtable();
-                Params["filterType "] = "1";
+                Params["filterType"] = "1";
                 requestJson = GetParamJson(Params);
                 String responseStr = string.Empty;
                 String intefaceName = "getScmpcalNumberService";
@@ -1883,7 +1883,7 @@ namespace Obtelix.Interface
                 Hashtable Params = new Hashtable();
                 // The test environment asks for enabled items (0), while production asks for tax
                 // items (1).
-                Params["filterType "] = "0";
+                Params["filterType"] = "0";
                 requestJson = GetParamJson(Params);
                 String responseStr = string.Empty;
                 String intefaceName = "getScmpcalNumberService";

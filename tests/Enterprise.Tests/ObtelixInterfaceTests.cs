@@ -165,6 +165,17 @@ namespace Enterprise.Tests
             Assert.Equal("1200.00", (string)row.SelectToken("scmpcalData.S01"));
         }
 
+        // Job: HR salary items: the request to the ERP names its filter under the key "filterType".
+        [Fact]
+        public void TheSalaryItemRequestCarriesItsFilterType()
+        {
+            Task<string> server = AnswerOnce("http://127.0.0.1:6888/ormrpc/services/", "no reply");
+
+            RenteRenKingdeeSync.synSalarySet();
+
+            Assert.Contains("\"filterType\":\"1\"", server.Result);
+        }
+
         // Job: finance: the voucher goes to the finance staging table as an Oracle insert, values quoted.
         [Fact]
         public void TheFinanceVoucherIsBuiltAsAnOracleInsert()
