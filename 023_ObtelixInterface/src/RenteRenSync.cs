@@ -282,7 +282,7 @@ namespace Obtelix.Interface
 
         /// <summary>
         /// Sends each row of dt to visitUrl and returns the whole serialized table, which callers
-        /// use only for logging.
+        /// use only for logging. A row answered with a code other than "0" throws.
         /// </summary>
         private static string PostInfo(DataTable dt, string visitUrl)
         {
@@ -309,6 +309,8 @@ namespace Obtelix.Interface
                 logger_Err.LogException("国贸推送，发送信息：" + json, new Exception("国贸推送"));
                 string str = HttpPost(visitUrl, jsonvisit, headerdic);//发送信息
                 logger_Err.LogException("国贸推送，返回信息：" + str, new Exception("国贸推送"));
+                if (Convert.ToString(JObject.Parse(str).SelectToken("code")) != "0")
+                    throw new Exception("国贸推送失败，返回信息" + str);
                 currjson = currjson.Next;
 
             } while (currjson != null);
@@ -316,7 +318,8 @@ namespace Obtelix.Interface
         }
 
         /// <summary>
-        /// Sends one prepared JSON body and returns it unchanged. The response is only logged.
+        /// Sends one prepared JSON body and returns it unchanged. A response whose code is not "0"
+        /// throws, so the caller counts the record as failed.
         /// </summary>
         private static string PostInfo(string jsonvisit, string visitUrl)
         {
@@ -328,6 +331,8 @@ namespace Obtelix.Interface
             logger_Err.LogException("国贸推送，发送信息：" + jsonvisit, new Exception("国贸推送"));
             string str = HttpPost(visitUrl, jsonvisit, headerdic);
             logger_Err.LogException("国贸推送，返回信息：" + str, new Exception("国贸推送"));
+            if (Convert.ToString(JObject.Parse(str).SelectToken("code")) != "0")
+                throw new Exception("国贸推送失败，返回信息" + str);
             return jsonvisit;
         }
 

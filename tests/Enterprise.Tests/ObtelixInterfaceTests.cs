@@ -176,6 +176,22 @@ namespace Enterprise.Tests
             Assert.Contains("\"filterType\":\"1\"", server.Result);
         }
 
+        // Job: staff push to the trade platform: a record the platform answers with an error code is not taken as sent.
+        [Fact]
+        public void ARecordThePlatformRejectsIsNotTakenAsSent()
+        {
+            Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator keys = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
+            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(new Org.BouncyCastle.Security.SecureRandom(), 1024));
+            string spk = Convert.ToBase64String(Org.BouncyCastle.X509.SubjectPublicKeyInfoFactory.CreateSubjectPublicKeyInfo(keys.GenerateKeyPair().Public).GetEncoded());
+            typeof(RenteRenSync).GetField("spk", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, spk);
+            string prefix = "http://127.0.0.1:" + FreePort() + "/";
+            Task<string> server = AnswerOnce(prefix, "{\"code\":\"1\",\"msg\":\"rejected\"}");
+            System.Reflection.MethodInfo post = typeof(RenteRenSync).GetMethod("PostInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null, new[] { typeof(string), typeof(string) }, null);
+
+            Assert.Throws<System.Reflection.TargetInvocationException>(() => post.Invoke(null, new object[] { "{\"outKey\":\"7\"}", prefix + "api/sync/user" }));
+            Assert.Equal("{\"outKey\":\"7\"}", server.Result);
+        }
+
         // Job: finance: the voucher goes to the finance staging table as an Oracle insert, values quoted.
         [Fact]
         public void TheFinanceVoucherIsBuiltAsAnOracleInsert()
