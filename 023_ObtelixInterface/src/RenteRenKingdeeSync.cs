@@ -250,9 +250,11 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送部门出错,发送信息：" + requestJson + ",错误信息:" + x.Message, x);
+                return false;
             }
-            // The cutoff is saved whatever happened above. Failed rows are recovered through the
-            // event log, not by re-querying.
+            // The cutoff is saved only when no exception ended the loop. Rows that failed one by
+            // one are recovered through the event log; after an exception the next run queries
+            // the same rows again.
             new SystemParamValue().SetParamValue(60200064, 11, nowUpdateTime);
 
             return true;
@@ -350,6 +352,7 @@ namespace Obtelix.Interface
             catch (Exception x)
             {
                 logger_Err.LogException("国贸金蝶推送职位出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 12, nowUpdateTime);
 
@@ -790,9 +793,10 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送人员变动出错,发送信息：" + requestJson, x);
+                return false;
             }
-            // All five categories share one cutoff, parameter 13, which moves forward even if some
-            // categories failed.
+            // All five categories share one cutoff, parameter 13, which moves forward even if rows
+            // of some categories failed, unless an exception ended the step.
             new SystemParamValue().SetParamValue(60200064, 13, nowUpdateTime);
 
             return true;
@@ -890,6 +894,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送人员信息出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 14, nowUpdateTime);
 
@@ -963,6 +968,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶获取薪酬项目信息出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 15, nowUpdateTime);
 
@@ -1064,6 +1070,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送人员薪酬信息出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 16, nowUpdateTime);
 
@@ -1178,6 +1185,7 @@ namespace Obtelix.Interface
 
                 // The request body is left out here too for size. Only the exception is logged.
                 logger_Err.LogException("国贸金蝶推送人员头像信息出错,发送信息：" + "【字节太长省略】", x);
+                return false;
             }
             // Photos also move the cutoff even when files were missing, so a missing photo is not
             // tried again until its row changes.
@@ -1306,6 +1314,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送部门出错,发送信息：" + requestJson + ",错误信息:" + x.Message, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 11, nowUpdateTime);
 
@@ -1399,6 +1408,7 @@ namespace Obtelix.Interface
             catch (Exception x)
             {
                 logger_Err.LogException("国贸金蝶推送职位出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 12, nowUpdateTime);
 
@@ -1762,6 +1772,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送人员变动出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 13, nowUpdateTime);
 
@@ -1855,6 +1866,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送人员信息出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 14, nowUpdateTime);
 
@@ -1926,6 +1938,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶获取薪酬项目信息出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 15, nowUpdateTime);
 
@@ -2021,6 +2034,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送人员薪酬信息出错,发送信息：" + requestJson, x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 16, nowUpdateTime);
 
@@ -2128,6 +2142,7 @@ namespace Obtelix.Interface
             {
 
                 logger_Err.LogException("国贸金蝶推送人员头像信息出错,发送信息：" + "【字节太长省略】", x);
+                return false;
             }
             new SystemParamValue().SetParamValue(60200064, 17, nowUpdateTime);
 

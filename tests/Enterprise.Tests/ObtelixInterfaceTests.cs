@@ -176,6 +176,19 @@ namespace Enterprise.Tests
             Assert.Contains("\"filterType\":\"1\"", server.Result);
         }
 
+        // Job: HR salary items: a reply without the success token fails the step, so its sync time stays.
+        [Fact]
+        public void ASalaryItemReplyWithoutSuccessFailsTheStep()
+        {
+            Task<string> server = AnswerOnce("http://127.0.0.1:6888/ormrpc/services/",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                + "<ns1:proceedOSFResponse xmlns:ns1=\"http://webservice.app.osf.eas.kingdee.com\"><proceedOSFReturn>{\"itemList\":[]}</proceedOSFReturn></ns1:proceedOSFResponse>"
+                + "</soap:Body></soap:Envelope>");
+
+            Assert.False(RenteRenKingdeeSync.synSalarySet());
+            server.Wait();
+        }
+
         // Job: staff push to the trade platform: a record the platform answers with an error code is not taken as sent.
         [Fact]
         public void ARecordThePlatformRejectsIsNotTakenAsSent()
