@@ -90,6 +90,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void InvoiceQueryWithoutAServerGivesTheReason()
+        {
+            Assert.False(string.IsNullOrEmpty(new BillTax().QueryElectricKp("k1", "", "Q1", 1).errorMsg));
+        }
+
+        [Fact]
         public void HouseAndResourceNamesOfNoHouseIDsRunNoQuery()
         {
             string sql = DbLog.FailedSql(() =>

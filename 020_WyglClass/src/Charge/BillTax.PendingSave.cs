@@ -670,7 +670,7 @@ WHERE a.[ID] IN (" + safeIDs + ")";
             }
             catch (Exception ex)
             {
-
+                rk.errorMsg = ex.Message;
             }
             return rk;
         }
