@@ -206,6 +206,15 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void DrawOutBillIsNotSavedWhenTheStockCheckCannotRun()
+        {
+            string summary = null;
+            string sql = DbLog.FailedSql(() => new StoreHouseBill().addDrawOut("D1", true, "2024-05-10", "9005", "3", "0", "7", "7", "1", "7", "7", "",
+                new string[0], "", "0", "", "", "", "", "", "", "", out summary));
+            Assert.DoesNotContain("INSERT INTO SH_StoreHouseBill(", sql);
+        }
+
+        [Fact]
         public void LossBillUpdatePassesTheMonthClosingChecksAndReportsTheFailedBatch()
         {
             // Neither closing query can be read, so the month counts as open and the previous one as closed.

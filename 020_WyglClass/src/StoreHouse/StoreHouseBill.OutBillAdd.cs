@@ -194,7 +194,12 @@ namespace WyglClass.StoreHouse
             {
 
                 DataTable relateTable = new DataTable();
-                DataSource.Query(strRelatedCheck, null, relateTable);
+                err = DataSource.Query(strRelatedCheck, null, relateTable);
+                if (err.Code < 0)
+                {
+                    summary = err.Summary;
+                    return err.Code;
+                }
                 if (relateTable != null && relateTable.Rows.Count > 0)
                 {
                     summary = PublicFuction.CNullToStr(relateTable.Rows[0][0]);
@@ -205,7 +210,12 @@ namespace WyglClass.StoreHouse
             }
 
             DataTable balanceTable = new DataTable();
-            DataSource.Query(strBalanceCheck, null, balanceTable);
+            err = DataSource.Query(strBalanceCheck, null, balanceTable);
+            if (err.Code < 0)
+            {
+                summary = err.Summary;
+                return err.Code;
+            }
             if (balanceTable != null && balanceTable.Rows.Count > 0)
             {
                 summary = PublicFuction.CNullToStr(balanceTable.Rows[0][0]);
@@ -440,8 +450,6 @@ namespace WyglClass.StoreHouse
             strRelatedCheck += " select @ThisApplyAmount = Amount,@detailid = ApplyBillDetailID from #temp2 where rownum=@num \r\n";
             strRelatedCheck += " SELECT @ApplyAmount= ISNULL(Amount, 0),@MaterialName = b.MaterialName,@MaterialCode = b.MaterialCode FROM dbo.SH_StoreHouseBillDetail a LEFT JOIN dbo.SH_Material b ON a.MaterialID = b.id  WHERE a.id = @detailid \r\n";
             strRelatedCheck += " SELECT @HaveApplyAmount = ISNULL(SUM(Amount), 0) FROM SH_StoreHouseBillDetail WHERE ApplyBillDetailID = @detailid \r\n";
-            strRelatedCheck += " drop table #temp;";
-            strRelatedCheck += " drop table #temp2;";
             strRelatedCheck += " IF @ThisApplyAmount +@HaveApplyAmount > @ApplyAmount \r\n";
             strRelatedCheck += " BEGIN \r\n";
             strRelatedCheck += " SET @ErrorCount = 1 \r\n";
@@ -449,6 +457,8 @@ namespace WyglClass.StoreHouse
             strRelatedCheck += " END \r\n";
             strRelatedCheck += " select @num = @num + 1 \r\n";
             strRelatedCheck += " END \r\n";
+            strRelatedCheck += " drop table #temp;";
+            strRelatedCheck += " drop table #temp2;";
             strRelatedCheck += " IF @ErrorCount = 1 \r\n";
             strRelatedCheck += " BEGIN \r\n";
             strRelatedCheck += " SELECT @MaterialName + '(' + @MaterialCode + ')最大可申领数为' + cast(@ApplyAmount-@HaveApplyAmount AS VARCHAR(max))  AS ErrorMsg \r\n";
@@ -466,7 +476,12 @@ namespace WyglClass.StoreHouse
             {
 
                 DataTable relateTable = new DataTable();
-                DataSource.Query(strRelatedCheck, null, relateTable);
+                err = DataSource.Query(strRelatedCheck, null, relateTable);
+                if (err.Code < 0)
+                {
+                    summary = err.Summary;
+                    return err.Code;
+                }
                 if (relateTable != null && relateTable.Rows.Count > 0)
                 {
                     summary = PublicFuction.CNullToStr(relateTable.Rows[0][0]);
@@ -477,7 +492,12 @@ namespace WyglClass.StoreHouse
             }
 
             var checkErrorTable = new DataTable();
-            DataSource.Query(strBalanceCheck, null, checkErrorTable);
+            err = DataSource.Query(strBalanceCheck, null, checkErrorTable);
+            if (err.Code < 0)
+            {
+                summary = err.Summary;
+                return err.Code;
+            }
             if (checkErrorTable != null && checkErrorTable.Rows.Count > 0)
             {
                 summary = PublicFuction.CNullToStr(checkErrorTable.Rows[0][0]);
