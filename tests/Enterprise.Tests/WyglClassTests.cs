@@ -198,6 +198,18 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void OutBillEditMovesFreezeOnlyInTheBillsWarehouse()
+        {
+            List<WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE> lines = new List<WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE>();
+            lines.Add(new WyglClass.StoreHouseNew.Entity.StoreHouseBillDetailE { MaterialID = "3", BatchNo = "B1", Amount = "2", Price = "1.5", Balance = "3", FromDetialID = "9" });
+            WyglClass.StoreHouseNew.Entity.StoreHouseBillE bill = new WyglClass.StoreHouseNew.Entity.StoreHouseBillE { ID = 5, StoreHouseID = 1, DrawUserID = 7 };
+            string sql = DbLog.FailedSql(() => new WyglClass.StoreHouseNew.StoreHouseBill().OutSHBillUpdate(bill, lines));
+            int release = sql.IndexOf("and a.StoreHouseID=(select StoreHouseID from SH_StoreHouseBill where ID=5)");
+            Assert.True(release >= 0 && release < sql.IndexOf("update SH_StoreHouseBill set"));
+            Assert.Contains("and Price='1.5' and StoreHouseID=1", sql);
+        }
+
+        [Fact]
         public void DrawBillDeleteOfSeveralBillsTakesThemAll()
         {
             string sql = DbLog.FailedSql(() => new StoreHouseBill().DelDrawBill("5,6", 4));

@@ -444,7 +444,7 @@ namespace WyglClass.StoreHouseNew
                     "'," + e.DrawUserID + ",'" + SqlText(d.AssetCode) + "'," + d.FromDetialID + "),";
             }
             sb.AppendLine(sql.TrimEnd(','));
-            sb.AppendLine(AddFreezeAmountSql(list));
+            sb.AppendLine(AddFreezeAmountSql(list, e.StoreHouseID));
             String newSql = "SET XACT_ABORT ON \r\n" + "BEGIN TRANSACTION \r\n" + sb.ToString() + " \r\n" + "COMMIT TRANSACTION";
             r = DataSource.Execute(newSql, null);
             return r;
@@ -456,11 +456,11 @@ namespace WyglClass.StoreHouseNew
         {
             ReturnCode r = new ReturnCode();
             StringBuilder sb = new StringBuilder();
+            sb.AppendLine(DelFreezeAmountSql(PublicFuction.CNullToStr(e.ID)));
             //主表
             sb.AppendLine("update SH_StoreHouseBill set StoreHouseID=" + e.StoreHouseID + ",InStoreHouseID=" + e.InStoreHouseID + ",BusinessFlag='" + SqlText(e.BusinessFlag) + "',DrawUserID='" + SqlText(e.DrawUserID)  + "',InOutUserName='" + SqlText(e.InOutUserName) + "',InOutUserID='" + SqlText(e.InOutUserID)  +"',RepairNo='" + SqlText(e.RepairNo) + "',InvoiceNo='" + SqlText(e.InvoiceNo) + "',Remark='" + SqlText(e.Remark)
                 + "',DrawDepartmentID='" + SqlText(e.DrawDepartmentID) + "',InOutOpdate='" + SqlText(e.InOutOpdate) + "',UpdateDate=GETDATE(),UpdateUserID=" + SystemUsers.UserID
                 + " where ID=" + e.ID);
-            sb.AppendLine(DelFreezeAmountSql(PublicFuction.CNullToStr(e.ID)));
             sb.AppendLine("Delete SH_StoreHouseBillDetail where StoreHouseBillID=" + e.ID);
             //子表
             sb.AppendLine("DECLARE @StoreHouseBillID BIGINT");
@@ -476,7 +476,7 @@ namespace WyglClass.StoreHouseNew
                     "'," + e.DrawUserID + ",'" + SqlText(d.AssetCode) + "'," + d.FromDetialID + "),";
             }
             sb.AppendLine(sql.TrimEnd(','));
-            sb.AppendLine(AddFreezeAmountSql(list));
+            sb.AppendLine(AddFreezeAmountSql(list, e.StoreHouseID));
             String newSql = "SET XACT_ABORT ON \r\n" + "BEGIN TRANSACTION \r\n" + sb.ToString() + " \r\n" + "COMMIT TRANSACTION";
             r = DataSource.Execute(newSql, null);
             return r;
@@ -484,13 +484,13 @@ namespace WyglClass.StoreHouseNew
         /// <summary>
         /// 增加冻结量sql
         /// </summary>
-        public String AddFreezeAmountSql(List<StoreHouseBillDetailE> list)
+        public String AddFreezeAmountSql(List<StoreHouseBillDetailE> list, long StoreHouseID)
         {
             StringBuilder sb = new StringBuilder();
             foreach (StoreHouseBillDetailE d in list)
             {
                 sb.AppendLine("update SH_MaterialBalance set FreezeAmount=FreezeAmount+" + d.Amount + " where MaterialID=" + d.MaterialID 
-                    + " and AssetCode='" + SqlText(d.AssetCode) + "' and BatchNo='" + SqlText(d.BatchNo) + "' and Price='" + SqlText(d.Price)  +"'");
+                    + " and AssetCode='" + SqlText(d.AssetCode) + "' and BatchNo='" + SqlText(d.BatchNo) + "' and Price='" + SqlText(d.Price)  +"' and StoreHouseID=" + StoreHouseID);
             }
             return sb.ToString();
         }
@@ -514,7 +514,7 @@ namespace WyglClass.StoreHouseNew
             sb.AppendLine("update a ");
             sb.AppendLine("set a.FreezeAmount=a.FreezeAmount-b.Amount");
             sb.AppendLine("from SH_MaterialBalance a,#temp b");
-            sb.AppendLine("where a.MaterialID=b.MaterialID  and a.Price=b.Price and a.AssetCode=b.AssetCode and a.BatchNo=b.BatchNo");
+            sb.AppendLine("where a.MaterialID=b.MaterialID  and a.Price=b.Price and a.AssetCode=b.AssetCode and a.BatchNo=b.BatchNo and a.StoreHouseID=(select StoreHouseID from SH_StoreHouseBill where ID=" + StoreHouseBillID + ")");
             sb.AppendLine("DROP TABLE #temp");
             return sb.ToString();
         }
@@ -582,7 +582,7 @@ namespace WyglClass.StoreHouseNew
                     "','" + SqlText(d.ExpirationDate) + "','" + SqlText(d.HadUseYear) + "','" + SqlText(d.LossCheckResult) + "'," + e.DrawUserID + ",'" + SqlText(d.AssetCode) + "'," + d.FromDetialID + "),";
             }
             sb.AppendLine(sql.TrimEnd(','));
-            sb.AppendLine(AddFreezeAmountSql(list));
+            sb.AppendLine(AddFreezeAmountSql(list, e.StoreHouseID));
             String newSql = "SET XACT_ABORT ON \r\n" + "BEGIN TRANSACTION \r\n" + sb.ToString() + " \r\n" + "COMMIT TRANSACTION";
             r = DataSource.Execute(newSql, null);
             return r;
@@ -591,12 +591,12 @@ namespace WyglClass.StoreHouseNew
         {
             ReturnCode r = new ReturnCode();
             StringBuilder sb = new StringBuilder();
+            sb.AppendLine(DelFreezeAmountSql(PublicFuction.CNullToStr(e.ID)));
             //主表
             sb.AppendLine("update SH_StoreHouseBill set StoreHouseID=" + e.StoreHouseID + ",InStoreHouseID=" + e.InStoreHouseID + ",BusinessFlag='" + SqlText(e.BusinessFlag) + "',DrawUserID='" + SqlText(e.DrawUserID) + "',InOutUserName='" + SqlText(e.InOutUserName) + "',InOutUserID='" + SqlText(e.InOutUserID) + "',RepairNo='" + SqlText(e.RepairNo)
                 + "',InvoiceNo='" + SqlText(e.InvoiceNo) + "',Remark='" + SqlText(e.Remark)
                 + "',LossCheckUserID='" + SqlText(e.LossCheckUserID) + "',ApplyDepartmentID='" + SqlText(e.ApplyDepartmentID) + "',InOutOpdate='" + SqlText(e.InOutOpdate) + "',UpdateDate=GETDATE(),UpdateUserID=" + SystemUsers.UserID
                 + " where ID=" + e.ID);
-            sb.AppendLine(DelFreezeAmountSql(PublicFuction.CNullToStr(e.ID)));
             sb.AppendLine("Delete SH_StoreHouseBillDetail where StoreHouseBillID=" + e.ID);
             //子表
             sb.AppendLine("DECLARE @StoreHouseBillID BIGINT");
@@ -612,7 +612,7 @@ namespace WyglClass.StoreHouseNew
                     "','" + SqlText(d.ExpirationDate) + "','" + SqlText(d.HadUseYear) + "','" + SqlText(d.LossCheckResult) + "'," + e.DrawUserID + ",'" + SqlText(d.AssetCode) + "'," + d.FromDetialID + "),";
             }
             sb.AppendLine(sql.TrimEnd(','));
-            sb.AppendLine(AddFreezeAmountSql(list));
+            sb.AppendLine(AddFreezeAmountSql(list, e.StoreHouseID));
             String newSql = "SET XACT_ABORT ON \r\n" + "BEGIN TRANSACTION \r\n" + sb.ToString() + " \r\n" + "COMMIT TRANSACTION";
             r = DataSource.Execute(newSql, null);
             return r;
@@ -643,7 +643,7 @@ namespace WyglClass.StoreHouseNew
                     "','" + SqlText(d.AssetCode) + "'," + d.FromDetialID + "),";
             }
             sb.AppendLine(sql.TrimEnd(','));
-            sb.AppendLine(AddFreezeAmountSql(list));
+            sb.AppendLine(AddFreezeAmountSql(list, e.StoreHouseID));
             //目的仓库处理逻辑
             if (PublicFuction.CNullToInt64(e.InStoreHouseID) != 0)
             {
@@ -674,15 +674,15 @@ namespace WyglClass.StoreHouseNew
         {
             ReturnCode r = new ReturnCode();
             StringBuilder sb = new StringBuilder();
+            if (e.BusinessFlag == "9008")
+            {
+            sb.AppendLine(DelFreezeAmountSql(PublicFuction.CNullToStr(e.ID)));
+            }
             //主表
             sb.AppendLine("update SH_StoreHouseBill set StoreHouseID=" + e.StoreHouseID + ",InStoreHouseID=" + e.InStoreHouseID + ",BusinessFlag='" + SqlText(e.BusinessFlag) + "',DrawUserID='" + SqlText(e.DrawUserID) + "',InOutUserName='" + SqlText(e.InOutUserName) + "',InOutUserID='" + SqlText(e.InOutUserID) + "',RepairNo='" + SqlText(e.RepairNo)
                 + "',InvoiceNo='" + SqlText(e.InvoiceNo) + "',Remark='" + SqlText(e.Remark) + "',MoveOutProject='" + SqlText(e.MoveOutProject) + "',MoveInProject='" + SqlText(e.MoveInProject) + "',MoveInDeptId='" + SqlText(e.MoveInDeptId) + "',MoveOutDeptId='" + SqlText(e.MoveOutDeptId)
                 + "',InOutOpdate='" + SqlText(e.InOutOpdate) + "',OutReason='" + SqlText(e.OutReason) + "',UpdateDate=GETDATE(),UpdateUserID=" + SystemUsers.UserID
                 + " where ID=" + e.ID);
-            if (e.BusinessFlag == "9008")
-            {
-            sb.AppendLine(DelFreezeAmountSql(PublicFuction.CNullToStr(e.ID)));
-            }
             sb.AppendLine("Delete SH_StoreHouseBillDetail where StoreHouseBillID=" + e.ID);
             //子表
             sb.AppendLine("insert into SH_StoreHouseBillDetail(StoreHouseBillID,OrderID,MaterialID,BatchNo,Amount,Price,Balance,UpdateDate,UpdateUserID,Remark,MaterialRemark,BuyDate,AssetCode,FromDetialID)");
@@ -697,7 +697,7 @@ namespace WyglClass.StoreHouseNew
             sb.AppendLine(sql.TrimEnd(','));
             if (e.BusinessFlag == "9008")
             {
-                sb.AppendLine(AddFreezeAmountSql(list));
+                sb.AppendLine(AddFreezeAmountSql(list, e.StoreHouseID));
             }
             String newSql = "SET XACT_ABORT ON \r\n" + "BEGIN TRANSACTION \r\n" + sb.ToString() + " \r\n" + "COMMIT TRANSACTION";
             r = DataSource.Execute(newSql, null);
