@@ -464,6 +464,7 @@ namespace Obtelix.ElecInvoice
                         if (usagecertificate == 1)
                         {
                             XMSL = PublicFuction.CNullToDec(dr["PeriodCnt"]);
+                            if (XMSL == 0) XMSL = 1;
                             DW = PublicFuction.CNullToStr(dr["PriceUnit"]);
                         }
                         kpDetail.SL = Math.Round(PublicFuction.CNullToDec(SL), 2).ToString();
@@ -477,8 +478,8 @@ namespace Obtelix.ElecInvoice
                             {
                                 kpDetail.XMSL = (XMSL * fs).ToString();
                                 // Unit price = pre-tax amount / quantity to 8 decimals; for
-                                // example, 100 / 3 = 33.33333333. A quantity of zero throws
-                                // DivideByZeroException.
+                                // example, 100 / 3 = 33.33333333. A PeriodCnt of 0 counts
+                                // as a quantity of 1.
                                 kpDetail.XMDJ = Math.Round(notTaxAmount / XMSL, 8).ToString();
                                 kpDetail.DW = DW;
                             }
